@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder view with no behaviour yet.
+/// </summary>
+public class CWStatisticsGroupDrawView : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker widget that only enables the calendar animation.
+/// </summary>
+public class CalendarEventFinalDrawClCup : MonoBehaviour, ICalendarAnimation
+{
+    public bool AllowAnimation()
+    {
+        return true;
+    }
+}

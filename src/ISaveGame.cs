@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Data;
+
+/// <summary>
+/// Rows are loaded into a CoreData and saved through a prepared command.
+/// </summary>
+public interface ISaveGame
+{
+    bool Load(DataRow dataRow, CoreData tempCoreData);
+    /// <summary>
+    /// Default body, so implementers that don't read whole tables report failure.
+    /// </summary>
+    bool Load(DataTable dataTable, CoreData tempCoreData) { return false; }
+    bool Load(IDataReader reader, CoreData tempCoreData);
+    void Save(IDbCommand dbcmd, List<string> parameters);
+}

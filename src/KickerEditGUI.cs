@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Both buttons only close the popup.
+/// </summary>
+public class KickerEditGUI : MonoBehaviour, IPopUp
+{
+    public PopUpManager Manager { get; set; }
+
+    public Button Cancel;
+    public Button Apply;
+
+    public void InitializeGUI()
+    {
+
+    }
+    // Use this for initialization
+    void Start ()
+    {
+        Cancel.onClick.AddListener(() =>
+        {
+            GUIManager.Instance.PopUpMgr.DespawnPopUp();
+        });
+
+        Apply.onClick.AddListener(() =>
+        {
+            GUIManager.Instance.PopUpMgr.DespawnPopUp();
+        });
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

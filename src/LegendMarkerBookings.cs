@@ -1,0 +1,74 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static ListOrderers.Bookings;
+using System;
+
+/// <summary>
+/// Header marker for one booking column: keeps the arrow state and rotates the arrow to match.
+/// </summary>
+public class LegendMarkerBookings : MonoBehaviour
+{
+	public Button LegendButton;
+	[HideInInspector]
+	public bool descendingOrder = false;
+	[SerializeField]
+	GameObject HoverEffect;
+	[SerializeField]
+	OrderAttribute OrderAttribute;
+	public enum ArrowStatus
+	{
+		None,
+		Neutral,
+		Descending,
+		Ascending,
+	}
+
+	[HideInInspector]
+	public ArrowStatus status = ArrowStatus.Neutral;
+	[SerializeField]
+	RectTransform ArrowImg;
+
+	public System.Action customAction;
+
+	/// <summary>
+	/// None changes nothing and keeps status, so it only reads back descendingOrder. Only
+	/// Descending sets descendingOrder true; Neutral and Ascending both leave it false.
+	/// </summary>
+	public bool ToggleOrder(ArrowStatus stat = ArrowStatus.None)
+	{
+		switch (stat)
+		{
+			case (ArrowStatus.Neutral):
+				// Neutral points sideways (-90), Descending uses zero rotation, Ascending is
+				// turned 180 degrees.
+				ArrowImg.SetPositionAndRotation(ArrowImg.position, Quaternion.Euler(new Vector3(0, 0, -90)));
+				descendingOrder = false;
+				break;
+			case (ArrowStatus.Descending):
+				ArrowImg.SetPositionAndRotation(ArrowImg.position, Quaternion.Euler(Vector3.zero));
+				descendingOrder = true;
+				break;
+			case (ArrowStatus.Ascending):
+				ArrowImg.SetPositionAndRotation(ArrowImg.position, Quaternion.Euler(new Vector3(0, 0, 180)));
+				descendingOrder = false;
+				break;
+			default:
+				break;
+		}
+		if (!(stat is ArrowStatus.None))
+		{
+			status = stat;
+		}
+		return descendingOrder;
+	}
+
+	public void ToggleHoverEffect(bool status)
+	{
+		HoverEffect.SetActive(status);
+	}
+
+	public OrderAttribute GetOrderAttribute()
+	{
+		return OrderAttribute;
+	}
+}

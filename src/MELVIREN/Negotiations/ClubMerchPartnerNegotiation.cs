@@ -1,0 +1,12 @@
+using MELVIREN.Negotiations.MerchPartner;
+using Core.Localization;
+
+namespace MELVIREN.Negotiations
+{
+    /// <summary>
+    /// Declares no members of its own.
+    /// </summary>
+    public class ClubMerchPartnerNegotiation : Negotiation
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace MELVIREN.Negotiations.Kickers
+{
+	/// <summary>
+	/// Point bonus as a range term, with offer starting equal to demand.
+	/// </summary>
+	public class PointBonusNegotiationData : NegotiationData
+	{
+		public PointBonusNegotiationData(int id, int weight, decimal valueBase = 0m)
+		{
+			ID = id;
+			Weight = weight;
+			DemandValue = valueBase;
+			OfferValue = DemandValue;
+			Identifier = Info.Range;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+namespace MELVIREN.Negotiations.Lease
+{
+	/// <summary>
+	/// The loan length, capped by maxPossibleDuration.
+	/// </summary>
+	public class DurationNegotiationData : NegotiationData
+	{
+		public int maxPossibleDuration = 0;
+		
+		public DurationNegotiationData(int id, int weight, decimal valueBase = 0m)
+		{
+			ID = id;
+			Weight = weight;
+			DemandValue = valueBase;
+			OfferValue = valueBase;
+			LowerIsBetter = true;
+			Identifier = Info.Range;
+		}
+
+	}
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Reads values back from the comma-separated text built by SaveStringWriter, strictly in the order
+/// they were written.
+/// </summary>
+public class SaveStringReader : ISaveStringReader, IDisposable
+{
+    private bool disposedValue;
+    private int head;
+    private string[] values;
+
+    public SaveStringReader(string rawData)
+    {
+        values = SplitRawString(rawData);
+    }
+
+    /// <summary>
+    /// Splits on every comma not preceded by a backslash and turns "\," back into ",". Empty fields
+    /// become null, e.g. "a,,b" gives ["a", null, "b"].
+    /// </summary>
+    private string[] SplitRawString(string rawData)
+    {
+        bool ShouldSplit(int idx)
+        {
+            if (idx == 0)
+            {
+                if (rawData[idx] == ',') return true;
+
+                return false;
+            }
+
+            // Treats the end of the string as a final separator so the last field is emitted.
+            if (idx >= rawData.Length) return true;
+
+            if (rawData[idx] == ',' && rawData[idx - 1] != '\\') return true;
+
+            return false;
+        }
+
+        // One more field than unescaped commas; this count sets the array size and how many fields
+        // the loop emits.
+        var count = 0;
+        for (var i = 1; i < rawData.Length; i++)
+            if (rawData[i - 1] != '\\' && rawData[i] == ',')
+                count++;
+        var results = new string[count + 1];
+        var idx = 0;
+        var position = 0;
+        var length = 0;
+        while (idx <= count)
+            if (ShouldSplit(position + length))
+            {
+                results[idx++] = length > 0 ? rawData.Substring(position, length).Replace("\\,", ",") : null;
+                position = position + length + 1;
+                length = 0;
+            }
+            else
+            {
+                length++;
+            }
+
+        return results;
+    }
+
+    /// <summary>
+    /// Each Read call consumes the next field in order; reading past the end throws
+    /// IndexOutOfRangeException.
+    /// </summary>
+    public bool ReadBool()
+    {
+        return bool.Parse(values[head++]);
+    }
+
+    public int ReadInt()
+    {
+        return int.Parse(values[head++]);
+    }
+
+    public long ReadLong()
+    {
+        return long.Parse(values[head++]);
+    }
+
+    public float ReadFloat()
+    {
+        return float.Parse(values[head++]);
+    }
+
+    public double ReadDouble()
+    {
+        return double.Parse(values[head++]);
+    }
+
+    public decimal ReadDecimal()
+    {
+        return decimal.Parse(values[head++]);
+    }
+
+    /// <summary>
+    /// Strings are preceded by a bool flag; false means the value was null and no value field
+    /// follows.
+    /// </summary>
+    public string ReadString()
+    {
+        return ReadNullable(() => { return values[head++]; });
+    }
+
+    public List<bool> ReadBoolList()
+    {
+        return ReadList(ReadBool);
+    }
+
+    public List<int> ReadIntList()
+    {
+        return ReadList(ReadInt);
+    }
+
+    public List<long> ReadLongList()
+    {
+        return ReadList(ReadLong);
+    }
+
+    public List<float> ReadFloatList()
+    {
+        return ReadList(ReadFloat);
+    }
+
+    public List<double> ReadDoubleList()
+    {
+        return ReadList(ReadDouble);
+    }
+
+    public List<decimal> ReadDecimalList()
+    {
+        return ReadList(ReadDecimal);
+    }
+
+    public List<string> ReadStringList()
+    {
+        return ReadList(ReadString);
+    }
+
+    private T ReadNullable<T>(Func<T> read) where T : class
+    {
+        if (ReadBool()) return read.Invoke();
+        return null;
+    }
+
+    /// <summary>
+    /// A list is stored as a null flag, then a count, then that many elements.
+    /// </summary>
+    private List<T> ReadList<T>(Func<T> read)
+    {
+        return ReadNullable(() =>
+        {
+            var count = ReadInt();
+            var list = new List<T>(count);
+            for (var i = 0; i < count; i++) list.Add(read.Invoke());
+            return list;
+        });
+    }
+
+    #region IDisposable Support
+
+    protected virtual void Dispose(bool disposing)
+    {
+        if (!disposedValue)
+        {
+            if (disposing) values = null;
+            disposedValue = true;
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    #endregion
+}

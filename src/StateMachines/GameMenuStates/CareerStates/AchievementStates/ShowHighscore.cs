@@ -1,0 +1,67 @@
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.CareerStates.AchievementStates
+{
+    /// <summary>
+    /// Achievements sub-state that shows the highscore.
+    /// </summary>
+    public class ShowHighscore : State<AchievementsGUIProcessor>
+    {
+        private static ShowHighscore _instance;
+
+        AchievementsGUIProcessor _Owner;
+
+        GameObject localGORef;
+
+        /// <summary>
+        /// The constructor is private. A second construction does not replace the stored instance.
+        /// </summary>
+        private ShowHighscore()
+        {
+            if (_instance != null)
+                return;
+
+            _instance = this;
+        }
+
+        public static ShowHighscore Instance
+        {
+            get
+            {
+                // The constructor assigns _instance itself.
+                if (_instance == null)
+                    new ShowHighscore();
+
+                return _instance;
+            }
+        }
+
+        public override StateIDs ID
+        {
+            get
+            {
+                return StateIDs.Highscore;
+            }
+            set
+            {
+                ID = value;
+            }
+        }
+
+        /// <summary>
+        /// Spawns the highscore under the achievements anchor and keeps the handle so that
+        /// ExitState removes it.
+        /// </summary>
+        public override void EnterState(AchievementsGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.Highscore, true, _Owner.GUIRef.Anchor);
+        }
+
+        public override void ExitState(AchievementsGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+
+}

@@ -1,0 +1,60 @@
+using Claims;
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates
+{
+    /// <summary>
+    /// Cup competition tab showing the AM cup panel under CompAnchor.
+    /// </summary>
+    public class ShowAMCup : State<CupCompGUIProcessor>
+    {
+        // Singleton
+        private static ShowAMCup _instance;
+        CupCompGUIProcessor _Owner; // Reference to the StateMachine
+        private GameObject localGORef;
+        public override StateIDs ID
+        {
+            get
+            {
+                return StateIDs.StatsAmCup;
+            }
+            set
+            {
+                ID = value;
+            }
+        }
+        /// <summary>
+        /// Shared across entries because the state is a singleton.
+        /// </summary>
+        public int LastViewedPhase { get; set; }
+
+        private ShowAMCup()
+        {
+            // Only the first constructed object becomes the shared instance.
+            if (_instance != null) return;
+            _instance = this;
+        }
+        public static ShowAMCup Instance
+        {
+            get
+            {
+                // The constructor registers itself, so the created object is not stored here.
+                if (_instance == null)
+                    new ShowAMCup();
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(CupCompGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            // A fresh panel is spawned on each entry and is destroyed again in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWAmCupView, true, _Owner.GUIRef.CompAnchor);
+        }
+        public override void ExitState(CupCompGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

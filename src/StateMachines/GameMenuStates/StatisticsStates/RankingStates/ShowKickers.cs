@@ -1,0 +1,56 @@
+using Claims;
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.StatisticsStates.RankingStates
+{
+    /// <summary>
+    /// Ranking tab showing the kickers ranking panel under RankingsAnchor.
+    /// </summary>
+    public class ShowKickers : State<RankingsGUIProcessor>
+    {
+        // Singleton
+        private static ShowKickers _instance;
+        RankingsGUIProcessor _Owner; // Reference to the StateMachine
+        private GameObject localGORef;
+        public override StateIDs ID
+        {
+            get
+            {
+                return StateIDs.StatsRankKickers;
+            }
+            set
+            {
+                ID = value;
+            }
+        }
+
+        private ShowKickers()
+        {
+            // Only the first constructed object becomes the shared instance.
+            if (_instance != null) return;
+            _instance = this;
+        }
+        public static ShowKickers Instance
+        {
+            get
+            {
+                // The constructor registers itself, so the created object is not stored here.
+                if (_instance == null)
+                    new ShowKickers();
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(RankingsGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            // A fresh panel is spawned on each entry and is destroyed again in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWKickersView, true, _Owner.GUIRef.RankingsAnchor);
+        }
+        public override void ExitState(RankingsGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

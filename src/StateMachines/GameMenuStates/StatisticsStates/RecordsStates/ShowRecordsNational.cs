@@ -1,0 +1,56 @@
+using Claims;
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.StatisticsStates.RecordsStates
+{
+    /// <summary>
+    /// Records tab showing national records under the records Anchor.
+    /// </summary>
+    public class ShowRecordsNational : State<RecordsGUIProcessor>
+    {
+        // Singleton
+        private static ShowRecordsNational _instance;
+        RecordsGUIProcessor _Owner; // Reference to the StateMachine
+        private GameObject localGORef;
+        public override StateIDs ID
+        {
+            get
+            {
+                return StateIDs.RecordsNational;
+            }
+            set
+            {
+                ID = value;
+            }
+        }
+
+        private ShowRecordsNational()
+        {
+            // Only the first constructed object becomes the shared instance.
+            if (_instance != null) return;
+            _instance = this;
+        }
+        public static ShowRecordsNational Instance
+        {
+            get
+            {
+                // The constructor registers itself, so the created object is not stored here.
+                if (_instance == null)
+                    new ShowRecordsNational();
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(RecordsGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            // A fresh panel is spawned on each entry and is destroyed again in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.National, true, _Owner.GUIRef.Anchor);
+        }
+        public override void ExitState(RecordsGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

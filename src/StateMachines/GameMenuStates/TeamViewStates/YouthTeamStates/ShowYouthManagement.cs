@@ -1,0 +1,60 @@
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.TeamViewStates.YouthTeamStates
+{
+    /// <summary>
+    /// Youth tab for management, placed inside the team anchor.
+    /// </summary>
+    public class ShowYouthManagement : State<YouthTeamGUIProcessor>
+    {
+        private static ShowYouthManagement _instance;
+
+        private YouthTeamGUIProcessor _Owner;
+
+        private GameObject localGORef;
+
+        public override StateIDs ID {
+            get => StateIDs.YouthManagement;
+            set => ID = value;
+        }
+
+
+        /// <summary>
+        /// The first object built becomes the shared instance.
+        /// </summary>
+        private ShowYouthManagement()
+        {
+            if (_instance != null)
+            {
+                return;
+            }
+            _instance = this;
+        }
+
+        /// <summary>
+        /// Created lazily and shared, so localGORef is the panel of the latest entry.
+        /// </summary>
+        public static ShowYouthManagement Instance {
+            get {
+                if (_instance == null)
+                {
+                    new ShowYouthManagement();
+                }
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(YouthTeamGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            // The panel is a child of the youth TeamAnchor and is removed in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWManagementView, true, _Owner.GUIRef.TeamAnchor);
+        }
+
+        public override void ExitState(YouthTeamGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

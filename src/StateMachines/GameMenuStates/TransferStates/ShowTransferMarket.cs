@@ -1,0 +1,59 @@
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.TransferStates
+{
+    /// <summary>
+    /// Transfer sub-state for the transfer market panel. It has no nested sub-menu.
+    /// </summary>
+    public class ShowTransferMarket : State<TransferGUIProcessor>
+    {
+        private static ShowTransferMarket _instance;
+
+        private TransferGUIProcessor _Owner;
+        private GameObject localGORef;
+
+        public override StateIDs ID {
+            get => StateIDs.Transfermarket;
+            set => ID = value;
+        }
+
+
+        /// <summary>
+        /// The first object built becomes the shared instance.
+        /// </summary>
+        private ShowTransferMarket()
+        {
+            if (_instance != null)
+            {
+                return;
+            }
+            _instance = this;
+        }
+
+        /// <summary>
+        /// Created lazily on first access. The same object is returned for every entry.
+        /// </summary>
+        public static ShowTransferMarket Instance {
+            get {
+                if (_instance == null)
+                {
+                    new ShowTransferMarket();
+                }
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(TransferGUIProcessor _owner)
+        {
+            _Owner = _owner;
+            // The panel goes under the transfer anchor and is destroyed in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWTransferMarketView, true, _Owner.GUIRef.TransferAnchor);
+        }
+
+        public override void ExitState(TransferGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

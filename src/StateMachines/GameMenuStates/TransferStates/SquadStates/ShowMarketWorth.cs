@@ -1,0 +1,60 @@
+using UnityEngine;
+
+namespace StateMachines.GameMenuStates.TransferStates.SquadStates
+{
+    /// <summary>
+    /// Squad tab for market worth. It is the default tab when the squad screen opens.
+    /// </summary>
+    public class ShowMarketWorth : State<SquadGUIProcessor>
+    {
+        private static ShowMarketWorth _instance;
+
+        private SquadGUIProcessor _Owner;
+        private GameObject localGORef;
+
+        public override StateIDs ID {
+            get => StateIDs.SquadMarketWorth;
+            set => ID = value;
+        }
+
+
+        /// <summary>
+        /// The first object built becomes the shared instance. Later ones are not stored.
+        /// </summary>
+        private ShowMarketWorth()
+        {
+            if (_instance != null)
+            {
+                return;
+            }
+            _instance = this;
+        }
+
+        /// <summary>
+        /// Created lazily and shared, so localGORef is the panel of the latest entry.
+        /// </summary>
+        public static ShowMarketWorth Instance {
+            get {
+                if (_instance == null)
+                {
+                    new ShowMarketWorth();
+                }
+
+                return _instance;
+            }
+        }
+
+        public override void EnterState(SquadGUIProcessor _owner)
+        {
+            _Owner = _owner;
+
+            // The panel is a child of the squad anchor and is removed in ExitState.
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWMarketWorthView, true, _Owner.GUIRef.SquadAnchor);
+        }
+
+        public override void ExitState(SquadGUIProcessor _owner)
+        {
+            GUIUtilities.DestroyGUI(localGORef);
+        }
+    }
+}

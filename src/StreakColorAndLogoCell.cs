@@ -1,0 +1,12 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using JoostenProductions;
+/// <summary>
+/// Holds the crest image and tooltip for one club cell.
+/// </summary>
+public class StreakColorAndLogoCell : MonoBehaviour
+{
+	public Image ClubCrest;
+	public UIHoverToolTip Tooltip;
+}

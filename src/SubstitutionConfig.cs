@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Substitution limits for a match.
+/// </summary>
+public class SubstitutionConfig : MonoBehaviour
+{
+    public int MaxSubstitutions;
+    public int MaxSubstitutionPhases;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TrainingCampStrengthBonusContainer : ScriptableObject
+{
+    public List<TrainingCampStrengthBonus> StrengthBoni;
+}
