@@ -1,0 +1,176 @@
+// Stand-in for Unity's API: what Unity reads from scenes, prefabs and assets, used only so the game's code runs
+// outside the engine. The game ships none of them, so null serialized references get blank placeholders here.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// After a scene builder has run, each null serialized field (public or [SerializeField]) of the game's classes
+	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
+	/// component (filled the same way); a GameObject a blank prefab (not active in the scene, its copies are); a
+	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
+	/// exists; Sprite, Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
+	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
+	/// one, GetComponent&lt;T&gt;() adds the T and transform.Find(name) adds a blank child.
+	/// </summary>
+	internal static class Placeholders
+	{
+		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
+		static readonly HashSet<Type> filling = new HashSet<Type>();
+
+		internal static void FillScene(List<GameObject> built)
+		{
+			foreach (GameObject go in built)
+				foreach (Component c in go.components.ToArray()) Fill(c);
+		}
+
+		internal static T AddFor<T>(GameObject go)
+		{
+			if (!typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract) return default;
+			return (T)(object)go.AddComponent(typeof(T));
+		}
+
+		internal static void Fill(Component c)
+		{
+			if (c is Transform || filling.Contains(c.GetType())) return;
+			filling.Add(c.GetType());
+			try
+			{
+				FillFields(c, c.gameObject, 0);
+			}
+			finally
+			{
+				filling.Remove(c.GetType());
+			}
+		}
+
+		static void FillFields(object target, GameObject owner, int depth)
+		{
+			if (depth > 7) return;
+			foreach (FieldInfo f in SerializedFields.Fields(target.GetType()))
+			{
+				object value = f.GetValue(target);
+				Type t = f.FieldType;
+				if (value != null) 
+				{
+					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
+					continue;
+				}
+				if (typeof(Object).IsAssignableFrom(t)) value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner);
+				else if (t == typeof(string)) value = "";
+				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (SerializedFields.IsDataClass(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					value = Activator.CreateInstance(t, true);
+					FillFields(value, owner, depth + 1);
+				}
+				if (value != null) f.SetValue(target, value);
+			}
+		}
+
+		static Object Make(Type t, string fieldName, GameObject owner)
+		{
+			if (t == typeof(GameObject)) return new GameObject(fieldName) { placeholder = true, asset = true };
+			if (typeof(Component).IsAssignableFrom(t))
+			{
+				if (t.IsAbstract || filling.Contains(t)) return null;
+				var go = new GameObject(fieldName) { placeholder = true, asset = owner == null };
+				if (owner != null) go.transform.SetParent(owner.transform, false);
+				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
+				Component c = go.AddComponent(t);
+				if (Engine.IsSuspended) Fill(c);
+				return c;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
+			if (t.IsAbstract || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			var blank = (Object)Activator.CreateInstance(t, true);
+			blank.name = fieldName;
+			return blank;
+		}
+
+		/// <summary>The one instance of a ScriptableObject type, with the values of Assets/Data/&lt;TypeName&gt;.json.</summary>
+		internal static ScriptableObject Asset(Type t)
+		{
+			if (t.IsAbstract) return null;
+			if (assets.TryGetValue(t, out ScriptableObject so)) return so;
+			so = (ScriptableObject)Activator.CreateInstance(t, true);
+			so.name = t.Name;
+			assets[t] = so;
+			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
+			if (File.Exists(file)) SerializedFields.Populate(File.ReadAllText(file), so);
+			if (!filling.Contains(t))
+			{
+				filling.Add(t);
+				try { FillFields(so, null, 0); }
+				finally { filling.Remove(t); }
+			}
+			Engine.SendMessage(so, "Awake");
+			Engine.SendMessage(so, "OnEnable");
+			return so;
+		}
+	}
+
+	/// <summary>Which fields Unity serializes, and reading them from JSON.</summary>
+	internal static class SerializedFields
+	{
+		static readonly Assembly stubs = typeof(Object).Assembly;
+		static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
+
+		/// <summary>Public or [SerializeField] instance fields declared by the game's classes (not by the stand-ins).</summary>
+		internal static FieldInfo[] Fields(Type type)
+		{
+			if (cache.TryGetValue(type, out FieldInfo[] fields)) return fields;
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null && t.Assembly != stubs && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly
+						&& !typeof(Delegate).IsAssignableFrom(f.FieldType))
+						list.Add(f);
+			return cache[type] = list.ToArray();
+		}
+
+		/// <summary>A plain [Serializable] class of the game, which Unity serializes field by field.</summary>
+		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != stubs
+			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
+			&& !(t.Namespace ?? "").StartsWith("System");
+
+		internal static void Populate(string json, object target)
+		{
+			var settings = new JsonSerializerSettings
+			{
+				ContractResolver = new FieldResolver(),
+				ObjectCreationHandling = ObjectCreationHandling.Replace,
+				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+			};
+			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names.</summary>
+		class FieldResolver : DefaultContractResolver
+		{
+			protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+			{
+				if (!typeof(Object).IsAssignableFrom(type) && !IsDataClass(type)) return base.CreateProperties(type, memberSerialization);
+				var props = new List<JsonProperty>();
+				foreach (FieldInfo f in Fields(type))
+				{
+					if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+					JsonProperty p = CreateProperty(f, memberSerialization);
+					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
+					p.Readable = p.Writable = true;
+					p.Ignored = false;
+					props.Add(p);
+				}
+				return props;
+			}
+		}
+	}
+}
