@@ -1,6 +1,7 @@
 // Stand-in for Unity's API (Animator, Animation, clips, curves, gradients), used only so the game's code runs
 // outside the engine. Nothing is animated: states are kept, curves and gradients are evaluated.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -71,7 +72,7 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 	}
 
-	public class Animation : Behaviour
+	public class Animation : Behaviour, IEnumerable
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -86,6 +87,9 @@ namespace UnityEngine
 		}
 
 		public void Sample() { }
+
+		/// <summary>The states of the clips, a copy, so removing clips while walking them is safe.</summary>
+		public IEnumerator GetEnumerator() => new List<AnimationState>(states.Values).GetEnumerator();
 	}
 
 	public struct Keyframe
@@ -107,9 +111,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>A Hermite curve through its keys (tangents as given), clamped outside them.</summary>
+	[Serializable]
 	public class AnimationCurve
 	{
 		Keyframe[] keyframes;
+
+		internal AnimationCurve() : this(new Keyframe[0]) { }
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
@@ -157,6 +164,7 @@ namespace UnityEngine
 		public float time;
 	}
 
+	[Serializable]
 	public class Gradient
 	{
 		GradientColorKey[] colorKeys = { new GradientColorKey { color = Color.white, time = 0f }, new GradientColorKey { color = Color.white, time = 1f } };

@@ -18,4 +18,10 @@ namespace UnityEngine
 		public void Pause() => isPlaying = false;
 		public void UnPause() => isPlaying = clip != null;
 	}
+
+	public class AudioListener : Behaviour
+	{
+		public static bool pause { get; set; }
+		public static float volume { get; set; } = 1f;
+	}
 }

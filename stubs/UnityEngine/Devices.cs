@@ -148,10 +148,4 @@ namespace UnityEngine
 	{
 		public static void CaptureScreenshot(string filename, int superSize) { }
 	}
-
-	public static class AudioListener
-	{
-		public static bool pause { get; set; }
-		public static float volume { get; set; } = 1f;
-	}
 }

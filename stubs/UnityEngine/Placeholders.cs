@@ -137,8 +137,8 @@ namespace UnityEngine
 			return cache[type] = list.ToArray();
 		}
 
-		/// <summary>A plain [Serializable] class of the game, which Unity serializes field by field.</summary>
-		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != stubs
+		/// <summary>A plain [Serializable] class (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
+		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 

@@ -333,8 +333,11 @@ namespace UnityEngine
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
 
+	[Serializable]
 	public class RectOffset
 	{
+		internal RectOffset() { }
+
 		public RectOffset(int left, int right, int top, int bottom)
 		{
 			this.left = left;
