@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TMPro;
 using DorlaRen.UI.Animations;
 using DorlaRen.Utility;
-using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using DevConfig;
 using UnityEngine;
 
 public class AnimationConfigs : MonoBehaviour

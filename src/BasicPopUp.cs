@@ -1,4 +1,3 @@
-using Core.CorePopUp;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,4 @@
-using GibLib;
-using GibLib.JsonSettings;
 using Newtonsoft.Json;
-using StoryScripting;
 using System;
 using UnityEngine;
 using static EventDefinitions;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Events;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

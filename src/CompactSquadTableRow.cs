@@ -3,8 +3,6 @@ using UnityEngine.UI;
 
 using TMPro;
 
-using torbeTia.Core;
-using torbeTia.LocalizationSetup;
 
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using torbeTia.Core;
-using torbeTia.LocalizationSetup;
 
 using UnityEngine;
 using UnityEngine.Events;

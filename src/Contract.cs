@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using LeaguesV2.DataMigration;
 using Newtonsoft.Json;
 using UnityEngine;
 

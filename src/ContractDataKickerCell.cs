@@ -1,4 +1,3 @@
-using torbeTia.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

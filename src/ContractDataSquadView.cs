@@ -1,5 +1,3 @@
-using torbeTia.Core;
-using torbeTia.LocalizationSetup;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

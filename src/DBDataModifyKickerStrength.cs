@@ -1,11 +1,7 @@
-using Utility;
 using System.Collections;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
-using Global.DB;
-using Global.Helper;
 using static CompetitionConfigs;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Global;
-using Global.Helper;
 using System.Collections;
 using UnityEngine;
 

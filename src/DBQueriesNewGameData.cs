@@ -1,9 +1,4 @@
-using Code.App.Assets.InfoSync;
-using CompetitionsV2;
-using CupsV2;
 using Database.Updater;
-using FixturesV2;
-using JerseyMakingV2;
 using LeaguesV2;
 using Newtonsoft.Json;
 using System;

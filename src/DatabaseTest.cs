@@ -1,4 +1,3 @@
-using Kickerscout2.Tools.TypeExtension;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
-using UI.Tooltip;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using SharedLibrary.Defs.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SharedLibrary.Defs.Core;
 using System.Collections.Generic;
 
 [CreateAssetMenu(fileName = "new FriendlyMatchTeamSettings", menuName = "Anstoss/FriendlyMatch/FriendlyMatchTeamSettings")]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Enums.Users.Settings;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System.Linq;
-using MainGame.Shared.ScriptEngine.Match.Utilities;
-using SoccerManager.ScriptEngine.Match.Database;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.MatchSimulation.CalculatingResults;
 using System;
 using System.Collections.Generic;
 using TMPro;

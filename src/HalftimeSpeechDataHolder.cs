@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrilatoSaveFileProvider.Attributes;
 using UnityEngine;
 using UnityEngine.Networking;
 

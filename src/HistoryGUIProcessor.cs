@@ -1,4 +1,3 @@
-using Controls;
 using StateMachines;
 using System;
 using UnityEngine;

@@ -1,6 +1,4 @@
-using GameLogic;
 using Michsky.UI.Heat;
-using MyGame.GameLogic;
 using StateMachines;
 using System.Linq;
 using TMPro;

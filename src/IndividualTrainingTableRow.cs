@@ -1,14 +1,7 @@
-using Rugby.Core;
 
-using Prilera;
-using Prilera.GenieData;
-using Rugby.GameDesignData;
-using Rugby.Genie;
-using Garsatra.Management;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Garsatra.Settings;
 
 /// <summary>
 /// Holds references to the cells of one individual-training table row; the fields are set in the

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClubStuff;
-using DatabaseAccess;
-using Logic;
-using SettingsProvider;
 using UnityEngine;
 
 /// <summary>

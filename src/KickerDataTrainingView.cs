@@ -3,8 +3,6 @@ using Enums.Training;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Cydetro.DataBridge;
-using ManagerNextDLL.Serialize;
 
 
 /// <summary>

@@ -1,9 +1,4 @@
 using System;
-using ClubStuff;
-using Data;
-using DatabaseAccess;
-using Logic;
-using SettingsProvider;
 using UnityEngine;
 
 public class KickerNegotiationValidator

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NegotiationSystem.Kicker;
 
 [CreateAssetMenu(fileName = "KickerNegotiationWillingsnessConfig", menuName = "Anstoss/Negotiations/KickerNegotiationWillingnessConfig")]
 public class KickerNegotiationWillingnessConfig : ScriptableObject

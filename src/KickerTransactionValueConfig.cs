@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DorlaRen.Math;
-using NegotiationSystem.Kicker;
 
 [CreateAssetMenu(fileName = "KickerTransactionValueConfig", menuName = "Anstoss/Negotiations/KickerTransactionValueConfig")]
 public class KickerTransactionValueConfig : ScriptableObject

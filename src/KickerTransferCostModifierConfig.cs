@@ -1,4 +1,3 @@
-using NegotiationSystem.Kicker;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using MTLib;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using TMPro;
 using MELVIREN.Negotiations.Lease;
 using UnityEngine;
 using UnityEngine.UI;
-using MELVIREN.Bridges.MatchEngine.Logging;
 using MELVIREN.Negotiations;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Enums.Stadium;
 using UnityEngine;
 using static RulesStore;
 

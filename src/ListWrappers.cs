@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DorlaRen.RensaRioDatabase;
 using System;    //for [Serializable] directive
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using Coroutine;
-using Src.Client.Scripts.ManagerStateMachine.Matchday.Matchday.MatchDetails.MatchdayMatch.Commands;
 using StateMachines;
 using StateMachines.MatchViewStates;
 using UnityEngine;

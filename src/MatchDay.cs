@@ -1,4 +1,3 @@
-using CalendarUnityView;
 
 /// <summary>
 /// One match day: its number, whether it has been played, and its date. The date may be null.

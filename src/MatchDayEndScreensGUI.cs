@@ -1,6 +1,4 @@
 using System.Collections;
-using Animations.Helper;
-using General;
 using StateMachines;
 using StateMachines.GameMenuStates.MatchDayStates.EndScreenStates;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using General;
 using StateMachines;
 using StateMachines.GameMenuStates.MatchDayStates.EndScreenStates;
 using UnityEngine;

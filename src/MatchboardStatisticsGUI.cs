@@ -1,4 +1,3 @@
-using SM.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 

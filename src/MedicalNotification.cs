@@ -4,7 +4,6 @@ using System.Data;
 using Enums;
 using Enums.Medicine;
 using UnityEngine;
-using Utils.CodeUtils.Language_Extensions;
 
 /// <summary>
 /// One medical message for the user's club, saved to and loaded from a database row.

@@ -1,5 +1,3 @@
-using Assets._Scripts.StateMachines;
-using Assets._Scripts.StateMachines.Interfaces;
 using System;
 using UnityEngine;
 using StateMachine = Assets._Scripts.StateMachines.StateMachine<MerchTradeGUIProcessor>;

@@ -1,5 +1,3 @@
-using Assets._Scripts.StateMachines;
-using Assets._Scripts.StateMachines.Interfaces;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using MTLib;
 using System;
 using System.Collections.Generic;
 using Assets.Utilities;

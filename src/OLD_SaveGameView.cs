@@ -1,5 +1,4 @@
 using Database.Updater;
-using DataTransmission;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using StadiumSpace;
 using TMPro;
 using System;
-using DatabaseService;
 
 public class PlannerGUI : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using SoccerEngine.ProfileLifeStuff.Merch;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using Career.Quest;
-using MainGame.Configurations;
-using MainGame.Quest.Objects;
-using SquadConstructionHandling;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using MainGame.Configurations;
-using SquadConstructionHandling;
 using UnityEngine;
 
 /// <summary>

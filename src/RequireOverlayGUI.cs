@@ -1,4 +1,3 @@
-using Assets.Scripts.Interfaces;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Assets.Scripts.TrainingFramework;
-using Assets.Scripts.UI__NEW.Base;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using StatScoutsTrainingSystem;
 
 public class SkillIconEnemyComparision : MonoBehaviour
 {

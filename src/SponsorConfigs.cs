@@ -1,4 +1,3 @@
-using SquadConstructionHandling;
 using UnityEngine;
 
 /// <summary>

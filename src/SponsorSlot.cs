@@ -1,4 +1,3 @@
-using MainGame.Scripts.Utility;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

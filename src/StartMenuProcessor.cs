@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using StateMachines.MainGUIStates.StartMenuStates;
 
 public class StartMenuProcessor : MonoBehaviour, IStateMachineOwner<StartMenuProcessor>
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using JoostenProductions;
 /// <summary>
 /// Holds the crest image and tooltip for one club cell.
 /// </summary>

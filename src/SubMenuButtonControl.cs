@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using StateMachines;
 using Object = UnityEngine.Object;
 using UnityEngine.UI;
-using Core;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.MainGame.DataStorage;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;

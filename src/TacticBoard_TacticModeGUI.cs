@@ -1,7 +1,6 @@
 using TMPro;
 using System.Collections.Generic;
 using UnityEngine;
-using VerySimpleMvcVesion;
 
 /// <summary>
 /// Tactics mode of the board: bench, substitutions, and the portrait, enemy and heat map display

@@ -1,4 +1,3 @@
-using GUIStatebasedViewSystem;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MatchEngineCore;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using JoostenProductions;
 
 /// <summary>
 /// One ticker row with a message title and its button.

@@ -1,4 +1,3 @@
-using JoostenProductions;
 using OdinSerializer;
 using StateMachines;
 using StateMachines.GameMenuStates.HomeStates;
@@ -6,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
-using PlayerRatingSpace;
 
 /// <summary>
 /// Keeps the ticker's inbox in step with the turn processor's update flag.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Leagues_V2;
 using UnityEngine;
 using UnityEngine.UI;
 

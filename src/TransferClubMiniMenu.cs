@@ -1,6 +1,5 @@
 using System;
 using TMPro;
-using DorlaRen.Extensions;
 using DorlaRen.UI.Animations;
 using DorlaRen.Utility;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System;
-using General;
-using ScriptableObjects;
 using StateMachines;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using General;
 using StateMachines;
 using StateMachines.GameMenuStates;
 using StateMachines.GameMenuStates.MatchDayStates;
-using StateMachines.PreMatchStates;
 using UnityEngine;
 using Utils;
 

@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Enums;
-using Enums.Portrait;
-using Data.Database;
 
 /// <summary>
 /// Squad Payer for U23 lineups.

@@ -1,4 +1,3 @@
-using torbeTia.Core;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

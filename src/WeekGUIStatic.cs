@@ -1,5 +1,4 @@
 using EventDefinitions;
-using Players;
 using StateMachines.GameMenuStates.MatchDayStates;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using Enums.Stadium;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using UnityEngine;

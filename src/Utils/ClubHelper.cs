@@ -3,8 +3,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using static ListOrderers.Kickers;
-using ListOrderers.Toolbox;
-using Format;
 
 namespace Utils
 {

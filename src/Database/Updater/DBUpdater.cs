@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using Database.Updater.Frontend;
-using Helper.Architecture;
 using Object = UnityEngine.Object;
 
 namespace Database.Updater

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using MELVIREN.Negotiations.ClubKicker;
 using MELVIREN.Negotiations.Kickers;
-using MELVIREN.Negotiations.Manager;
-using Core.Localization;
 using MyBox;
 using UnityEngine;
 using static MELVIREN.Negotiations.NegotiationData;

@@ -1,5 +1,3 @@
-using MELVIREN.Negotiations.MerchPartner;
-using Core.Localization;
 
 namespace MELVIREN.Negotiations
 {

@@ -1,5 +1,3 @@
-using MELVIREN.Negotiations.ClubSponsor;
-using Core.Localization;
 using UnityEngine;
 using static MELVIREN.Negotiations.NegotiationData;
 

@@ -4,8 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MELVIREN.Negotiations.Kickers;
-using Events;
-using Manager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

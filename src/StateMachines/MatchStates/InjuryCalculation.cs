@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Enums.Medicine;
-using FM.Healthsystem.Infections;
 using StateMachines.MatchViewStates;
 using UnityEngine;
 using UnityEngine.Serialization;

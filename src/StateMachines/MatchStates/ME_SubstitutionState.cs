@@ -3,7 +3,6 @@ using System.Linq;
 using Enums.LineUp;
 using Enums.Training;
 
-using MatchLogic;
 
 using StateMachines.MatchViewStates;
 

@@ -5,9 +5,7 @@ using static UnityEngine.Random;
 using Enums;
 using Random = UnityEngine.Random;
 using TMPro;
-using Runtime;
 using Enums.MatchEngine;
-using Runtime.Config.Probabilities;
 
 namespace StateMachines.MatchStates
 {

@@ -1,6 +1,5 @@
 using Enums.MatchEngine;
 using MatchData;
-using StateMachines.MatchEngineStates;
 using StateMachines.MatchViewStates;
 using System;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CoreSystem;
-using Enums.Bank;
 
 
 namespace StateMachines.GameMenuStates.StadiumStates

@@ -6,13 +6,6 @@ using System.Linq;
 using StateMachines;
 using StateMachines.MainGUIStates;
 using StateMachines.MainGUIStates.NewGameStates;
-using StateMachines.MainGUIStates.ManagerWizardStates;
-using StateMachines.MainGUIStates.ManagerSelectStates;
-using StateMachines.MainGUIStates.NewGameStates.CoCStates;
-using StateMachines.MainGUIStates.ManagerSelectStates.FavoriteStates;
-using StateMachines.MainGUIStates.ResumeGameStates;
-using StateMachines.MainGUIStates.MainSectorStates;
-using StateMachines.MainGUIStates.MainSectorStates.MainSubStates;
 
 namespace StateMachines.MainGUIStates.NewGameStates
 {

@@ -1,5 +1,4 @@
 using StateMachines.GameMenuStates.MatchDayStates.EndScreenStates;
-using StateMachines.SMUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using LegendMarkers;
 using LeaguesV2;
 
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Claims;
 using UnityEngine;
 using Utils;
 

@@ -1,4 +1,3 @@
-using Claims;
 using UnityEngine;
 
 namespace StateMachines.GameMenuStates.StatisticsStates.RecordsStates

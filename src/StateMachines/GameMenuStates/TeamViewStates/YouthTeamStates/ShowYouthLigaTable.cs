@@ -1,4 +1,3 @@
-using StateMachines.GameMenuStates.ScreenStates;
 using UnityEngine;
 
 namespace StateMachines.GameMenuStates.TeamViewStates.YouthTeamStates
