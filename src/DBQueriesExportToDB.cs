@@ -74,7 +74,6 @@ using UI.Overlays.Infobox;
 using MatchAdmin;
 using Win11system;
 using Core.Systems;
-using DG.Tweening;
 using UI.Windows;
 using DefinitionKeys;
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Unity.IO.Compression;
 using UnityEngine;
 using static FormationPositionsV2;
 using Debug = UnityEngine.Debug;

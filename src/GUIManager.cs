@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameObjectLibraries;
-using DG.Tweening;
 public class GUIManager : MonoBehaviour
 {
 

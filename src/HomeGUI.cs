@@ -1,4 +1,3 @@
-using Michsky.UI.Heat;
 using StateMachines;
 using System.Linq;
 using TMPro;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Data.CRController;
-using DG.Tweening;
 using Enums;
 using Enums.Tactics;
 using Events;
@@ -15,7 +14,6 @@ using UI.Match;
 using UI.Office;
 using UI.Transfermarket;
 using UI.Utils;
-using Unity.Mathematics;
 using UnityEngine;
 using Utils;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Animations.Helper;
 using General;
-using LightJson;
-using LitJson;
 using StateMachines;
 using StateMachines.GameMenuStates.Operations;
 using Tweaks;

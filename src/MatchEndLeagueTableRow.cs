@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LeaguesV2;
-using Unity.Profiling;
 
 /// <summary>
 /// One league table row with results, the recent streak, and a badge for the rank change since the

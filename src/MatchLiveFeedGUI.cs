@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using EnumsNET;
 using GUI.Scripts.CrossSceneDataCommunication;
 using StateMachines;
 using StateMachines.MatchViewStates;

@@ -1,6 +1,5 @@
 using Clubs;
 using Enums.MatchDay;
-using I2.Loc;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;

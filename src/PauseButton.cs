@@ -1,4 +1,4 @@
-using Chronos.Extras;
+using MatchViewStates = StateMachines.MatchViewStates;
 using StateMachines;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using System.Data;
-using JetBrains.Annotations;
 using Newtonsoft.Json;
 using UnityEngine;
 

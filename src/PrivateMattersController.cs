@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleSQL;
 using TMPro;
 using Newtonsoft.Json;
 using FuncModule.Core.Rennelor;
@@ -9,7 +8,6 @@ using UnityEngine.SceneManagement;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Networking;
-using JetBrains.Annotations;
 using UnityEngine.EventSystems;
 
 public class PrivateMattersController : MonoBehaviour

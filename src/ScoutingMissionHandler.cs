@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using I2.Loc;
 using UnityEngine;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using OdinSerializer;
 using StateMachines;
 using StateMachines.GameMenuStates.HomeStates;
 using UnityEngine;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine.EventSystems;
-using SpriteGlow;
 
 /// <summary>
 /// Popup for booking one training camp. The sliders edit a temporary settings object, and it is

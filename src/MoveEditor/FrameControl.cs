@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityExtensions;
-using System.Runtime.InteropServices.WindowsRuntime;
 using DorlaRen.UI.Animations;
 
 namespace MoveEditor

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MELVIREN.Negotiations.ClubKicker;
 using MELVIREN.Negotiations.Kickers;
-using MyBox;
 using UnityEngine;
 using static MELVIREN.Negotiations.NegotiationData;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MELVIREN.Negotiations.SmallSponsor;
-using MyBox;
 using UnityEngine;
 using static MELVIREN.Negotiations.NegotiationData;
 

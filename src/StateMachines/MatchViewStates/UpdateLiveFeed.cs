@@ -7,7 +7,6 @@ using System.Linq;
 using Enums.MatchEngine;
 using Enums.Tactics;
 using Enums.Users.Settings;
-using I2.Loc;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
