@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using CoreSystem;
-using CWLeagueTableView;
+using static CWLeagueTableView;
 using StadiumSpace;
 using Club.Data;
 using Club.Data.Tables;
@@ -9,7 +9,7 @@ using Clubs;
 using Utils;
 using System;
 using Enums.Club;
-using GameDesignData;
+using static GameDesignData;
 using Modding.DataExtensions;
 using System.Collections;
 using MoonSharp.Interpreter;

@@ -47,7 +47,7 @@ using MysteryBox.Rewards;
 using Screens.Nationality.Scirpts;
 using Screens.TrainingCamp;
 using Screens.Negotiation;
-using GameDesignData;
+using static GameDesignData;
 using Screens.TacticBoard;
 using UI.Ads.NewsTickerSystem;
 using Inventory;

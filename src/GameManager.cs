@@ -10,7 +10,7 @@ using StateMachines.GameMenuStates.HomeStates.Elements;
 using StadiumSpace;
 using static StadiumSpace.Stadium;
 using Career;
-using Injury;
+using static Injury;
 using Kicker_Informations;
 using UnityEngine.Video;
 using UnityEngine.UI.Extensions;

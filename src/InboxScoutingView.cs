@@ -7,7 +7,7 @@ using StateMachines.RosterStates;
 using CoreSystem;
 using StateMachines.GameMenuStates;
 using StateMachines.GameScreenStates;
-using LocalizationManager;
+using static LocalizationManager;
 using StateMachines.GameMenuStates.TransferStates;
 using Inbox;
 

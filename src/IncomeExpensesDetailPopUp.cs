@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using TMPro;
-using LocalizationManager;
+using static LocalizationManager;
 
 /// <summary>
 /// This class use the cash statement infos for showing the detail infos

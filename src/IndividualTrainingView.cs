@@ -12,7 +12,7 @@ using StateMachine.GameState;
 using MetricDataHelper;
 using Enums;
 using GameStateMangerSpace;
-using PortraitGenerator;
+using static PortraitGenerator;
 using ManagerNextDLL;
 
 /// <summary>

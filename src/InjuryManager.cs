@@ -4,7 +4,7 @@ using System.Linq;
 using Enums;
 using Enums.Medicine;
 using Enums.Training;
-using EventDefinitions;
+using static EventDefinitions;
 using Language.Name;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,8 +1,8 @@
 using AssetPackage;
-using GameDesignData;
+using static GameDesignData;
 using LeaguesV2;
 using Newtonsoft.Json;
-using RulesStore;
+using static RulesStore;
 using System;
 using System.Collections;
 using System.Collections.Generic;

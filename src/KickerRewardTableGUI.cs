@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Utils;
-using EventDefinitions;
+using static EventDefinitions;
 using TALSALIO.UnityHelpers;
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using MELVIREN.Negotiations;
 using MELVIREN.Negotiations.Kickers;
 using Enums.Negotiation.UI;
-using GameDesignData;
+using static GameDesignData;
 using GameDesignData.Negotiation;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameDesignData;
+using static GameDesignData;
 using GameManagement;
 using GeneralConstants;
 using KickerManagement;

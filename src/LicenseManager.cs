@@ -1,5 +1,5 @@
 using StadiumSpace;
-using StadiumSpace.Stadium;
+using static StadiumSpace.Stadium;
 using UnityEngine;
 
 public class LicenseManager

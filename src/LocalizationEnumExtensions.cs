@@ -2,7 +2,7 @@ using StadiumSpace;
 using static StadiumSpace.Stadium;
 using StateMachines.MatchViewStates;
 using static StateMachines.MatchViewStates.TrainerSpeechView;
-using TrainingIDSystem;
+using static TrainingIDSystem;
 using static Kicker;
 using static Clubs.Skills;
 

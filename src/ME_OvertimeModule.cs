@@ -1,5 +1,5 @@
 using Enums.MatchEngine;
-using StateMachines.MatchViewStates.UpdateLiveFeed;
+using static StateMachines.MatchViewStates.UpdateLiveFeed;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,11 +1,11 @@
-using GameDesignData;
+using static GameDesignData;
 using Kingdom;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using RulesStore;
+using static RulesStore;
 
 public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
 {

@@ -6,7 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using StrengthSystemExtension;
+using static StrengthSystemExtension;
 
 public class MyPageView : MonoBehaviour
 {

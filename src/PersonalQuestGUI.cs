@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using Career.Quest;
-using Kicker;
+using static Kicker;
 using ObserverSubject;
 using Observer;
 using StadiumSpace;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDesignData;
+using static GameDesignData;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using StadiumSpace;
-using StadiumSpace.Stadium;
+using static StadiumSpace.Stadium;
 
 /// <summary>
 /// Unity component holding the stadium and surroundings configuration. Every public getter passes

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ListOrderers.StaffOrderer;
+using static ListOrderers.StaffOrderer;
 using System;
 
 /// <summary>

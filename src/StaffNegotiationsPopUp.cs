@@ -6,7 +6,7 @@ using MELVIREN.Negotiations.StaffNegotiation;
 using Enums;
 using Enums.Negotiation.UI;
 using GamePlay;  
-using GameDesignData;
+using static GameDesignData;
 using GameDesignData.Negotiation;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Kicker;
+using static Kicker;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using Kicker;
+using static Kicker;
 using System.Collections.Generic;
 
 /// <summary>

@@ -7,7 +7,7 @@ using Inbox;
 using InGame;
 using InGame.MatchViewer;
 using Newtonsoft.Json;
-using StaffConfigs;
+using static StaffConfigs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

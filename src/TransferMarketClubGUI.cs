@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using GameDesignData;
+using static GameDesignData;
 using DataHandling;
 using MenuItems.SettingsChecks;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameDesignData;
+using static GameDesignData;
 using UnityEngine;
 
 public class TransferRequestSolver

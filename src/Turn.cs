@@ -1,7 +1,7 @@
 using System.Collections;
 using MELVIREN.Core;
 using MELVIREN.EventSystem.CalendarEvents;
-using GameDesignData;
+using static GameDesignData;
 using SM_GUI;
 using UnityEngine;
 using UpdatedSM;

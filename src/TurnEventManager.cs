@@ -6,7 +6,7 @@ using Competition;
 using Enums.Users.Settings;
 using GameEvents;
 using GameEvents.GameEventEnums;
-using GameDesignData;
+using static GameDesignData;
 using LeaguesV2;
 using LeaguesV2.CoppaItalia;
 using Runtime;

@@ -1,5 +1,5 @@
 using System;
-using EventDefinitions;
+using static EventDefinitions;
 using UnityEngine;
 
 /// <summary>

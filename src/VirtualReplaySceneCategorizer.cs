@@ -3,7 +3,7 @@ using NetReplay.XmlClasses.Incidents;
 using NetReplay.XmlClasses;
 using Enums.Tactics;
 using UnityEngine;
-using CMVirtualReplay;
+using static CMVirtualReplay;
 
 public static class VirtualReplaySceneCategorizer
 {

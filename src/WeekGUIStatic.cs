@@ -1,4 +1,4 @@
-using EventDefinitions;
+using static EventDefinitions;
 using StateMachines.GameMenuStates.MatchDayStates;
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-using Kicker;
+using static Kicker;
 using MoveEditor.UI.Navigation;
 using TMPro;
 using DorlaRen.UI.Animations;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Enums.Medicine;
 using Enums.Training;
-using GameDesignData;
+using static GameDesignData;
 using GameEvents.GameEventEnums;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DataModel;
-using EventDefinitions;
+using static EventDefinitions;
 using UnityEngine;
 using WeltaTro.Core;
 

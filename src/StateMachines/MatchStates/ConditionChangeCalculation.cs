@@ -1,4 +1,4 @@
-using MatchData;
+using static MatchData;
 using System;
 using System.Linq;
 using UnityEngine;

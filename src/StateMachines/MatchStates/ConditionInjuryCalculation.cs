@@ -1,6 +1,6 @@
 using Enums.MatchEngine;
 using Enums.Medicine;
-using MatchData;
+using static MatchData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using EventDefinitions;
+using static EventDefinitions;
 
 namespace StateMachines.MatchStates
 {

@@ -1,5 +1,5 @@
 using TrainingDefinitions;
-using EventDefinitions;
+using static EventDefinitions;
 using System;
 using StateMachines.MatchViewStates;
 using LeaguesV2;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using StateMachines.MatchViewStates.UpdateLiveFeed;
+using static StateMachines.MatchViewStates.UpdateLiveFeed;
 
 namespace StateMachines.MatchStates
 {

@@ -1,6 +1,6 @@
 using Manager;
 using System.Collections.Generic;
-using StateMachines.MatchViewStates.UpdateLiveFeed;
+using static StateMachines.MatchViewStates.UpdateLiveFeed;
 using UnityEngine;
 
 namespace StateMachines.MatchStates

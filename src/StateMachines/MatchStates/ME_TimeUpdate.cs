@@ -1,5 +1,5 @@
 using Enums.MatchEngine;
-using MatchData;
+using static MatchData;
 using StateMachines.MatchViewStates;
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-using EventDefinitions;
+using static EventDefinitions;
 using Enums.MatchEngine;
 using System.Collections;
 using TMPro;

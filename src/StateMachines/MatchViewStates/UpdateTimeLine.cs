@@ -2,7 +2,7 @@ using UnityEngine;
 using Enums.MatchEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
-using EventDefinitions;
+using static EventDefinitions;
 
 namespace StateMachines.MatchViewStates
 {
