@@ -8,7 +8,7 @@ using Enums.Negotiation;
 using Enums.Negotiation.Mood;
 using Enums.Negotiation.UI;
 using TMPro;
-using UI.Views;
+using StateMachines;
 using UnityEngine;
 using UnityEngine.UI;
 

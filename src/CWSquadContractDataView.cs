@@ -1,11 +1,9 @@
-using torbeTia.Core;
-using torbeTia.LocalizationSetup;
 using System.Collections.Generic;
 using System.Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static CoreSystem;
+using CoreSystem;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using StateMachines.GUI;
+using StateMachines;
 using System;
 
 public class CalendarEventQualificationEuClCup_DayOne : MonoBehaviour, ICalendarAnimation, ICalendarEventLinker

@@ -7,7 +7,6 @@ using Enums.Negotiation;
 using Enums.Negotiation.UI;
 using static Extensions;
 using static GameDesignData;
-using ScriptableObjects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using anstoss;
+using Career;
 
 /// <summary>
 /// Scene component that holds every design config as an inspector reference and hands each out

@@ -1,6 +1,5 @@
 using System.Collections;
-using SM_GUI;
-using UpdatedSM;
+using StateMachines;
 
 public class InitialTurn
 {

@@ -5,7 +5,6 @@ using MELVIREN.Negotiations;
 using MELVIREN.Negotiations.Kickers;
 using Enums.Negotiation.UI;
 using static GameDesignData;
-using GameDesignData.Negotiation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

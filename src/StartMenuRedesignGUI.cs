@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using StateMachines;
 using StateMachines.MainGUIStates;
-using StateMachines.NewGameStates;
+using MainGUIStates = StateMachines.MainGUIStates;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using MatchEngineCore;
+using StateMachines.GuiStates;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

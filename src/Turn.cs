@@ -1,10 +1,7 @@
 using System.Collections;
-using MELVIREN.Core;
-using MELVIREN.EventSystem.CalendarEvents;
 using static GameDesignData;
-using SM_GUI;
+using StateMachines;
 using UnityEngine;
-using UpdatedSM;
 
 public class Turn
 {

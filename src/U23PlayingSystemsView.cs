@@ -5,11 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using Enums.Kickers;
 using Enums.Tactics.PlayStyle;
-using Enums.MatchManager;
 using Utils;
-using Data.Database;
 using LeaguesV2;
 using Enums.Tactics;
 

@@ -1,10 +1,9 @@
-using MoveEditorSerializer;
+using static MoveEditor.MoveEditorSerializer;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using UnityExtensions;
 using DorlaRen.UI.Animations;
 
 namespace MoveEditor

@@ -1,4 +1,4 @@
-using MoveEditorSerializer;
+using static MoveEditor.MoveEditorSerializer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
@@ -6,11 +6,10 @@ using Enums;
 using UnityEngine.UI;
 using MoveEditor.UI.Navigation;
 using TMPro;
-using static Enums.Tactics.PlayStyle;
+using Enums.Tactics.PlayStyle;
 using System.IO;
 using System;
 using System.Collections;
-using Assets.Scripts.AssetBundles.Extensions;
 using Move = MoveEditor.UI.Navigation.Move;
 using TacticsMove = Enums.Tactics.Move;
 
@@ -439,7 +438,7 @@ namespace MoveEditor
 
         private void InitFormations(ID playstyle, int index)
         {
-            List<Assets.Scripts.Database.FormationID> formations = GUIManager.Instance.RefLib.FormationLibrary.GetComponent<FormationLibrary>().GetPlayStyleFormations(playstyle);
+            List<FormationID> formations = GUIManager.Instance.RefLib.FormationLibrary.GetComponent<FormationLibrary>().GetPlayStyleFormations(playstyle);
             var options = new List<TMP_Dropdown.OptionData>();
             foreach (var formation in formations)
             {

@@ -1,4 +1,3 @@
-using Manager;
 using System.Collections.Generic;
 using static StateMachines.MatchViewStates.UpdateLiveFeed;
 using UnityEngine;
