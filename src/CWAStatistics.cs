@@ -4,7 +4,6 @@ using LeaguesV2;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
-using static LeagueGUIProcessor;
 
 /// <summary>
 /// Shared base for the statistics tabs: country and league dropdowns, the current selection, and

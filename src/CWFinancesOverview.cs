@@ -6,8 +6,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static GraphScript;
-using static InteractiveTable;
-using static InteractiveTableRow;
 
 /// <summary>
 /// Finance overview screen: balance, credit figures, season wealth with forecast, an

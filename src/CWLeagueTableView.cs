@@ -3,7 +3,6 @@ using LeaguesV2;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static LeagueGUIProcessor;
 
 /// <summary>
 /// League table for a chosen matchday, round and home/away filter, with previous positions taken

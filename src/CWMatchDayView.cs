@@ -4,7 +4,6 @@ using LeaguesV2;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static LeagueGUIProcessor;
 
 /// <summary>
 /// Fixture list for one matchday with scores where played.

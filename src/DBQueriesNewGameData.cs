@@ -8,7 +8,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using UnityEngine;
-using static FormationPositionsV2;
 using Debug = UnityEngine.Debug;
 
 public class DBQueriesNewGameData

@@ -4,7 +4,6 @@ using System.Linq;
 using Competitions;
 using UnityEngine;
 
-using static CompetitionRelegationTimings;
 
 /// <summary>
 /// The relegation tie is played between a team from the higher and a team from the lower league.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using static StadiumSpace.Stadium;
-using static Utils.Assets;
 
 /// <summary>
 /// Maps each compass sector to its guard wall block and switches walls on or off by tier, trimming

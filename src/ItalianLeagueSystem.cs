@@ -2,7 +2,6 @@ using System;
 using Competitions;
 using UnityEngine;
 
-using static CompetitionRelegationTimings;
 
 /// <summary>
 /// Uses Italian-style relegation competitions for the second and third tiers.

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using static AdministrativeEntity;
 
 public class KickerTableFilter : MonoBehaviour
 {

@@ -8,7 +8,6 @@ using static GameManager;
 using static GUIUtilities;
 using static SettingsService;
 using static SMUtils;
-using Logger = Club_Utilities.Logger;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using StateMachine = Assets._Scripts.StateMachines.StateMachine<MerchTradeGUIProcessor>;
+using StateMachine = StateMachines.StateMachine<MerchTradeGUIProcessor>;
 
 /// <summary>
 /// State machine owner that exposes the trade view to states through GUIRef.

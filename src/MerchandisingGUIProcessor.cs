@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using StateMachine = Assets._Scripts.StateMachines.StateMachine<MerchandisingGUIProcessor>;
+using StateMachine = StateMachines.StateMachine<MerchandisingGUIProcessor>;
 
 /// <summary>
 /// Owner of the merchandising state machine; it holds the trade processor so a nested machine can

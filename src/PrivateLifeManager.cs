@@ -4,9 +4,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using System.IO;
 using static PrivateLifeManager;
-using static PrivateLifeEffectsManager;
 using UnityEngine.Events;
-using static PrivateLifeIsoManager;
 using Newtonsoft.Json;
 /// <summary>
 /// Static holder for the private-life asset list, the localization table and the player's monthly

@@ -3,9 +3,6 @@ using DorlaRen.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 
-using AgeStyle = CoreKickerData.AgeStyle;
-using static KickerCountryFlag;
-using static FootballClubColorManager;
 
 /// <summary>
 /// Player cell in the club transfer view; holds the display parts and colors the list fills in.

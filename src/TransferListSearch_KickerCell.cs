@@ -2,8 +2,6 @@ using DorlaRen.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-using FootballClubColor = FootballClubColorManager.FootballClubColors;
-using RetirementStyle = CoreKickerData.RetirementStyle;
 
 /// <summary>
 /// Player cell in the transfer list search; Index is the cell's slot in that list.

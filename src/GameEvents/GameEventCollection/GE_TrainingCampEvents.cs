@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Enums.Training;
 
 using static GameEvents.GameEventActionBuilder;
-using static GameEvents.GameEventManager;
-using static GameEvents.GameEventEnums;
-using static Enums.Sponsoring.SponsorManagerCore;
+using GameEvents.GameEventEnums;
 
 using Random = UnityEngine.Random;
 

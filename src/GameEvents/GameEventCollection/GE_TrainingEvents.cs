@@ -7,7 +7,6 @@ using Enums.Medicine;
 using GameEvents.GameEventEnums;
 
 using static Enums.Training.TrainingEnums;
-using static Enums.Finance.FinanceEnums;
 namespace GameEvents.GameEventCollection {
     public static class GE_TrainingEvents {
 

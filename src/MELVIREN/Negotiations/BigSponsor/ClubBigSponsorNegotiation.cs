@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using static FeedbackConfigsContainer;
 using System.Linq;
 
 namespace MELVIREN.Negotiations.BigSponsor
