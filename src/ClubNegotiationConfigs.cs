@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static Enums.Club;
+using Enums.Club;
 
 public class ClubNegotiationConfigs : MonoBehaviour
 {

@@ -21,7 +21,6 @@ using Random = System.Random;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using static PlayStyle;
 using Sponsors;
-using static Kicker.ContractStatus;
 using static LeaguesV2.ICompetitionBase;
 
 public class DBQueriesImportFromDB

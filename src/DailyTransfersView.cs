@@ -4,7 +4,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static ListOrderers;
+using ListOrderers;
 
 /// <summary>
 /// Inbox entry and popup showing the kickers transferred today, filtered by the dropdowns and

@@ -4,7 +4,7 @@ using StateMachines.MatchViewStates;
 using static StateMachines.MatchViewStates.TrainerSpeechView;
 using static TrainingIDSystem;
 using static Kicker;
-using static Clubs.Skills;
+using Clubs.Skills;
 
 /// <summary>
 /// Extension methods that turn game enums into lookup keys for translated text. Keys are written

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static Enums.Tactics;
+using Enums.Tactics;
 
 /// <summary>
 /// This class is responsible for setting up and checking the tactical settings for each club and change them when the User did alter his Settings during a match 

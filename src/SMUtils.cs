@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using static StateMachines;
+using StateMachines;
 
 /// <summary>
 /// Class is for helper stuff like IDs for the game

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using StateMachines;
-using static StateMachines.GameMenuStates;
+using StateMachines.GameMenuStates;
 
 /// <summary>
 /// Holds no fields, so one instance can serve any number of screens. Every call returns a new

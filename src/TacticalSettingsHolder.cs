@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Enums.MatchEngine;
 using Enums.Tactics;
-using static Enums.Tactics.PlayStyle;
+using Enums.Tactics.PlayStyle;
 
 /// <summary>
 /// Base of all tactical records. Name is a label for editors.

@@ -5,7 +5,6 @@ using DorlaRen.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DistributionSide = Kicker.DistributionSide;
 using static Kicker.NewPositions;
 
 // for transfer through search engine

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Newtonsoft.Json;
 using StateMachines.MatchViewStates;
-using static Inbox;
+using Inbox;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using GameDesignData.KickerAttributes;
 using StateMachines.MatchViewStates;
 
 using UnityEngine;

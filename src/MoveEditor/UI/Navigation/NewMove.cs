@@ -1,7 +1,7 @@
 using MoveEditor.UI.Navigation;
 using UnityEngine;
 using UnityEngine.UI;
-using static Enums.Tactics.Move;
+using Enums.Tactics.Move;
 
 namespace MoveEditor.UI.Navigation
 {
