@@ -12,6 +12,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using JiraIssueReport = Anstoss.BugReporting.Jira.JiraIssueReport;
+using MantisIssueReport = Anstoss.BugReporting.Mantis.MantisIssueReport;
 
 /// <summary>
 /// Form that files a bug report as an issue on a tracker, then attaches the newest screenshot and

@@ -3,6 +3,7 @@ using UnityEngine;
 using LeaguesV2;
 using StateMachines;
 using static CalculateTargetClubsForCup;
+using GameMenuStates = StateMachines.GameMenuStates;
 
 /// <summary>
 /// Lists one round's pairings for a cup. The round and cup type are remembered so that re-enabling

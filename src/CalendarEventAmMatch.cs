@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
+using StateMachines;
 
 /// <summary>
 /// Cup match widget for theAMCup. It shows both logos when both clubs of the user's pairing are

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using StateMachines;
 
 /// <summary>
 /// Cup match day widget. Clicking opens the cup statistics view through queued state switches.

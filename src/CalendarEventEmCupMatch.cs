@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using StateMachines;
 
 /// <summary>
 /// Cup match day widget. Clicking opens the cup statistics view through queued state switches.

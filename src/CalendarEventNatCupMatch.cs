@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using StateMachines;
 
 /// <summary>
 /// National cup match widget. It shows both logos when both clubs of the user's pairing are known.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DorlaRen.Math;
 using UnityEngine;
+using StateMachines;
 
 public class CompetitionSetupHelper
 {

@@ -2741,9 +2741,9 @@ public class DBQueriesImportFromDB
 				Quest instantiatedQuest = Activator.CreateInstance(type, true) as Quest;
 				if (instantiatedQuest != null && instantiatedQuest.Load(row, internalData))
 				{
-					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Quest.QuestContentTypes, List<Quest>> qDict))
+					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Career.Quest.QuestContentTypes, List<Quest>> qDict))
 					{
-						qDict = new Dictionary<Quest.QuestContentTypes, List<Quest>>();
+						qDict = new Dictionary<Career.Quest.QuestContentTypes, List<Quest>>();
 						internalData.Quests[teamId] = qDict;
 					}
 

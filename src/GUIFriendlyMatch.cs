@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using StateMachines;
 
 /// <summary>
 /// Popup for arranging a friendly on one calendar day. If that day already has a saved

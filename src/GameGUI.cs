@@ -12,6 +12,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
+using GameMenuStates = StateMachines.GameMenuStates;
+using EndScreenStates = StateMachines.GameMenuStates.MatchDayStates.EndScreenStates;
 
 public class GameGUI : MonoBehaviour
 {

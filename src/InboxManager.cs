@@ -6,6 +6,7 @@ using System.Collections;
 using CoreSystem;
 using Inbox;
 using static Inbox.InboxDataContainer;
+using StateMachines;
 
 // Part of GameManager
 

@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using StateMachines;
 
 public class InterestedClubsView : MonoBehaviour, IPopUp
 {

@@ -10,6 +10,7 @@ using StateMachines.GameMenuStates;
 using StateMachines.GameMenuStates.TeamviewMenuStates;
 using StateMachines.GameMenuStates.TeamViewStates.LineUpStates;
 using StateMachines.GameMenuStates.Office;
+using StateMachines;
 
 public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape
 {

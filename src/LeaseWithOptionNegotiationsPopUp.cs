@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Mood = Enums.Negotiation.Mood;
 
 /// <summary>
 /// A pop up for entering a contract negotiation with a lease with the option to buy

@@ -3,6 +3,7 @@ using UnityEngine;
 using Enums;
 using PlayingTechniques = Enums.Tactics.PlayingTechniques;
 using TeamCluster = Enums.MatchEngine.TeamCluster;
+using Tactics = Enums.Tactics;
 
 /// <summary>
 /// Works out a team's strength from nine position clusters (attack, midfield and defence, each

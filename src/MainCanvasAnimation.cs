@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections;
+using StateMachines;
 
 /// <summary>
 /// Slides and fades the main canvas, the game frame and sub-menus. SetPositions must run before any

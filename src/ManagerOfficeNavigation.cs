@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using StateMachines;
 
 /// <summary>
 /// Binds the office desk items to game sections, refreshes their localized tooltips on each enable,

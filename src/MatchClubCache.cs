@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Enums;
 using UnityEngine;
+using Tactics = Enums.Tactics;
 
 /// <summary>
 /// Per-match snapshot of one club: position clusters, bench, goalkeeper and every kicker used in

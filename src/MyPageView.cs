@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using static StrengthSystemExtension;
+using StateMachines;
 
 public class MyPageView : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using MainGUIStates = StateMachines.MainGUIStates;
 
 /// <summary>
 /// Shell of the new-game wizard: it connects to the NewGameProcessor state machine and keeps the

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using Utils;
 
 /// <summary>
 /// A single play style's tactic choices, its selected formation index and a lazily built line-up.

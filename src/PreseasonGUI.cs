@@ -4,6 +4,7 @@ using StateMachines;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using GameMenuStates = StateMachines.GameMenuStates;
 
 /// <summary>
 /// Pre-season screen that hides the main game view while it is open, hosts the borrowed content

@@ -8,6 +8,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using StateMachines;
 
 /// <summary>
 /// Controls sounds above certain threshold. Context-specific tracklists can exist. 

@@ -5,6 +5,7 @@ using System.Text;
 using Newtonsoft.Json;
 using static StadiumSpace.Stadium;
 using UnityEngine;
+using StadiumSpace;
 
 /// <summary>
 /// Plain data loaded from StaffConfigData.json by StaffConfigs.LoadJsonData. Field names must match

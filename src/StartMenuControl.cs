@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using MainGUIStates = StateMachines.MainGUIStates;
 
 /// <summary>
 /// Start menu controller: loads playable data, collects save games and starts or resumes a career.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using StateMachines;
 
 /// <summary>
 /// Builds all the state machines in Awake, picks them up in Start, and ticks the main menu machine

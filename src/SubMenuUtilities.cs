@@ -2,6 +2,16 @@ using System;
 using System.Collections.Generic;
 using StateMachines;
 using StateMachines.GameMenuStates;
+using HomeStates = StateMachines.GameMenuStates.HomeStates;
+using TeamViewStates = StateMachines.GameMenuStates.TeamViewStates;
+using TransferStates = StateMachines.GameMenuStates.TransferStates;
+using ClubStates = StateMachines.GameMenuStates.ClubStates;
+using StadiumStates = StateMachines.GameMenuStates.StadiumStates;
+using FinancesViewStates = StateMachines.GameMenuStates.FinancesViewStates;
+using CareerStates = StateMachines.GameMenuStates.CareerStates;
+using NationalTeamStates = StateMachines.GameMenuStates.NationalTeamStates;
+using StatisticsStates = StateMachines.GameMenuStates.StatisticsStates;
+using OptionMenuStates = StateMachines.GameMenuStates.OptionMenuStates;
 
 /// <summary>
 /// Holds no fields, so one instance can serve any number of screens. Every call returns a new

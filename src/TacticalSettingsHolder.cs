@@ -90,34 +90,34 @@ public class TacticalHoldingPositionObject : TacticalTeamClusterObject
 [Serializable]
 public class TacticalOffensiveOpponentHalfObject : TacticalTriggerObject
 {
-    public PlayStyle.OffensiveOpponentHalf ID;
+    public Enums.Tactics.PlayStyle.OffensiveOpponentHalf ID;
 }
 [Serializable]
 public class TacticalOffensiveOwnHalfObject : TacticalTriggerObject
 {
-    public PlayStyle.OffensiveOwnHalf ID;
+    public Enums.Tactics.PlayStyle.OffensiveOwnHalf ID;
 }
 [Serializable]
 public class TacticalAttackSidesObject : TacticalSettingsObject
 {
-    public PlayStyle.AttackSides ID;
+    public Enums.Tactics.PlayStyle.AttackSides ID;
     public int AttackSideClusterAdditionalWeighting;
 }
 [Serializable]
 public class TacticalOffensiveTurnUpObject : TacticalTurnUpObject
 {
-    public PlayStyle.OffensiveTurnUp ID;
+    public Enums.Tactics.PlayStyle.OffensiveTurnUp ID;
 
 }
 [Serializable]
 public class TacticalDefensiveTurnUpObject : TacticalTurnUpObject
 {
-    public PlayStyle.DefensiveTurnUp ID;
+    public Enums.Tactics.PlayStyle.DefensiveTurnUp ID;
 }
 [Serializable]
 public class TacticalDefensivePressing : TacticalTeamClusterObject
 {
-    public PlayStyle.DefensivePressing ID;
+    public Enums.Tactics.PlayStyle.DefensivePressing ID;
     public float PressingClusterAdditionalWeighting;
 }
 /// <summary>

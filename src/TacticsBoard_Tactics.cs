@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using StateMachines.GuiStates;
 
 /// <summary>
 /// Switches between tactic sub-panels and repositions players when the selected line up changes

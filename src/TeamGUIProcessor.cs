@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using StateMachines;
 
 /// <summary>
 /// Team screen processor, nested under the GameGUIProcessor machine, that owns the youth, training,

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Utils;
+using GameEventEnums = GameEvents.GameEventEnums;
 
 public class TrainingManager2 : UnityEngine.MonoBehaviour
 {

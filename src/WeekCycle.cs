@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Debug = UnityEngine.Debug;
+using StateMachines;
 
 public class WeekCycle : MonoBehaviour
 {

@@ -8,6 +8,7 @@ using UnityEngine.Serialization;
 using UnityEngine.UI;
 using TMPro;
 using Enums.Users.Settings;
+using StateMachines;
 
 /// <summary>
 /// Weekly overview screen. Awake registers this instance with GUIManager, and Start builds the GUI

@@ -2,6 +2,7 @@ using Enums.Negotiation.UI;
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
+using StateMachines;
 
 namespace MELVIREN.Negotiations.ClubNegotiation
 {
