@@ -11,19 +11,16 @@ using Kickers.Skills;
 using LeaguesV2;
 using Enums.Facilities.Stadium;
 using Enums.Training;
-using static TacticDefinitions;
 using Enums.Users.Settings;
 using LeaguesV2.Ruleset;
 using NationalCup;
 using StadiumSpace;
 using UnityEngine;
 using UrBase.Match;
-using static NationalCup.NatCup;
 using Random = System.Random;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using static PlayStyle;
 using Sponsors;
-using static Kicker.ContractStatus;
 using static LeaguesV2.ICompetitionBase;
 
 public class DBQueriesImportFromDB
@@ -2744,9 +2741,9 @@ public class DBQueriesImportFromDB
 				Quest instantiatedQuest = Activator.CreateInstance(type, true) as Quest;
 				if (instantiatedQuest != null && instantiatedQuest.Load(row, internalData))
 				{
-					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Quest.QuestContentTypes, List<Quest>> qDict))
+					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Career.Quest.QuestContentTypes, List<Quest>> qDict))
 					{
-						qDict = new Dictionary<Quest.QuestContentTypes, List<Quest>>();
+						qDict = new Dictionary<Career.Quest.QuestContentTypes, List<Quest>>();
 						internalData.Quests[teamId] = qDict;
 					}
 

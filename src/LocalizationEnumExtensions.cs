@@ -2,9 +2,9 @@ using StadiumSpace;
 using static StadiumSpace.Stadium;
 using StateMachines.MatchViewStates;
 using static StateMachines.MatchViewStates.TrainerSpeechView;
-using TrainingIDSystem;
+using static TrainingIDSystem;
 using static Kicker;
-using static Clubs.Skills;
+using Clubs.Skills;
 
 /// <summary>
 /// Extension methods that turn game enums into lookup keys for translated text. Keys are written

@@ -6,7 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using StrengthSystemExtension;
+using static StrengthSystemExtension;
+using StateMachines;
 
 public class MyPageView : MonoBehaviour
 {
