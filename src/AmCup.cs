@@ -155,4 +155,73 @@ public class AmCup : CompetitionBase
             CompetitionSetupHelper.ComputeMatchWeekAmCup(userClub, GetMatchManager(), this);
         }
     }
+
+    public override void OnSeasonLoad(CompetitionData compData)
+    {
+        Group = compData.SeasonalContenders[0][ID];
+        foreach (Club c in Group)
+            c.CurrentAMCup = this;
+        HasRankingBeenComputed = false;
+
+        foreach (ContestStatistics stat in Statistics)
+        {
+            stat.OnSeasonLoad(compData);
+        }
+
+        LatestStatistics.UpdateParticipants(Group);
+        LatestStatistics.CreateStandings(compData.SeasonalContenders[0][ID]);
+        SetScheduleLimit(ScheduleLimitOption.SingleKO);
+    }
+
+    /// <summary>
+    /// The calendar index of the last day that holds an amateur cup match; 0 when the calendar has
+    /// none.
+    /// </summary>
+    public override int GetLastMatchIndex()
+    {
+        IReadOnlyList<CalDate> dates = GameManager.Instance.Calendar.GetDates();
+        for (int i = dates.Count - 1; i > 0; i--)
+        {
+            if (dates[i].Event == EventDefinitions.Season.MatchAmCup)
+                return i;
+        }
+        return 0;
+    }
+
+    #region Databasestuff
+    public override bool Load(System.Data.DataRow dataRow, CoreData tempCoreData)
+    {
+        ID = Convert.ToInt32(dataRow["ID"]);
+        Name = dataRow["Name"].ToString();
+        object returnedMatchday = dataRow["Matchday"];
+        // A missing matchday or schedule limit falls back to 1.
+        CurrentMatchDayCount = returnedMatchday == DBNull.Value ? 1 : Convert.ToInt32(returnedMatchday);
+        object returnedScheduleLimit = dataRow["ScheduleLimit"];
+        ScheduleLimit = returnedScheduleLimit == DBNull.Value ? 1 : Convert.ToInt32(returnedScheduleLimit);
+        return true;
+    }
+
+    public override bool Load(System.Data.IDataReader reader, CoreData tempCoreData)
+    {
+        int idColumn = reader.GetOrdinal("ID");
+        int nameColumn = reader.GetOrdinal("Name");
+        ID = reader.GetInt32(idColumn);
+        Name = reader.IsDBNull(nameColumn) ? "" : reader.GetString(nameColumn);
+        return true;
+    }
+
+    /// <summary>
+    /// Parameter order must match the command's columns: ID, name, both match indices, matchday.
+    /// </summary>
+    public override void Save(System.Data.IDbCommand dbcmd, List<string> parameters)
+    {
+        DBBase.SetParameterValue(parameters[0], ID);
+        DBBase.SetParameterValue(parameters[1], Name);
+        DBBase.SetParameterValue(parameters[2], userMatchIndex);
+        DBBase.SetParameterValue(parameters[3], currentMatchIndex);
+        DBBase.SetParameterValue(parameters[4], CurrentMatchDayCount);
+
+        dbcmd.ExecuteNonQuery();
+    }
+    #endregion
 }

@@ -348,5 +348,7 @@ public abstract class CompetitionBase : ICompetitionBase, ISaveGame
 
     public abstract bool Load(DataRow dataRow, CoreData tempCoreData);
 
+    public abstract bool Load(IDataReader reader, CoreData tempCoreData);
+
     public abstract void Save(IDbCommand dbcmd, List<string> parameters);
 }

@@ -303,6 +303,14 @@ public class League : CompetitionBase, ILeague
         return clubMatches.ToArray();
     }
 
+    /// <summary>
+    /// The pairings of the given match day of the schedule; none for a day without pairings.
+    /// </summary>
+    public IEnumerable<IMatch> GetMatchesOnMatchDay(int matchDay)
+    {
+        return Schedule.PairingsPerDay.TryGetValue(matchDay, out List<IMatch> matches) ? matches : Enumerable.Empty<IMatch>();
+    }
+
     public IMatch GetMatchOnDay(Club competitor, ICalDate date)
     {
         var currentPairings = Schedule.GetAllPairings();

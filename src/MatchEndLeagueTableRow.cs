@@ -258,7 +258,7 @@ public class MatchEndLeagueTableRow : MonoBehaviour
         // of a fixture list.
         if (matchday > 0)
         {
-            List<IMatch> matches = club.CurrentLeague.GetMatchesOnMatchDay(matchday);
+            IEnumerable<IMatch> matches = club.CurrentLeague.GetMatchesOnMatchDay(matchday);
             foreach (IMatch match in matches)
             {
                 // The user's club and this club must both play, each on either side of the same

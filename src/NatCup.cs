@@ -125,7 +125,7 @@ public class NatCup : CompetitionBase
     /// </summary>
     public override void SetScheduleLimit(ScheduleLimitOption round)
     {
-        if(CountryID == (int)RulesStore.LeagueID.ItalianSerieA || CountryID == (int)RulesStore.LeagueID.SpanishPrimerDivision)
+        if(CountryID == (int)Country.NAME_ID.Italien || CountryID == (int)Country.NAME_ID.Spanien)
         {
             ScheduleLimit = 7;
         }
@@ -138,7 +138,7 @@ public class NatCup : CompetitionBase
     /// </summary>
     public override Dictionary<int, List<IMatch>> SetAllPairings(Dictionary<int, List<IMatch>> targetPairings)
     {
-        if (CountryID == (int)RulesStore.LeagueID.GermanBundesliga || CountryID == (int)RulesStore.LeagueID.ItalianSerieA || CountryID == (int)RulesStore.LeagueID.SpanishPrimerDivision)
+        if (CountryID == (int)Country.NAME_ID.Deutschland || CountryID == (int)Country.NAME_ID.Italien || CountryID == (int)Country.NAME_ID.Spanien)
         {
             return Ruleset.Scheduler.GetPairingsPerDay();
         }
@@ -169,6 +169,21 @@ public class NatCup : CompetitionBase
         return prevMatchDayWinners;
     }
 
+
+    /// <summary>
+    /// The calendar index of the last day that holds a national cup match; 0 when the calendar has
+    /// none.
+    /// </summary>
+    public override int GetLastMatchIndex()
+    {
+        IReadOnlyList<CalDate> dates = GameManager.Instance.Calendar.GetDates();
+        for (int i = dates.Count - 1; i > 0; i--)
+        {
+            if (dates[i].Event == EventDefinitions.Season.MatchNatCup)
+                return i;
+        }
+        return 0;
+    }
 
     #region Computation
     public override void ComputeMatchesForDay(ICalDate date)
@@ -207,11 +222,11 @@ public class NatCup : CompetitionBase
     {
         switch (CountryID)
         {
-            case (int)RulesStore.LeagueID.GermanBundesliga:
+            case (int)Country.NAME_ID.Deutschland:
                 return new LeaguesV2.DFB.DfbRuleset(this);
-            case (int)RulesStore.LeagueID.ItalianSerieA:
+            case (int)Country.NAME_ID.Italien:
                 return new LeaguesV2.CoppaItalia.CoppaItaliaRuleset(this);
-            case (int)RulesStore.LeagueID.SpanishPrimerDivision:
+            case (int)Country.NAME_ID.Spanien:
                 return new LeaguesV2.CopaDelRey.CopaDelReyRuleset(this);
             default:
                 return base.CreateRuleset();

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using RulesStore;
+using static RulesStore;
 
 namespace Competitions
 {

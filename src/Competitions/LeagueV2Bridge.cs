@@ -213,6 +213,14 @@ namespace Competitions
             return new Dictionary<int, List<IMatch>>();
         }
 
+        /// <summary>
+        ///     The club on the given place of the current ranking, counted from 1.
+        /// </summary>
+        public Club GetClub(int position)
+        {
+            return GetRankedClubs()[position - 1];
+        }
+
         public int GetCurrentMatchDayCount()
         {
             return CurrentMatchDayCount;
@@ -877,7 +885,7 @@ namespace Competitions
             try
             {
                 return League.FindScheduledMatchesForCompetitor(c1)
-                    .First(m => m.IsCompeting(c2) && c1.OwnsVenue(m.Venue.Resolve()));
+                    .First(m => m.IsPlaying(c2) && c1.OwnsVenue(m.Venue.Resolve()));
             }
             catch (Exception ex)
             {
@@ -912,7 +920,7 @@ namespace Competitions
                 if (success)
                 {
                     return relegation.FindScheduledMatchesForCompetitor(c1)
-                        .First(m => m.IsCompeting(c2) && c1.OwnsVenue(m.Venue.Resolve()));
+                        .First(m => m.IsPlaying(c2) && c1.OwnsVenue(m.Venue.Resolve()));
                 }
                 else
                 {

@@ -16,26 +16,56 @@ namespace LeaguesV2
         /// </summary>
         public ICompetitionBase RootLeague;
 
-        public abstract Dictionary<ILeague, List<IMatch>> RelegationMatches { get; }
-        public abstract Dictionary<ILeague, List<Club>> GetRelegationWinnersPerLeague();
+        /// <summary>
+        /// The relegation members are virtual: a competition without relegation, such as a cup,
+        /// keeps these bodies, which have no relegation matches and accept every result.
+        /// </summary>
+        public virtual Dictionary<ILeague, List<IMatch>> RelegationMatches => new Dictionary<ILeague, List<IMatch>>();
+        public virtual Dictionary<ILeague, List<Club>> GetRelegationWinnersPerLeague()
+        {
+            return new Dictionary<ILeague, List<Club>>();
+        }
 
         /// <summary>
         /// Given the result of a relegation match, figure out if it is valid (i.e. can be processed)  or if it is still undetermined.
         /// </summary>
         /// <param name="currentMatchData"></param>
         /// <returns></returns>
-        public abstract bool IsRelegationResultValid(MatchData currentMatchData);
+        public virtual bool IsRelegationResultValid(MatchData currentMatchData)
+        {
+            return true;
+        }
 
-        public abstract Dictionary<ILeague, List<Club>> GetRelegationLosersPerLeague();
+        public virtual Dictionary<ILeague, List<Club>> GetRelegationLosersPerLeague()
+        {
+            return new Dictionary<ILeague, List<Club>>();
+        }
       
-         public abstract void UpdateRelegationMatches();
+         public virtual void UpdateRelegationMatches()
+         {
+         }
 
         /// <summary>
-        /// Applies the changes.
+        /// Applies the changes: a club that changes leagues leaves the group of its current league
+        /// and joins the group of its next one, which becomes its current league.
         /// </summary>
-        public abstract void ApplyChanges(List<ClubChange> Changes);
+        public virtual void ApplyChanges(List<ClubChange> Changes)
+        {
+            foreach (ClubChange change in Changes)
+            {
+                if (change.HasChangedLeagues)
+                {
+                    change.CurrentLeague.Group.Remove(change.Club);
+                    change.NextLeague.Group.Add(change.Club);
+                    change.Club.CurrentLeague = change.NextLeague as ILeague;
+                }
+            }
+        }
 
-        protected abstract List<ClubChange> DoCalculateChanges(List<Match> relegationMatches);
+        protected virtual List<ClubChange> DoCalculateChanges(List<Match> relegationMatches)
+        {
+            return new List<ClubChange>();
+        }
 
         public CompetitionFinalizerBase(ICompetitionBase rootLeague)
         {

@@ -12,7 +12,14 @@ namespace LeaguesV2
     public abstract class CompetitionSchedulerBase
     {
         public abstract Dictionary<int, List<IMatch>> GetPairingsPerDay();
-        public abstract List<int> GetRelegationMatchDayIndices();
+        /// <summary>
+        /// The match-day indices of the relegation ties; null for a competition without relegation
+        /// days, such as a cup.
+        /// </summary>
+        public virtual List<int> GetRelegationMatchDayIndices()
+        {
+            return null;
+        }
 
         /// <summary>
         /// Circle-method rotation: index 0 stays fixed and the club at index 1 moves to the end.
