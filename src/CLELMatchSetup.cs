@@ -76,7 +76,7 @@ public class CLELMatchSetup
         // club was actually chosen.
         if (winner.Key != null)
         {
-            clel.IncrementProgression(DrawList, bye: true);
+            clel.IncrementProgression(winner, Win: true);
             // Removing the bye club makes the count even again, so it can be split into equal pots
             // and paired without leftovers.
             StageList.Remove(winner);
@@ -112,10 +112,10 @@ public class CLELMatchSetup
         // Pots are stored for the league of the first contender only, so the list must not be
         // empty and must hold a single stage.
         if (Contenders[0].Value == Uefa.Progression.CL_GroupStage)
-            clel.SetPots(newPots, cLeague: true);
+            clel.SetPots(newPots, CL: true);
 
         if (Contenders[0].Value == Uefa.Progression.EL_GroupStage)
-            clel.SetPots(newPots, cLeague: false);
+            clel.SetPots(newPots, CL: false);
 
 
         return newPots;

@@ -71,7 +71,7 @@ public class SeasonOverviewTable : MonoBehaviour
         _seletecSeasonID = selectedseasonID;
 
         //Get Current Season History (Current or Previous Season)
-        SeasonHistoryData selectedSeason = GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID];
+        SeasonHistoryEntry selectedSeason = GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID];
 
         PreviousSeasonHeaderTxt.text = SettingsService.GetLocalizedText("PreviousSeason", LocalizationManager.Category.Words) + " " +
             (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear - 1).ToString() + "/" + GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear.ToString();
