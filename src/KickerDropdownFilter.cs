@@ -180,12 +180,12 @@ public class KickerDropdownFilter
 
     public bool CheckLeagueFilter(Kicker kicker)
     {
-        // LeagueID.NONE means every league passes.
+        // ForeignLeague, the default of the field, means every league passes.
         if (kicker.CurrentClub.CurrentLeague.Type == leagueID)
         {
             return true;
         }
-        else if (leagueID == RulesStore.LeagueID.NONE)
+        else if (leagueID == RulesStore.LeagueID.ForeignLeague)
         {
             return true;
         }

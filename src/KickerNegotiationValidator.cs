@@ -71,7 +71,7 @@ public class KickerNegotiationValidator
         // Validate if the kicker's league is stronger than current league of user Club
         RulesStore.LeagueID userClubLeague = kickerClub.CurrentLeague.Type;
         // A league ID of 0 would index -1 here, so the club must be in league 1 or lower.
-        if (userClubLeague < RulesStore.LeagueID.Professional4 && kicker.Strength < minLeagueStrengths[(int)userClubLeague - 1])
+        if (userClubLeague < RulesStore.LeagueID.FourthLeague && kicker.Strength < minLeagueStrengths[(int)userClubLeague - 1])
         {
             validationText += SettingsService.GetLocalizedText("Negotiations_Kicker_Validation_LowerLeague", LocalizationManager.Category.Phrases);
             return validationResult = false;
@@ -131,13 +131,13 @@ public class KickerNegotiationValidator
         Club club = GameManager.Instance.GetClubOfCurrentUser();
         // Validate if the kicker's league is stronger than current league of user Club
         RulesStore.LeagueID userClubLeague = club.CurrentLeague.Type;
-        if (userClubLeague < RulesStore.LeagueID.Professional4 && kicker.Strength < minLeagueStrengths[(int)userClubLeague - 1])
+        if (userClubLeague < RulesStore.LeagueID.FourthLeague && kicker.Strength < minLeagueStrengths[(int)userClubLeague - 1])
         {
             return TransferKickerAI.Reason.LeagueStronger;
         }
 
         // Validate if the kicker's league is weaker than current league of user Club
-        if (userClubLeague > RulesStore.LeagueID.Professional1 && kicker.Strength > maxLeagueStrengths[(int)userClubLeague - 2])
+        if (userClubLeague > RulesStore.LeagueID.FirstLeague && kicker.Strength > maxLeagueStrengths[(int)userClubLeague - 2])
         {
             return TransferKickerAI.Reason.LeagueWeaker;
         }

@@ -185,7 +185,7 @@ public class KickerRewardTableGUI : MonoBehaviour
                         matchDate = cm.GetCalDateOfMatchDayIndex(kickerMatchStats.MatchDayIndex,
                             EventDefinitions.Season.MatchLeague);
                     }
-                    else if (competionIndex == (int)RulesStore.LeagueID.NatCup)
+                    else if (competionIndex == (int)RulesStore.LeagueID.NationalCup)
                     {
                         matchDate = cm.GetCalDateOfMatchDayIndex(kickerMatchStats.MatchDayIndex,
                             EventDefinitions.Season.MatchNatCup);
@@ -241,12 +241,12 @@ public class KickerRewardTableGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// League IDs up to and including SpecialNational count as league competitions, so this depends
+    /// League IDs up to and including EighthLeague count as league competitions, so this depends
     /// on the enum order.
     /// </summary>
     private bool IsLeague(RulesStore.LeagueID id)
     {
-        if (id <= RulesStore.LeagueID.SpecialNational)
+        if (id <= RulesStore.LeagueID.EighthLeague)
         {
             return true;
         }

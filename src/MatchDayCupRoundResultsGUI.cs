@@ -274,7 +274,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
     private void InitCupType(Club club)
     {
         // A club without a national cup is treated as playing the amateur cup.
-        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AMCup : CalculateTargetClubsForCup.ECupType.NatCup;
+        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AM : CalculateTargetClubsForCup.ECupType.Nat;
     }
 
     ///<summary>Erstellt den Fenstertitel: Amateurcup, Deutschland: Results: Quarterfinals.</summary>

@@ -419,9 +419,9 @@ public class ScoutingMissionFilterPopUp : MonoBehaviour, IPopUp, IPopupCloseByEs
 		{
 			int subtract = 0;
 
-			// When the country's first league is National, the dropdown index sits one above the
+			// When the country's first league is ForeignLeague, the dropdown index sits one above the
 			// LeagueID value, so 1 is subtracted; with FirstLeague first they match.
-			if (country.leagues[0].GetLeagueID() == RulesStore.LeagueID.National)
+			if (country.leagues[0].GetLeagueID() == RulesStore.LeagueID.ForeignLeague)
 			{
 				subtract = -1;
 			}

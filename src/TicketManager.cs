@@ -148,7 +148,7 @@ public class TicketManager : MonoBehaviour
                     TicketDataHolder.AddIncomeToTotalIncomeList(todaysTicketIncome);
                 }
 
-                else if(stats.LeagueID == RulesStore.LeagueID.Friendly)
+                else if(stats.LeagueID == RulesStore.LeagueID.ForeignLeague)
                 {
                     TicketDataHolder.AddFriendlyMatchIncomeToIncomeList(todaysTicketIncome);
                 }

@@ -20,15 +20,15 @@ namespace Competitions
         {
             // Only the first, second and third leagues go through the newer bridge; every other
             // type is loaded the older way.
-            if (IsUsingNewSystem((LeagueID)Convert.ToInt32(dataRow["Type"])))
+            if (IsUsingNewSystem((RulesStore.LeagueID)Convert.ToInt32(dataRow["Type"])))
                 return LoadNewLeague(dataRow);
 
             return LoadOldLeague(dataRow, tempCoreData);
         }
 
-        static bool IsUsingNewSystem(LeagueID type)
+        static bool IsUsingNewSystem(RulesStore.LeagueID type)
         {
-            return type == LeagueID.FirstLeague || type == LeagueID.SecondLeague || type == LeagueID.ThirdLeague;
+            return type == RulesStore.LeagueID.FirstLeague || type == RulesStore.LeagueID.SecondLeague || type == RulesStore.LeagueID.ThirdLeague;
         }
 
         static LeaguesV2.ILeague LoadNewLeague(DataRow dataRow)
@@ -36,7 +36,7 @@ namespace Competitions
             int id = Convert.ToInt32(dataRow["ID"]);
             string name = dataRow["Name"].ToString();
             int country = Convert.ToInt32(dataRow["countryIDFMZocker"]);
-            var type = (LeagueID)Convert.ToInt32(dataRow["Type"]);
+            var type = (RulesStore.LeagueID)Convert.ToInt32(dataRow["Type"]);
             int seed = Convert.ToInt32(dataRow["Seed"]);
             // A stored seed of zero counts as "no seed yet", and a fresh random one is drawn. This
             // also means zero can never be kept as a real seed.

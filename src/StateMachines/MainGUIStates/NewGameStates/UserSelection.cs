@@ -275,8 +275,8 @@ namespace StateMachines.MainGUIStates.NewGameStates
             List<Club> playableClubs = new List<Club>();
 
             var lastPlayableLeague = SettingsService.Instance.IsThirdLeagueDeactivated 
-                ? RulesStore.LeagueID.Second
-                :RulesStore.LeagueID.Third;
+                ? RulesStore.LeagueID.SecondLeague
+                :RulesStore.LeagueID.ThirdLeague;
 
 
 
@@ -286,7 +286,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 // countries times clubs.
                 foreach (Club c in StartMenuControl.Instance.Data.selectableClubs.Values)
                 {
-                    if (c.NationID == pc.ID && c.CurrentLeague.Type <= lastPlayableLeague && c.CurrentLeague.Type != RulesStore.LeagueID.NonProfessional)
+                    if (c.NationID == pc.ID && c.CurrentLeague.Type <= lastPlayableLeague && c.CurrentLeague.Type != RulesStore.LeagueID.ForeignLeague)
                     {
                         playableClubs.Add(c);
                     }
