@@ -201,15 +201,6 @@ public class AmCup : CompetitionBase
         return true;
     }
 
-    public override bool Load(System.Data.IDataReader reader, CoreData tempCoreData)
-    {
-        int idColumn = reader.GetOrdinal("ID");
-        int nameColumn = reader.GetOrdinal("Name");
-        ID = reader.GetInt32(idColumn);
-        Name = reader.IsDBNull(nameColumn) ? "" : reader.GetString(nameColumn);
-        return true;
-    }
-
     /// <summary>
     /// Parameter order must match the command's columns: ID, name, both match indices, matchday.
     /// </summary>

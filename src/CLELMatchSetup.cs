@@ -382,7 +382,7 @@ public class CLELMatchSetup
                 MatchData stats = GameManager.Instance.MatchMgr.ComputeMatch(
                     pair.Value,
                     0,
-                    playoff: true,
+                    trackable: true,
                     RulesStore.LeagueID.ChampionsLeague,
                     null,
                     false);
@@ -421,7 +421,7 @@ public class CLELMatchSetup
             MatchData stats = GameManager.Instance.MatchMgr.ComputeMatch(
                     pair.Value,
                     0,
-                    playoff: true,
+                    trackable: true,
                     RulesStore.LeagueID.ChampionsLeague,
                     null,
                     false);

@@ -348,7 +348,13 @@ public abstract class CompetitionBase : ICompetitionBase, ISaveGame
 
     public abstract bool Load(DataRow dataRow, CoreData tempCoreData);
 
-    public abstract bool Load(IDataReader reader, CoreData tempCoreData);
+    /// <summary>
+    /// Default body, so competitions that don't read from a data reader report failure.
+    /// </summary>
+    public virtual bool Load(IDataReader reader, CoreData tempCoreData)
+    {
+        return false;
+    }
 
     public abstract void Save(IDbCommand dbcmd, List<string> parameters);
 }

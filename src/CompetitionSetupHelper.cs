@@ -88,7 +88,7 @@ public class CompetitionSetupHelper
             // recorded or returned by this method.
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league);
             }
             else
             {
@@ -115,7 +115,7 @@ public class CompetitionSetupHelper
 
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league);
             }
             else
             {

@@ -44,7 +44,7 @@ public class UefaPoints : IComparable<UefaPoints>
     /// </summary>
     /// <param name="X"></param>
     /// <returns></returns>
-    public decimal GetPointsOfSeason(SeasonOffset X)
+    public decimal GetPointsOfSeason(SeasonOffset X = SeasonOffset.Zero)
     {
         switch (X)
         {
