@@ -89,7 +89,7 @@ public class CompetitionSetupHelper
             // recorded or returned by this method.
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league);
             }
             else
             {
@@ -116,7 +116,7 @@ public class CompetitionSetupHelper
 
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league);
             }
             else
             {
