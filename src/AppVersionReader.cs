@@ -38,7 +38,7 @@ public static class AppVersionReader {
         DBBase.dbcmd = _cmd;
         
         
-        using DataTable result = DBBase.Fill((DBBase.dbconn as System.Data.Common.DbConnection)!,
+        using System.Data.DataTable result = DBBase.Fill((DBBase.dbconn as System.Data.Common.DbConnection)!,
                                     "SELECT MajorVersion, MinorVersion, RevisionNumber, BuildNumber FROM savegamesnippet;", null);
 
         // Only the first row is read. An empty table throws here, and a NULL column makes

@@ -30,7 +30,7 @@ public class CreditLimitSettings : ISaveGame
     /// Appends one percentage per row in table order and never clears the list, so calling it twice
     /// duplicates the entries.
     /// </summary>
-    public bool Load(DataTable dataTable, CoreData tempCoreData)
+    public bool Load(System.Data.DataTable dataTable, CoreData tempCoreData)
     {
         foreach (DataRow dataRow in dataTable.Rows)
         {

@@ -298,7 +298,7 @@ public static class DBBase
     /// <param name="connection">Database connection.</param>
     /// <param name="query">SQL query for the Command.</param>
     /// <param name="parameters">Overloaded. Needed if the SQL query is parameterized.</param>
-    public static DataTable Fill(DbConnection connection, string query, IReadOnlyCollection<DbParameter> parameters)
+    public static System.Data.DataTable Fill(DbConnection connection, string query, IReadOnlyCollection<DbParameter> parameters = null)
     {
         // The provider factory is taken from the connection, so the command and adapter match its
         // driver, here SQLite.
@@ -356,7 +356,7 @@ public static class DBBase
                 {
                     dataAdapter.SelectCommand = sqlCommand;
                     //Datatable for view with the Entities to show
-                    DataTable table = new DataTable(ExtractTableNameFromQuery(query));
+                    System.Data.DataTable table = new System.Data.DataTable(ExtractTableNameFromQuery(query));
                     // Fill the dataset
                     dataAdapter.Fill(table);
 
@@ -374,7 +374,7 @@ public static class DBBase
             }
         }
 
-        return new DataTable();
+        return new System.Data.DataTable();
     }
     #endregion
 }

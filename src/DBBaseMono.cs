@@ -118,7 +118,7 @@ public class DBBaseMono : IDBBase
 
 	public void PrepareParameter(string parameterName, object parameterValue)
 	{
-		parameters.Add(item: new SqliteParameter(parameterName: parameterName, parameterValue: parameterValue));
+		parameters.Add(item: new SqliteParameter(parameterName: parameterName, value: parameterValue));
 
 	}
 
@@ -297,7 +297,7 @@ public class DBBaseMono : IDBBase
 	{
 		string dbVersionn = baseConnectionString;
 
-		if (databaseType.Equals(value: DBType.dbBase))
+		if (databaseType.Equals(obj: DBType.dbBase))
 		{
 			if (!File.Exists(path: dBBasicPath))
 			{
@@ -306,7 +306,7 @@ public class DBBaseMono : IDBBase
 			dbVersionn = baseConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbSaveGame))
+		if (databaseType.Equals(obj: DBType.dbSaveGame))
 		{
 			if (!File.Exists(path: dBSavePath))
 			{
@@ -315,7 +315,7 @@ public class DBBaseMono : IDBBase
 			dbVersionn = saveConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbUse))
+		if (databaseType.Equals(obj: DBType.dbUse))
 		{
 			if (!File.Exists(path: dBUsePath))
 			{
@@ -324,7 +324,7 @@ public class DBBaseMono : IDBBase
 			dbVersionn = useConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbBackup))
+		if (databaseType.Equals(obj: DBType.dbBackup))
 		{
 			if (!File.Exists(path: dBBackupPath))
 			{
@@ -333,7 +333,7 @@ public class DBBaseMono : IDBBase
 			dbVersionn = backupConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbTempUpdate))
+		if (databaseType.Equals(obj: DBType.dbTempUpdate))
 		{
 			if (!File.Exists(path: dBTempUpdatePath))
 			{

@@ -136,7 +136,7 @@ public class DBBaseSystem : IDBBase
 
 	public void PrepareParameter(string parameterName, object parameterValue)
 	{
-		parameters.Add(item: new SQLiteParameter(parameterName: parameterName, parameterValue: parameterValue));
+		parameters.Add(item: new SQLiteParameter(parameterName: parameterName, value: parameterValue));
 	}
 
 	public void AddPreparedParametersToDbcmd()
@@ -300,7 +300,7 @@ public class DBBaseSystem : IDBBase
 	{
 		string dbVersionn = baseConnectionString;
 
-		if (databaseType.Equals(value: DBType.dbBase))
+		if (databaseType.Equals(obj: DBType.dbBase))
 		{
 			if (!File.Exists(path: dBBasicPath))
 			{
@@ -309,7 +309,7 @@ public class DBBaseSystem : IDBBase
 			dbVersionn = baseConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbSaveGame))
+		if (databaseType.Equals(obj: DBType.dbSaveGame))
 		{
 			if (!File.Exists(path: dBSavePath))
 			{
@@ -318,7 +318,7 @@ public class DBBaseSystem : IDBBase
 			dbVersionn = saveConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbUse))
+		if (databaseType.Equals(obj: DBType.dbUse))
 		{
 			if (!File.Exists(path: dBUsePath))
 			{
@@ -327,7 +327,7 @@ public class DBBaseSystem : IDBBase
 			dbVersionn = useConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbBackup))
+		if (databaseType.Equals(obj: DBType.dbBackup))
 		{
 			if (!File.Exists(path: dBBackupPath))
 			{
@@ -336,7 +336,7 @@ public class DBBaseSystem : IDBBase
 			dbVersionn = backupConnectionString;
 		}
 
-		if (databaseType.Equals(value: DBType.dbTempUpdate))
+		if (databaseType.Equals(obj: DBType.dbTempUpdate))
 		{
 			if (!File.Exists(path: dBTempUpdatePath))
 			{

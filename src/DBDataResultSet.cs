@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class DBDataResultSet {
 
-    public DataTable ResultTable { get; set; }
+    public System.Data.DataTable ResultTable { get; set; }
     public Type ResultType { get; private set; }
 
     private DBDataResultSet() {

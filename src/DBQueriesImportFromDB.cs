@@ -376,7 +376,7 @@ public class DBQueriesImportFromDB
     private void GetEternalTableData()
     {
         // Rows with a negative club id are excluded, and ranks are read in ascending order.
-        using (DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM eternalTable WHERE clubID > -1 ORDER BY rank ASC;"))
+        using (System.Data.DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM eternalTable WHERE clubID > -1 ORDER BY rank ASC;"))
         {
             foreach (DataRow row in root.Rows)
             {
@@ -399,7 +399,7 @@ public class DBQueriesImportFromDB
 
     private void GetCreditLimitRules()
     {
-        using (DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM creditLimitRules LIMIT 1;"))
+        using (System.Data.DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM creditLimitRules LIMIT 1;"))
         {
             CreditLimitSettings loadHelper = new CreditLimitSettings();
 
@@ -407,7 +407,7 @@ public class DBQueriesImportFromDB
             // restrictions are applied only if the base row loads.
             if (loadHelper.Load(root.Rows[0], internalData))
             {
-                using (DataTable leagueRestrictions = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM creditLimitRulesLeagueRestrictions;"))
+                using (System.Data.DataTable leagueRestrictions = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM creditLimitRulesLeagueRestrictions;"))
                 {
                     loadHelper.Load(leagueRestrictions, internalData);
                     internalData.CreditLimitSettings = loadHelper;
@@ -419,7 +419,7 @@ public class DBQueriesImportFromDB
 
     private void GetPrivateLifeAssets()
     {
-        using (DataTable myTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM PrivateAssetBlueprint;"))
+        using (System.Data.DataTable myTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM PrivateAssetBlueprint;"))
         {
             foreach (DataRow row in myTable.Rows)
             {
@@ -433,7 +433,7 @@ public class DBQueriesImportFromDB
 
     private void GetKickerAttributes()
     {
-        using (DataTable config = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerAttributesConfig LIMIT 1;"))
+        using (System.Data.DataTable config = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerAttributesConfig LIMIT 1;"))
         {
 			GameDesignData.KickerAttributes.Config.MarketworthBoundaries = new int[config.Rows.Count];
 			DataRow configRow = config.Rows[0];
@@ -446,7 +446,7 @@ public class DBQueriesImportFromDB
 			GameDesignData.KickerAttributes.Config.SkillTrainFlawReductionModifier = (float)Convert.ToDecimal(configRow["SkillTrainFlawReductionModifier"]);
 		}
 
-		using (DataTable boundaryValues = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerAttributeBoundaries;"))
+		using (System.Data.DataTable boundaryValues = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerAttributeBoundaries;"))
         {
 			foreach (DataRow boundaryRow in boundaryValues.Rows)
 			{
@@ -506,7 +506,7 @@ public class DBQueriesImportFromDB
 			}
 		}
 
-        using (DataTable MeritLossLevels = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerMeritLossLevels;"))
+        using (System.Data.DataTable MeritLossLevels = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerMeritLossLevels;"))
         {
 			// The order of merit loss levels follows the table row order.
 			GameDesignData.KickerAttributes.Config.MeritLossLevels = new KickerAttributesConfig.MeritLoss[MeritLossLevels.Rows.Count];
@@ -520,7 +520,7 @@ public class DBQueriesImportFromDB
 				index++;
 			}
 		}
-        using (DataTable MarketWorthTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerMarktetWorthBoundaries;"))
+        using (System.Data.DataTable MarketWorthTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM kickerMarktetWorthBoundaries;"))
         {
             // The array is sized by the row count, and values are kept in row order.
             GameDesignData.KickerAttributes.Config.MarketworthBoundaries = new int[MarketWorthTable.Rows.Count];
@@ -538,7 +538,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchCoach = new Stopwatch();
 		stopWatchCoach.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coaches;" ))
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coaches;" ))
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -560,7 +560,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchCoach = new Stopwatch();
 		stopWatchCoach.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coachContracts LIMIT 1;" ))
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coachContracts LIMIT 1;" ))
 		{
 			var loadHelper = new CoachContract();
 			// This requires one contract row.
@@ -578,7 +578,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchUserCoach = new Stopwatch();
 		stopWatchUserCoach.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coachUser LIMIT 1;" ))
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM coachUser LIMIT 1;" ))
 		{
 			var loadHelper = new Coach();
 			// This requires one user coach row.
@@ -598,7 +598,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchUser = new Stopwatch();
 		stopWatchUser.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM users;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM users;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -963,7 +963,7 @@ public class DBQueriesImportFromDB
         Stopwatch stopWatchStadium = new Stopwatch();
         stopWatchStadium.Start();
         var count = 0;
-        using ( DataTable stadiumData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM stadiums;"))
+        using ( System.Data.DataTable stadiumData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM stadiums;"))
         {
             foreach (DataRow stadiumRow in stadiumData.Rows)
             {
@@ -988,7 +988,7 @@ public class DBQueriesImportFromDB
     {
         Stopwatch stopWatchStadiumUpgrades = new Stopwatch();
         stopWatchStadiumUpgrades.Start();
-        using (DataTable stadiumUpgradeTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM stadiumUpgrades;"))
+        using (System.Data.DataTable stadiumUpgradeTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM stadiumUpgrades;"))
         {
             foreach (DataRow stadiumUpgradeRow in stadiumUpgradeTable.Rows)
             {
@@ -1064,7 +1064,7 @@ public class DBQueriesImportFromDB
     {
         Stopwatch stopWatchUpgradable = new Stopwatch();
         stopWatchUpgradable.Start();
-        using (DataTable upgradableData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM upgradables;"))
+        using (System.Data.DataTable upgradableData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM upgradables;"))
         {
             foreach (DataRow upgradableRow in upgradableData.Rows)
             {
@@ -1142,7 +1142,7 @@ public class DBQueriesImportFromDB
     {
         Stopwatch stopWatchUpgradable = new Stopwatch();
         stopWatchUpgradable.Start();
-        using (DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM initialSeasonData LIMIT 1"))
+        using (System.Data.DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM initialSeasonData LIMIT 1"))
         {
             var loadHelper = new SeasonData();
             // This requires one row. An empty table makes Rows[0] throw.
@@ -1162,7 +1162,7 @@ public class DBQueriesImportFromDB
         Stopwatch stopWatch = new Stopwatch();
         stopWatch.Start();
         // Countries without an FMZocker id are not loaded.
-        using (DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM countries WHERE FMZockerID IS NOT NULL"))
+        using (System.Data.DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM countries WHERE FMZockerID IS NOT NULL"))
         {
             foreach (DataRow row in modelData.Rows)
             {
@@ -1183,7 +1183,7 @@ public class DBQueriesImportFromDB
     {
         Stopwatch stopWatch = new Stopwatch();
         stopWatch.Start();
-        using (DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM countryRegions;"))
+        using (System.Data.DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM countryRegions;"))
         {
             foreach (DataRow row in modelData.Rows)
             {
@@ -1207,7 +1207,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchChairmen = new Stopwatch();
 		stopWatchChairmen.Start();
 
-		using ( DataTable chairmenData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM chairmen;" ) )
+		using ( System.Data.DataTable chairmenData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM chairmen;" ) )
 		{
 			foreach ( DataRow chairRow in chairmenData.Rows )
 			{
@@ -1233,7 +1233,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchClubs = new Stopwatch();
 		stopWatchClubs.Start();
 
-		using ( DataTable clubsData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM clubs;" ))
+		using ( System.Data.DataTable clubsData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM clubs;" ))
 		{
 			foreach ( DataRow clubRow in clubsData.Rows )
 			{
@@ -1278,7 +1278,7 @@ public class DBQueriesImportFromDB
         Stopwatch stopWatchSquads = new Stopwatch();
         stopWatchSquads.Start();
 
-        using (DataTable squadsData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM squads;"))
+        using (System.Data.DataTable squadsData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM squads;"))
         {
             foreach (DataRow squadRow in squadsData.Rows)
             {
@@ -1308,7 +1308,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatchInboxData = new Stopwatch();
 		stopWatchInboxData.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM inboxDataContainers;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM inboxDataContainers;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -1343,7 +1343,7 @@ public class DBQueriesImportFromDB
 	{
 		Stopwatch stopWatchTicketDataHolder = new Stopwatch();
 		stopWatchTicketDataHolder.Start();
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM ticketDataHolder;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM ticketDataHolder;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -1362,7 +1362,7 @@ public class DBQueriesImportFromDB
 	{
 		Stopwatch stopWatchTicketDataHolder = new Stopwatch();
 		stopWatchTicketDataHolder.Start();
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM merchandiseUserSettings;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM merchandiseUserSettings;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -1381,7 +1381,7 @@ public class DBQueriesImportFromDB
     {
         Stopwatch stopWatchTicketDataHolder = new Stopwatch();
         stopWatchTicketDataHolder.Start();
-        using (DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM merchandiseProducts;"))
+        using (System.Data.DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM merchandiseProducts;"))
         {
             foreach (DataRow row in modelData.Rows)
             {
@@ -1406,7 +1406,7 @@ public class DBQueriesImportFromDB
 
         // Only these columns are read, and kickers whose native country id is below 1 are left
         // out.
-        using (DataTable kickerData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT ID,Forename,Lastname,FaceID,Birthdate,Age,Position,Strength," +
+        using (System.Data.DataTable kickerData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT ID,Forename,Lastname,FaceID,Birthdate,Age,Position,Strength," +
                                                                                 "Talent,CurrentClubID,NativeCountryIDFMZocker,Transfer,Training,Morale,Stamina," +
                                                                                 "Freshness,SquadNumber, Ethnos, CurrentSquadID, HasAcademySeat, HasMentoringSeat, NegotiationWaitingDays, Favorited, MarketWorth, TrainingPosition, SelectedMentorID," +
                                                                                 " SpecialTraining, Traits, FootPreference FROM kickers WHERE NativeCountryIDFMZocker >= 1;"))
@@ -1439,7 +1439,7 @@ public class DBQueriesImportFromDB
 		stopWatchInjury.Start();
 
 		var count = 0;
-		using ( DataTable injuryData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM kickerInjuries;" ) )
+		using ( System.Data.DataTable injuryData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM kickerInjuries;" ) )
 		{
 			foreach ( DataRow injuryRow in injuryData.Rows )
 			{
@@ -1465,7 +1465,7 @@ public class DBQueriesImportFromDB
 
 		var count = 0;
 		// Contracts are added per kicker in start-date order, so the newest one is added last.
-		using ( DataTable contractData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM kickerContracts ORDER BY KickerID, StartDate;" ))
+		using ( System.Data.DataTable contractData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM kickerContracts ORDER BY KickerID, StartDate;" ))
 		{
 			foreach ( DataRow contractRow in contractData.Rows )
 			{
@@ -1489,7 +1489,7 @@ public class DBQueriesImportFromDB
 			}
 		}
 
-		using ( DataTable highestIDdata = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT MAX(ID) AS highestID FROM kickerContracts;" ) )
+		using ( System.Data.DataTable highestIDdata = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT MAX(ID) AS highestID FROM kickerContracts;" ) )
 		{
 			// MAX over an empty table yields NULL, which is mapped to 0.
 			if ( highestIDdata.Rows[0]["highestID"] != DBNull.Value )
@@ -1531,7 +1531,7 @@ public class DBQueriesImportFromDB
 		stopWatch.Start();
 
 		var count = 0;
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM injuriesNotifications;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM injuriesNotifications;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -1559,7 +1559,7 @@ public class DBQueriesImportFromDB
 		var hierarchy = new Dictionary<int, List<int>>();
 
 		// build hierarchy structure lazily to prevent definition ordering issues
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM leagueHierarchy;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM leagueHierarchy;" ) )
 		{
 			foreach ( DataRow dataRow in data.Rows )
 			{
@@ -1591,7 +1591,7 @@ public class DBQueriesImportFromDB
 		// All leagues are collected first and linked afterwards, so a child can be defined after
 		// its parent in the leagues table.
 		var queriedLeagues = new Dictionary<int, ILeague>();
-        using (DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM leagues;"))
+        using (System.Data.DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM leagues;"))
         {
             foreach (DataRow dataRow in data.Rows)
             {
@@ -1644,7 +1644,7 @@ public class DBQueriesImportFromDB
 		var count = 0;
 		// Rows are ordered by competition and season because the statistics list is built by
 		// appending. Season n has to arrive after season n-1.
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM contestStatistics ORDER BY CompetitionID, Season;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM contestStatistics ORDER BY CompetitionID, Season;" ) )
 		{
 			foreach ( DataRow dataRow in data.Rows )
 			{
@@ -1688,7 +1688,7 @@ public class DBQueriesImportFromDB
 
 
 		var count = 0;
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM contenderStatistics ORDER BY CompetitionID, Season;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM contenderStatistics ORDER BY CompetitionID, Season;" ) )
 		{
 			foreach ( DataRow dataRow in data.Rows )
 			{
@@ -1728,7 +1728,7 @@ public class DBQueriesImportFromDB
         stopWatch.Start();
 
         var count = 0;
-        using (DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM seasons ORDER BY SeasonID;"))
+        using (System.Data.DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM seasons ORDER BY SeasonID;"))
         {
             Dictionary<int, SeasonHistoryEntry> seasonDictionary = new Dictionary<int, SeasonHistoryEntry>();
             foreach (DataRow dataRow in data.Rows)
@@ -1756,7 +1756,7 @@ public class DBQueriesImportFromDB
 		// slots. A duplicate id across countries makes ToDictionary throw.
 		Dictionary<int, ICompetitionBase> competitions = internalData.Countries.Values.SelectMany( country => country.leagues.Cast<ICompetitionBase>(), ( country, comp ) => new { country, comp} ).Where( a => a.comp != null ).Select( a => new { a, id = a.comp.ID } ).Select( a => ( a.id, a.a.comp ) ).ToDictionary( t => t.Item1, t => t.Item2 );
 
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM statistics_matchdays ORDER BY CompetitionID, Season;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM statistics_matchdays ORDER BY CompetitionID, Season;" ) )
 		{
 			foreach ( DataRow dataRow in data.Rows )
 			{
@@ -1800,7 +1800,7 @@ public class DBQueriesImportFromDB
 		stopWatch.Start();
 
 		var count = 0;
-		using (DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM sponsorTemplates;"))
+		using (System.Data.DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM sponsorTemplates;"))
 		{
 			foreach (DataRow dataRow in data.Rows)
 			{
@@ -1827,7 +1827,7 @@ public class DBQueriesImportFromDB
 		var count = 0;
 
 		// Accepted contracts come first.
-		using (DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM sponsorContracts ORDER BY Accepted DESC;"))
+		using (System.Data.DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM sponsorContracts ORDER BY Accepted DESC;"))
 		{
 			foreach (DataRow dataRow in data.Rows)
 			{
@@ -1866,7 +1866,7 @@ public class DBQueriesImportFromDB
 		stopWatch.Start();
 
 		var count = 0;
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM sponsorOfferings;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM sponsorOfferings;" ) )
 		{
 			foreach ( DataRow dataRow in data.Rows )
 			{
@@ -1935,7 +1935,7 @@ public class DBQueriesImportFromDB
 	{
 		Stopwatch stopWatchUpgradable = new Stopwatch();
 		stopWatchUpgradable.Start();
-		using ( DataTable standingOrderData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM standingorder;" ) )
+		using ( System.Data.DataTable standingOrderData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM standingorder;" ) )
 		{
 			foreach ( DataRow standingOrderRow in standingOrderData.Rows )
 			{
@@ -1965,7 +1965,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatch = new Stopwatch();
 		stopWatch.Start();
 		var count = 0;
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM financeData;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM financeData;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -2129,7 +2129,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatch = new Stopwatch();
 		stopWatch.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM scoutMissions;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM scoutMissions;" ) )
 		{
 			int largestID = 0;
 			foreach ( DataRow row in modelData.Rows )
@@ -2174,7 +2174,7 @@ public class DBQueriesImportFromDB
 	{
 		Stopwatch stopWatch = new Stopwatch();
 		stopWatch.Start();
-        using (DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM negotiations;"))
+        using (System.Data.DataTable modelData = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM negotiations;"))
         {
             foreach (DataRow row in modelData.Rows)
             {
@@ -2212,7 +2212,7 @@ public class DBQueriesImportFromDB
 		Stopwatch stopWatch = new Stopwatch();
 		stopWatch.Start();
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM talents;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM talents;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -2239,7 +2239,7 @@ public class DBQueriesImportFromDB
 			GameManager.Instance.InitializeUser();
 		}
 
-		using ( DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM lineups;" ) )
+		using ( System.Data.DataTable modelData = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM lineups;" ) )
 		{
 			foreach ( DataRow row in modelData.Rows )
 			{
@@ -2632,7 +2632,7 @@ public class DBQueriesImportFromDB
 	{
 		Stopwatch stopWatch = new Stopwatch();
 		stopWatch.Start();
-		using ( DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM trainingstatistics;" ) )
+		using ( System.Data.DataTable data = DBBase.Fill( ( DBBase.dbconn as DbConnection ), "SELECT * FROM trainingstatistics;" ) )
 		{
 			foreach ( DataRow row in data.Rows )
 			{
@@ -2732,7 +2732,7 @@ public class DBQueriesImportFromDB
         sWatch.StartStopwatch();
 		int questCount = 0;
 		// GROUP BY keeps one row per distinct ExtraData value. Column 0 is read as the team id.
-		using (DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM questData GROUP BY ExtraData;"))
+		using (System.Data.DataTable root = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM questData GROUP BY ExtraData;"))
 		{
 			foreach(DataRow row in root.Rows)
 			{
@@ -2785,7 +2785,7 @@ public class DBQueriesImportFromDB
 
 		//Setup reached rounds for every cup
 		Dictionary<int, Dictionary<Club, int>> reached = new Dictionary<int, Dictionary<Club, int>>();
-		using (DataTable roundsTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupReachedRounds;"))
+		using (System.Data.DataTable roundsTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupReachedRounds;"))
 		{
 			foreach (DataRow roundRow in roundsTable.Rows)
 			{
@@ -2806,7 +2806,7 @@ public class DBQueriesImportFromDB
 
 		//Setup temporary winners for every cup
 		Dictionary<int, Dictionary<int, Club>> winners = new Dictionary<int, Dictionary<int, Club>>();
-		using(DataTable tempWinnerTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupTemporaryWinners;"))
+		using(System.Data.DataTable tempWinnerTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupTemporaryWinners;"))
 		{
 			foreach(DataRow row in tempWinnerTable.Rows)
 			{
@@ -2825,7 +2825,7 @@ public class DBQueriesImportFromDB
 			}
 		}
 
-		using(DataTable cupTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCups;"))
+		using(System.Data.DataTable cupTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCups;"))
 		{
 			foreach (DataRow row in cupTable.Rows)
 			{
@@ -2857,7 +2857,7 @@ public class DBQueriesImportFromDB
 	{
 		sWatch.StartStopwatch();
 		int count = 0;
-		using(DataTable contTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupContenders;"))
+		using(System.Data.DataTable contTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupContenders;"))
 		{
 			foreach(DataRow row in contTable.Rows)
 			{
@@ -2889,7 +2889,7 @@ public class DBQueriesImportFromDB
 		// being turned into statistics objects.
 		Dictionary<int, Dictionary<int, Dictionary<int, Dictionary<KeyValuePair<int, int>, MatchData>>>> matchSeasons = new Dictionary<int, Dictionary<int, Dictionary<int, Dictionary<KeyValuePair<int, int>, MatchData>>>>();
 	
-		using(DataTable tabeledd = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupStatistics;"))
+		using(System.Data.DataTable tabeledd = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupStatistics;"))
 		{
 			foreach(DataRow row in tabeledd.Rows)
 			{
@@ -2977,7 +2977,7 @@ public class DBQueriesImportFromDB
 		int count = 0;
 		Dictionary<NatCup, Dictionary<int, List<LeaguesV2.IMatch>>> cupPairings = new Dictionary<NatCup, Dictionary<int, List<LeaguesV2.IMatch>>>();
 		// The ORDER BY keeps each day's match list in MatchIndex order.
-		using(DataTable pairTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupPairings ORDER BY CupID, Day, MatchIndex;"))
+		using(System.Data.DataTable pairTable = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM natCupPairings ORDER BY CupID, Day, MatchIndex;"))
 		{
 			foreach(DataRow row in pairTable.Rows)
 			{
@@ -3034,7 +3034,7 @@ public class DBQueriesImportFromDB
     {
 		sWatch.StartStopwatch();
 		int count = 0;
-		using (DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM youthMentoring;"))
+		using (System.Data.DataTable data = DBBase.Fill((DBBase.dbconn as DbConnection), "SELECT * FROM youthMentoring;"))
         {
             foreach (DataRow row in data.Rows)
             {

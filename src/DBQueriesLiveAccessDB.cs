@@ -66,7 +66,7 @@ public class DBQueriesLiveAccessDB
                 using (var reader = DBBase.dbcmd.ExecuteReader())
                 {
                     DBBase.reader = reader;
-                    DataTable data = new DataTable();
+                    System.Data.DataTable data = new System.Data.DataTable();
                     data.Load(DBBase.reader);
 
                     // Replaces any earlier result, so with several queued reads only the last one
@@ -138,7 +138,7 @@ public class DBQueriesLiveAccessDB
                 using (var reader = DBBase.dbcmd.ExecuteReader())
                 {
                     DBBase.reader = reader;
-                    DataTable data = new DataTable();
+                    System.Data.DataTable data = new System.Data.DataTable();
                     data.Load(DBBase.reader);
 
                     _resultData.ResultTable = data;

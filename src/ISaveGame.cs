@@ -10,7 +10,7 @@ public interface ISaveGame
     /// <summary>
     /// Default body, so implementers that don't read whole tables report failure.
     /// </summary>
-    bool Load(DataTable dataTable, CoreData tempCoreData) { return false; }
+    bool Load(System.Data.DataTable dataTable, CoreData tempCoreData) { return false; }
     bool Load(IDataReader reader, CoreData tempCoreData);
     void Save(IDbCommand dbcmd, List<string> parameters);
 }

@@ -209,7 +209,7 @@ namespace Database.Updater
             {
                 () =>
                 {
-                    using DataTable pragmaResult = DBBase.Fill(DBBase.dbconn as DbConnection, "PRAGMA integrity_check;");
+                    using System.Data.DataTable pragmaResult = DBBase.Fill(DBBase.dbconn as DbConnection, "PRAGMA integrity_check;");
                     // SQLite reports a healthy database as a single row holding "ok"; anything
                     // else counts as failure.
                     checkResult = Convert.ToString(pragmaResult.Rows[0][0]) == "ok";
