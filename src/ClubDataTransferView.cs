@@ -4,15 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public struct TransferData
-{
-    public Kicker kicker;
-    public Club fromClub;
-    public Club toClub;
-    public KickerContract prevContract;
-    public KickerContract currContract;
-}
-
 /// <summary>
 /// One tab of transfer history for a club. fromOther selects the tab that reads the current squad;
 /// otherwise the tab reads former players.

@@ -11,6 +11,9 @@ public interface ISaveGame
     /// Default body, so implementers that don't read whole tables report failure.
     /// </summary>
     bool Load(System.Data.DataTable dataTable, CoreData tempCoreData) { return false; }
-    bool Load(IDataReader reader, CoreData tempCoreData);
+    /// <summary>
+    /// Default body, so implementers that don't read from a data reader report failure.
+    /// </summary>
+    bool Load(IDataReader reader, CoreData tempCoreData) { return false; }
     void Save(IDbCommand dbcmd, List<string> parameters);
 }

@@ -38,7 +38,7 @@ public class SaveGameUpdateHelper
                 DBUpdater dbUpdater;
                 //try make updater
                 var updaterMakingReport = DBUpdater.TryMakeSaveGameUpdater(snippet.BuildNumber, currentBuildNumber, max_BuildNumber, snippet.FullPathToSaveGame, out dbUpdater);
-                if (updaterMakingReport == DBUpdater.DBUpdaterMakingReport.MakingSuccess)
+                if (updaterMakingReport == DBUpdater.UpdaterCreateResult.Success)
                 {
                     updatableSnippets.Add(snippet, dbUpdater);
                 }
