@@ -512,7 +512,7 @@ public static class ClubCalculator
 			{
 				for (int i = 0; i < club.Squads[Club.SquadType.Professional].kickers.Count; i++)
 				{
-					switch (club.Squads[Club.SquadType.Professional].kickers[i].FanReputationSOID)
+					switch ((Enums.Player.FanReputation)club.Squads[Club.SquadType.Professional].kickers[i].FanReputationSOID)
 					{
 						case Enums.Player.FanReputation.Negative:
 							changeTheWorldFactor += 0.5f;

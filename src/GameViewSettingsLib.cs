@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using static Enums.Users.Settings;
+using Enums.Users.Settings;
 
 /// <summary>
 /// Holds the settings toggles and maps each option enum to its toggle, so code elsewhere can read

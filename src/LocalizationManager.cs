@@ -25,6 +25,23 @@ public class LocalizationManager
     }
 
     /// <summary>
+    /// Keys of the Words category that the code names with nameof.
+    /// </summary>
+    public enum Words
+    {
+        Completed,
+        SeasonalObjective
+    }
+
+    /// <summary>
+    /// Keys of the Tokens category that the code names with nameof.
+    /// </summary>
+    public enum Tokens
+    {
+        ExperiencePoints
+    }
+
+    /// <summary>
     /// The numeric values index Locales and FileNames, so a new language needs an entry at the same
     /// position in both arrays.
     /// </summary>

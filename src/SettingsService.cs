@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Database.Updater;
-using Database.Validation;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Kickerscout2.Tools.TypeExtension;
 using MoonSharp.Interpreter;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -367,6 +365,23 @@ public class SettingsService : MonoBehaviour
     public static string GetLocalizedText(string key, LocalizationCategory category)
     {
         return SettingsService.Localization.GetLocalizedValue(key, category.name);
+    }
+
+    /// <summary>
+    /// For keys whose category the caller does not name: the first category holding the key wins,
+    /// in the order of LocalizationManager.Category (Words before Phrases). A key found nowhere
+    /// gives the missing-text placeholder of Words.
+    /// </summary>
+    public static string GetLocalizedText(string key)
+    {
+        foreach (LocalizationManager.Category category in Enum.GetValues(typeof(LocalizationManager.Category)))
+        {
+            if (category != LocalizationManager.Category.None && Localization.TryGetLocalizedValue(key, category, out _))
+            {
+                return GetLocalizedText(key, category);
+            }
+        }
+        return GetLocalizedText(key, LocalizationManager.Category.Words);
     }
 
     public static string GetLocalizedWord(string key)

@@ -28,7 +28,7 @@ public class UIHoverToolTip : UIHover
     {
         // Leaves the text unchanged when no key or category is set. That keeps texts assigned by
         // code or in the inspector.
-        if(_toolTipLocaKey != string.Empty && _toolTipLocaCategory != LocalizationManager.Category.NONE)
+        if(_toolTipLocaKey != string.Empty && _toolTipLocaCategory != LocalizationManager.Category.None)
         {
             _toolTipText = SettingsService.GetLocalizedText(_toolTipLocaKey, _toolTipLocaCategory);
         }
@@ -73,7 +73,7 @@ public class UIHoverToolTip : UIHover
     {
         _toolTipRef = GUIManager.Instance.ToolTip;
 
-        if (_toolTipLocaKey != string.Empty && _toolTipLocaCategory != LocalizationManager.Category.NONE)
+        if (_toolTipLocaKey != string.Empty && _toolTipLocaCategory != LocalizationManager.Category.None)
         {
             _toolTipText = SettingsService.GetLocalizedText(_toolTipLocaKey, _toolTipLocaCategory);
         }
