@@ -3,19 +3,14 @@ using UnityEngine;
 using CoreSystem;
 using CWLeagueTableView;
 using StadiumSpace;
-using Club.Data;
-using Club.Data.Tables;
 using Clubs;
 using Utils;
 using System;
 using Enums.Club;
 using GameDesignData;
-using Modding.DataExtensions;
 using System.Collections;
 using MoonSharp.Interpreter;
 using Newtonsoft.Json;
-using Data;
-using MainGame.ViewProviders;
 using System.Linq;
 
 [System.Serializable]

@@ -11,20 +11,16 @@ using Kickers.Skills;
 using LeaguesV2;
 using Enums.Facilities.Stadium;
 using Enums.Training;
-using static TacticDefinitions;
 using Enums.Users.Settings;
 using LeaguesV2.Ruleset;
 using NationalCup;
 using StadiumSpace;
 using UnityEngine;
 using UrBase.Match;
-using static NationalCup.NatCup;
 using Random = System.Random;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using static PlayStyle;
 using Sponsors;
-using static Kicker.ContractStatus;
-using static LeaguesV2.ICompetitionBase;
 
 public class DBQueriesImportFromDB
 {

@@ -14,7 +14,6 @@ using System.Data.Common;
 using System.Linq;
 using Unity.IO.Compression;
 using UnityEngine;
-using static FormationPositionsV2;
 using Debug = UnityEngine.Debug;
 
 public class DBQueriesNewGameData

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
 using static DBBase;
-using static DBExtensions;
 
 /// <summary>
 /// Unity calls Start once and Update every frame while this component is enabled; both bodies are

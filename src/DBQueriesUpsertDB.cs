@@ -21,8 +21,6 @@ using StadiumSpace;
 using Staff;
 using YouthCamp;
 using Debug = UnityEngine.Debug;
-using MatchDay = Foundation.Database.MatchDay;
-using Pairing = LeaguesV2.Pairing;
 
 /// <summary>
 /// Writes every part of a save game into the SQLite save database. FillQuery queues one step per

@@ -7,7 +7,6 @@ using static TrainingIDSystem;
 using static TrainingWeek;
 using Career;
 using Enums.Training;
-using static GameSerializer;
 
 /// <summary>
 /// Holds a fixed 52-week season plan of training weeks plus one short-term week that the user may
