@@ -40,6 +40,7 @@ public class Club : ISaveGame
 
     public enum SquadType
     {
+        none = -1,
         Professional,
         U23,
         AYouth,

@@ -2309,9 +2309,9 @@ public class DBQueriesImportFromDB
 
 					posType = ( KickerSkills.SkillType )DBBase.reader.GetInt32( nPosTypeIndex );
 					skillToTrain = DBBase.reader.GetInt32( nSkillToTrainIndex );
-					// A NULL intensity falls back to Normal, and a NULL status falls back to None.
+					// A NULL intensity falls back to Normal, and a NULL status falls back to NoInfluence.
 					trainingIntensity = DBBase.reader.IsDBNull(nTrainingIntensityIndex) ? TrainingEnums.TrainingIntensities.Normal : ( TrainingEnums.TrainingIntensities ) DBBase.reader.GetInt32(nTrainingIntensityIndex);
-					kickerStatus = DBBase.reader.IsDBNull(nKickerStatusIndex) ? TrainingInfluences.Type.None : ( TrainingInfluences.Type ) DBBase.reader.GetInt32(nKickerStatusIndex);
+					kickerStatus = DBBase.reader.IsDBNull(nKickerStatusIndex) ? TrainingInfluences.Type.NoInfluence : ( TrainingInfluences.Type ) DBBase.reader.GetInt32(nKickerStatusIndex);
                     
 
 					skillProgressDic.Clear();

@@ -303,37 +303,37 @@ public class DBTestDatabase : MonoBehaviour
             case StaffConfigs.StaffType.CoTrainer:
                 int penalScore = 100;
                 int cornerScore = 100;
-                newStaff = new CoTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate(), penalScore, cornerScore);
+                newStaff = new CoTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate(), penalScore, cornerScore, 0);
                 break;
             case StaffConfigs.StaffType.StaminaTrainer:
-                newStaff = new StaminaTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new StaminaTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.GoalkeeperTrainer:
-                newStaff = new GoalkeeperTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new GoalkeeperTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.YouthTrainer:
-                newStaff = new YouthTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new YouthTrainer("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.Doctor:
-                newStaff = new Doctor("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new Doctor("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.PhysioTherapist:
-                newStaff = new PhysioTherapist("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new PhysioTherapist("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.Psychologist:
-                newStaff = new Psychologist("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new Psychologist("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.Chefscout:
-                newStaff = new ChefScout("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new ChefScout("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.Scout:
-                newStaff = new SecondScout("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new SecondScout("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.SalesManager:
-                newStaff = new SalesManager("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new SalesManager("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             case StaffConfigs.StaffType.SalesTeam:
-                newStaff = new SalesTeam("", "", 0, new Country(), 0, 0, 0, new CalDate());
+                newStaff = new SalesTeam("", "", 0, new Country(), 0, 0, 0, new CalDate(), 0);
                 break;
             default:
                 Debug.LogError("Error: Can't create staff instance of type: " + staffType + "! Staff type is not defined!");

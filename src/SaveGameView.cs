@@ -388,7 +388,7 @@ public class SaveGameView : MonoBehaviour
     {
         GUIManager.Instance.PopUpMgr.SpawnWarningWindowDecision(SettingsService.GetLocalizedText("DeleteSaveGame", LocalizationManager.Category.Words), SettingsService.GetLocalizedText("SaveGamePermantlyWarning", LocalizationManager.Category.Phrases), () => {
             StartCoroutine(DeleteSaveGame(snippet.PathToSaveGame, saveGameCell));
-        }, () => { }, actionDisplayType:PopUpManager.DisplayOption.None, actionCallOrder: PopUpManager.CallOrder.ActThenDespawn);
+        }, () => { }, option:PopUpManager.DisplayOption.None, order: PopUpManager.CallOrder.ActThenDespawn);
     }
 
     /// <summary>
