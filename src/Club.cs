@@ -3,19 +3,14 @@ using UnityEngine;
 using CoreSystem;
 using static CWLeagueTableView;
 using StadiumSpace;
-using Club.Data;
-using Club.Data.Tables;
 using Clubs;
 using Utils;
 using System;
 using Enums.Club;
 using static GameDesignData;
-using Modding.DataExtensions;
 using System.Collections;
 using MoonSharp.Interpreter;
 using Newtonsoft.Json;
-using Data;
-using MainGame.ViewProviders;
 using System.Linq;
 
 [System.Serializable]
@@ -45,6 +40,7 @@ public class Club : ISaveGame
 
     public enum SquadType
     {
+        none = -1,
         Professional,
         U23,
         AYouth,
