@@ -416,7 +416,7 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
                 }
                 else
                 {
-                    overflowSkillListToolTipText += ("<color=#" + ColorUtility.ToHtmlStringRGB(Colors.GuiBase.DarkGreen) + ">" + SettingsService.GetLocalizedText(kickerAttributesConfig.SkillList.SkillList[i].SkillLocaKey, LocalizationManager.Category.Words) + "</color>") + Environment.NewLine;
+                    overflowSkillListToolTipText += ("<color=#" + ColorUtility.ToHtmlStringRGB(GameDesignData.Colors.GuiBase.DarkGreen) + ">" + SettingsService.GetLocalizedText(kickerAttributesConfig.SkillList.SkillList[i].SkillLocaKey, LocalizationManager.Category.Words) + "</color>") + Environment.NewLine;
                 }
 
                 skillsCount++;
@@ -429,13 +429,13 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
                 {
                     skillIconGameObject = GUIUtilities.SpawnGUI(_skillIconPrefab, true, row.SkillContainer.transform);
                     SkillIcon skillIcon = skillIconGameObject.gameObject.GetComponent<SkillIcon>();
-                    skillIcon.SetBackgroundColor(Colors.GuiBase.DarkRed);
+                    skillIcon.SetBackgroundColor(GameDesignData.Colors.GuiBase.DarkRed);
                     string badAtString = "<b>" + ("BadAt".GetLocalizedWord()) + "</b> " + kickerAttributesConfig.SkillList.SkillList[i].LocalizedToolTipString;
                     skillIcon.InitKickerSkillIcon(i, badAtString, Color.white);
                 }
                 else
                 {
-                    overflowSkillListToolTipText += ("<color=#" + ColorUtility.ToHtmlStringRGB(Colors.GuiBase.DarkRed) + ">" + SettingsService.GetLocalizedText(kickerAttributesConfig.SkillList.SkillList[i].SkillLocaKey, LocalizationManager.Category.Words) + "</color>") + Environment.NewLine;
+                    overflowSkillListToolTipText += ("<color=#" + ColorUtility.ToHtmlStringRGB(GameDesignData.Colors.GuiBase.DarkRed) + ">" + SettingsService.GetLocalizedText(kickerAttributesConfig.SkillList.SkillList[i].SkillLocaKey, LocalizationManager.Category.Words) + "</color>") + Environment.NewLine;
                 }
 
                 skillsCount++;
@@ -452,16 +452,16 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
             skillIconBase.overrideSprite = skillIconSc.GetAdditionalSkillIconSprite();
 
             UIHoverToolTip uiHoverToolTipSc = skillIconGameObject.GetComponent<UIHoverToolTip>();
-            if (skillIconBase.color == Colors.GuiBase.DarkGreen)
+            if (skillIconBase.color == GameDesignData.Colors.GuiBase.DarkGreen)
             {
-                overflowSkillListToolTipText = ("<color=#" + ColorUtility.ToHtmlStringRGB(Colors.GuiBase.DarkGreen) + ">" + uiHoverToolTipSc.GetToolTipText() + "</color>") + Environment.NewLine + overflowSkillListToolTipText;
+                overflowSkillListToolTipText = ("<color=#" + ColorUtility.ToHtmlStringRGB(GameDesignData.Colors.GuiBase.DarkGreen) + ">" + uiHoverToolTipSc.GetToolTipText() + "</color>") + Environment.NewLine + overflowSkillListToolTipText;
             }
             else
             {
-                overflowSkillListToolTipText = ("<color=#" + ColorUtility.ToHtmlStringRGB(Colors.GuiBase.DarkRed) + ">" + uiHoverToolTipSc.GetToolTipText() + "</color>") + Environment.NewLine + overflowSkillListToolTipText;
+                overflowSkillListToolTipText = ("<color=#" + ColorUtility.ToHtmlStringRGB(GameDesignData.Colors.GuiBase.DarkRed) + ">" + uiHoverToolTipSc.GetToolTipText() + "</color>") + Environment.NewLine + overflowSkillListToolTipText;
             }
 
-            skillIconBase.color = Colors.GuiBase.StartMenuTextColorBase;
+            skillIconBase.color = GameDesignData.Colors.GuiBase.StartMenuTextColorBase;
  
             uiHoverToolTipSc.UpdateToolTipText(overflowSkillListToolTipText);
         }
@@ -477,11 +477,11 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
         row.ActualStrength.SetText(kicker.GetDisplayValue(CoreSystem.StrengthTypes.ActualStrength));
         if (kicker.Injured)
         {
-            row.ActualStrength.SetTextColor(Colors.GuiBase.DarkRed);
+            row.ActualStrength.SetTextColor(GameDesignData.Colors.GuiBase.DarkRed);
         }
         else
         {
-            row.ActualStrength.SetTextColor(Colors.GuiBase.StartMenuTextColorBase);
+            row.ActualStrength.SetTextColor(GameDesignData.Colors.GuiBase.StartMenuTextColorBase);
         }
         row.Goals.ComponentText.text = kicker.Statistics.GetGoals().ToString();
         row.Tries.ComponentText.text = kicker.Statistics.GetTries().ToString();
