@@ -65,7 +65,7 @@ public class BonusInactiveStage : MonoBehaviour {
     {
         int operatingCost;
 
-        BuildingConfigContainer configContainer = building.ConfigContainer;
+        BuildingsConfigContainer configContainer = building.ConfigContainer;
 
         if (curStage > maxUpgradedStage)
         {

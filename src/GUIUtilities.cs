@@ -48,7 +48,7 @@ public static class GUIUtilities {
 
     #region LoadingScreenUtilities
 
-    public static IEnumerator ShowLoadingScreen(bool withBackGround, bool instant = false, bool showLogos = false) {
+    public static IEnumerator ShowLoadingScreen(bool withBackGround = true, bool instant = false, bool showLogos = false) {
 
         // The screen is spawned only once, and the background and logo settings apply only then. A
         // second call just fades the existing screen in again.

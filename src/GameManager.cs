@@ -875,7 +875,7 @@ public class GameManager : MonoBehaviour
 
                     // The loading screen is shown again and awaited before the views are removed,
                     // so the removal happens behind it.
-                    var showLoadingScreenCoroutine = SettingsService.Instance.StartCoroutine<int>(GUIUtilities.ShowLoadingScreen(instantiate:true));
+                    var showLoadingScreenCoroutine = SettingsService.Instance.StartCoroutine<int>(GUIUtilities.ShowLoadingScreen(instant: true));
                     yield return showLoadingScreenCoroutine.coroutine;
 
                     
@@ -1020,7 +1020,7 @@ public class GameManager : MonoBehaviour
         // When no loading screen exists yet, one is created before it is activated below.
         if (SettingsService.Instance.LoadingScreen == null)
         {
-            StartCoroutine(GUIUtilities.ShowLoadingScreen(instantiate:true));
+            StartCoroutine(GUIUtilities.ShowLoadingScreen(instant: true));
         }
 
         SettingsService.Instance.LoadingScreen.SetActive(true);

@@ -191,4 +191,29 @@ public class TableSortingHelperKickers : MonoBehaviour
 	{
 		return Legend;
 	}
+
+	/// <summary>
+	/// Columns of the kicker reward table, in the order of its legend markers, so that ToInt gives
+	/// a marker's index in GetMarkers. The reward columns follow each other, TotalRewards last.
+	/// </summary>
+	public enum SortingCriteria
+	{
+		Position,
+		Name,
+		ParticipationRewards,
+		PointRewards,
+		GoalRewards,
+		ChampionshipRewards,
+		International,
+		LeagueStay,
+		TotalRewards
+	}
+}
+
+public static class SortingCriteriaExtension
+{
+	public static int ToInt(this TableSortingHelperKickers.SortingCriteria criterion)
+	{
+		return (int)criterion;
+	}
 }

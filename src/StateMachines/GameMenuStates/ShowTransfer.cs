@@ -26,6 +26,14 @@ namespace StateMachines.GameMenuStates
             set => scoutingSubMenuState = value;
         }
 
+        /// <summary>
+        /// Values of ScoutingSubMenuState; None leaves the scouting tab on its first sub-menu.
+        /// </summary>
+        public static class SubstateMenu
+        {
+            public const int None = 0;
+        }
+
 
         /// <summary>
         /// The constructor is private, so only Instance creates the object. The first object built

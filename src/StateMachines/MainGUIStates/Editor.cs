@@ -48,7 +48,7 @@ namespace StateMachines.MainGUIStates
 
         private void InitializeGUI()
         {
-            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.Editor, popUp: true);
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.Editor, true, GUIManager.Instance.RefLib.PopUpAnchor.transform);
 
             // Stored on the shared GUI reference so other code can reach the live editor; it
             // points at a destroyed object after exit.

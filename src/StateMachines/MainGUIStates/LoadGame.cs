@@ -55,7 +55,7 @@ namespace StateMachines.MainGUIStates
 
         private IEnumerator InitializeGUI()
         {
-            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.SaveGame, popUp: true);
+            localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.SaveGame, true, GUIManager.Instance.RefLib.PopUpAnchor.transform);
 
             #region Load Game Init
             LoadGameView lgui = localGORef.GetComponent<LoadGameView>();
