@@ -34,21 +34,21 @@ public class CWScoutingView : KickerListGUI
 
     KickerDropdownFilter FilterHelper;
 
-    private List<Kicker.Kicker> filteredScoutedKickers = new List<Kicker.Kicker>();
+    private List<Kicker> filteredScoutedKickers = new List<Kicker>();
 
     void Start()
     {
         Setup();
         GUIManager.Instance.PopUpMgr.onFinalDespawn.AddListener(OnPopUpDespawn);
     }
-    protected override void Setup(Club.Club club = null)
+    protected override void Setup(Club club = null)
     {
 
         FilterHelper = new KickerDropdownFilter();
         SetupDropDowns();
 
-        RawKickerList = new List<Kicker.Kicker>();
-        SortedKickerList = new List<Kicker.Kicker>();
+        RawKickerList = new List<Kicker>();
+        SortedKickerList = new List<Kicker>();
 
         // Region and scout columns use custom sorting because these values come from the mission
         // data and not from the kicker.
@@ -170,7 +170,7 @@ public class CWScoutingView : KickerListGUI
         Table.ScaleScrollTable(null, 0, RectTransform.Axis.Vertical, false);
     }
 
-    private List<Kicker.Kicker> SortKickerListCustom(LegendMarkerKickers marker)
+    private List<Kicker> SortKickerListCustom(LegendMarkerKickers marker)
     {
         SortingHelper.SetArrowDisplayAndUpdateLists(marker, false);
         switch (marker.GetOrderAttribute())
@@ -192,7 +192,7 @@ public class CWScoutingView : KickerListGUI
     private List<GameObject> TableRows = new List<GameObject>();
     private Dictionary<int, ScoutMission> KickerToScoutMissionData = new Dictionary<int, ScoutMission>();
 
-    private void SpawnKickerCell(Kicker.Kicker kicker, ScoutMission mission, Scout scout)
+    private void SpawnKickerCell(Kicker kicker, ScoutMission mission, Scout scout)
     {
         DiscoveryKickerRow row = GUIUtilities.SpawnGUI(ScoutedKickerRow, true, Table.ScrollTable.transform).GetComponent<DiscoveryKickerRow>();
 
@@ -202,7 +202,7 @@ public class CWScoutingView : KickerListGUI
         int index = filteredScoutedKickers.Count - 1;
         row.CountryFlag.SetFlag(kicker.NativeCountry);
 
-        row.Position.SetText(SettingsService.GetLocalizedText(Kicker.Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition), LocalizationManager.Category.Tokens));
+        row.Position.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition), LocalizationManager.Category.Tokens));
         row.Position.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.Position));
         row.Strength.SetText(kicker.GetDisplayValue());
         row.Talent.SetTalent(kicker.Talent, kicker.IsLegendary);
@@ -231,7 +231,7 @@ public class CWScoutingView : KickerListGUI
         UpdateTable();
     }
 
-    protected override void SpawnRow(Kicker.Kicker kicker, int index)
+    protected override void SpawnRow(Kicker kicker, int index)
     {
        
     }

@@ -79,7 +79,7 @@ public class CWSquadMarketWorthView : KickerListGUI
         var obj = GUIUtilities.SpawnGUI(MarketworthKickerCell, true, TableRect).GetComponent<MarketworthKickerCell>();
 
         obj.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.newPosition.GetCluster()));
+        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
         obj.KStr.SetText(kicker.GetDisplayValue());
         obj.KName.SetText(kicker.GetFullFormattedName());
         obj.KMarketworth.SetText(GUIUtilities.ConvertDecimalToString(kicker.MarketWorth));

@@ -84,7 +84,7 @@ public class CWSquadPerformanceView : KickerListGUI
         ReusableLeagueStatsRef = kicker.Statistics.KickerStatsPerLeague[0][(int)kicker.CurrentClub.CurrentLeague.GetLeagueID()];
 
         ReusableCellRef.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        ReusableCellRef.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.newPosition.GetCluster()));
+        ReusableCellRef.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
         ReusableCellRef.KStr.SetText(kicker.GetDisplayValue());
         ReusableCellRef.KName.SetText(kicker.GetFullFormattedName());
         ReusableCellRef.KAge.SetText(kicker.Age.ToString());

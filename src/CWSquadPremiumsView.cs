@@ -124,7 +124,7 @@ public class CWSquadPremiumsView : KickerListGUI
         var obj = GUIUtilities.SpawnGUI(PremiumKickerCell, true, TableRect).GetComponent<PremiumsKickerCell>();
 
         obj.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.newPosition.GetCluster()));
+        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
         obj.KStrength.SetText(kicker.GetDisplayValue());
         obj.KName.SetText(kicker.GetFullFormattedName());
         obj.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);

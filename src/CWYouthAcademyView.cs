@@ -38,19 +38,19 @@ public class CWYouthAcademyView: MonoBehaviour
     [HideInInspector] public UnityEvent<int, Kicker, Kicker.NewPositions> onAcademySeatChange = new UnityEvent<int, Kicker, Kicker.NewPositions>();
     [HideInInspector] public UnityEvent<int, Kicker, Kicker> onMentoringSeatChange = new UnityEvent<int, Kicker, Kicker>();
     [HideInInspector] public UnityEvent<float, decimal> onBudgetSliderValueChange = new UnityEvent<float, decimal>();
-    [HideInInspector] public UnityEvent<PlayStyle.ID> onTrainingFocusChange = new UnityEvent<PlayStyle.ID>();
+    [HideInInspector] public UnityEvent<Enums.Tactics.PlayStyle.ID> onTrainingFocusChange = new UnityEvent<Enums.Tactics.PlayStyle.ID>();
     [HideInInspector] public UnityEvent<int> onPreferredFormationChange = new UnityEvent<int>();
 
     private StadiumSpace.Stadium UserStadium => GameManager.Instance.GetClubOfCurrentUser().Stadium;
-    private readonly List<PlayStyle.ID> allStyles = new List<PlayStyle.ID>
+    private readonly List<Enums.Tactics.PlayStyle.ID> allStyles = new List<Enums.Tactics.PlayStyle.ID>
     {
-        PlayStyle.ID.LongBalls, PlayStyle.ID.CounterPressing, PlayStyle.ID.TikiTaka, PlayStyle.ID.Counter, PlayStyle.ID.WingPlay,
-        PlayStyle.ID.BallPossession,PlayStyle.ID.Block
+        Enums.Tactics.PlayStyle.ID.LongBalls, Enums.Tactics.PlayStyle.ID.CounterPressing, Enums.Tactics.PlayStyle.ID.TikiTaka, Enums.Tactics.PlayStyle.ID.Counter, Enums.Tactics.PlayStyle.ID.WingPlay,
+        Enums.Tactics.PlayStyle.ID.BallPossession,Enums.Tactics.PlayStyle.ID.Block
     };
     private List<FormationID> formationIDs = new List<FormationID>();
     private User _curUser;
     private YouthKickerManager youthManager;
-    private PlayStyle.ID previouslySelectedStyle;
+    private Enums.Tactics.PlayStyle.ID previouslySelectedStyle;
 
     public enum BoxTypes { AcademySeat, MentoringSeat }
 
@@ -255,12 +255,12 @@ public class CWYouthAcademyView: MonoBehaviour
     }
     private void UpdatePreferredFormationsDropdown()
     {
-        LineUpHelper.GetPlaystyleBasedFormationList(PlayStyle.ID.BallPossession, true);
+        LineUpHelper.GetPlaystyleBasedFormationList(Enums.Tactics.PlayStyle.ID.BallPossession, true);
         // Old listeners are removed before value is set so rebuilding the options does not call
         // SetFormation through a stale handler.
         PreferredFormation.onValueChanged.RemoveAllListeners();
         PreferredFormation.ClearOptions();
-        PreferredFormation.AddOptions(GetFormationNames((PlayStyle.ID)YouthTrainingFocus.value));
+        PreferredFormation.AddOptions(GetFormationNames((Enums.Tactics.PlayStyle.ID)YouthTrainingFocus.value));
         // Falls back to the first formation when the saved youth formation is not in the list.
         int X = 0;
         for (int i = 0; i < formationIDs.Count; i++)
@@ -282,7 +282,7 @@ public class CWYouthAcademyView: MonoBehaviour
         _curUser.userSettings.selectedFormationYouth = formationIDs[formationIndex];
     }
 
-    private LineUp CreateDefaultLineUp(PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx)
+    private LineUp CreateDefaultLineUp(Enums.Tactics.PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx)
     {
         LineUp lineUp = LineUpHelper.GeneratePlayStyleBasedFormationLineUp(lineUpPlayStyleSource, selectedFormationButtonIdx);
 
@@ -390,16 +390,16 @@ public class CWYouthAcademyView: MonoBehaviour
     {
         List<string> playstyles = new List<string>();
 
-        foreach (var item in Enum.GetValues(typeof(PlayStyle.ID)))
+        foreach (var item in Enum.GetValues(typeof(Enums.Tactics.PlayStyle.ID)))
         {
-            if ((PlayStyle.ID)item != PlayStyle.ID.Individual) //skipping individual style
-                playstyles.Add(SettingsService.GetLocalizedWord(LocalizationEnumExtensions.GetLocalizationKey((PlayStyle.ID)item)));
+            if ((Enums.Tactics.PlayStyle.ID)item != Enums.Tactics.PlayStyle.ID.Individual) //skipping individual style
+                playstyles.Add(SettingsService.GetLocalizedWord(LocalizationEnumExtensions.GetLocalizationKey((Enums.Tactics.PlayStyle.ID)item)));
         }
 
         return playstyles;
     }
 
-    private List<string> GetFormationNames(PlayStyle.ID playStyleID)
+    private List<string> GetFormationNames(Enums.Tactics.PlayStyle.ID playStyleID)
     {
         List<string> formations = new List<string>();
         // formationIDs is rebuilt here and has to stay index-aligned with the returned names.

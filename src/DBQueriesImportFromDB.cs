@@ -2315,7 +2315,7 @@ public class DBQueriesImportFromDB
 					skillToTrain = DBBase.reader.GetInt32( nSkillToTrainIndex );
 					// A NULL intensity falls back to Normal, and a NULL status falls back to None.
 					trainingIntensity = DBBase.reader.IsDBNull(nTrainingIntensityIndex) ? TrainingEnums.TrainingIntensities.Normal : ( TrainingEnums.TrainingIntensities ) DBBase.reader.GetInt32(nTrainingIntensityIndex);
-					kickerStatus = DBBase.reader.IsDBNull(nKickerStatusIndex) ? TrainingInfluences.Type.None : ( TrainingInfluences.Type ) DBBase.reader.GetInt32(nKickerStatusIndex);
+					kickerStatus = DBBase.reader.IsDBNull(nKickerStatusIndex) ? TrainingInfluences.Type.NoInfluence : ( TrainingInfluences.Type ) DBBase.reader.GetInt32(nKickerStatusIndex);
                     
 
 					skillProgressDic.Clear();
@@ -2744,9 +2744,9 @@ public class DBQueriesImportFromDB
 				Quest instantiatedQuest = Activator.CreateInstance(type, true) as Quest;
 				if (instantiatedQuest != null && instantiatedQuest.Load(row, internalData))
 				{
-					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Quest.QuestContentTypes, List<Quest>> qDict))
+					if (!internalData.Quests.TryGetValue(teamId, out Dictionary<Career.Quest.QuestContentTypes, List<Quest>> qDict))
 					{
-						qDict = new Dictionary<Quest.QuestContentTypes, List<Quest>>();
+						qDict = new Dictionary<Career.Quest.QuestContentTypes, List<Quest>>();
 						internalData.Quests[teamId] = qDict;
 					}
 

@@ -2919,11 +2919,11 @@ public class DBQueriesUpsertDB
     {
         MainLines();
         int num = 0;
-        List<Staff.Staff> staffMembers = GameManager.Instance.StaffMgr.GetAllStaffMembers();
+        List<Staff> staffMembers = GameManager.Instance.StaffMgr.GetAllStaffMembers();
         List<int> currentStaffIDs = new List<int>();
         List<int> storedStaffIDs = new List<int>();
         List<int> staffToDeleteIDs = new List<int>();
-        IDictionary<int, Staff.Staff> dictionary = (IDictionary<int, Staff.Staff>) new Dictionary<int, Staff.Staff>();
+        IDictionary<int, Staff> dictionary = (IDictionary<int, Staff>) new Dictionary<int, Staff>();
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -3019,9 +3019,9 @@ public class DBQueriesUpsertDB
                 DBBase.ClearReusableParameters();
                 DBBase.PrepareReusableParameters(insertParameters);
                 DBBase.AddReuseParametersToDbcmd();
-                foreach (KeyValuePair<int, Staff.Staff> keyValuePair in (IEnumerable<KeyValuePair<int, Staff.Staff>>)dictionary)
+                foreach (KeyValuePair<int, Staff> keyValuePair in (IEnumerable<KeyValuePair<int, Staff>>)dictionary)
                 {
-                    Staff.Staff staff = keyValuePair.Value;
+                    Staff staff = keyValuePair.Value;
                     DBBase.SetParameterValue(insertParameters[0], (object) staff.FirstName);
                     DBBase.SetParameterValue(insertParameters[1], (object) staff.LastName);
                     DBBase.SetParameterValue(insertParameters[2], (object) staff.FaceID);
@@ -3095,18 +3095,18 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
-            Dictionary<StaffConfigs.StaffType, List<Staff.Staff>> dictionary = candidates
+            Dictionary<StaffConfigs.StaffType, List<Staff>> dictionary = candidates
                 ? DataToImport.StaffCandidates
                 : DataToImport.Staffs;
             // A null or empty dictionary, or an empty list in it, writes nothing without raising
             // an error.
             if (dictionary != null && dictionary.Count > 0)
             {
-                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff.Staff>> keyValuePair in dictionary)
+                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> keyValuePair in dictionary)
                 {
                     if (keyValuePair.Value != null && keyValuePair.Value.Count > 0)
                     {
-                        foreach (Staff.Staff staff in keyValuePair.Value)
+                        foreach (Staff staff in keyValuePair.Value)
                         {
                             DBBase.SetParameterValue(parameters[0], (object) staff.FirstName);
                             DBBase.SetParameterValue(parameters[1], (object) staff.LastName);
@@ -3292,7 +3292,7 @@ public class DBQueriesUpsertDB
             {
                 foreach (KeyValuePair<int, User> user in DataToImport.Users)
                 {
-                    foreach (KeyValuePair<PlayStyle.PlayStyleType, PlayStyle> playStyle in user.Value.userSettings
+                    foreach (KeyValuePair<Enums.Tactics.PlayStyle.ID, PlayStyle> playStyle in user.Value.userSettings
                                  .PlayStyles)
                     {
                         DBBase.SetParameterValue(this.parameters[0], (object) user.Value.userID);
@@ -3819,7 +3819,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
             DBBase.PrepareReusableParameters(this.parameters);
             DBBase.AddReuseParametersToDbcmd();
-            foreach (KeyValuePair<int, Dictionary<Quest.QuestContentTypes, List<Quest>>> questsPerUser in this.DataToImport.Quests)
+            foreach (KeyValuePair<int, Dictionary<Career.Quest.QuestContentTypes, List<Quest>>> questsPerUser in this.DataToImport.Quests)
             {
                 foreach (List<Quest> questList in questsPerUser.Value.Values)
                 {

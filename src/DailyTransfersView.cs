@@ -23,8 +23,8 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     /// Holds the sorted source list; it is replaced by the sorting helper's output on every
     /// refresh.
     /// </summary>
-    private List<Kicker.Kicker> TransfersListRef = new List<Kicker.Kicker>();
-    private List<Kicker.Kicker> FilteredKickerList = new List<Kicker.Kicker>();
+    private List<Kicker> TransfersListRef = new List<Kicker>();
+    private List<Kicker> FilteredKickerList = new List<Kicker>();
 
     [Header("Filters")]
     [SerializeField] Button FavoritesOnlyBtn;
@@ -134,7 +134,7 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
         {
             foreach (var item in Rows)
             {
-                Kicker.Kicker kicker = FilteredKickerList[item.Key];
+                Kicker kicker = FilteredKickerList[item.Key];
                 DailyTransferCell cell = item.Value.GetComponent<DailyTransferCell>();
 
                 cell.Border.color = GetColorFromKickerPosition(kicker.Position);
@@ -189,11 +189,11 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     {
         switch (contract.Option)
         {
-            case Kicker.Kicker.TransferOption.Purchase:
+            case Kicker.TransferOption.Purchase:
                 return GUIUtilities.ConvertDecimalToString(contract.TransferSum, 0);
 
-            case Kicker.Kicker.TransferOption.Free:
-            case Kicker.Kicker.TransferOption.Loan:
+            case Kicker.TransferOption.Free:
+            case Kicker.TransferOption.Loan:
                 return GUIUtilities.ConvertDecimalToString(contract.LeaseSum, 0);
 
             default:
@@ -262,14 +262,14 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     /// <summary>
     /// Unknown positions fall back to black.
     /// </summary>
-    private Color GetColorFromKickerPosition(Kicker.Kicker.Positions pos)
+    private Color GetColorFromKickerPosition(Kicker.Positions pos)
     {
         switch (pos)
         {
-            case Kicker.Kicker.Positions.Goalkeeper: return GameDesignData.Colors.GuiBase.Goalkeeper;
-            case Kicker.Kicker.Positions.Defense: return GameDesignData.Colors.GuiBase.Defense;
-            case Kicker.Kicker.Positions.Midfield: return GameDesignData.Colors.GuiBase.Midfield;
-            case Kicker.Kicker.Positions.Forward: return GameDesignData.Colors.GuiBase.Forward;
+            case Kicker.Positions.Goalkeeper: return GameDesignData.Colors.GuiBase.Goalkeeper;
+            case Kicker.Positions.Defense: return GameDesignData.Colors.GuiBase.Defense;
+            case Kicker.Positions.Midfield: return GameDesignData.Colors.GuiBase.Midfield;
+            case Kicker.Positions.Forward: return GameDesignData.Colors.GuiBase.Forward;
         }
         return Color.black;
     }
@@ -292,21 +292,21 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     /// Returns the light and dark colours for the squad-number badge, with black for both if the
     /// position is not matched.
     /// </summary>
-    protected Color[] GetColorGradientFromKickerPosition(Kicker.Kicker.Positions pos)
+    protected Color[] GetColorGradientFromKickerPosition(Kicker.Positions pos)
     {
 
         switch (pos)
         {
-            case Kicker.Kicker.Positions.Goalkeeper:
+            case Kicker.Positions.Goalkeeper:
                 return new Color [2] { KickerPositionColors[0].LightColor, KickerPositionColors[0].DarkColor };        
 
-            case Kicker.Kicker.Positions.Defense:
+            case Kicker.Positions.Defense:
                 return new Color[2] { KickerPositionColors[1].LightColor, KickerPositionColors[1].DarkColor };
 
-            case Kicker.Kicker.Positions.Midfield:
+            case Kicker.Positions.Midfield:
                 return new Color[2] { KickerPositionColors[2].LightColor, KickerPositionColors[2].DarkColor };
 
-            case Kicker.Kicker.Positions.Forward:
+            case Kicker.Positions.Forward:
                 return new Color[2] { KickerPositionColors[3].LightColor, KickerPositionColors[3].DarkColor };
         }
 
@@ -327,7 +327,7 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     public override void SetUpGUI()
     {
         FilterHelper = new KickerDropdownFilter();
-        TransfersListRef = new List<Kicker.Kicker>();
+        TransfersListRef = new List<Kicker>();
 
         for (int i = 0; i < inboxData.GetEntryCount(); i++)
         {
@@ -364,7 +364,7 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
     /// Sorts the kicker's contracts by end date and returns the one just before oldContract; it
     /// returns null if oldContract is first or absent.
     /// </summary>
-    private KickerContract GetPreviousContractFromOldContract(KickerContract oldContract, Kicker.Kicker kicker)
+    private KickerContract GetPreviousContractFromOldContract(KickerContract oldContract, Kicker kicker)
     {
         List<KickerContract> contracts = kicker.GetAllContracts();
 

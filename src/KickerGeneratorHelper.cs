@@ -258,7 +258,7 @@ public static class KickerGeneratorHelper
                 }
         }
         SetRandomFanReputation(k);
-        if (k.Position == TrainingEnums.KickerPosition.Keeper)
+        if (k.Position == Kicker.Positions.Goalkeeper)
         {
             // The skill container must exist before the random skills, traits and training
             // progress are applied.
@@ -285,7 +285,7 @@ public static class KickerGeneratorHelper
         int randomFoot = UnityEngine.Random.Range(0, footCount);
         k.Foot = ((Kicker.FootPreference)randomFoot);
         SetRandomFanReputation(k);
-        if (k.Position == TrainingEnums.KickerPosition.Keeper)
+        if (k.Position == Kicker.Positions.Goalkeeper)
         {
             k.Skills = new GoalKeeperKickerSkills(k.ID);
         }
@@ -324,9 +324,9 @@ public static class KickerGeneratorHelper
         for (int i = 0; i < skillCount && randomSkillCount < maximumCount; i++)
         {
             if ((skillList[i].skillType == KickerSkills.SkillType.Goalkeeping
-                && kicker.Position == TrainingEnums.KickerPosition.Keeper)
+                && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[i].skillType == KickerSkills.SkillType.Field
-                && kicker.Position != TrainingEnums.KickerPosition.Keeper))
+                && kicker.Position != Kicker.Positions.Goalkeeper))
             {
                 if (UnityEngine.Random.value >= 0.5f)
                 {
@@ -360,9 +360,9 @@ public static class KickerGeneratorHelper
         {
             int randomValue = UnityEngine.Random.Range(0, skillCount);
             if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeping
-                && kicker.Position == TrainingEnums.KickerPosition.Keeper)
+                && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[randomValue].skillType == KickerSkills.SkillType.Field
-                && kicker.Position != TrainingEnums.KickerPosition.Keeper))
+                && kicker.Position != Kicker.Positions.Goalkeeper))
             {
                 if (!kicker.Skills.HasMerit(randomValue) && !kicker.Skills.HasFlaw(randomValue))
                 {
@@ -388,9 +388,9 @@ public static class KickerGeneratorHelper
         {
             int randomValue = UnityEngine.Random.Range(0, skillCount);
             if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeping
-                && kicker.Position == TrainingEnums.KickerPosition.Keeper)
+                && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[randomValue].skillType == KickerSkills.SkillType.Field
-                && kicker.Position != TrainingEnums.KickerPosition.Keeper))
+                && kicker.Position != Kicker.Positions.Goalkeeper))
             {
                 if (!kicker.Skills.HasMerit(randomValue) && !kicker.Skills.HasFlaw(randomValue))
                 {

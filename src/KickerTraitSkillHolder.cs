@@ -1,6 +1,6 @@
 using UnityEngine;
 using Enums.Tactics;
-using static Enums.Tactics.PlayStyle;
+using Enums.Tactics.PlayStyle;
 using static Enums.Training.TrainingEnums;
 
 /// <summary>

@@ -147,7 +147,7 @@ public class LeaseWithOptionNegotiationsPopUp : MonoBehaviour, IPopUp
         KickerName.text = negotiation.negotiationObject.GetFullFormattedName(false);
         KickerPos.text = SettingsService.GetLocalizedWord(negotiation.negotiationObject.newPosition.GetLocalizationKey());
         KickerAge.text = negotiation.negotiationObject.Age + " " + SettingsService.GetLocalizedWord("Years");
-        KickerStrength.text = negotiation.negotiationObject.GetDisplayValue(Enums.KickerRelated.CoreSystem.StrengthTypes.DefaultStrength);
+        KickerStrength.text = negotiation.negotiationObject.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength);
         KickerNationality.text = negotiation.negotiationObject.NativeCountry.Name;
         KickerNationalityFlag.sprite = GameDesignData.Flags.GetFlag(negotiation.negotiationObject.NativeCountry.ID);
         KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth);

@@ -100,7 +100,7 @@ public class MatchBoardItem : MonoBehaviour
                 int counte = 0;
                 foreach (var kicker in shots)
                 {
-                    if (this._myKicker == kicker.Shooter && kicker.ResultType == MatchData.EResultType.Goal)
+                    if (this._myKicker == kicker.Shooter && kicker.ResultType == MatchData.Shot.Result.Goal)
                     {
                         counte++;
                     }

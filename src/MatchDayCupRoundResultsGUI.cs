@@ -249,7 +249,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
         {
             // Only a goal scored after minute 90 counts; a game that went to extra time goalless
             // shows no note.
-            if (shot.ResultType == MatchData.ShotResultType.Goal)
+            if (shot.ResultType == MatchData.Shot.Result.Goal)
                 if (shot.CurrentPlayTime > 90)
                     return true;
         }

@@ -125,7 +125,7 @@ public class MatchReportGUI : MonoBehaviour
 
         for (int i = 0; i < matchData.Shots.Count; i++)
         {
-            if (matchData.Shots[i].ResultType == EventResultType.Goal)
+            if (matchData.Shots[i].ResultType == MatchData.Shot.Result.Goal)
             {
                 if (!previous)
                 {
@@ -178,8 +178,8 @@ public class MatchReportGUI : MonoBehaviour
 
         for (int i = 0; i < matchData.Fouls.Count; i++)
         {
-            // Foul entries of type NoFoul are recorded but not shown.
-            if (matchData.Fouls[i].Type != FoulType.NoFoul)
+            // Foul entries without a punishment are recorded but not shown.
+            if (matchData.Fouls[i].Type != MatchData.Foul.Punishment.nothing)
             {
                 if (!previous)
                 {

@@ -88,7 +88,7 @@ public class MatchboardTeamValue : MonoBehaviour, IMatchboardItem
             case MatchboardStastisticsTable.ETask.Goals:
                 foreach (MatchData.Shot shot in userData.Shots)
                 {
-                    if (shot.ResultType == MatchData.Shot.EResultType.GOAL)
+                    if (shot.ResultType == MatchData.Shot.Result.Goal)
                     {
                         if (shot.Shooter.CurrentClub == homeClub)
                             ours++;

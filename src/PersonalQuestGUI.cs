@@ -117,7 +117,7 @@ public class PersonalQuestGUI : MonoBehaviour
     private void SetupQuestDescriptions()
     {
         // Sets up league season quests
-        List<Quest> leagueSeasonQuests = _coreData.Quests[_user.userID][Quest.QuestContentTypes.SeasonLeague];
+        List<Quest> leagueSeasonQuests = _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.SeasonLeague];
 
         // We don't have any active quests for this season?
         if (leagueSeasonQuests is null || leagueSeasonQuests.Count == 0)
@@ -232,7 +232,7 @@ public class PersonalQuestGUI : MonoBehaviour
         }
 
         // Sets up national cup season quests
-        List<Quest> nationalSeasonQuests = _coreData.Quests[_user.userID][Quest.QuestContentTypes.SeasonNational];
+        List<Quest> nationalSeasonQuests = _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.SeasonNational];
 
         foreach (SeasonNationalQuest quest in nationalSeasonQuests)
         {
@@ -310,7 +310,7 @@ public class PersonalQuestGUI : MonoBehaviour
 
         // Sets up international quests
         List<Quest> internationalSeasonQuests =
-            _coreData.Quests[_user.userID][Quest.QuestContentTypes.SeasonInternational];
+            _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.SeasonInternational];
 
         foreach (SeasonInternationalQuest quest in internationalSeasonQuests)
         {
@@ -431,7 +431,7 @@ public class PersonalQuestGUI : MonoBehaviour
 
         // The side quest list is read whether or not a next match exists, so its quests show even
         // when NoNextMatch is visible.
-        List<Quest> nextMatchQuests = _coreData.Quests[_user.userID][Quest.QuestContentTypes.NextEnemy];
+        List<Quest> nextMatchQuests = _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.NextEnemy];
         for (int i = 0; i < nextMatchQuests.Count; i++)
         {
             NextEnemyQuest quest = (NextEnemyQuest)nextMatchQuests[i];
@@ -468,7 +468,7 @@ public class PersonalQuestGUI : MonoBehaviour
         }
 
         // Club & Finances ET Quests
-        List<Quest> clubAndFinancesQuests = _coreData.Quests[_user.userID][Quest.QuestContentTypes.ClubAndFinances];
+        List<Quest> clubAndFinancesQuests = _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.ClubAndFinances];
 
         foreach (ClubAndFinancesQuest quest in clubAndFinancesQuests)
         {
@@ -560,7 +560,7 @@ public class PersonalQuestGUI : MonoBehaviour
 
         // Stadium & Infrastructure ET Quests
         List<Quest> stadiumAndInfrastructureQuests =
-            _coreData.Quests[_user.userID][Quest.QuestContentTypes.StadiumAndInfrastructure];
+            _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.StadiumAndInfrastructure];
 
         foreach (StadiumAndInfrastructureQuest quest in stadiumAndInfrastructureQuests)
         {
@@ -696,7 +696,7 @@ public class PersonalQuestGUI : MonoBehaviour
         }
 
         // Squad & Youth ET Quests
-        List<Quest> squadAndYouthQuests = _coreData.Quests[_user.userID][Quest.QuestContentTypes.SquadAndYouth];
+        List<Quest> squadAndYouthQuests = _coreData.Quests[_user.userID][Career.Quest.QuestContentTypes.SquadAndYouth];
 
         foreach (SquadAndYouthQuest quest in squadAndYouthQuests)
         {

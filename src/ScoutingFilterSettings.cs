@@ -10,7 +10,7 @@ public class ScoutingFilterSettings
     public int[] strengthRange = new int[2] {0,1};
     public Kicker.TransferOption Option;
     public Dictionary<Kicker.Positions, bool> PositionDisplayStatus = new Dictionary<Kicker.Positions, bool>();
-    private Kicker.KickerAttributesConfig config;
+    private KickerAttributesConfig config;
 
     public ScoutingFilterSettings()
     {

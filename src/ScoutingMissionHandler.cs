@@ -517,7 +517,7 @@ public class ScoutingMissionHandler
         int currentCoverage = GameManager.Instance.Data.ScoutingAreas[mission.GetMissionArea()].regionCoverage;
         int coverageAdjustment = GameDesignData.Scouting.ScoutingCoverageModifier;
 
-        if (staffMgr.GetScout(mission.GetScoutID()).Occupation == YouthScout.OccupationType.Dedicated)
+        if (staffMgr.GetScout(mission.GetScoutID()).Occupation == StaffConfigs.StaffType.Scout)
         {
             // Dedicated scouts double the base modifier before any chief-scout bonus is added.
             coverageAdjustment *= 2;

@@ -540,7 +540,7 @@ public class ScoutingView : MonoBehaviour
 
     private void RecolorScoutIconInRow(Scout scout, ScoutRow row)
     {
-        if (scout.Occupation == ScoutingOccupation.ChiefScout)
+        if (scout.Occupation == StaffConfigs.StaffType.Chefscout)
         {
             row.ScoutIcon.GetComponentInChildren<Image>().color = ChiefScoutColor;
             // The icon background is the role colour halved per channel. For example, (1, 0.8,
@@ -559,7 +559,7 @@ public class ScoutingView : MonoBehaviour
         // Chief scouts get ChiefScoutColor and all others get ScoutColor, matching the row icon.
         void SetColor(int id, Image img)
         {
-            if (ScoutDict[id].Occupation == ScoutingOccupation.ChiefScout)
+            if (ScoutDict[id].Occupation == StaffConfigs.StaffType.Chefscout)
             {
                 img.color = ChiefScoutColor;
                 return;

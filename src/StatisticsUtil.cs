@@ -26,7 +26,7 @@ public class StatisticsUtil
 
                     // Only goals scored for the shooter's current club count, so goals from a
                     // player's earlier club drop out after a transfer.
-                    if (shotDat.ResultType==ShotDefinition.SHOT_RESULTS.GOAL
+                    if (shotDat.ResultType==MatchData.Shot.Result.Goal
                         && shotDat.Shooter.CurrentClub == shotDat.Club)
                     {
 
@@ -61,7 +61,7 @@ public class StatisticsUtil
 
                     // Goals without an assist are skipped; the current club is checked on the
                     // shooter, not on the assisting player.
-                    if (shotDat.ResultType==ShotDefinition.SHOT_RESULTS.GOAL
+                    if (shotDat.ResultType==MatchData.Shot.Result.Goal
                         && shotDat.Assist != null
                         && shotDat.Shooter.CurrentClub == shotDat.Club)
                     {

@@ -19,11 +19,11 @@ using DorlaRen.Math;
 /// </summary>
 public static class StrengthSystemExtension
 {
-    public static string GetDisplayValue(Kicker kicker, StrengthTypes strengthType = StrengthTypes.DefaultStrength)
+    public static string GetDisplayValue(this Kicker kicker, StrengthTypes strengthType = StrengthTypes.DefaultStrength)
     {
         string text = "";
         
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             text = Mathf.Round(GetStrengthByType(kicker, strengthType,Kicker.NewPositions.None)).ToString();
         }
@@ -54,7 +54,7 @@ public static class StrengthSystemExtension
 
             return Mathf.Round(strengthValue).ToString();
         }
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             text = Mathf.Round(strengthValue).ToString();
         }
@@ -75,7 +75,7 @@ public static class StrengthSystemExtension
     {
         float roundedValue = 0;
         
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             roundedValue = Mathf.Round(strengthValue);
         }
@@ -88,7 +88,7 @@ public static class StrengthSystemExtension
         return roundedValue;
     }
 
-    public static string GetDisplayValue(Club club, ClubStrengthDisplayTypes displayType,StrengthTypes strengthType = StrengthTypes.DefaultStrength,bool forceOneDigitRound = false)
+    public static string GetDisplayValue(this Club club, ClubStrengthDisplayTypes displayType,StrengthTypes strengthType = StrengthTypes.DefaultStrength,bool forceOneDigitRound = false)
     {
         switch (displayType)
         {
@@ -105,14 +105,14 @@ public static class StrengthSystemExtension
         } 
     }
 
-    public static string GetDisplayValue(LineUp lineUp )
+    public static string GetDisplayValue(this LineUp lineUp )
     {
         return GetAverageLineUpStrengthWithPositionModifier(lineUp);
     }
 
-    public static string GetDisplayValue(Kicker kicker,Kicker.NewPositions position)
+    public static string GetDisplayValue(this Kicker kicker,Kicker.NewPositions position)
     {
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(CalculateActualStrengthWithPositionModifier(kicker,position)).ToString();
         }
@@ -122,7 +122,7 @@ public static class StrengthSystemExtension
         }
     }
     
-    public static string GetDisplayValue(MatchClubCache clubCache, ClubStrengthDisplayTypes displayType,StrengthTypes strengthType = StrengthTypes.DefaultStrength)
+    public static string GetDisplayValue(this MatchClubCache clubCache, ClubStrengthDisplayTypes displayType,StrengthTypes strengthType = StrengthTypes.DefaultStrength)
     {
         if (displayType == ClubStrengthDisplayTypes.CurrentLineup)
         {
@@ -138,9 +138,9 @@ public static class StrengthSystemExtension
     /// A cluster strength is a sum over its kickers, so the remap range grows with the kicker
     /// count, e.g. three kickers map 0–300 onto 0–39.
     /// </summary>
-    public static string GetDisplayValue(LineUp lineup, Kicker.Positions cluster, StrengthTypes strengthType = StrengthTypes.ActualStrengthWithPositionModifier)
+    public static string GetDisplayValue(this LineUp lineup, Kicker.Positions cluster, StrengthTypes strengthType = StrengthTypes.ActualStrengthWithPositionModifier)
     {
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(ClubHelper.CalculateClusterStrength(lineup,cluster, strengthType)).ToString();
         }
@@ -156,7 +156,7 @@ public static class StrengthSystemExtension
     
     private static string GetCurrentLineUpStrength(MatchClubCache clubCache, StrengthTypes strengthType)
     {
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(clubCache.GetCurrentLineUpStrength()).ToString();
         }
@@ -175,7 +175,7 @@ public static class StrengthSystemExtension
         // The line-up is only needed for its kicker count on the 13-point path, but it is fetched
         // on both paths.
         var lineUp = ClubHelper.GetTopLineUpOfClub(club);
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(ClubHelper.GetTopStrengthOfClub(club,strengthType)).ToString();
         }
@@ -194,7 +194,7 @@ public static class StrengthSystemExtension
         // GetDisplayValue(float) does.
         if (GameManager.Instance != null)
         {
-            if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+            if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
             {
                 return Mathf.Round(ClubHelper.GetAvgSquadStrengthOfClub(club, strengthType)).ToString();
             }
@@ -219,7 +219,7 @@ public static class StrengthSystemExtension
     private static string GetAverageLineUpStrengthWithPositionModifier(LineUp lineup)
     {
         var strengthType = StrengthTypes.ActualStrengthWithPositionModifier;
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(ClubHelper.GetAvgLineUpStrength(lineup, strengthType)).ToString();
         }
@@ -232,7 +232,7 @@ public static class StrengthSystemExtension
     }
     private static string GetBestElevenStrength(Club club,StrengthTypes strengthType,bool forceOneDigitRound)
     {
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(ClubHelper.GetTopElevenStrengthOfClub(club,strengthType)).ToString();
         }
@@ -245,7 +245,7 @@ public static class StrengthSystemExtension
     
     private static string GetBestElevenAverageStrength(Club club,StrengthTypes strengthType,bool forceOneDigitRound)
     {
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred)
         {
             return Mathf.Round(ClubHelper.GetTopElevenAvgStrengthOfClub(club,strengthType)).ToString();
         }
@@ -263,15 +263,15 @@ public static class StrengthSystemExtension
     {
         // Math.Round(7d, 0) is just 7, so the 13-point scale starts its slider at 7 of 100, about
         // 0.9 on that scale.
-        rangeSlider.MinValue = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default ? 1 : (int)Math.Round(7d, 0);
+        rangeSlider.MinValue = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred ? 1 : (int)Math.Round(7d, 0);
         rangeSlider.MaxValue = 100;
 
         // The labels re-read the user's setting on every change, so a setting switch is shown
         // without rebuilding the listener.
         rangeSlider.OnValueChanged.AddListener((x, y) =>
         {
-            minValueText.text = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default ? x.ToString() : x.RemapRange(0, 100, 0, 13).ToString("F0");
-            maxValueText.text = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystem.Default ? y.ToString() : y.RemapRange(0, 100, 0, 13).ToString("F0");
+            minValueText.text = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred ? x.ToString() : x.RemapRange(0, 100, 0, 13).ToString("F0");
+            maxValueText.text = GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystems.hundred ? y.ToString() : y.RemapRange(0, 100, 0, 13).ToString("F0");
         });
         // The bounds and whole-number mode are set before the handles are placed at the ends, so
         // the handles land on valid values.

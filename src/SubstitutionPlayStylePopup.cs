@@ -40,7 +40,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
 
     public SubstitutionLineUpManager SubManager;
 
-    PlayStyle.ID previouslySelectedStyle;
+    Enums.Tactics.PlayStyle.ID previouslySelectedStyle;
 
     /// <summary>
     /// Waits one frame so SubManager has a selected play style before the GUI reads it.
@@ -58,7 +58,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
         for (int i = 0; i < PlayStyleTexts.Count; i++)
         {
             // Text index i is cast to PlayStyle.ID, so PlayStyleTexts must follow the enum order.
-            PlayStyleTexts[i].text = SettingsService.GetLocalizedText(((PlayStyle.ID)i).GetLocalizationKey(), LocalizationManager.Category.Words);
+            PlayStyleTexts[i].text = SettingsService.GetLocalizedText(((Enums.Tactics.PlayStyle.ID)i).GetLocalizationKey(), LocalizationManager.Category.Words);
         }
 
         PlayStyleDescriptionTextArea.text = SettingsService.GetLocalizedText(PlayStyleDescriptionLocaKeys[(int)_curPlayStyle.PlayStyleType], LocalizationManager.Category.Phrases);
@@ -79,22 +79,22 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
         {
             for (int i = 0; i < amountTrainingBars; i++)
             {
-                PlayStyle.ID playStylePos = (PlayStyle.ID)i;
+                Enums.Tactics.PlayStyle.ID playStylePos = (Enums.Tactics.PlayStyle.ID)i;
                 float progress = 0;
 
                 switch (playStylePos)
                 {
-                    case PlayStyle.ID.LongBalls: progress = currentClub.ClubSkills[Clubs.Skills.ID.LongBallsStyle].Progress; break;
-                    case PlayStyle.ID.CounterPressing: progress = currentClub.ClubSkills[Clubs.Skills.ID.CounterPressingStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.LongBalls: progress = currentClub.ClubSkills[Clubs.Skills.ID.LongBallsStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.CounterPressing: progress = currentClub.ClubSkills[Clubs.Skills.ID.CounterPressingStyle].Progress; break;
 
-                    case PlayStyle.ID.TikiTaka: progress = currentClub.ClubSkills[Clubs.Skills.ID.TikiTakaStyle].Progress; break;
-                    case PlayStyle.ID.Counter: progress = currentClub.ClubSkills[Clubs.Skills.ID.CounterStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.TikiTaka: progress = currentClub.ClubSkills[Clubs.Skills.ID.TikiTakaStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.Counter: progress = currentClub.ClubSkills[Clubs.Skills.ID.CounterStyle].Progress; break;
 
-                    case PlayStyle.ID.WingPlay: progress = currentClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress; break;
-                    case PlayStyle.ID.BallPossession: progress = currentClub.ClubSkills[Clubs.Skills.ID.BallPossessionStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.WingPlay: progress = currentClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.BallPossession: progress = currentClub.ClubSkills[Clubs.Skills.ID.BallPossessionStyle].Progress; break;
 
-                    case PlayStyle.ID.Block: progress = currentClub.ClubSkills[Clubs.Skills.ID.BlockStyle].Progress; break;
-                    case PlayStyle.ID.Individual: progress = currentClub.ClubSkills[Clubs.Skills.ID.IndividualStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.Block: progress = currentClub.ClubSkills[Clubs.Skills.ID.BlockStyle].Progress; break;
+                    case Enums.Tactics.PlayStyle.ID.Individual: progress = currentClub.ClubSkills[Clubs.Skills.ID.IndividualStyle].Progress; break;
 
                     // Styles without a club skill keep progress 0 and show two empty bars.
                     default: break;
@@ -125,14 +125,14 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
     {
         // Button positions are hard-wired to enum values, and the lists need at least 8 play style
         // buttons and 4 formation buttons or indexing throws.
-        PlayStyleButtons[0].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.LongBalls); });
-        PlayStyleButtons[1].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.CounterPressing); });
-        PlayStyleButtons[2].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.TikiTaka); });
-        PlayStyleButtons[3].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.Counter); });
-        PlayStyleButtons[4].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.WingPlay); });
-        PlayStyleButtons[5].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.BallPossession); });
-        PlayStyleButtons[6].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.Block); });
-        PlayStyleButtons[7].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(PlayStyle.ID.Individual); });
+        PlayStyleButtons[0].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.LongBalls); });
+        PlayStyleButtons[1].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.CounterPressing); });
+        PlayStyleButtons[2].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.TikiTaka); });
+        PlayStyleButtons[3].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.Counter); });
+        PlayStyleButtons[4].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.WingPlay); });
+        PlayStyleButtons[5].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.BallPossession); });
+        PlayStyleButtons[6].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.Block); });
+        PlayStyleButtons[7].GetButton().onClick.AddListener(() => { SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID.Individual); });
 
         FormationButtons[0].GetButton().onClick.AddListener(() => { SetFormation(0); });
         FormationButtons[1].GetButton().onClick.AddListener(() => { SetFormation(1); });
@@ -160,7 +160,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
 
             // Individual formations have no digit names and show one localised label on every
             // button.
-            if (_curPlayStyle.PlayStyleType != PlayStyle.ID.Individual)
+            if (_curPlayStyle.PlayStyleType != Enums.Tactics.PlayStyle.ID.Individual)
             {
                 // Keeps only the digits of the formation prefab name and joins them with dashes.
                 // Example: a name like "Formation_442" becomes "4-4-2". Each digit is treated as
@@ -193,7 +193,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
         }
     }
 
-    private void SetSelectedPlayStyle(PlayStyle.ID playStyleType)
+    private void SetSelectedPlayStyle(Enums.Tactics.PlayStyle.ID playStyleType)
     {
         previouslySelectedStyle = _curPlayStyle.PlayStyleType;
 
@@ -227,7 +227,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
 
         LineUp selectedLineUp;
 
-        if (SubManager.SelectedPlayStyle != PlayStyle.ID.Individual)
+        if (SubManager.SelectedPlayStyle != Enums.Tactics.PlayStyle.ID.Individual)
         {
             // Non-individual styles never cache; a fresh default lineup is generated on every
             // selection.
@@ -240,7 +240,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
             // hand is kept when he switches away and back.
             if (!SubManager.IndividualLineUps.ContainsKey(formationIndex))
             {
-                SubManager.IndividualLineUps.Add(formationIndex, CreateDefaultLineUp(PlayStyle.ID.Individual, formationIndex));
+                SubManager.IndividualLineUps.Add(formationIndex, CreateDefaultLineUp(Enums.Tactics.PlayStyle.ID.Individual, formationIndex));
             }
             else
             {
@@ -279,7 +279,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
         SubManager.currentLineUp = selectedLineUp;
     }
 
-    LineUp CreateDefaultLineUp(PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx)
+    LineUp CreateDefaultLineUp(Enums.Tactics.PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx)
     {
         // Starts from the style's template positions, then GenerateOptimalLineUp fills it with the
         // current field players, preferring the most experienced.

@@ -123,7 +123,7 @@ public class TacticBoard_OtherMatchesGUI : MonoBehaviour
 
             foreach (MatchData.Shot shot in match.Shots)
             {
-                if (shot.ResultType == MatchData.EResultType.Goal)
+                if (shot.ResultType == MatchData.Shot.Result.Goal)
                 {
                     Shots[shot.CurrentPlayTime].Add(shot);
                 }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Enums.MatchEngine;
 using Enums.Tactics;
-using static Enums.Tactics.PlayStyle;
+using Enums.Tactics.PlayStyle;
 
 /// <summary>
 /// Base of all tactical records. Name is a label for editors.
@@ -90,34 +90,34 @@ public class TacticalHoldingPositionObject : TacticalTeamClusterObject
 [Serializable]
 public class TacticalOffensiveOpponentHalfObject : TacticalTriggerObject
 {
-    public PlayStyle.OffensiveOpponentHalf ID;
+    public OffensiveOpponentHalf ID;
 }
 [Serializable]
 public class TacticalOffensiveOwnHalfObject : TacticalTriggerObject
 {
-    public PlayStyle.OffensiveOwnHalf ID;
+    public OffensiveOwnHalf ID;
 }
 [Serializable]
 public class TacticalAttackSidesObject : TacticalSettingsObject
 {
-    public PlayStyle.AttackSides ID;
+    public AttackSides ID;
     public int AttackSideClusterAdditionalWeighting;
 }
 [Serializable]
 public class TacticalOffensiveTurnUpObject : TacticalTurnUpObject
 {
-    public PlayStyle.OffensiveTurnUp ID;
+    public OffensiveTurnUp ID;
 
 }
 [Serializable]
 public class TacticalDefensiveTurnUpObject : TacticalTurnUpObject
 {
-    public PlayStyle.DefensiveTurnUp ID;
+    public DefensiveTurnUp ID;
 }
 [Serializable]
 public class TacticalDefensivePressing : TacticalTeamClusterObject
 {
-    public PlayStyle.DefensivePressing ID;
+    public DefensivePressing ID;
     public float PressingClusterAdditionalWeighting;
 }
 /// <summary>

@@ -365,7 +365,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
             kvp.Value.JerseyNumberBackground.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kvp.Key.CurrentPosition));
             kvp.Value.JerseyNumberTopLight.color = GUIUtilities.GetLightColorPositionClusterSpecific(Kicker.GetCluster(kvp.Key.CurrentPosition));
 
-            if (kvp.Key.substitutedOut != Kicker.SubstitutionType.NoSubstitution)
+            if (kvp.Key.substitutedOut != 0)
             {
                 kvp.Value.Name.color = SubbedOut;
             }
@@ -441,7 +441,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
     /// </summary>
     private void SetTextColor(MatchKickerCache kicker, TacticBoardKickerTableRowGUI row)
     {
-        if (kicker.substitutedOut != Kicker.SubstitutionType.NoSubstitution)
+        if (kicker.substitutedOut != 0)
         {
             row.Name.color = SubbedOut;
         }

@@ -66,7 +66,7 @@ public class TacticsFieldGUI : MonoBehaviour
 
                     if (adjustTextColorBasedOnPosition)
                     {
-                        placeholders[count].Position.color = GUIUtilities.GetColorPositionClusterSpecific(kvp.Key.GetCluster());
+                        placeholders[count].Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kvp.Key));
                     }
 
                     placeholders[count].Position.text = SettingsService.GetLocalizedToken(kvp.Key.GetLocalizationKey());
@@ -97,7 +97,7 @@ public class TacticsFieldGUI : MonoBehaviour
 
         if (adjustTextColorBasedOnPosition)
         {
-            atackerHolder.Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.NewPositions.GK.GetCluster());
+            atackerHolder.Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(Kicker.NewPositions.GK));
         }
 
         atackerHolder.Position.text = SettingsService.GetLocalizedToken(Kicker.NewPositions.GK.GetLocalizationKey());

@@ -138,14 +138,14 @@ public class TacticsFormationDraggablePlaceholder : MonoBehaviour, IBeginDragHan
             var user = GameManager.Instance.GetCurrentUser();
             LOG.PrintSingle("IS PlaceHolderGlyph");
 
-            if (user.userSettings.SelectedPlayStyle != PlayStyle.ID.Individual)
+            if (user.userSettings.SelectedPlayStyle != Enums.Tactics.PlayStyle.ID.Individual)
             {
                 // The formation index is read before the switch and applied to the individual
                 // style afterwards, so the formation shown stays the same.
                 int formation = user.userSettings.GetSelectedPlayStyle().SelectedFormation;
-                user.userSettings.SelectedPlayStyle = PlayStyle.ID.Individual;
+                user.userSettings.SelectedPlayStyle = Enums.Tactics.PlayStyle.ID.Individual;
                 user.userSettings.GetSelectedPlayStyle().SetFormation(formation);
-                TacticsFieldGUI.PlayingSystemsView.updatePlaystyle(PlayStyle.ID.Individual);
+                TacticsFieldGUI.PlayingSystemsView.updatePlaystyle(Enums.Tactics.PlayStyle.ID.Individual);
             }
 
 

@@ -354,7 +354,7 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
             {
                 if (match.Shots[i].Club.ID == teamClub.ID)
                 {
-                    if (match.Shots[i].ResultType == Enums.PenaltyResult.Successful)
+                    if (match.Shots[i].ResultType == MatchData.Shot.Result.Goal)
                     {
                         goalCount++;
                     }

@@ -190,7 +190,7 @@ public class TrainingCampResultPopUp : KickerListGUI, IPopUp
         // The spec-sheet button gets participatingKickers with this row's index, so the list must
         // already hold this player at that position.
         GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(participatingKickers, Index, kickerCell.GetComponent<Button>());
-        if (GameManager.Instance.GetCurrentUser().StrengthSystem == StrengthSystemType.Simple)
+        if (GameManager.Instance.GetCurrentUser().StrengthSystem == CoreSystem.StrengthSystems.hundred)
         {
                 int strengthDifference = newData.Strength - oldData.Strength;
 

@@ -24,7 +24,8 @@ public class TrainingInfluences : ScriptableObject
         BadMood,
         GoodMood,
         WantsToTransfer,
-        PrivateProblems
+        PrivateProblems,
+        HomeSick
     }
     [Header("Mood")]
     public int MoodTreshold;

@@ -197,7 +197,7 @@ public class TrainingSkillCalculator
         float result = skill.TrainingSkillDuration.Days;
         float originalTrainingTime = result;
 
-        if (kicker.Position != StaffConfigs.Position.Goalkeeper) //Coach train
+        if (kicker.Position != Kicker.Positions.Goalkeeper) //Coach train
         {
             if (kicker.HasFlaw(skill.skillID)) //Flaw
             {

@@ -35,14 +35,14 @@ public class U23PlayingSystemsView : MonoBehaviour {
     private User _curUser;
     private Button _selectedLineupPresetButton;
 
-    private List<PlayStyle.ID> playstyles = new List<PlayStyle.ID>();
+    private List<Enums.Tactics.PlayStyle.ID> playstyles = new List<Enums.Tactics.PlayStyle.ID>();
     private PlayStyle _curPlayStyle;
 
     LineUpHelper.LineUpOption lastOption;
     int lastIndex;
 
     LineUp origLineup;
-    PlayStyle.ID previouslySelectedStyle;
+    Enums.Tactics.PlayStyle.ID previouslySelectedStyle;
 
     private void Awake()
     {
@@ -130,7 +130,7 @@ public class U23PlayingSystemsView : MonoBehaviour {
             var styleTitle = new List<TMP_Dropdown.OptionData>();
             styleTitle.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedText("Like_First_Squad", LocalizationManager.Category.Phrases)));
 
-            foreach (PlayStyle.ID val in Enum.GetValues(typeof (PlayStyle.ID)))
+            foreach (Enums.Tactics.PlayStyle.ID val in Enum.GetValues(typeof (Enums.Tactics.PlayStyle.ID)))
             {
                 styleTitle.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedText(val.ToString(), LocalizationManager.Category.Words)));
                 playstyles.Add(val);
@@ -214,7 +214,7 @@ public class U23PlayingSystemsView : MonoBehaviour {
         {
             var test = "";
 
-            if (_curPlayStyle.PlayStyleType != PlayStyle.ID.Individual)
+            if (_curPlayStyle.PlayStyleType != Enums.Tactics.PlayStyle.ID.Individual)
             {
                 // Only the digits of the formation name are kept and joined with dashes; a name
                 // with digits 4, 4 and 2 becomes "4-4-2".
@@ -247,7 +247,7 @@ public class U23PlayingSystemsView : MonoBehaviour {
         formationsDropdown.RefreshShownValue();
 
         // No lineup is set for an individual style that has no stored lineups.
-        if(_curUser.userSettings.IndividualLineUps.Count > 0 || _curPlayStyle.PlayStyleType != PlayStyle.ID.Individual)
+        if(_curUser.userSettings.IndividualLineUps.Count > 0 || _curPlayStyle.PlayStyleType != Enums.Tactics.PlayStyle.ID.Individual)
             SetLineup(startIndex);
 
         lastIndex = startIndex;
@@ -257,7 +257,7 @@ public class U23PlayingSystemsView : MonoBehaviour {
     {
         LineUp lineup;
 
-        if (_curPlayStyle.PlayStyleType == PlayStyle.ID.Individual)
+        if (_curPlayStyle.PlayStyleType == Enums.Tactics.PlayStyle.ID.Individual)
         {
             //Set formation to individual
             _curPlayStyle.SetFormation(startIndex);
@@ -277,7 +277,7 @@ public class U23PlayingSystemsView : MonoBehaviour {
         _curPlayStyle.SetSelectedLineUp(origLineup);
     }
 
-    LineUp CreateDefaultLineUp(PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx, LineUpHelper.LineUpOption option)
+    LineUp CreateDefaultLineUp(Enums.Tactics.PlayStyle.ID lineUpPlayStyleSource, int selectedFormationButtonIdx, LineUpHelper.LineUpOption option)
     {
         LineUp tmpLineUp = LineUpHelper.GeneratePlayStyleBasedFormationLineUp(lineUpPlayStyleSource, selectedFormationButtonIdx);
 

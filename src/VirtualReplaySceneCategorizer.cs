@@ -16,17 +16,17 @@ public static class VirtualReplaySceneCategorizer
     /// Both dictionaries are rebuilt on every Get call, so each call reloads every replay from
     /// disk.
     /// </summary>
-    private static Dictionary<PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>> nonStandardScenes;
-    private static Dictionary<PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>> penaltyScenes;
+    private static Dictionary<Enums.Tactics.PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>> nonStandardScenes;
+    private static Dictionary<Enums.Tactics.PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>> penaltyScenes;
 
 
-    public static Dictionary<PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>> GetNonStandardSceneDict()
+    public static Dictionary<Enums.Tactics.PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>> GetNonStandardSceneDict()
     {
-        nonStandardScenes = new Dictionary<PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>>();
+        nonStandardScenes = new Dictionary<Enums.Tactics.PlayStyle.AttackSides, Dictionary<GoalMoment, List<string>>>();
 
-        nonStandardScenes.Add(PlayStyle.AttackSides.left, new Dictionary<GoalMoment, List<string>>());
-        nonStandardScenes.Add(PlayStyle.AttackSides.middle, new Dictionary<GoalMoment, List<string>>());
-        nonStandardScenes.Add(PlayStyle.AttackSides.right, new Dictionary<GoalMoment, List<string>>());
+        nonStandardScenes.Add(Enums.Tactics.PlayStyle.AttackSides.left, new Dictionary<GoalMoment, List<string>>());
+        nonStandardScenes.Add(Enums.Tactics.PlayStyle.AttackSides.middle, new Dictionary<GoalMoment, List<string>>());
+        nonStandardScenes.Add(Enums.Tactics.PlayStyle.AttackSides.right, new Dictionary<GoalMoment, List<string>>());
 
         foreach(var folder in nonStandardSceneFolders)
         {
@@ -39,13 +39,13 @@ public static class VirtualReplaySceneCategorizer
         return nonStandardScenes;
     }
 
-    public static Dictionary<PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>> GetPenaltySceneDict()
+    public static Dictionary<Enums.Tactics.PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>> GetPenaltySceneDict()
     {
-        penaltyScenes = new Dictionary<PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>>();
+        penaltyScenes = new Dictionary<Enums.Tactics.PlayStyle.PenaltyShotHeight, Dictionary<GoalMoment, List<string>>>();
 
-        penaltyScenes.Add(PlayStyle.PenaltyShotHeight.Middle, new Dictionary<GoalMoment, List<string>>());
-        penaltyScenes.Add(PlayStyle.PenaltyShotHeight.High, new Dictionary<GoalMoment, List<string>>());
-        penaltyScenes.Add(PlayStyle.PenaltyShotHeight.Low, new Dictionary<GoalMoment, List<string>>());
+        penaltyScenes.Add(Enums.Tactics.PlayStyle.PenaltyShotHeight.Middle, new Dictionary<GoalMoment, List<string>>());
+        penaltyScenes.Add(Enums.Tactics.PlayStyle.PenaltyShotHeight.High, new Dictionary<GoalMoment, List<string>>());
+        penaltyScenes.Add(Enums.Tactics.PlayStyle.PenaltyShotHeight.Low, new Dictionary<GoalMoment, List<string>>());
 
         foreach (var result in SceneTypeFolderNames)
         {
@@ -98,27 +98,27 @@ public static class VirtualReplaySceneCategorizer
             // both bounds, counts as middle.
             if (currentShotPos.y > 1.3f)
             {
-                if(!penaltyScenes[PlayStyle.PenaltyShotHeight.High].ContainsKey(result))
+                if(!penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.High].ContainsKey(result))
                 {
-                    penaltyScenes[PlayStyle.PenaltyShotHeight.High].Add(result, new List<string>());
+                    penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.High].Add(result, new List<string>());
                 }
-                penaltyScenes[PlayStyle.PenaltyShotHeight.High][result].Add(scenePath);
+                penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.High][result].Add(scenePath);
             }
             else if (currentShotPos.y < 0.7f)
             {
-                if (!penaltyScenes[PlayStyle.PenaltyShotHeight.Low].ContainsKey(result))
+                if (!penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Low].ContainsKey(result))
                 {
-                    penaltyScenes[PlayStyle.PenaltyShotHeight.Low].Add(result, new List<string>());
+                    penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Low].Add(result, new List<string>());
                 }
-                penaltyScenes[PlayStyle.PenaltyShotHeight.Low][result].Add(scenePath);
+                penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Low][result].Add(scenePath);
             }
             else
             {
-                if(!penaltyScenes[PlayStyle.PenaltyShotHeight.Middle].ContainsKey(result))
+                if(!penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Middle].ContainsKey(result))
                 {
-                    penaltyScenes[PlayStyle.PenaltyShotHeight.Middle].Add(result, new List<string>());
+                    penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Middle].Add(result, new List<string>());
                 }
-                penaltyScenes[PlayStyle.PenaltyShotHeight.Middle][result].Add(scenePath);
+                penaltyScenes[Enums.Tactics.PlayStyle.PenaltyShotHeight.Middle][result].Add(scenePath);
             }
 
             replayNum++;
@@ -147,28 +147,28 @@ public static class VirtualReplaySceneCategorizer
             if ((inc.Match.BallTrackItems[0].Position.z > 7 && inc.Match.BallTrackItems[0].Position.x > 0)
                || (inc.Match.BallTrackItems[0].Position.z < -7 && inc.Match.BallTrackItems[0].Position.x < 0))
             {
-                if (!nonStandardScenes[PlayStyle.AttackSides.left].ContainsKey(result))
+                if (!nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.left].ContainsKey(result))
                 {
-                    nonStandardScenes[PlayStyle.AttackSides.left].Add(result, new List<string>());
+                    nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.left].Add(result, new List<string>());
                 }
-                nonStandardScenes[PlayStyle.AttackSides.left][result].Add(scenePath);
+                nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.left][result].Add(scenePath);
             }
             else if ((inc.Match.BallTrackItems[0].Position.z < -7 && inc.Match.BallTrackItems[0].Position.x > 0)
                     || (inc.Match.BallTrackItems[0].Position.z > 7 && inc.Match.BallTrackItems[0].Position.x < 0))
             {
-                if (!nonStandardScenes[PlayStyle.AttackSides.right].ContainsKey(result))
+                if (!nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.right].ContainsKey(result))
                 {
-                    nonStandardScenes[PlayStyle.AttackSides.right].Add(result, new List<string>());
+                    nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.right].Add(result, new List<string>());
                 }
-                nonStandardScenes[PlayStyle.AttackSides.right][result].Add(scenePath);
+                nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.right][result].Add(scenePath);
             }
             else
             {
-                if (!nonStandardScenes[PlayStyle.AttackSides.middle].ContainsKey(result))
+                if (!nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.middle].ContainsKey(result))
                 {
-                    nonStandardScenes[PlayStyle.AttackSides.middle].Add(result, new List<string>());
+                    nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.middle].Add(result, new List<string>());
                 }
-                nonStandardScenes[PlayStyle.AttackSides.middle][result].Add(scenePath);
+                nonStandardScenes[Enums.Tactics.PlayStyle.AttackSides.middle][result].Add(scenePath);
             }
 
             replayNum++;

@@ -1,4 +1,4 @@
-using MoveEditorSerializer;
+using static MoveEditor.MoveEditorSerializer;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using MoveEditorSerializer;
+using static MoveEditor.MoveEditorSerializer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using Enums;
 using UnityEngine.UI;
 using MoveEditor.UI.Navigation;
 using TMPro;
-using static Enums.Tactics.PlayStyle;
+using Enums.Tactics.PlayStyle;
 using System.IO;
 using System;
 using System.Collections;
@@ -201,7 +201,7 @@ namespace MoveEditor
         
         public IEnumerator ImportDataSet(string dataSetName)
         {
-            var currentDataSetRoot = MoveEditorSerializer.MoveEditorSerializer.GetRootDirectory();
+            var currentDataSetRoot = MoveEditorSerializer.GetRootDirectory();
             var allCategories = (TacticsMove.Category[])Enum.GetValues(typeof(TacticsMove.Category));
             var allSituations = (TacticsMove.StartSituation[])Enum.GetValues(typeof(TacticsMove.StartSituation));
             // The current move set is deleted from disk and from the UI before the export is read.
@@ -211,7 +211,7 @@ namespace MoveEditor
             {
                 foreach (var situation in allSituations)
                 {
-                    var exportPath = Path.Combine(MoveEditorSerializer.MoveEditorSerializer.GetExportDirectoryPath(), dataSetName, category.ToString(), situation.ToString());
+                    var exportPath = Path.Combine(MoveEditorSerializer.GetExportDirectoryPath(), dataSetName, category.ToString(), situation.ToString());
                     var currentPath = Path.Combine(currentDataSetRoot, category.ToString(), situation.ToString());
                     if (Directory.Exists(exportPath))
                     {
@@ -224,7 +224,7 @@ namespace MoveEditor
                         {
                             // MovePerCategory must already hold a list for every category and
                             // situation pair. The yields spread file loading over frames.
-                            MovePerCategory[category][situation].Add(MoveEditorSerializer.MoveEditorSerializer.LoadMove(move));
+                            MovePerCategory[category][situation].Add(MoveEditorSerializer.LoadMove(move));
                                
                             yield return null;
                         }
@@ -387,7 +387,7 @@ namespace MoveEditor
         {
             // A recursive delete of the whole root directory. Directory.Delete throws if the
             // directory does not exist.
-            Directory.Delete(MoveEditorSerializer.MoveEditorSerializer.GetRootDirectory(), true);
+            Directory.Delete(MoveEditorSerializer.GetRootDirectory(), true);
             DestroyAllMoveVariants();
             AllMoveVariants.Clear();
             moveDataToMoveGUI.Clear();

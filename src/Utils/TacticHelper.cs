@@ -25,21 +25,21 @@ namespace Utils
         }
 
 
-        public static PlayingTechniques SetPlayingTechniqueBasedOnPlayStyle(PlayStyle.ID playStyleType)
+        public static PlayingTechniques SetPlayingTechniqueBasedOnPlayStyle(Enums.Tactics.PlayStyle.ID playStyleType)
         {
             switch (playStyleType)
             {
-                case PlayStyle.ID.BallPossession:
-                case PlayStyle.ID.Block:
+                case Enums.Tactics.PlayStyle.ID.BallPossession:
+                case Enums.Tactics.PlayStyle.ID.Block:
                     return PlayingTechniques.Defensive;
-                case PlayStyle.ID.Counter:
+                case Enums.Tactics.PlayStyle.ID.Counter:
                     return PlayingTechniques.Careful;
-                case PlayStyle.ID.CounterPressing:
+                case Enums.Tactics.PlayStyle.ID.CounterPressing:
                     return PlayingTechniques.Offensive;
-                case PlayStyle.ID.LongBalls:
-                case PlayStyle.ID.TikiTaka:
+                case Enums.Tactics.PlayStyle.ID.LongBalls:
+                case Enums.Tactics.PlayStyle.ID.TikiTaka:
                     return PlayingTechniques.Normal;
-                case PlayStyle.ID.WingPlay:
+                case Enums.Tactics.PlayStyle.ID.WingPlay:
                     return PlayingTechniques.Aggressive;
             }
 

@@ -156,6 +156,65 @@ namespace Enums.Training
             /// opponent's goal chances.
             /// </summary>
             UnstoppableOrUnlucky,
+            HardworkingOrLazy,
+            HotHeadOrOversensitive,
+            AllrounderOrSpecialist,
+            LeaderOrFollower,
+            OptimistOrTroublemaker,
+            ProfessionallOrScandalmagnet,
+            LoyalistOrMercenary,
+            FairOrUnfair,
+            FlexibleOrStatic,
+            HomeOrNiceWeather,
+            CountryLoyalistOrTraveler,
+        }
+
+        /// <summary>
+        /// Training intensity of a kicker. The group buttons cycle through the first three values;
+        /// BuildUp is set for kickers coming back from an injury. Stored as int in the save game.
+        /// </summary>
+        public enum TrainingIntensities
+        {
+            Easy,
+            Normal,
+            Hard,
+            BuildUp,
+        }
+
+        /// <summary>
+        /// Groups of kickers by their playing time in the last match, for setting the intensity of
+        /// a whole group at once.
+        /// </summary>
+        public enum TrainingIntensityPresets
+        {
+            Over70Minutes,
+            In30To70MinuteRange,
+            Under30Minutes,
+            NotPlayed,
+        }
+
+        /// <summary>
+        /// Training camp locations. The value indexes per-camp lists such as the region sprites,
+        /// so the camps count from 0; INVALID means no camp is selected.
+        /// </summary>
+        public enum TrainingCamps
+        {
+            INVALID = -1,
+            Davos,
+            Andes,
+            Netherlands,
+            RioDeJaneiro,
+            Lhasa,
+            Orlando,
+            BocaChica,
+            Marbella,
+            Belek,
+            Doha,
+            Nuuk,
+            Johannesburg,
+            Christchurch,
+            Jakutsk,
+            Atlantis,
         }
     }
 }

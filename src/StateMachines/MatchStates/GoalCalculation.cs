@@ -380,7 +380,7 @@ namespace StateMachines.MatchStates
                     // Pick a defender based on formation distribution:
                     // 40% defense, 30% midfield, 10% offense, 20% goalkeeper
                     var blockingKicker = GetKickerFromTeam(takingClub, chanceDefense: 40, chanceMiddlefield: 30, chanceOffense: 10, chanceGoalkeeper: 20);
-                    if (blockingKicker.Kicker.Position != Enums.KickerPosition.Goalkeeper)
+                    if (blockingKicker.Kicker.Position != Kicker.Positions.Goalkeeper)
                     {
                         if (Random.Range(1, 3) > 1)
                         {
@@ -487,7 +487,7 @@ namespace StateMachines.MatchStates
                     if (Random.Range(1, 3) > 1)
                     {
                         blockingKicker = GetKickerFromTeam(takingClub, chanceDefense: 40, chanceMiddlefield: 30, chanceOffense: 10, chanceGoalkeeper: 20);
-                        if (blockingKicker.Kicker.Position != Enums.KickerPosition.Goalkeeper)
+                        if (blockingKicker.Kicker.Position != Kicker.Positions.Goalkeeper)
                         {
                             if (Random.Range(1, 5) > 4)
                             {

@@ -360,7 +360,7 @@ namespace StateMachines.MatchStates
 				{
 					modificationValue -= _kiPenaltyOrderModificator;
 				}
-				if (k.Kicker.Position == PositionsEnum.Goalkeeper)
+				if (k.Kicker.Position == Kicker.Positions.Goalkeeper)
 				{
 					modificationValue -= _kiPenaltyOrderModificator;
 				}
@@ -389,19 +389,19 @@ namespace StateMachines.MatchStates
 
 		#region TextSelection
 
-		private PlayStyle.PenaltyShotHeight CheckShotHeight(string nodeID)
+		private Enums.Tactics.PlayStyle.PenaltyShotHeight CheckShotHeight(string nodeID)
 		{
 			if (nodeID.Contains("LOW"))
 			{
-				return PlayStyle.PenaltyShotHeight.Low;
+				return Enums.Tactics.PlayStyle.PenaltyShotHeight.Low;
 			}
 			else if (nodeID.Contains("HIGH"))
 			{
-				return PlayStyle.PenaltyShotHeight.High;
+				return Enums.Tactics.PlayStyle.PenaltyShotHeight.High;
 			}
 			else
 			{
-				return PlayStyle.PenaltyShotHeight.Middle;
+				return Enums.Tactics.PlayStyle.PenaltyShotHeight.Middle;
 			}
 		}
 		#endregion TextSelection

@@ -564,7 +564,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
 
             // Mirrors the data flags into the user. strengthSystem and weeklySalary must already
             // be set by SaveInput.
-            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern;
+            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred;
 
            
             ngData.selectedUser.weeklySalary = ngData.weeklySalary;
@@ -614,7 +614,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
         {
             User tUser = new User(
                 difficulties.list[player.Difficulty.value],
-            ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern);
+            ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred);
 
             tUser.difficultyID = player.Difficulty.value;
            
