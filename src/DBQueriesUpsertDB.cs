@@ -3290,7 +3290,7 @@ public class DBQueriesUpsertDB
             {
                 foreach (KeyValuePair<int, User> user in DataToImport.Users)
                 {
-                    foreach (KeyValuePair<PlayStyle.PlayStyleType, PlayStyle> playStyle in user.Value.userSettings
+                    foreach (KeyValuePair<Enums.Tactics.PlayStyle.ID, PlayStyle> playStyle in user.Value.userSettings
                                  .PlayStyles)
                     {
                         DBBase.SetParameterValue(this.parameters[0], (object) user.Value.userID);
