@@ -6,13 +6,6 @@ using System.Linq;
 using StateMachines;
 using StateMachines.MainGUIStates;
 using StateMachines.MainGUIStates.NewGameStates;
-using StateMachines.MainGUIStates.ManagerWizardStates;
-using StateMachines.MainGUIStates.ManagerSelectStates;
-using StateMachines.MainGUIStates.NewGameStates.CoCStates;
-using StateMachines.MainGUIStates.ManagerSelectStates.FavoriteStates;
-using StateMachines.MainGUIStates.ResumeGameStates;
-using StateMachines.MainGUIStates.MainSectorStates;
-using StateMachines.MainGUIStates.MainSectorStates.MainSubStates;
 
 namespace StateMachines.MainGUIStates.NewGameStates
 {
@@ -275,8 +268,8 @@ namespace StateMachines.MainGUIStates.NewGameStates
             List<Club> playableClubs = new List<Club>();
 
             var lastPlayableLeague = SettingsService.Instance.IsThirdLeagueDeactivated 
-                ? RulesStore.LeagueID.Second
-                :RulesStore.LeagueID.Third;
+                ? RulesStore.LeagueID.SecondLeague
+                :RulesStore.LeagueID.ThirdLeague;
 
 
 
@@ -286,7 +279,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 // countries times clubs.
                 foreach (Club c in StartMenuControl.Instance.Data.selectableClubs.Values)
                 {
-                    if (c.NationID == pc.ID && c.CurrentLeague.Type <= lastPlayableLeague && c.CurrentLeague.Type != RulesStore.LeagueID.NonProfessional)
+                    if (c.NationID == pc.ID && c.CurrentLeague.Type <= lastPlayableLeague && c.CurrentLeague.Type != RulesStore.LeagueID.ForeignLeague)
                     {
                         playableClubs.Add(c);
                     }
@@ -564,7 +557,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
 
             // Mirrors the data flags into the user. strengthSystem and weeklySalary must already
             // be set by SaveInput.
-            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern;
+            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred;
 
            
             ngData.selectedUser.weeklySalary = ngData.weeklySalary;
@@ -614,7 +607,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
         {
             User tUser = new User(
                 difficulties.list[player.Difficulty.value],
-            ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern);
+            ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred);
 
             tUser.difficultyID = player.Difficulty.value;
            
