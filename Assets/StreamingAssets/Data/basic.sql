@@ -3,7 +3,8 @@
 -- writes (DBQueriesImportFromDB, DBQueriesNewGameData, DBQueriesUpsertDB, DBQueriesExportToDB,
 -- DBQueriesSetupTables, FinanceManager), in the order DBMain.ImportCoreDataFromDB loads them.
 -- Seed: what a new game starts from; the save-game tables start empty.
--- Dates are DateTime ticks (CalDate); bit values are 0/1; *List columns are SaveString text.
+-- Dates are DateTime ticks (CalDate); flags are 0/1; list columns hold SaveString text.
+-- Temp tables (t_*) only feed the generated rows and vanish with the session.
 PRAGMA foreign_keys = ON;
 BEGIN;
 
@@ -298,9 +299,9 @@ CREATE TABLE trainingunitstatistics(WeekID INTEGER, Count_Free INTEGER, Count_Re
 -- Seed: fixed rows
 -- ---------------------------------------------------------------------------------------------
 
--- The new game starts on 1 July 2024 (ticks 638553888000000000).
+-- The new game starts on 1 July 2024 (initialSeasonData). Ticks of a date:
+-- CAST(julianday(date) - 1721425.5 AS INTEGER) * 864000000000 (whole days since 0001-01-01).
 CREATE TEMP TABLE t_start AS SELECT '2024-07-01' AS d;
--- tick(date) = whole days since 0001-01-01 * 864000000000
 
 INSERT INTO savegamesnippet(SavedSlotID, UserID, PlayDurationSeconds, CurrentDateInGame, SaveGameDateRL, NationID,
   CoachIconID, CoachLevel, ClubID, LeaguePosition, DifficultyID, GameModeID, GameSavedCount, MajorVersion,
