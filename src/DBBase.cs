@@ -1,4 +1,3 @@
-using Mono.Data.Sqlite;
 
 using System;
 using System.Collections;
