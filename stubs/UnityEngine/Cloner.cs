@@ -52,7 +52,7 @@ namespace UnityEngine
 			{
 				Engine.Resume();
 			}
-			if (root.activeInHierarchy) Engine.ActivateTree(root, true);
+			if (!Engine.IsSuspended && root.activeInHierarchy) Engine.ActivateTree(root, true);
 			return (Object)map[original];
 		}
 

@@ -423,7 +423,8 @@ namespace UnityEngine
 				levelLoadTime = time;
 			}
 			foreach (GameObject go in built)
-				if (go.transform.parentTransform == null && !go.destroyed) ActivateTree(go, true);
+				if (!go.destroyed && go.activeInHierarchy)
+					foreach (Component c in go.components.ToArray()) Activate(c);
 			SceneManager.OnLoaded(new Scene(index), mode);
 		}
 
