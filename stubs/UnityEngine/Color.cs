@@ -65,6 +65,10 @@ namespace UnityEngine
 
 		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
 
+		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
+
+		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
+
 		public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) < 1E-5f && Math.Abs(x.g - y.g) < 1E-5f && Math.Abs(x.b - y.b) < 1E-5f && Math.Abs(x.a - y.a) < 1E-5f;
 
 		public static bool operator !=(Color x, Color y) => !(x == y);

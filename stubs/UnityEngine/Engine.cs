@@ -7,6 +7,7 @@
 //   Engine.Start(Assembly game, int firstScene = 0)  runs the game's [RuntimeInitializeOnLoadMethod] methods
 //       (BeforeSceneLoad ones first), loads firstScene, then runs the AfterSceneLoad ones.
 //   Engine.RunFrames(int n)  runs n frames; each frame advances Time by Engine.FrameSeconds.
+//   Engine.RootObjects()  the top objects of the loaded scenes (for printing the tree).
 //   Engine.QuitRequested  true once Application.Quit was called (OnApplicationQuit has run).
 // Loading a scene destroys what is not DontDestroyOnLoad, runs its builder, gives each null serialized reference of
 // what it built a placeholder (see Placeholders), then calls Awake and OnEnable on it; sceneLoaded fires after that.
@@ -62,6 +63,9 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < n && !QuitRequested; i++) Frame();
 		}
+
+		/// <summary>The objects at the top of the loaded scenes (DontDestroyOnLoad ones included, prefabs not), in the order they were made.</summary>
+		public static GameObject[] RootObjects() => AllObjects().Where(go => go.transform.parentTransform == null && !go.asset).ToArray();
 
 		static void Frame()
 		{
