@@ -53,9 +53,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public RequireComponent(Type requiredComponent) { }
+		internal readonly Type[] types;
 
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { }
+		public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
+
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { types = new[] { requiredComponent, requiredComponent2 }; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

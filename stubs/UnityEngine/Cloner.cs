@@ -11,6 +11,7 @@ namespace UnityEngine
 	/// Copies a GameObject tree as Unity does: each component is made new (its constructor and field initialisers run),
 	/// then gets the serialized fields of the original (for the stand-ins' own classes: all their state); references to
 	/// objects inside the copied tree point at the copies, others stay. Runtime listeners (delegates) are not copied.
+	/// An ISerializationCallbackReceiver hears OnBeforeSerialize before it is copied, its copy OnAfterDeserialize.
 	/// </summary>
 	internal static class Cloner
 	{
@@ -90,6 +91,7 @@ namespace UnityEngine
 		/// <summary>Copies the fields Unity would copy from src into dst.</summary>
 		static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
 		{
+			(src as ISerializationCallbackReceiver)?.OnBeforeSerialize();
 			for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				bool own = t.Assembly == stubs;
@@ -101,6 +103,7 @@ namespace UnityEngine
 					if (v != Skip) f.SetValue(dst, v);
 				}
 			}
+			(dst as ISerializationCallbackReceiver)?.OnAfterDeserialize();
 		}
 
 		static object CopyValue(object v, Dictionary<object, object> map, int depth)

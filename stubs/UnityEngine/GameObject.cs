@@ -6,7 +6,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// A node of the scene: a transform (always a RectTransform here, so that UI code finds one), components,
-	/// an active flag. Components added while the object is active in the hierarchy get Awake and OnEnable at once.
+	/// an active flag. Components added while the object is active in the hierarchy get Awake and OnEnable at once;
+	/// the components that a [RequireComponent] names are added first.
 	/// </summary>
 	public class GameObject : Object
 	{
@@ -72,6 +73,9 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			if (typeof(Transform).IsAssignableFrom(componentType)) return ownTransform;
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type type in required.types)
+					if (GetComponent(type) == null && !type.IsAbstract) AddComponent(type);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			Engine.ComponentAdded(c);

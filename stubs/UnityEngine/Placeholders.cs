@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// <summary>
 	/// After a scene builder has run, each null serialized field (public or [SerializeField]) of the game's classes
 	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
-	/// component (filled the same way); a GameObject a blank prefab (not active in the scene, its copies are); a
+	/// component (filled the same way, but for a type already being filled further up: no endless chain); a GameObject a blank prefab (not active in the scene, its copies are); a
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists; Sprite, Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
@@ -81,7 +81,7 @@ namespace UnityEngine
 			if (t == typeof(GameObject)) return new GameObject(fieldName) { placeholder = true, asset = true };
 			if (typeof(Component).IsAssignableFrom(t))
 			{
-				if (t.IsAbstract || filling.Contains(t)) return null;
+				if (t.IsAbstract) return null;
 				var go = new GameObject(fieldName) { placeholder = true, asset = owner == null };
 				if (owner != null) go.transform.SetParent(owner.transform, false);
 				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
@@ -105,7 +105,17 @@ namespace UnityEngine
 			so.name = t.Name;
 			assets[t] = so;
 			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
-			if (File.Exists(file)) SerializedFields.Populate(File.ReadAllText(file), so);
+			if (File.Exists(file))
+			{
+				try
+				{
+					SerializedFields.Populate(File.ReadAllText(file), so);
+				}
+				catch (Exception e)
+				{
+					Debug.LogError("Assets/Data/" + t.Name + ".json: " + e.Message);
+				}
+			}
 			if (!filling.Contains(t))
 			{
 				filling.Add(t);
@@ -153,9 +163,18 @@ namespace UnityEngine
 			JsonConvert.PopulateObject(json, target, settings);
 		}
 
-		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names.</summary>
+		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names, and
+		/// calls OnAfterDeserialize on what it read, as Unity does.</summary>
 		class FieldResolver : DefaultContractResolver
 		{
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract contract = base.CreateObjectContract(objectType);
+				if (typeof(ISerializationCallbackReceiver).IsAssignableFrom(objectType))
+					contract.OnDeserializedCallbacks.Add((o, context) => ((ISerializationCallbackReceiver)o).OnAfterDeserialize());
+				return contract;
+			}
+
 			protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
 			{
 				if (!typeof(Object).IsAssignableFrom(type) && !IsDataClass(type)) return base.CreateProperties(type, memberSerialization);
