@@ -139,7 +139,7 @@ namespace UnityEngine
 		/// <summary>Awake once, then OnEnable if enabled, as when an object becomes active.</summary>
 		internal static void Activate(Component c)
 		{
-			if (!(c is MonoBehaviour b) || b.destroyed) return;
+			if (!(c is MonoBehaviour b) || b.destroyed || !b.gameObject.activeInHierarchy) return;
 			if (!b.awoken)
 			{
 				b.awoken = true;
@@ -247,7 +247,7 @@ namespace UnityEngine
 			switch (co.waitingFor)
 			{
 				case WaitForSeconds _: return time >= co.resumeTime - 0.0001f && frameCount > co.yieldFrame;
-				case CustomYieldInstruction wait: return !wait.keepWaiting;
+				case CustomYieldInstruction wait: return frameCount > co.yieldFrame && !wait.keepWaiting;
 				case Coroutine other: return other.done && frameCount > co.yieldFrame;
 				case AsyncOperation op: return op.isDone;
 				default: return frameCount > co.yieldFrame;
@@ -280,7 +280,6 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is CustomYieldInstruction custom && !custom.keepWaiting) continue;
 				if (y is IEnumerator nested && !(y is CustomYieldInstruction))
 				{
 					co.stack.Push(nested);

@@ -18,7 +18,8 @@ namespace UnityEngine
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists; Sprite, Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
-	/// one, GetComponent&lt;T&gt;() adds the T and transform.Find(name) adds a blank child.
+	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
+	/// transform.Find(name) adds a blank child.
 	/// </summary>
 	internal static class Placeholders
 	{
