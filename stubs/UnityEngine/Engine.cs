@@ -44,6 +44,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, Tuple<string, Action>> scenes = new Dictionary<int, Tuple<string, Action>>();
 		internal static readonly List<int> loadedScenes = new List<int>();
 		internal static int activeScene = -1, buildingScene = -1;
+		static List<GameObject> built;
 		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
 		public static void RegisterScene(int index, string name, Action builder) => scenes[index] = Tuple.Create(name, builder);
@@ -114,6 +115,7 @@ namespace UnityEngine
 		{
 			go.sceneIndex = buildingScene >= 0 ? buildingScene : activeScene;
 			objects.Add(go);
+			built?.Add(go);
 		}
 
 		internal static IEnumerable<GameObject> AllObjects()
@@ -237,7 +239,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in coroutines)
 				if (co.owner == (object)owner) co.done = true;
-			invokes.RemoveAll(i => i.Item1 == (object)owner);
 		}
 
 		internal static void InvokeLater(MonoBehaviour owner, string method, float delay) => invokes.Add(Tuple.Create(owner, method, time + delay));
@@ -406,18 +407,19 @@ namespace UnityEngine
 			}
 			Suspend();
 			buildingScene = index;
-			int first = objects.Count;
+			built = new List<GameObject>();
 			try
 			{
 				scene.Item2?.Invoke();
+				Placeholders.FillScene(built.ToList());
 			}
 			catch (Exception e)
 			{
 				Debug.LogException(e);
 			}
+			List<GameObject> made = built;
+			built = null;
 			buildingScene = -1;
-			Placeholders.FillScene(objects.Skip(first).ToList());
-			List<GameObject> built = objects.Skip(first).ToList();
 			Resume();
 			if (!loadedScenes.Contains(index)) loadedScenes.Add(index);
 			if (mode == LoadSceneMode.Single || activeScene < 0)
@@ -425,7 +427,7 @@ namespace UnityEngine
 				activeScene = index;
 				levelLoadTime = time;
 			}
-			foreach (GameObject go in built)
+			foreach (GameObject go in made)
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray()) Activate(c);
 			SceneManager.OnLoaded(new Scene(index), mode);
@@ -433,6 +435,7 @@ namespace UnityEngine
 
 		internal static void UnloadScene(int index)
 		{
+			if (!loadedScenes.Contains(index)) return;
 			foreach (GameObject go in objects.ToArray())
 				if (go.sceneIndex == index && !go.dontDestroy && !go.asset && go.transform.parentTransform == null && !go.destroyed)
 					DestroyNow(go);

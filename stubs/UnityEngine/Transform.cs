@@ -199,7 +199,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A Transform with anchors, pivot and size kept as values: anchoredPosition is the local position's x and y,
-	/// the rect follows from sizeDelta, the anchors and the parent's rect (the screen for a root).
+	/// the rect follows from sizeDelta, the anchors and the parent's rect (the screen for a root; a root canvas
+	/// covers the screen).
 	/// </summary>
 	public class RectTransform : Transform
 	{
@@ -240,6 +241,8 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (parentTransform == null && gameObject.GetComponent(typeof(Canvas)) != null)
+					return new Rect(-Screen.width / 2f, -Screen.height / 2f, Screen.width, Screen.height);
 				Vector2 size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentSize);
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
