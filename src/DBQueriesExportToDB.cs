@@ -23,9 +23,6 @@ using Career;
 using InGame;
 using Screens;
 using static Career.ManagerTalentEnums;
-using static LeaguesV2.ILeague;
-using static LeaguesV2.NationalCup;
-using static LeaguesV2.Round;
 using static StandingOrder;
 using CareerTab;
 using FaceGenerator.Systems;
@@ -33,7 +30,6 @@ using FaceGenerator.Systems.Common.Uniform;
 using Map;
 using TalentSystem;
 using Facility.FacilityItemHandlers;
-using static InGame.VenueRelated;
 using DatabaseCore.FirebaseDatabase;
 using Core.Systems.Security;
 using MgmdFilesReference;
@@ -47,7 +43,7 @@ using MysteryBox.Rewards;
 using Screens.Nationality.Scirpts;
 using Screens.TrainingCamp;
 using Screens.Negotiation;
-using GameDesignData;
+using static GameDesignData;
 using Screens.TacticBoard;
 using UI.Ads.NewsTickerSystem;
 using Inventory;
@@ -74,7 +70,6 @@ using UI.Overlays.Infobox;
 using MatchAdmin;
 using Win11system;
 using Core.Systems;
-using DG.Tweening;
 using UI.Windows;
 using DefinitionKeys;
 
@@ -1493,7 +1488,7 @@ public class DBQueriesExportToDB
 
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
                 // Keepers get the goalkeeper skill type; every other position gets the field type.
-                if (item.Position == Kicker.Positions.Keeper)
+                if (item.Position == Kicker.Positions.Goalkeeper)
                 {
                     skillType = KickerSkills.SkillType.Goalkeeper;
                 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LeaguesV2;
-using Unity.Profiling;
 
 /// <summary>
 /// One league table row with results, the recent streak, and a badge for the rank change since the
@@ -258,7 +257,7 @@ public class MatchEndLeagueTableRow : MonoBehaviour
         // of a fixture list.
         if (matchday > 0)
         {
-            List<IMatch> matches = club.CurrentLeague.GetMatchesOnMatchDay(matchday);
+            IEnumerable<IMatch> matches = club.CurrentLeague.GetMatchesOnMatchDay(matchday);
             foreach (IMatch match in matches)
             {
                 // The user's club and this club must both play, each on either side of the same

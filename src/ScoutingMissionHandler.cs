@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using I2.Loc;
 using UnityEngine;
 using System.Linq;
 
@@ -517,7 +516,7 @@ public class ScoutingMissionHandler
         int currentCoverage = GameManager.Instance.Data.ScoutingAreas[mission.GetMissionArea()].regionCoverage;
         int coverageAdjustment = GameDesignData.Scouting.ScoutingCoverageModifier;
 
-        if (staffMgr.GetScout(mission.GetScoutID()).Occupation == YouthScout.OccupationType.Dedicated)
+        if (staffMgr.GetScout(mission.GetScoutID()).Occupation == StaffConfigs.StaffType.Scout)
         {
             // Dedicated scouts double the base modifier before any chief-scout bonus is added.
             coverageAdjustment *= 2;

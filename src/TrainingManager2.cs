@@ -7,11 +7,12 @@ using Inbox;
 using InGame;
 using InGame.MatchViewer;
 using Newtonsoft.Json;
-using StaffConfigs;
+using static StaffConfigs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Utils;
+using GameEventEnums = GameEvents.GameEventEnums;
 
 public class TrainingManager2 : UnityEngine.MonoBehaviour
 {
