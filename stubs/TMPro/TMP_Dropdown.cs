@@ -31,7 +31,16 @@ namespace TMPro
 		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 		GameObject m_Blocker;
 
-		public TMP_Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
+		public TMP_Text captionText
+		{
+			get
+			{
+				if (m_CaptionText == null)
+					m_CaptionText = PrefabPart("Label")?.GetComponent<TextMeshProUGUI>();
+				return m_CaptionText;
+			}
+			set => m_CaptionText = value;
+		}
 		public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
 		public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 		public bool IsExpanded { get; private set; }
@@ -57,8 +66,8 @@ namespace TMPro
 		public void RefreshShownValue()
 		{
 			OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
-			if (m_CaptionText != null)
-				m_CaptionText.text = data?.text ?? string.Empty;
+			if (captionText != null)
+				captionText.text = data?.text ?? string.Empty;
 		}
 
 		public void AddOptions(List<OptionData> options)

@@ -13,5 +13,11 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnRectTransformDimensionsChange() { }
 
 		public virtual bool IsActive() => isActiveAndEnabled;
+
+		/// <summary>
+		/// On a placeholder (whose prefab is not there), the part at this path that the prefab would hold, made when
+		/// first asked for; null on other objects, whose parts are set by whoever builds them.
+		/// </summary>
+		internal RectTransform PrefabPart(string path) => gameObject.placeholder ? transform.Find(path) as RectTransform : null;
 	}
 }

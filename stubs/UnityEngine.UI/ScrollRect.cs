@@ -20,9 +20,27 @@ namespace UnityEngine.UI
 		float m_HorizontalPosition;
 		float m_VerticalPosition = 1f;
 
-		public RectTransform content { get => m_Content; set => m_Content = value; }
+		public RectTransform content
+		{
+			get
+			{
+				if (m_Content == null)
+					m_Content = PrefabPart("Viewport/Content");
+				return m_Content;
+			}
+			set => m_Content = value;
+		}
 		public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-		public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
+		public Scrollbar verticalScrollbar
+		{
+			get
+			{
+				if (m_VerticalScrollbar == null)
+					m_VerticalScrollbar = PrefabPart("Scrollbar Vertical")?.GetComponent<Scrollbar>();
+				return m_VerticalScrollbar;
+			}
+			set => m_VerticalScrollbar = value;
+		}
 		public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;

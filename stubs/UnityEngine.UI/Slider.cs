@@ -17,7 +17,18 @@ namespace UnityEngine.UI
 		[SerializeField] protected float m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public RectTransform fillRect { get; set; }
+		[SerializeField] RectTransform m_FillRect;
+
+		public RectTransform fillRect
+		{
+			get
+			{
+				if (m_FillRect == null)
+					m_FillRect = PrefabPart("Fill Area/Fill");
+				return m_FillRect;
+			}
+			set => m_FillRect = value;
+		}
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
 		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
