@@ -12,11 +12,7 @@ namespace UnityEngine.EventSystems
 		static EventSystem s_Current;
 
 		/// <summary>The last event system that was enabled.</summary>
-		public static EventSystem current
-		{
-			get => s_Current;
-			set => s_Current = value;
-		}
+		public static EventSystem current => s_Current;
 
 		public GameObject currentSelectedGameObject { get; private set; }
 

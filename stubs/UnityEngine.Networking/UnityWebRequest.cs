@@ -7,26 +7,18 @@ using System.Text;
 
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequestAsyncOperation : AsyncOperation
-	{
-		public UnityWebRequest webRequest { get; internal set; }
-	}
+	public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
 	public class UnityWebRequest : IDisposable
 	{
 		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-		public UnityWebRequest(string url, string method)
-		{
-			this.url = url;
-			this.method = method;
-		}
+		readonly string url;
 
-		public string url { get; set; }
-		public string method { get; set; }
+		public UnityWebRequest(string url, string method) { this.url = url; }
+
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
-		public CertificateHandler certificateHandler { get; set; }
 		public Result result { get; private set; } = Result.InProgress;
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
@@ -37,9 +29,7 @@ namespace UnityEngine.Networking
 		/// <summary>Ends the request at once: reads a local file, or fails for any other address.</summary>
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
-			string path = null;
-			if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsFile)
-				path = uri.LocalPath;
+			string path = url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : null;
 			if (path == null)
 			{
 				result = Result.ConnectionError;
@@ -56,7 +46,7 @@ namespace UnityEngine.Networking
 				result = Result.Success;
 			}
 			isDone = true;
-			return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true, progress = 1f };
+			return new UnityWebRequestAsyncOperation { isDone = true, progress = 1f };
 		}
 
 		public void Dispose() { }

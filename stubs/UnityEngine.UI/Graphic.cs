@@ -10,10 +10,10 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_RaycastTarget = true;
 		[SerializeField] protected Material m_Material;
 		CanvasRenderer m_CanvasRenderer;
+		static Material s_DefaultMaterial;
 
 		public virtual Color color { get => m_Color; set => m_Color = value; }
 		public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-		static Material s_DefaultMaterial;
 
 		/// <summary>Without a material of its own, the default one that all graphics share.</summary>
 		public virtual Material material
@@ -21,8 +21,8 @@ namespace UnityEngine.UI
 			get => m_Material != null ? m_Material : s_DefaultMaterial ??= new Material();
 			set => m_Material = value;
 		}
+
 		public RectTransform rectTransform => transform as RectTransform;
-		public virtual Texture mainTexture => null;
 
 		public CanvasRenderer canvasRenderer
 		{
@@ -67,7 +67,6 @@ namespace UnityEngine.UI
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture { get; set; }
-		public override Texture mainTexture => texture;
 	}
 
 	public class Text : MaskableGraphic

@@ -36,8 +36,7 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct Navigation
 	{
-		[Flags]
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None, Horizontal, Vertical, Automatic, Explicit }
 
 		public Mode mode { get; set; }
 
