@@ -1,11 +1,11 @@
-using GameDesignData;
+using static GameDesignData;
 using Kingdom;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using RulesStore;
+using static RulesStore;
 
 public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
 {
@@ -249,7 +249,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
         {
             // Only a goal scored after minute 90 counts; a game that went to extra time goalless
             // shows no note.
-            if (shot.ResultType == MatchData.ShotResultType.Goal)
+            if (shot.ResultType == MatchData.Shot.Result.Goal)
                 if (shot.CurrentPlayTime > 90)
                     return true;
         }
@@ -274,7 +274,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
     private void InitCupType(Club club)
     {
         // A club without a national cup is treated as playing the amateur cup.
-        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AMCup : CalculateTargetClubsForCup.ECupType.NatCup;
+        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AM : CalculateTargetClubsForCup.ECupType.Nat;
     }
 
     ///<summary>Erstellt den Fenstertitel: Amateurcup, Deutschland: Results: Quarterfinals.</summary>

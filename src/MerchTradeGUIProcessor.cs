@@ -1,8 +1,6 @@
-using Assets._Scripts.StateMachines;
-using Assets._Scripts.StateMachines.Interfaces;
 using System;
 using UnityEngine;
-using StateMachine = Assets._Scripts.StateMachines.StateMachine<MerchTradeGUIProcessor>;
+using StateMachine = StateMachines.StateMachine<MerchTradeGUIProcessor>;
 
 /// <summary>
 /// State machine owner that exposes the trade view to states through GUIRef.

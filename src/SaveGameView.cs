@@ -1,5 +1,3 @@
-using Assets.Scripts.TrainingFramework;
-using Assets.Scripts.UI__NEW.Base;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -388,7 +386,7 @@ public class SaveGameView : MonoBehaviour
     {
         GUIManager.Instance.PopUpMgr.SpawnWarningWindowDecision(SettingsService.GetLocalizedText("DeleteSaveGame", LocalizationManager.Category.Words), SettingsService.GetLocalizedText("SaveGamePermantlyWarning", LocalizationManager.Category.Phrases), () => {
             StartCoroutine(DeleteSaveGame(snippet.PathToSaveGame, saveGameCell));
-        }, () => { }, actionDisplayType:PopUpManager.DisplayOption.None, actionCallOrder: PopUpManager.CallOrder.ActThenDespawn);
+        }, () => { }, option:PopUpManager.DisplayOption.None, order: PopUpManager.CallOrder.ActThenDespawn);
     }
 
     /// <summary>

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Newtonsoft.Json;
-using StadiumSpace.Stadium;
+using static StadiumSpace.Stadium;
 using UnityEngine;
+using StadiumSpace;
 
 /// <summary>
 /// Plain data loaded from StaffConfigData.json by StaffConfigs.LoadJsonData. Field names must match
