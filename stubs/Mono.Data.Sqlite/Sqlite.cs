@@ -9,7 +9,7 @@ namespace Mono.Data.Sqlite
 	public class SqliteParameter
 	{
 		public SqliteParameter(string parameterName) { ParameterName = parameterName; }
-		public SqliteParameter(string parameterName, object parameterValue) { ParameterName = parameterName; Value = parameterValue; }
+		public SqliteParameter(string parameterName, object value) { ParameterName = parameterName; Value = value; }
 
 		public string ParameterName { get; set; }
 		public object Value { get; set; }
