@@ -10,12 +10,9 @@ using Utils;
 using System;
 using Enums.Club;
 using static GameDesignData;
-using Modding.DataExtensions;
 using System.Collections;
 using MoonSharp.Interpreter;
 using Newtonsoft.Json;
-using Data;
-using MainGame.ViewProviders;
 using System.Linq;
 
 [System.Serializable]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using MELVIREN.Core.Components;
 
 public class ClubSelectionHelper : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using MainGame.Scripts.Utility;
 using TMPro;
 using UnityEngine;
 

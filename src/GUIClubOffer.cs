@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Enums.Users.Settings;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

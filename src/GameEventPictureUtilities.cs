@@ -1,11 +1,9 @@
 using Enums.Training;
 using GameEvents.GameEventEnums;
-using GameEvents.GameEvents;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities;
 
 /// <summary>
 /// Picks the sprite for an event: training camp specials by camp, kicker events by event type,

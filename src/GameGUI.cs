@@ -1,4 +1,3 @@
-using Enums.Users.Settings;
 using StateMachines;
 using StateMachines.GameMenuStates;
 using StateMachines.GameMenuStates.MatchDayStates;

@@ -1,4 +1,3 @@
-using GamePlay;
 using System.Collections.Generic;
 using StateMachines;
 using TMPro;

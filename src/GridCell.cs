@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MainGame.Match.Simulation.Actions;
-using SoccerManager.ScriptEngine.Match.Database;
-using SoccerManager.ScriptEngine.Match.Utilities;
 using UnityEngine;
 
 public class GridCell : MonoBehaviour

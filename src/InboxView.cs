@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CoreSystem;
-using DatabaseManagementSystem;
 using Enums.Users.Settings;
 using DorlaRen.Utility;
 using UnityEngine;

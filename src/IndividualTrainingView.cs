@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
-using KitManagerSystem;
 using Enums.Training;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Cydetro;
-using Cydetro.DataBridge;
-using StateMachine.GameState;
-using MetricDataHelper;
 using Enums;
-using GameStateMangerSpace;
 using static PortraitGenerator;
-using ManagerNextDLL;
 
 /// <summary>
 /// Training screen that lists every squad player as a row, each linked back to its Kicker so group

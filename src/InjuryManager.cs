@@ -5,11 +5,8 @@ using Enums;
 using Enums.Medicine;
 using Enums.Training;
 using static EventDefinitions;
-using Language.Name;
 using UnityEngine;
 using UnityEngine.Events;
-using Utils.CodeUtils.Language_Extensions;
-using Utils.ExtensionMethods;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using AssetPackage;
 using static GameDesignData;
 using LeaguesV2;
 using Newtonsoft.Json;

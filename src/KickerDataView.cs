@@ -7,9 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using StateMachines.GameMenuStates;
-using StateMachines.GameMenuStates.TeamviewMenuStates;
 using StateMachines.GameMenuStates.TeamViewStates.LineUpStates;
-using StateMachines.GameMenuStates.Office;
 using StateMachines;
 
 public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape

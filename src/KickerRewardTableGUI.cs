@@ -1,10 +1,8 @@
-using PlayerInformationHelpers;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Utils;
 using static EventDefinitions;
-using TALSALIO.UnityHelpers;
 
 /// <summary>
 /// Season-end table of per-player bonus payouts for the user's club, one row per player,

@@ -1,19 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data.CRController;
 using Enums;
 using Enums.Tactics;
-using Events;
-using KeyValues.Runtime;
-using MainMenu.Event;
-using pumpkin.events;
 using TMPro;
-using UI;
-using UI.Match;
-using UI.Office;
-using UI.Transfermarket;
-using UI.Utils;
 using UnityEngine;
 using Utils;
 

@@ -1,5 +1,4 @@
 using static GameDesignData;
-using Kingdom;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;

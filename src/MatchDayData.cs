@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Enums.Tactics;
-using Kingdom;
 using UnityEngine;
 
 [System.Serializable]

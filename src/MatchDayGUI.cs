@@ -1,16 +1,9 @@
 using System.Collections.Generic;
-using Animations.Helper;
-using General;
 using StateMachines;
-using StateMachines.GameMenuStates.Operations;
-using Tweaks;
 using UnityEngine;
 using UnityEngine.UI;
-using solnofen.SMUtil;
 using LeaguesV2;
 using StateMachines.GameMenuStates.MatchDayStates;
-using StateMachines.GameMenuStates.MatchDayStates.PreMatchStates;
-using StateMachines.PreMatchStates;
 
 public class MatchDayGUI : MonoBehaviour
 {

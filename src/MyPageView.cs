@@ -1,4 +1,3 @@
-using LocalizationEnumExtension;
 using UnityEngine;
 using TMPro;
 using StadiumSpace;

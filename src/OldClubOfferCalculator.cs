@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using DorlaRen.Math;
 using LeaguesV2;
-using Financial;
 
 /// <summary>
 /// Builds club job offers from the manager's past and current league results, manager level and

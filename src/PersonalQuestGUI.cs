@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System;
 using Career.Quest;
 using static Kicker;
-using ObserverSubject;
-using Observer;
 using StadiumSpace;
 using TMPro;
 using UnityEngine;

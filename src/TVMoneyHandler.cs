@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using LeaguesV2;
 using UnityEngine;
-using UGS;
-using StatisticsData;
 using System.Linq;
 using CoreSystem;
 using System;

@@ -1,4 +1,3 @@
-using Assets.Scripts.MainGame.DataStorage;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

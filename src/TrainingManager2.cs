@@ -4,8 +4,6 @@ using Enums.Training;
 using GameEvents;
 using GameEvents.GameEventEnums;
 using Inbox;
-using InGame;
-using InGame.MatchViewer;
 using Newtonsoft.Json;
 using static StaffConfigs;
 using System;

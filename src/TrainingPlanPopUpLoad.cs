@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DatabaseEntries;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,8 +7,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using static GameDesignData;
-using DataHandling;
-using MenuItems.SettingsChecks;
 
 public class TransferMarketClubGUI : MonoBehaviour
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
-using Enums.Kickers;
-using Data.Database;
 using TMPro;
 
 /// <summary>

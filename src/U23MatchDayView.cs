@@ -1,11 +1,9 @@
 using System;
-using Data.Database;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using LeaguesV2;
-using Enums.Kickers;
 
 /// <summary>
 /// Results view for one matchday of the U23 league, listing each pairing with its score.

@@ -1,13 +1,10 @@
 using System.Linq;
 using Career;
-using Enums.Settings.Controls;
 using Enums.Users.Settings;
 using StateMachines.GameMenuStates.HomeStates;
 using TMPro;
-using Tournaments;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities;
 using Debug = UnityEngine.Debug;
 using StateMachines;
 

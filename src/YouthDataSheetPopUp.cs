@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using TMPro;
 using UnityEngine.UI;
-using Styly.Localization;
 using DorlaRen.Math;
 /// <summary>
 /// Data sheet for one youth kicker. Init must run before the first Update, because seat and

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Leagues;
 using LeaguesV2;
 using LeaguesV2.Bundesliga;
 using LeaguesV2.ItalianLeague;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Model.LeaguesV2;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;

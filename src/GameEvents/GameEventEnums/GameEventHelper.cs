@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Enums.Training;
 using GameEvents.GameEventCollection;
-using GameEvents.GameEvents;
-using Localization;
 
 namespace GameEvents.GameEventEnums
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DataModel;
 using static EventDefinitions;
 using UnityEngine;
-using WeltaTro.Core;
 
 namespace MELVIREN.Negotiations
 {

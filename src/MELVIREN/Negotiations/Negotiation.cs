@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using UnityEngine;
-using MELVIREN.Negotiations.ChampionNegotiation;
 using MELVIREN.Negotiations.SmallSponsor;
 using MELVIREN.Negotiations.BigSponsor;
 using MELVIREN.Negotiations.LeaseWithBuyOption;
@@ -11,7 +10,6 @@ using MELVIREN.Negotiations.Kickers;
 using MELVIREN.Negotiations.Lease;
 using MELVIREN.Negotiations.StaffNegotiation;
 using Enums.Negotiation.Mood;
-using GameDesignData.Negotiation;
 
 namespace MELVIREN.Negotiations
 {

@@ -1,4 +1,3 @@
-using TrainingDefinitions;
 using static EventDefinitions;
 using System;
 using StateMachines.MatchViewStates;

@@ -1,14 +1,9 @@
 using StateMachines.GameMenuStates.MatchDayStates.EndScreenStates;
-using StateMachines.SMUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using StateMachines.GameMenuStates.HomeStates;
 using StateMachines.GameMenuStates;
-using StateMachines.GameMenuStates.AdminOfficeStates;
-using StateMachines.GameMenuStates.TransitionStates;
-using StateMachines.GameMenuStates.RegisterStates;
-using StateMachines.GameMenuStates.HistoryStates;
 
 namespace StateMachines.GameMenuStates.MatchDayStates
 {

@@ -1,4 +1,3 @@
-using MainGame.AnimationStates.GUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Enums;
-using Model;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
