@@ -72,7 +72,7 @@ public class InteriorConfigurationGUI : MonoBehaviour
     public void SetUpInteriorPopUp(StadiumSpace.Interior interior)
     {
         interiorRef = interior;
-        this.headerText.text = Localization.SettingsService.GetLocalizedWord(Localization.LocalizationEnumExtensions.GetLocalizationKey(interior.InteriorID));
+        this.headerText.text = SettingsService.GetLocalizedWord(LocalizationEnumExtensions.GetLocalizationKey(interior.InteriorID));
         InteriorContainer container = GameDesignData.Stadium.GetInteroirContainer(interior.InteriorID);
 
 
@@ -133,13 +133,13 @@ public class InteriorConfigurationGUI : MonoBehaviour
             // set stadium bonus texts
             if (stageCounter == 0) //unbuild or default state
             {
-                stageRowInstance.StageNameText.text = Localization.SettingsService.GetLocalizedWord("NotBuild");
+                stageRowInstance.StageNameText.text = SettingsService.GetLocalizedWord("NotBuild");
                 stageRowInstance.StageBonusText.text = "-";
                 stageRowInstance.ContentText.text = "";
             }
             else
             {
-                stageRowInstance.StageNameText.text = Localization.SettingsService.GetLocalizedWord(Localization.LocalizationEnumExtensions.GetLocalizationKey(interior.InteriorID, stageCounter));
+                stageRowInstance.StageNameText.text = SettingsService.GetLocalizedWord(LocalizationEnumExtensions.GetLocalizationKey(interior.InteriorID, stageCounter));
                 stageRowInstance.StageBonusText.text = GetInteriorStageBonus(container, interior.InteriorID, stageCounter);
                 stageRowInstance.ContentText.text = GetInteriorStageLicenceText(stageCounter, interior.InteriorID);
 
@@ -155,7 +155,7 @@ public class InteriorConfigurationGUI : MonoBehaviour
                     stageRowInstance.RequiredOverlayGUI.gameObject.SetActive(true);
                     // Setting this false is what starts the pulse in RequireOverlayGUI.Update.
                     stageRowInstance.RequiredOverlayGUI.IsRequireFulfilled = false;
-                    stageRowInstance.RequiredOverlayGUI.RequiredObject.text = Localization.SettingsService.GetLocalizedWord("Road") + " " + Localization.SettingsService.GetLocalizedWord("Tier") + " " + floodlightConfig.RequiredStreetStage.ToString();
+                    stageRowInstance.RequiredOverlayGUI.RequiredObject.text = SettingsService.GetLocalizedWord("Road") + " " + SettingsService.GetLocalizedWord("Tier") + " " + floodlightConfig.RequiredStreetStage.ToString();
                 }
             }
             if (stageCounter == interior.CurrentStage) //stage already build
@@ -186,9 +186,9 @@ public class InteriorConfigurationGUI : MonoBehaviour
                     stageRowInstance.Gradient.gameObject.SetActive(true);
                     stageRowInstance.BuyDetailContainer.SetActive(true);
                     stageRowInstance.ContentText.gameObject.SetActive(false);
-                    stageRowInstance.BuyBoni.text = Localization.SettingsService.GetLocalizedWord("Bonus") + ": " + GetInteriorStageLicenceText(stageCounter, interior.InteriorID);
-                    stageRowInstance.BuyCosts.text = Localization.SettingsService.GetLocalizedWord("ConstructionCost") + ": " + Assets.Scripts.UI._2D.GUIUtilities.ConvertDecimalToStringNoCents(GetUpgradeInteriorCost(interior, stageCounter));
-                    stageRowInstance.BuyTime.text = Localization.SettingsService.GetLocalizedWord("ConstructionTime") + ": " + GetUpgradeInteriorDuration(interior, stageCounter).ToString() + " " + Localization.SettingsService.GetLocalizedWord("Days");
+                    stageRowInstance.BuyBoni.text = SettingsService.GetLocalizedWord("Bonus") + ": " + GetInteriorStageLicenceText(stageCounter, interior.InteriorID);
+                    stageRowInstance.BuyCosts.text = SettingsService.GetLocalizedWord("ConstructionCost") + ": " + GUIUtilities.ConvertDecimalToStringNoCents(GetUpgradeInteriorCost(interior, stageCounter));
+                    stageRowInstance.BuyTime.text = SettingsService.GetLocalizedWord("ConstructionTime") + ": " + GetUpgradeInteriorDuration(interior, stageCounter).ToString() + " " + SettingsService.GetLocalizedWord("Days");
                     // This compares the dropdown value with the absolute stage, while the buy
                     // handler writes the offset from the current stage; the two match only when
                     // the current stage is 0.
@@ -322,7 +322,7 @@ public class InteriorConfigurationGUI : MonoBehaviour
             return text;
         }
 
-        text = Localization.SettingsService.GetLocalizedText("LicenseRequire", Localization.LocalizationManager.Category.Phrases);
+        text = SettingsService.GetLocalizedText("LicenseRequire", LocalizationManager.Category.Phrases);
         // The XXX placeholder in the localized phrase is replaced by the league value.
         text = text.Replace("XXX", leaguePos.ToString());
 
@@ -345,7 +345,7 @@ public class InteriorConfigurationGUI : MonoBehaviour
         {
             case StadiumSpace.Stadium.InteriorID.Caterings:
                 var cateringConfig = container.GetStage<CateringBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("CateringBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("CateringBonus", LocalizationManager.Category.Phrases);
                 // Bonuses are stored as fractions and shown as percentages, e.g. 0.05 becomes 5.
                 interiorBonus = interiorBonus.Replace("XXX", (cateringConfig.VisitorBonus * 100).ToString());
                 break;
@@ -356,42 +356,42 @@ public class InteriorConfigurationGUI : MonoBehaviour
 
             case StadiumSpace.Stadium.InteriorID.Floodlights:
                 var floodlightConfig = container.GetStage<FloodlightBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("FloodLightBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("FloodLightBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (floodlightConfig.VisitorBonus * 100).ToString());
                 break;
 
             case StadiumSpace.Stadium.InteriorID.PitchSurfaces:
                 var pitchConfig = container.GetStage<PitchSurfaceBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("PitchSurfaceBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("PitchSurfaceBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (pitchConfig.InjuryReductionBonus * 100).ToString());
                 break;
 
             case StadiumSpace.Stadium.InteriorID.Restrooms:
                 var restRoomConfig = container.GetStage<RestroomBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("RestRoomsBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("RestRoomsBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (restRoomConfig.VisitorBonus * 100).ToString());
                 break;
 
             case StadiumSpace.Stadium.InteriorID.Scoreboards:
                 var scoreBoardConfig = container.GetStage<ScoreboardsBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("ScoreBoardsBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("ScoreBoardsBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (scoreBoardConfig.VisitorBonus * 100).ToString());
                 break;
 
             case StadiumSpace.Stadium.InteriorID.Sidelines:
                 var sidelinesConfig = container.GetStage<SidelinesBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("SidelineSponsorBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("SidelineSponsorBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (sidelinesConfig.SponsorBonus * 100).ToString());
 
                 // The visitor phrase is appended after the sponsor XXX has already been replaced,
                 // so the second Replace only affects the new phrase.
-                interiorBonus = interiorBonus + Environment.NewLine + Localization.SettingsService.GetLocalizedText("SidelineVisitorBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = interiorBonus + Environment.NewLine + SettingsService.GetLocalizedText("SidelineVisitorBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (sidelinesConfig.VisitorBonus * 100).ToString());
                 break;
 
             case StadiumSpace.Stadium.InteriorID.Speakers:
                 var speakerConfig = container.GetStage<SpeakerBuildingConfig>(selectedStage);
-                interiorBonus = Localization.SettingsService.GetLocalizedText("SpeakerBonus", Localization.LocalizationManager.Category.Phrases);
+                interiorBonus = SettingsService.GetLocalizedText("SpeakerBonus", LocalizationManager.Category.Phrases);
                 interiorBonus = interiorBonus.Replace("XXX", (speakerConfig.VisitorBonus * 100).ToString());
                 break;
         }

@@ -11,7 +11,7 @@ public class MerchandisingGUI : MonoBehaviour
 
     public SubSubMenuButtonControl NestedSubMenuControl;
 
-    Assets._Scripts.StateMachines.StateMachine<MerchandisingGUIProcessor> stateMachine;
+    StateMachines.StateMachine<MerchandisingGUIProcessor> stateMachine;
     void Awake()
     {
         stateMachine = SMUtils.Select<MerchandisingGUIProcessor>();

@@ -117,7 +117,7 @@ public class NotificationPopup : InboxEntryView
         {
 			GUIManager.Instance.WeeklySchedule.UpdateInboxItems();
 		}
-		if (StateMachines.SMUtils.Select<StateMachines.GameMenuStates.HomeGUIProcessor>().currentState.ID == StateMachines.GameMenuStates.HomeStates.StateIDs.Ticker)
+		if (SMUtils.Select<StateMachines.HomeGUIProcessor>().currentState.ID == StateIDs.Ticker)
 		{
 			StateMachines.GameMenuStates.HomeStates.ShowTicker.Instance.tickerRef.GetComponent<TickerView>().Inbox.UpdateInboxItems();
         }

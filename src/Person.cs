@@ -16,7 +16,7 @@ public class Person : ISaveGame
 
     public long GetAge(CalDate currentDate)
     {
-        return CoreSystem.KickerGeneratorHelper.CalDateToAge(BirthDate, currentDate);
+        return KickerGeneratorHelper.CalDateToAge(BirthDate, currentDate);
     }
 
     public virtual bool Load(DataRow dataRow, CoreData tempCoreData)

@@ -132,7 +132,7 @@ public abstract class Staff : IDBSaveable
             {
                 // Built once from Skills and the length of the skill list; later changes to Skills
                 // are not seen until the array is reset.
-                staffSkillArray = CoreSystem.KickerGeneratorHelper.IntToBitArray(Skills, skillList.Count);
+                staffSkillArray = KickerGeneratorHelper.IntToBitArray(Skills, skillList.Count);
             }
 
             return staffSkillArray;

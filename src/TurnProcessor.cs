@@ -7,7 +7,7 @@ using UnityEngine;
 /// Runs the weekly routine: starts and ends a turn cycle and sets the wait between days from the
 /// chosen speed.
 /// </summary>
-public class TurnProcessor : MonoBehaviour, StateMachines.IStateMachineOwner<TurnProcessor>
+public class TurnProcessor : MonoBehaviour, IStateMachineOwner<TurnProcessor>
 {
 	public GameGUI GameGuiRef;
 	public StateMachine<TurnProcessor> stateMachine { get; set; }

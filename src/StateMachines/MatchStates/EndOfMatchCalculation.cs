@@ -203,18 +203,18 @@ namespace StateMachines.MatchStates
             }
 
             // The live feed controls are locked and advanced only when its GUI exists.
-            if (StateMachines.SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef != null)
+            if (SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef != null)
             {
-                StateMachines.SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.BtnPause.interactable = false;
-                StateMachines.SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.SetDragabilityOfAllKicker(false);
-                StateMachines.SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.BtnNext.onClick.Invoke();
+                SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.BtnPause.interactable = false;
+                SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.SetDragabilityOfAllKicker(false);
+                SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.BtnNext.onClick.Invoke();
             }
 
             Debug.LogWarning("Match ExitState EndOfMatchCalculation. 2");
             GameManager.Instance.TransferSys.ContractHandler.CheckClubKickersForAutomaticContractRenewalAfterMatch(_Owner.LiveMatchDataHandler.UserClub);
 
             // get back to operating mode by releasing the referee
-            StateMachines.SMUtils.Select<MatchDayGUIProcessor>().Owner.Release();
+            SMUtils.Select<MatchDayGUIProcessor>().Owner.Release();
 
             // Releasing the match-day GUI comes before calculation stops, as the last step of this
             // method.

@@ -447,7 +447,7 @@ namespace StateMachines.MatchStates
                         _Owner.LiveMatchDataHandler.MatchStats.NoteShot(goalShotFortBlocking.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.Goal, goalAssistFortBlocking == null ? null : goalAssistFortBlocking.Kicker);
                         // A normal goal starts its animation through the live-feed GUI, while an
                         // own goal above goes through the owner.
-                        StateMachines.SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShotFortBlocking, goalAssistFortBlocking, takingClub.Goalkeeper, true);
+                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShotFortBlocking, goalAssistFortBlocking, takingClub.Goalkeeper, true);
 
                         goalShotFortBlocking.Tries++;
                         goalShotFortBlocking.Goals++;
@@ -536,7 +536,7 @@ namespace StateMachines.MatchStates
             if (aGoalWasAttempted)
             {
                 _Owner.SetGUIData(shootingClub, UpdateLiveFeed.ActionType.GoalChance, _Owner.CurrentMinute, shootingKicker, assistingKicker == null ? null : assistingKicker.Kicker, shootingKicker.GetRandomGridCell());
-                StateControl.Switch(StateMachines.SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
+                StateControl.Switch(SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
             }
             else if (aGoalWasShot)
             {
@@ -568,7 +568,7 @@ namespace StateMachines.MatchStates
             yield return new WaitForSeconds(3);
 
             shouldWaitForGoal = false;
-            StateControl.Switch(StateMachines.SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
+            StateControl.Switch(SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
         }
 
         System.Collections.IEnumerator WaitForGoal()
@@ -586,7 +586,7 @@ namespace StateMachines.MatchStates
             yield return new WaitForSeconds(3);
 
             shouldWaitForGoal = false;
-            StateControl.Switch(StateMachines.SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
+            StateControl.Switch(SMUtils.Select<MatchEngineProcessor>(), InjuryCalculation.Instance, true);
         }
 
         public override void ExitState(MatchEngineProcessor _owner)

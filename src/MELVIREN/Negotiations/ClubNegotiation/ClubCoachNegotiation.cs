@@ -292,7 +292,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             });
             // Dismisses the current pop-up with the override option so the queued result pop-up
             // can be shown.
-            GUIManager.Instance.PopUpMgr.DespawnPopUp(Enums.General.PopUpManager.DisplayOption.OverrideDisplayBlock);
+            GUIManager.Instance.PopUpMgr.DespawnPopUp(PopUpManager.DisplayOption.OverrideDisplayBlock);
         }
 
         // after negotiation -> if state is success
@@ -319,7 +319,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
                 data.SeasonGoalBonus.DemandValue,
                 (int)data.Duration.DemandValue,
                 (int)data.OptionForClub.DemandValue,
-                renegotiation ? GameManager.Instance.Calendar.GetCurrentDate() : new CalDate(data.StartDate, Enums.General.EventDefinitions.Season.None),
+                renegotiation ? GameManager.Instance.Calendar.GetCurrentDate() : new CalDate(data.StartDate, EventDefinitions.Season.None),
                 Initiator,
                 0);
 
@@ -360,7 +360,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
                             tProc.TheTurn.ShouldWeekGUIUpdate = true;
                             // Inside the week cycle the weekly GUI is flagged for refresh and the
                             // pop-up is closed without override.
-                            GameManager.Instance.GUIMgr.PopUpMgr.DespawnPopUp(Enums.General.PopUpManager.DisplayOption.None);
+                            GameManager.Instance.GUIMgr.PopUpMgr.DespawnPopUp(PopUpManager.DisplayOption.None);
                         }
                     });
                     popup.CloseButton.onClick.AddListener(() =>
@@ -372,7 +372,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
                 }
                 popup.Success = true;
             });
-            GUIManager.Instance.PopUpMgr.DespawnPopUp(Enums.General.PopUpManager.DisplayOption.OverrideDisplayBlock);
+            GUIManager.Instance.PopUpMgr.DespawnPopUp(PopUpManager.DisplayOption.OverrideDisplayBlock);
         }
 
         public string GetReactionString()

@@ -155,7 +155,7 @@ namespace MELVIREN.Negotiations.StaffNegotiation
                 // shown.
                 GameManager.Instance.StaffMgr.RemoveCandidate(negotiationObject);
             });
-            GUIManager.Instance.PopUpMgr.DespawnPopUp(Enums.General.PopUpManager.DisplayOption.OverrideDisplayBlock);
+            GUIManager.Instance.PopUpMgr.DespawnPopUp(PopUpManager.DisplayOption.OverrideDisplayBlock);
         }
 
         // after negotiation -> if state is success
@@ -171,11 +171,11 @@ namespace MELVIREN.Negotiations.StaffNegotiation
             {
                 // A new hire ends duration years after today; an extension adds the years to the
                 // existing end date.
-                negotiationObject.Contract.ContractEnd = new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddYears((int)data.Duration.DemandValue), Enums.General.EventDefinitions.Season.None);
+                negotiationObject.Contract.ContractEnd = new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddYears((int)data.Duration.DemandValue), EventDefinitions.Season.None);
             }
             else
             {
-                negotiationObject.Contract.ContractEnd = new CalDate(negotiationObject.Contract.ContractEnd.AddYears((int)data.Duration.DemandValue), Enums.General.EventDefinitions.Season.None);
+                negotiationObject.Contract.ContractEnd = new CalDate(negotiationObject.Contract.ContractEnd.AddYears((int)data.Duration.DemandValue), EventDefinitions.Season.None);
             }
             // Salary is truncated to int; 30450.9 becomes 30450.
             negotiationObject.Contract.YearlySalary = (int)data.Salary.DemandValue;
@@ -199,7 +199,7 @@ namespace MELVIREN.Negotiations.StaffNegotiation
                 GameManager.Instance.StaffMgr.RemoveCandidate(negotiationObject);
 
             });
-            GUIManager.Instance.PopUpMgr.DespawnPopUp(Enums.General.PopUpManager.DisplayOption.OverrideDisplayBlock);
+            GUIManager.Instance.PopUpMgr.DespawnPopUp(PopUpManager.DisplayOption.OverrideDisplayBlock);
         }
 
         public override object GetNegotiationObject()
