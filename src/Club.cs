@@ -3,8 +3,6 @@ using UnityEngine;
 using CoreSystem;
 using static CWLeagueTableView;
 using StadiumSpace;
-using Club.Data;
-using Club.Data.Tables;
 using Clubs;
 using Utils;
 using System;
@@ -42,6 +40,7 @@ public class Club : ISaveGame
 
     public enum SquadType
     {
+        none = -1,
         Professional,
         U23,
         AYouth,

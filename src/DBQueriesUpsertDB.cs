@@ -3285,7 +3285,7 @@ public class DBQueriesUpsertDB
             {
                 foreach (KeyValuePair<int, User> user in DataToImport.Users)
                 {
-                    foreach (KeyValuePair<PlayStyle.PlayStyleType, PlayStyle> playStyle in user.Value.userSettings
+                    foreach (KeyValuePair<Enums.Tactics.PlayStyle.ID, PlayStyle> playStyle in user.Value.userSettings
                                  .PlayStyles)
                     {
                         DBBase.SetParameterValue(this.parameters[0], (object) user.Value.userID);
@@ -3471,7 +3471,7 @@ public class DBQueriesUpsertDB
                 // Goalkeepers use the goalkeeper skill set. Every other position uses the field
                 // set.
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
-                if (kicker.Position == Kicker.Positions.Goal)
+                if (kicker.Position == Kicker.Positions.Goalkeeper)
                     skillType = KickerSkills.SkillType.Goalkeeper;
                 DBBase.SetParameterValue(parameterNames[0], (object)kicker.ID);
                 DBBase.SetParameterValue(parameterNames[1], (object)skillType);

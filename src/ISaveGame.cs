@@ -10,7 +10,10 @@ public interface ISaveGame
     /// <summary>
     /// Default body, so implementers that don't read whole tables report failure.
     /// </summary>
-    bool Load(DataTable dataTable, CoreData tempCoreData) { return false; }
-    bool Load(IDataReader reader, CoreData tempCoreData);
+    bool Load(System.Data.DataTable dataTable, CoreData tempCoreData) { return false; }
+    /// <summary>
+    /// Default body, so implementers that don't read from a data reader report failure.
+    /// </summary>
+    bool Load(IDataReader reader, CoreData tempCoreData) { return false; }
     void Save(IDbCommand dbcmd, List<string> parameters);
 }

@@ -248,7 +248,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
         {
             // Only a goal scored after minute 90 counts; a game that went to extra time goalless
             // shows no note.
-            if (shot.ResultType == MatchData.ShotResultType.Goal)
+            if (shot.ResultType == MatchData.Shot.Result.Goal)
                 if (shot.CurrentPlayTime > 90)
                     return true;
         }
@@ -273,7 +273,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
     private void InitCupType(Club club)
     {
         // A club without a national cup is treated as playing the amateur cup.
-        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AMCup : CalculateTargetClubsForCup.ECupType.NatCup;
+        cupType = club.CurrentNatCup == null ? CalculateTargetClubsForCup.ECupType.AM : CalculateTargetClubsForCup.ECupType.Nat;
     }
 
     ///<summary>Erstellt den Fenstertitel: Amateurcup, Deutschland: Results: Quarterfinals.</summary>

@@ -360,7 +360,7 @@ namespace StateMachines.MatchStates
 				{
 					modificationValue -= _kiPenaltyOrderModificator;
 				}
-				if (k.Kicker.Position == PositionsEnum.Goalkeeper)
+				if (k.Kicker.Position == Kicker.Positions.Goalkeeper)
 				{
 					modificationValue -= _kiPenaltyOrderModificator;
 				}
