@@ -1,5 +1,4 @@
 using System.Collections;
-using Coroutine;
 using StateMachines;
 using StateMachines.MatchViewStates;
 using UnityEngine;

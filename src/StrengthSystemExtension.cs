@@ -1,12 +1,6 @@
 using System;
 using CoreSystem;
-using Managers;
-using MatchPlay.Data;
-using TheKnights.NewStrengthCalculationLogics;
-using MatchPlay.Config;
-using TheKnights.StrengthCalculationLogics;
 using TMPro;
-using Types;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using Utils;

@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Kickers;
-using Prilera.GUI;
-using Rugby.Core;
-using Rugby.GameDesignData;
-using Rugby.Genie;
-using Rugby.Localisation;
 using TMPro;
-using Garsatra.Management;
-using Garsatra.Settings;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

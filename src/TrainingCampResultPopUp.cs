@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Framework;
 using TMPro;
 using System.Collections.Generic;
 using System.Collections;

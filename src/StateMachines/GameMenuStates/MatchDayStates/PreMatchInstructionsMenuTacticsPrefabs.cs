@@ -1,5 +1,4 @@
 using Assets.Utilities;
-using Claims;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
