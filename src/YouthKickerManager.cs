@@ -1098,8 +1098,8 @@ public class YouthKickerManager
                 int youthNumb = UnityEngine.Random.Range(0, 7);
                 Kicker youth = GenerateYouth(newPositions, youthNumb, false, true);
 
-                infos.Add(locP("YouthDayEvent1").Replace("WWW", youth.FirstName + " " + youth.LastName).Replace("XXX", youth.Age.ToString()).Replace("YYY", youth.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength)).Replace("ZZZ", locW(MainGame.Kicker.NewPositionToNewPositionLocaKey(youth.newPosition))));
-                infos.Add(locP("YouthDayEvent2").Replace("WWW", youth.FirstName + " " + youth.LastName).Replace("XXX", youth.Age.ToString()).Replace("YYY", youth.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength)).Replace("ZZZ", locW(MainGame.Kicker.NewPositionToNewPositionLocaKey(youth.newPosition))));
+                infos.Add(locP("YouthDayEvent1").Replace("WWW", youth.FirstName + " " + youth.LastName).Replace("XXX", youth.Age.ToString()).Replace("YYY", youth.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength)).Replace("ZZZ", locW(Kicker.NewPositionToNewPositionLocaKey(youth.newPosition))));
+                infos.Add(locP("YouthDayEvent2").Replace("WWW", youth.FirstName + " " + youth.LastName).Replace("XXX", youth.Age.ToString()).Replace("YYY", youth.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength)).Replace("ZZZ", locW(Kicker.NewPositionToNewPositionLocaKey(youth.newPosition))));
                 locP("YesSure");
                 locP("BetterNot");
             }

@@ -12,6 +12,7 @@ using System;
 using System.Collections;
 using Move = MoveEditor.UI.Navigation.Move;
 using TacticsMove = Enums.Tactics.Move;
+using StateMachines;
 
 namespace MoveEditor
 {

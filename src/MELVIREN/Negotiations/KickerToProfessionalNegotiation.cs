@@ -315,7 +315,7 @@ namespace MELVIREN.Negotiations
             GUIManager.Instance.PopUpMgr.PushPopUp(() =>
             {
                 WarningView_Negotiation popup = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
-                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Successful", WeltaTro.Core.LocalizationManager.Category.Phrases);
+                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Successful", LocalizationManager.Category.Phrases);
                 popup.TxtWarningText.text = GameDesignData.NewNegotiationConfigs.GetOutroString(Enums.Negotiation.UI.NegotiationType.KickerPurchaseLease, true).Replace("XXX", negotiationObject.GetFullFormattedName());
                 popup.BtnAccept.onClick.AddListener(() => { popup.CloseButton.onClick.Invoke(); });
                 popup.Success = true;
@@ -345,7 +345,7 @@ namespace MELVIREN.Negotiations
             GUIManager.Instance.PopUpMgr.PushPopUp(() =>
             {
                 WarningView_Negotiation popup = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
-                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Failed", WeltaTro.Core.LocalizationManager.Category.Phrases);
+                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Failed", LocalizationManager.Category.Phrases);
                 if (isRenegotiation)
                 {
                     popup.TxtWarningText.text = GameDesignData.NewNegotiationConfigs.GetOutroString(Enums.Negotiation.UI.NegotiationType.KickerContractRenewal, false).Replace("XXX", negotiationObject.GetFullFormattedName());
