@@ -65,7 +65,7 @@ public class MedicalConfigs : MonoBehaviour
 
     private void LoadJsonConfigs()
     {
-        var path = Application.streamingAssetsPath + "\\MedicalConfigs\\InjuryData.json";
+        var path = Application.streamingAssetsPath + "/MedicalConfigs/InjuryData.json";
 
         if (System.IO.File.Exists(path))
         {

@@ -176,8 +176,7 @@ public class StaffConfigs : MonoBehaviour
 
     public void LoadJsonData()
     {
-        // The path uses backslash separators.
-        string _jsonFilePath = Application.streamingAssetsPath + @"\StaffConfigs\StaffConfigData.json";
+        string _jsonFilePath = Application.streamingAssetsPath + "/StaffConfigs/StaffConfigData.json";
         if (File.Exists(_jsonFilePath))
         {
             // A JSON file holding the literal null deserializes to null, which would leave Data
@@ -186,7 +185,7 @@ public class StaffConfigs : MonoBehaviour
             Data = stadiumData;
         }
 
-        _jsonFilePath = Application.streamingAssetsPath + @"\StaffConfigs\StaffSkillData.json";
+        _jsonFilePath = Application.streamingAssetsPath + "/StaffConfigs/StaffSkillData.json";
         if (File.Exists(_jsonFilePath))
         {
             var stadiumDataStaffSkills = JsonConvert.DeserializeObject<SkillTypeEntry[]>(File.ReadAllText(_jsonFilePath, Encoding.GetEncoding("utf-8")));
