@@ -324,8 +324,8 @@ public class GraphScript : MonoBehaviour
         line.GetComponent<Image>().color = graph.GraphColor;
         Vector2 delta = to - from;
         RectTransform lineRect = line.GetComponent<RectTransform>();
-        lineRect.sizeDelta = new Vector2(Mathf.Sqrt(delta.x * delta.x + delta.y * delta.y), graph.LineWidth > 0 ? graph.LineWidth : defaultWidth);
-        lineRect.anchoredPosition = from + delta / 2f;
+        lineRect.sizeDelta = new Vector2(Vector2.Distance(from, to), graph.LineWidth > 0 ? graph.LineWidth : defaultWidth);
+        lineRect.anchoredPosition = from + delta * 0.5f;
         lineRect.localRotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg);
     }
 

@@ -147,7 +147,7 @@ public class MatchDayEndScreensGUI : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		MatchDayEndScreensGUIProcessor matchDayEndScreensGUIProcessor = SMUtils.Select<MatchDayEndScreensGUIProcessor>();
+		var matchDayEndScreensGUIProcessor = SMUtils.Select<MatchDayEndScreensGUIProcessor>();
 		matchDayEndScreensGUIProcessor.Owner.GUIRef = this;
 
 		this.StartCoroutine<int>(GUIManager.Instance.MainCanvasAnim.FadeInGameFrameCanvas());

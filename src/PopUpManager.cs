@@ -516,7 +516,7 @@ public class PopUpManager : MonoBehaviour
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnClubDataSheet();
+                SpawnClubDataSheet();
             else
             {
                 // Listeners are cleared first so reusing the button for another club does not open
@@ -549,7 +549,7 @@ public class PopUpManager : MonoBehaviour
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnKickerDataSheet();
+                SpawnKickerDataSheet();
             else
             {
                 button.onClick.RemoveAllListeners();
@@ -585,7 +585,7 @@ public class PopUpManager : MonoBehaviour
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnKickerDataSheet();
+                SpawnKickerDataSheet();
             else
             {
                 button.onClick.RemoveAllListeners();

@@ -421,7 +421,7 @@ public class StadiumSceneManager : MonoBehaviour {
 
     public void ShowSetStadium(Stadium stadium) {
         for (int j = 0, sCount = Stadium.SectorCount; j < sCount; j++) {
-            if (j == (int)Stadium.SectorID.Field) {
+            if (j == (int)Stadium.SectorID.None) {
                 continue;
             }
             // The sector stage is passed separately because the roof objects are chosen per sector
@@ -446,11 +446,11 @@ public class StadiumSceneManager : MonoBehaviour {
 
     public void PreviewFloodlights(int customFloodLightStage, Dictionary<Stadium.SectorID, int> customSectorStages, int customRoofStage) {
         for (int j = 0, sCount = Stadium.SectorCount; j < sCount; j++) {
-            if (j == (int)Stadium.SectorID.Field) {
+            if (j == (int)Stadium.SectorID.None) {
                 continue;
             }
             SetSectorDisplay(userStadium.Sectors[(Stadium.SectorID)j], (Stadium.SectorID)j);
-            // This indexer throws unless customSectorStages holds every sector ID except Field.
+            // This indexer throws unless customSectorStages holds every sector ID except None (the field).
             PreviewRoofDisplay(customSectorStages[(Stadium.SectorID)j], (Stadium.SectorID)j, customRoofStage);
             switch (j) {
                 case (int)Stadium.SectorID.NorthWest:
@@ -557,7 +557,7 @@ public class StadiumSceneManager : MonoBehaviour {
         }
 
         for (int i = 0; i < StadiumSectorRef[type].Count; i++) {
-            if (type != Stadium.SectorID.Field) {
+            if (type != Stadium.SectorID.None) {
                 Debug.Log("i : " + i + "   sector.CurrentStage: " + sector.CurrentStage);
                 // Operator precedence groups this as (upgrading and target index) or (built
                 // index). During an upgrade, both the built block and the target block are
@@ -581,7 +581,7 @@ public class StadiumSceneManager : MonoBehaviour {
 
     private void SetSectorPreviewDisplay(Sector sector, Stadium.SectorID type, int previewTier) {
         for (int i = 0; i < StadiumSectorRef[type].Count; i++) {
-            if (type != Stadium.SectorID.Field) {
+            if (type != Stadium.SectorID.None) {
                 if (i == previewTier - 1) {
                     StadiumSectorRef[type][i].SetActive(true);
                     // Blinking is only switched on here, never off, for the shown tier. A tier at
@@ -600,10 +600,10 @@ public class StadiumSceneManager : MonoBehaviour {
     public void ToggleRoofDisplay(bool status) {
         KeyValuePair<Stadium.SectorID, int> key = new KeyValuePair<Stadium.SectorID, int>();
         List<GameObject> lgo;
-        // Keys are probed with TryGetValue because the Field sector has no roof keys. This
+        // Keys are probed with TryGetValue because the field (sector None) has no roof keys. This
         // switches every roof tier on or off at once, ignoring stages.
         for (int j = 0, sCount = Stadium.SectorCount; j < sCount; j++) {
-            if (j == (int)Stadium.SectorID.Field) {
+            if (j == (int)Stadium.SectorID.None) {
                 continue;
             }
             for (int i = 0; i < 4; i++) {

@@ -198,7 +198,7 @@ namespace StadiumSpace
         public int GetSectorStageSeatCapacity(int sectorStage)
         {
             // A sector with no ID has no capacity at any stage.
-            if (SectorID == Stadium.SectorID.NONE)
+            if (SectorID == Stadium.SectorID.None)
                 return 0;
 
             return GameDesignData.Stadium.SeatCapacity.GetSectorStageSeatCapacity(SectorID, sectorStage);

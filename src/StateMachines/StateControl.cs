@@ -51,9 +51,9 @@ namespace StateMachines
             {
                 if (stateMachine.lastState != null)
                 {
-                    // A last state with the Invalid ID does nothing, so neither the last nor the
+                    // A last state without an ID (None) does nothing, so neither the last nor the
                     // default screen is opened.
-                    if (stateMachine.lastState.ID != StateIDs.Invalid)
+                    if (stateMachine.lastState.ID != StateIDs.None)
                     {
                         subControl.ButtonDict[stateMachine.lastState.ID].GetComponent<Button>().onClick.Invoke();
                     }
@@ -75,7 +75,7 @@ namespace StateMachines
             {
                 if (stateMachine.lastState != null)
                 {
-                    if (stateMachine.lastState.ID != StateIDs.Invalid)
+                    if (stateMachine.lastState.ID != StateIDs.None)
                     {
                         subControl.ButtonDict[stateMachine.lastState.ID].onClick.Invoke();
                     }

@@ -193,7 +193,7 @@ namespace StateMachines.GameMenuStates
                 // the spectator count is drawn at random instead of summing sold tickets.
                 if (matchMgr.UserMatchData.Clubs[0] != GameManager.Instance.GetClubOfCurrentUser())
                 {
-                    var viewers = ticketManager.VisitorCalculator.GetMaxVisitorAmountForMatch(
+                    float viewers = ticketManager.VisitorCalculator.GetMaxVisitorAmountForMatch(
                                                                         matchMgr.UserMatchData.Clubs[0],
                                                                         matchMgr.UserMatchData.Clubs[1]);
                     // maxVisitors holds the same value as viewers and is not used afterwards.

@@ -242,7 +242,7 @@ namespace StateMachines.MatchViewStates
         /// </summary>
         private void StartSqueezeReplaceAnimation(float animationDuration, TextMeshProUGUI clubNameTextField, Direction4 squeezeDirection, TextMeshProUGUI disappearingClubNameField)
         {
-            var coroutine = _Owner.StartCoroutine(GUIUtilities.SqueezeReplace(
+            var coroutine = _Owner.StartCoroutine<int>(GUIUtilities.SqueezeReplace(
                 clubNameTextField.rectTransform.GetWorldRect(),
                 disappearingClubNameField.rectTransform,
                 clubNameTextField.rectTransform,
@@ -280,7 +280,7 @@ namespace StateMachines.MatchViewStates
             // onto it. For Up the factor is 1, so it starts one height below and moves up by that
             // height. For Down the signs flip.
             appearingRect.position = referenceRect.position + moveDirectionFactor * Vector3.down * appearingReferenceHeight;
-            var coroutine = _Owner.StartCoroutine(GUIUtilities.LerpMove(appearingRect, 0, moveDirectionFactor * appearingReferenceHeight, 0, animationDuration, GUIUtilities.LerpStyle.linear));
+            var coroutine = _Owner.StartCoroutine<int>(GUIUtilities.LerpMove(appearingRect, 0, moveDirectionFactor * appearingReferenceHeight, 0, animationDuration, GUIUtilities.LerpStyle.linear));
 #pragma warning disable 618
             CoreUtils.CoroutineExceptionHandling("", coroutine, _Owner);
 #pragma warning restore 618
@@ -288,22 +288,22 @@ namespace StateMachines.MatchViewStates
 
             // disappearing club name field
             disappearingRect.position = referenceRect.position;
-            coroutine = _Owner.StartCoroutine(GUIUtilities.LerpMove(disappearingRect, 0, moveDirectionFactor * appearingReferenceHeight, 0, animationDuration, GUIUtilities.LerpStyle.linear));
+            coroutine = _Owner.StartCoroutine<int>(GUIUtilities.LerpMove(disappearingRect, 0, moveDirectionFactor * appearingReferenceHeight, 0, animationDuration, GUIUtilities.LerpStyle.linear));
 #pragma warning disable 618
             CoreUtils.CoroutineExceptionHandling("", coroutine, _Owner);
 #pragma warning restore 618
             coroutines.Add(coroutine);
-            coroutine = _Owner.StartCoroutine(GUIUtilities.SetActiveAfterSeconds(referenceRect.gameObject, true, animationDuration));
+            coroutine = _Owner.StartCoroutine<int>(GUIUtilities.SetActiveAfterSeconds(referenceRect.gameObject, true, animationDuration));
 #pragma warning disable 618
             CoreUtils.CoroutineExceptionHandling("", coroutine, _Owner);
 #pragma warning restore 618
             coroutines.Add(coroutine);
-            coroutine = _Owner.StartCoroutine(GUIUtilities.SetActiveAfterSeconds(appearingRect.gameObject, false, animationDuration));
+            coroutine = _Owner.StartCoroutine<int>(GUIUtilities.SetActiveAfterSeconds(appearingRect.gameObject, false, animationDuration));
 #pragma warning disable 618
             CoreUtils.CoroutineExceptionHandling("", coroutine, _Owner);
 #pragma warning restore 618
             coroutines.Add(coroutine);
-            coroutine = _Owner.StartCoroutine(GUIUtilities.SetActiveAfterSeconds(disappearingRect.gameObject, false, animationDuration));
+            coroutine = _Owner.StartCoroutine<int>(GUIUtilities.SetActiveAfterSeconds(disappearingRect.gameObject, false, animationDuration));
 #pragma warning disable 618
             CoreUtils.CoroutineExceptionHandling("", coroutine, _Owner);
 #pragma warning restore 618

@@ -156,7 +156,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates
         public void Start()
         {
             // handling for prematch
-            MatchDayGUIProcessor matchDayGUIProcessor = SMUtils.Select<MatchDayGUIProcessor>();
+            var matchDayGUIProcessor = SMUtils.Select<MatchDayGUIProcessor>();
             // Any state other than the live feed counts as pre-match, and there the strength
             // effects are not applied to the match.
             if (matchDayGUIProcessor.currentState != MatchDayMatchLiveFeedView.Instance)
@@ -340,9 +340,8 @@ namespace StateMachines.GameMenuStates.MatchDayStates
                 MatchData userMatchData = GameManager.Instance.MatchMgr.UserClubAutomatedMatchHandling();
                 CalculateMatchDependingOnTurnamentType(GameManager.Instance.Calendar.GetCurrentDate(), userMatchData);
                 GameManager.Instance.QuestMgr.QuestCompl.OnDemandCompl.CheckNextEnemyQuests(GameManager.Instance.GetCurrentUser().userID, userMatchData);
-                // Quests are generated for the following day; the returned value is discarded
-                // deliberately.
-                _ = GameManager.Instance.QuestMgr.GenerateNextEnemyQuests(new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddDays(1), EventDefinitions.Season.None));
+                // Quests are generated for the following day.
+                GameManager.Instance.QuestMgr.GenerateNextEnemyQuests(new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddDays(1), EventDefinitions.Season.None));
             }
             StateControl.Switch(_Owner.stateMachine, MatchDayMatchLiveFeedView.Instance);
             yield return null;
@@ -369,7 +368,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates
                     MatchData userMatchData = GameManager.Instance.MatchMgr.UserClubAutomatedMatchHandling();
                     CalculateMatchDependingOnTurnamentType(GameManager.Instance.Calendar.GetCurrentDate(), userMatchData);
                     GameManager.Instance.QuestMgr.QuestCompl.OnDemandCompl.CheckNextEnemyQuests(GameManager.Instance.GetCurrentUser().userID, userMatchData);
-                    _ = GameManager.Instance.QuestMgr.GenerateNextEnemyQuests(new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddDays(1), EventDefinitions.Season.None));
+                    GameManager.Instance.QuestMgr.GenerateNextEnemyQuests(new CalDate(GameManager.Instance.Calendar.GetCurrentDate().AddDays(1), EventDefinitions.Season.None));
                 }
                 // The report follows directly, and no panel or button is set up on this path.
                 _Owner.stateMachine.ChangeState(MatchDayReportView.Instance);

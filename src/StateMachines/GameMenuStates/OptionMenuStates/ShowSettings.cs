@@ -56,7 +56,7 @@ namespace StateMachines.GameMenuStates.OptionMenuStates
             
             menuControl.SetupSubNavigationWindow(SMUtils.Select<GameMenuSettingsGUIProcessor>());
             // Opens GameSettings as the default nested sub-state.
-            menuControl.DefaultState(SMUtils.Select<GameMenuSettingsGUIProcessor>(), StateIDs.GameSettings);
+            StateControl.DefaultState(menuControl, SMUtils.Select<GameMenuSettingsGUIProcessor>(), StateIDs.GameSettings);
         }
 
 		public override void ExitState (OptionsGUIProcessor _owner) {

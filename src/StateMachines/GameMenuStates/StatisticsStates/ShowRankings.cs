@@ -52,7 +52,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates
             // set up against it.
             localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWRankingsView, true, _Owner.GUIRef.StatisticsAnchor);
 
-            RankingsGUIProcessor rankingsGUIProcessor = SMUtils.Select<RankingsGUIProcessor>();
+            var rankingsGUIProcessor = SMUtils.Select<RankingsGUIProcessor>();
             rankingsGUIProcessor.Owner.GUIRef.NestedSubMenuControl.SetupSubNavigationWindow(rankingsGUIProcessor);
             // The club ranking view is the tab shown first each time this state is entered.
             StateControl.DefaultState<RankingsGUIProcessor>(rankingsGUIProcessor.Owner.GUIRef.NestedSubMenuControl, SMUtils.Select<RankingsGUIProcessor>(), StateIDs.StatsRankClubs);
