@@ -350,9 +350,9 @@ public class GameGUI : MonoBehaviour
     private void StartMatchDay()
     {
         var stateMachine = SMUtils.Select<GameGUIProcessor>();
-        // Forces the switch to the match view and leaves the current state properly. Switching to
-        // the same state is not allowed.
-        StateControl.Switch(stateMachine, GameMenuStates.ShowMatchView.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false);
+        // Leaves the current state and enters the match view; nothing happens if the match view
+        // is already shown.
+        StateControl.Switch(stateMachine, GameMenuStates.ShowMatchView.Instance);
         stateMachine.Owner.GUIRef.SubMenuControl.TriggerStateWithoutButton(StateIDs.Match);
         // After the match view is entered, Next is shown again and start-match-day is hidden.
         SetMatchDayStartAndNextButtonActiveState(true, false);
@@ -775,16 +775,16 @@ public class GameGUI : MonoBehaviour
     private void FillActionQueue()
     {
         var stateMachine = SMUtils.Select<GameGUIProcessor>();
-        EnqBtnAction(SMID.HomeView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowHome.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.TeamView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowTeam.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.TransferView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowTransfer.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.ClubView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowClub.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.StadiumView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowStadium.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.FinancesView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowFinances.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.CareerView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowCareer.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.NationalTeamView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowNationalTeam.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.StatisticsView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowStatistics.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
-        EnqBtnAction(SMID.OptionView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowOptions.Instance, forceChange: true, handleLeavingState: true, isSameStateAllowed: false); });
+        EnqBtnAction(SMID.HomeView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowHome.Instance); });
+        EnqBtnAction(SMID.TeamView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowTeam.Instance); });
+        EnqBtnAction(SMID.TransferView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowTransfer.Instance); });
+        EnqBtnAction(SMID.ClubView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowClub.Instance); });
+        EnqBtnAction(SMID.StadiumView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowStadium.Instance); });
+        EnqBtnAction(SMID.FinancesView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowFinances.Instance); });
+        EnqBtnAction(SMID.CareerView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowCareer.Instance); });
+        EnqBtnAction(SMID.NationalTeamView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowNationalTeam.Instance); });
+        EnqBtnAction(SMID.StatisticsView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowStatistics.Instance); });
+        EnqBtnAction(SMID.OptionView, () => { StateControl.Switch(stateMachine, GameMenuStates.ShowOptions.Instance); });
 
         // Appended after the ten switches above, so the button highlight is the last default
         // action in every queue.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using StateMachines;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

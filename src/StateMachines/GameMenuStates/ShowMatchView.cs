@@ -167,8 +167,7 @@ namespace StateMachines.GameMenuStates
 
             // Only the fully prepared match day switches to the announcement view.
             StateControl.Switch<MatchDayGUIProcessor>(SMUtils.Select<MatchDayGUIProcessor>(),
-                                                      StateMachines.GameMenuStates.MatchDayStates.MatchDayAnnouncementView.Instance,
-                                                      osudoFlag : true, isFinalCommand: false);
+                                                      StateMachines.GameMenuStates.MatchDayStates.MatchDayAnnouncementView.Instance);
         }
 
         /// <summary>
@@ -237,15 +236,15 @@ namespace StateMachines.GameMenuStates
         private IEnumerator CalcMatches()
         {
             EventDefinitions.Season currEvent = GameManager.Instance.Calendar.GetCurrentDate().Event;
-            // League and relegation days only set the user's match data, with the server in use;
-            // the cups and friendlies compute their matches directly.
+            // League and relegation days only set the user's match data; the cups and friendlies
+            // compute their matches directly.
             if (currEvent == EventDefinitions.Season.MatchLeague || currEvent == EventDefinitions.Season.MatchRelegation)
             {
                 Club userClub = GameManager.Instance.GetClubOfCurrentUser();
                 LeaguesV2.ILeague userClubLeague = userClub.CurrentLeague;
                 LeaguesV2.IMatch fixture = userClubLeague.GetMatchOnDay(userClub, GameManager.Instance.Calendar.GetCurrentDate());
                 matchMgr.SetUserMatchData(new KeyValuePair<Club, Club>(fixture.HomeClub, fixture.AwayClub),
-                    fixture.MatchDayIndex, true, userClubLeague.Type, userClubLeague: userClubLeague, useServer: true);
+                    fixture.MatchDayIndex, true, userClubLeague.Type, userClubLeague);
             }
             else if (currEvent == EventDefinitions.Season.MatchAmCup)
             {

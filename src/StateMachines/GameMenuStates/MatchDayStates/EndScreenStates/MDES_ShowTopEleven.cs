@@ -131,9 +131,9 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
                     {
                         foreach (var kicker in team.MatchKickers.Values)
                         {
-                            // Only players who took part, did not play as SUB and have a rating
-                            // above zero are included.
-                            if (kicker.Participated == 1 && kicker.CurrentPosition != Kicker.NewPositions.SUB &&
+                            // Only players who took part, hold a position on the field (not None,
+                            // as on the bench) and have a rating above zero are included.
+                            if (kicker.Participated == 1 && kicker.CurrentPosition != Kicker.NewPositions.None &&
                                 kicker.currentRating > 0)
                             {
                                 string msg;
