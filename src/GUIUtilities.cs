@@ -514,7 +514,7 @@ public static class GUIUtilities {
         return value * currencyMultiplier;
     }
 
-    public static string ConvertDecimalToString(decimal value, int decimalPlaces = 0) {
+    public static string ConvertDecimalToString(this decimal value, int decimalPlaces = 0) {
         return ConvertDecimalToString(value, cultureInfo, decimalPlaces);
     }
 
@@ -526,7 +526,7 @@ public static class GUIUtilities {
         }
     }
 
-    public static string ConvertIntToStringWithoutComma(int value) {
+    public static string ConvertIntToStringWithoutComma(this int value) {
         if (value > 999) {
             // The custom format adds group separators only for values above 999. Smaller values
             // use the current thread's culture.
@@ -541,11 +541,11 @@ public static class GUIUtilities {
         return string.Format(cultureInfo, "{0:C" + decimalPlaces + "}", value);
     }
 
-    public static decimal ConvertCurrencyStringToDecimal(string currencyValue) {
+    public static decimal ConvertCurrencyStringToDecimal(this string currencyValue) {
         return ConvertCurrencyStringToDecimal(currencyValue, cultureInfo);
     }
 
-    public static string ConvertDecimalToStringNoCents(decimal value) {
+    public static string ConvertDecimalToStringNoCents(this decimal value) {
         value = MultiplyValueByCurrency(value);
 
         return value.ToString("C0", cultureInfo);

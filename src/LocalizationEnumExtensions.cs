@@ -14,6 +14,20 @@ using Clubs.Skills;
 /// </summary>
 public static class LocalizationEnumExtensions
 {
+    #region Keys
+
+    /// <summary>
+    /// The translated text of a key, as SettingsService gives it, so that a key from
+    /// GetLocalizationKey can be translated in the same chain.
+    /// </summary>
+    public static string GetLocalizedText(this string key) => SettingsService.GetLocalizedText(key);
+
+    public static string GetLocalizedWord(this string key) => SettingsService.GetLocalizedWord(key);
+
+    public static string GetLocalizedToken(this string key) => SettingsService.GetLocalizedToken(key);
+
+    #endregion
+
     #region Staff
 
     /// <summary>

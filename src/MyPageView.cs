@@ -649,7 +649,7 @@ public class MyPageView : MonoBehaviour
             int index = i;
 
             CellContent = new List<CustomCellContent>();
-            CellContent.Add(new CustomCellContent(LocalizationEnumExtension.LocalizationEnumExtensions.GetLocalizationKey(KickerKeys[i].newPosition).GetLocalizedText(), KickerPosWidth, TextAlignmentOptions.MidlineLeft, null, null, false));
+            CellContent.Add(new CustomCellContent(LocalizationEnumExtensions.GetLocalizationKey(KickerKeys[i].newPosition).GetLocalizedText(), KickerPosWidth, TextAlignmentOptions.MidlineLeft, null, null, false));
 
             CellContent.Add(new CustomCellContent(KickerKeys[i].GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength), KickerStrengthWidth, TextAlignmentOptions.MidlineLeft, null, null, false));
 
