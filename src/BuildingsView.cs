@@ -14,9 +14,9 @@ public class BuildingsView : MonoBehaviour
 {
     #region Fields
 
-    [SerializeField] private BuildingsGUI BuildingsInterface = null;
-    [SerializeField] private BuildingsUpgradeGUI UpgradeInterface = null;
-    [SerializeField] private BuildingsRenovateGUI RenovateInterface = null;
+    [SerializeField] private BuildingsGUI BuildingsInterface;
+    [SerializeField] private BuildingsUpgradeGUI UpgradeInterface;
+    [SerializeField] private BuildingsRenovateGUI RenovateInterface;
 
     [SerializeField] private GameObject UpgradeMenu = null;
     [SerializeField] private GameObject RenovateMenu = null;

@@ -262,7 +262,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
         StateIDs ThisButtonKey = StateIDs.None;
 
 
-        controller.ButtonDict.GetKeyFromValue(ThisButton, out ThisButtonKey);
+        controller.ButtonDict.GetKeyFromValue(ThisButton, ref ThisButtonKey);
 
 
         // Both lists are checked separately; a state on either one leaves the button

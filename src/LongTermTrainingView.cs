@@ -321,7 +321,7 @@ public class LongTermTrainingView : MonoBehaviour
                 GUIManager.Instance.PopUpMgr.SpawnWarningWindowDecision(SettingsService.GetLocalizedWord("Warning"),
                 SettingsService.GetLocalizedPhrase("Training_ShortTermModifiedWarning"),
                     () => { EnableCoTrainerWeekCreation(turnedOn); },
-                    () => { CoTrainerOptionTgl.SetIsOnWithoutNotify(false); }, actCallOrder: PopUpManager.CallOrder.ActThenDespawn);
+                    () => { CoTrainerOptionTgl.SetIsOnWithoutNotify(false); }, order: PopUpManager.CallOrder.ActThenDespawn);
             }
             else
             {
@@ -419,7 +419,7 @@ public class LongTermTrainingView : MonoBehaviour
                 SettingsService.GetLocalizedText("TrainingPlan_EmptyPlanConfirmation", LocalizationManager.Category.Phrases),
                     () => { trainingManager.CurrentTrainingPlan.EmptyTrainingPlan(); PopulatePlanView(); },
                     () => { },
-                    actCallOrder: PopUpManager.CallOrder.ActThenDespawn);
+                    order: PopUpManager.CallOrder.ActThenDespawn);
         }
         DeletePlanBtn.onClick.AddListener(AskUser);
     }

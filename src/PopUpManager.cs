@@ -544,7 +544,7 @@ public class PopUpManager : MonoBehaviour
         }
     }
 
-    public void SetupKickerSpecSheetButton(List<Kicker> kickerList, int selKickerIndex, Button button = null)
+    public void SetupKickerSpecSheetButton(List<Kicker> kickerList, int selKickerIndex = 0, Button button = null)
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {

@@ -129,7 +129,7 @@ public class SeasonOverviewTable : MonoBehaviour
                     cell.Type = FinanceManager.BookingType.None;
 
                     cell.TxtCategoryName.text = SettingsService.GetLocalizedText("Total", LocalizationManager.Category.Words);
-                    cell.TxtSelectedSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalSelectedSeason, showCents: false);
+                    cell.TxtSelectedSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalSelectedSeason);
 
                     int previousSeasonID = selectedseasonID - 1;
                     int nextSeasonID = selectedseasonID + 1;
@@ -141,7 +141,7 @@ public class SeasonOverviewTable : MonoBehaviour
                     }
                     else
                     {
-                        cell.TxtPreviousSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalPreviousSeason, showCents: false);
+                        cell.TxtPreviousSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalPreviousSeason);
                     }
                     if (nextSeasonID > GameManager.Instance.SeasonCount)
                     {
@@ -149,7 +149,7 @@ public class SeasonOverviewTable : MonoBehaviour
                     }
                     else
                     {
-                        cell.TxtNextSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalNextSeason, showCents: false);
+                        cell.TxtNextSeasonMoneyValue.text = GUIUtilities.ConvertDecimalToString(_totalNextSeason);
                     }
                     _cells.Add(cell.gameObject);
                     // The Total row is the last row, so the loop ends here.
@@ -229,7 +229,7 @@ public class SeasonOverviewTable : MonoBehaviour
     private void SetCellData(TextMeshProUGUI targetText, decimal Value, SeasonColumn columnType = SeasonColumn.None)
     {
         if (targetText != null)
-            targetText.text = GUIUtilities.ConvertDecimalToString(Value, showCents: false);
+            targetText.text = GUIUtilities.ConvertDecimalToString(Value);
 
         switch (columnType)
         {

@@ -2,7 +2,6 @@ using UnityEngine;
 using StadiumSpace;
 
 using static StadiumSpace.Stadium;
-using static GameDesignData.Stadium.SeatCapacity;
 
 /// <summary>
 /// Totals stadium bonuses for one stadium; every component's bonus passes through
@@ -98,17 +97,17 @@ public class StadiumBonusCalculator
                         case SectorID.South:
                             // Stages start at 1, so stage s reads index s - 1 of the factor table.
                             // A stage beyond the table length throws.
-                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(StandBonusFactor[sector.Value.CurrentStage - 1]);
+                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(GameDesignData.Stadium.SeatCapacity.StandBonusFactor[sector.Value.CurrentStage - 1]);
                             break;
                         case SectorID.East:
                         case SectorID.West:
-                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(InnerCurveBonusFactor[sector.Value.CurrentStage - 1]);
+                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(GameDesignData.Stadium.SeatCapacity.InnerCurveBonusFactor[sector.Value.CurrentStage - 1]);
                             break;
                         case SectorID.NorthEast:
                         case SectorID.SouthEast:
                         case SectorID.SouthWest:
                         case SectorID.NorthWest:
-                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(OuterCurveBonusFactor[sector.Value.CurrentStage - 1]);
+                            visitorBonusSector += sector.Value.GetBuildingDecayBonusReduction(GameDesignData.Stadium.SeatCapacity.OuterCurveBonusFactor[sector.Value.CurrentStage - 1]);
                             break;
                         default:
                             continue;

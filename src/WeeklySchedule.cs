@@ -462,7 +462,7 @@ public class WeeklySchedule : MonoBehaviour
                 break;
             }
 
-            var GUI = GUIUtilities.SpawnGUI<GameObject>(InboxItemPrefab, true, DayContent).GetComponent<DayMessageWeeklySchedule>();
+            var GUI = GUIUtilities.SpawnGUI(InboxItemPrefab, true, DayContent).GetComponent<DayMessageWeeklySchedule>();
 
             GUI.DayText.SetText(date.GetLocalizedDayName());
 

@@ -411,7 +411,7 @@ public class YouthDataSheetPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
         Action acceptAction = () => { };
         Action cancelAction = () => { };
 
-        Manager.SpawnWarningWindowDecision(title, body, acceptAction, cancelAction, fromCirclePos: PopUpManager.DisplayOption.None);
+        Manager.SpawnWarningWindowDecision(title, body, acceptAction, cancelAction, option: PopUpManager.DisplayOption.None);
     }
     #endregion
     #endregion
@@ -616,7 +616,7 @@ public class YouthDataSheetPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
 
         var buttonsList = new List<Tuple<string, Action>> { buttonEnabledAction, buttonDisabledAction };
 
-        Manager.SpawnWarningWindowDecision(title, mainText, acceptAction, cancelAction, fromCirclePos: PopUpManager.DisplayOption.None);
+        Manager.SpawnWarningWindowDecision(title, mainText, acceptAction, cancelAction, option: PopUpManager.DisplayOption.None);
     }
     #endregion
 }

@@ -518,7 +518,7 @@ namespace StadiumSpace
 
         #region Buildings
 
-        public int GetYouthAcademySeatCount(bool forMentoring)
+        public int GetYouthAcademySeatCount(bool forMentoring = false)
         {
             // Example: stage 2 gives 4 mentoring seats or 8 regular seats. Stages outside 0..3
             // give 0.
