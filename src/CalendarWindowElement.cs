@@ -310,7 +310,7 @@ public class CalendarWindowElement : MonoBehaviour, IPointerEnterHandler, IPoint
         _day.SetText(text);
     }
 
-    public void TriggerButtonPressed(GUICalendar calendar)
+    public void TriggerButtonPressed(GUICalendar calendar = null)
     {
         if (_linkWindow != null)
         {

@@ -33,6 +33,26 @@ public class DEMODisplayer : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Tier00 to Tier03 preview every sector, the pitch and the scoreboard of the user's stadium at
+    /// its first to fourth stage, blinking as previews do.
+    /// </summary>
+    public void DisplayTier00() { DisplayStage(1); }
+    public void DisplayTier01() { DisplayStage(2); }
+    public void DisplayTier02() { DisplayStage(3); }
+    public void DisplayTier03() { DisplayStage(4); }
+
+    private void DisplayStage(int stage)
+    {
+        StadiumSpace.Stadium stadium = GameManager.Instance.GetClubOfCurrentUser().Stadium;
+        foreach (var sector in stadium.Sectors)
+        {
+            mgr.PreviewSector(sector.Value, sector.Key, stage);
+        }
+        mgr.SetFieldDisplay(stage);
+        mgr.SetScoreboardDisplay(stage);
+    }
+
 
 
 

@@ -245,19 +245,19 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
             else
             {
                 // CurrentLineUp
-                var allKickers = SubManager.currentLineUp.GetAllFieldKickers().Keys.Select(x => x).Where(x => x != null).ToList();
+                var allKickers = SubManager.currentLineUp.GetAllFieldKickers().Select(x => x.Key).Where(x => x != null).ToList();
                 // Drops players from the cached individual lineup that are no longer on the pitch,
                 // so substituted-out players cannot return through the cache.
                 SubManager.IndividualLineUps[formationIndex].CleanUp(allKickers);
 
                 // IndividualLineUp
-                var individualLineUpFieldKickers = SubManager.IndividualLineUps[formationIndex].GetAllFieldKickers().Keys.Select(x => x).Where(x => x != null).ToList();
+                var individualLineUpFieldKickers = SubManager.IndividualLineUps[formationIndex].GetAllFieldKickers().Select(x => x.Key).Where(x => x != null).ToList();
 
                 var currentLineUp = SubManager.currentLineUp;
                 if (currentLineUp != null)
                 {
                     // Get all kickers of the last lineup, that are not already in the individual lineup
-                    var newKickers = currentLineUp.GetAllFieldKickers().Keys.Select(x => x).Where(x => x != null && !individualLineUpFieldKickers.Contains(x)).ToList();
+                    var newKickers = currentLineUp.GetAllFieldKickers().Select(x => x.Key).Where(x => x != null && !individualLineUpFieldKickers.Contains(x)).ToList();
                     if (newKickers.Count > 0)
                     {
                         SubManager.IndividualLineUps[formationIndex] = LineUpHelper.GenerateOptimalLineUp(SubManager.IndividualLineUps[formationIndex], newKickers, LineUpHelper.LineUpOption.MostExperienced);
@@ -289,7 +289,7 @@ public class SubstitutionPlayStylePopup : MonoBehaviour
 
         if (currentLineUp != null)
         {
-            var allKickers = currentLineUp.GetAllFieldKickers().Keys.Select(x => x).Where(x => x != null).ToList();
+            var allKickers = currentLineUp.GetAllFieldKickers().Select(x => x.Key).Where(x => x != null).ToList();
             // With no field players the template is returned unfilled, except that the bench is
             // still copied.
             if(allKickers.Count > 0)

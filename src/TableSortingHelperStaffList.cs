@@ -162,9 +162,9 @@ public class TableSortingHelperStaffList : MonoBehaviour
         switch (status)
         {
             case LegendMarkerKickers.ArrowStatus.Descending:
-                return RawStaffList.SmartOrder(selector, true);
+                return StaffOrderer.SmartOrder(RawStaffList, selector, true);
             case LegendMarkerKickers.ArrowStatus.Ascending:
-                return RawStaffList.SmartOrder(selector, false);
+                return StaffOrderer.SmartOrder(RawStaffList, selector, false);
             default:
                 return RawStaffList;
         }

@@ -220,7 +220,7 @@ public class TacticBoard_HeatMapModeGUI : MonoBehaviour
         LineUp userLineUp = match.UserLineUp;
         LineUp enemyLineUp = match.EnemyLineUp;
 
-        Dictionary<Kicker, Vector2> AllKickers = userLineUp.GetAllFieldKickers();
+        List<KeyValuePair<Kicker, Vector2>> AllKickers = userLineUp.GetAllFieldKickers();
         foreach (KeyValuePair<Kicker, Vector2> kickerPosPair in AllKickers)
         {
             if (kickerPosPair.Key != null && kickerPosPair.Key.MatchKicker.onField)

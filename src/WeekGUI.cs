@@ -90,7 +90,7 @@ public class WeekGUI : MonoBehaviour
         element.TriggerButtonPressed();
 
         // Only days with no event or with a friendly can open the friendly popup.
-        if (element.CalDate.Event != EventDefinitions.Season.NoEvent && element.CalDate.Event != EventDefinitions.Season.MatchFriendly)
+        if (element.CalDate.Event != EventDefinitions.Season.None && element.CalDate.Event != EventDefinitions.Season.MatchFriendly)
         {
             return;
         }

@@ -68,7 +68,7 @@ public class WeekGUIStatic : MonoBehaviour {
         // If the element that was clicked is an exhausted day, don't do anything!
         element.TriggerButtonPressed();
 
-        if (element.CalDate.Event != EventDefinitions.Season.NoEvent && element.CalDate.Event != EventDefinitions.Season.MatchFriendly) {
+        if (element.CalDate.Event != EventDefinitions.Season.None && element.CalDate.Event != EventDefinitions.Season.MatchFriendly) {
             return;
         }
 
