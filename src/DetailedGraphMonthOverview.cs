@@ -89,7 +89,7 @@ public class DetailedGraphMonthOverview : MonoBehaviour
                 // Builds a label like "Season(20/21)" from the last two digits of each year, so
                 // years must have at least two digits.
                 anniversaryName += debugYear.GetYear().ToString().Substring(2) + "/";
-                debugYear = debugYear.AddYears(1);
+                debugYear = new CalDate(debugYear.AddYears(1));
 
                 anniversaryName += debugYear.GetYear().ToString().Substring(2)  + ")";
                 seasonsPullDownOptions.Add(anniversaryName);

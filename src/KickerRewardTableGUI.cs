@@ -173,7 +173,7 @@ public class KickerRewardTableGUI : MonoBehaviour
             // Season.None indexes the whole-season statistics, and the inner index is the
             // competition's LeagueID.
             var seasonStatistic = kicker.Statistics.KickerStatsPerPlayedMatch[(int)EventDefinitions.Season.None];
-            for (int competionIndex = 0; competionIndex < seasonStatistic.Length; competionIndex++)
+            for (int competionIndex = 0; competionIndex < seasonStatistic.Count; competionIndex++)
             {
                 foreach (var kickerMatchStats in seasonStatistic[competionIndex])
                 {

@@ -274,7 +274,7 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 		KickerAge.text = negotiation.negotiationObject.Age+ " " + SettingsService.GetLocalizedWord("Years");
 		KickerNationality.text = negotiation.negotiationObject.NativeCountry.Name;
 		KickerNationalityFlag.sprite = Flags.GetFlag(negotiation.negotiationObject.NativeCountry.ID);
-		KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth, trim: true);
+		KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth);
 		KickerTrueStrength.text = negotiation.negotiationObject.GetDisplayValue(CoreSystem.StrengthTypes.ActualStrength);
 
 		ClubCrest.sprite = negotiation.negotiationObject.CurrentClub == null ? null : negotiation.negotiationObject.CurrentClub.TeamLogo;

@@ -242,8 +242,8 @@ public class MatchEndLeagueTableRow : MonoBehaviour
 
     private void RecolorText(Color color)
     {
-        var texts = this.GetComponentsInChildren<TextMeshProUGUI>();
-        foreach (TextMeshProUGUI text in texts)
+        var texts = this.GetComponentsInChildren<TMPro.TextMeshProUGUI>();
+        foreach (TMPro.TextMeshProUGUI text in texts)
         {
             text.color = color;
         }

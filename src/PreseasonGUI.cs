@@ -140,7 +140,7 @@ public class PreseasonGUI : MonoBehaviour
             // Switches the game menu back to home first, so a window borrowed by another tab is no
             // longer shown under the overview.
             ResetGameMenuState();
-            StateControl.Switch(SMUtils.Select<PreseasonPreparationProcessor>(), PreseasonStates.ShowPreseasonOverview.Instance);
+            StateControl.Switch(SMUtils.Select<PreseasonPreparationProcessor>(), StateMachines.PreseasonStates.ShowPreseasonOverview.Instance);
         });
     }
 

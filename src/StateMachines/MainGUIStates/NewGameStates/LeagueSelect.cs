@@ -173,7 +173,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 // An empty league shows 0 clubs, zero worth and a range of 0-0.
                 LeagueClubCount.Add(sum + " " + SettingsService.GetLocalizedText("Clubs"));
                 LeagueMarketWorth.Add(SettingsService.GetLocalizedWord("TotalWorth") + ": " + GUIUtilities.GetCurrencyoTokenNumberString(value));
-                LeagueStrengthRange.Add(SettingsService.GetLocalizedWord("Strengths") + ": " + StrengthSystemExtension.GetDisplayValue(strengthLow) + "-" + StrengthSystemExtension.GetDisplayValue(strengthHigh));
+                LeagueStrengthRange.Add(SettingsService.GetLocalizedWord("Strengths") + ": " + strengthLow.GetDisplayValue() + "-" + strengthHigh.GetDisplayValue());
             }
         }
 
