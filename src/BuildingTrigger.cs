@@ -33,7 +33,7 @@ public class BuildingTrigger : MonoBehaviour, IPointerClickHandler, IPointerEnte
     }
 
     /// <summary>
-    /// Index picks the prefab from Buildings and must be in range. Both on and off start fading;
+    /// Index picks the prefab from Buildings and must be in range. Both down and off start fading;
     /// only preview starts preview.
     /// </summary>
     public void ShowBuilding(int Index,BuildProgressVisualiser.FadingState fadingState = BuildProgressVisualiser.FadingState.off)
@@ -50,7 +50,7 @@ public class BuildingTrigger : MonoBehaviour, IPointerClickHandler, IPointerEnte
         {
             switch (fadingState)
             {
-                case BuildProgressVisualiser.FadingState.on:
+                case BuildProgressVisualiser.FadingState.down:
                 case BuildProgressVisualiser.FadingState.off:
                     visualiser.StartFading();
                     break;

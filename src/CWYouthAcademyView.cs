@@ -453,11 +453,11 @@ public class CWYouthAcademyView: MonoBehaviour
         }
         else
         {
-            // Empty seats are Available within the seat count and Locked beyond it, always green
+            // Empty seats are Unassigned within the seat count and Inactive beyond it, always green
             // with no options.
             gb.Init(
                 id,
-                isActive ? GradientBoxWithDropdown.BoxStates.Available : GradientBoxWithDropdown.BoxStates.Locked,
+                isActive ? GradientBoxWithDropdown.BoxStates.Unassigned : GradientBoxWithDropdown.BoxStates.Inactive,
                 GradientBoxWithDropdown.GradientColorTypes.Green,
                 null,
                 "",

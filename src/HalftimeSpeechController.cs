@@ -455,7 +455,7 @@ public class HalftimeSpeechController : MonoBehaviour, IPopUp
         halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.ResultContainer, true);
         halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.ResultBubble, true);
 
-        halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.FinishSpeechBtn.gameObject, true, 1, notSettingStandard: false);
+        halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.FinishSpeechBtn.gameObject, true, 1);
 
         halftimeSpeechView.InputBlocked = false;
     }
@@ -484,7 +484,7 @@ public class HalftimeSpeechController : MonoBehaviour, IPopUp
         halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.ResultContainer, true);
         halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.ResultBubble, true);
 
-        halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.FinishSpeechBtn.gameObject, true, 1, notSettingStandard: false);
+        halftimeSpeechView.SetActiveUIElement(halftimeSpeechView.FinishSpeechBtn.gameObject, true, 1);
 
         halftimeSpeechView.InputBlocked = false;
     }

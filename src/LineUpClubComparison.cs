@@ -64,8 +64,8 @@ public class LineUpClubComparison : MonoBehaviour
 
 	private void SetClubBackgrounds()
 	{
-		leftBackground.color = ((leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? GUIUtilities.GetEnemyOrUserColor(useHighlightingColor: false) : GUIUtilities.GetEnemyOrUserColor(useHighlightingColor: true));
-		rightBackground.color = ((rightClub == GameManager.Instance.GetClubOfCurrentUser()) ? GUIUtilities.GetEnemyOrUserColor(useHighlightingColor: false) : GUIUtilities.GetEnemyOrUserColor(useHighlightingColor: true));
+		leftBackground.color = ((leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? GUIUtilities.GetEnemyOrUserColor(enemy: false) : GUIUtilities.GetEnemyOrUserColor(enemy: true));
+		rightBackground.color = ((rightClub == GameManager.Instance.GetClubOfCurrentUser()) ? GUIUtilities.GetEnemyOrUserColor(enemy: false) : GUIUtilities.GetEnemyOrUserColor(enemy: true));
 	}
 
 	public void UpdateClubComparison(Club homeClub, LineUp leftLineUp, Club awayClub, LineUp rightLineUp, int winningChance)
