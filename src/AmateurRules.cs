@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DorlaRen.Math;
-using UnityEngine.UIElements;
 using System.Linq;
 
 /// <summary>

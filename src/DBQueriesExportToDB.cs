@@ -9,7 +9,6 @@ using UnityEngine;
 using static FinanceManager;
 using Inbox;
 using System.Diagnostics;
-using UnityEngine.Assertions;
 using Career;
 using static Career.ManagerTalentEnums;
 using static StandingOrder;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.UI.Extensions;
-using UnityEngine.Assertions;
 
 namespace StateMachines.MatchViewStates
 { 
