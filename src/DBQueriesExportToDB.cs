@@ -1962,9 +1962,9 @@ public class DBQueriesExportToDB
                         DBBase.SetParameterValue(reuseParameters[7], item.SelectedFormation);
                         // AttackSide needs at least three entries: left, right and middle in that
                         // order.
-                        DBBase.SetParameterValue(reuseParameters[8], (int)item.AttackSide[0]);
-                        DBBase.SetParameterValue(reuseParameters[9], (int)item.AttackSide[1]);
-                        DBBase.SetParameterValue(reuseParameters[10], (int)item.AttackSide[2]);
+                        DBBase.SetParameterValue(reuseParameters[8], Convert.ToInt32(item.AttackSide[0]));
+                        DBBase.SetParameterValue(reuseParameters[9], Convert.ToInt32(item.AttackSide[1]));
+                        DBBase.SetParameterValue(reuseParameters[10], Convert.ToInt32(item.AttackSide[2]));
 
                         DBBase.dbcmd.ExecuteNonQuery();
                     }

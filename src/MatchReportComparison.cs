@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using static GameManager;
 using static GUIUtilities;
-using static SettingsService;
 using static SMUtils;
 using Logger = Club_Utilities.Logger;
 using Object = UnityEngine.Object;
@@ -111,15 +110,15 @@ public class MatchReportComparison : MonoBehaviour
             scoreText.text = matchDayData.Goals[0] + " : " + matchDayData.Goals[1];
         }
 
-        leftLeagueData.text = GetLocalizedText(leftClub.CurrentLeague.GetLeagueID().GetLocalizationKey(),
+        leftLeagueData.text = SettingsService.GetLocalizedText(leftClub.CurrentLeague.GetLeagueID().GetLocalizationKey(),
                                   LocalizationManager.Category.Words) + ", " +
                               leftClub.CurrentLeague.GetPositionOfClub(leftClub) + ". " +
-                              GetLocalizedWord("Place");
+                              SettingsService.GetLocalizedWord("Place");
 
-        rightLeagueData.text = GetLocalizedText(rightClub.CurrentLeague.GetLeagueID().GetLocalizationKey(),
+        rightLeagueData.text = SettingsService.GetLocalizedText(rightClub.CurrentLeague.GetLeagueID().GetLocalizationKey(),
                                    LocalizationManager.Category.Words) + ", " +
                                rightClub.CurrentLeague.GetPositionOfClub(rightClub) + ". " +
-                               GetLocalizedWord("Place");
+                               SettingsService.GetLocalizedWord("Place");
 
         // Backgrounds are repainted only while one of the two flags is false. Setting
         // ExternColorSet to false from outside forces one more repaint on the next submit.

@@ -449,7 +449,7 @@ public class TacticalInstructionsView : MonoBehaviour
         {
             _curUser.userSettings.SelectedCommitment = (Enums.Tactics.Commitments)(int)value;
             // key is computed here but not read afterwards.
-            LocalizationManager.LocalizedText key = _curUser.userSettings.SelectedCommitment.GetLocalizationKey();
+            string key = _curUser.userSettings.SelectedCommitment.GetLocalizationKey();
             string text = SettingsService.GetLocalizedText(_curUser.userSettings.SelectedCommitment.GetLocalizationKey(), LocalizationManager.Category.Words);
             SliderSettingTexts[2].text = text;
             SaveChangesIfNeeded();
