@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using CoreSystem;
-using CWLeagueTableView;
+using static CWLeagueTableView;
 using StadiumSpace;
 using Clubs;
 using Utils;
 using System;
 using Enums.Club;
-using GameDesignData;
+using static GameDesignData;
 using System.Collections;
 using MoonSharp.Interpreter;
 using Newtonsoft.Json;

@@ -43,7 +43,7 @@ using MysteryBox.Rewards;
 using Screens.Nationality.Scirpts;
 using Screens.TrainingCamp;
 using Screens.Negotiation;
-using GameDesignData;
+using static GameDesignData;
 using Screens.TacticBoard;
 using UI.Ads.NewsTickerSystem;
 using Inventory;
@@ -70,7 +70,6 @@ using UI.Overlays.Infobox;
 using MatchAdmin;
 using Win11system;
 using Core.Systems;
-using DG.Tweening;
 using UI.Windows;
 using DefinitionKeys;
 

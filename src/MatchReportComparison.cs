@@ -1,6 +1,5 @@
 using Clubs;
 using Enums.MatchDay;
-using I2.Loc;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
@@ -8,7 +7,6 @@ using UnityEngine.UI;
 using static GameManager;
 using static GUIUtilities;
 using static SMUtils;
-using Logger = Club_Utilities.Logger;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 

@@ -1,12 +1,9 @@
-using JoostenProductions;
-using OdinSerializer;
 using StateMachines;
 using StateMachines.GameMenuStates.HomeStates;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
-using PlayerRatingSpace;
 
 /// <summary>
 /// Keeps the ticker's inbox in step with the turn processor's update flag.

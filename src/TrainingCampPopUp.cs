@@ -2,13 +2,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
-using Framework;
 using System.Collections.Generic;
-using Scripts.Framework.NPO_Extensions;
 using System;
 using System.Linq;
 using UnityEngine.EventSystems;
-using SpriteGlow;
 
 /// <summary>
 /// Popup for booking one training camp. The sliders edit a temporary settings object, and it is
