@@ -7,20 +7,14 @@ using Career;
 using Clubs;
 using Clubs.Skills;
 using Competitions;
-using Kickers.Skills;
 using LeaguesV2;
-using Enums.Facilities.Stadium;
 using Enums.Training;
 using Enums.Users.Settings;
-using LeaguesV2.Ruleset;
-using NationalCup;
 using StadiumSpace;
 using UnityEngine;
-using UrBase.Match;
 using Random = System.Random;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using static PlayStyle;
-using Sponsors;
 
 public class DBQueriesImportFromDB
 {

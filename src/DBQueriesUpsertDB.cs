@@ -8,18 +8,13 @@ using static Career.ManagerTalentEnums;
 using Clubs.Skills;
 using CoreSystem;
 using Enums.Users.Settings;
-using Foundation.Database;
-using Foundation.Personality;
 using Inbox;
-using KickerFitness;
 using static KickerSkills;
 using LeaguesV2;
 using static MyPageView;
-using SaveGame;
 using static Sponsor;
 using StadiumSpace;
 using static Staff;
-using YouthCamp;
 using Debug = UnityEngine.Debug;
 
 /// <summary>
