@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static Enums.Country;
+using static Country.NAME_ID;
 /// <summary>
 /// a static class to calculate complicated clubs stuff
 /// </summary>
@@ -361,7 +361,7 @@ public static class ClubCalculator
 			int league = GetHighestClubLeague(club);
 			switch (countryID)
 			{
-				case (int)France:
+				case (int)Frankreich:
 					if (league == 1)
 						result = summedPrestigeToMultiplicatorFrance[index];
 					else if (league == 2)
@@ -371,7 +371,7 @@ public static class ClubCalculator
 					else
 						result = summedPrestigeToMultiplicator[index];
 					break;
-				case (int)Germany:
+				case (int)Deutschland:
 					if (league == 1)
 						result = summedPrestigeToMultiplicatorGermany[index];
 					else if (league == 2)
@@ -381,7 +381,7 @@ public static class ClubCalculator
 					else
 						result = summedPrestigeToMultiplicator[index];
 					break;
-				case (int)Spain:
+				case (int)Spanien:
 					if (league == 1)
 						result = summedPrestigeToMultiplicatorSpain[index];
 					else if (league == 2)
@@ -391,7 +391,7 @@ public static class ClubCalculator
 					else
 						result = summedPrestigeToMultiplicator[index];
 					break;
-				case (int)Italy:
+				case (int)Italien:
 					if (league == 1)
 						result = summedPrestigeToMultiplicatorItaly[index];
 					else if (league == 2)
