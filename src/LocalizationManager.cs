@@ -270,6 +270,24 @@ public class LocalizationManager
     }
 
     /// <summary>
+    /// For keys whose category the caller does not name: the first category holding the key wins,
+    /// in the order of Category (Words before Phrases). A key found nowhere gives the missing-text
+    /// placeholder of Words.
+    /// </summary>
+    public string GetLocalizedValue(string key)
+    {
+        foreach (Category category in Enum.GetValues(typeof(Category)))
+        {
+            Dictionary<string, string> entries;
+            if (this.LocalizationDictionary.TryGetValue(category.ToString(), out entries) && entries.ContainsKey(key))
+            {
+                return GetLocalizedValue(key, category);
+            }
+        }
+        return GetLocalizedValue(key, Category.Words);
+    }
+
+    /// <summary>
     /// Do not use directly. use the "Category" parameter!
     /// </summary>
     public string GetLocalizedValue(string key, string category)

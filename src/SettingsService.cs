@@ -368,20 +368,11 @@ public class SettingsService : MonoBehaviour
     }
 
     /// <summary>
-    /// For keys whose category the caller does not name: the first category holding the key wins,
-    /// in the order of LocalizationManager.Category (Words before Phrases). A key found nowhere
-    /// gives the missing-text placeholder of Words.
+    /// For keys whose category the caller does not name; see LocalizationManager.GetLocalizedValue(key).
     /// </summary>
     public static string GetLocalizedText(string key)
     {
-        foreach (LocalizationManager.Category category in Enum.GetValues(typeof(LocalizationManager.Category)))
-        {
-            if (category != LocalizationManager.Category.None && Localization.TryGetLocalizedValue(key, category, out _))
-            {
-                return GetLocalizedText(key, category);
-            }
-        }
-        return GetLocalizedText(key, LocalizationManager.Category.Words);
+        return SettingsService.Localization.GetLocalizedValue(key);
     }
 
     public static string GetLocalizedWord(string key)
