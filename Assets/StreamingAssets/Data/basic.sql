@@ -488,8 +488,8 @@ INSERT INTO clubs SELECT id, name, country, country, 22,
   CASE tier WHEN 1 THEN 500000 WHEN 2 THEN 250000 ELSE 100000 END
 FROM t_club JOIN t_colour o ON o.i = id % 8;
 
--- trustHistory: SaveString int list (flag, count, values).
-INSERT INTO chairmen SELECT id, id, id % 7, 60, 'True,1,60' FROM t_club;
+-- trustHistory: the trust values joined with ", " (DBQueriesExportToDB.InsertChairmen).
+INSERT INTO chairmen SELECT id, id, id % 7, 60, '60' FROM t_club;
 INSERT INTO stadiums SELECT id, city || CASE tier WHEN 1 THEN ' Arena' ELSE ' Stadion' END,
   CASE tier WHEN 1 THEN 70000 - placement * 2000 WHEN 2 THEN 30000 - placement * 800 ELSE 15000 - placement * 400 END, 0
 FROM t_club;
