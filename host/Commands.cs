@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's typed commands: they read and press the UI as a player would.
+/// </summary>
+public static class Commands
+{
+	/// <summary>Runs one command line; false on quit.</summary>
+	public static bool Run(string line)
+	{
+		string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		string arg = parts.Length > 1 ? parts[1] : null;
+		switch (parts[0])
+		{
+			case "show":
+				foreach (GameObject root in arg == null ? Engine.RootObjects() : Find(arg).Take(1).ToArray())
+				{
+					Print(root.transform, 0);
+				}
+				break;
+			case "click":
+				Click(arg);
+				break;
+			case "type":
+				Type(arg, parts.Length > 2 ? parts[2] : "");
+				break;
+			case "wait":
+				Engine.RunFrames(arg == null ? 1 : int.Parse(arg));
+				break;
+			case "quit":
+				Application.Quit();
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + parts[0]);
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>The active objects named NAME, or found by a path a/b/c (each step a child's name).</summary>
+	static GameObject[] Find(string name)
+	{
+		string[] path = name.Split('/');
+		var found = Engine.RootObjects().SelectMany(Tree).Where(t => t.name == path[0]);
+		foreach (string step in path.Skip(1))
+		{
+			found = found.SelectMany(t => t.Cast<Transform>()).Where(t => t.name == step);
+		}
+		GameObject[] active = found.Select(t => t.gameObject).Where(go => go.activeInHierarchy).ToArray();
+		if (active.Length == 0)
+		{
+			Console.WriteLine("no active object named " + name);
+		}
+		return active;
+	}
+
+	static System.Collections.Generic.IEnumerable<Transform> Tree(GameObject root)
+	{
+		var stack = new System.Collections.Generic.Stack<Transform>();
+		stack.Push(root.transform);
+		while (stack.Count > 0)
+		{
+			Transform t = stack.Pop();
+			yield return t;
+			for (int i = t.childCount - 1; i >= 0; i--)
+			{
+				stack.Push(t.GetChild(i));
+			}
+		}
+	}
+
+	static void Print(Transform t, int depth)
+	{
+		if (!t.gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+		var text = Get<Text>(t.gameObject);
+		if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+		var tmp = Get<TMP_Text>(t.gameObject);
+		if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text).Append('"');
+		var button = Get<Button>(t.gameObject);
+		if (button != null) sb.Append(button.interactable ? " [button]" : " [button, not interactable]");
+		var toggle = Get<Toggle>(t.gameObject);
+		if (toggle != null) sb.Append(toggle.isOn ? " [x]" : " [ ]");
+		var slider = Get<Slider>(t.gameObject);
+		if (slider != null) sb.Append(" [slider ").Append(slider.value).Append(']');
+		var input = Get<InputField>(t.gameObject);
+		if (input != null) sb.Append(" [input \"").Append(input.text).Append("\"]");
+		var tmpInput = Get<TMP_InputField>(t.gameObject);
+		if (tmpInput != null) sb.Append(" [input \"").Append(tmpInput.text).Append("\"]");
+		Console.WriteLine(sb.ToString());
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Print(t.GetChild(i), depth + 1);
+		}
+	}
+
+	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
+	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
+
+	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler.</summary>
+	static void Click(string name)
+	{
+		foreach (GameObject go in Find(name))
+		{
+			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
+			if (handler != null)
+			{
+				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				return;
+			}
+		}
+		Console.WriteLine("nothing to click at " + name);
+	}
+
+	/// <summary>Enters TEXT into the input field NAME and ends the edit.</summary>
+	static void Type(string name, string text)
+	{
+		foreach (GameObject go in Find(name))
+		{
+			var input = Get<InputField>(go);
+			if (input != null)
+			{
+				input.text = text;
+				input.onEndEdit.Invoke(input.text);
+				return;
+			}
+			var tmpInput = Get<TMP_InputField>(go);
+			if (tmpInput != null)
+			{
+				tmpInput.text = text;
+				tmpInput.onEndEdit.Invoke(tmpInput.text);
+				tmpInput.onSubmit.Invoke(tmpInput.text);
+				return;
+			}
+		}
+		Console.WriteLine("no input field at " + name);
+	}
+}
