@@ -1,5 +1,5 @@
 /// <summary>
-/// Holds the display steps of the main navigation.
+/// Holds the scales that the main navigation displays values on.
 /// </summary>
 public static class MainNavigationManager
 {
