@@ -22,7 +22,7 @@ public class DatabaseTests
 		DBBase.CopyBasicDBAsUseDBToPersistentPath(false);
 		Assert.True(File.Exists(Path.Combine(UnityEngine.Application.persistentDataPath, "use.db")));
 
-		var rows = new Dictionary<string, DataTable>();
+		var rows = new Dictionary<string, System.Data.DataTable>();
 		DBBase.ConnectToDB(new List<Action>
 		{
 			() =>
