@@ -9,7 +9,7 @@ namespace Competitions
 	/// </summary>
 	/// <typeparam name="Rules">The type of rules this competition uses.</typeparam>
 	/// <typeparam name="Match">Scheduled Match-Object for this Competition</typeparam>
-	public class Competition<Rules, Match> : ICompetition<Rules, Match>
+	public class Competition<Rules, Match> : ICompetition<Rules, Match>, ISchedulingInfo<Rules, Match>
 		where Rules : class, ICompetitionRuleset
 		where Match : IScheduledMatch
 	{

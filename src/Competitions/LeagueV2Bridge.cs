@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using Competitions.Future;
-using Competitions.Future.Bridge;
 using LeaguesV2;
 using LeaguesV2.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Leagues;
 using LeaguesV2;
 using LeaguesV2.Bundesliga;
 using LeaguesV2.ItalianLeague;
@@ -26,10 +25,10 @@ namespace Competitions
 
 			scheduler = league.CountryID switch
 			{
-				Country.Germany => new BundesligaScheduler(league),
-				Country.England => new PremierLeagueScheduler(league),
-				Country.Italy => new SeriaAScheduler(league),
-				Country.Spain => new PrimeraDivisionScheduler(league),
+				(int)Country.NAME_ID.Deutschland => new BundesligaScheduler(league),
+				(int)Country.NAME_ID.England => new PremierLeagueScheduler(league),
+				(int)Country.NAME_ID.Italien => new SeriaAScheduler(league),
+				(int)Country.NAME_ID.Spanien => new PrimeraDivisionScheduler(league),
 				_ => null
 			};
 		}
