@@ -411,7 +411,7 @@ public class MatchReportGUI : MonoBehaviour
         }
         else if (isNatCup())
         {
-            string roundName = matchData.Clubs[0].CurrentNatCup.GetLastMatchDayCount().GetNatCupRoundName(matchData.Clubs[0].Nation.ID);
+            string roundName = NatCupRoundWordingUtil.GetNatCupRoundName(matchData.Clubs[0].CurrentNatCup.GetLastMatchDayCount(), matchData.Clubs[0].Nation.ID);
             ContentWindowHeader.text = SettingsService.GetLocalizedWord("MatchReport") + " " + SettingsService.GetLocalizedWord("NatCup") + ", " + roundName + ": " + matchData.Clubs[0].Name + " - " + matchData.Clubs[1].Name;
         }
         else if (IsFriendlyGame())

@@ -30,7 +30,7 @@ public class CountryPromotionAndRelegationInfo
         int leagueSize = leagues[indexOfTargetLeague].Group.Count;
         Qualification toReturn = Qualification.None;
         // Positions outside the table give None; a league missing from the dictionary throws.
-        if(position.WithinLimits(0, leagueSize - 1))
+        if(RangeHelper.WithinLimits(position, 0, leagueSize - 1))
         {
             QualificationCounts counts = PromotionAndRelegationPerLeague[leagueID];
             if (position < counts.PromotionCount)
