@@ -90,7 +90,7 @@ public class ShortTermTrainingView : MonoBehaviour
         SetupPersonalTrainingDropDown(PersonalTrainingDD);
 
         Club currentPlayerClub = GameManager.Instance.GetClubOfCurrentUser();
-        Match nextMatch = GameManager.Instance.Calendar.GetNextMatch(currentPlayerClub, GameManager.Instance.MatchMgr.IsMatchDataForNextPairingUIAvailable);
+        CalDate nextMatch = GameManager.Instance.Calendar.GetNextMatch(currentPlayerClub, GameManager.Instance.MatchMgr.IsMatchDataForNextPairingUIAvailable);
         Club opponentClub = NextMatchDataHelper.GetNextEnemyClub(currentPlayerClub, nextMatch);
 
         Club leftClub;
