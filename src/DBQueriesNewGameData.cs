@@ -1,9 +1,4 @@
-using Code.App.Assets.InfoSync;
-using CompetitionsV2;
-using CupsV2;
 using Database.Updater;
-using FixturesV2;
-using JerseyMakingV2;
 using LeaguesV2;
 using Newtonsoft.Json;
 using System;
@@ -12,9 +7,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Unity.IO.Compression;
 using UnityEngine;
-using static FormationPositionsV2;
 using Debug = UnityEngine.Debug;
 
 public class DBQueriesNewGameData

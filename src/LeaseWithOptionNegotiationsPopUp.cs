@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Mood = Enums.Negotiation.Mood;
 
 /// <summary>
 /// A pop up for entering a contract negotiation with a lease with the option to buy
@@ -147,7 +148,7 @@ public class LeaseWithOptionNegotiationsPopUp : MonoBehaviour, IPopUp
         KickerName.text = negotiation.negotiationObject.GetFullFormattedName(false);
         KickerPos.text = SettingsService.GetLocalizedWord(negotiation.negotiationObject.newPosition.GetLocalizationKey());
         KickerAge.text = negotiation.negotiationObject.Age + " " + SettingsService.GetLocalizedWord("Years");
-        KickerStrength.text = negotiation.negotiationObject.GetDisplayValue(Enums.KickerRelated.CoreSystem.StrengthTypes.DefaultStrength);
+        KickerStrength.text = negotiation.negotiationObject.GetDisplayValue(CoreSystem.StrengthTypes.DefaultStrength);
         KickerNationality.text = negotiation.negotiationObject.NativeCountry.Name;
         KickerNationalityFlag.sprite = GameDesignData.Flags.GetFlag(negotiation.negotiationObject.NativeCountry.ID);
         KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth);

@@ -1,12 +1,10 @@
 using System;
 using TMPro;
-using DorlaRen.Extensions;
 using DorlaRen.UI.Animations;
 using DorlaRen.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DistributionSide = Kicker.DistributionSide;
 using static Kicker.NewPositions;
 
 // for transfer through search engine

@@ -6,13 +6,6 @@ using System.Linq;
 using StateMachines;
 using StateMachines.MainGUIStates;
 using StateMachines.MainGUIStates.NewGameStates;
-using StateMachines.MainGUIStates.ManagerWizardStates;
-using StateMachines.MainGUIStates.ManagerSelectStates;
-using StateMachines.MainGUIStates.NewGameStates.CoCStates;
-using StateMachines.MainGUIStates.ManagerSelectStates.FavoriteStates;
-using StateMachines.MainGUIStates.ResumeGameStates;
-using StateMachines.MainGUIStates.MainSectorStates;
-using StateMachines.MainGUIStates.MainSectorStates.MainSubStates;
 
 namespace StateMachines.MainGUIStates.NewGameStates
 {
@@ -564,7 +557,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
 
             // Mirrors the data flags into the user. strengthSystem and weeklySalary must already
             // be set by SaveInput.
-            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern;
+            ngData.selectedUser.StrengthSystem = ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred;
 
            
             ngData.selectedUser.weeklySalary = ngData.weeklySalary;
@@ -614,7 +607,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
         {
             User tUser = new User(
                 difficulties.list[player.Difficulty.value],
-            ngData.strengthSystem ? CoreSystem.StrengthSystems.Classic : CoreSystem.StrengthSystems.Modern);
+            ngData.strengthSystem ? CoreSystem.StrengthSystems.thirteen : CoreSystem.StrengthSystems.hundred);
 
             tUser.difficultyID = player.Difficulty.value;
            
