@@ -62,6 +62,9 @@ namespace LeaguesV2
             }
         }
 
+        /// <summary>
+        /// No club changes; a finalizer that moves clubs between tiers overrides this.
+        /// </summary>
         protected virtual List<ClubChange> DoCalculateChanges(List<Match> relegationMatches)
         {
             return new List<ClubChange>();
