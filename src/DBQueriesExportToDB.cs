@@ -3,75 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using DataModels;
 using CoreSystem;
-using Metrica;
-using Screens.MatchEngine;
 using StadiumSpace;
 using UnityEngine;
-using StatsCollection;
-using StatsCollection.StatsItems;
 using static FinanceManager;
-using UI.Overlays;
 using Inbox;
-using MerchandiseSpace;
-using StatisticsFunctionsForSaveGame;
-using Core.Systems.Languages;
 using System.Diagnostics;
-using UnityEngine.Assertions;
 using Career;
-using InGame;
-using Screens;
 using static Career.ManagerTalentEnums;
 using static StandingOrder;
-using CareerTab;
-using FaceGenerator.Systems;
-using FaceGenerator.Systems.Common.Uniform;
-using Map;
-using TalentSystem;
-using Facility.FacilityItemHandlers;
-using DatabaseCore.FirebaseDatabase;
-using Core.Systems.Security;
-using MgmdFilesReference;
-using Metrica.GameElements;
-using PlayerRecoveryTime;
-using BusinessPartner;
-using WorldMap;
-using Core.Systems.Overlays;
 using Newtonsoft.Json.Linq;
-using MysteryBox.Rewards;
-using Screens.Nationality.Scirpts;
-using Screens.TrainingCamp;
-using Screens.Negotiation;
 using static GameDesignData;
-using Screens.TacticBoard;
-using UI.Ads.NewsTickerSystem;
-using Inventory;
-using Inventory.ItemData;
-using MatchCommentaries;
-using Screens.AchivmentWindow;
-using Core.Systems.Inventory.ItemData;
-using Core.Systems.Progression;
-using UI.Ads;
-using ScreenShake;
-using MyPage.Modules.DailyHighlightsModule.DailyHighlightHelper;
-using BoardMember;
-using InboxSystem;
-using Localization;
-using Match.Timeline;
-using Screens.MatchAnnouncement5;
-using StadiumSpace.StadiumNew;
-using Screens.SeasonEvaluationScreen;
-using UI.Overlays.RatingPopupData;
-using UI.Overlays.AdPopupData;
-using UI.Overlays.MissingLanguageFonts;
-using UI.Overlays.StadiumBanDisplay;
-using UI.Overlays.Infobox;
-using MatchAdmin;
-using Win11system;
-using Core.Systems;
-using UI.Windows;
-using DefinitionKeys;
 
 /// <summary>
 /// Builds one queued action per data area of a CoreData snapshot; each action writes its rows to
@@ -1961,9 +1903,9 @@ public class DBQueriesExportToDB
                         DBBase.SetParameterValue(reuseParameters[7], item.SelectedFormation);
                         // AttackSide needs at least three entries: left, right and middle in that
                         // order.
-                        DBBase.SetParameterValue(reuseParameters[8], (int)item.AttackSide[0]);
-                        DBBase.SetParameterValue(reuseParameters[9], (int)item.AttackSide[1]);
-                        DBBase.SetParameterValue(reuseParameters[10], (int)item.AttackSide[2]);
+                        DBBase.SetParameterValue(reuseParameters[8], Convert.ToInt32(item.AttackSide[0]));
+                        DBBase.SetParameterValue(reuseParameters[9], Convert.ToInt32(item.AttackSide[1]));
+                        DBBase.SetParameterValue(reuseParameters[10], Convert.ToInt32(item.AttackSide[2]));
 
                         DBBase.dbcmd.ExecuteNonQuery();
                     }

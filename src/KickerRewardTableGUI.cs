@@ -1,10 +1,8 @@
-using PlayerInformationHelpers;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Utils;
 using static EventDefinitions;
-using TALSALIO.UnityHelpers;
 
 /// <summary>
 /// Season-end table of per-player bonus payouts for the user's club, one row per player,
@@ -175,7 +173,7 @@ public class KickerRewardTableGUI : MonoBehaviour
             // Season.None indexes the whole-season statistics, and the inner index is the
             // competition's LeagueID.
             var seasonStatistic = kicker.Statistics.KickerStatsPerPlayedMatch[(int)EventDefinitions.Season.None];
-            for (int competionIndex = 0; competionIndex < seasonStatistic.Length; competionIndex++)
+            for (int competionIndex = 0; competionIndex < seasonStatistic.Count; competionIndex++)
             {
                 foreach (var kickerMatchStats in seasonStatistic[competionIndex])
                 {

@@ -516,7 +516,7 @@ public class PopUpManager : MonoBehaviour
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnClubDataSheet();
+                SpawnClubDataSheet();
             else
             {
                 // Listeners are cleared first so reusing the button for another club does not open
@@ -544,12 +544,12 @@ public class PopUpManager : MonoBehaviour
         }
     }
 
-    public void SetupKickerSpecSheetButton(List<Kicker> kickerList, int selKickerIndex, Button button = null)
+    public void SetupKickerSpecSheetButton(List<Kicker> kickerList, int selKickerIndex = 0, Button button = null)
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnKickerDataSheet();
+                SpawnKickerDataSheet();
             else
             {
                 button.onClick.RemoveAllListeners();
@@ -585,7 +585,7 @@ public class PopUpManager : MonoBehaviour
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
             if ((UnityEngine.Object) button == (UnityEngine.Object) null)
-                this.SpawnKickerDataSheet();
+                SpawnKickerDataSheet();
             else
             {
                 button.onClick.RemoveAllListeners();

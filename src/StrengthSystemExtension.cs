@@ -1,12 +1,6 @@
 using System;
 using CoreSystem;
-using Managers;
-using MatchPlay.Data;
-using TheKnights.NewStrengthCalculationLogics;
-using MatchPlay.Config;
-using TheKnights.StrengthCalculationLogics;
 using TMPro;
-using Types;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using Utils;
@@ -39,7 +33,7 @@ public static class StrengthSystemExtension
     /// Works before a GameManager exists by reading the start menu setting instead, where true
     /// means the 13-point scale.
     /// </summary>
-    public static string GetDisplayValue(float strengthValue)
+    public static string GetDisplayValue(this float strengthValue)
     {
         string text = "";
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using TMPro;
 using UnityEngine.UI;
-using Styly.Localization;
 using DorlaRen.Math;
 /// <summary>
 /// Data sheet for one youth kicker. Init must run before the first Update, because seat and
@@ -411,7 +410,7 @@ public class YouthDataSheetPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
         Action acceptAction = () => { };
         Action cancelAction = () => { };
 
-        Manager.SpawnWarningWindowDecision(title, body, acceptAction, cancelAction, fromCirclePos: PopUpManager.DisplayOption.None);
+        Manager.SpawnWarningWindowDecision(title, body, acceptAction, cancelAction, option: PopUpManager.DisplayOption.None);
     }
     #endregion
     #endregion
@@ -616,7 +615,7 @@ public class YouthDataSheetPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
 
         var buttonsList = new List<Tuple<string, Action>> { buttonEnabledAction, buttonDisabledAction };
 
-        Manager.SpawnWarningWindowDecision(title, mainText, acceptAction, cancelAction, fromCirclePos: PopUpManager.DisplayOption.None);
+        Manager.SpawnWarningWindowDecision(title, mainText, acceptAction, cancelAction, option: PopUpManager.DisplayOption.None);
     }
     #endregion
 }
