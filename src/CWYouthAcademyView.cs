@@ -115,7 +115,7 @@ public class CWYouthAcademyView: MonoBehaviour
                 // A chosen training position takes precedence; otherwise the kicker's current
                 // position preselects the dropdown. Both are shifted by 2 from the enum value to a
                 // dropdown index.
-                if (seatKickers[id].trainingPosition != Kicker.NewPositions.Default)
+                if (seatKickers[id].trainingPosition != Kicker.NewPositions.None)
                 {
                     ddIndex = (int)seatKickers[id].trainingPosition - 2;
                 }
@@ -526,7 +526,7 @@ public class CWYouthAcademyView: MonoBehaviour
 
         foreach (Kicker.NewPositions item in Enum.GetValues(typeof(Kicker.NewPositions)))
         {
-            if (item != Kicker.NewPositions.Default)
+            if (item != Kicker.NewPositions.None)
             {
                 // Goalkeepers may only be trained as GK; all other kickers get every position
                 // except GK.

@@ -1493,7 +1493,7 @@ public class DBQueriesExportToDB
 
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
                 // Keepers get the goalkeeper skill type; every other position gets the field type.
-                if (item.Position == Kicker.Positions.Keeper)
+                if (item.Position == Kicker.Positions.Goalkeeper)
                 {
                     skillType = KickerSkills.SkillType.Goalkeeper;
                 }

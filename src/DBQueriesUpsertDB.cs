@@ -3478,7 +3478,7 @@ public class DBQueriesUpsertDB
                 // Goalkeepers use the goalkeeper skill set. Every other position uses the field
                 // set.
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
-                if (kicker.Position == Kicker.Positions.Goal)
+                if (kicker.Position == Kicker.Positions.Goalkeeper)
                     skillType = KickerSkills.SkillType.Goalkeeper;
                 DBBase.SetParameterValue(parameterNames[0], (object)kicker.ID);
                 DBBase.SetParameterValue(parameterNames[1], (object)skillType);

@@ -293,7 +293,7 @@ public class FriendlyMatchCalculater : MonoBehaviour
                     break;
                 }
             }
-            float power = item.GetTopStrengthOfClub(CoreSystem.StrengthTypes.DefaultStrength);
+            float power = ClubHelper.GetTopStrengthOfClub(item, CoreSystem.StrengthTypes.DefaultStrength);
             FriendlyMatchElement element = tmp.GetComponent<FriendlyMatchElement>();
             element.Init(item, power, costHome, costAway, allowedToPlay, this);
             // The element is added before highlighting so the selection stays after switching

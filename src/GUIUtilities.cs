@@ -464,7 +464,7 @@ public static class GUIUtilities {
         return color;
     }
 
-    public static Color GetColorPositionClusterSpecific(Kicker.Positions position) {
+    public static Color GetColorPositionClusterSpecific(this Kicker.Positions position) {
         Color color = Color.clear;
 
         switch (position) {

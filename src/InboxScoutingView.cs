@@ -162,8 +162,8 @@ public class InboxScoutingView : InboxEntryView
         if (k.LearnedSidePositions != null && k.LearnedSidePositions.Count > 0)
         {
             var sidePositions = k.GetSidePositions();
-            s = (sidePositions.Item1 == Kicker.NewPositions.NA ? "" : SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sidePositions.Item1), LocalizationManager.Category.Tokens))
-                + (sidePositions.Item2 == Kicker.NewPositions.NA ? "" : " | " + SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sidePositions.Item2), LocalizationManager.Category.Tokens));
+            s = (sidePositions.Item1 == Kicker.NewPositions.None ? "" : SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sidePositions.Item1), LocalizationManager.Category.Tokens))
+                + (sidePositions.Item2 == Kicker.NewPositions.None ? "" : " | " + SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sidePositions.Item2), LocalizationManager.Category.Tokens));
         }
 
         return s;

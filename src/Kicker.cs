@@ -22,7 +22,8 @@ public class Kicker : ISaveGame
         Goalkeeper,
         Defense,
         Midfield,
-        Forward
+        Forward,
+        None
     }
 
     ///NEW POSITION RELATED STUFF:

@@ -224,7 +224,7 @@ public static class KickerCalculator
                 break;
         }
 
-        if (kicker.newPosition != Kicker.Positions.none)
+        if (kicker.newPosition != Kicker.NewPositions.None)
         {
             newMarketWorth = maxPositionValue[(int)kicker.newPosition];
         }

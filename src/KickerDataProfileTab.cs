@@ -351,7 +351,7 @@ public class KickerDataProfileTab : MonoBehaviour
 
         // The text is built as first|second, with a dash for each NONE slot, for example "-|LM".
         string sidePosition = "-|-";
-        if(pos1 != Kicker.NewPositions.NONE)
+        if(pos1 != Kicker.NewPositions.None)
         {
             SetPositionMarker(pos1, true);
             sidePosition = SettingsService.GetLocalizedToken(pos1.GetLocalizationKey());
@@ -361,7 +361,7 @@ public class KickerDataProfileTab : MonoBehaviour
             sidePosition = "-";
         }
         
-        if(pos2 != Kicker.NewPositions.NONE)
+        if(pos2 != Kicker.NewPositions.None)
         {
             SetPositionMarker(pos2, true);
             sidePosition += "|" + SettingsService.GetLocalizedToken(pos2.GetLocalizationKey());

@@ -144,9 +144,9 @@ public class MatchKickerCache
                 CurrentMatchPositionHistory.Add(value);
             }
 
-            // The position No means the kicker is off the field, and the multiplier goes back to
+            // The position None means the kicker is off the field, and the multiplier goes back to
             // 1.
-            this.onField = this.currentPosition != Kicker.NewPositions.No;
+            this.onField = this.currentPosition != Kicker.NewPositions.None;
             this.PositionPreferenceMultiplicator = this.onField ? KickerAttributesConfig.DeterminePositionPreferenceMultiplicator(Kicker, value) : ResetPositionPreferenceMultiplicator();
         }
     }

@@ -56,7 +56,7 @@ public static class StadiumCostCalculator
     /// <summary>
     /// Sum of buildings, interior and every seating sector at their current stages.
     /// </summary>
-    public static decimal GetTotalWorth(StadiumSpace.Stadium stadium)
+    public static decimal GetTotalWorth(this StadiumSpace.Stadium stadium)
     {
         decimal total = decimal.Zero +
             GetWorthBuildings(stadium) +

@@ -175,7 +175,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
                 // character.
                 row.Name.text = matchKickerCacheElement.Kicker.FirstName[0].ToString() + ". " + matchKickerCacheElement.Kicker.LastName;
 
-                if (matchKickerCacheElement.CurrentPosition != Kicker.NewPositions.Neutral)
+                if (matchKickerCacheElement.CurrentPosition != Kicker.NewPositions.None)
                 {
                     row.Position.text = SettingsService.GetLocalizedToken(matchKickerCacheElement.CurrentPosition.GetLocalizationKey());
                 }
@@ -185,7 +185,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
                 }
 
                 System.Tuple<Kicker.NewPositions, Kicker.NewPositions> sidePositions = matchKickerCacheElement.Kicker.GetSidePositions();
-                if (sidePositions.Item1 != Kicker.NewPositions.Neutral)
+                if (sidePositions.Item1 != Kicker.NewPositions.None)
                 {
                     row.SidePositionOne.text = SettingsService.GetLocalizedToken(sidePositions.Item1.GetLocalizationKey());
                 }
@@ -198,7 +198,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
                     row.SidePositionOne.text = "-";
                 }
 
-                if (sidePositions.Item2 != Kicker.NewPositions.Neutral)
+                if (sidePositions.Item2 != Kicker.NewPositions.None)
                 {
                     row.SidePositionTwo.text = SettingsService.GetLocalizedToken(sidePositions.Item2.GetLocalizationKey());
                 }
@@ -337,7 +337,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
             kvp.Value.ActualStrengthBorder.color = GUIUtilities.GetColorPositionPreferenceMalusSpecific(KickerAttributesConfig
                 .DeterminePositionPreferenceMultiplicator(kvp.Key.Kicker, kvp.Key.CurrentPosition));
 
-            if (kvp.Key.CurrentPosition != Kicker.NewPositions.Neutral)
+            if (kvp.Key.CurrentPosition != Kicker.NewPositions.None)
             {
                 kvp.Value.Position.text = SettingsService.GetLocalizedToken(kvp.Key.Kicker.newPosition.GetLocalizationKey());
             }

@@ -128,7 +128,7 @@ public class TacticsFieldGUI : MonoBehaviour
             {
 
                 // Placeholders set to UNDEFINED are saved as the goalkeeper, like the GK slot.
-                if (ph.KickerPosition != Kicker.NewPositions.GK && ph.KickerPosition != Kicker.NewPositions.UNDEFINED)
+                if (ph.KickerPosition != Kicker.NewPositions.GK && ph.KickerPosition != Kicker.NewPositions.None)
                 {
                     if (hotfix)
                     {

@@ -194,7 +194,7 @@ public class TrainingCoTrainerAutomation
             case 3: //Weakest defender
                 foreach (Kicker k in kickerByLowestForm)
                 {
-                    if (k.Position == Kicker.Positions.Goalie || k.Position == Kicker.Positions.Defense)
+                    if (k.Position == Kicker.Positions.Goalkeeper || k.Position == Kicker.Positions.Defense)
                     {
                         return k;
                     }

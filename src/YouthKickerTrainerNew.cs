@@ -86,7 +86,7 @@ public class YouthKickerTrainerNew
         // index 2, and a change also needs a set training position that differs from the current
         // one.
         if (UnityEngine.Random.Range(0, 100) < ykIndex + 1)
-            if (kicker.trainingPosition != Kicker.Positions.None && kicker.trainingPosition != kicker.newPosition)
+            if (kicker.trainingPosition != Kicker.NewPositions.None && kicker.trainingPosition != kicker.newPosition)
             {
                 kicker.LearnNewMainPosition(kicker.trainingPosition, kicker.newPosition);
 

@@ -146,7 +146,7 @@ namespace Utils
         public static float CalculateClusterStrength(LineUp lineUp, Kicker.Positions cluster, CoreSystem.StrengthTypes strengthType = CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier)
         {
             // When the goalkeeper slot is empty, falls through to the general path.
-            if(cluster == Kicker.Positions.GK && lineUp.Goalkeeper.Key != null) //special case for goal keeper cluster since this is not included by GetPositionListsInCluster
+            if(cluster == Kicker.Positions.Goalkeeper && lineUp.Goalkeeper.Key != null) //special case for goal keeper cluster since this is not included by GetPositionListsInCluster
             {
                 return KickerAttributesConfig.GetStrengthByType(lineUp.Goalkeeper.Key, strengthType, Kicker.NewPositions.GK);
             }

@@ -178,7 +178,7 @@ namespace StateMachines.MatchStates
 
         private void CalculatePositionSpecificGrade(MatchKickerCache kicker)
         {
-            if (kicker.Kicker.Position == Kicker.Positions.Goalie && kicker.currentRating > 3f)
+            if (kicker.Kicker.Position == Kicker.Positions.Goalkeeper && kicker.currentRating > 3f)
             {
                 // Goals[0] is taken as the home score and Goals[1] as the away score, so this
                 // checks whether the kicker's side conceded nothing.

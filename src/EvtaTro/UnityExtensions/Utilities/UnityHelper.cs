@@ -57,5 +57,18 @@ namespace EvtaTro.UnityExtensions.Utilities
 
             animationClip.events = events.ToArray();
         }
+
+        /// <summary>
+        /// The components x, y, z, w as a vector, e.g. to compare two rotations component-wise.
+        /// </summary>
+        public static Vector4 ToVector4(this Quaternion quaternion)
+        {
+            return new Vector4(quaternion.x, quaternion.y, quaternion.z, quaternion.w);
+        }
+
+        public static Quaternion ToQuaternion(this Vector4 vector)
+        {
+            return new Quaternion(vector.x, vector.y, vector.z, vector.w);
+        }
     }
 }
