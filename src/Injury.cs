@@ -81,7 +81,7 @@ public class Injury : ISaveGame
             return m_RemainingDurationInDays;
         } } // the duration in days remaining (so less than or equal to durationInDays)
     [JsonIgnore]
-    public CalDate EndDateIncludingBuildUp => new CalDate(EndDate.AddDays(Severity > InjurySeverity.Moderate ? Mathf.RoundToInt(MaxDurationInDays * 0.25f) : 0));
+    public CalDate EndDateIncludingBuildUp => new CalDate(EndDate.AddDays(Severity > InjurySeverity.Medium ? Mathf.RoundToInt(MaxDurationInDays * 0.25f) : 0));
     [JsonIgnore]
     public int RemainingDurationInDaysIncludingBuildUp { get
         {

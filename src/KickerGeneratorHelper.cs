@@ -323,7 +323,7 @@ public static class KickerGeneratorHelper
         float probabilityValue = 1f - (1f / skillCount);
         for (int i = 0; i < skillCount && randomSkillCount < maximumCount; i++)
         {
-            if ((skillList[i].skillType == KickerSkills.SkillType.Goalkeeping
+            if ((skillList[i].skillType == KickerSkills.SkillType.Goalkeeper
                 && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[i].skillType == KickerSkills.SkillType.Field
                 && kicker.Position != Kicker.Positions.Goalkeeper))
@@ -359,7 +359,7 @@ public static class KickerGeneratorHelper
         while(randomSkillCount < maximumCount)
         {
             int randomValue = UnityEngine.Random.Range(0, skillCount);
-            if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeping
+            if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeper
                 && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[randomValue].skillType == KickerSkills.SkillType.Field
                 && kicker.Position != Kicker.Positions.Goalkeeper))
@@ -387,7 +387,7 @@ public static class KickerGeneratorHelper
         while (!addedSkill)
         {
             int randomValue = UnityEngine.Random.Range(0, skillCount);
-            if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeping
+            if ((skillList[randomValue].skillType == KickerSkills.SkillType.Goalkeeper
                 && kicker.Position == Kicker.Positions.Goalkeeper)
                 || (skillList[randomValue].skillType == KickerSkills.SkillType.Field
                 && kicker.Position != Kicker.Positions.Goalkeeper))

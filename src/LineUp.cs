@@ -420,7 +420,7 @@ public class LineUp : ISaveGame
     public float GetLineUpRating()
     {
         float rating = 0;
-        for (int i = 0, iMax = Utils.LineUpHelper.KickerPositionCount; i < iMax; i++)
+        for (int i = 0, iMax = Utils.LineUpHelper.KickerNewPositionsCount; i < iMax; i++)
         {
             if (this.PositionToList.ContainsKey((Kicker.NewPositions)i))
                 foreach (var item in PositionToList[(Kicker.NewPositions)i])

@@ -421,7 +421,7 @@ public class ScoutingView : MonoBehaviour
                    Markers[mission.GetMissionRegion().SArea].BtnRegion.onClick.Invoke();
                });
             }
-            else if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.Attend)
+            else if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.None)
             {
                 // Missions aimed at a country show the localized country name, keyed by its ISO_3
                 // code, and no cost.
@@ -436,7 +436,7 @@ public class ScoutingView : MonoBehaviour
 
             // Watch and Attend missions show no progress bar. Every other type shows passed days
             // over duration, e.g. 7 of 28 days fills the bar to 0.25.
-            if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.Attend)
+            if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.None)
             {
                 row.RemainingTime.gameObject.SetActive(true);
 

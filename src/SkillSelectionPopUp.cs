@@ -96,7 +96,7 @@ public class SkillSelectionPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
         // shown rows so it matches the cell index.
         foreach ( KickerSkillObject skill in GameDesignData.KickerAttributes.Config.SkillList.SkillList )
         {
-            if ( (skill.skillType == KickerSkills.SkillType.Goalkeeping && _curKicker.Position == Kicker.Positions.Goalkeeper) ||
+            if ( (skill.skillType == KickerSkills.SkillType.Goalkeeper && _curKicker.Position == Kicker.Positions.Goalkeeper) ||
                  (skill.skillType == KickerSkills.SkillType.Field && _curKicker.Position != Kicker.Positions.Goalkeeper) )
             {
                 SpawnRow(skill, i);

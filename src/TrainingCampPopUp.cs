@@ -25,8 +25,8 @@ public class TrainingCampPopUp : MonoBehaviour, IPopUp
     [Space]
     public int DefaultDuration = 5;
     public TrainingCampManager.CampFoodStates DefaultFoodState = TrainingCampManager.CampFoodStates.Healthy;
-    public TrainingCampManager.CampFreedomStates DefaultFreedomState = TrainingCampManager.CampFreedomStates.LittleFreedom;
-    public TrainingCampManager.CampControlStates DefaultControlState = TrainingCampManager.CampControlStates.LittleControl;
+    public TrainingCampManager.CampFreedomStates DefaultFreedomState = TrainingCampManager.CampFreedomStates.Sandman;
+    public TrainingCampManager.CampControlStates DefaultControlState = TrainingCampManager.CampControlStates.LongLeash;
 
     [Header("References")]
     public TextMeshProUGUI HeaderText = null;

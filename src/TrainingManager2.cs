@@ -349,7 +349,7 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
     public bool IsTodayTrainingDay(TrainingPlan trainingPlan)
     {
         // A week with no days counts as no training. Otherwise today counts only if at least one
-        // unit is not Empty, Regeneration, Punishment, Matchplan or SocialEngagement.
+        // unit is not Free, Regeneration, Punishment, Matchplan or SocialEngagement.
         if (trainingPlan.GetActualTrainingWeekForUse().Days.Count == 0)
         {
             return false;
@@ -358,7 +358,7 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
         foreach (TrainingUnitData tud in trainingPlan.GetActualTrainingWeekForUse().GetCurrentTrainingDay().TrainingUnits)
         {
             var unit = tud.Unit;
-            if (unit.UnitType != TrainingIDSystem.TrainingUnits.Empty && unit.UnitType != TrainingIDSystem.TrainingUnits.Regeneration
+            if (unit.UnitType != TrainingIDSystem.TrainingUnits.Free && unit.UnitType != TrainingIDSystem.TrainingUnits.Regeneration
                 && unit.UnitType != TrainingIDSystem.TrainingUnits.Punishment && unit.UnitType != TrainingIDSystem.TrainingUnits.Matchplan && unit.UnitType != TrainingIDSystem.TrainingUnits.SocialEngagement)
             {
                 return true;

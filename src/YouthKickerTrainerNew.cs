@@ -229,7 +229,7 @@ public class YouthKickerTrainerNew
     {
         int bonus = 0;
 
-        if (curUser.userSettings.SelectedYouthTrainingFocus == Enums.Tactics.YouthTrainingFocus.None)
+        if (curUser.userSettings.SelectedYouthTrainingFocus == Enums.Tactics.YouthTrainingFocus.Balanced)
             bonus += 5;
 
         else if (curUser.userSettings.SelectedYouthTrainingFocus == Enums.Tactics.YouthTrainingFocus.PlayingStrength)

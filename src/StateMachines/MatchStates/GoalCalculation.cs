@@ -239,13 +239,13 @@ namespace StateMachines.MatchStates
 
             int bonus = 0;
 
-            if ((int)_Owner.LiveMatchDataHandler.Home.PlayingTechnique >= (int)Enums.Tactics.PlayingTechniques.Attacking)
+            if ((int)_Owner.LiveMatchDataHandler.Home.PlayingTechnique >= (int)Enums.Tactics.PlayingTechniques.Offensive)
             {
                 // Each attacking side shrinks both shot ranges by its technique value plus 2,
                 // making a roll of 1 more likely.
                 bonus -= (int)_Owner.LiveMatchDataHandler.Home.PlayingTechnique + 2;
             }
-            if ((int)_Owner.LiveMatchDataHandler.Away.PlayingTechnique >= (int)Enums.Tactics.PlayingTechniques.Attacking)
+            if ((int)_Owner.LiveMatchDataHandler.Away.PlayingTechnique >= (int)Enums.Tactics.PlayingTechniques.Offensive)
             {
                 bonus -= (int)_Owner.LiveMatchDataHandler.Away.PlayingTechnique + 2;
             }

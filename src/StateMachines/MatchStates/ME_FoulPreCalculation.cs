@@ -505,9 +505,9 @@ namespace StateMachines.MatchStates
             else if(actionSlot <= _owner.MatchEndingMinute * _owner.SlotsPerMinute)
                 half = Enums.MatchEngine.MatchHalf.SecondHalf;
             else if(actionSlot <= (_owner.MatchEndingMinute + _owner.ExtraTimeDuration / 2) * _owner.SlotsPerMinute)
-                half = Enums.MatchEngine.MatchHalf.OvertimeFirstHalf;
+                half = Enums.MatchEngine.MatchHalf.ExtraTimeFirstHalf;
             else
-                half = Enums.MatchEngine.MatchHalf.OvertimeSecondHalf;
+                half = Enums.MatchEngine.MatchHalf.ExtraTimeSecondHalf;
 
             if (team == 0)
             {

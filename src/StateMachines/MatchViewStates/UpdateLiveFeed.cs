@@ -1110,11 +1110,11 @@ namespace StateMachines.MatchViewStates
 					break;
 
 				case ActionType.Goal:
-					SettingsService.SoundMgr.PlayActionClip(isHomeTeam ? SoundActionType.GoalHomeTeam : SoundActionType.GoalAwayTeam);
+					SettingsService.SoundMgr.PlayActionClip(isHomeTeam ? SoundActionType.HomeGoal : SoundActionType.AwayGoal);
 					break;
 
 				case ActionType.GoalChance:
-					SettingsService.SoundMgr.PlayActionClip(isHomeTeam ? SoundActionType.GoalChanceHomeTeam : SoundActionType.GoalChanceAwayTeam);
+					SettingsService.SoundMgr.PlayActionClip(isHomeTeam ? SoundActionType.HomeChance : SoundActionType.AwayChance);
 					break;
 			}
 		}
