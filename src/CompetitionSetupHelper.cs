@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DorlaRen.Math;
 using UnityEngine;
+using StateMachines;
 
 public class CompetitionSetupHelper
 {
@@ -88,7 +89,7 @@ public class CompetitionSetupHelper
             // recorded or returned by this method.
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), matchDay, true, league.Type, league);
             }
             else
             {
@@ -115,7 +116,7 @@ public class CompetitionSetupHelper
 
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league, usingSim: true);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), match.MatchDayIndex, true, league.Type, league);
             }
             else
             {

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using MELVIREN.Negotiations;
-using Career.ManagerTalentEnums;
+using static Career.ManagerTalentEnums;
 using Clubs.Skills;
 using CoreSystem;
 using Enums.Users.Settings;
@@ -12,17 +12,15 @@ using Foundation.Database;
 using Foundation.Personality;
 using Inbox;
 using KickerFitness;
-using KickerSkills;
+using static KickerSkills;
 using LeaguesV2;
-using MyPageView;
+using static MyPageView;
 using SaveGame;
-using Sponsor;
+using static Sponsor;
 using StadiumSpace;
-using Staff;
+using static Staff;
 using YouthCamp;
 using Debug = UnityEngine.Debug;
-using MatchDay = Foundation.Database.MatchDay;
-using Pairing = LeaguesV2.Pairing;
 
 /// <summary>
 /// Writes every part of a save game into the SQLite save database. FillQuery queues one step per

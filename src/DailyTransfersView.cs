@@ -1,10 +1,10 @@
-using Kicker;
+using static Kicker;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static ListOrderers;
+using ListOrderers;
 
 /// <summary>
 /// Inbox entry and popup showing the kickers transferred today, filtered by the dropdowns and

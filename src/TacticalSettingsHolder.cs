@@ -90,34 +90,34 @@ public class TacticalHoldingPositionObject : TacticalTeamClusterObject
 [Serializable]
 public class TacticalOffensiveOpponentHalfObject : TacticalTriggerObject
 {
-    public OffensiveOpponentHalf ID;
+    public Enums.Tactics.PlayStyle.OffensiveOpponentHalf ID;
 }
 [Serializable]
 public class TacticalOffensiveOwnHalfObject : TacticalTriggerObject
 {
-    public OffensiveOwnHalf ID;
+    public Enums.Tactics.PlayStyle.OffensiveOwnHalf ID;
 }
 [Serializable]
 public class TacticalAttackSidesObject : TacticalSettingsObject
 {
-    public AttackSides ID;
+    public Enums.Tactics.PlayStyle.AttackSides ID;
     public int AttackSideClusterAdditionalWeighting;
 }
 [Serializable]
 public class TacticalOffensiveTurnUpObject : TacticalTurnUpObject
 {
-    public OffensiveTurnUp ID;
+    public Enums.Tactics.PlayStyle.OffensiveTurnUp ID;
 
 }
 [Serializable]
 public class TacticalDefensiveTurnUpObject : TacticalTurnUpObject
 {
-    public DefensiveTurnUp ID;
+    public Enums.Tactics.PlayStyle.DefensiveTurnUp ID;
 }
 [Serializable]
 public class TacticalDefensivePressing : TacticalTeamClusterObject
 {
-    public DefensivePressing ID;
+    public Enums.Tactics.PlayStyle.DefensivePressing ID;
     public float PressingClusterAdditionalWeighting;
 }
 /// <summary>

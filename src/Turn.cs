@@ -1,10 +1,7 @@
 using System.Collections;
-using MELVIREN.Core;
-using MELVIREN.EventSystem.CalendarEvents;
-using GameDesignData;
-using SM_GUI;
+using static GameDesignData;
+using StateMachines;
 using UnityEngine;
-using UpdatedSM;
 
 public class Turn
 {

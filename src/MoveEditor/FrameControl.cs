@@ -4,8 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using UnityExtensions;
-using System.Runtime.InteropServices.WindowsRuntime;
 using DorlaRen.UI.Animations;
 
 namespace MoveEditor

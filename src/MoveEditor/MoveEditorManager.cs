@@ -10,7 +10,6 @@ using Enums.Tactics.PlayStyle;
 using System.IO;
 using System;
 using System.Collections;
-using Assets.Scripts.AssetBundles.Extensions;
 using Move = MoveEditor.UI.Navigation.Move;
 using TacticsMove = Enums.Tactics.Move;
 
@@ -439,7 +438,7 @@ namespace MoveEditor
 
         private void InitFormations(ID playstyle, int index)
         {
-            List<Assets.Scripts.Database.FormationID> formations = GUIManager.Instance.RefLib.FormationLibrary.GetComponent<FormationLibrary>().GetPlayStyleFormations(playstyle);
+            List<FormationID> formations = GUIManager.Instance.RefLib.FormationLibrary.GetComponent<FormationLibrary>().GetPlayStyleFormations(playstyle);
             var options = new List<TMP_Dropdown.OptionData>();
             foreach (var formation in formations)
             {
