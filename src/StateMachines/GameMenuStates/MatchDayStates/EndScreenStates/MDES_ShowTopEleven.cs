@@ -133,7 +133,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
                         {
                             // Only players who took part, did not play as SUB and have a rating
                             // above zero are included.
-                            if (kicker.Participated == 1 && kicker.CurrentPosition != Kicker.NewPositions.None &&
+                            if (kicker.Participated == 1 && kicker.CurrentPosition != Kicker.NewPositions.SUB &&
                                 kicker.currentRating > 0)
                             {
                                 string msg;
