@@ -88,7 +88,7 @@ public class KickerContract : ISaveGame
     }
 
     public static KickerContract MakeKickerContract(Club currentClub, int duration, decimal salary, CalDate startDate,
-        Kicker.TransferOption option, decimal transferSum = 0, decimal leaseSum = 0, decimal masteryBonus = 0,
+        Kicker.TransferOption option = Kicker.TransferOption.None, decimal transferSum = 0, decimal leaseSum = 0, decimal masteryBonus = 0,
         decimal participationBonus = 0, decimal goalBonus = 0, decimal internationalBonus = 0,
         decimal nonRelegationBonus = 0, decimal pointBonus = 0, bool isExpired = false, bool isFutureContract = false,
         decimal signingBonus = 0, decimal exitClause = 0, decimal releaseOnRelegation = 0,

@@ -98,7 +98,7 @@ public class ScoutRules : ScriptableObject
 
         kicker.MatchKicker = new MatchKickerCache(kicker);
 
-        kicker.AddNewContract(KickerContract.MakeKickerContractWithoutClub(clubID: 0, fee: 0.0M, signDate: new CalDate(2016, 1, 1), transferOption: Kicker.TransferOption.Purchase, wage: 0.0M, youthWage: 0.0M, wageBase: 0.0M, bonus: 0.0M, bonusAmicalChampion: 0.0M, bonusAmicalParticipation: 0.0M, bonusCup: 0.0M, bonusChampion: 0.0M, isCup: true, addToKickerList: false, goingOutFee: 0.0M, goingOutWage: 0.0M, goingOutYouthWage: 0.0M, contractExtended: false, prevContractDuration: 0, hasAutomaticContractRenewal: false, hasAutomaticNewPlayerOffer: false, hasAutomaticSpecialNewPlayerOffer: false, automaticNewPlayerOfferCurrencyValue: 0, isExtendableOrCancelable: false, expiringReason: KickerContract.ExpiringReason.None));
+        kicker.AddNewContract(KickerContract.MakeKickerContractWithoutClub(0, 0.0M, new CalDate(2016, 1, 1), Kicker.TransferOption.Purchase, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, true, false, 0.0M, 0.0M, 0.0M, false, 0, false, false, false, 0, false, KickerContract.ExpiringReason.None));
 
         return kicker;
     }
@@ -376,7 +376,7 @@ public class TransferRules : ScriptableObject
         kicker.Transfer = Kicker.TransferOption.Purchase;
 
         kicker.MatchKicker = new MatchKickerCache(kicker);
-        kicker.AddNewContract(KickerContract.MakeKickerContractWithoutClub(clubID: 0, fee: 0.0M, signDate: new CalDate(2016, 1, 1), transferOption: Kicker.TransferOption.Purchase, wage: 0.0M, youthWage: 0.0M, wageBase: 0.0M, bonus: 0.0M, bonusAmicalChampion: 0.0M, bonusAmicalParticipation: 0.0M, bonusCup: 0.0M, bonusChampion: 0.0M, isCup: true, addToKickerList: false, goingOutFee: 0.0M, goingOutWage: 0.0M, goingOutYouthWage: 0.0M, contractExtended: false, prevContractDuration: 0, hasAutomaticContractRenewal: false, hasAutomaticNewPlayerOffer: false, hasAutomaticSpecialNewPlayerOffer: false, automaticNewPlayerOfferCurrencyValue: 0, isExtendableOrCancelable: false, expiringReason: KickerContract.ExpiringReason.None));
+        kicker.AddNewContract(KickerContract.MakeKickerContractWithoutClub(0, 0.0M, new CalDate(2016, 1, 1), Kicker.TransferOption.Purchase, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, 0.0M, true, false, 0.0M, 0.0M, 0.0M, false, 0, false, false, false, 0, false, KickerContract.ExpiringReason.None));
         data.Kickers.Add(kicker.ID, kicker);
 
         return kicker;

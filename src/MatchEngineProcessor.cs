@@ -176,7 +176,7 @@ public class MatchEngineProcessor : MonoBehaviour, IStateMachineOwner<MatchEngin
     }
 
     public void SetGUIData(MatchClubCache team, StateMachines.MatchViewStates.UpdateLiveFeed.ActionType action, int currentTime,
-        MatchKickerCache actor, Kicker assitant = null, GridCell actionCell = null)
+        MatchKickerCache actor = null, Kicker assitant = null, GridCell actionCell = null)
     {
         MatchLiveFeedGUIProcessor.UpdateMatchLiveFeedGUI(team, action, currentTime, actor, assitant, actionCell);
     }

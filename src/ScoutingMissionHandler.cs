@@ -869,7 +869,7 @@ public class ScoutingMissionHandler
     // Util function for network mission GUI Creation
     public ScoutMission CreateNetworkMission(int scoutID, ScoutingArea area, int duration, long startDate, decimal cost, int newPassedDays = 0, Kicker.Positions cluster = Kicker.Positions.Goalkeeper, Kicker.NewPositions position = Kicker.NewPositions.None)
     {
-        return new ScoutMission(scoutID, duration, startDate, cost, ScoutMission.MissionType.Network, newPassedDays, regionArea: area, cluster: cluster, newPositions: new List<Kicker.NewPositions>() { position });
+        return new ScoutMission(scoutID, duration, startDate, cost, ScoutMission.MissionType.Network, newPassedDays, newArea: area, cluster: cluster, allTargetedNewPositions: new List<Kicker.NewPositions>() { position });
     }
 
     // Search for fitting Kicker on every day a large amount of Kickers.
@@ -894,8 +894,8 @@ public class ScoutingMissionHandler
             cost = chefScout.HasSkill(skillObject.skillID) ? (decimal)((float)cost * skillObject.BonusValues[0].value) : cost;
         }
 
-        return new ScoutMission(scoutID, duration, startDate, cost, ScoutMission.MissionType.Scouting, countryID: countryID, clubID: clubID, newPositions: newPositions, ageRange: ageRange,
-            maxContractEnd: maxContractEnd, strengthRange: strengthRange, minTalent: minTalent, maxMarketworth: maxMarketworth, traitsGood: traitsGood, skillMerits: skillMerits, leagueID: leagueID);
+        return new ScoutMission(scoutID, duration, startDate, cost, ScoutMission.MissionType.Scouting, targetCountryID: countryID, targetClubID: clubID, allTargetedNewPositions: newPositions, ageRange: ageRange,
+            maxContractEndYear: maxContractEnd, strengthRange: strengthRange, minimumTalent: minTalent, maxMarketworth: maxMarketworth, targetTraitsGood: traitsGood, targetSkillMerits: skillMerits, leagueID: leagueID);
     }
 
     #endregion

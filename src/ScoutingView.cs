@@ -286,7 +286,7 @@ public class ScoutingView : MonoBehaviour
             regionRow.Background.color = (i % 2 == 0) ? lightDarkAlternatingColor[0] : lightDarkAlternatingColor[1];
             regionRow.Region.SetText(SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
             regionRow.ScoutingReach.SetText(GameManager.Instance.Data.ScoutingAreas[region].regionCoverage.ToString() + " %");
-            regionRow.MonthlyCost.SetText(GUIUtilities.ConvertDecimalToString(GameDesignData.Scouting.GetAreaData(region).MonthlyCost, 0));
+            regionRow.MonthlyCost.SetText(GUIUtilities.ConvertDecimalToString((decimal)GameDesignData.Scouting.GetAreaData(region).MonthlyCost, 0));
 
             regionRow.ScoutDropZone.DataPackage = new DraggableScoutingData(-1, GameManager.Instance.Data.ScoutingAreas[region], ScoutingDuration.None);
             // Paints the region's meshes with the coverage colour before SaveMapColors takes its
@@ -382,7 +382,7 @@ public class ScoutingView : MonoBehaviour
             {
                 row.Region.SetText(SettingsService.GetLocalizedWord(mission.GetMissionRegion().SArea.GetLocalizationKey()));
 
-                row.WeeklyCost.SetText(GUIUtilities.ConvertDecimalToString(GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost, 0));
+                row.WeeklyCost.SetText(GUIUtilities.ConvertDecimalToString((decimal)GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost, 0));
 
                 // Each call adds two icons, one in the region table row and one beside the map
                 // marker. UpdateScoutTable clears them first, so repeated refreshes do not

@@ -136,7 +136,7 @@ public class TrainingAITrainingHandler
                 for (int i = 0; i < kickerCount; i++)
                 {
                     Kicker kicker = kickerList[i];
-                    tm.AttributeTraining.TrainKicker(kicker);
+                    tm.AttributeTraining.TrainKicker(kicker, false);
                 }
             }
         }

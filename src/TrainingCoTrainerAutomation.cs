@@ -40,7 +40,7 @@ public class TrainingCoTrainerAutomation
         if (userSettings.ConditionValue > 0)
         {
             var conditionSetting = configs.AutomationSettings.GetDefaultSettings(TrainingAspects.Condition);
-            if(resultTw.Days[conditionSetting.Day].TrainingUnits[conditionSetting.Slot].Unit.UnitType ==  TrainingUnits.Free)
+            if(resultTw.GetTrainingDay(conditionSetting.Day).TrainingUnits[conditionSetting.Slot].Unit.UnitType ==  TrainingUnits.Free)
             {
                 resultTw.SetUnitInDay(conditionSetting.Day, conditionSetting.Slot, conditionSetting.Unit);
             }            
@@ -49,7 +49,7 @@ public class TrainingCoTrainerAutomation
         if (userSettings.PlayformValue > 0)
         {
             var playformSetting = configs.AutomationSettings.GetDefaultSettings(TrainingAspects.Playform);
-            if (resultTw.Days[playformSetting.Day].TrainingUnits[playformSetting.Slot].Unit.UnitType == TrainingUnits.Free)
+            if (resultTw.GetTrainingDay(playformSetting.Day).TrainingUnits[playformSetting.Slot].Unit.UnitType == TrainingUnits.Free)
             {
                 resultTw.SetUnitInDay(playformSetting.Day, playformSetting.Slot, playformSetting.Unit);
             }    
@@ -58,7 +58,7 @@ public class TrainingCoTrainerAutomation
         if (userSettings.PlaystyleValue > 0)
         {
             var playstylesSetting = configs.AutomationSettings.GetDefaultSettings(TrainingAspects.Playstyles);
-            if (resultTw.Days[playstylesSetting.Day].TrainingUnits[playstylesSetting.Slot].Unit.UnitType == TrainingUnits.Free)
+            if (resultTw.GetTrainingDay(playstylesSetting.Day).TrainingUnits[playstylesSetting.Slot].Unit.UnitType == TrainingUnits.Free)
             {
                 resultTw.SetUnitInDay(playstylesSetting.Day, playstylesSetting.Slot, playstylesSetting.Unit);
             }
@@ -67,7 +67,7 @@ public class TrainingCoTrainerAutomation
         if (userSettings.RegenerationValue > 0)
         {
             var regenerationSetting = configs.AutomationSettings.GetDefaultSettings(TrainingAspects.Regeneration);
-            if (resultTw.Days[regenerationSetting.Day].TrainingUnits[regenerationSetting.Slot].Unit.UnitType == TrainingUnits.Free)
+            if (resultTw.GetTrainingDay(regenerationSetting.Day).TrainingUnits[regenerationSetting.Slot].Unit.UnitType == TrainingUnits.Free)
             {
                 resultTw.SetUnitInDay(regenerationSetting.Day, regenerationSetting.Slot, regenerationSetting.Unit);
             }
@@ -142,7 +142,7 @@ public class TrainingCoTrainerAutomation
                     break;
                 }
 
-                if (j <= dayAmount && week.Days[(System.DayOfWeek)j].TrainingUnits[currentUnitSlot].Unit.UnitType == TrainingUnits.Free)
+                if (j <= dayAmount && week.GetTrainingDay((System.DayOfWeek)j).TrainingUnits[currentUnitSlot].Unit.UnitType == TrainingUnits.Free)
                 {
                     // Takes units in list order; unitList must hold at least unitAmount entries or
                     // this throws.

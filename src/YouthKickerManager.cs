@@ -432,7 +432,7 @@ public class YouthKickerManager
         //KickerBase
         kicker.Age = 18 - (youthNumber * 2) - UnityEngine.Random.Range(0, 2);
         kicker.BirthDate = new CalDate(KickerGeneratorHelper.AgeToDateTimeTicks(kicker.Age));
-        kicker.NativeCountry = Kicker.GetKickerCountry(youthClub.Nation);
+        kicker.NativeCountry = Kicker.GetKickerCountry(youthClub.Nation, 4, 6);
 
         // Strength is drawn on a 0 to 13 scale and stored on a 0 to 100 scale. CalculateContract
         // maps it back the same way.

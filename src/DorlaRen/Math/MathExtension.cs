@@ -238,13 +238,13 @@ namespace DorlaRen.Math
         /// Returns the index of the input list with determines the relative frequencies (e.g. 1,2,3,4 where
         /// 4 the highest frequency, 1 the smallest frequency)
         /// </summary>
-        public static int RelativeFrequencyRandom(List<float> relativeFrequencies)
+        public static int RelativeFrequencyRandom(this List<float> relativeFrequencies)
         {
             // accumulate
             return GetRandomIndexFromAccumulatedRelativeFrequencies(GetAccumulatedList(relativeFrequencies));
         }
 
-        public static int RelativeFrequencyRandom(List<int> relativeFrequencies)
+        public static int RelativeFrequencyRandom(this List<int> relativeFrequencies)
         {
             var castedList = new List<float>(relativeFrequencies.Count);
             for (int i = 0; i < relativeFrequencies.Count; i++)
@@ -299,14 +299,14 @@ namespace DorlaRen.Math
             a = temp;
         }
 
-        public static int RemapRange(int value, int minFrom, int maxFrom, int minTo, int maxTo)
+        public static int RemapRange(this int value, int minFrom, int maxFrom, int minTo, int maxTo)
         {
             // The division is integer and truncates toward zero before RoundToInt: RemapRange(1,
             // 0, 3, 0, 10) gives 10 / 3 = 3. Equal from-bounds throw DivideByZeroException.
             return Mathf.RoundToInt(minTo + (maxTo - minTo) * (value - minFrom) / (maxFrom - minFrom));
         }
 
-        public static float RemapRange(float value, float minFrom, float maxFrom, float minTo, float maxTo)
+        public static float RemapRange(this float value, float minFrom, float maxFrom, float minTo, float maxTo)
         {
             return minTo + (maxTo - minTo) * (value - minFrom) / (maxFrom - minFrom);
         }
@@ -348,7 +348,7 @@ namespace DorlaRen.Math
         /// index 1 with the propability of [10/35 * 100%] and index 2 with the propability of [20/35 * 100%]
         /// below <see cref="GetListOfPropabilities(List{int}, int)"/>
         /// </summary>
-        public static int GetIntFromPropabilities(List<int> propabilityList)
+        public static int GetIntFromPropabilities(this List<int> propabilityList)
         {
             //Get all propabilities
             var allPropabilities = 0;

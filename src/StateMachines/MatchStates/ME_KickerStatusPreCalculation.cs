@@ -69,7 +69,7 @@ namespace StateMachines.MatchStates
 
             _owner.SkillTraitModule.ModifyRealStrengthByTraits(new List<MatchClubCache>() { _owner.LiveMatchDataHandler.Home, _owner.LiveMatchDataHandler.Away });
 
-            StateControl.Switch(_owner.stateMachine, ME_TimeUpdate.Instance, forceReentry: true, forceExitLastState: true);
+            StateControl.Switch(_owner.stateMachine, ME_TimeUpdate.Instance, shouldExitState: true, forceChangeState: true);
         }
 
         public override void ExitState(MatchEngineProcessor owner)
@@ -153,7 +153,7 @@ namespace StateMachines.MatchStates
                 if (matchKicker.Kicker.Traits.Count > 0)
                 {
                     matchKicker.TemporaryMorale += _owner.StatusUpdateModule.GetMoraleModificator(matchKicker, matchClub,
-                        _owner.StatusUpdateModule.SelfAffectingMoraleTraits);
+                        _owner.StatusUpdateModule.SelfAffectingMoraleTraits, false);
                 }
                 kickerMorale += matchKicker.Kicker.LastName + "s Morale: " + matchKicker.TemporaryMorale + System.Environment.NewLine;
             }

@@ -33,7 +33,7 @@ namespace EvtaTro.UnityExtensions.Utilities
         }
 
 
-        public static Binding<TSource, TProperty> BindOneWay<TSource, TProperty>(TSource source, Expression<Func<TSource, TProperty>> sourcePropertyGetter, Action<TSource, TProperty> targetPropertySetter)
+        public static Binding<TSource, TProperty> BindOneWay<TSource, TProperty>(this TSource source, Expression<Func<TSource, TProperty>> sourcePropertyGetter, Action<TSource, TProperty> targetPropertySetter)
         {
             return BindOneWay(source, NameOf.GetPropertyName(sourcePropertyGetter), sourcePropertyGetter.Compile(), targetPropertySetter);
         }

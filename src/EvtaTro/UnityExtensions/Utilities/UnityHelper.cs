@@ -68,7 +68,7 @@ namespace EvtaTro.UnityExtensions.Utilities
 
         public static Quaternion ToQuaternion(this Vector4 vector)
         {
-            return new Quaternion(vector.x, vector.y, vector.z, vector.w);
+            return new Quaternion { x = vector.x, y = vector.y, z = vector.z, w = vector.w };
         }
     }
 }
