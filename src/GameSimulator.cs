@@ -427,8 +427,8 @@ public class GameSimulator : MonoBehaviour
             availableChances.Add(
                 key: second,
                 value: new GoalChance(
-                    isByHomeTeam: true,
-                    oClock: second,
+                    isHomeTeam: true,
+                    timing: second,
                     isGoal: false
                     ));
         }
@@ -437,8 +437,8 @@ public class GameSimulator : MonoBehaviour
             availableChances.Add(
                 key: second,
                 value: new GoalChance(
-                    isByHomeTeam: false,
-                    oClock: second,
+                    isHomeTeam: false,
+                    timing: second,
                     isGoal: false
                     ));
         }
@@ -882,34 +882,34 @@ public class GameSimulator : MonoBehaviour
     {
         Phases.Add(new GamePhase(
             name: "FirstHalfBeginning",
-            minSecond: 1,
-            maxSecond: 900,
-            probabilityValue: 0.12f));
+            min: 1,
+            max: 900,
+            probability: 0.12f));
         Phases.Add(new GamePhase(
             name: "FirstHalfMiddle",
-            minSecond: 900+1,
-            maxSecond: 1800,
-            probabilityValue: 0.18f));
+            min: 900+1,
+            max: 1800,
+            probability: 0.18f));
         Phases.Add(new GamePhase(
             name: "FirstHalfEnding",
-            minSecond: 1800+1,
-            maxSecond: 2700,
-            probabilityValue: 0.15f));
+            min: 1800+1,
+            max: 2700,
+            probability: 0.15f));
         Phases.Add(new GamePhase(
             name: "SecondHalfBeginning",
-            minSecond: 2700+1,
-            maxSecond: 3600,
-            probabilityValue: 0.16f));
+            min: 2700+1,
+            max: 3600,
+            probability: 0.16f));
         Phases.Add(new GamePhase(
             name: "SecondHalfMiddle",
-            minSecond: 3600+1,
-            maxSecond: 4500,
-            probabilityValue: 0.18f));
+            min: 3600+1,
+            max: 4500,
+            probability: 0.18f));
         Phases.Add(new GamePhase(
             name: "SecondHalfEnding",
-            minSecond: 4500+1,
-            maxSecond: 5400,
-            probabilityValue: 0.21f));
+            min: 4500+1,
+            max: 5400,
+            probability: 0.21f));
     }
 
     #endregion
