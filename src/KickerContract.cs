@@ -88,7 +88,7 @@ public class KickerContract : ISaveGame
     }
 
     public static KickerContract MakeKickerContract(Club currentClub, int duration, decimal salary, CalDate startDate,
-        Kicker.TransferOption option, decimal transferSum = 0, decimal leaseSum = 0, decimal masteryBonus = 0,
+        Kicker.TransferOption option = Kicker.TransferOption.None, decimal transferSum = 0, decimal leaseSum = 0, decimal masteryBonus = 0,
         decimal participationBonus = 0, decimal goalBonus = 0, decimal internationalBonus = 0,
         decimal nonRelegationBonus = 0, decimal pointBonus = 0, bool isExpired = false, bool isFutureContract = false,
         decimal signingBonus = 0, decimal exitClause = 0, decimal releaseOnRelegation = 0,
@@ -447,8 +447,8 @@ public class KickerContractTransferPriceComparer : IComparer<KickerContract>
                 {
                     case Kicker.TransferOption.Purchase:
                         return t.TransferSum;
-                    case Kicker.TransferOption.Lease:
-                    case Kicker.TransferOption.LeaseWithPurchaseOption:
+                    case Kicker.TransferOption.Loan:
+                    case Kicker.TransferOption.LoanWithPossiblePurchase:
                         return t.LeaseSum;
                     default:
                         return t.TransferSum;

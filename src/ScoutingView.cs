@@ -286,7 +286,7 @@ public class ScoutingView : MonoBehaviour
             regionRow.Background.color = (i % 2 == 0) ? lightDarkAlternatingColor[0] : lightDarkAlternatingColor[1];
             regionRow.Region.SetText(SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
             regionRow.ScoutingReach.SetText(GameManager.Instance.Data.ScoutingAreas[region].regionCoverage.ToString() + " %");
-            regionRow.MonthlyCost.SetText(GUIUtilities.ConvertDecimalToString(GameDesignData.Scouting.GetAreaData(region).MonthlyCost, 0));
+            regionRow.MonthlyCost.SetText(GUIUtilities.ConvertDecimalToString((decimal)GameDesignData.Scouting.GetAreaData(region).MonthlyCost, 0));
 
             regionRow.ScoutDropZone.DataPackage = new DraggableScoutingData(-1, GameManager.Instance.Data.ScoutingAreas[region], ScoutingDuration.None);
             // Paints the region's meshes with the coverage colour before SaveMapColors takes its
@@ -382,7 +382,7 @@ public class ScoutingView : MonoBehaviour
             {
                 row.Region.SetText(SettingsService.GetLocalizedWord(mission.GetMissionRegion().SArea.GetLocalizationKey()));
 
-                row.WeeklyCost.SetText(GUIUtilities.ConvertDecimalToString(GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost, 0));
+                row.WeeklyCost.SetText(GUIUtilities.ConvertDecimalToString((decimal)GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost, 0));
 
                 // Each call adds two icons, one in the region table row and one beside the map
                 // marker. UpdateScoutTable clears them first, so repeated refreshes do not
@@ -421,7 +421,7 @@ public class ScoutingView : MonoBehaviour
                    Markers[mission.GetMissionRegion().SArea].BtnRegion.onClick.Invoke();
                });
             }
-            else if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.Attend)
+            else if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.None)
             {
                 // Missions aimed at a country show the localized country name, keyed by its ISO_3
                 // code, and no cost.
@@ -436,7 +436,7 @@ public class ScoutingView : MonoBehaviour
 
             // Watch and Attend missions show no progress bar. Every other type shows passed days
             // over duration, e.g. 7 of 28 days fills the bar to 0.25.
-            if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.Attend)
+            if (mission.missionType != ScoutMission.MissionType.Watch && mission.missionType != ScoutMission.MissionType.None)
             {
                 row.RemainingTime.gameObject.SetActive(true);
 
