@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Newtonsoft.Json;
-using FuncModule.Core.Rennelor;
 using UnityEngine.SceneManagement;
 using System.Linq;
 using Newtonsoft.Json.Linq;

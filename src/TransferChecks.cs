@@ -1,6 +1,5 @@
 using System;
 using MELVIREN.Core.Domain;
-using MELVIREN.Core.Domain.Services.Calender;
 using MELVIREN.Negotiations;
 
 public static class TransferChecks
