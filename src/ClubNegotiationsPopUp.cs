@@ -208,7 +208,7 @@ public class ClubNegotiationsPopUp : MonoBehaviour, IPopUp
 
         // The negotiation type depends on whether the user's club is the contractor. XXX in the
         // template is replaced with the player's formatted name.
-        FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(negotiation.Contractor == GameManager.Instance.GetClubOfCurrentUser() ? NegotiationType.UserClubTransferAdd : NegotiationType.UserClubTransferTake, negotiation.Mood).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName(true));
+        FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(negotiation.Contractor == GameManager.Instance.GetClubOfCurrentUser() ? NegotiationType.ClubSelling : NegotiationType.ClubBuying, negotiation.Mood).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName(true));
     }
 
     /// <summary>

@@ -213,9 +213,9 @@ public class LeaseNegotiationsPopUp : MonoBehaviour, IPopUp
         // the user's own club and incoming otherwise. The XXX placeholder is replaced with the
         // player's name.
         FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(
-            (object)this.negotiation.Contractor == (object)GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.KickerLease_Outgoing : Enums.Negotiation.UI.NegotiationType.KickerLease_Incoming,
+            (object)this.negotiation.Contractor == (object)GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying,
             this.negotiation.Mood,
-            useMood: true).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName(true));
+            isLease: true).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName(true));
     }
 
     IEnumerator LerpMoodChange()

@@ -207,7 +207,7 @@ public class LeaseWithOptionNegotiationsPopUp : MonoBehaviour, IPopUp
         UpdateGUI();
         // Whether the user's club is the contractor decides between incoming and outgoing wording;
         // "XXX" in the template is replaced by the player's name.
-        FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(negotiation.Contractor == GameManager.Instance.GetClubOfCurrentUser() ? NegotiationType.Incoming : NegotiationType.Outgoing, negotiation.Mood).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName());
+        FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(negotiation.Contractor == GameManager.Instance.GetClubOfCurrentUser() ? NegotiationType.ClubSelling : NegotiationType.ClubBuying, negotiation.Mood).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName());
     }
 
 

@@ -181,7 +181,7 @@ public class StaffNegotiationsPopUp : MonoBehaviour, IPopUp
         UpdateGUI();
 
         FeedbackText.text = NewNegotiationConfigs.GetInitialFeedbackString(
-            renegotiation ? NegotiationType.ManageStaffMemberExistingContract : NegotiationType.ManageStaffMemberNewContract,
+            renegotiation ? NegotiationType.StaffContractRenewal : NegotiationType.Staff,
             negotiation.Mood, false)
             .Replace("XXX", "TODO!");
 

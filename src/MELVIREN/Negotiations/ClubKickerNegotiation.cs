@@ -179,14 +179,14 @@ namespace MELVIREN.Negotiations
 
         public string GetReactionString()
         {
-            return GameDesignData.NewNegotiationConfigs.GetFeedbackString(isContractorUser? Enums.Negotiation.UI.NegotiationType.ClubKickerSelling : Enums.Negotiation.UI.NegotiationType.ClubKickerPurchasing, CurrentMoodState);
+            return GameDesignData.NewNegotiationConfigs.GetFeedbackString(isContractorUser? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying, CurrentMoodState);
         }
 
         public string GetOutroString(bool negotiationIsSuccessul)
         {
             // XXX in the outro text becomes the player's name, and YYY becomes the initiator on
             // success or the contractor on failure.
-            return GameDesignData.NewNegotiationConfigs.GetOutroString(isContractorUser ? Enums.Negotiation.UI.NegotiationType.ClubKickerSelling : Enums.Negotiation.UI.NegotiationType.ClubKickerPurchasing, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false)).Replace("YYY", negotiationIsSuccessul ? Initiator.Name : Contractor.Name);
+            return GameDesignData.NewNegotiationConfigs.GetOutroString(isContractorUser ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false)).Replace("YYY", negotiationIsSuccessul ? Initiator.Name : Contractor.Name);
         }
 
         void SetupNegotiationHolder()

@@ -441,13 +441,13 @@ namespace MELVIREN.Negotiations
 
 		public string GetReactionString()
 		{
-			return GameDesignData.NewNegotiationConfigs.GetFeedbackString(Contractor == GameManager.Instance.GetClubOfCurrentUser()  ? Enums.Negotiation.UI.NegotiationType.KickerLeaseIncoming : Enums.Negotiation.UI.NegotiationType.KickerLeaseOutgoing, CurrentMoodState);
+			return GameDesignData.NewNegotiationConfigs.GetFeedbackString(Contractor == GameManager.Instance.GetClubOfCurrentUser()  ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying, CurrentMoodState);
 		}
 
 		public string GetOutroString(bool negotiationIsSuccessul)
 		{
 			// The placeholder XXX in the outro text is replaced by the kicker's full name.
-			return  GameDesignData.NewNegotiationConfigs.GetOutroString(Contractor == GameManager.Instance.GetClubOfCurrentUser()  ? Enums.Negotiation.UI.NegotiationType.KickerLeaseIncoming : Enums.Negotiation.UI.NegotiationType.KickerLeaseOutgoing, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false));
+			return  GameDesignData.NewNegotiationConfigs.GetOutroString(Contractor == GameManager.Instance.GetClubOfCurrentUser()  ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false));
 		}
 
 		public override object GetNegotiationObject()

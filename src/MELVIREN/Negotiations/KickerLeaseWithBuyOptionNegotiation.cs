@@ -474,13 +474,13 @@ namespace MELVIREN.Negotiations
         public string GetReactionString()
         {
             // The feedback category depends on whether the user's club is the contractor.
-            return GameDesignData.NewNegotiationConfigs.GetFeedbackString(Contractor != GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.LoanWage : Enums.Negotiation.UI.NegotiationType.TransferTemporary, CurrentMoodState);
+            return GameDesignData.NewNegotiationConfigs.GetFeedbackString(Contractor != GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.ClubBuying : Enums.Negotiation.UI.NegotiationType.ClubSelling, CurrentMoodState);
         }
 
         public string GetOutroString(bool negotiationIsSuccessul)
         {
             // "XXX" in the outro text is replaced with the player's full name.
-            return GameDesignData.NewNegotiationConfigs.GetOutroString(Contractor != GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.LoanWage : Enums.Negotiation.UI.NegotiationType.TransferTemporary, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false));
+            return GameDesignData.NewNegotiationConfigs.GetOutroString(Contractor != GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.ClubBuying : Enums.Negotiation.UI.NegotiationType.ClubSelling, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false));
         }
 
         /// <summary>

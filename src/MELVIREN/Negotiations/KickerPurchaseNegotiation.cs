@@ -1018,7 +1018,7 @@ namespace MELVIREN.Negotiations
 
         public string GetOutroString(bool negotiationIsSuccessul, bool isClubNegotiation)
         {
-            UINegotiationType negotiationType = isClubNegotiation ? UINegotiationType.ClubKickerLease : UINegotiationType.KickerPurchaseLease;
+            UINegotiationType negotiationType = isClubNegotiation ? UINegotiationType.ClubSelling : UINegotiationType.KickerPurchaseLease;
             // XXX is replaced with the player name and YYY with the contractor, else the
             // initiator, else "Undefined".
             return GameDesignData.NewNegotiationConfigs.GetOutroString(negotiationType, negotiationIsSuccessul)

@@ -456,8 +456,8 @@ namespace MELVIREN.Negotiations
 
         public string GetOutroString(bool negotiationIsSuccessul, bool isClubNegotiation)
         {
-            var negType = isClubNegotiation ? Enums.Negotiation.UI.NegotiationType.PlayerLoanClubNegotiation
-                : Enums.Negotiation.UI.NegotiationType.PlayerLoanPlayerNegotiation;
+            var negType = isClubNegotiation ? Enums.Negotiation.UI.NegotiationType.ClubSelling
+                : Enums.Negotiation.UI.NegotiationType.KickerContractRenewal;
             return GameDesignData.NewNegotiationConfigs.GetOutroString(negType, negotiationIsSuccessul).Replace("XXX", negotiationObject.GetFullFormattedName(false))
                 .Replace("YYY", Contractor != null ? Contractor.Name : Initiator != null ? Initiator.Name : "Undefined");
         }

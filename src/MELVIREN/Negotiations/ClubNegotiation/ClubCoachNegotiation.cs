@@ -377,13 +377,13 @@ namespace MELVIREN.Negotiations.ClubNegotiation
 
         public string GetReactionString()
         {
-            var type = renegotiation ? NegotiationType.Renegotiation : NegotiationType.NewClub;
+            var type = renegotiation ? Enums.Negotiation.UI.NegotiationType.ManagerContractRenewal : Enums.Negotiation.UI.NegotiationType.Manager;
             return GameDesignData.NewNegotiationConfigs.GetFeedbackString(type, CurrentMoodState);
         }
 
         public string GetOutroString(bool negotiationIsSuccessul)
         {
-            var type = renegotiation ? NegotiationType.Renegotiation : NegotiationType.NewClub;
+            var type = renegotiation ? Enums.Negotiation.UI.NegotiationType.ManagerContractRenewal : Enums.Negotiation.UI.NegotiationType.Manager;
             return GameDesignData.NewNegotiationConfigs.GetOutroString(type, negotiationIsSuccessul);
         }
 

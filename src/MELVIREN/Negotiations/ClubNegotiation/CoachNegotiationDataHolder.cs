@@ -67,7 +67,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -80,7 +80,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -95,7 +95,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = false;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -108,7 +108,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -121,7 +121,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             DemandValue = valueBase;
             LowerIsBetter = true;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -134,7 +134,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -150,7 +150,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 
@@ -163,7 +163,7 @@ namespace MELVIREN.Negotiations.ClubNegotiation
             LowerIsBetter = true;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 }

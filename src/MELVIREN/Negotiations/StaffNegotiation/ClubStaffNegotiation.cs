@@ -273,14 +273,14 @@ namespace MELVIREN.Negotiations.StaffNegotiation
 
         public string GetReactionString()
         {
-            NegotiationType negotiationType = extension ? NegotiationType.StaffExtension : NegotiationType.StaffNew;
+            Enums.Negotiation.UI.NegotiationType negotiationType = extension ? Enums.Negotiation.UI.NegotiationType.StaffContractRenewal : Enums.Negotiation.UI.NegotiationType.Staff;
             // XXX is replaced with the staff member's full name.
             return GameDesignData.NewNegotiationConfigs.GetFeedbackString(negotiationType, CurrentMoodState).Replace("XXX", negotiationObject.GetFullName(true));
         }
         public string GetOutroString(bool negotiationIsSuccessul)
         {
             var data = GetNegotiationData<StaffNegotiationDataHolder>();
-            NegotiationType negotiationType = extension ? NegotiationType.StaffExtension : NegotiationType.StaffNew;
+            Enums.Negotiation.UI.NegotiationType negotiationType = extension ? Enums.Negotiation.UI.NegotiationType.StaffContractRenewal : Enums.Negotiation.UI.NegotiationType.Staff;
             // YYY is replaced with the demanded duration as a decimal string.
             string outro = GameDesignData.NewNegotiationConfigs.GetOutroString(negotiationType, negotiationIsSuccessul)
                 .Replace("XXX", negotiationObject.GetFullName(true)).Replace("YYY", data.Duration.DemandValue.ToString());

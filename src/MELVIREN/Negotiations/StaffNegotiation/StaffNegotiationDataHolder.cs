@@ -70,7 +70,7 @@ namespace MELVIREN.Negotiations.StaffNegotiation
             Weight = weight;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
             IgnoreForDistribution = true;
         }
 
@@ -86,7 +86,7 @@ namespace MELVIREN.Negotiations.StaffNegotiation
             Weight = weight;
             DemandValue = valueBase;
             OfferValue = DemandValue;
-            Identifier = NegotiationData.Info.Range;
+            Identifier = Info.Range;
         }
     }
 }
