@@ -102,7 +102,7 @@ public class BigSponsorContract : SponsorContract
                 {
                     // Decimal properties go through GetDecimalFromStringCutAfterComma instead of
                     // the type converter.
-                    prop.SetValue(this, GetDecimalFromStringCutAfterComma(entry.Value), null);
+                    prop.SetValue(this, Contract.GetDecimalFromStringCutAfterComma(entry.Value), null);
                 }
                 else
                 {

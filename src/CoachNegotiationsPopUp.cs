@@ -192,7 +192,7 @@ public class CoachNegotiationsPopUp : MonoBehaviour, IPopUp {
         CoachNegotiationDataHolder playerData = this.negotiation.GetNegotiationData<CoachNegotiationDataHolder>();
         Club club = negotiation.Initiator;
         
-        ClubBGGradient.color = GUIUtilities.GetEnemyOrUserColor(isEnemy: false);
+        ClubBGGradient.color = GUIUtilities.GetEnemyOrUserColor(enemy: false);
         ClubName.text = club.Name;
         ClubLogo.overrideSprite = club.TeamLogo;
         ClubLeague.text = SettingsService.GetLocalizedText(club.CurrentLeague.GetLeagueID().GetLocalizationKey(), LocalizationManager.Category.Words) + ", " + club.CurrentLeague.GetPositionOfClub(club) + ". " + SettingsService.GetLocalizedWord("Place");

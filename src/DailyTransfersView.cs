@@ -192,7 +192,7 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
             case Kicker.TransferOption.Purchase:
                 return GUIUtilities.ConvertDecimalToString(contract.TransferSum, 0);
 
-            case Kicker.TransferOption.Free:
+            case Kicker.TransferOption.None:
             case Kicker.TransferOption.Loan:
                 return GUIUtilities.ConvertDecimalToString(contract.LeaseSum, 0);
 

@@ -545,7 +545,7 @@ public static class GUIUtilities {
         return ConvertCurrencyStringToDecimal(currencyValue, cultureInfo);
     }
 
-    public static string ConvertDecimalToStringNoCents(decimal value) {
+    public static string ConvertDecimalToStringNoCents(this decimal value) {
         value = MultiplyValueByCurrency(value);
 
         return value.ToString("C0", cultureInfo);

@@ -447,8 +447,8 @@ public class KickerContractTransferPriceComparer : IComparer<KickerContract>
                 {
                     case Kicker.TransferOption.Purchase:
                         return t.TransferSum;
-                    case Kicker.TransferOption.Lease:
-                    case Kicker.TransferOption.LeaseWithPurchaseOption:
+                    case Kicker.TransferOption.Loan:
+                    case Kicker.TransferOption.LoanWithPossiblePurchase:
                         return t.LeaseSum;
                     default:
                         return t.TransferSum;

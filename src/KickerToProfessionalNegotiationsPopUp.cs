@@ -226,7 +226,7 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 		// The fill is the share of time left. With a TimeLimit of 60 and Time at 15, the fill is
 		// 0.25. InverseLerp clamps the result to the range 0..1.
 		PatienceBadgeMask.fillAmount =
-			Mathf.InverseLerp(0, (float)NegotiationConfig.TimeLimit, negotiation.Time);
+			Mathf.InverseLerp(0, (float)GameDesignData.Negotiation.NegotiationConfig.TimeLimit, negotiation.Time);
 		
 		// The colour weight is 1 - fill, so full patience shows gradient entry [0] and no patience
 		// shows entry [1]. Each gradient array needs at least two entries.
@@ -274,7 +274,7 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 		KickerAge.text = negotiation.negotiationObject.Age+ " " + SettingsService.GetLocalizedWord("Years");
 		KickerNationality.text = negotiation.negotiationObject.NativeCountry.Name;
 		KickerNationalityFlag.sprite = Flags.GetFlag(negotiation.negotiationObject.NativeCountry.ID);
-		KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth, trim: true);
+		KickerMarketworth.text = GUIUtilities.GetCurrencyoTokenNumberString(negotiation.negotiationObject.MarketWorth);
 		KickerTrueStrength.text = negotiation.negotiationObject.GetDisplayValue(CoreSystem.StrengthTypes.ActualStrength);
 
 		ClubCrest.sprite = negotiation.negotiationObject.CurrentClub == null ? null : negotiation.negotiationObject.CurrentClub.TeamLogo;

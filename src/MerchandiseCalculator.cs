@@ -356,10 +356,10 @@ public class MerchandiseCalculator
         float skillmod = 0f;
         foreach(var s in GameManager.Instance.StaffMgr.GetStaffMembers(StaffConfigs.StaffType.SalesManager))
         {
-            if(s.HasSkill(automatedPurchase?StaffSkillIDs.SkillID.SalesManager_ContingentAllocation:StaffSkillIDs.SkillID.SalesManager_FastDistribution)){
+            if(s.HasSkill(automatedPurchase?StaffSkillIDs.SkillID.SalesManager_OrganisationalTalent:StaffSkillIDs.SkillID.SalesManager_ProductKnowledge)){
                 // Assigning instead of adding means only the last qualifying staff member's
                 // modifier counts.
-                skillmod = s.GetSkillModifiers(automatedPurchase?StaffSkillIDs.SkillID.SalesManager_ContingentAllocation:StaffSkillIDs.SkillID.SalesManager_FastDistribution)[0];
+                skillmod = s.GetSkillModifiers(automatedPurchase?StaffSkillIDs.SkillID.SalesManager_OrganisationalTalent:StaffSkillIDs.SkillID.SalesManager_ProductKnowledge)[0];
             }
         }
         

@@ -176,7 +176,7 @@ public class OnDemandQuestCompletioner
 
         // The win condition acts as a minimum amount, so a transfer of exactly that value
         // completes the quest.
-        if (booking.Value >= quest.WinCondition)
+        if (booking.Value >= (decimal)quest.WinCondition)
         {
             return true;
         }

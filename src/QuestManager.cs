@@ -252,7 +252,7 @@ public class QuestManager : MonoBehaviour
                         // reset to today plus that duration, so it stays in step with the upgrade.
                         if (currentRemainingDays != foundActiveUpgrade.UpgradeDuration)
                         {
-                            CalDate newEndDate = currentDate.AddDays(foundActiveUpgrade.UpgradeDuration);
+                            long newEndDate = currentDate.AddDays(foundActiveUpgrade.UpgradeDuration);
                             quest.SetQuestEndDate(newEndDate);
                         }
                     }
@@ -278,7 +278,7 @@ public class QuestManager : MonoBehaviour
                         foundActiveUpgrade = upgrade;
                         // First sighting of an upgrade to the goal stage: end date is today plus
                         // its duration.
-                        CalDate endDate = GameManager.Instance.Calendar.GetCurrentDate().AddDays(foundActiveUpgrade.UpgradeDuration);
+                        long endDate = GameManager.Instance.Calendar.GetCurrentDate().AddDays(foundActiveUpgrade.UpgradeDuration);
                         quest.SetQuestEndDate(endDate);
                     }
                 }

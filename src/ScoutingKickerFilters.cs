@@ -151,7 +151,7 @@ public class ScoutingKickerFilters : MonoBehaviour
         if (k.MarketWorth > (decimal)config.MarketworthBoundaries[savedFilters.Marketworth]) return false;
 
         // Filter based on transfer status.
-        if (TransferDropdown != null && savedFilters.Option != Kicker.TransferOption.ShowAll && k.Transfer != savedFilters.Option) return false;
+        if (TransferDropdown != null && savedFilters.Option != Kicker.TransferOption.None && k.Transfer != savedFilters.Option) return false;
 
         return true;
     }

@@ -121,7 +121,7 @@ public class SellTransferOptionPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscap
         if (option == Kicker.TransferOption.Loan || option == Kicker.TransferOption.LoanWithPossiblePurchase)
         {
             // Assumes a target kicker is set whenever a loan option is picked.
-            Contract k_Contract = targetKicker.GetCurrentContract();
+            KickerContract k_Contract = targetKicker.GetCurrentContract();
 
             if (k_Contract.GetRemainingContractDurationInMonths() <= 12)
             {

@@ -44,7 +44,7 @@ public class SponsorTypeData : ScriptableObject
         if (TemplateLibrary.Count == 0)
             FillTemplateLibrary();
 
-        if (type == Sponsor.SponsorType.Undefined)
+        if (type == Sponsor.SponsorType.None)
             throw new Exception("SponsorTemplate was triggered with undefined Sponsortype");
 
         List<SponsorTemplate> templateList = FilterSponsorTemplateList(ClubAvgStrength, usedSponsorIDs, type);

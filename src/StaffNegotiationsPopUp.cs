@@ -114,7 +114,7 @@ public class StaffNegotiationsPopUp : MonoBehaviour, IPopUp
     private void UpdateNegotiationTime()
     {
         negotiation.CountDownTime(Time.deltaTime);
-        CountdownImg.fillAmount = Mathf.InverseLerp(0f, (float)NegotiationConfig.TimeLimit, negotiation.Time);
+        CountdownImg.fillAmount = Mathf.InverseLerp(0f, (float)GameDesignData.Negotiation.NegotiationConfig.TimeLimit, negotiation.Time);
 
         BadgeColorSettings.PatienceColorGradientLight.TopLight.color = Color.Lerp(BadgeColorSettings.PatienceColorGradientLight.TopLightGradient[0], BadgeColorSettings.PatienceColorGradientLight.TopLightGradient[1], 1 - CountdownImg.fillAmount);
         BadgeColorSettings.PatienceColorGradientLight.Background.color = Color.Lerp(BadgeColorSettings.PatienceColorGradientLight.BackgroundGradient[0], BadgeColorSettings.PatienceColorGradientLight.BackgroundGradient[1], 1 - CountdownImg.fillAmount);
@@ -176,8 +176,8 @@ public class StaffNegotiationsPopUp : MonoBehaviour, IPopUp
         // Limits and listeners are set up first; the SetValue calls that follow then set the
         // starting offers.
         SetupNegotiationValueButtons();      
-        OfferDurationBox.SetValue(negotiation.GetNegotiationData<StaffNegotiationDataHolder>().Duration.OfferValue, instant: true);
-        OfferSalaryBox.SetValue(negotiation.GetNegotiationData<StaffNegotiationDataHolder>().Salary.OfferValue, instant: true);
+        OfferDurationBox.SetValue(negotiation.GetNegotiationData<StaffNegotiationDataHolder>().Duration.OfferValue, true);
+        OfferSalaryBox.SetValue(negotiation.GetNegotiationData<StaffNegotiationDataHolder>().Salary.OfferValue, true);
         UpdateGUI();
 
         FeedbackText.text = NewNegotiationConfigs.GetInitialFeedbackString(
@@ -226,7 +226,7 @@ public class StaffNegotiationsPopUp : MonoBehaviour, IPopUp
     /// </summary>
     private void InitSpinBox(SpinBox box, NegotiationData data, int maxValue = 0, int minValue = 0)
     {
-        box.SetValue(data.OfferValue, instant: true);
+        box.SetValue(data.OfferValue, true);
         if (maxValue != 0) { box.MaxValueOption = SpinBox.MaxValueOptions.Custom; box.MaxValue = maxValue; }
         if (minValue != 0) { box.MinValue = minValue; }
         // The box value is cut to an int before it becomes decimal, so fractional offers never

@@ -33,7 +33,7 @@ public static class StrengthSystemExtension
     /// Works before a GameManager exists by reading the start menu setting instead, where true
     /// means the 13-point scale.
     /// </summary>
-    public static string GetDisplayValue(float strengthValue)
+    public static string GetDisplayValue(this float strengthValue)
     {
         string text = "";
 

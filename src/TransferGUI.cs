@@ -30,7 +30,7 @@ public class TransferGUI : MonoBehaviour
 	{
 		// Registers this view as the owner's GUIRef so the state machine can reach it; this must
 		// happen in Awake, before other Start methods use the reference.
-		TransferGUIProcessor transferGUIProcessor = SMUtils.Select<TransferGUIProcessor>();
+		var transferGUIProcessor = SMUtils.Select<TransferGUIProcessor>();
 		transferGUIProcessor.Owner.GUIRef = this;
 
 		Club currentUserClub = GameManager.Instance.GetClubOfCurrentUser();

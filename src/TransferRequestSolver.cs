@@ -476,7 +476,7 @@ public class TransferRequestSolver
               LOG.PrintSingle("SolveUserTargetedRequests - case Kicker.TransferOption.Purchase", LOG.COLOR.lime, "#WEEKSTOP");
               #endregion
               GameManager.Instance.NegotiationMgr.SetupClubKickerNegotiation(this.dataRef.Clubs[request.Request.FromClubID]
-                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp());
+                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp(), isUserContractor: true);
               GameManager.Instance.NegotiationMgr.StartNegotiations();
           } break;
           case Kicker.TransferOption.Loan:

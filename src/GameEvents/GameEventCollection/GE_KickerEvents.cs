@@ -80,9 +80,9 @@ namespace GameEvents.GameEventCollection
             };
 
             // Build Element from Data
-            return GameEventActionBuilder.BuildGameEventAction(title: (GameEventLocalization.GetChoiceLocaKey(eType, choiceIdx), descriptionParams?.ToArray()),
-                                                               buttonInteractedAction: appliedEffectAction, 
-                                                               response: response);
+            return GameEventActionBuilder.BuildGameEventAction(choiceLocaKeyAndParams: (GameEventLocalization.GetChoiceLocaKey(eType, choiceIdx), descriptionParams?.ToArray()),
+                                                               uAction: appliedEffectAction, 
+                                                               gameEventResponse: response);
         }
 
         private static GE_AdjustmentHelper.Adjustments GetAdjustmentsForType(GameEventType eType, int? choiceIndex, out List<string> descriptionParams, out List<(string, string[])> consequenceList)

@@ -63,7 +63,7 @@ namespace GameEvents.Tests
             for (var i = trainingEvents.Count-1; i >= 0; i--)
             {
                 Debug.LogError($"Spawned {trainingEvents[i]} Training Test Event!");
-                bool startedEvent = GameEventScheduler.StartEvent(trainingEvents[i]);
+                bool startedEvent = GameEventScheduler.StartEvent(trainingEvents[i]) != null;
                 spawnedEvents++;
             }
 
@@ -86,7 +86,7 @@ namespace GameEvents.Tests
             for (var i = kickerEvents.Count - 1; i >= 0; i--)
             {
                 Debug.LogError($"Spawned {kickerEvents[i]} Kicker Test Event!");
-                bool startedEvent = GameEventScheduler.StartEvent(kickerEvents[i]);
+                bool startedEvent = GameEventScheduler.StartEvent(kickerEvents[i]) != null;
                 spawnedEvents++;
             }
 

@@ -1022,7 +1022,7 @@ namespace MELVIREN.Negotiations
             // XXX is replaced with the player name and YYY with the contractor, else the
             // initiator, else "Undefined".
             return GameDesignData.NewNegotiationConfigs.GetOutroString(negotiationType, negotiationIsSuccessul)
-                .Replace("XXX", negotiationObject.GetFullFormattedName(addAlternateLink:false))
+                .Replace("XXX", negotiationObject.GetFullFormattedName(false))
                 .Replace("YYY", Contractor != null ? Contractor.Name : Initiator != null ? Initiator.Name : "Undefined");
         }
 

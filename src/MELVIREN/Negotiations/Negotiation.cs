@@ -548,7 +548,7 @@ namespace MELVIREN.Negotiations
 			Time -= deltaTime;
 			// Time is kept between 0 and the configured limit, so a negative deltaTime cannot
 			// exceed the limit.
-			Time = Mathf.Clamp(Time, 0.0f, NegotiationConfig.TimeLimit);
+			Time = Mathf.Clamp(Time, 0.0f, GameDesignData.Negotiation.NegotiationConfig.TimeLimit);
 
 			// Running out of time is treated as a decline, which ends the loop on its next pass.
 			if(Time <= 0.0f)
@@ -713,7 +713,7 @@ namespace MELVIREN.Negotiations
                 	decimal cachedBaseUnit = currentData.DemandValue;
 
                 	//the distance to the demand depends on the missing points and the AI trailing percentage
-                	decimal distance = currentData.GetScoreAsDemandValue(missingNegotiationPoints * NegotiationConfig.AITrailingPercentage);
+                	decimal distance = currentData.GetScoreAsDemandValue(missingNegotiationPoints * GameDesignData.Negotiation.NegotiationConfig.AITrailingPercentage);
                 	// The step is capped at 125 % of the current demand and rounded to a whole
                 	// unit.
                 	distance = decimal.Round((decimal)Mathf.Clamp((float)distance, 0.0f, (float)currentData.DemandValue * 1.25f));
