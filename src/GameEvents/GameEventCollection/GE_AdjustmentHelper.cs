@@ -46,7 +46,7 @@ namespace GameEvents.GameEventCollection
             public int freshness;
             public int motivation;
             public InjuryID? injuryID;
-            public List<(KickerSkills skillID, float data)> skillProgress;
+            public List<(int skillID, float data)> skillProgress;
 
         }
 
@@ -58,7 +58,7 @@ namespace GameEvents.GameEventCollection
         /// affectedKickers list makes affectedKickers[0] throw once any value is set.
         /// </summary>
         public static KickerAdjustment CreateKickerAdjustment(List<Kicker> affectedKickers, int stamina, int freshness,
-            int motivation, InjuryID? injury, List<(KickerSkills skillID, float data)> skillProgress, out List<(string consqID, string[] col)> consequenceList)
+            int motivation, InjuryID? injury, List<(int skillID, float data)> skillProgress, out List<(string consqID, string[] col)> consequenceList)
         {
             var adj = new KickerAdjustment();
             consequenceList = new List<(string consqID, string[] col)>();

@@ -95,9 +95,9 @@ namespace GameEvents.GameEventCollection {
                     // No trait filter is used here, so the skill upgrade applies to every kicker
                     // in the squad.
                     effects.kickerAdjustment = GE_AdjustmentHelper.CreateKickerAdjustment(kickers,
-                        0, 0, 0, null, new List<(KickerSkills skill, float upgrade)>
+                        0, 0, 0, null, new List<(int skill, float upgrade)>
                         {
-                            (KickerSkills.Field_Trickster, 0.1f),
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillFieldPlayerProbabilityHolder.TricksterPass.SkillID, 0.1f),
                         }, out kickerConsquences);
                     // A null clubAdjustment is skipped when the action runs.
                     effects.clubAdjustment = null;
@@ -107,9 +107,9 @@ namespace GameEvents.GameEventCollection {
 
                 case GameEventType.Training_Event_TrainAndTravelDuel:
                     effects.kickerAdjustment = GE_AdjustmentHelper.CreateKickerAdjustment(kickers,
-                        0, 0, 0, null, new List<(KickerSkills skill, float upgrade)>
+                        0, 0, 0, null, new List<(int skill, float upgrade)>
                         {
-                            (KickerSkills.Field_Duel, 0.1f),
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillFieldPlayerProbabilityHolder.DuelTackle.SkillID, 0.1f),
                         }, out kickerConsquences);
                     effects.clubAdjustment = GE_AdjustmentHelper.CreateClubAdjustment(club,
                         1, 0, 0, 0, 0, 0, 0, out clubConsquences);
@@ -119,9 +119,9 @@ namespace GameEvents.GameEventCollection {
 
                 case GameEventType.Training_Event_TrainAndTravelHeader:
                     effects.kickerAdjustment = GE_AdjustmentHelper.CreateKickerAdjustment(kickers,
-                        0, 0, 1, null, new List<(KickerSkills skill, float upgrade)>
+                        0, 0, 1, null, new List<(int skill, float upgrade)>
                         {
-                            (KickerSkills.Field_Header, 0.1f),
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillFieldPlayerProbabilityHolder.Header.SkillID, 0.1f),
                         }, out kickerConsquences);
                     effects.clubAdjustment = null;
                     consequenceList.AddRange(kickerConsquences);
@@ -129,9 +129,9 @@ namespace GameEvents.GameEventCollection {
 
                 case GameEventType.Training_Event_TrainAndTravelFlanks:
                     effects.kickerAdjustment = GE_AdjustmentHelper.CreateKickerAdjustment(kickers,
-                        0, 0, 0, null, new List<(KickerSkills skill, float upgrade)>
+                        0, 0, 0, null, new List<(int skill, float upgrade)>
                         {
-                            (KickerSkills.Field_Flank, 0.1f),
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillFieldPlayerProbabilityHolder.Flanking.SkillID, 0.1f),
                         }, out kickerConsquences);
                     effects.clubAdjustment = null;
                     consequenceList.AddRange(kickerConsquences);
@@ -148,10 +148,10 @@ namespace GameEvents.GameEventCollection {
                     // Two skills are listed. Each kicker only gains in the skills they have, in
                     // whatever way CreateKickerAdjustment treats them.
                     effects.kickerAdjustment = GE_AdjustmentHelper.CreateKickerAdjustment(kickers,
-                        0, 0, 0, null, new List<(KickerSkills skill, float upgrade)>
+                        0, 0, 0, null, new List<(int skill, float upgrade)>
                         {
-                            (KickerSkills.Field_PenaltyTaker, 0.1f),
-                            (KickerSkills.GK_PenaltyKicker, 0.1f)
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillFieldPlayerProbabilityHolder.PenaltyTaker.SkillID, 0.1f),
+                            (GameDesignData.MatchEngineProbabilityConfigs.KickerSkillsConfig.KickerSkillGoalkeeperProbabilityHolder.PenaltyKiller.SkillID, 0.1f)
                         }, out kickerConsquences);
                     effects.clubAdjustment = null;
                     consequenceList.AddRange(kickerConsquences);
