@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using TMPro;
@@ -462,7 +461,7 @@ public class WeeklySchedule : MonoBehaviour
                 break;
             }
 
-            var GUI = GUIUtilities.SpawnGUI<GameObject>(InboxItemPrefab, true, DayContent).GetComponent<DayMessageWeeklySchedule>();
+            var GUI = GUIUtilities.SpawnGUI(InboxItemPrefab, true, DayContent).GetComponent<DayMessageWeeklySchedule>();
 
             GUI.DayText.SetText(date.GetLocalizedDayName());
 
