@@ -29,7 +29,7 @@ namespace DorlaRen.Math
             return mean + ((float)randStdNormal) * stdDerivation;
         }
 
-        public static float RandomNormallyDistributedNumberClamped(float min, float max)
+        public static float RandomNormallyDistributedNumberClamped(this float min, float max)
         {
             float mid = min + ((max - min) / 2f);
             // Three standard deviations span half the range, so only the rare tails hit the clamp;
