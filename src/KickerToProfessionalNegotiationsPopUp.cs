@@ -226,7 +226,7 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 		// The fill is the share of time left. With a TimeLimit of 60 and Time at 15, the fill is
 		// 0.25. InverseLerp clamps the result to the range 0..1.
 		PatienceBadgeMask.fillAmount =
-			Mathf.InverseLerp(0, (float)NegotiationConfig.TimeLimit, negotiation.Time);
+			Mathf.InverseLerp(0, (float)GameDesignData.Negotiation.NegotiationConfig.TimeLimit, negotiation.Time);
 		
 		// The colour weight is 1 - fill, so full patience shows gradient entry [0] and no patience
 		// shows entry [1]. Each gradient array needs at least two entries.
