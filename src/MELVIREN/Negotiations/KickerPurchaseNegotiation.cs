@@ -1018,11 +1018,11 @@ namespace MELVIREN.Negotiations
 
         public string GetOutroString(bool negotiationIsSuccessul, bool isClubNegotiation)
         {
-            UINegotiationType negotiationType = isClubNegotiation ? UINegotiationType.ClubKickerLease : UINegotiationType.KickerPurchaseLease;
+            UINegotiationType negotiationType = isClubNegotiation ? UINegotiationType.ClubSelling : UINegotiationType.KickerPurchaseLease;
             // XXX is replaced with the player name and YYY with the contractor, else the
             // initiator, else "Undefined".
             return GameDesignData.NewNegotiationConfigs.GetOutroString(negotiationType, negotiationIsSuccessul)
-                .Replace("XXX", negotiationObject.GetFullFormattedName(addAlternateLink:false))
+                .Replace("XXX", negotiationObject.GetFullFormattedName(false))
                 .Replace("YYY", Contractor != null ? Contractor.Name : Initiator != null ? Initiator.Name : "Undefined");
         }
 
