@@ -105,11 +105,11 @@ public class CountryRegionsTools
         foreach (KeyValuePair<int, Country> item in GameManager.Instance.Data.Countries)
         {
             Area countryArea = item.Value.Area;
-            if (countryArea == Area.EUROPE_OZE_GS ||
-                    countryArea == Area.EUROPE_WUENDER ||
-                    countryArea == Area.EUROPE_EINWOHNER ||
-                    countryArea == Area.EUROPE_MOENCHGLADBACH ||
-                    countryArea == Area.EUROPE_WALZ)
+            if (countryArea == Area.CentralEurope ||
+                    countryArea == Area.NorthernEurope ||
+                    countryArea == Area.EasternEurope ||
+                    countryArea == Area.SouthernEurope ||
+                    countryArea == Area.WesternEurope)
             {
                 ids.Add(item.Value.ID);
             }
@@ -127,20 +127,20 @@ public class CountryRegionsTools
         foreach (KeyValuePair<int, Country> item in GameManager.Instance.Data.Countries)
         {
             Area countryArea = item.Value.Area;
-            if (countryArea == Area.KAMERUN_THEO_STOERTH ||
-                countryArea == Area.BRAZIL_BOTAFOGO ||
-                countryArea == Area.ARGENTINIA_INAE ||
-                countryArea == Area.JAPAN_KAMO ||
-                countryArea == Area.PSEUDO_SOUTHAMERICA ||
-                countryArea == Area.AFRICA_COPT_WARRIORS ||
-                countryArea == Area.SOUTH_ASIA_CHANTHABURI ||
-                countryArea == Area.MEXICO_PUMA ||
-                countryArea == Area.USA_EAGLES ||
-                countryArea == Area.VENEZUELA_CAMAGUAN ||
-                countryArea == Area.COLOMBIA_BUCARAMANGA ||
-                countryArea == Area.DOM_REP_SANTO_DOMINGO ||
-                countryArea == Area.GUINEA_BISAU_GO ||
-                countryArea == Area.IRAN_MISAGH_MARAND)
+            if (countryArea == Area.CentralAmerica ||
+                countryArea == Area.NorthAmerica ||
+                countryArea == Area.SouthAmerica ||
+                countryArea == Area.CentralAfrica ||
+                countryArea == Area.NorthAfrica ||
+                countryArea == Area.EastAfrica ||
+                countryArea == Area.SouthAfrica ||
+                countryArea == Area.WestAfrica ||
+                countryArea == Area.Oceania ||
+                countryArea == Area.CentralAsia ||
+                countryArea == Area.EastAsia ||
+                countryArea == Area.SouthEastAsia ||
+                countryArea == Area.SouthAsia ||
+                countryArea == Area.WesternAsia)
             {
                 ids.Add(item.Value.ID);
             }

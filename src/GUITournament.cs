@@ -18,7 +18,7 @@ public class GUITournament : MonoBehaviour, IPopUp
     /// The button listeners are added on every call, so calling Init twice makes one click act
     /// twice.
     /// </summary>
-    public void Init(CalDate calDate, Club club, decimal finances, TournamentManager tournamentManager, GUICalendar calendar)
+    public void Init(CalDate calDate, Club club, decimal finances, TournamentManager tournamentManager, GUICalendar calendar = null)
     {
         _calendar = calendar;
         _calDate = calDate;

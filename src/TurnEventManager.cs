@@ -469,7 +469,7 @@ public class TurnEventManager : MonoBehaviour
     /// </summary>
     public IEnumerator OnTurnStartEvents()
     {
-        GameGUIProcessor gameGUI = SMUtils.Select<GameGUIProcessor>();
+        var gameGUI = SMUtils.Select<GameGUIProcessor>();
         gameGUI.Owner.GUIRef.UpdateDynamicDataText();
         ILeague userLeague = CurrentUserClub.CurrentLeague;
         Dictionary<int, Country> Countries = gameManager.Data.Countries;
@@ -710,7 +710,7 @@ public class TurnEventManager : MonoBehaviour
     }
     private void SetupGameGUIButtonsForNextDayMatchDayStart()
     {
-        GameGUIProcessor gameGUI = SMUtils.Select<GameGUIProcessor>();
+        var gameGUI = SMUtils.Select<GameGUIProcessor>();
         gameGUI.Owner.GUIRef.SetupButtonsForNextDayMatchDayStart();
     }
     private void UpdateUserKickerForm()
@@ -734,7 +734,7 @@ public class TurnEventManager : MonoBehaviour
 
         if (CheckForMatch(nextDay))
         {
-            GameGUIProcessor sm = SMUtils.Select<GameGUIProcessor>();
+            var sm = SMUtils.Select<GameGUIProcessor>();
             sm.Owner.GUIRef.TriggerWeekCycleOfficeButtonOnce = false;
             hasTPToStop = false;
             return;
