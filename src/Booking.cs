@@ -94,9 +94,9 @@ public struct Booking : IDBSaveable
             Value = (decimal)loadedData["Value"];
             Type = (FinanceManager.BookingType)loadedData["Type"];
 
-            // A Value of zero counts as positive. Only a strictly negative value is booked as
-            // negativ.
-            Manner = Value < 0 ? FinanceManager.BookingManner.negativ : FinanceManager.BookingManner.positive;
+            // A Value of zero counts as a gain. Only a strictly negative value is booked as
+            // a cost.
+            Manner = Value < 0 ? FinanceManager.BookingManner.Cost : FinanceManager.BookingManner.Gain;
         }
     }
 }

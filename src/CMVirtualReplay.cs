@@ -170,7 +170,7 @@ public class CMVirtualReplay : MonoBehaviour {
 
         // The current user's club, in either its home or away kit, uses the user colour table.
         // Every other club uses the base colour table.
-        if (shoot == GameManager.Instance.GetClubOfCurrentUser().GetJersey(isHomeJersey: true) ||shoot == GameManager.Instance.GetClubOfCurrentUser().GetJersey(isHomeJersey: false))
+        if (shoot == GameManager.Instance.GetClubOfCurrentUser().GetJersey(home: true) ||shoot == GameManager.Instance.GetClubOfCurrentUser().GetJersey(home: false))
         {
             repBeh.team1_shirt_color = SettingsService.Instance.JerseyUtils.GetUserColorFromID(shoot.JerseyColorID);
             repBeh.team1_shorts_color = SettingsService.Instance.JerseyUtils.GetUserColorFromID(shoot.ShortsColorID);
@@ -183,7 +183,7 @@ public class CMVirtualReplay : MonoBehaviour {
             repBeh.team1_stockings_color = SettingsService.Instance.JerseyUtils.GetBaseColorFromID(shoot.SocksColorID);
         }
 
-        if (def == GameManager.Instance.GetClubOfCurrentUser().GetJersey(isHomeJersey: true) || def == GameManager.Instance.GetClubOfCurrentUser().GetJersey(isHomeJersey: false))
+        if (def == GameManager.Instance.GetClubOfCurrentUser().GetJersey(home: true) || def == GameManager.Instance.GetClubOfCurrentUser().GetJersey(home: false))
         {
             repBeh.team2_shirt_color = SettingsService.Instance.JerseyUtils.GetUserColorFromID(def.JerseyColorID);
             repBeh.team2_shorts_color = SettingsService.Instance.JerseyUtils.GetUserColorFromID(def.ShortsColorID);

@@ -112,6 +112,18 @@ public static class EventDefinitions
         NewYearsEve,
         NewYear,
         EndOfCalendar,
-        SeasonEnd
+        SeasonEnd,
+        MatchEmCupFix,
+        MatchWmCupFix,
+        MatchCupGroupSec,
+        MatchCupFinalsFir,
+        MatchCupFinalsSec,
+        MatchIntercontinentalCup,
+        MatchSupercup,
+        MatchWorldCup,
+        EuropeChampionsLeague,
+        MatchUEFACup,
+        MatchDomesticCup,
+        WorldChampionsLeague
     }
 }

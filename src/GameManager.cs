@@ -220,7 +220,7 @@ public class GameManager : MonoBehaviour
             // The difficulty object and difficultyID must point at the same list entry, because on
             // reload only difficultyID is kept and line 246 maps it back through
             // AvailableDifficulties.list.
-            CurrentUser = new User(1, userClub, AvailableDifficulties.list[2]);
+            CurrentUser = new User(1, userClub, AvailableDifficulties.list[2], CoreSystem.StrengthSystems.thirteen);
             CurrentUser.UserCoach = userCoach;
             CurrentUser.difficultyID = 2;
 

@@ -15,11 +15,11 @@ public struct GamePhase
     public int MaxSecond;
     public float ProbabilityValue;
 
-    public GamePhase(string name, int min, int max, float probability)
+    public GamePhase(string name, int minSecond, int maxSecond, float probabilityValue)
     {
         Name = name;
-        MinSecond = min;
-        MaxSecond = max;
-        ProbabilityValue = probability;
+        MinSecond = minSecond;
+        MaxSecond = maxSecond;
+        ProbabilityValue = probabilityValue;
     }
 }

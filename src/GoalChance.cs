@@ -10,10 +10,10 @@ public class GoalChance
 
     public int TimeOfOccurenceInSeconds;
 
-    public GoalChance(bool isHomeTeam, int timing, bool isGoal = false)
+    public GoalChance(bool isByHomeTeam, int oClock, bool isGoal = false)
     {
-        IsByHomeTeam = isHomeTeam;
+        IsByHomeTeam = isByHomeTeam;
         IsGoal = isGoal;
-        TimeOfOccurenceInSeconds = timing;
+        TimeOfOccurenceInSeconds = oClock;
     }
 }

@@ -30,10 +30,10 @@ public class PrivateAssetEffect : ISaveGame
 
     public void Save(IDbCommand dbcmd, List<string> parameters)
     {
-        DBBase.SetParameterValue(param: parameters[0], assetEffectID);
-        DBBase.SetParameterValue(param: parameters[1], assetEffectName);
-        DBBase.SetParameterValue(param: parameters[2], minRange);
-        DBBase.SetParameterValue(param: parameters[3], maxRange);
+        DBBase.SetParameterValue(parameters[0], assetEffectID);
+        DBBase.SetParameterValue(parameters[1], assetEffectName);
+        DBBase.SetParameterValue(parameters[2], minRange);
+        DBBase.SetParameterValue(parameters[3], maxRange);
 
         dbcmd.ExecuteNonQuery();
     }

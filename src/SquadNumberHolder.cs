@@ -218,7 +218,7 @@ public class SquadNumberHolder
 		int value = minimumNumber;
 		// Goalkeepers try 1 first, then the first free number from 12 upward; other kickers take
 		// the first free number from 2 to 98.
-		if (kicker.Position == Kicker.Positions.GK || kicker.newPosition == Kicker.NewPositions.GK)
+		if (kicker.Position == Kicker.Positions.Goalkeeper || kicker.newPosition == Kicker.NewPositions.GK)
 		{
 			// Always true here since value was just set to minimumNumber.
 			if (value == minimumNumber || value < 13)

@@ -166,7 +166,7 @@ public class TicketDataHolder : ISaveGame
     }
 
     public IReadOnlyList<decimal> GetPricesWithBonusAndDiscountPerSeatType(EventDefinitions.Season matchType,
-        bool withBonus, bool withDiscount)
+        bool withBonus, bool withDiscount = false)
     {
         switch (matchType)
         {
@@ -439,7 +439,7 @@ public class TicketDataHolder : ISaveGame
     /// <summary>
     /// Each list is stored by reference and is later indexed for seat types 0 to 4.
     /// </summary>
-    public void AddToAllMatchCapacities(List<float> todaysMatchCapacities, bool international)
+    public void AddToAllMatchCapacities(List<float> todaysMatchCapacities, bool international = false)
     {
         if (international)
         {

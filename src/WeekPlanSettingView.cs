@@ -119,7 +119,7 @@ public class WeekPlanSettingView : MonoBehaviour
             });
 
             appointment.Key.GetComponent<Button>().interactable = (selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayID).IsCustomizable);
-            appointment.Key.transform.Find("Background").gameObject.SetActive(selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayID).TrainingUnits[slotID]._unitType != TrainingUnit.UnitType.NONE);
+            appointment.Key.transform.Find("Background").gameObject.SetActive(selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayID).TrainingUnits[slotID]._unitType != TrainingIDSystem.TrainingUnits.Free);
 
             // When opened from the short-term plan, days already past in the calendar week are
             // locked; this compares DayOfWeek numbers where Sunday is 0, so Sunday is always
@@ -157,7 +157,7 @@ public class WeekPlanSettingView : MonoBehaviour
                 });
                 
                 weekDay.GetComponent<Button>().interactable = (selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayCounter).IsCustomizable);
-                weekDay.transform.Find("Background").gameObject.SetActive(selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayCounter).TrainingUnits[unitCounter]._unitType != TrainingUnit.UnitType.NONE);
+                weekDay.transform.Find("Background").gameObject.SetActive(selectedTrainingWeek.GetTrainingDay((DayOfWeek)dayCounter).TrainingUnits[unitCounter]._unitType != TrainingIDSystem.TrainingUnits.Free);
                 
                 if (wasTriggeredByShortTerm)
                 {

@@ -56,7 +56,11 @@ namespace UnityEngine.UI
 		public FitMode verticalFit { get; set; }
 	}
 
-	public class AspectRatioFitter : UIBehaviour { }
+	public class AspectRatioFitter : UIBehaviour
+	{
+		/// <summary>Nothing is laid out, so marking the layout for a rebuild does nothing.</summary>
+		protected void SetDirty() { }
+	}
 
 	public class LayoutRebuilder
 	{

@@ -121,6 +121,15 @@ namespace UnityEngine
 			return placeholder ? Placeholders.AddFor<T>(this) : default;
 		}
 
+		/// <summary>The first component of that type here or in the active children; on a placeholder one is added when none is found.</summary>
+		public Component GetComponentInChildren(Type type)
+		{
+			var found = new List<Component>();
+			Collect(ownTransform, false, found, false);
+			Component c = found.Find(type.IsInstanceOfType);
+			return c == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : c;
+		}
+
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
