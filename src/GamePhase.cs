@@ -15,11 +15,11 @@ public struct GamePhase
     public int MaxSecond;
     public float ProbabilityValue;
 
-    public GamePhase(string name, int minSecond, int maxSecond, float probabilityValue)
+    public GamePhase(string name, int min, int max, float probability)
     {
         Name = name;
-        MinSecond = minSecond;
-        MaxSecond = maxSecond;
-        ProbabilityValue = probabilityValue;
+        MinSecond = min;
+        MaxSecond = max;
+        ProbabilityValue = probability;
     }
 }

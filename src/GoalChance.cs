@@ -10,10 +10,10 @@ public class GoalChance
 
     public int TimeOfOccurenceInSeconds;
 
-    public GoalChance(bool isByHomeTeam, int oClock, bool isGoal = false)
+    public GoalChance(bool isHomeTeam, int timing, bool isGoal = false)
     {
-        IsByHomeTeam = isByHomeTeam;
+        IsByHomeTeam = isHomeTeam;
         IsGoal = isGoal;
-        TimeOfOccurenceInSeconds = oClock;
+        TimeOfOccurenceInSeconds = timing;
     }
 }
