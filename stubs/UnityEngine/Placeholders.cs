@@ -16,7 +16,8 @@ namespace UnityEngine
 	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
 	/// component (filled the same way, but for a type already being filled further up: no endless chain); a GameObject a blank prefab (not active in the scene, its copies are); a
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
-	/// exists; Sprite, Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
+	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
+	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
 	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
 	/// transform.Find(name) adds a blank child.
@@ -44,6 +45,7 @@ namespace UnityEngine
 			filling.Add(c.GetType());
 			try
 			{
+				Read(c.GetType(), c);
 				FillFields(c, c.gameObject, 0);
 			}
 			finally
@@ -97,6 +99,21 @@ namespace UnityEngine
 			return blank;
 		}
 
+		/// <summary>Values of a scene object or asset from Assets/Data/&lt;TypeName&gt;.json, where that file exists.</summary>
+		static void Read(Type t, Object target)
+		{
+			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
+			if (!File.Exists(file)) return;
+			try
+			{
+				SerializedFields.Populate(File.ReadAllText(file), target);
+			}
+			catch (Exception e)
+			{
+				Debug.LogError("Assets/Data/" + t.Name + ".json: " + e.Message);
+			}
+		}
+
 		/// <summary>The one instance of a ScriptableObject type, with the values of Assets/Data/&lt;TypeName&gt;.json.</summary>
 		internal static ScriptableObject Asset(Type t)
 		{
@@ -105,18 +122,7 @@ namespace UnityEngine
 			so = (ScriptableObject)Activator.CreateInstance(t, true);
 			so.name = t.Name;
 			assets[t] = so;
-			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
-			if (File.Exists(file))
-			{
-				try
-				{
-					SerializedFields.Populate(File.ReadAllText(file), so);
-				}
-				catch (Exception e)
-				{
-					Debug.LogError("Assets/Data/" + t.Name + ".json: " + e.Message);
-				}
-			}
+			Read(t, so);
 			if (!filling.Contains(t))
 			{
 				filling.Add(t);
@@ -165,7 +171,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names, and
-		/// calls OnAfterDeserialize on what it read, as Unity does.</summary>
+		/// calls OnAfterDeserialize on what it read, as Unity does. A field holding a ScriptableObject reads an
+		/// object as an asset of its own (its "name" and values), for assets that a type has several of.</summary>
 		class FieldResolver : DefaultContractResolver
 		{
 			protected override JsonObjectContract CreateObjectContract(Type objectType)
@@ -180,9 +187,11 @@ namespace UnityEngine
 			{
 				if (!typeof(Object).IsAssignableFrom(type) && !IsDataClass(type)) return base.CreateProperties(type, memberSerialization);
 				var props = new List<JsonProperty>();
+				if (typeof(ScriptableObject).IsAssignableFrom(type))
+					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
 				foreach (FieldInfo f in Fields(type))
 				{
-					if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType)) continue;
 					JsonProperty p = CreateProperty(f, memberSerialization);
 					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
 					p.Readable = p.Writable = true;
