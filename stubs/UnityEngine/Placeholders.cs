@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -26,6 +27,9 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
+		static readonly List<Tuple<Component, string[]>> leftEmpty = new List<Tuple<Component, string[]>>();
+
+		internal static void LeaveEmpty(Component component, string[] fields) => leftEmpty.Add(Tuple.Create(component, fields));
 
 		internal static void FillScene(List<GameObject> built)
 		{
@@ -61,6 +65,7 @@ namespace UnityEngine
 			{
 				object value = f.GetValue(target);
 				Type t = f.FieldType;
+				if (leftEmpty.Any(e => ReferenceEquals(e.Item1, target) && e.Item2.Contains(f.Name))) continue;
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
@@ -166,8 +171,38 @@ namespace UnityEngine
 				ContractResolver = new FieldResolver(),
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
 				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+				Converters = { new PrefabConverter() },
 			};
 			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
+		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		class PrefabConverter : JsonConverter
+		{
+			public override bool CanConvert(Type t) => t == typeof(GameObject);
+
+			public override bool CanWrite => false;
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) =>
+				reader.TokenType == JsonToken.Null ? null : Prefab(JObject.Load(reader), null, serializer);
+
+			static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
+			{
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null };
+				if (parent != null) go.transform.SetParent(parent, false);
+				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
+				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+				{
+					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
+						?? throw new JsonSerializationException("no component class " + c.Name);
+					using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, go.AddComponent(type));
+				}
+				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
+				return go;
+			}
 		}
 
 		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names, and
@@ -191,7 +226,7 @@ namespace UnityEngine
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
 				foreach (FieldInfo f in Fields(type))
 				{
-					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType)) continue;
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
 					JsonProperty p = CreateProperty(f, memberSerialization);
 					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
 					p.Readable = p.Writable = true;
