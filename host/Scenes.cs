@@ -1,7 +1,9 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using GameObjectLibraries;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The builders of the two scenes: they only create the root objects and add the components that the game's code
@@ -31,16 +33,41 @@ public static class Scenes
 		Root("EventSystem", typeof(EventSystem).FullName);
 	}
 
-	/// <summary>Scene 1: the game manager, the state machines with their processors, the game frame and the GUI.</summary>
+	/// <summary>Scene 1: the game manager, the state machines with their processors, the canvases of the game frame and
+	/// the GUI, the formation library; the GUI manager's reference library points at them, as the scene would.</summary>
 	static void BuildGame()
 	{
-		Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
-		Root("CanvasAnimation", "CanvasAnimation");
-		Root("GameManager", "GameManager");
+		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
+		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
+		GameObject manager = Root("GameManager", "GameManager");
+		// The managers that GameManager.InitializeReferences makes at run time are not in the scene.
+		Engine.LeaveEmpty(manager.GetComponent<GameManager>(), "SeasonMgr", "LoadedGameSeasonMgr", "Calendar", "Finances", "StaffMgr",
+			"MatchMgr", "CLEL", "TrainingCampMgr", "TrainingSerialization", "TrainingMgr2", "TurnEventMgr", "TicketMgr", "MerchandiseMgr",
+			"CompetitionMgr", "PalinoTipsManager", "QuestMgr", "NegotiationMgr", "GUIMgr");
 		Root("SMControl", "SMControl");
-		Root("GameFrameCanvas", typeof(Canvas).FullName);
-		Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
+		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
+		Child(frame, "GameGUI", "GameGUI");
+		var refLib = gui.GetComponent<ReferenceLibrary>();
+		refLib.MainCamera = camera.GetComponent<Camera>();
+		refLib.MainCanvas = mainCanvas;
+		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
+		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
+		refLib.GameFrameCanvas = frame;
+		refLib.GameFrameClickBlocker = Child(frame, "GameFrameClickBlocker");
+		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
+		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
+	}
+
+	static GameObject Child(GameObject parent, string name, params string[] components)
+	{
+		GameObject go = Root(name, components);
+		go.transform.SetParent(parent.transform, false);
+		return go;
 	}
 
 	static GameObject Root(string name, params string[] components)
