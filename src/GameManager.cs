@@ -222,6 +222,7 @@ public class GameManager : MonoBehaviour
             // AvailableDifficulties.list.
             CurrentUser = new User(1, userClub, AvailableDifficulties.list[2], CoreSystem.StrengthSystems.thirteen);
             CurrentUser.UserCoach = userCoach;
+            Data.UserCoach = userCoach;
             CurrentUser.difficultyID = 2;
 
             debugLogMsg += "USER DIFFICULTY SET TO: " + CurrentUser.difficulty + Environment.NewLine;
