@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using GameObjectLibraries;
+using StateMachines;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -44,11 +45,21 @@ public static class Scenes
 		Engine.LeaveEmpty(manager.GetComponent<GameManager>(), "SeasonMgr", "LoadedGameSeasonMgr", "Calendar", "Finances", "StaffMgr",
 			"MatchMgr", "CLEL", "TrainingCampMgr", "TrainingSerialization", "TrainingMgr2", "TurnEventMgr", "TicketMgr", "MerchandiseMgr",
 			"CompetitionMgr", "PalinoTipsManager", "QuestMgr", "NegotiationMgr", "GUIMgr");
-		Root("SMControl", "SMControl");
+		GameObject machines = Root("SMControl", "SMControl");
+		var control = machines.GetComponent<SMControl>();
+		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
+		control.MatchDayProc = Child(machines, "MatchDayGUIProcessor", "MatchDayGUIProcessor").GetComponent<MatchDayGUIProcessor>();
+		control.MatchEngineProc = Child(machines, "MatchEngineProcessor", "MatchEngineProcessor").GetComponent<MatchEngineProcessor>();
+		control.TurnProc = Child(machines, "TurnProcessor", "TurnProcessor").GetComponent<TurnProcessor>();
+		control.PreseasonProc = Child(machines, "PreseasonPreparationProcessor", "PreseasonPreparationProcessor").GetComponent<PreseasonPreparationProcessor>();
+		control.GameGuiProc.HomeProc = Child(control.GameGuiProc.gameObject, "HomeGUIProcessor", "StateMachines.HomeGUIProcessor").GetComponent<HomeGUIProcessor>();
+		// The game menu and the home view register their GUIs when the states spawn them.
+		Engine.LeaveEmpty(control.GameGuiProc, "GUIRef");
+		Engine.LeaveEmpty(control.GameGuiProc.HomeProc, "GUIRef");
+		Engine.LeaveEmpty(control.TurnProc, "GameGuiRef");
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
-		Child(frame, "GameGUI", "GameGUI");
 		var refLib = gui.GetComponent<ReferenceLibrary>();
 		refLib.MainCamera = camera.GetComponent<Camera>();
 		refLib.MainCanvas = mainCanvas;

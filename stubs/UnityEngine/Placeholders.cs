@@ -43,13 +43,15 @@ namespace UnityEngine
 			return (T)(object)go.AddComponent(typeof(T));
 		}
 
-		internal static void Fill(Component c)
+		/// <summary>Values from Assets/Data, then those of a prefab given in the data (values), then placeholders.</summary>
+		internal static void Fill(Component c, Action values = null)
 		{
 			if (c is Transform || filling.Contains(c.GetType())) return;
 			filling.Add(c.GetType());
 			try
 			{
 				Read(c.GetType(), c);
+				values?.Invoke();
 				FillFields(c, c.gameObject, 0);
 			}
 			finally
@@ -177,7 +179,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		/// values; a reference given as null stays empty, as one to a scene object in a prefab) and "children" (the same
+		/// again). It is a placeholder, so GetComponent adds what it lacks.</summary>
 		class PrefabConverter : JsonConverter
 		{
 			public override bool CanConvert(Type t) => t == typeof(GameObject);
@@ -198,7 +201,15 @@ namespace UnityEngine
 				{
 					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
 						?? throw new JsonSerializationException("no component class " + c.Name);
-					using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, go.AddComponent(type));
+					Engine.Suspend();
+					Component component;
+					try { component = go.AddComponent(type); }
+					finally { Engine.Resume(); }
+					Placeholders.Fill(component, () =>
+					{
+						using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, component);
+						Placeholders.LeaveEmpty(component, ((JObject)c.Value).Properties().Where(p => p.Value.Type == JTokenType.Null).Select(p => p.Name).ToArray());
+					});
 				}
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				return go;
