@@ -54,15 +54,13 @@ public class CreditSystem
         // The parameter hides the property; this.Amount is the stored debt, the bare name is the
         // sum paid.
         this.Amount -= Amount;
-        // Uses the sum paid, not the remaining debt, to set what can still be borrowed.
-        Possible = Limit + Amount;
+        Possible = Limit - this.Amount;
     }
 
     public void Loan(decimal Amount)
     {
         this.Amount += Amount;
-        // Uses the sum just borrowed, not total debt, to set what can still be borrowed.
-        Possible = Limit - Amount;   
+        Possible = Limit - this.Amount;   
     }
 
     public void CalculateCreditLimit(Club club)

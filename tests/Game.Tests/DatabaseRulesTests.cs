@@ -1,0 +1,51 @@
+using System;
+using Database.Updater;
+using Database.Updater.Implementations;
+using Xunit;
+
+/// <summary>
+/// The database version gate (Database/Updater): which build numbers get an updater, and the
+/// order of the update steps. The start runs the same gate on basic.db
+/// (DBQueriesNewGameData.UpdateBasicDB) as the load menu on save files; the save-file form is used
+/// here because it takes the path as given and leaves DBBase (shared with the other tests) alone.
+/// </summary>
+public class DatabaseRulesTests
+{
+	[Fact]
+	public void VersionGateAnswersNotNeededSuccessOrCannotUpdate()
+	{
+		// Already at the game's last DB build (what the start sees with the shipped basic.db).
+		Assert.Equal(DBUpdater.UpdaterCreateResult.NotNeeded,
+			DBUpdater.TryMakeSaveGameUpdater(127, 127, 127, "x.db", out DBUpdater updater));
+		Assert.Null(updater);
+
+		// A chain of updaters leads from 127 to 131.
+		Assert.Equal(DBUpdater.UpdaterCreateResult.Success,
+			DBUpdater.TryMakeSaveGameUpdater(127, 131, 131, "x.db", out updater));
+		Assert.Equal((127, 131), (updater.FromVersion, updater.ToVersion));
+
+		// No updater starts at 121: the start shows the error and quits.
+		Assert.Equal(DBUpdater.UpdaterCreateResult.CannotUpdate,
+			DBUpdater.TryMakeSaveGameUpdater(121, 127, 127, "x.db", out updater));
+		Assert.Null(updater);
+
+		// From 0 the updaters lead to 123 only, never to 127.
+		Assert.Equal(DBUpdater.UpdaterCreateResult.CannotUpdate,
+			DBUpdater.TryMakeSaveGameUpdater(0, 127, 127, "x.db", out updater));
+		Assert.Null(updater);
+	}
+
+	[Fact]
+	public void UpdatePathRunsTheStepsInVersionOrder()
+	{
+		Assert.True(UpdaterGraph.TryMakeGraph(117, DBUpdater.UpdaterTargetFlags.SaveFile, out UpdaterGraph graph));
+
+		Assert.Equal(new[] { typeof(DBUpdater_117_118), typeof(DBUpdater_118_119), typeof(DBUpdater_119_120) },
+			graph.GetUpdatePath(120).ToArray());
+		Assert.Empty(graph.GetUpdatePath(117));
+		Assert.Null(graph.GetUpdatePath(131));
+
+		Assert.True(UpdaterGraph.TryMakeGraph(128, DBUpdater.UpdaterTargetFlags.SaveFile, out graph));
+		Assert.Equal(new[] { typeof(DBUpdater_127_130), typeof(DBUpdater_130_131) }, graph.GetUpdatePath(131).ToArray());
+	}
+}
