@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
@@ -14,18 +15,25 @@ namespace UnityEngine
 	/// <summary>
 	/// After a scene builder has run, each null serialized field (public or [SerializeField]) of the game's classes
 	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
-	/// component (filled the same way, but for a type already being filled further up: no endless chain); a GameObject a blank prefab (not active in the scene, its copies are); a
+	/// component (filled the same way, but for a type already being filled further up: no endless chain; an AudioSource
+	/// holds a blank clip); a GameObject a blank prefab (not active in the scene, its copies are); a
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
 	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
 	/// transform.Find(name) adds a blank child.
+	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
+	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it;
+	/// a reference to a game component that the object or one of its parents already holds points at that
+	/// component (a prefab's or scene's reference to its own part, such as a cell's to its scroll view).
 	/// </summary>
 	internal static class Placeholders
 	{
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
+		static readonly Dictionary<Module, HashSet<int>> assigned = new Dictionary<Module, HashSet<int>>();
+		static Dictionary<short, OpCode> opCodes;
 
 		internal static void FillScene(List<GameObject> built)
 		{
@@ -66,7 +74,11 @@ namespace UnityEngine
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
 					continue;
 				}
-				if (typeof(Object).IsAssignableFrom(t)) value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner);
+				if (typeof(Object).IsAssignableFrom(t))
+				{
+					if (AssignedByCode(f)) continue;
+					value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
+				}
 				else if (t == typeof(string)) value = "";
 				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
@@ -79,16 +91,21 @@ namespace UnityEngine
 			}
 		}
 
-		static Object Make(Type t, string fieldName, GameObject owner)
+		static Object Make(Type t, string fieldName, GameObject owner, object target)
 		{
 			if (t == typeof(GameObject)) return new GameObject(fieldName) { placeholder = true, asset = true };
 			if (typeof(Component).IsAssignableFrom(t))
 			{
+				if (t.Assembly != typeof(Object).Assembly)
+					for (Transform p = owner?.transform; p != null; p = p.parentTransform)
+						foreach (Component held in p.gameObject.components)
+							if (t.IsInstanceOfType(held) && held != target && !held.destroyed) return held;
 				if (t.IsAbstract) return null;
 				var go = new GameObject(fieldName) { placeholder = true, asset = owner == null };
 				if (owner != null) go.transform.SetParent(owner.transform, false);
 				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
 				Component c = go.AddComponent(t);
+				if (c is AudioSource source) source.clip = new AudioClip { name = fieldName };
 				if (Engine.IsSuspended) Fill(c);
 				return c;
 			}
@@ -97,6 +114,55 @@ namespace UnityEngine
 			var blank = (Object)Activator.CreateInstance(t, true);
 			blank.name = fieldName;
 			return blank;
+		}
+
+		/// <summary>Whether a method of the field's assembly stores into it (stfld), constructors, property setters,
+		/// OnValidate and Reset aside.</summary>
+		static bool AssignedByCode(FieldInfo field)
+		{
+			if (!assigned.TryGetValue(field.Module, out HashSet<int> tokens))
+				assigned[field.Module] = tokens = StoredFields(field.Module);
+			return tokens.Contains(field.MetadataToken);
+		}
+
+		/// <summary>The metadata tokens of the fields of this module that its methods store into.</summary>
+		static HashSet<int> StoredFields(Module module)
+		{
+			opCodes = opCodes ?? typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+			var found = new HashSet<int>();
+			Type[] types;
+			try { types = module.GetTypes(); }
+			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+			foreach (Type type in types)
+				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_")) continue;
+					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+					for (int i = 0; il != null && i < il.Length;)
+					{
+						OpCode op = il[i] == 0xFE ? opCodes[(short)(0xFE00 | il[i + 1])] : opCodes[il[i]];
+						i += op.Size;
+						if (op == OpCodes.Stfld)
+						{
+							try
+							{
+								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								if (f.Module == module) found.Add(f.MetadataToken);
+							}
+							catch (ArgumentException) { }
+						}
+						switch (op.OperandType)
+						{
+							case OperandType.InlineNone: break;
+							case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+							case OperandType.InlineVar: i += 2; break;
+							case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+							case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+							default: i += 4; break;
+						}
+					}
+				}
+			return found;
 		}
 
 		/// <summary>Values of a scene object or asset from Assets/Data/&lt;TypeName&gt;.json, where that file exists.</summary>
