@@ -7,12 +7,15 @@
 //   Engine.Start(Assembly game, int firstScene = 0)  runs the game's [RuntimeInitializeOnLoadMethod] methods
 //       (BeforeSceneLoad ones first), loads firstScene, then runs the AfterSceneLoad ones.
 //   Engine.RunFrames(int n)  runs n frames; each frame advances Time by Engine.FrameSeconds.
+//   Engine.Prefab(string name, params Type[] components)  a prefab that a scene refers to, holding the components
+//       that the game's code expects on it (blank otherwise: a placeholder); the builder puts it into a field.
 //   Engine.RootObjects()  the top objects of the loaded scenes (for printing the tree).
 //   Engine.QuitRequested  true once Application.Quit was called (OnApplicationQuit has run).
 // Loading a scene destroys what is not DontDestroyOnLoad, runs its builder, gives each null serialized reference of
 // what it built a placeholder (see Placeholders), then calls Awake and OnEnable on it; sceneLoaded fires after that.
 // A frame: scene operations, Start (for new behaviours), FixedUpdate, Update, Invoke calls and coroutines, LateUpdate,
-// WaitForEndOfFrame coroutines, then the objects destroyed in the frame go. Messages are found by name on the
+// WaitForEndOfFrame coroutines, then the objects destroyed in the frame go. A frame in which a coroutine waits on
+// WaitUntil/WaitWhile lasts FrameSeconds in real time (another thread may be what it waits for); others run at once. Messages are found by name on the
 // game's classes, private or not, and an exception in one is logged like Unity does, and the frame goes on.
 using System;
 using System.Collections;
@@ -65,6 +68,14 @@ namespace UnityEngine
 			for (int i = 0; i < n && !QuitRequested; i++) Frame();
 		}
 
+		/// <summary>A prefab holding these components, blank otherwise (a placeholder); its fields are filled with the scene's.</summary>
+		public static GameObject Prefab(string name, params Type[] components)
+		{
+			var go = new GameObject(name) { placeholder = true, asset = true };
+			foreach (Type type in components) go.AddComponent(type);
+			return go;
+		}
+
 		/// <summary>The objects at the top of the loaded scenes (DontDestroyOnLoad ones included, prefabs not), in the order they were made.</summary>
 		public static GameObject[] RootObjects() => AllObjects().Where(go => go.transform.parentTransform == null && !go.asset).ToArray();
 
@@ -95,6 +106,10 @@ namespace UnityEngine
 				if (!co.done && co.waitingFor is WaitForEndOfFrame && co.yieldFrame < frameCount + 1) Step(co);
 			inEndOfFrame = false;
 			coroutines.RemoveAll(c => c.done);
+			// A coroutine still waiting on a condition may wait for another thread (a job runner): that frame also
+			// takes its time in real time, as frames do in Unity.
+			if (coroutines.Exists(c => c.waitingFor is WaitUntil || c.waitingFor is WaitWhile))
+				System.Threading.Thread.Sleep((int)(FrameSeconds * 1000));
 			while (toDestroy.Count > 0)
 			{
 				Object o = toDestroy[0];
