@@ -1,7 +1,9 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using GameObjectLibraries;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The builders of the two scenes: they only create the root objects and add the components that the game's code
@@ -19,15 +21,26 @@ public static class Scenes
 		Engine.RegisterScene(1, "Game", BuildGame);
 	}
 
-	/// <summary>Scene 0: settings (kept across scenes), design data, GUI, the start menu, camera and event system.</summary>
+	/// <summary>Scene 0: settings (kept across scenes), design data, GUI with its canvases, the start menu with the
+	/// prefabs of its two views, camera and event system; the GUI manager's reference library points at the canvases.</summary>
 	static void BuildStartMenu()
 	{
-		Root("Settings", "SettingsService", "GameDesignData");
-		Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
+		Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
+		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("VersionDisplayer", "VersionDisplayer");
-		Root("CanvasAnimation", "CanvasAnimation");
-		Root("StartMenuControl", "StartMenuControl", "StartMenuProcessor", "NewGameProcessor");
-		Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker");
+		GameObject startMenu = Root("StartMenuControl", "StartMenuControl", "StartMenuProcessor", "NewGameProcessor");
+		startMenu.GetComponent<StartMenuProcessor>().StartMenuPrefab = Engine.Prefab("StartMenuPrefab", typeof(StartMenuRedesignGUI));
+		startMenu.GetComponent<NewGameProcessor>().NewGamePrefab = Engine.Prefab("NewGamePrefab", typeof(NewGameGUI));
+		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
+		var refLib = gui.GetComponent<ReferenceLibrary>();
+		refLib.MainCamera = camera.GetComponent<Camera>();
+		refLib.MainCanvas = mainCanvas;
+		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
+		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
+		refLib.CarouselCanvas = Root("CarouselCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.BreadCrumbCanvas = Root("BreadCrumbCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		Root("EventSystem", typeof(EventSystem).FullName);
 	}
 
@@ -41,6 +54,13 @@ public static class Scenes
 		Root("GameFrameCanvas", typeof(Canvas).FullName);
 		Root("Main Camera", typeof(Camera).FullName, "CameraControl");
 		Root("EventSystem", typeof(EventSystem).FullName);
+	}
+
+	static GameObject Child(GameObject parent, string name, params string[] components)
+	{
+		GameObject go = Root(name, components);
+		go.transform.SetParent(parent.transform, false);
+		return go;
 	}
 
 	static GameObject Root(string name, params string[] components)
