@@ -341,7 +341,8 @@ INSERT INTO countryRegions VALUES(1, 'CentralAmerica', 120), (2, 'NorthAmerica',
   (16, 'NorthernEurope', 80), (17, 'EasternEurope', 80), (18, 'SouthernEurope', 70), (19, 'WesternEurope', 60);
 
 -- The five playable countries (DBQueriesNewGameData.CountryQuery asks for them by name) with three
--- leagues each, and some countries for nationalities only. Flag: a 1x1 PNG.
+-- leagues each, and some countries for nationalities only: at least 22 in all, since the new-game user
+-- view reads the 22nd name of the nationality list (UserSelection.defaultNationalityIndex). Flag: a 1x1 PNG.
 INSERT INTO countries(ID, FMZockerID, FMZockerContinentID, oldID, Name, iso_2, iso_3, LeagueCount,
   minPlayerStrength, maxPlayerStrength, isPlayable, ScoutAreaID, TVMoney, CountryFlag)
 SELECT column1, column1, column2, column1, column3, column4, column5, column6, column7, column8, column6 > 0,
@@ -359,7 +360,16 @@ FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 3, 40, 90, 15, 1100000000),
   (38, 1, 'Portugal', 'PT', 'PRT', 0, 32, 84, 18, 150000000),
   (47, 1, 'Schweiz', 'CH', 'CHE', 0, 30, 80, 15, 100000000),
   (52, 2, 'Argentinien', 'AR', 'ARG', 0, 32, 86, 3, 100000000),
-  (54, 2, 'Brasilien', 'BR', 'BRA', 0, 32, 88, 3, 100000000));
+  (54, 2, 'Brasilien', 'BR', 'BRA', 0, 32, 88, 3, 100000000),
+  (10, 1, 'Bulgarien', 'BG', 'BGR', 0, 28, 78, 17, 50000000),
+  (16, 1, 'Finnland', 'FI', 'FIN', 0, 28, 78, 16, 50000000),
+  (19, 1, 'Griechenland', 'GR', 'GRC', 0, 30, 80, 18, 80000000),
+  (23, 1, 'Irland', 'IE', 'IRL', 0, 28, 78, 19, 50000000),
+  (29, 1, 'Kroatien', 'HR', 'HRV', 0, 30, 82, 17, 60000000),
+  (36, 1, 'Norwegen', 'NO', 'NOR', 0, 30, 80, 16, 80000000),
+  (37, 1, 'Polen', 'PL', 'POL', 0, 30, 80, 17, 80000000),
+  (44, 1, 'Schweden', 'SE', 'SWE', 0, 30, 80, 16, 80000000),
+  (49, 1, 'Türkei', 'TR', 'TUR', 0, 30, 82, 14, 120000000));
 
 -- League ids and tiers as in Competitions/LeagueConfigDataFactory; sizes as the real leagues.
 CREATE TEMP TABLE t_league(id INTEGER PRIMARY KEY, country INTEGER, tier INTEGER, size INTEGER, name TEXT);
