@@ -51,11 +51,7 @@ public static class Scenes
 	{
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
-		GameObject manager = Root("GameManager", "GameManager");
-		// The managers that GameManager.InitializeReferences makes at run time are not in the scene.
-		Engine.LeaveEmpty(manager.GetComponent<GameManager>(), "SeasonMgr", "LoadedGameSeasonMgr", "Calendar", "Finances", "StaffMgr",
-			"MatchMgr", "CLEL", "TrainingCampMgr", "TrainingSerialization", "TrainingMgr2", "TurnEventMgr", "TicketMgr", "MerchandiseMgr",
-			"CompetitionMgr", "PalinoTipsManager", "QuestMgr", "NegotiationMgr", "GUIMgr");
+		Root("GameManager", "GameManager");
 		GameObject machines = Root("SMControl", "SMControl");
 		var control = machines.GetComponent<SMControl>();
 		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
@@ -64,10 +60,9 @@ public static class Scenes
 		control.TurnProc = Child(machines, "TurnProcessor", "TurnProcessor").GetComponent<TurnProcessor>();
 		control.PreseasonProc = Child(machines, "PreseasonPreparationProcessor", "PreseasonPreparationProcessor").GetComponent<PreseasonPreparationProcessor>();
 		control.GameGuiProc.HomeProc = Child(control.GameGuiProc.gameObject, "HomeGUIProcessor", "StateMachines.HomeGUIProcessor").GetComponent<HomeGUIProcessor>();
-		// The game menu and the home view register their GUIs when the states spawn them.
-		Engine.LeaveEmpty(control.GameGuiProc, "GUIRef");
-		Engine.LeaveEmpty(control.GameGuiProc.HomeProc, "GUIRef");
-		Engine.LeaveEmpty(control.TurnProc, "GameGuiRef");
+		control.GameGuiProc.GameMenuPrefab = Engine.Prefab("GameMenu", typeof(GameGUI));
+		control.GameGuiProc.HomeProc.HomeViewPrefab = Engine.Prefab("HomeView", typeof(HomeGUI));
+		control.GameGuiProc.HomeProc.HomeViewPrefab.GetComponent<HomeGUI>().Ticker = Engine.Prefab("Ticker", typeof(TickerView));
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);

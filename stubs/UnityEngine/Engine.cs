@@ -6,8 +6,6 @@
 //       scene's root objects and components with plain `new GameObject(...)` / AddComponent / field assignments.
 //   Engine.Start(Assembly game, int firstScene = 0)  runs the game's [RuntimeInitializeOnLoadMethod] methods
 //       (BeforeSceneLoad ones first), loads firstScene, then runs the AfterSceneLoad ones.
-//   Engine.LeaveEmpty(Component c, params string[] fields)  fields of a built component that the scene leaves
-//       empty (no placeholder; the code fills them at run time).
 //   Engine.RunFrames(int n)  runs n frames; each frame advances Time by Engine.FrameSeconds.
 //   Engine.Prefab(string name, params Type[] components)  a prefab that a scene refers to, holding the components
 //       that the game's code expects on it (blank otherwise: a placeholder); the builder puts it into a field.
@@ -64,10 +62,6 @@ namespace UnityEngine
 			SceneManager.LoadScene(firstScene);
 			foreach (var p in methods.Where(p => p.Item2.loadType == RuntimeInitializeLoadType.AfterSceneLoad)) Call(p.Item1, null);
 		}
-
-		/// <summary>Serialized fields of a scene's component that the scene leaves empty (the code fills them at run
-		/// time): they get no placeholder. For a scene builder.</summary>
-		public static void LeaveEmpty(Component component, params string[] fields) => Placeholders.LeaveEmpty(component, fields);
 
 		public static void RunFrames(int n)
 		{

@@ -35,9 +35,6 @@ namespace UnityEngine
 		static readonly HashSet<Type> filling = new HashSet<Type>();
 		static readonly Dictionary<Module, HashSet<int>> assigned = new Dictionary<Module, HashSet<int>>();
 		static Dictionary<short, OpCode> opCodes;
-		static readonly List<Tuple<Component, string[]>> leftEmpty = new List<Tuple<Component, string[]>>();
-
-		internal static void LeaveEmpty(Component component, string[] fields) => leftEmpty.Add(Tuple.Create(component, fields));
 
 		internal static void FillScene(List<GameObject> built)
 		{
@@ -75,7 +72,6 @@ namespace UnityEngine
 			{
 				object value = f.GetValue(target);
 				Type t = f.FieldType;
-				if (leftEmpty.Any(e => ReferenceEquals(e.Item1, target) && e.Item2.Contains(f.Name))) continue;
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
@@ -245,8 +241,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values; a reference given as null stays empty, as one to a scene object in a prefab) and "children" (the same
-		/// again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
 		class PrefabConverter : JsonConverter
 		{
 			public override bool CanConvert(Type t) => t == typeof(GameObject);
@@ -274,7 +269,6 @@ namespace UnityEngine
 					Placeholders.Fill(component, () =>
 					{
 						using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, component);
-						Placeholders.LeaveEmpty(component, ((JObject)c.Value).Properties().Where(p => p.Value.Type == JTokenType.Null).Select(p => p.Name).ToArray());
 					});
 				}
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
