@@ -243,8 +243,22 @@ namespace UnityEngine
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
 				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
 				Converters = { new PrefabConverter() },
+				TypeNameHandling = TypeNameHandling.Auto,
+				SerializationBinder = new ClassNames(),
 			};
 			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>An object given with "$type": "ClassName" is of that class of the game's (an asset of a subclass in
+		/// a list of the base class, as Unity's asset knows its class).</summary>
+		class ClassNames : ISerializationBinder
+		{
+			public Type BindToType(string assemblyName, string typeName) =>
+				AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(x => x != null)
+				?? throw new JsonSerializationException("no class " + typeName);
+
+			public void BindToName(Type serializedType, out string assemblyName, out string typeName) =>
+				throw new NotSupportedException();
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
