@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -16,7 +17,7 @@ namespace UnityEngine
 	/// After a scene builder has run, each null serialized field (public or [SerializeField]) of the game's classes
 	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
 	/// component (filled the same way, but for a type already being filled further up: no endless chain; an AudioSource
-	/// holds a blank clip); a GameObject a blank prefab (not active in the scene, its copies are); a
+	/// holds a blank clip, an Image a blank sprite); a GameObject a blank prefab (not active in the scene, its copies are); a
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
@@ -24,7 +25,8 @@ namespace UnityEngine
 	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
 	/// transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
-	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it;
+	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it,
+	/// and so is one that they never read or that the data file gives as null;
 	/// a reference to a game component that the object or one of its parents already holds points at that
 	/// component (a prefab's or scene's reference to its own part, such as a cell's to its scroll view).
 	/// </summary>
@@ -32,7 +34,8 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
-		static readonly Dictionary<Module, HashSet<int>> assigned = new Dictionary<Module, HashSet<int>>();
+		static readonly Dictionary<Type, HashSet<string>> leftEmpty = new Dictionary<Type, HashSet<string>>();
+		static readonly Dictionary<Module, Tuple<HashSet<int>, HashSet<int>>> fieldUse = new Dictionary<Module, Tuple<HashSet<int>, HashSet<int>>>();
 		static Dictionary<short, OpCode> opCodes;
 
 		internal static void FillScene(List<GameObject> built)
@@ -76,7 +79,7 @@ namespace UnityEngine
 				}
 				if (typeof(Object).IsAssignableFrom(t))
 				{
-					if (AssignedByCode(f)) continue;
+					if (!UsedByCode(f) || LeftEmpty(target.GetType()).Contains(f.Name)) continue;
 					value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
@@ -106,6 +109,7 @@ namespace UnityEngine
 				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
 				Component c = go.AddComponent(t);
 				if (c is AudioSource source) source.clip = new AudioClip { name = fieldName };
+				if (c is UI.Image image) image.sprite = new Sprite { name = fieldName };
 				if (Engine.IsSuspended) Fill(c);
 				return c;
 			}
@@ -116,38 +120,39 @@ namespace UnityEngine
 			return blank;
 		}
 
-		/// <summary>Whether a method of the field's assembly stores into it (stfld), constructors, property setters,
-		/// OnValidate and Reset aside.</summary>
-		static bool AssignedByCode(FieldInfo field)
+		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and do not store
+		/// into it (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
+		static bool UsedByCode(FieldInfo field)
 		{
-			if (!assigned.TryGetValue(field.Module, out HashSet<int> tokens))
-				assigned[field.Module] = tokens = StoredFields(field.Module);
-			return tokens.Contains(field.MetadataToken);
+			if (!fieldUse.TryGetValue(field.Module, out Tuple<HashSet<int>, HashSet<int>> use))
+				fieldUse[field.Module] = use = FieldUse(field.Module);
+			return use.Item1.Contains(field.MetadataToken) && !use.Item2.Contains(field.MetadataToken);
 		}
 
-		/// <summary>The metadata tokens of the fields of this module that its methods store into.</summary>
-		static HashSet<int> StoredFields(Module module)
+		/// <summary>The metadata tokens of the fields of this module that its methods read, and those they store into.</summary>
+		static Tuple<HashSet<int>, HashSet<int>> FieldUse(Module module)
 		{
 			opCodes = opCodes ?? typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
-			var found = new HashSet<int>();
+			var read = new HashSet<int>();
+			var stored = new HashSet<int>();
 			Type[] types;
 			try { types = module.GetTypes(); }
 			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 			foreach (Type type in types)
 				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_")) continue;
+					bool skip = m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
 					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 					for (int i = 0; il != null && i < il.Length;)
 					{
 						OpCode op = il[i] == 0xFE ? opCodes[(short)(0xFE00 | il[i + 1])] : opCodes[il[i]];
 						i += op.Size;
-						if (op == OpCodes.Stfld)
+						if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
 						{
 							try
 							{
 								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
-								if (f.Module == module) found.Add(f.MetadataToken);
+								if (f.Module == module) (op == OpCodes.Stfld ? stored : read).Add(f.MetadataToken);
 							}
 							catch (ArgumentException) { }
 						}
@@ -162,7 +167,23 @@ namespace UnityEngine
 						}
 					}
 				}
-			return found;
+			return Tuple.Create(read, stored);
+		}
+
+		/// <summary>The fields that Assets/Data/&lt;TypeName&gt;.json gives as null: the scene leaves them empty.</summary>
+		static HashSet<string> LeftEmpty(Type t)
+		{
+			if (leftEmpty.TryGetValue(t, out HashSet<string> names)) return names;
+			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
+			names = new HashSet<string>();
+			if (File.Exists(file))
+				try
+				{
+					foreach (JProperty p in JObject.Parse(File.ReadAllText(file)).Properties())
+						if (p.Value.Type == JTokenType.Null) names.Add(p.Name);
+				}
+				catch (JsonException) { }
+			return leftEmpty[t] = names;
 		}
 
 		/// <summary>Values of a scene object or asset from Assets/Data/&lt;TypeName&gt;.json, where that file exists.</summary>
@@ -172,7 +193,7 @@ namespace UnityEngine
 			if (!File.Exists(file)) return;
 			try
 			{
-				SerializedFields.Populate(File.ReadAllText(file), target);
+				SerializedFields.Populate(File.ReadAllText(file), target, (target as Component)?.gameObject);
 			}
 			catch (Exception e)
 			{
@@ -225,7 +246,7 @@ namespace UnityEngine
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
-		internal static void Populate(string json, object target)
+		internal static void Populate(string json, object target, GameObject owner = null)
 		{
 			var settings = new JsonSerializerSettings
 			{
@@ -233,7 +254,41 @@ namespace UnityEngine
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
 				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
 			};
+			if (owner != null) settings.Converters.Add(new ChildConverter(owner));
 			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>A GameObject, or a component in a list or array, given by name in a scene object's data is the
+		/// object's child of that name (holding that component): the prefab's own part, found, else made blank.</summary>
+		class ChildConverter : JsonConverter
+		{
+			readonly GameObject owner;
+
+			internal ChildConverter(GameObject owner) { this.owner = owner; }
+
+			public override bool CanConvert(Type t) => typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject);
+
+			public override bool CanWrite => false;
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
+			{
+				if (reader.TokenType != JsonToken.String) return null;
+				var name = (string)reader.Value;
+				Transform child = owner.transform.children.Find(c => c.name == name);
+				if (child == null)
+				{
+					child = new GameObject(name) { placeholder = true }.transform;
+					child.SetParent(owner.transform, false);
+				}
+				if (t == typeof(GameObject)) return child.gameObject;
+				Component c = child.gameObject.GetComponent(t);
+				if (c != null) return c;
+				c = child.gameObject.AddComponent(t);
+				if (Engine.IsSuspended) Placeholders.Fill(c);
+				return c;
+			}
 		}
 
 		/// <summary>Reads the fields Unity would serialize (private [SerializeField] ones too), by their names, and
@@ -257,7 +312,7 @@ namespace UnityEngine
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
 				foreach (FieldInfo f in Fields(type))
 				{
-					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType)) continue;
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
 					JsonProperty p = CreateProperty(f, memberSerialization);
 					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
 					p.Readable = p.Writable = true;
