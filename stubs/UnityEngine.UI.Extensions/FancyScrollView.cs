@@ -1,8 +1,11 @@
 // Stand-in for Unity UI Extensions' UnityEngine.UI.Extensions.FancyScrollView<TData, TContext>, the base of the
 // FancyScrollView<TData> that src holds. It keeps cellData and shows the items around the scroll position in cells
-// copied from cellBase: one cell per place, the middle place first, each cell told its item (UpdateContent) and its
-// place in the view from 0 to 1 (UpdatePosition). With loop, the items repeat. The cell type is src's
-// FancyScrollViewCell<TData, TContext>, which this assembly cannot name, so its methods are found by name.
+// copied from cellBase: one cell per place, each cell told its item (UpdateContent) and its place in the view from
+// 0 to 1 (UpdatePosition), the middle place last (a cell's pose, which marks the centred one, is blank here, so the
+// last one told wins). With loop, the items repeat. The cell type is src's FancyScrollViewCell<TData, TContext>,
+// which this assembly cannot name, so its methods are found by name. Without a cellBase (a placeholder scroll view)
+// the cell prefab is a blank inactive child holding src's one cell class for TData; without a cellContainer the
+// cells go under the scroll view.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -38,9 +41,9 @@ namespace UnityEngine.UI.Extensions
 			int count = cellData.Count;
 			int centre = (int)Math.Round(position);
 			int side = (int)Math.Ceiling(Math.Max(cellOffset, 1f - cellOffset) / cellInterval);
-			for (int place = 0; place < 2 * side + 1; place++)
+			for (int place = 2 * side; place >= 0; place--)
 			{
-				// Places in the order 0, -1, 1, -2, 2 ... from the middle.
+				// Places from the outside in: ... 2, -2, 1, -1, then the middle (0).
 				int index = centre + ((place + 1) / 2) * (place % 2 == 1 ? -1 : 1);
 				float viewPosition = cellOffset + (index - position) * cellInterval;
 				if (loop && count > 0)
@@ -70,9 +73,16 @@ namespace UnityEngine.UI.Extensions
 				cells.Add(null);
 				cellIndexes.Add(-1);
 			}
-			if (cells[place] == null && cellBase != null && CellType != null)
+			if (cells[place] == null && CellType != null && (cellBase != null || CellClass != null))
 			{
-				GameObject copy = Instantiate(cellBase, cellContainer);
+				if (cellBase == null)
+				{
+					cellBase = new GameObject("cellBase") { placeholder = true };
+					cellBase.SetActive(false);
+					cellBase.transform.SetParent(transform, false);
+					cellBase.AddComponent(CellClass);
+				}
+				GameObject copy = Instantiate(cellBase, cellContainer != null ? cellContainer : transform);
 				cells[place] = copy.GetComponent(CellType);
 				if (cells[place] != null)
 					Call(cells[place], "SetContext", (object)null);
@@ -92,6 +102,16 @@ namespace UnityEngine.UI.Extensions
 							return cellType = open.MakeGenericType(typeof(TData), typeof(TContext));
 					}
 				return cellType;
+			}
+		}
+
+		/// <summary>src's one concrete cell class for TData, if there is exactly one.</summary>
+		static Type CellClass
+		{
+			get
+			{
+				Type[] classes = CellType == null ? new Type[0] : Array.FindAll(CellType.Assembly.GetTypes(), t => !t.IsAbstract && CellType.IsAssignableFrom(t));
+				return classes.Length == 1 ? classes[0] : null;
 			}
 		}
 
