@@ -22,8 +22,8 @@ namespace UnityEngine
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
-	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
-	/// transform.Find(name) adds a blank child.
+	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
+	/// class that the game's code adds itself, such as the pool's marker), and transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
 	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it,
 	/// and so is one that they never read or that the data file gives as null;
@@ -35,7 +35,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
 		static readonly Dictionary<Type, HashSet<string>> leftEmpty = new Dictionary<Type, HashSet<string>>();
-		static readonly Dictionary<Module, Tuple<HashSet<int>, HashSet<int>>> fieldUse = new Dictionary<Module, Tuple<HashSet<int>, HashSet<int>>>();
+		static readonly Dictionary<Module, CodeUse> codeUse = new Dictionary<Module, CodeUse>();
 		static Dictionary<short, OpCode> opCodes;
 
 		internal static void FillScene(List<GameObject> built)
@@ -47,6 +47,7 @@ namespace UnityEngine
 		internal static T AddFor<T>(GameObject go)
 		{
 			if (!typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract) return default;
+			if (typeof(T).Assembly != typeof(Object).Assembly && Use(typeof(T).Module).Added.Contains(typeof(T))) return default;
 			return (T)(object)go.AddComponent(typeof(T));
 		}
 
@@ -124,17 +125,23 @@ namespace UnityEngine
 		/// into it (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
 		static bool UsedByCode(FieldInfo field)
 		{
-			if (!fieldUse.TryGetValue(field.Module, out Tuple<HashSet<int>, HashSet<int>> use))
-				fieldUse[field.Module] = use = FieldUse(field.Module);
-			return use.Item1.Contains(field.MetadataToken) && !use.Item2.Contains(field.MetadataToken);
+			CodeUse use = Use(field.Module);
+			return use.Read.Contains(field.MetadataToken) && !use.Stored.Contains(field.MetadataToken);
 		}
 
-		/// <summary>The metadata tokens of the fields of this module that its methods read, and those they store into.</summary>
-		static Tuple<HashSet<int>, HashSet<int>> FieldUse(Module module)
+		/// <summary>What the methods of a module do with fields and components: the fields they read and those they store
+		/// into (tokens), and the component classes they add themselves (AddComponent&lt;T&gt;), which prefabs do not hold.</summary>
+		class CodeUse
 		{
+			internal readonly HashSet<int> Read = new HashSet<int>(), Stored = new HashSet<int>();
+			internal readonly HashSet<Type> Added = new HashSet<Type>();
+		}
+
+		static CodeUse Use(Module module)
+		{
+			if (codeUse.TryGetValue(module, out CodeUse use)) return use;
+			codeUse[module] = use = new CodeUse();
 			opCodes = opCodes ?? typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
-			var read = new HashSet<int>();
-			var stored = new HashSet<int>();
 			Type[] types;
 			try { types = module.GetTypes(); }
 			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
@@ -147,15 +154,21 @@ namespace UnityEngine
 					{
 						OpCode op = il[i] == 0xFE ? opCodes[(short)(0xFE00 | il[i + 1])] : opCodes[il[i]];
 						i += op.Size;
-						if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
+						try
 						{
-							try
+							if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
 							{
 								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
-								if (f.Module == module) (op == OpCodes.Stfld ? stored : read).Add(f.MetadataToken);
+								if (f.Module == module) (op == OpCodes.Stfld ? use.Stored : use.Read).Add(f.MetadataToken);
 							}
-							catch (ArgumentException) { }
+							else if ((op == OpCodes.Call || op == OpCodes.Callvirt) && il[i + 3] == 0x2B)
+							{
+								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject) && !called.GetGenericArguments()[0].IsGenericParameter)
+									use.Added.Add(called.GetGenericArguments()[0]);
+							}
 						}
+						catch (ArgumentException) { }
 						switch (op.OperandType)
 						{
 							case OperandType.InlineNone: break;
@@ -167,7 +180,7 @@ namespace UnityEngine
 						}
 					}
 				}
-			return Tuple.Create(read, stored);
+			return use;
 		}
 
 		/// <summary>The fields that Assets/Data/&lt;TypeName&gt;.json gives as null: the scene leaves them empty.</summary>
@@ -258,8 +271,8 @@ namespace UnityEngine
 			JsonConvert.PopulateObject(json, target, settings);
 		}
 
-		/// <summary>A GameObject, or a component in a list or array, given by name in a scene object's data is the
-		/// object's child of that name (holding that component): the prefab's own part, found, else made blank.</summary>
+		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
+		/// child there (holding that component): the prefab's own part, found, else made blank.</summary>
 		class ChildConverter : JsonConverter
 		{
 			readonly GameObject owner;
@@ -274,13 +287,21 @@ namespace UnityEngine
 
 			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
 			{
-				if (reader.TokenType != JsonToken.String) return null;
-				var name = (string)reader.Value;
-				Transform child = owner.transform.children.Find(c => c.name == name);
-				if (child == null)
+				if (reader.TokenType != JsonToken.String)
 				{
-					child = new GameObject(name) { placeholder = true }.transform;
-					child.SetParent(owner.transform, false);
+					JToken.Load(reader);
+					return existing;
+				}
+				Transform child = owner.transform;
+				foreach (string name in ((string)reader.Value).Split('/'))
+				{
+					Transform next = child.children.Find(c => c.name == name);
+					if (next == null)
+					{
+						next = new GameObject(name) { placeholder = true }.transform;
+						next.SetParent(child, false);
+					}
+					child = next;
 				}
 				if (t == typeof(GameObject)) return child.gameObject;
 				Component c = child.gameObject.GetComponent(t);
@@ -312,7 +333,8 @@ namespace UnityEngine
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
 				foreach (FieldInfo f in Fields(type))
 				{
-					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
+						&& !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
 					JsonProperty p = CreateProperty(f, memberSerialization);
 					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
 					p.Readable = p.Writable = true;
