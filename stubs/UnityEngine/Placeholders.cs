@@ -34,9 +34,12 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
-		static readonly Dictionary<Type, HashSet<string>> leftEmpty = new Dictionary<Type, HashSet<string>>();
+		static readonly Dictionary<Type, HashSet<string>> nullInData = new Dictionary<Type, HashSet<string>>();
 		static readonly Dictionary<Module, CodeUse> codeUse = new Dictionary<Module, CodeUse>();
 		static Dictionary<short, OpCode> opCodes;
+		static readonly List<Tuple<Component, string[]>> leftEmpty = new List<Tuple<Component, string[]>>();
+
+		internal static void LeaveEmpty(Component component, string[] fields) => leftEmpty.Add(Tuple.Create(component, fields));
 
 		internal static void FillScene(List<GameObject> built)
 		{
@@ -73,6 +76,7 @@ namespace UnityEngine
 			{
 				object value = f.GetValue(target);
 				Type t = f.FieldType;
+				if (leftEmpty.Any(e => ReferenceEquals(e.Item1, target) && e.Item2.Contains(f.Name))) continue;
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
@@ -80,7 +84,7 @@ namespace UnityEngine
 				}
 				if (typeof(Object).IsAssignableFrom(t))
 				{
-					if (!UsedByCode(f) || LeftEmpty(target.GetType()).Contains(f.Name)) continue;
+					if (!UsedByCode(f) || NullInData(target.GetType()).Contains(f.Name)) continue;
 					value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
@@ -184,9 +188,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>The fields that Assets/Data/&lt;TypeName&gt;.json gives as null: the scene leaves them empty.</summary>
-		static HashSet<string> LeftEmpty(Type t)
+		static HashSet<string> NullInData(Type t)
 		{
-			if (leftEmpty.TryGetValue(t, out HashSet<string> names)) return names;
+			if (nullInData.TryGetValue(t, out HashSet<string> names)) return names;
 			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
 			names = new HashSet<string>();
 			if (File.Exists(file))
@@ -196,7 +200,7 @@ namespace UnityEngine
 						if (p.Value.Type == JTokenType.Null) names.Add(p.Name);
 				}
 				catch (JsonException) { }
-			return leftEmpty[t] = names;
+			return nullInData[t] = names;
 		}
 
 		/// <summary>Values of a scene object or asset from Assets/Data/&lt;TypeName&gt;.json, where that file exists.</summary>
@@ -266,13 +270,44 @@ namespace UnityEngine
 				ContractResolver = new FieldResolver(),
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
 				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+				Converters = { new PrefabConverter() },
 			};
-			if (owner != null) settings.Converters.Add(new ChildConverter(owner));
+			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
 			JsonConvert.PopulateObject(json, target, settings);
 		}
 
+		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
+		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		class PrefabConverter : JsonConverter
+		{
+			public override bool CanConvert(Type t) => t == typeof(GameObject);
+
+			public override bool CanWrite => false;
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) =>
+				reader.TokenType == JsonToken.Null ? null : Prefab(JObject.Load(reader), null, serializer);
+
+			internal static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
+			{
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null };
+				if (parent != null) go.transform.SetParent(parent, false);
+				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
+				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+				{
+					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
+						?? throw new JsonSerializationException("no component class " + c.Name);
+					using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, go.AddComponent(type));
+				}
+				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
+				return go;
+			}
+		}
+
 		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
-		/// child there (holding that component): the prefab's own part, found, else made blank.</summary>
+		/// child there (holding that component): the prefab's own part, found, else made blank. A GameObject given as
+		/// an object is a prefab (PrefabConverter).</summary>
 		class ChildConverter : JsonConverter
 		{
 			readonly GameObject owner;
@@ -289,8 +324,9 @@ namespace UnityEngine
 			{
 				if (reader.TokenType != JsonToken.String)
 				{
-					JToken.Load(reader);
-					return existing;
+					JToken token = JToken.Load(reader);
+					if (token.Type == JTokenType.Null) return null;
+					return t == typeof(GameObject) && token is JObject o ? PrefabConverter.Prefab(o, null, serializer) : existing;
 				}
 				Transform child = owner.transform;
 				foreach (string name in ((string)reader.Value).Split('/'))
