@@ -22,7 +22,8 @@ public static class Scenes
 	}
 
 	/// <summary>Scene 0: settings (kept across scenes), design data, GUI with its canvases, the start menu with the
-	/// prefabs of its two views, camera and event system; the GUI manager's reference library points at the canvases.</summary>
+	/// prefabs of its two views, the formation library (a new user's settings read it), camera and event system; the
+	/// GUI manager's reference library points at them.</summary>
 	static void BuildStartMenu()
 	{
 		Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
@@ -41,6 +42,8 @@ public static class Scenes
 		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
 		refLib.CarouselCanvas = Root("CarouselCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.BreadCrumbCanvas = Root("BreadCrumbCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
+		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
 	}
 

@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<Tuple<Component, Component>> pairs)
 		{
-			var go = new GameObject(src.name) { placeholder = src.placeholder, layer = src.layer };
+			var go = new GameObject(src.name) { placeholder = src.placeholder, complete = src.complete, layer = src.layer };
 			go.activeSelfValue = src.activeSelfValue;
 			map[src] = go;
 			map[src.transform] = go.transform;

@@ -17,6 +17,9 @@ namespace UnityEngine
 		internal bool asset;
 		/// <summary>A placeholder (or a copy of one): GetComponent and transform.Find add what is asked for.</summary>
 		internal bool placeholder;
+		/// <summary>A prefab from the data whose game classes are all listed (or a copy of one): a placeholder that adds no
+		/// other game class on GetComponent.</summary>
+		internal bool complete;
 		internal bool dontDestroy;
 		internal int sceneIndex;
 		readonly Transform ownTransform;
@@ -127,7 +130,8 @@ namespace UnityEngine
 			var found = new List<Component>();
 			Collect(ownTransform, false, found, false);
 			Component c = found.Find(type.IsInstanceOfType);
-			return c == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : c;
+			return c == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract
+				&& !(complete && type.Assembly != typeof(Object).Assembly) ? AddComponent(type) : c;
 		}
 
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);

@@ -23,7 +23,8 @@ namespace UnityEngine
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
 	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
-	/// class that the game's code adds itself, such as the pool's marker), and transform.Find(name) adds a blank child.
+	/// class that the game's code adds itself, such as the pool's marker, and on a "complete" data prefab any game class
+	/// it does not list), and transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
 	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it,
 	/// and so is one that they never read or that the data file gives as null;
@@ -50,7 +51,7 @@ namespace UnityEngine
 		internal static T AddFor<T>(GameObject go)
 		{
 			if (!typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract) return default;
-			if (typeof(T).Assembly != typeof(Object).Assembly && Use(typeof(T).Module).Added.Contains(typeof(T))) return default;
+			if (typeof(T).Assembly != typeof(Object).Assembly && (go.complete || Use(typeof(T).Module).Added.Contains(typeof(T)))) return default;
 			return (T)(object)go.AddComponent(typeof(T));
 		}
 
@@ -277,7 +278,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks; with
+		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
 		class PrefabConverter : JsonConverter
 		{
 			public override bool CanConvert(Type t) => t == typeof(GameObject);
@@ -291,7 +293,7 @@ namespace UnityEngine
 
 			internal static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
 			{
-				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null };
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
 				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
