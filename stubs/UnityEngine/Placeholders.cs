@@ -25,8 +25,9 @@ namespace UnityEngine
 	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
 	/// class that the game's code adds itself, such as the pool's marker, and on a "complete" data prefab any game class
 	/// it does not list), and transform.Find(name) adds a blank child.
-	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
-	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it,
+	/// Two readings of what the scene holds: a reference to a scene object that the game's own methods assign (not
+	/// counting constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code
+	/// fills it,
 	/// and so is one that they never read or that the data file gives as null;
 	/// a reference to a game component that the object or one of its parents already holds points at that
 	/// component (a prefab's or scene's reference to its own part, such as a cell's to its scroll view).
@@ -126,12 +127,14 @@ namespace UnityEngine
 			return blank;
 		}
 
-		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and do not store
-		/// into it (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
+		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and, but for an
+		/// asset (a ScriptableObject, set in the inspector even where some code sets it too), do not store into it
+		/// (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
 		static bool UsedByCode(FieldInfo field)
 		{
 			CodeUse use = Use(field.Module);
-			return use.Read.Contains(field.MetadataToken) && !use.Stored.Contains(field.MetadataToken);
+			return use.Read.Contains(field.MetadataToken)
+				&& (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) || !use.Stored.Contains(field.MetadataToken));
 		}
 
 		/// <summary>What the methods of a module do with fields and components: the fields they read and those they store
