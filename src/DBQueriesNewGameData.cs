@@ -873,7 +873,7 @@ public class DBQueriesNewGameData
             DBBase.PrepareParameter("@firstname", (c.FirstName == null ? "" : c.FirstName));
             DBBase.PrepareParameter("@lastname", (c.LastName == null ? "" : c.LastName));
             DBBase.PrepareParameter("@birthday", (c.BirthDate == null ? 0 : c.BirthDate.GetTimeStamp()));
-            DBBase.PrepareParameter("@countryId", c.NativeCountry);
+            DBBase.PrepareParameter("@countryid", c.NativeCountry);
             DBBase.PrepareParameter("@iconid", c.iconID);
             DBBase.PrepareParameter("@favouriteCountryId", c.favouriteCountryID);
             DBBase.PrepareParameter("@favouriteClubId", c.favouriteClubID);
@@ -903,7 +903,7 @@ public class DBQueriesNewGameData
             DBBase.PrepareParameter("@firstname", (c.FirstName == null ? "" : c.FirstName));
             DBBase.PrepareParameter("@lastname", (c.LastName == null ? "" : c.LastName));
             DBBase.PrepareParameter("@birthday", (c.BirthDate == null ? 0 : c.BirthDate.GetTimeStamp()));
-            DBBase.PrepareParameter("@countryId", c.NativeCountry);
+            DBBase.PrepareParameter("@countryid", c.NativeCountry);
             DBBase.PrepareParameter("@iconid", c.iconID);
             DBBase.PrepareParameter("@favouriteCountryId", c.favouriteCountryID);
             DBBase.PrepareParameter("@favouriteClubId", c.favouriteClubID);
