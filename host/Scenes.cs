@@ -22,8 +22,8 @@ public static class Scenes
 	}
 
 	/// <summary>Scene 0: settings (kept across scenes), design data, GUI with its canvases, the start menu with the
-	/// prefabs of its two views, the formation library (a new user's settings read it), camera and event system; the
-	/// GUI manager's reference library points at them.</summary>
+	/// prefabs of its two views, the formation library (a new user's settings read it), camera (with the wide-screen
+	/// background that the settings list) and event system; the GUI manager's reference library points at them.</summary>
 	static void BuildStartMenu()
 	{
 		Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
@@ -34,6 +34,7 @@ public static class Scenes
 		startMenu.GetComponent<StartMenuProcessor>().StartMenuPrefab = Engine.Prefab("StartMenuPrefab", typeof(StartMenuRedesignGUI));
 		startMenu.GetComponent<NewGameProcessor>().NewGamePrefab = Engine.Prefab("NewGamePrefab", typeof(NewGameGUI));
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Child(camera, "WideScreenBG", "WideScreenBG");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		var refLib = gui.GetComponent<ReferenceLibrary>();
 		refLib.MainCamera = camera.GetComponent<Camera>();
