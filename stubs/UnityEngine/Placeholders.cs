@@ -27,10 +27,9 @@ namespace UnityEngine
 	/// it does not list), and transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference to a scene object that the game's own methods assign (not
 	/// counting constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code
-	/// fills it,
-	/// and so is one that they never read or that the data file gives as null;
-	/// a reference to a game component that the object or one of its parents already holds points at that
-	/// component (a prefab's or scene's reference to its own part, such as a cell's to its scroll view).
+	/// fills it, and so is one that they never read or that the data file gives as null; but a reference to a game
+	/// component that the object or one of its parents already holds points at that component (a prefab's or
+	/// scene's reference to its own part, such as a cell's to its scroll view).
 	/// </summary>
 	internal static class Placeholders
 	{
@@ -86,8 +85,10 @@ namespace UnityEngine
 				}
 				if (typeof(Object).IsAssignableFrom(t))
 				{
-					if (!UsedByCode(f) || NullInData(target.GetType()).Contains(f.Name)) continue;
-					value = Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
+					if (NullInData(target.GetType()).Contains(f.Name)) continue;
+					value = Held(t, owner, target);
+					if (value == null && !UsedByCode(f)) continue;
+					value = value ?? Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
 				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
@@ -106,10 +107,6 @@ namespace UnityEngine
 			if (t == typeof(GameObject)) return new GameObject(fieldName) { placeholder = true, asset = true };
 			if (typeof(Component).IsAssignableFrom(t))
 			{
-				if (t.Assembly != typeof(Object).Assembly)
-					for (Transform p = owner?.transform; p != null; p = p.parentTransform)
-						foreach (Component held in p.gameObject.components)
-							if (t.IsInstanceOfType(held) && held != target && !held.destroyed) return held;
 				if (t.IsAbstract) return null;
 				var go = new GameObject(fieldName) { placeholder = true, asset = owner == null };
 				if (owner != null) go.transform.SetParent(owner.transform, false);
@@ -125,6 +122,16 @@ namespace UnityEngine
 			var blank = (Object)Activator.CreateInstance(t, true);
 			blank.name = fieldName;
 			return blank;
+		}
+
+		/// <summary>The game component of that type that the object or one of its parents holds (not the target itself).</summary>
+		static Component Held(Type t, GameObject owner, object target)
+		{
+			if (!typeof(Component).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly) return null;
+			for (Transform p = owner?.transform; p != null; p = p.parentTransform)
+				foreach (Component held in p.gameObject.components)
+					if (t.IsInstanceOfType(held) && held != target && !held.destroyed) return held;
+			return null;
 		}
 
 		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and, but for an
