@@ -17,23 +17,26 @@ namespace UnityEngine
 	/// After a scene builder has run, each null serialized field (public or [SerializeField]) of the game's classes
 	/// in what it built gets a placeholder: a component type a child GameObject named after the field holding that
 	/// component (filled the same way, but for a type already being filled further up: no endless chain; an AudioSource
-	/// holds a blank clip); a GameObject a blank prefab (not active in the scene, its copies are); a
+	/// holds a blank clip, an Image a blank sprite); a GameObject a blank prefab (not active in the scene, its copies are); a
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
 	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
-	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T, and
-	/// transform.Find(name) adds a blank child.
-	/// Two readings of what the scene holds: a reference that the game's own methods assign (not counting
-	/// constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code fills it,
-	/// unless it is a reference to a game component that the object or one of its parents already holds: that
-	/// points at the component (a prefab's or scene's reference to its own part, such as a cell's to its scroll view).
+	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
+	/// class that the game's code adds itself, such as the pool's marker, and on a "complete" data prefab any game class
+	/// it does not list), and transform.Find(name) adds a blank child.
+	/// Two readings of what the scene holds: a reference to a scene object that the game's own methods assign (not
+	/// counting constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code
+	/// fills it, and so is one that they never read or that the data file gives as null; but a reference to a game
+	/// component that the object or one of its parents already holds points at that component (a prefab's or
+	/// scene's reference to its own part, such as a cell's to its scroll view).
 	/// </summary>
 	internal static class Placeholders
 	{
 		static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
 		static readonly HashSet<Type> filling = new HashSet<Type>();
-		static readonly Dictionary<Module, HashSet<int>> assigned = new Dictionary<Module, HashSet<int>>();
+		static readonly Dictionary<Type, HashSet<string>> nullInData = new Dictionary<Type, HashSet<string>>();
+		static readonly Dictionary<Module, CodeUse> codeUse = new Dictionary<Module, CodeUse>();
 		static Dictionary<short, OpCode> opCodes;
 
 		internal static void FillScene(List<GameObject> built)
@@ -45,6 +48,7 @@ namespace UnityEngine
 		internal static T AddFor<T>(GameObject go)
 		{
 			if (!typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract) return default;
+			if (typeof(T).Assembly != typeof(Object).Assembly && (go.complete || Use(typeof(T).Module).Added.Contains(typeof(T)))) return default;
 			return (T)(object)go.AddComponent(typeof(T));
 		}
 
@@ -79,8 +83,9 @@ namespace UnityEngine
 				}
 				if (typeof(Object).IsAssignableFrom(t))
 				{
+					if (NullInData(target.GetType()).Contains(f.Name)) continue;
 					value = Held(t, owner, target);
-					if (value == null && AssignedByCode(f)) continue;
+					if (value == null && !UsedByCode(f)) continue;
 					value = value ?? Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
@@ -106,6 +111,7 @@ namespace UnityEngine
 				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
 				Component c = go.AddComponent(t);
 				if (c is AudioSource source) source.clip = new AudioClip { name = fieldName };
+				if (c is UI.Image image) image.sprite = new Sprite { name = fieldName };
 				if (Engine.IsSuspended) Fill(c);
 				return c;
 			}
@@ -126,41 +132,56 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Whether a method of the field's assembly stores into it (stfld), constructors, property setters,
-		/// OnValidate and Reset aside.</summary>
-		static bool AssignedByCode(FieldInfo field)
+		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and, but for an
+		/// asset (a ScriptableObject, set in the inspector even where some code sets it too), do not store into it
+		/// (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
+		static bool UsedByCode(FieldInfo field)
 		{
-			if (!assigned.TryGetValue(field.Module, out HashSet<int> tokens))
-				assigned[field.Module] = tokens = StoredFields(field.Module);
-			return tokens.Contains(field.MetadataToken);
+			CodeUse use = Use(field.Module);
+			return use.Read.Contains(field.MetadataToken)
+				&& (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) || !use.Stored.Contains(field.MetadataToken));
 		}
 
-		/// <summary>The metadata tokens of the fields of this module that its methods store into.</summary>
-		static HashSet<int> StoredFields(Module module)
+		/// <summary>What the methods of a module do with fields and components: the fields they read and those they store
+		/// into (tokens), and the component classes they add themselves (AddComponent&lt;T&gt;), which prefabs do not hold.</summary>
+		class CodeUse
 		{
+			internal readonly HashSet<int> Read = new HashSet<int>(), Stored = new HashSet<int>();
+			internal readonly HashSet<Type> Added = new HashSet<Type>();
+		}
+
+		static CodeUse Use(Module module)
+		{
+			if (codeUse.TryGetValue(module, out CodeUse use)) return use;
+			codeUse[module] = use = new CodeUse();
 			opCodes = opCodes ?? typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
-			var found = new HashSet<int>();
 			Type[] types;
 			try { types = module.GetTypes(); }
 			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 			foreach (Type type in types)
 				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_")) continue;
+					bool skip = m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
 					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 					for (int i = 0; il != null && i < il.Length;)
 					{
 						OpCode op = il[i] == 0xFE ? opCodes[(short)(0xFE00 | il[i + 1])] : opCodes[il[i]];
 						i += op.Size;
-						if (op == OpCodes.Stfld)
+						try
 						{
-							try
+							if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
 							{
 								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
-								if (f.Module == module) found.Add(f.MetadataToken);
+								if (f.Module == module) (op == OpCodes.Stfld ? use.Stored : use.Read).Add(f.MetadataToken);
 							}
-							catch (ArgumentException) { }
+							else if ((op == OpCodes.Call || op == OpCodes.Callvirt) && il[i + 3] == 0x2B)
+							{
+								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject) && !called.GetGenericArguments()[0].IsGenericParameter)
+									use.Added.Add(called.GetGenericArguments()[0]);
+							}
 						}
+						catch (ArgumentException) { }
 						switch (op.OperandType)
 						{
 							case OperandType.InlineNone: break;
@@ -172,7 +193,23 @@ namespace UnityEngine
 						}
 					}
 				}
-			return found;
+			return use;
+		}
+
+		/// <summary>The fields that Assets/Data/&lt;TypeName&gt;.json gives as null: the scene leaves them empty.</summary>
+		static HashSet<string> NullInData(Type t)
+		{
+			if (nullInData.TryGetValue(t, out HashSet<string> names)) return names;
+			string file = Path.Combine(Application.dataPath, "Data", t.Name + ".json");
+			names = new HashSet<string>();
+			if (File.Exists(file))
+				try
+				{
+					foreach (JProperty p in JObject.Parse(File.ReadAllText(file)).Properties())
+						if (p.Value.Type == JTokenType.Null) names.Add(p.Name);
+				}
+				catch (JsonException) { }
+			return nullInData[t] = names;
 		}
 
 		/// <summary>Values of a scene object or asset from Assets/Data/&lt;TypeName&gt;.json, where that file exists.</summary>
@@ -182,7 +219,7 @@ namespace UnityEngine
 			if (!File.Exists(file)) return;
 			try
 			{
-				SerializedFields.Populate(File.ReadAllText(file), target);
+				SerializedFields.Populate(File.ReadAllText(file), target, (target as Component)?.gameObject);
 			}
 			catch (Exception e)
 			{
@@ -235,7 +272,7 @@ namespace UnityEngine
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
-		internal static void Populate(string json, object target)
+		internal static void Populate(string json, object target, GameObject owner = null)
 		{
 			var settings = new JsonSerializerSettings
 			{
@@ -246,6 +283,7 @@ namespace UnityEngine
 				TypeNameHandling = TypeNameHandling.Auto,
 				SerializationBinder = new ClassNames(),
 			};
+			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
 			JsonConvert.PopulateObject(json, target, settings);
 		}
 
@@ -262,7 +300,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks.</summary>
+		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks; with
+		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
 		class PrefabConverter : JsonConverter
 		{
 			public override bool CanConvert(Type t) => t == typeof(GameObject);
@@ -274,9 +313,9 @@ namespace UnityEngine
 			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) =>
 				reader.TokenType == JsonToken.Null ? null : Prefab(JObject.Load(reader), null, serializer);
 
-			static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
+			internal static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
 			{
-				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null };
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
 				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
@@ -294,6 +333,49 @@ namespace UnityEngine
 				}
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				return go;
+			}
+		}
+
+		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
+		/// child there (holding that component): the prefab's own part, found, else made blank. A GameObject given as
+		/// an object is a prefab (PrefabConverter).</summary>
+		class ChildConverter : JsonConverter
+		{
+			readonly GameObject owner;
+
+			internal ChildConverter(GameObject owner) { this.owner = owner; }
+
+			public override bool CanConvert(Type t) => typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject);
+
+			public override bool CanWrite => false;
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
+			{
+				if (reader.TokenType != JsonToken.String)
+				{
+					JToken token = JToken.Load(reader);
+					if (token.Type == JTokenType.Null) return null;
+					return t == typeof(GameObject) && token is JObject o ? PrefabConverter.Prefab(o, null, serializer) : existing;
+				}
+				Transform child = owner.transform;
+				foreach (string name in ((string)reader.Value).Split('/'))
+				{
+					Transform next = child.children.Find(c => c.name == name);
+					if (next == null)
+					{
+						next = new GameObject(name) { placeholder = true }.transform;
+						next.SetParent(child, false);
+					}
+					child = next;
+				}
+				if (t == typeof(GameObject)) return child.gameObject;
+				Component c = child.gameObject.GetComponent(t);
+				if (c != null) return c;
+				c = child.gameObject.AddComponent(t);
+				if (Engine.IsSuspended) Placeholders.Fill(c);
+				return c;
 			}
 		}
 
@@ -318,7 +400,8 @@ namespace UnityEngine
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
 				foreach (FieldInfo f in Fields(type))
 				{
-					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
+						&& !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
 					JsonProperty p = CreateProperty(f, memberSerialization);
 					p.PropertyName = f.Name.Replace("<", "").Replace(">k__BackingField", "");
 					p.Readable = p.Writable = true;
