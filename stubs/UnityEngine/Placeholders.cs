@@ -38,9 +38,6 @@ namespace UnityEngine
 		static readonly Dictionary<Type, HashSet<string>> nullInData = new Dictionary<Type, HashSet<string>>();
 		static readonly Dictionary<Module, CodeUse> codeUse = new Dictionary<Module, CodeUse>();
 		static Dictionary<short, OpCode> opCodes;
-		static readonly List<Tuple<Component, string[]>> leftEmpty = new List<Tuple<Component, string[]>>();
-
-		internal static void LeaveEmpty(Component component, string[] fields) => leftEmpty.Add(Tuple.Create(component, fields));
 
 		internal static void FillScene(List<GameObject> built)
 		{
@@ -55,13 +52,15 @@ namespace UnityEngine
 			return (T)(object)go.AddComponent(typeof(T));
 		}
 
-		internal static void Fill(Component c)
+		/// <summary>Values from Assets/Data, then those of a prefab given in the data (values), then placeholders.</summary>
+		internal static void Fill(Component c, Action values = null)
 		{
 			if (c is Transform || filling.Contains(c.GetType())) return;
 			filling.Add(c.GetType());
 			try
 			{
 				Read(c.GetType(), c);
+				values?.Invoke();
 				FillFields(c, c.gameObject, 0);
 			}
 			finally
@@ -77,7 +76,6 @@ namespace UnityEngine
 			{
 				object value = f.GetValue(target);
 				Type t = f.FieldType;
-				if (leftEmpty.Any(e => ReferenceEquals(e.Item1, target) && e.Item2.Contains(f.Name))) continue;
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
@@ -282,9 +280,23 @@ namespace UnityEngine
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
 				ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
 				Converters = { new PrefabConverter() },
+				TypeNameHandling = TypeNameHandling.Auto,
+				SerializationBinder = new ClassNames(),
 			};
 			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
 			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>An object given with "$type": "ClassName" is of that class of the game's (an asset of a subclass in
+		/// a list of the base class, as Unity's asset knows its class).</summary>
+		class ClassNames : ISerializationBinder
+		{
+			public Type BindToType(string assemblyName, string typeName) =>
+				AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(x => x != null)
+				?? throw new JsonSerializationException("no class " + typeName);
+
+			public void BindToName(Type serializedType, out string assemblyName, out string typeName) =>
+				throw new NotSupportedException();
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
@@ -310,7 +322,14 @@ namespace UnityEngine
 				{
 					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
 						?? throw new JsonSerializationException("no component class " + c.Name);
-					using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, go.AddComponent(type));
+					Engine.Suspend();
+					Component component;
+					try { component = go.AddComponent(type); }
+					finally { Engine.Resume(); }
+					Placeholders.Fill(component, () =>
+					{
+						using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, component);
+					});
 				}
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				return go;
