@@ -9,6 +9,7 @@ using Xunit;
 /// The built basic.db through the game's own data layer: DBBase copies it to use.db under
 /// persistentDataPath (a temporary folder) and reads the playable countries, leagues, clubs and kickers back.
 /// </summary>
+[Collection("engine")]
 public class DatabaseTests
 {
 	[Fact]

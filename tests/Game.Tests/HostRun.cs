@@ -1,60 +1,82 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
+using Xunit;
+
+/// <summary>The tests that run the stand-in's engine or the data layer in this process: one at a time.</summary>
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
 
 /// <summary>
-/// The host in-process, as `dotnet run --project host` runs it: the scenes of host/Scenes.cs on the stand-in, then
-/// typed commands (host/Commands.cs), each followed by the host's frames; each call returns what it printed.
-/// Set GAME_PERSISTENT_DATA_PATH before Start. The engine keeps its state, so one walk per test process.
+/// The host as `dotnet run --project host` runs it: the scenes of host/Scenes.cs on the stand-in, then typed commands
+/// (host/Commands.cs), each followed by the host's frames. In this process (one walk per test process, since the
+/// engine keeps its state) or as a program of its own (Program), each with a fresh persistentDataPath.
 /// </summary>
 public static class HostRun
 {
 	/// <summary>Frames that run after every command, as in host/Program.cs.</summary>
 	const int FramesPerCommand = 20;
 
-	public static string Start() => Capture(() =>
+	/// <summary>From the main menu, a new game with a fixed club (SelectClub) at SV Berlin, the first club of the
+	/// first German league, to the home screen of scene 1; once with empty names, which the game refuses.</summary>
+	public static readonly string[] NewGameWalk =
 	{
-		Scenes.Register();
-		Engine.Start(Scenes.GameAssembly);
-		Engine.RunFrames(FramesPerCommand);
-	});
+		"wait 400",
+		"click ButtonStartWithFixedClub", "wait 40",
+		"click ButtonNext", "show PopUpAnchor", "click WarningPopUp(Clone)/BtnAccept",
+		"type firstName Erika", "type lastName Muster", "click ButtonNext", "wait 40",
+		"click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
+		"click CountrySelectPrefab(Clone)/Carousel/RightButton", "click CountrySelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
+		"click ButtonNext", "wait 40",
+		"click ButtonNext", "wait 40",
+		"show SummarySelectPrefab(Clone)", "click ButtonNext", "wait 400",
+	};
 
-	public static string Run(params string[] commands) => Capture(() =>
-	{
-		foreach (string line in commands)
-		{
-			Console.WriteLine("> " + line);
-			Commands.Run(line);
-			Engine.RunFrames(FramesPerCommand);
-		}
-	});
+	static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-	/// <summary>Runs frames until the condition holds, at most maxFrames; whether it holds.</summary>
-	public static bool WaitUntil(Func<bool> condition, int maxFrames)
+	/// <summary>Starts the host in this process and runs the commands; what it printed.</summary>
+	public static string InProcess(params string[] commands)
 	{
-		Capture(() =>
-		{
-			for (int i = 0; i < maxFrames && !condition(); i++)
-			{
-				Engine.RunFrames(1);
-			}
-		});
-		return condition();
-	}
-
-	static string Capture(Action action)
-	{
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", NewDataPath());
 		TextWriter console = Console.Out;
 		var output = new StringWriter();
 		Console.SetOut(output);
 		try
 		{
-			action();
+			Scenes.Register();
+			Engine.Start(Scenes.GameAssembly);
+			Engine.RunFrames(FramesPerCommand);
+			foreach (string line in commands)
+			{
+				Console.WriteLine("> " + line);
+				Commands.Run(line);
+				Engine.RunFrames(FramesPerCommand);
+			}
 		}
 		finally
 		{
 			Console.SetOut(console);
 		}
 		return output.ToString();
+	}
+
+	/// <summary>Runs the host program with the commands on its standard input; what it printed.</summary>
+	public static string Program(params string[] commands)
+	{
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+		};
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = NewDataPath();
+		using (Process host = Process.Start(start))
+		{
+			var error = host.StandardError.ReadToEndAsync();
+			host.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			host.StandardInput.Close();
+			string output = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			return output + error.Result;
+		}
 	}
 }
