@@ -47,9 +47,10 @@ namespace UnityEngine
 
 		internal static T AddFor<T>(GameObject go)
 		{
-			if (!typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).IsAbstract) return default;
+			Type t = Concrete(typeof(T));
+			if (!typeof(Component).IsAssignableFrom(typeof(T)) || t == null) return default;
 			if (typeof(T).Assembly != typeof(Object).Assembly && (go.complete || Use(typeof(T).Module).Added.Contains(typeof(T)))) return default;
-			return (T)(object)go.AddComponent(typeof(T));
+			return (T)(object)go.AddComponent(t);
 		}
 
 		/// <summary>Values from Assets/Data, then those of a prefab given in the data (values), then placeholders.</summary>
@@ -105,7 +106,7 @@ namespace UnityEngine
 			if (t == typeof(GameObject)) return new GameObject(fieldName) { placeholder = true, asset = true };
 			if (typeof(Component).IsAssignableFrom(t))
 			{
-				if (t.IsAbstract) return null;
+				if ((t = Concrete(t)) == null) return null;
 				var go = new GameObject(fieldName) { placeholder = true, asset = owner == null };
 				if (owner != null) go.transform.SetParent(owner.transform, false);
 				if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
@@ -120,6 +121,15 @@ namespace UnityEngine
 			var blank = (Object)Activator.CreateInstance(t, true);
 			blank.name = fieldName;
 			return blank;
+		}
+
+		/// <summary>The class that a scene or prefab holds for a field of that type: an abstract stand-in class (TMP_Text)
+		/// its one concrete subclass (TextMeshProUGUI); null for other abstract classes.</summary>
+		static Type Concrete(Type t)
+		{
+			if (!t.IsAbstract) return t;
+			Type[] concrete = t.Assembly == typeof(Object).Assembly ? t.Assembly.GetTypes().Where(s => !s.IsAbstract && t.IsAssignableFrom(s)).ToArray() : new Type[0];
+			return concrete.Length == 1 ? concrete[0] : null;
 		}
 
 		/// <summary>The game component of that type that the object or one of its parents holds (not the target itself).</summary>
