@@ -22,12 +22,16 @@ public static class Scenes
 		Engine.RegisterScene(1, "Game", BuildGame);
 	}
 
-	/// <summary>Scene 0: settings (kept across scenes), design data, GUI with its canvases, the start menu with the
+	/// <summary>Scene 0: settings (kept across scenes; its sound manager is the object AudioControl, with its Music, that
+	/// the next button's sound finds by name), design data, GUI with its canvases, the start menu with the
 	/// prefabs of its two views, the formation library (a new user's settings read it), camera (with the wide-screen
 	/// background that the settings list) and event system; the GUI manager's reference library points at them.</summary>
 	static void BuildStartMenu()
 	{
-		Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
+		GameObject settings = Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
+		GameObject audio = Child(settings, "AudioControl", "SoundManager");
+		Child(audio, "Music");
+		typeof(SettingsService).GetField("soundMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(settings.GetComponent<SettingsService>(), audio.GetComponent<SoundManager>());
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("VersionDisplayer", "VersionDisplayer");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker");
