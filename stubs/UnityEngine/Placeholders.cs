@@ -348,7 +348,8 @@ namespace UnityEngine
 
 		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
 		/// child there (holding that component): the prefab's own part, found, else made blank. A GameObject given as
-		/// an object is a prefab (PrefabConverter).</summary>
+		/// an object is a prefab (PrefabConverter); a component given as an object is the object's child of that form
+		/// (its "name", "components" ...), for a part holding more than the field's class.</summary>
 		class ChildConverter : JsonConverter
 		{
 			readonly GameObject owner;
@@ -367,7 +368,8 @@ namespace UnityEngine
 				{
 					JToken token = JToken.Load(reader);
 					if (token.Type == JTokenType.Null) return null;
-					return t == typeof(GameObject) && token is JObject o ? PrefabConverter.Prefab(o, null, serializer) : existing;
+					if (!(token is JObject o)) return existing;
+					return t == typeof(GameObject) ? PrefabConverter.Prefab(o, null, serializer) : PrefabConverter.Prefab(o, owner.transform, serializer).GetComponent(t);
 				}
 				Transform child = owner.transform;
 				foreach (string name in ((string)reader.Value).Split('/'))
