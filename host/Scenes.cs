@@ -60,6 +60,7 @@ public static class Scenes
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
 		Root("GameManager", "GameManager");
+		Root("DisabledStatesSettings", "DisabledStatesSettings");
 		GameObject machines = Root("SMControl", "SMControl");
 		var control = machines.GetComponent<SMControl>();
 		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
@@ -86,6 +87,7 @@ public static class Scenes
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
+		Root("PortraitGenerator", "PortraitGenerator");
 	}
 
 	static GameObject Child(GameObject parent, string name, params string[] components)
