@@ -347,7 +347,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
-		/// child there (holding that component): the prefab's own part, found, else made blank. A GameObject given as
+		/// child there (holding that component; "." is the object itself): the prefab's own part, found, else made blank. A GameObject given as
 		/// an object is a prefab (PrefabConverter); a component given as an object is the object's child of that form
 		/// (its "name", "components" ...), for a part holding more than the field's class.</summary>
 		class ChildConverter : JsonConverter
@@ -374,6 +374,7 @@ namespace UnityEngine
 				Transform child = owner.transform;
 				foreach (string name in ((string)reader.Value).Split('/'))
 				{
+					if (name == ".") continue;
 					Transform next = child.children.Find(c => c.name == name);
 					if (next == null)
 					{
