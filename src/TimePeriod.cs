@@ -86,11 +86,8 @@ public readonly struct TimePeriod : ITimePeriod, IReadOnlyList<DateTime>
     /// <returns></returns>
     public bool Intersects(TimePeriod other)
     {
-        // Works on open ends: periods that only touch at an end do not intersect unless both
-        // starts are equal.
-        return start == other.start
-               || start > other.start && start < other.end
-               || other.start > start && other.start < end;
+        // Both ends belong to the period, as in Count and IsInsidePeriod.
+        return start <= other.end && other.start <= end;
     }
 
     /// <inheritdoc />

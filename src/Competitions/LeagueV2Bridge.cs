@@ -170,7 +170,7 @@ namespace Competitions
             // The season's start year is read before the league is created, because InitLeague
             // passes it to the factory.
             leagueStartYear = calendar.CurrentSeason.start.Year;
-            CreateLeagueObjectBasedOnCountry(ConstraintsFromNatCup(calendar));
+            CreateLeagueObjectBasedOnCountry(ConstraintsFromSeasonPlan(calendar));
             BuildSchedule();
             // Registering the league with the country bridge lets it resolve promotions, demotions
             // and relegation across tiers; other types are not registered.
@@ -635,9 +635,13 @@ namespace Competitions
 
         #region utility functions
 
-        private static IEnumerable<ITimeConstraint> ConstraintsFromNatCup(ICalendarUgly calendar)
+        /// <summary>
+        /// The days that the season plan has already reserved (cups, draws, training camps) are no
+        /// league match days.
+        /// </summary>
+        private static IEnumerable<ITimeConstraint> ConstraintsFromSeasonPlan(ICalendarUgly calendar)
         {
-            foreach(var cupDate in calendar.GetNatCupDates()) 
+            foreach(var cupDate in calendar.GetDates().Where(d => d.GetEvent() != EventDefinitions.Season.None)) 
             {
                 yield return new TimeConstraint(TimePeriod.OneDay(cupDate.ToDateTime()));
             }
