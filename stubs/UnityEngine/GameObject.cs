@@ -46,6 +46,18 @@ namespace UnityEngine
 
 		public bool activeSelf => activeSelfValue;
 
+		/// <summary>Active up to the root of its tree: what a search of a prefab's children sees (Unity finds the active
+		/// children of a prefab asset, which is itself never active in the hierarchy); in a scene the same as activeInHierarchy.</summary>
+		internal bool activeInTree
+		{
+			get
+			{
+				for (Transform t = ownTransform; t != null; t = t.parentTransform)
+					if (!t.gameObject.activeSelfValue) return false;
+				return true;
+			}
+		}
+
 		public bool activeInHierarchy
 		{
 			get
@@ -145,7 +157,7 @@ namespace UnityEngine
 
 		static bool Collect<T>(Transform t, bool includeInactive, List<T> found, bool first)
 		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return false;
+			if (!includeInactive && !t.gameObject.activeInTree) return false;
 			foreach (Component c in t.gameObject.components)
 				if (c is T x && !c.destroyed)
 				{
