@@ -86,6 +86,7 @@ public static class Scenes
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
+		Root("PortraitGenerator", "PortraitGenerator");
 	}
 
 	static GameObject Child(GameObject parent, string name, params string[] components)
