@@ -60,6 +60,7 @@ public static class Scenes
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
 		Root("GameManager", "GameManager");
+		Root("DisabledStatesSettings", "DisabledStatesSettings");
 		GameObject machines = Root("SMControl", "SMControl");
 		var control = machines.GetComponent<SMControl>();
 		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
