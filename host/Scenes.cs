@@ -73,6 +73,7 @@ public static class Scenes
 		control.GameGuiProc.HomeProc.HomeViewPrefab = Engine.Prefab("HomeView", typeof(HomeGUI));
 		control.GameGuiProc.HomeProc.HomeViewPrefab.GetComponent<HomeGUI>().Ticker = Engine.Prefab("Ticker", typeof(TickerView));
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Child(camera, "WideScreenBG", "WideScreenBG");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		var refLib = gui.GetComponent<ReferenceLibrary>();
