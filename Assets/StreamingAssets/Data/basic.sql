@@ -396,18 +396,6 @@ INSERT INTO upgradables SELECT id, 0, -1, 0, 0, '' FROM (
   UNION ALL SELECT 400 + i, 4 FROM n WHERE i <= 8
   UNION ALL SELECT 200 + i, 5 FROM n WHERE i <= 8) ORDER BY k, id;
 
--- Staff candidates: two per StaffConfigs.StaffType (0-10), contracts from the start for two years.
-WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 21)
-INSERT INTO staffCandidates
-SELECT f.column2, l.column2, 0, i / 2, 21, 32 + (i * 7) % 24, 1 + i % 3, 3000 + (1 + i % 3) * 2000, 0,
-  CAST(julianday(d) - 1721425.5 AS INTEGER) * 864000000000,
-  CAST(julianday(d, '+2 years') - 1721425.5 AS INTEGER) * 864000000000, 0, i + 1
-FROM n, t_start
-JOIN (VALUES(0, 'Thomas'), (1, 'Stefan'), (2, 'Michael'), (3, 'Andreas'), (4, 'Frank'), (5, 'Jürgen')) f
-  ON f.column1 = i % 6
-JOIN (VALUES(0, 'Krüger'), (1, 'Lange'), (2, 'Brandt'), (3, 'Vogel'), (4, 'Kaiser'), (5, 'Berger'), (6, 'Roth'))
-  l ON l.column1 = i % 7;
-
 -- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName).
 WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 47)
 INSERT INTO sponsorTemplates
