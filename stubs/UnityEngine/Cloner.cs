@@ -10,7 +10,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Copies a GameObject tree as Unity does: each component is made new (its constructor and field initialisers run),
 	/// then gets the serialized fields of the original (for the stand-ins' own classes: all their state); references to
-	/// objects inside the copied tree point at the copies, others stay. Runtime listeners (delegates) are not copied.
+	/// objects inside the copied tree point at the copies, others stay, also inside [Serializable] structs. Runtime listeners (delegates) are not copied.
 	/// An ISerializationCallbackReceiver hears OnBeforeSerialize before it is copied, its copy OnAfterDeserialize.
 	/// </summary>
 	internal static class Cloner
@@ -108,7 +108,15 @@ namespace UnityEngine
 
 		static object CopyValue(object v, Dictionary<object, object> map, int depth)
 		{
-			if (v == null || v is string || v.GetType().IsValueType) return v;
+			if (v == null || v is string) return v;
+			if (v.GetType().IsValueType)
+			{
+				Type s = v.GetType();
+				if (s.IsPrimitive || s.IsEnum || s.Assembly == stubs || !s.IsDefined(typeof(SerializableAttribute), false) || depth > 10) return v;
+				object copied = RuntimeHelpers.GetObjectValue(v);
+				CopyFields(v, copied, map, depth + 1);
+				return copied;
+			}
 			if (v is Object o) return map.TryGetValue(o, out object copy) ? copy : o;
 			if (v is Delegate || depth > 10) return Skip;
 			if (map.TryGetValue(v, out object done)) return done;
