@@ -16,10 +16,10 @@ public class TeamJobTests
 	}
 
 	[Fact]
-	public void LineUpTakesTheFormationChosenInTactics()
+	public void LineUpTakesTheSystemOfPlayChosenInItsPopUp()
 	{
-		string output = Run("click BtnTeam", "show interactiveTableScrollRect", "click Tactics", "click Formation4/ThisButton",
-			"click Line-up", "show leftWingBackPanel");
+		string output = Run("click BtnTeam", "show interactiveTableScrollRect", "click systemOfPlayButton",
+			"click LineUpPlayingSystemsPopUp(Clone)/PlayingSystemGUI/Formations/Formation4/ThisButton", "click ApplyButton", "show leftWingBackPanel");
 
 		Assert.Contains("Name \"T. Richter\"", output);
 		string wingBack = output.Substring(output.IndexOf("> show leftWingBackPanel"));
