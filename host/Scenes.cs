@@ -83,6 +83,7 @@ public static class Scenes
 		refLib.GameFrameClickBlocker = Child(frame, "GameFrameClickBlocker");
 		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.MatchDayCanvas = Root("MatchDayCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
