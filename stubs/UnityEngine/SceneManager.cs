@@ -1,6 +1,7 @@
 // Stand-in for Unity's API (UnityEngine.SceneManagement), used only so the game's code runs outside the engine.
 // The scenes are the builders that the host registers (Engine.RegisterScene).
 using System;
+using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
@@ -41,11 +42,16 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(IndexOf(sceneName));
 
+		/// <summary>The build index of a scene. A name that the host has no builder for is an empty scene of its own (an
+		/// art-only scene, such as the stadium's 3D environment, that holds nothing the code reads): it loads and unloads
+		/// as Unity loads such a scene.</summary>
 		static int IndexOf(string sceneName)
 		{
 			foreach (var s in Engine.scenes)
 				if (s.Value.Item1 == sceneName) return s.Key;
-			return -1;
+			int index = Engine.scenes.Count == 0 ? 0 : Engine.scenes.Keys.Max() + 1;
+			Engine.RegisterScene(index, sceneName, null);
+			return index;
 		}
 	}
 }
