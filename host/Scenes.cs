@@ -22,12 +22,16 @@ public static class Scenes
 		Engine.RegisterScene(1, "Game", BuildGame);
 	}
 
-	/// <summary>Scene 0: settings (kept across scenes), design data, GUI with its canvases, the start menu with the
+	/// <summary>Scene 0: settings (kept across scenes; its sound manager is the object AudioControl, with its Music, that
+	/// the next button's sound finds by name), design data, GUI with its canvases, the start menu with the
 	/// prefabs of its two views, the formation library (a new user's settings read it), camera (with the wide-screen
 	/// background that the settings list) and event system; the GUI manager's reference library points at them.</summary>
 	static void BuildStartMenu()
 	{
-		Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
+		GameObject settings = Root("Settings", "SettingsService", "GameDesignData", "AuthorQuoteData");
+		GameObject audio = Child(settings, "AudioControl", "SoundManager");
+		Child(audio, "Music");
+		typeof(SettingsService).GetField("soundMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(settings.GetComponent<SettingsService>(), audio.GetComponent<SoundManager>());
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("VersionDisplayer", "VersionDisplayer");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker");
@@ -56,6 +60,7 @@ public static class Scenes
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
 		Root("GameManager", "GameManager");
+		Root("DisabledStatesSettings", "DisabledStatesSettings");
 		GameObject machines = Root("SMControl", "SMControl");
 		var control = machines.GetComponent<SMControl>();
 		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
@@ -68,6 +73,7 @@ public static class Scenes
 		control.GameGuiProc.HomeProc.HomeViewPrefab = Engine.Prefab("HomeView", typeof(HomeGUI));
 		control.GameGuiProc.HomeProc.HomeViewPrefab.GetComponent<HomeGUI>().Ticker = Engine.Prefab("Ticker", typeof(TickerView));
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Child(camera, "WideScreenBG", "WideScreenBG");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		var refLib = gui.GetComponent<ReferenceLibrary>();
@@ -82,6 +88,7 @@ public static class Scenes
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
+		Root("PortraitGenerator", "PortraitGenerator");
 	}
 
 	static GameObject Child(GameObject parent, string name, params string[] components)
