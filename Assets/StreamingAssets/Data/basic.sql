@@ -408,10 +408,10 @@ JOIN (VALUES(0, 'Thomas'), (1, 'Stefan'), (2, 'Michael'), (3, 'Andreas'), (4, 'F
 JOIN (VALUES(0, 'Krüger'), (1, 'Lange'), (2, 'Brandt'), (3, 'Vogel'), (4, 'Kaiser'), (5, 'Berger'), (6, 'Roth'))
   l ON l.column1 = i % 7;
 
--- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName).
+-- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName), all with the one blank logo.
 WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 47)
 INSERT INTO sponsorTemplates
-SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor' || (i + 1), t.column2
+SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor.png', t.column2
 FROM n
 JOIN (VALUES(0, 'Nord'), (1, 'Süd'), (2, 'West'), (3, 'Ost'), (4, 'Alpen'), (5, 'Rhein'), (6, 'Hansa'),
   (7, 'Kristall')) p ON p.column1 = i / 6
