@@ -132,7 +132,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and, but for an
+		/// <summary>Whether the scene holds a reference there: the game's methods (constructors too) read the field (ldfld) and, but for an
 		/// asset (a ScriptableObject, set in the inspector even where some code sets it too), do not store into it
 		/// (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
 		static bool UsedByCode(FieldInfo field)
@@ -159,9 +159,10 @@ namespace UnityEngine
 			try { types = module.GetTypes(); }
 			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 			foreach (Type type in types)
-				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Concat<MethodBase>(type.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
 				{
-					bool skip = m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
+					bool skip = m.IsConstructor || m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
 					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 					for (int i = 0; il != null && i < il.Length;)
 					{
@@ -171,12 +172,12 @@ namespace UnityEngine
 						{
 							if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
 							{
-								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.IsGenericMethod ? m.GetGenericArguments() : Type.EmptyTypes);
 								if (f.Module == module) (op == OpCodes.Stfld ? use.Stored : use.Read).Add(f.MetadataToken);
 							}
 							else if ((op == OpCodes.Call || op == OpCodes.Callvirt) && il[i + 3] == 0x2B)
 							{
-								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.IsGenericMethod ? m.GetGenericArguments() : Type.EmptyTypes);
 								if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject) && !called.GetGenericArguments()[0].IsGenericParameter)
 									use.Added.Add(called.GetGenericArguments()[0]);
 							}
