@@ -55,6 +55,11 @@ namespace StateMachines.GameMenuStates.StatisticsStates
         {
             _Owner = _owner;
             localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWLeaguesView, true, _Owner.GUIRef.StatisticsAnchor);
+
+            // The nested navigation (match days, table, eternal table) is set up as in ShowRankings; the table comes first.
+            var leagueStatsGUIProcessor = SMUtils.Select<LeagueStatsGUIProcessor>();
+            leagueStatsGUIProcessor.Owner.GUIRef.NestedSubMenuControl.SetupSubNavigationWindow(leagueStatsGUIProcessor);
+            StateControl.DefaultState<LeagueStatsGUIProcessor>(leagueStatsGUIProcessor.Owner.GUIRef.NestedSubMenuControl, leagueStatsGUIProcessor, StateIDs.StatsLeagueTable);
         }
 
         public override void ExitState(StatisticsGUIProcessor _owner)
