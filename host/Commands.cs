@@ -11,21 +11,23 @@ using UnityEngine.UI;
 /// </summary>
 public static class Commands
 {
-	/// <summary>Runs one command line; false on quit.</summary>
+	/// <summary>Runs one command line; false on quit. The name of show and click is the rest of the line (names with
+	/// spaces, as the game names its buttons after their texts).</summary>
 	public static bool Run(string line)
 	{
 		string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		string arg = parts.Length > 1 ? parts[1] : null;
+		string rest = parts[0] == "type" || parts.Length < 3 ? arg : arg + " " + parts[2];
 		switch (parts[0])
 		{
 			case "show":
-				foreach (GameObject root in arg == null ? Engine.RootObjects() : Find(arg).Take(1).ToArray())
+				foreach (GameObject root in arg == null ? Engine.RootObjects() : Find(rest).Take(1).ToArray())
 				{
 					Print(root.transform, 0);
 				}
 				break;
 			case "click":
-				Click(arg);
+				Click(rest);
 				break;
 			case "type":
 				Type(arg, parts.Length > 2 ? parts[2] : "");
