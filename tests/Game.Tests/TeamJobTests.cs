@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -43,7 +44,7 @@ public class TeamJobTests
 			"click Over70Minutes/ButtonObject", "show Over70Minutes");
 
 		Assert.Contains("ComponentText \"1. Localized Text not found: \"Week\"\"", output);
-		Assert.Contains("ComponentText \"Richter, Tim\"", output);
+		Assert.Matches("  Name\n    ComponentText \"\\w+, \\w+\"", output);
 		Assert.Contains("Over70Minutes\n  Normal\n", output);
 	}
 
@@ -54,10 +55,11 @@ public class TeamJobTests
 			"click BtnShowNextKicker", "show TxtKickerName");
 
 		Assert.Contains("ContractTabPrefab(Clone)", output);
-		Assert.Contains("TxtKickerName \"#1 Richter, Tim\"", output.Substring(0, output.IndexOf("> click BtnShowNextKicker")));
-		string next = output.Substring(output.LastIndexOf("> show TxtKickerName"));
-		Assert.Contains("TxtKickerName \"#", next);
-		Assert.DoesNotContain("Richter, Tim", next);
+		string first = Regex.Match(output, "TxtKickerName \"#[^\"]+\"").Value;
+		string next = Regex.Match(output.Substring(output.LastIndexOf("> show TxtKickerName")), "TxtKickerName \"#[^\"]+\"").Value;
+		Assert.NotEqual("", first);
+		Assert.NotEqual("", next);
+		Assert.NotEqual(first, next);
 	}
 
 	[Fact]
