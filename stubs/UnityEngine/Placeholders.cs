@@ -80,6 +80,7 @@ namespace UnityEngine
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
+					if (SerializedFields.IsDataClass(t) && t.IsValueType) f.SetValue(target, value);
 					continue;
 				}
 				if (typeof(Object).IsAssignableFrom(t))
@@ -277,8 +278,8 @@ namespace UnityEngine
 			return cache[type] = list.ToArray();
 		}
 
-		/// <summary>A plain [Serializable] class (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
-		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+		/// <summary>A plain [Serializable] class or struct (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
+		internal static bool IsDataClass(Type t) => (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
