@@ -82,7 +82,8 @@ public static class Scenes
 		refLib.GameFrameCanvas = frame;
 		refLib.GameFrameClickBlocker = Child(frame, "GameFrameClickBlocker");
 		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
-		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, "WeekCycle");
+		refLib.WeekCycleCanvas.SetActive(false);
 		refLib.MatchDayCanvas = Root("MatchDayCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
