@@ -217,14 +217,14 @@ public class CompetitionSetupHelper
             {
                 // The user's match is passed NationalCup as its id while the simulated ones use
                 // AmateurCup.
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), AmCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, AmCup);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), AmCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, AmCup, false);
             }
             else
             {
                 var res = matchManager.ComputeMatch(new KeyValuePair<Club, Club>(
                     match.HomeClub,
                     match.AwayClub),
-                    AmCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.AmateurCup, AmCup);
+                    AmCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.AmateurCup, AmCup, false);
 
                 updateStatistics(AmCup.GetCurrentMatchDayCount(), new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), res, AmCup);
             }
@@ -265,14 +265,14 @@ public class CompetitionSetupHelper
 
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
             {
-                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), NatCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, NatCup);
+                matchManager.SetUserMatchData(new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), NatCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, NatCup, false);
             }
             else
             {
                 var res = matchManager.ComputeMatch(new KeyValuePair<Club, Club>(
                     match.HomeClub,
                     match.AwayClub),
-                        NatCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, NatCup);
+                        NatCup.GetCurrentMatchDayCount(), true, RulesStore.LeagueID.NationalCup, NatCup, false);
                 updateStatistics(NatCup.GetCurrentMatchDayCount(), new KeyValuePair<Club, Club>(match.HomeClub, match.AwayClub), res, NatCup);
             }
             if (match.HomeClub == TheUserClub || match.AwayClub == TheUserClub)
