@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The game's core loop, each through the host's commands after the new-game walk (SV Berlin, 30 June 2024, 38 days
+/// to the first match, the national cup on 7 August): the Next button's week routine, and the match day.
+/// </summary>
+public class TurnJobTests
+{
+	/// <summary>One Next click as a player makes it: the week routine runs until it stops (a Sunday, a match day, a
+	/// pop-up); the pop-ups it may raise at random (a game event, a contract notice, an offer for a kicker, the cup
+	/// draw) are answered, and the week overlay is left through its office button.</summary>
+	static readonly string[] NextWeek =
+	{
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+	};
+
+	/// <summary>The host's output from the first command after the walk on.</summary>
+	static string Run(params string[] commands)
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(commands).ToArray()).Replace("\r", "");
+		return output.Substring(output.IndexOf("> " + commands[0]));
+	}
+
+	[Fact]
+	public void NextMovesTheDateOnAndCountsDownToTheMatch()
+	{
+		string output = Run(NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
+			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame" }).ToArray());
+
+		string frame = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
+		Assert.Contains("DateText \"7 / ", frame);
+		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
+	}
+
+	[Fact]
+	public void MatchDayOpensOnTheCupMatchDay()
+	{
+		var commands = new List<string>();
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(NextWeek);
+		}
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
+			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas" });
+		string output = Run(commands.ToArray());
+
+		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
+		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
+		Assert.Contains("MatchDayAnnouncementPrefab(Clone)", end);
+	}
+}
