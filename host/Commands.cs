@@ -115,7 +115,9 @@ public static class Commands
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
-				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				// As Unity's event system does, an exception of the click's handlers is logged and the frame goes on.
+				try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				catch (Exception e) { Debug.LogException(e); }
 				return;
 			}
 		}
