@@ -36,8 +36,11 @@ public class TurnJobTests
 		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
 	}
 
+	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
+	/// the announcement, the player turns the interactive match off, and the match is calculated: the report and the
+	/// end screens with the cup results follow.</summary>
 	[Fact]
-	public void MatchDayOpensOnTheCupMatchDay()
+	public void CupMatchDayIsPlayedToTheEndScreens()
 	{
 		var commands = new List<string>();
 		for (int i = 0; i < 14; i++)
@@ -45,11 +48,15 @@ public class TurnJobTests
 			commands.AddRange(NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas" });
+			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle",
+			"click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas", "click MatchDay(Clone)/NextButton",
+			"wait 100", "show MatchDayCanvas" });
 		string output = Run(commands.ToArray());
 
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
-		Assert.Contains("MatchDayAnnouncementPrefab(Clone)", end);
+		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
+		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
+		Assert.Contains("MDESCupResults(Clone)", end);
 	}
 }
