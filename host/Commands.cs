@@ -107,11 +107,15 @@ public static class Commands
 	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
 	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
 
-	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler.</summary>
+	/// <summary>Clicks the first active Button or Toggle named NAME that is interactable, else the object's IPointerClickHandler.</summary>
 	static void Click(string name)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			if (Get<Selectable>(go) is Selectable selectable && !selectable.IsInteractable())
+			{
+				continue;
+			}
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
