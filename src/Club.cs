@@ -924,8 +924,7 @@ public class Club : ISaveGame
         Dictionary<Kicker.NewPositions, List<Kicker>> kickersByPosition = new Dictionary<Kicker.NewPositions, List<Kicker>>();
         foreach (var p in (Kicker.NewPositions[])Enum.GetValues(typeof(Kicker.NewPositions)))
         {
-            // Goalkeepers get no bucket, so a kicker with position GK makes the indexer throw.
-            if (p != Kicker.NewPositions.GK) kickersByPosition.Add(p, new List<Kicker>());
+            kickersByPosition.Add(p, new List<Kicker>());
         }
         foreach (var k in GetKickers(type))
         {
