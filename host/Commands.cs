@@ -122,11 +122,17 @@ public static class Commands
 		Console.WriteLine("nothing to click at " + name);
 	}
 
-	/// <summary>Enters TEXT into the input field NAME and ends the edit.</summary>
+	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT.</summary>
 	static void Type(string name, string text)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			var slider = Get<Slider>(go);
+			if (slider != null)
+			{
+				slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				return;
+			}
 			var input = Get<InputField>(go);
 			if (input != null)
 			{
