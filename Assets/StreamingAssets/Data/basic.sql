@@ -396,10 +396,10 @@ INSERT INTO upgradables SELECT id, 0, -1, 0, 0, '' FROM (
   UNION ALL SELECT 400 + i, 4 FROM n WHERE i <= 8
   UNION ALL SELECT 200 + i, 5 FROM n WHERE i <= 8) ORDER BY k, id;
 
--- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName).
+-- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName), all with the one blank logo.
 WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 47)
 INSERT INTO sponsorTemplates
-SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor' || (i + 1), t.column2
+SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor.png', t.column2
 FROM n
 JOIN (VALUES(0, 'Nord'), (1, 'Süd'), (2, 'West'), (3, 'Ost'), (4, 'Alpen'), (5, 'Rhein'), (6, 'Hansa'),
   (7, 'Kristall')) p ON p.column1 = i / 6
