@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The club and stadium jobs as a player does them through the host: a ticket price set in the stadium's ticket view,
-/// a staff candidate hired through the staff negotiation.
+/// a staff candidate hired through the staff negotiation, a building upgrade started on the club grounds.
 /// </summary>
 public class ClubJobTests
 {
@@ -33,5 +33,20 @@ public class ClubJobTests
 
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+	}
+
+	[Fact]
+	public void BuildingUpgradeIsStartedOnTheClubGrounds()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStadium", "click Club grounds", "click Buildings/BtnNextBuilding", "click Buildings/BtnUpgrade", "click BtnNextStage",
+			"show UpgradeMenu/TxtCostValue", "click UpgradeMenu/BtnUpgrade", "click WarningPopUp(Clone)/BtnAccept", "show ClubGroundsView(Clone)/UpgradeMenu",
+		}).ToArray());
+
+		Assert.Contains("TxtCostValue \"¤ 8000000\"", output);
+		Assert.Contains("TxtCostValue \" - \"", output);
+		Assert.Matches("TxtDuration \"120 [^\\n]*DaysRemain", output);
+		Assert.Contains("BtnUpgrade [button, not interactable]", output);
 	}
 }
