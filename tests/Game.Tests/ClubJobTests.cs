@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The club and stadium jobs as a player does them through the host: a ticket price set in the stadium's ticket view,
-/// a staff candidate hired through the staff negotiation, a building upgrade started on the club grounds.
+/// a staff candidate hired through the staff negotiation, a building upgrade started on the club grounds, the
+/// chairman's trust in the club management and the licence requirements.
 /// </summary>
 public class ClubJobTests
 {
@@ -48,5 +49,18 @@ public class ClubJobTests
 		Assert.Contains("TxtCostValue \" - \"", output);
 		Assert.Matches("TxtDuration \"120 [^\\n]*DaysRemain", output);
 		Assert.Contains("BtnUpgrade [button, not interactable]", output);
+	}
+
+	[Fact]
+	public void ClubManagementShowsTheChairmansTrustAndTheLicences()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnClub", "show ChairmanTrust", "show FullWorth", "click Licences", "show StadiumSize/RowAnchor/LicenseRow(Clone)/League01",
+		}).ToArray());
+
+		Assert.Contains("ChairmanTrust \"60%\"", output);
+		Assert.Contains("FullWorth \"¤ ", output);
+		Assert.Contains("ComponentText \"30000\"", output);
 	}
 }
