@@ -87,7 +87,7 @@ public class CWMatchDayView : CWAStatistics {
 
         List<IMatch> p = _listSchedule[index];
 
-        Dictionary<KeyValuePair<int, int>, MatchData> matchDay = _curLeague.LatestStatistics.MatchDays[index];
+        _curLeague.LatestStatistics.MatchDays.TryGetValue(index, out Dictionary<KeyValuePair<int, int>, MatchData> matchDay);
         foreach (IMatch Match in p) {
             int matchScoreHome = -1;
             int matchScoreAway = -1;
