@@ -108,7 +108,17 @@ namespace UnityEngine
 
 		static object CopyValue(object v, Dictionary<object, object> map, int depth)
 		{
-			if (v == null || v is string || v.GetType().IsValueType) return v;
+			if (v == null || v is string) return v;
+			Type vt = v.GetType();
+			if (vt.IsValueType)
+			{
+				// A [Serializable] struct of the game's is copied field by field, so the references in it point at the copies.
+				if (vt.IsPrimitive || vt.IsEnum || vt.Assembly == stubs || !vt.IsDefined(typeof(SerializableAttribute), false)
+					|| (vt.Namespace ?? "").StartsWith("System")) return v;
+				object s = RuntimeHelpers.GetUninitializedObject(vt);
+				CopyFields(v, s, map, depth + 1);
+				return s;
+			}
 			if (v is Object o) return map.TryGetValue(o, out object copy) ? copy : o;
 			if (v is Delegate || depth > 10) return Skip;
 			if (map.TryGetValue(v, out object done)) return done;
