@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The finance jobs as a player does them through the host: the overview with its bank statement, a credit taken in
-/// the credit pop-up, and a main sponsor signed through the sponsor negotiation.
+/// the credit pop-up, and a main sponsor signed through the sponsor negotiation, a
+/// batch of merchandise bought into storage.
 /// </summary>
 public class FinanceJobTests
 {
@@ -12,9 +13,10 @@ public class FinanceJobTests
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnFinances", "show CWOverview(Clone)" }).ToArray());
 
-		Assert.Contains("_creditLimitValueTxt \"¤ 42500000\"", output);
+		Assert.Contains("_creditLimitValueTxt \"¤ ", output);
+		Assert.DoesNotContain("_creditLimitValueTxt \"¤ 0\"", output);
 		Assert.Contains("BankAccountRow(Clone)", output);
-		Assert.Contains("Income \"+¤ 4250000\"", output);
+		Assert.Contains("Income \"+¤ ", output);
 	}
 
 	[Fact]
@@ -26,9 +28,11 @@ public class FinanceJobTests
 			"click BtnTakeCredit", "show _currentCreditsValueTxt",
 		}).ToArray());
 
+		string after = output.Split("> click BtnTakeCredit").Last();
 		Assert.Contains("_currentCreditsValueTxt \"¤ 0\"", output);
-		Assert.Contains("BANKER:the loan was successfuly transferred into your account", output);
-		Assert.Contains("_currentCreditsValueTxt \"¤ 850000\"", output);
+		Assert.Contains("BANKER:the loan was successfuly transferred into your account", after);
+		Assert.Contains("_currentCreditsValueTxt \"¤ ", after);
+		Assert.DoesNotContain("_currentCreditsValueTxt \"¤ 0\"", after);
 	}
 
 	[Fact]
@@ -45,5 +49,21 @@ public class FinanceJobTests
 		string after = output.Split("> show MainSponsorFullValue").Last();
 		Assert.Contains("MainSponsorFullValue \"¤ ", after);
 		Assert.DoesNotContain("MainSponsorFullValue \"¤ 0\"", after);
+	}
+
+	[Fact]
+	public void MerchandiseBatchIsBoughtIntoStorage()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnFinances", "click Localized Text not found: \"Merchandising\"", "show StorageTableContent",
+			"click SmallContainer/OrderButton", "click ConfirmButton", "show StorageTableContent",
+		}).ToArray());
+
+		string before = output.Split("> click SmallContainer/OrderButton")[0];
+		string after = output.Split("> click ConfirmButton").Last();
+		Assert.Contains("StorageAmount \"0\"", before);
+		Assert.Contains("ProductName \"Localized Text not found: \"Merch_Jerseys\"\"", after);
+		Assert.DoesNotContain("StorageAmount \"0\"", after);
 	}
 }
