@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The career jobs as a player does them through the host: the personal view with the contract and the quests, and
-/// a talent point spent in the talent tree.
+/// a talent point spent in the talent tree, an asset bought
+/// in private matters.
 /// </summary>
 public class CareerJobTests
 {
@@ -29,5 +30,19 @@ public class CareerJobTests
 		Assert.Contains("AvailablePoints \"1\"", output);
 		Assert.Contains("AvailablePoints \"0\"", output);
 		Assert.Contains("PointText \"1 / 4\"", output);
+	}
+
+	[Fact]
+	public void PrivateAssetIsBoughtFromThePrivateAccount()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnCareer", "click Private matters", "click VehiclesButton", "show privateAccountBalanceValue", "click buyButton",
+			"click PrivateLifeBuyConfirmPopupPrefab(Clone)/ConfirmButton", "show privateAccountBalanceValue", "show assetsAndInvestmentsValue",
+		}).ToArray());
+
+		Assert.Contains("privateAccountBalanceValue \"¤ 100000\"", output);
+		Assert.Contains("privateAccountBalanceValue \"¤ 85000\"", output);
+		Assert.Contains("assetsAndInvestmentsValue \"¤ 10500\"", output);
 	}
 }
