@@ -56,6 +56,11 @@ namespace StateMachines.GameMenuStates.StatisticsStates
         {
             _Owner = _owner;
             localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWCupCompView, true, _Owner.GUIRef.StatisticsAnchor);
+
+            // The nested cup navigation is set up as in ShowRankings; the national cup comes first.
+            var cupCompGUIProcessor = SMUtils.Select<CupCompGUIProcessor>();
+            cupCompGUIProcessor.Owner.GUIRef.NestedSubMenuControl.SetupSubNavigationWindow(cupCompGUIProcessor);
+            StateControl.DefaultState<CupCompGUIProcessor>(cupCompGUIProcessor.Owner.GUIRef.NestedSubMenuControl, cupCompGUIProcessor, StateIDs.StatsNatCup);
         }
 
         public override void ExitState(StatisticsGUIProcessor _owner)
