@@ -21,7 +21,12 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene> sceneUnloaded;
 
-		internal static void OnLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
+		/// <summary>An exception in a listener is logged, as Unity logs it, and the load goes on (the listeners after it are not called).</summary>
+		internal static void OnLoaded(Scene scene, LoadSceneMode mode)
+		{
+			try { sceneLoaded?.Invoke(scene, mode); }
+			catch (Exception e) { Debug.LogException(e); }
+		}
 
 		internal static void OnUnloaded(Scene scene) => sceneUnloaded?.Invoke(scene);
 
