@@ -16,6 +16,20 @@ public class SaveLoadJobTests
 
 	static readonly string[] SaveSpiel1 = { "click BtnOptions", "click Saved games", "type nameInputField Spiel1", "click NewSaveButton", "wait 60" };
 
+	/// <summary>Saves as Spiel1, then back to the main menu through the quit pop-up (scene 0 again).</summary>
+	static readonly string[] SaveAndGoToMainMenu = SaveSpiel1.Concat(new[] { "click GameBeingSavedPopUp(Clone)/BtnAccept", "click BtnQuit",
+		"click Button_ReturnToStartScreen", "click WarningPopUp(Clone)/BtnAccept", "wait 400" }).ToArray();
+
+	/// <summary>The game frame after a saved game was loaded: the same coach, club and date as when it was saved.</summary>
+	static void AssertSavedGameLoaded(string output)
+	{
+		Assert.Contains("GameManager: Hiding LoadScreen after Loading a SaveGame", output);
+		string frame = output.Substring(output.LastIndexOf("> show GameFrameCanvas"));
+		Assert.Contains("TxtTrainerName \"Erika Muster\"", frame);
+		Assert.Contains("TxtClubName \"SV Berlin\"", frame);
+		Assert.Contains("DateText \"6 / 30 / 2024\"", frame);
+	}
+
 	[Fact]
 	public void GameSettingsKeepAChangedOption()
 	{
@@ -49,5 +63,35 @@ public class SaveLoadJobTests
 
 		Assert.Contains("\"GameHasBeenSaved\"", output);
 		Assert.Contains("TxtSaveName \"Spiel1\"", output.Substring(output.IndexOf("> show tableContent")));
+	}
+
+	[Fact]
+	public void MainMenuContinuesTheSavedGame()
+	{
+		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "show ButtonContinue", "click ButtonContinue", "wait 400", "show GameFrameCanvas" }).ToArray());
+
+		Assert.Contains("ButtonContinue [button]", output.Substring(output.IndexOf("> show ButtonContinue")));
+		AssertSavedGameLoaded(output);
+	}
+
+	[Fact]
+	public void LoadGameListLoadsTheSavedGame()
+	{
+		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "click ButtonLoadGame", "wait 40", "show contentParent",
+			"click saveGameTemplate(Clone)/LoadButton", "wait 400", "show GameFrameCanvas" }).ToArray());
+
+		Assert.Contains("SaveName \"Spiel1\"", output.Substring(output.IndexOf("> show contentParent")));
+		AssertSavedGameLoaded(output);
+	}
+
+	[Fact]
+	public void LoadGameListDeletesTheSavedGame()
+	{
+		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "click ButtonLoadGame", "wait 40", "click saveGameTemplate(Clone)/DeleteButton",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 20", "show SaveGame(Clone)" }).ToArray());
+
+		string list = output.Substring(output.IndexOf("> show SaveGame(Clone)"));
+		Assert.Contains("contentParent", list);
+		Assert.DoesNotContain("Spiel1", list);
 	}
 }
