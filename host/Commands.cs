@@ -116,7 +116,8 @@ public static class Commands
 	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
 	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
 
-	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler.</summary>
+	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler; what a
+	/// listener throws is logged, as Unity's event system does.</summary>
 	static void Click(string name)
 	{
 		foreach (GameObject go in Find(name))
@@ -124,7 +125,14 @@ public static class Commands
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
-				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				try
+				{
+					handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 				return;
 			}
 		}
