@@ -80,6 +80,7 @@ namespace UnityEngine
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
+					if (SerializedFields.IsDataClass(t) && t.IsValueType) f.SetValue(target, value);
 					continue;
 				}
 				if (typeof(Object).IsAssignableFrom(t))
@@ -278,8 +279,8 @@ namespace UnityEngine
 			return cache[type] = list.ToArray();
 		}
 
-		/// <summary>A plain [Serializable] class (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
-		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+		/// <summary>A plain [Serializable] class or struct (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
+		internal static bool IsDataClass(Type t) => (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
@@ -412,7 +413,7 @@ namespace UnityEngine
 				var props = new List<JsonProperty>();
 				if (typeof(ScriptableObject).IsAssignableFrom(type))
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
-				foreach (FieldInfo f in Fields(type))
+				foreach (FieldInfo f in Fields(type).Concat(StubStrings(type)))
 				{
 					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
 						&& !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
@@ -423,6 +424,15 @@ namespace UnityEngine
 					props.Add(p);
 				}
 				return props;
+			}
+
+			/// <summary>The stand-ins' own serialized strings (a text's m_text): a prefab in the data may give them.</summary>
+			static IEnumerable<FieldInfo> StubStrings(Type type)
+			{
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+					if (t.Assembly == typeof(Object).Assembly)
+						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (f.FieldType == typeof(string) && f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
 	}
