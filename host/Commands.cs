@@ -107,26 +107,38 @@ public static class Commands
 	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
 	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
 
-	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler.</summary>
+	/// <summary>Clicks the first active Button or Toggle named NAME that is interactable, else the object's IPointerClickHandler.</summary>
 	static void Click(string name)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			if (Get<Selectable>(go) is Selectable selectable && !selectable.IsInteractable())
+			{
+				continue;
+			}
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
-				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				// As Unity's event system does, an exception of the click's handlers is logged and the frame goes on.
+				try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				catch (Exception e) { Debug.LogException(e); }
 				return;
 			}
 		}
 		Console.WriteLine("nothing to click at " + name);
 	}
 
-	/// <summary>Enters TEXT into the input field NAME and ends the edit.</summary>
+	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT.</summary>
 	static void Type(string name, string text)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			var slider = Get<Slider>(go);
+			if (slider != null)
+			{
+				slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				return;
+			}
 			var input = Get<InputField>(go);
 			if (input != null)
 			{
