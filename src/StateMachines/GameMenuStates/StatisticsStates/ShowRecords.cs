@@ -47,6 +47,10 @@ namespace StateMachines.GameMenuStates.StatisticsStates
             // A new panel is spawned on every entry and kept so that ExitState can remove it.
             localGORef = GUIUtilities.SpawnGUI(_Owner.GUIRef.CWRecordsView, true, _Owner.GUIRef.StatisticsAnchor);
 
+            // The nested records navigation is set up as in ShowRankings; the national records come first.
+            var recordsGUIProcessor = SMUtils.Select<RecordsGUIProcessor>();
+            recordsGUIProcessor.Owner.GUIRef.NestedSubMenuControl.SetupSubNavigationWindow(recordsGUIProcessor);
+            StateControl.DefaultState<RecordsGUIProcessor>(recordsGUIProcessor.Owner.GUIRef.NestedSubMenuControl, recordsGUIProcessor, StateIDs.RecordsNational);
         }
         public override void ExitState(StatisticsGUIProcessor _owner)
         {
