@@ -341,7 +341,7 @@ INSERT INTO countryRegions VALUES(1, 'CentralAmerica', 120), (2, 'NorthAmerica',
   (16, 'NorthernEurope', 80), (17, 'EasternEurope', 80), (18, 'SouthernEurope', 70), (19, 'WesternEurope', 60);
 
 -- The five playable countries (DBQueriesNewGameData.CountryQuery asks for them by name) with three
--- leagues each, and some countries for nationalities only: at least 22 in all, since the new-game user
+-- leagues each (Italy eight, below), and some countries for nationalities only: at least 22 in all, since the new-game user
 -- view reads the 22nd name of the nationality list (UserSelection.defaultNationalityIndex). Flag: a 1x1 PNG.
 INSERT INTO countries(ID, FMZockerID, FMZockerContinentID, oldID, Name, iso_2, iso_3, LeagueCount,
   minPlayerStrength, maxPlayerStrength, isPlayable, ScoutAreaID, TVMoney, CountryFlag)
@@ -352,7 +352,7 @@ FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 3, 40, 90, 15, 1100000000),
   (14, 1, 'England', 'GB', 'ENG', 3, 42, 92, 19, 2000000000),
   (18, 1, 'Frankreich', 'FR', 'FRA', 3, 38, 86, 19, 700000000),
   (45, 1, 'Spanien', 'ES', 'ESP', 3, 40, 90, 18, 1400000000),
-  (27, 1, 'Italien', 'IT', 'ITA', 3, 40, 88, 18, 1100000000),
+  (27, 1, 'Italien', 'IT', 'ITA', 8, 40, 88, 18, 1100000000),
   (4, 1, 'Österreich', 'AT', 'AUT', 0, 30, 80, 15, 100000000),
   (7, 1, 'Belgien', 'BE', 'BEL', 0, 30, 80, 19, 100000000),
   (13, 1, 'Dänemark', 'DK', 'DNK', 0, 30, 80, 16, 100000000),
@@ -372,12 +372,16 @@ FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 3, 40, 90, 15, 1100000000),
   (49, 1, 'Türkei', 'TR', 'TUR', 0, 30, 82, 14, 120000000));
 
 -- League ids and tiers as in Competitions/LeagueConfigDataFactory; sizes as the real leagues.
+-- Tiers 4-8 (ReputationManager averages each league type 1-8) are skip leagues (no matches are
+-- played); Italy's have five clubs each, the fewest that League.GetPromotions/GetDemotions take.
 CREATE TEMP TABLE t_league(id INTEGER PRIMARY KEY, country INTEGER, tier INTEGER, size INTEGER, name TEXT);
 INSERT INTO t_league VALUES(34, 21, 1, 18, 'Bundesliga'), (35, 21, 2, 18, '2. Bundesliga'), (36, 21, 3, 20, '3. Liga'),
   (48, 14, 1, 20, 'Premier League'), (49, 14, 2, 24, 'EFL Championship'), (50, 14, 3, 24, 'EFL League One'),
   (60, 18, 1, 18, 'Ligue 1'), (61, 18, 2, 20, 'Ligue 2'), (62, 18, 3, 18, 'National'),
   (187, 45, 1, 20, 'Primera División'), (188, 45, 2, 22, 'Segunda División'), (189, 45, 3, 20, 'Primera Federación'),
-  (87, 27, 1, 20, 'Serie A'), (88, 27, 2, 20, 'Serie B'), (89, 27, 3, 20, 'Serie C');
+  (87, 27, 1, 20, 'Serie A'), (88, 27, 2, 20, 'Serie B'), (89, 27, 3, 20, 'Serie C'),
+  (90, 27, 4, 5, 'Serie D'), (91, 27, 5, 5, 'Eccellenza'), (92, 27, 6, 5, 'Promozione'),
+  (93, 27, 7, 5, 'Prima Categoria'), (94, 27, 8, 5, 'Seconda Categoria');
 INSERT INTO leagues(ID, countryID, countryIDFMZocker, Name, Type, Matchday, ScheduleLimit, Seed)
 SELECT id, country, country, name, tier, 1, 2 * (size - 1), 0 FROM t_league;
 INSERT INTO leagueHierarchy
