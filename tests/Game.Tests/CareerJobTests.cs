@@ -8,7 +8,7 @@ using Xunit;
 /// </summary>
 public class CareerJobTests
 {
-	[Fact(Skip = "needs the season start to run through: ReputationManager.InitAvgStrengthPerLeague throws (no league of types 4-8 in the seed), so SeasonSetup stops before the sponsor offers and quests are made")]
+	[Fact]
 	public void PersonalViewShowsContractAndQuests()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnCareer", "show PersonalView(Clone)" }).ToArray());

@@ -35,7 +35,7 @@ public class FinanceJobTests
 		Assert.DoesNotContain("_currentCreditsValueTxt \"¤ 0\"", after);
 	}
 
-	[Fact(Skip = "needs the season start to run through: ReputationManager.InitAvgStrengthPerLeague throws (no league of types 4-8 in the seed), so SeasonSetup stops before the sponsor offers and quests are made")]
+	[Fact]
 	public void MainSponsorIsSignedThroughTheNegotiation()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
