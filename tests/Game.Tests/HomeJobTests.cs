@@ -1,0 +1,55 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The jobs of the Home menu, through the host program as a player uses them: the inbox's category filters, my page's
+/// windows, the calendar's months and arranging a friendly match on a free day.
+/// </summary>
+public class HomeJobTests
+{
+	static string Run(params string[] commands) => HostRun.Program(HostRun.NewGameWalk.Concat(commands).ToArray());
+
+	[Fact]
+	public void InboxFilterStaysOffAfterLeavingTheInbox()
+	{
+		string output = Run("click Filters/Team", "click Buttons/Calendar", "click Buttons/Localized Text not found: \"Ticker\"", "show Filters");
+
+		Assert.Contains("  Team [ ]", output);
+		Assert.Contains("  Training [x]", output);
+	}
+
+	[Fact]
+	public void MyPageShowsItsWindowsAndClosesOneByItsToggle()
+	{
+		string output = Run("click BtnHome", "click Buttons/My page", "show WindowArea", "click ManagerTgl", "show MainCanvasAnchor");
+
+		int closed = output.LastIndexOf("> click ManagerTgl");
+		Assert.Contains("PageTitle \"Finances\"", output);
+		Assert.Contains("CellContent(Clone) \"Erika Muster\"", output.Substring(0, closed));
+		Assert.Contains("ManagerTgl [ ]", output.Substring(closed));
+		Assert.DoesNotContain("\"Erika Muster\"", output.Substring(closed));
+	}
+
+	[Fact]
+	public void CalendarShowsTheNextMonth()
+	{
+		string output = Run("click BtnHome", "click Buttons/Calendar", "show _headline", "click _nextButton", "show _headline", "show _prefab(Clone)#2");
+
+		Assert.Contains("_headline \"June 2024\"", output);
+		Assert.Contains("_headline \"July 2024\"", output);
+		Assert.Contains("_dateText \"1\"", output);
+	}
+
+	[Fact]
+	public void FriendlyMatchArrangedOnAFreeDayIsInTheCalendar()
+	{
+		string output = Run("click BtnHome", "click Buttons/Calendar", "click _nextButton", "click _prefab(Clone)#2/_button",
+			"click _elementHolder/_prefab(Clone)#2/_button", "click FriendlyMatchPopUp(Clone)/_nextButton/ThisButton", "show PopUpAnchor",
+			"click _prefab(Clone)#2/_button", "show FriendlyMatchPopUp(Clone)");
+
+		int reopened = output.LastIndexOf("> show FriendlyMatchPopUp(Clone)");
+		Assert.Contains("PopUpAnchor\n> click", output.Replace("\r", ""));
+		Assert.Contains("_location \"Home\"", output.Substring(reopened));
+		Assert.Contains("_clubName \"FC Hamburg\"", output.Substring(reopened));
+	}
+}
