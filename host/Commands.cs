@@ -11,23 +11,22 @@ using UnityEngine.UI;
 /// </summary>
 public static class Commands
 {
-	/// <summary>Runs one command line; false on quit. The name of show and click is the rest of the line (names with
-	/// spaces, as the game names its buttons after their texts).</summary>
+	/// <summary>Runs one command line; false on quit. The NAME of show and click is the rest of the line (names may hold spaces).</summary>
 	public static bool Run(string line)
 	{
 		string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		string arg = parts.Length > 1 ? parts[1] : null;
-		string rest = parts[0] == "type" || parts.Length < 3 ? arg : arg + " " + parts[2];
+		string name = parts.Length > 2 ? arg + " " + parts[2] : arg;
 		switch (parts[0])
 		{
 			case "show":
-				foreach (GameObject root in arg == null ? Engine.RootObjects() : Find(rest).Take(1).ToArray())
+				foreach (GameObject root in arg == null ? Engine.RootObjects() : Find(name).Take(1).ToArray())
 				{
 					Print(root.transform, 0);
 				}
 				break;
 			case "click":
-				Click(rest);
+				Click(name);
 				break;
 			case "type":
 				Type(arg, parts.Length > 2 ? parts[2] : "");
@@ -45,14 +44,14 @@ public static class Commands
 		return true;
 	}
 
-	/// <summary>The active objects named NAME, or found by a path a/b/c (each step a child's name, or name#N).</summary>
+	/// <summary>The active objects named NAME, or found by a path a/b/c (each step a child's name).</summary>
 	static GameObject[] Find(string name)
 	{
 		string[] path = name.Split('/');
-		var found = Nth(Engine.RootObjects().SelectMany(Tree).Where(t => t.name == Name(path[0])), path[0]);
+		var found = Engine.RootObjects().SelectMany(Tree).Where(t => t.name == path[0]);
 		foreach (string step in path.Skip(1))
 		{
-			found = Nth(found.SelectMany(t => t.Cast<Transform>()).Where(t => t.name == Name(step)), step);
+			found = found.SelectMany(t => t.Cast<Transform>()).Where(t => t.name == step);
 		}
 		GameObject[] active = found.Select(t => t.gameObject).Where(go => go.activeInHierarchy).ToArray();
 		if (active.Length == 0)
@@ -61,14 +60,6 @@ public static class Commands
 		}
 		return active;
 	}
-
-	/// <summary>A step "name#N" is the N-th active object of that name there (N from 1), for rows and cells of one name.</summary>
-	static string Name(string step) => Index(step) > 0 ? step.Substring(0, step.LastIndexOf('#')) : step;
-
-	static int Index(string step) => int.TryParse(step.Substring(step.LastIndexOf('#') + 1), out int n) && step.Contains('#') ? n : 0;
-
-	static System.Collections.Generic.IEnumerable<Transform> Nth(System.Collections.Generic.IEnumerable<Transform> found, string step) =>
-		Index(step) > 0 ? found.Where(t => t.gameObject.activeInHierarchy).Skip(Index(step) - 1).Take(1) : found;
 
 	static System.Collections.Generic.IEnumerable<Transform> Tree(GameObject root)
 	{
@@ -116,34 +107,38 @@ public static class Commands
 	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
 	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
 
-	/// <summary>Clicks the first active Button or Toggle named NAME, else the object's IPointerClickHandler; what a
-	/// listener throws is logged, as Unity's event system does.</summary>
+	/// <summary>Clicks the first active Button or Toggle named NAME that is interactable, else the object's IPointerClickHandler.</summary>
 	static void Click(string name)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			if (Get<Selectable>(go) is Selectable selectable && !selectable.IsInteractable())
+			{
+				continue;
+			}
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
-				try
-				{
-					handler.OnPointerClick(new PointerEventData(EventSystem.current));
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-				}
+				// As Unity's event system does, an exception of the click's handlers is logged and the frame goes on.
+				try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				catch (Exception e) { Debug.LogException(e); }
 				return;
 			}
 		}
 		Console.WriteLine("nothing to click at " + name);
 	}
 
-	/// <summary>Enters TEXT into the input field NAME and ends the edit.</summary>
+	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT.</summary>
 	static void Type(string name, string text)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			var slider = Get<Slider>(go);
+			if (slider != null)
+			{
+				slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				return;
+			}
 			var input = Get<InputField>(go);
 			if (input != null)
 			{

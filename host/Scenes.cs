@@ -60,6 +60,7 @@ public static class Scenes
 		GameObject gui = Root("GUIManager", "GUIManager", "GameObjectLibraries.PrefabLibrary", "GameObjectLibraries.ReferenceLibrary", "MainCanvasAnimation");
 		Root("CanvasAnimation", "CanvasAnimation", "StartmenuCanvasChecker", "GameFrameCanvasChecker");
 		Root("GameManager", "GameManager");
+		Root("DisabledStatesSettings", "DisabledStatesSettings");
 		GameObject machines = Root("SMControl", "SMControl");
 		var control = machines.GetComponent<SMControl>();
 		control.GameGuiProc = Child(machines, "GameGUIProcessor", "StateMachines.GameGUIProcessor").GetComponent<GameGUIProcessor>();
@@ -72,6 +73,7 @@ public static class Scenes
 		control.GameGuiProc.HomeProc.HomeViewPrefab = Engine.Prefab("HomeView", typeof(HomeGUI));
 		control.GameGuiProc.HomeProc.HomeViewPrefab.GetComponent<HomeGUI>().Ticker = Engine.Prefab("Ticker", typeof(TickerView));
 		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Child(camera, "WideScreenBG", "WideScreenBG");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		var refLib = gui.GetComponent<ReferenceLibrary>();
@@ -82,10 +84,13 @@ public static class Scenes
 		refLib.GameFrameCanvas = frame;
 		refLib.GameFrameClickBlocker = Child(frame, "GameFrameClickBlocker");
 		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
-		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, "WeekCycle");
+		refLib.WeekCycleCanvas.SetActive(false);
+		refLib.MatchDayCanvas = Root("MatchDayCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
+		Root("PortraitGenerator", "PortraitGenerator");
 	}
 
 	static GameObject Child(GameObject parent, string name, params string[] components)

@@ -80,6 +80,7 @@ namespace UnityEngine
 				if (value != null) 
 				{
 					if (SerializedFields.IsDataClass(t) && !(value is Object)) FillFields(value, owner, depth + 1);
+					if (SerializedFields.IsDataClass(t) && t.IsValueType) f.SetValue(target, value);
 					continue;
 				}
 				if (typeof(Object).IsAssignableFrom(t))
@@ -142,7 +143,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>Whether the scene holds a reference there: the game's methods read the field (ldfld) and, but for an
+		/// <summary>Whether the scene holds a reference there: the game's methods (constructors too) read the field (ldfld) and, but for an
 		/// asset (a ScriptableObject, set in the inspector even where some code sets it too), do not store into it
 		/// (stfld), constructors, property setters, OnValidate and Reset aside.</summary>
 		static bool UsedByCode(FieldInfo field)
@@ -169,9 +170,10 @@ namespace UnityEngine
 			try { types = module.GetTypes(); }
 			catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 			foreach (Type type in types)
-				foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Concat<MethodBase>(type.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
 				{
-					bool skip = m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
+					bool skip = m.IsConstructor || m.Name == "OnValidate" || m.Name == "Reset" || m.Name.StartsWith("set_");
 					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 					for (int i = 0; il != null && i < il.Length;)
 					{
@@ -181,12 +183,12 @@ namespace UnityEngine
 						{
 							if (op == OpCodes.Ldfld || op == OpCodes.Ldflda || op == OpCodes.Stfld && !skip)
 							{
-								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								FieldInfo f = module.ResolveField(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.IsGenericMethod ? m.GetGenericArguments() : Type.EmptyTypes);
 								if (f.Module == module) (op == OpCodes.Stfld ? use.Stored : use.Read).Add(f.MetadataToken);
 							}
 							else if ((op == OpCodes.Call || op == OpCodes.Callvirt) && il[i + 3] == 0x2B)
 							{
-								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.GetGenericArguments());
+								MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i), type.GetGenericArguments(), m.IsGenericMethod ? m.GetGenericArguments() : Type.EmptyTypes);
 								if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject) && !called.GetGenericArguments()[0].IsGenericParameter)
 									use.Added.Add(called.GetGenericArguments()[0]);
 							}
@@ -277,8 +279,8 @@ namespace UnityEngine
 			return cache[type] = list.ToArray();
 		}
 
-		/// <summary>A plain [Serializable] class (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
-		internal static bool IsDataClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+		/// <summary>A plain [Serializable] class or struct (of the game, or AnimationCurve ...), which Unity serializes field by field.</summary>
+		internal static bool IsDataClass(Type t) => (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
@@ -347,7 +349,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
-		/// child there (holding that component): the prefab's own part, found, else made blank. A GameObject given as
+		/// child there (holding that component; "." is the object itself): the prefab's own part, found, else made blank. A GameObject given as
 		/// an object is a prefab (PrefabConverter); a component given as an object is the object's child of that form
 		/// (its "name", "components" ...), for a part holding more than the field's class.</summary>
 		class ChildConverter : JsonConverter
@@ -374,6 +376,7 @@ namespace UnityEngine
 				Transform child = owner.transform;
 				foreach (string name in ((string)reader.Value).Split('/'))
 				{
+					if (name == ".") continue;
 					Transform next = child.children.Find(c => c.name == name);
 					if (next == null)
 					{
@@ -410,7 +413,7 @@ namespace UnityEngine
 				var props = new List<JsonProperty>();
 				if (typeof(ScriptableObject).IsAssignableFrom(type))
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
-				foreach (FieldInfo f in Fields(type))
+				foreach (FieldInfo f in Fields(type).Concat(StubStrings(type)))
 				{
 					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
 						&& !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
@@ -421,6 +424,15 @@ namespace UnityEngine
 					props.Add(p);
 				}
 				return props;
+			}
+
+			/// <summary>The stand-ins' own serialized strings (a text's m_text): a prefab in the data may give them.</summary>
+			static IEnumerable<FieldInfo> StubStrings(Type type)
+			{
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+					if (t.Assembly == typeof(Object).Assembly)
+						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (f.FieldType == typeof(string) && f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
 	}

@@ -383,8 +383,8 @@ SELECT id, country, country, name, tier, 1, 2 * (size - 1), 0 FROM t_league;
 INSERT INTO leagueHierarchy
 SELECT a.id, b.id FROM t_league a LEFT JOIN t_league b ON b.country = a.country AND b.tier = a.tier + 1;
 
-INSERT INTO currencies VALUES(0, 'Euro', 'EUR', 1), (1, 'Pfund', 'GBP', 0.85), (2, 'Dollar', 'USD', 1.08),
-  (3, 'Franken', 'CHF', 0.95);
+INSERT INTO currencies VALUES(1, 'Euro', 'EUR', 1), (2, 'Pfund', 'GBP', 0.85), (3, 'Dollar', 'USD', 1.08),
+  (4, 'Franken', 'CHF', 0.95);
 
 -- Stadium of the user (loaded into CoreData.Buildings/Interior/Roofs/Security/Sectors): every part
 -- at stage 0, the game's own default. Roofs and security come before the sectors that link them.
@@ -396,22 +396,10 @@ INSERT INTO upgradables SELECT id, 0, -1, 0, 0, '' FROM (
   UNION ALL SELECT 400 + i, 4 FROM n WHERE i <= 8
   UNION ALL SELECT 200 + i, 5 FROM n WHERE i <= 8) ORDER BY k, id;
 
--- Staff candidates: two per StaffConfigs.StaffType (0-10), contracts from the start for two years.
-WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 21)
-INSERT INTO staffCandidates
-SELECT f.column2, l.column2, 0, i / 2, 21, 32 + (i * 7) % 24, 1 + i % 3, 3000 + (1 + i % 3) * 2000, 0,
-  CAST(julianday(d) - 1721425.5 AS INTEGER) * 864000000000,
-  CAST(julianday(d, '+2 years') - 1721425.5 AS INTEGER) * 864000000000, 0, i + 1
-FROM n, t_start
-JOIN (VALUES(0, 'Thomas'), (1, 'Stefan'), (2, 'Michael'), (3, 'Andreas'), (4, 'Frank'), (5, 'Jürgen')) f
-  ON f.column1 = i % 6
-JOIN (VALUES(0, 'Krüger'), (1, 'Lange'), (2, 'Brandt'), (3, 'Vogel'), (4, 'Kaiser'), (5, 'Berger'), (6, 'Roth'))
-  l ON l.column1 = i % 7;
-
--- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName).
+-- Sponsor templates: eight per Sponsor.SponsorType (Main .. StadiumName), all with the one blank logo.
 WITH RECURSIVE n(i) AS (SELECT 0 UNION ALL SELECT i + 1 FROM n WHERE i < 47)
 INSERT INTO sponsorTemplates
-SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor' || (i + 1), t.column2
+SELECT i + 1, p.column2 || ' ' || w.column2, w.column3, 'Sponsor.png', t.column2
 FROM n
 JOIN (VALUES(0, 'Nord'), (1, 'Süd'), (2, 'West'), (3, 'Ost'), (4, 'Alpen'), (5, 'Rhein'), (6, 'Hansa'),
   (7, 'Kristall')) p ON p.column1 = i / 6
