@@ -44,14 +44,14 @@ public static class Commands
 		return true;
 	}
 
-	/// <summary>The active objects named NAME, or found by a path a/b/c (each step a child's name).</summary>
+	/// <summary>The active objects named NAME, or found by a path a/b/c (each step a child's name, or name#N).</summary>
 	static GameObject[] Find(string name)
 	{
 		string[] path = name.Split('/');
-		var found = Engine.RootObjects().SelectMany(Tree).Where(t => t.name == path[0]);
+		var found = Nth(Engine.RootObjects().SelectMany(Tree).Where(t => t.name == Name(path[0])), path[0]);
 		foreach (string step in path.Skip(1))
 		{
-			found = found.SelectMany(t => t.Cast<Transform>()).Where(t => t.name == step);
+			found = Nth(found.SelectMany(t => t.Cast<Transform>()).Where(t => t.name == Name(step)), step);
 		}
 		GameObject[] active = found.Select(t => t.gameObject).Where(go => go.activeInHierarchy).ToArray();
 		if (active.Length == 0)
@@ -60,6 +60,14 @@ public static class Commands
 		}
 		return active;
 	}
+
+	/// <summary>A step "name#N" is the N-th active object of that name there (N from 1), for cells of one name (a calendar's days).</summary>
+	static string Name(string step) => Index(step) > 0 ? step.Substring(0, step.LastIndexOf('#')) : step;
+
+	static int Index(string step) => step.Contains('#') && int.TryParse(step.Substring(step.LastIndexOf('#') + 1), out int n) ? n : 0;
+
+	static System.Collections.Generic.IEnumerable<Transform> Nth(System.Collections.Generic.IEnumerable<Transform> found, string step) =>
+		Index(step) > 0 ? found.Where(t => t.gameObject.activeInHierarchy).Skip(Index(step) - 1).Take(1) : found;
 
 	static System.Collections.Generic.IEnumerable<Transform> Tree(GameObject root)
 	{
