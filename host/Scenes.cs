@@ -86,7 +86,16 @@ public static class Scenes
 		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.WeekCycleCanvas = Root("WeekCycleCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, "WeekCycle");
 		refLib.WeekCycleCanvas.SetActive(false);
+		refLib.WeekCycleCanvas.GetComponent<CanvasGroup>().alpha = 0f;
 		refLib.MatchDayCanvas = Root("MatchDayCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
+		refLib.ManagerUI = Root("ManagerUI", "ManagerOfficeSelector");
+		Child(refLib.ManagerUI, "OfficeCamera", typeof(Camera).FullName);
+		foreach (string office in Enum.GetNames(typeof(ManagerOfficeSelector.ManagerOfficeID)))
+		{
+			GameObject room = Child(refLib.ManagerUI, office, typeof(CanvasGroup).FullName, "ManagerOfficeNavigation");
+			Child(Child(room, "Grid"), "Desk");
+			room.SetActive(office == "Home");
+		}
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
