@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The jobs of the Home menu, through the host program as a player uses them: the inbox's category filters, my page's
-/// windows, the calendar's months and arranging a friendly match on a free day.
+/// windows, the calendar's months, arranging a friendly match on a free day, and the manager office's desk.
 /// </summary>
 public class HomeJobTests
 {
@@ -51,5 +51,14 @@ public class HomeJobTests
 		Assert.Contains("PopUpAnchor\n> click", output.Replace("\r", ""));
 		Assert.Contains("_location \"Home\"", output.Substring(reopened));
 		Assert.Contains("_clubName \"FC Hamburg\"", output.Substring(reopened));
+	}
+
+	[Fact]
+	public void ManagerOfficeOpensTheFinancesFromItsDesk()
+	{
+		string output = Run("click BtnOffice", "show ManagerUI", "click Btn_13_Finances", "show MainCanvasAnchor");
+
+		Assert.Contains("Btn_13_Finances", output.Substring(output.LastIndexOf("> show ManagerUI")));
+		Assert.Contains("FinancesMenuPrefab(Clone)", output.Substring(output.LastIndexOf("> show MainCanvasAnchor")));
 	}
 }
