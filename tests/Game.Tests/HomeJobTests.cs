@@ -2,8 +2,9 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The jobs of the Home menu, through the host program as a player uses them: the inbox's category filters, my page's
-/// windows, the calendar's months, arranging a friendly match on a free day, and the manager office's desk.
+/// The jobs of the Home menu, through the host program as a player uses them: the inbox's category filters and a
+/// message of the first week opened, my page's windows, the calendar's months, arranging a friendly match on a free
+/// day, and the manager office's desk.
 /// </summary>
 public class HomeJobTests
 {
@@ -60,5 +61,18 @@ public class HomeJobTests
 
 		Assert.Contains("Btn_13_Finances", output.Substring(output.LastIndexOf("> show ManagerUI")));
 		Assert.Contains("FinancesMenuPrefab(Clone)", output.Substring(output.LastIndexOf("> show MainCanvasAnchor")));
+	}
+
+	[Fact]
+	public void InboxMessageOfTheWeekOpensInItsPopup()
+	{
+		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
+			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click MessageButton", "show PopUpAnchor");
+
+		Assert.Contains("InboxItemPrefab(Clone)", output);
+		string popups = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
+		Assert.Contains("NotificationPopup(Clone)", popups);
+		Assert.Contains("PopupTitle \"Localized Text not found: \"TrainingPerformanceOfTheWeek\"", popups);
 	}
 }
