@@ -74,9 +74,13 @@ public static class HostRun
 			var error = host.StandardError.ReadToEndAsync();
 			host.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
 			host.StandardInput.Close();
-			string output = host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
-			return output + error.Result;
+			var output = host.StandardOutput.ReadToEndAsync();
+			if (!host.WaitForExit(300000))
+			{
+				host.Kill(true);
+				throw new TimeoutException("the host did not end within 5 minutes");
+			}
+			return output.Result + error.Result;
 		}
 	}
 }
