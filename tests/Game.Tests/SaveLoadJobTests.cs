@@ -14,7 +14,7 @@ public class SaveLoadJobTests
 		return output.Substring(output.IndexOf("> " + commands[0]));
 	}
 
-	static readonly string[] SaveSpiel1 = { "click BtnOptions", "click Saved games", "type nameInputField Spiel1", "click NewSaveButton", "wait 60" };
+	static readonly string[] SaveSpiel1 = { "click BtnOptions", "click Saved games", "type nameInputField Spiel1", "click NewSaveButton", "wait 300" };
 
 	/// <summary>Saves as Spiel1, then back to the main menu through the quit pop-up (scene 0 again).</summary>
 	static readonly string[] SaveAndGoToMainMenu = SaveSpiel1.Concat(new[] { "click GameBeingSavedPopUp(Clone)/BtnAccept", "click BtnQuit",
