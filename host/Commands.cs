@@ -119,18 +119,26 @@ public static class Commands
 			var handler = go.GetComponent(typeof(IPointerClickHandler)) as IPointerClickHandler;
 			if (handler != null)
 			{
-				handler.OnPointerClick(new PointerEventData(EventSystem.current));
+				// As Unity's event system does, an exception of the click's handlers is logged and the frame goes on.
+				try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
+				catch (Exception e) { Debug.LogException(e); }
 				return;
 			}
 		}
 		Console.WriteLine("nothing to click at " + name);
 	}
 
-	/// <summary>Enters TEXT into the input field NAME and ends the edit.</summary>
+	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT.</summary>
 	static void Type(string name, string text)
 	{
 		foreach (GameObject go in Find(name))
 		{
+			var slider = Get<Slider>(go);
+			if (slider != null)
+			{
+				slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				return;
+			}
 			var input = Get<InputField>(go);
 			if (input != null)
 			{
