@@ -42,17 +42,29 @@ public class TransferJobTests
 		Assert.Contains("ageFromDropdown", output);
 	}
 
+	/// <summary>One Next click: the week routine runs until it stops; a game event, a contract notice, an offer for a
+	/// kicker of the user's and the cup draw are answered, and the week overlay is left through its office button.</summary>
+	static readonly string[] NextWeek =
+	{
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
+		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
+	};
+
+	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
+	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
+	/// demands brings him into the squad.</summary>
 	[Fact]
 	public void NegotiationWithAClublessKickerBringsHimIntoTheSquad()
 	{
-		string[] nextTurn = { "click BtnNextTurn", "wait 100", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept" };
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnNextTurn", "wait 200", "click acceptButton", "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
-			.Concat(Enumerable.Repeat(nextTurn, 4).SelectMany(c => c))
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
+			.Concat(new[] { "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
+			.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
 			.Concat(new[] { "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
 
 		string kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
 		Assert.NotEqual("", kicker);
-		Assert.Matches("Feedback \"[^\"]*Negotiation_KickerPurchaseLease_Mood_", output);
+		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
 		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
 	}
 }
