@@ -67,4 +67,18 @@ public class TransferJobTests
 		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
 		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
 	}
+
+	/// <summary>The Scouting tab lists the discovered kickers with their filters; the Network tab has the planning and
+	/// discoveries menu (planning a mission itself needs the world map and dragging a scout onto a region).</summary>
+	[Fact]
+	public void ScoutingTabsShowTheDiscoveriesAndTheNetworkMenu()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Scouting", "show TransferAnchor", "click Network", "click ScoutResult", "show TransferAnchor" }).ToArray());
+
+		Assert.Contains("CWScoutingView(Clone)", output);
+		Assert.Contains("BtnClearScoutList", output);
+		string network = output.Substring(output.LastIndexOf("> show TransferAnchor"));
+		Assert.Contains("TextComponent \"Planning\"", network);
+		Assert.Contains("CWResultView(Clone)", network);
+	}
 }
