@@ -1,9 +1,10 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
 /// The jobs of the transfer menu, each through the host's commands from the home screen of a new game: the squad
-/// lists, the transfer market (clubs and their kickers) and the kicker search.
+/// lists, the transfer market (clubs and their kickers), the kicker search and a negotiation with a kicker.
 /// </summary>
 public class TransferJobTests
 {
@@ -39,5 +40,45 @@ public class TransferJobTests
 		Assert.Contains("KickerTableCell(Clone)", output);
 		Assert.Matches("Name\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
 		Assert.Contains("ageFromDropdown", output);
+	}
+
+	/// <summary>One Next click: the week routine runs until it stops; a game event, a contract notice, an offer for a
+	/// kicker of the user's and the cup draw are answered, and the week overlay is left through its office button.</summary>
+	static readonly string[] NextWeek =
+	{
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
+		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
+	};
+
+	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
+	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
+	/// demands brings him into the squad.</summary>
+	[Fact]
+	public void NegotiationWithAClublessKickerBringsHimIntoTheSquad()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
+			.Concat(new[] { "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
+			.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
+			.Concat(new[] { "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
+
+		string kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
+		Assert.NotEqual("", kicker);
+		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
+		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
+	}
+
+	/// <summary>The Scouting tab lists the discovered kickers with their filters; the Network tab has the planning and
+	/// discoveries menu (planning a mission itself needs the world map and dragging a scout onto a region).</summary>
+	[Fact]
+	public void ScoutingTabsShowTheDiscoveriesAndTheNetworkMenu()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Scouting", "show TransferAnchor", "click Network", "click ScoutResult", "show TransferAnchor" }).ToArray());
+
+		Assert.Contains("CWScoutingView(Clone)", output);
+		Assert.Contains("BtnClearScoutList", output);
+		string network = output.Substring(output.LastIndexOf("> show TransferAnchor"));
+		Assert.Contains("TextComponent \"Planning\"", network);
+		Assert.Contains("CWResultView(Clone)", network);
 	}
 }
