@@ -38,19 +38,9 @@ public static class Scenes
 		GameObject startMenu = Root("StartMenuControl", "StartMenuControl", "StartMenuProcessor", "NewGameProcessor");
 		startMenu.GetComponent<StartMenuProcessor>().StartMenuPrefab = Engine.Prefab("StartMenuPrefab", typeof(StartMenuRedesignGUI));
 		startMenu.GetComponent<NewGameProcessor>().NewGamePrefab = Engine.Prefab("NewGamePrefab", typeof(NewGameGUI));
-		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
-		Child(camera, "WideScreenBG", "WideScreenBG");
-		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
-		var refLib = gui.GetComponent<ReferenceLibrary>();
-		refLib.MainCamera = camera.GetComponent<Camera>();
-		refLib.MainCanvas = mainCanvas;
-		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
-		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
+		ReferenceLibrary refLib = CameraAndCanvases(gui);
 		refLib.CarouselCanvas = Root("CarouselCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
 		refLib.BreadCrumbCanvas = Root("BreadCrumbCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
-		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
-		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
-		Root("EventSystem", typeof(EventSystem).FullName);
 	}
 
 	/// <summary>Scene 1: the game manager, the state machines with their processors, the canvases of the game frame and
@@ -72,15 +62,8 @@ public static class Scenes
 		control.GameGuiProc.GameMenuPrefab = Engine.Prefab("GameMenu", typeof(GameGUI));
 		control.GameGuiProc.HomeProc.HomeViewPrefab = Engine.Prefab("HomeView", typeof(HomeGUI));
 		control.GameGuiProc.HomeProc.HomeViewPrefab.GetComponent<HomeGUI>().Ticker = Engine.Prefab("Ticker", typeof(TickerView));
-		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
-		Child(camera, "WideScreenBG", "WideScreenBG");
-		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
+		ReferenceLibrary refLib = CameraAndCanvases(gui);
 		GameObject frame = Root("GameFrameCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
-		var refLib = gui.GetComponent<ReferenceLibrary>();
-		refLib.MainCamera = camera.GetComponent<Camera>();
-		refLib.MainCanvas = mainCanvas;
-		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
-		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
 		refLib.GameFrameCanvas = frame;
 		refLib.GameFrameClickBlocker = Child(frame, "GameFrameClickBlocker");
 		refLib.SeasonPrepCanvas = Root("SeasonPrepCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
@@ -96,10 +79,25 @@ public static class Scenes
 			Child(Child(room, "Grid"), "Desk");
 			room.SetActive(office == "Home");
 		}
+		Root("PortraitGenerator", "PortraitGenerator");
+	}
+
+	/// <summary>What both scenes hold: the camera, the main canvas with its anchors, the formation library and the event
+	/// system; the GUI manager's reference library points at them.</summary>
+	static ReferenceLibrary CameraAndCanvases(GameObject gui)
+	{
+		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		Child(camera, "WideScreenBG", "WideScreenBG");
+		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
+		var refLib = gui.GetComponent<ReferenceLibrary>();
+		refLib.MainCamera = camera.GetComponent<Camera>();
+		refLib.MainCanvas = mainCanvas;
+		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
+		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
-		Root("PortraitGenerator", "PortraitGenerator");
+		return refLib;
 	}
 
 	static GameObject Child(GameObject parent, string name, params string[] components)
