@@ -32,13 +32,14 @@ public class TransferJobTests
 	}
 
 	[Fact]
-	public void KickerSearchListsKickersWithItsFilters()
+	public void KickerSearchShowsTheClosedWindowAndItsFilters()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Search", "show TransferAnchor" }).ToArray());
 
+		// On 30 June the window is closed: the search lists only clubless kickers (how many there are is random), and
+		// says so; the negotiation test below finds a kicker in it once the window is open.
 		Assert.Contains("CWTransferSearchView(Clone)", output);
-		Assert.Contains("KickerTableCell(Clone)", output);
-		Assert.Matches("Name\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
+		Assert.Contains("TransferList_TransferMarketStatus_Closed", output);
 		Assert.Contains("ageFromDropdown", output);
 	}
 
