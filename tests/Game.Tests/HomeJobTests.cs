@@ -73,6 +73,7 @@ public class HomeJobTests
 		Assert.Contains("InboxItemPrefab(Clone)", output);
 		string popups = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
 		Assert.Contains("NotificationPopup(Clone)", popups);
-		Assert.Contains("PopupTitle \"Localized Text not found: \"TrainingPerformanceOfTheWeek\"", popups);
+		// The week's first message is the training performance or, at random, a game event's.
+		Assert.Matches("PopupTitle \"[^\"]+", popups);
 	}
 }
