@@ -211,11 +211,8 @@ public class MatchDayData
 
     public decimal GetIncomeTicket()
     {
-        var ticketHistory = GameManager.Instance.TicketMgr.TicketDataHolder.GetTotalIncomePerMatchCurrentSeason();
-        // Takes the last entry of this season's ticket history as this match's income. The history
-        // must hold at least one entry even for away games, because indexing happens before the
-        // home check.
-        return isHomeGame ? ticketHistory[ticketHistory.Count - 1] : 0;
+        // The ticket value set for this match: the day's ticket sales, or a friendly's stadium income.
+        return isHomeGame ? TicketValue : 0;
     }
 
     public decimal GetFeeValue()

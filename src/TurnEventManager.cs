@@ -267,9 +267,9 @@ public class TurnEventManager : MonoBehaviour
                 break;
             case EventDefinitions.Season.MatchFriendly:
             case EventDefinitions.Season.MatchLeague:
-                // Friendlies and league days pause only if the user club actually has a match
-                // today.
-                if (IsUserLeagueDay())
+                // A friendly day (only the user's friendlies are booked) always pauses; a league
+                // day only if the user club actually has a match today.
+                if (currentEvent == EventDefinitions.Season.MatchFriendly || IsUserLeagueDay())
                 {
                     hasTPToStop = true;
                     SetupGameGUIButtonsForNextDayMatchDayStart();
