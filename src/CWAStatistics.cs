@@ -51,9 +51,7 @@ public abstract class CWAStatistics : MonoBehaviour {
             InitDropDown(_countryDD);
 
             List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
-            // Keys are probed from 0 to Count-1, so a country whose key is at or above Count is
-            // never listed.
-            for (int i = 0; i < countries.Count; i++) {
+            foreach (int i in countries.Keys) {
                 if (countries.ContainsKey(i) && countries[i].isPlayable) {
                     string name = SettingsService.GetLocalizedText(countries[i].ISO_3, LocalizationManager.Category.Countries);
                     options.Add(new TMP_Dropdown.OptionData(name));
