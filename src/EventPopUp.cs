@@ -45,7 +45,7 @@ public class EventPopUp : MonoBehaviour, IPopUp
 
     /// <summary>
     /// A multiple-choice event lists every action. Otherwise the first action's effects are shown
-    /// directly, so EventActions needs at least one entry.
+    /// directly, and accepting them runs that action, so EventActions needs at least one entry.
     /// </summary>
     public EventPopUp Init(GameEvent evt)
     {
@@ -55,6 +55,7 @@ public class EventPopUp : MonoBehaviour, IPopUp
         }
         else
         {
+            acceptButton.onClick.AddListener(evt.EventActions[0].eventAction);
             return Init(evt.GameEventTitleLocaKey, evt.GameEventSprite, evt.GameEventDescription, evt.EventActions[0]);
         }
     }

@@ -66,7 +66,7 @@ public class HomeJobTests
 	[Fact]
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
-		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
 			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click MessageButton", "show PopUpAnchor");
 

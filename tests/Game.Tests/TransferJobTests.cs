@@ -47,7 +47,7 @@ public class TransferJobTests
 	/// kicker of the user's and the cup draw are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
 		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
