@@ -68,12 +68,14 @@ public class HomeJobTests
 	{
 		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
-			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click MessageButton", "show PopUpAnchor");
+			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
+			"click Filters/Finances", "click MessageButton", "show PopUpAnchor");
 
 		Assert.Contains("InboxItemPrefab(Clone)", output);
 		string popups = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
 		Assert.Contains("NotificationPopup(Clone)", popups);
-		// The week's first message is the training performance or, at random, a game event's.
+		// With the daily transfer list and the sponsor offer filtered out, the first message is the training
+		// performance or, at random, a game event's.
 		Assert.Matches("PopupTitle \"[^\"]+", popups);
 	}
 }
