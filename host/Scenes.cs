@@ -93,6 +93,8 @@ public static class Scenes
 		refLib.MainCamera = camera.GetComponent<Camera>();
 		refLib.MainCanvas = mainCanvas;
 		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
+		// The main view's "Anchor", which the preseason screen finds by name and fades out while it is open.
+		Child(mainCanvas, "Anchor", typeof(CanvasGroup).FullName);
 		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();

@@ -19,7 +19,8 @@ public static class HostRun
 	const int FramesPerCommand = 20;
 
 	/// <summary>From the main menu, a new game with a fixed club (SelectClub) at SV Berlin, the first club of the
-	/// first German league, to the home screen of scene 1; once with empty names, which the game refuses.</summary>
+	/// first German league, through the preseason screen (Ready) to the home screen of scene 1; once with empty names,
+	/// which the game refuses.</summary>
 	public static readonly string[] NewGameWalk =
 	{
 		"wait 400",
@@ -31,6 +32,7 @@ public static class HostRun
 		"click ButtonNext", "wait 40",
 		"click ButtonNext", "wait 40",
 		"show SummarySelectPrefab(Clone)", "click ButtonNext", "wait 400",
+		"click readyButton/ThisButton", "wait 40",
 	};
 
 	static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
