@@ -35,7 +35,7 @@ public static class HostRun
 		"click readyButton/ThisButton", "wait 40",
 	};
 
-	static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>Starts the host in this process and runs the commands; what it printed.</summary>
 	public static string InProcess(params string[] commands)
@@ -64,13 +64,17 @@ public static class HostRun
 	}
 
 	/// <summary>Runs the host program with the commands on its standard input; what it printed.</summary>
-	public static string Program(params string[] commands)
+	public static string Program(params string[] commands) => ProgramIn(NewDataPath(), commands);
+
+	/// <summary>Runs the host program on the given persistentDataPath (where an earlier run left its saves), with the
+	/// commands on its standard input; what it printed.</summary>
+	public static string ProgramIn(string dataPath, params string[] commands)
 	{
 		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 		};
-		start.Environment["GAME_PERSISTENT_DATA_PATH"] = NewDataPath();
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dataPath;
 		using (Process host = Process.Start(start))
 		{
 			var error = host.StandardError.ReadToEndAsync();
