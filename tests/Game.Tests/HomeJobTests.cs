@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -41,17 +42,28 @@ public class HomeJobTests
 		Assert.Contains("_dateText \"1\"", output);
 	}
 
+	/// <summary>A friendly arranged on a free day (1 July, at home against FC Hamburg) is in the calendar; the week stops
+	/// on its day, the friendly is played (the interactive match turned off), and its fee is booked on that day.</summary>
 	[Fact]
-	public void FriendlyMatchArrangedOnAFreeDayIsInTheCalendar()
+	public void FriendlyMatchArrangedOnAFreeDayIsPlayedOnItsDay()
 	{
 		string output = Run("click BtnHome", "click Buttons/Calendar", "click _nextButton", "click _prefab(Clone)#2/_button",
 			"click _elementHolder/_prefab(Clone)#2/_button", "click FriendlyMatchPopUp(Clone)/_nextButton/ThisButton", "show PopUpAnchor",
-			"click _prefab(Clone)#2/_button", "show FriendlyMatchPopUp(Clone)");
+			"click _prefab(Clone)#2/_button", "show FriendlyMatchPopUp(Clone)", "click FriendlyMatchPopUp(Clone)/_rejectButton",
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click BtnWeekCycleGoToOffice", "wait 20", "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
+			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton",
+			"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances",
+			"show CWOverview(Clone)").Replace("\r", "");
 
 		int reopened = output.LastIndexOf("> show FriendlyMatchPopUp(Clone)");
-		Assert.Contains("PopUpAnchor\n> click", output.Replace("\r", ""));
+		Assert.Contains("PopUpAnchor\n> click", output);
 		Assert.Contains("_location \"Home\"", output.Substring(reopened));
 		Assert.Contains("_clubName \"FC Hamburg\"", output.Substring(reopened));
+		string matchDay = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
+		Assert.Contains("DateText \"7 / 1 / 2024\"", matchDay);
+		Assert.Contains("ContentWindowHeader \"Localized Text not found: \"FriendlyMatch\"\"", matchDay);
+		Assert.Matches("Date \"7/1/2024\"\n\\s+Text [^\n]+\n\\s+Income\n\\s+Expense \"-", output.Substring(output.LastIndexOf("> show CWOverview(Clone)")));
 	}
 
 	[Fact]
@@ -63,19 +75,27 @@ public class HomeJobTests
 		Assert.Contains("FinancesMenuPrefab(Clone)", output.Substring(output.LastIndexOf("> show MainCanvasAnchor")));
 	}
 
+	/// <summary>After the first week the inbox lists its messages (the daily transfer list, the sponsor offer, the
+	/// training performance, ...); a message opens in its pop-up, and the daily transfer list with its rows.</summary>
 	[Fact]
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
 		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
 			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
-			"click Filters/Finances", "click MessageButton", "show PopUpAnchor");
+			"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",
+			"click Filters/Transfermarket", "click Filters/Team", "click Filters/Training", "click Filters/Scouting", "click Filters/Sport",
+			"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor");
 
-		Assert.Contains("InboxItemPrefab(Clone)", output);
-		string popups = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
-		Assert.Contains("NotificationPopup(Clone)", popups);
+		string inbox = output.Substring(output.LastIndexOf("> show DaySelectDataTable"));
+		Assert.True(Regex.Matches(inbox.Substring(0, inbox.IndexOf("> click")), "InboxItemPrefab\\(Clone\\)").Count >= 3);
+		string popups = inbox.Substring(inbox.IndexOf("> show PopUpAnchor"));
+		Assert.Contains("NotificationPopup(Clone)", popups.Substring(0, popups.IndexOf("> click")));
 		// With the daily transfer list and the sponsor offer filtered out, the first message is the training
 		// performance or, at random, a game event's.
 		Assert.Matches("PopupTitle \"[^\"]+", popups);
+		string transfers = inbox.Substring(inbox.LastIndexOf("> show PopUpAnchor"));
+		Assert.Contains("DailyTransfersView(Clone)", transfers);
+		Assert.Contains("referenceObject(Clone)", transfers);
 	}
 }

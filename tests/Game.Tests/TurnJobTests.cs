@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -25,15 +26,21 @@ public class TurnJobTests
 		return output.Substring(output.IndexOf("> " + commands[0]));
 	}
 
+	/// <summary>The week overlay lists each message of the week once, on its day, and the frame shows the account
+	/// balance.</summary>
 	[Fact]
 	public void NextMovesTheDateOnAndCountsDownToTheMatch()
 	{
 		string output = Run(NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
-			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame" }).ToArray());
+			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame", "show GameFrameCanvas/GameMenu(Clone)/TxtAccountBalance",
+			"show weeklySchedule/DaySelectDataTable" }).ToArray());
 
 		string frame = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"7 / ", frame);
 		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
+		Assert.Contains("TxtAccountBalance \"¤ ", frame);
+		string week = frame.Substring(frame.IndexOf("> show weeklySchedule/DaySelectDataTable"));
+		Assert.Single(Regex.Matches(week, "NewSponsorOfferTitle"));
 	}
 
 	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
