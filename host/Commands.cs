@@ -105,6 +105,8 @@ public static class Commands
 		if (input != null) sb.Append(" [input \"").Append(input.text).Append("\"]");
 		var tmpInput = Get<TMP_InputField>(t.gameObject);
 		if (tmpInput != null) sb.Append(" [input \"").Append(tmpInput.text).Append("\"]");
+		var dropdown = Get<TMP_Dropdown>(t.gameObject);
+		if (dropdown != null) sb.Append(" [dropdown \"").Append(dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "").Append("\"]");
 		Console.WriteLine(sb.ToString());
 		for (int i = 0; i < t.childCount; i++)
 		{
@@ -136,7 +138,8 @@ public static class Commands
 		Console.WriteLine("nothing to click at " + name);
 	}
 
-	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT.</summary>
+	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT; on a dropdown,
+	/// chooses the option TEXT, as a click on its item does (the value changes and onValueChanged runs).</summary>
 	static void Type(string name, string text)
 	{
 		foreach (GameObject go in Find(name))
@@ -162,7 +165,22 @@ public static class Commands
 				tmpInput.onSubmit.Invoke(tmpInput.text);
 				return;
 			}
+			var dropdown = Get<TMP_Dropdown>(go);
+			if (dropdown != null)
+			{
+				int index = dropdown.options.FindIndex(o => o.text == text);
+				if (index < 0)
+				{
+					Console.WriteLine("no option \"" + text + "\" at " + name + "; its options: " + string.Join(" | ", dropdown.options.Select(o => o.text)));
+					return;
+				}
+				// The item's click comes through the event system, which logs an exception of its handlers.
+				try { dropdown.value = index; }
+				catch (Exception e) { Debug.LogException(e); }
+				dropdown.Hide();
+				return;
+			}
 		}
-		Console.WriteLine("no input field at " + name);
+		Console.WriteLine("no input field, slider or dropdown at " + name);
 	}
 }
