@@ -31,6 +31,9 @@ public static class Commands
 			case "type":
 				Type(arg, parts.Length > 2 ? parts[2] : "");
 				break;
+			case "drag":
+				Drag(arg, parts.Length > 2 ? parts[2] : "");
+				break;
 			case "wait":
 				Engine.RunFrames(arg == null ? 1 : int.Parse(arg));
 				break;
@@ -182,5 +185,86 @@ public static class Commands
 			}
 		}
 		Console.WriteLine("no input field, slider or dropdown at " + name);
+	}
+
+	/// <summary>
+	/// Drags FROM onto TO (FROM a name or path without spaces, TO the rest of the line) as Unity's event system does for
+	/// a drag of the pointer from one to the other: the drag handler of FROM (or of its nearest parent with one) begins
+	/// and drags; the pointer leaves FROM and enters TO, each with its parents up to the parent they share; a drag over
+	/// TO, the drop on TO (or its nearest parent with a drop handler), and the end of the drag. The event data's
+	/// pointerDrag is the dragged object, its raycast hits FROM and then TO.
+	/// </summary>
+	static void Drag(string from, string to)
+	{
+		GameObject source = Find(from).FirstOrDefault(), target = Find(to).FirstOrDefault();
+		GameObject dragged = source == null ? null : Handler<IDragHandler>(source);
+		if (dragged == null || target == null)
+		{
+			Console.WriteLine("nothing to drag from " + from + " to " + to);
+			return;
+		}
+		var data = new PointerEventData(EventSystem.current) { pointerDrag = dragged, pointerCurrentRaycast = new RaycastResult { gameObject = source } };
+		Send<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
+		data.dragging = true;
+		Send<IDragHandler>(dragged, h => h.OnDrag(data));
+		data.pointerCurrentRaycast = new RaycastResult { gameObject = target };
+		Transform shared = source.transform;
+		while (shared != null && !Under(target.transform, shared))
+		{
+			shared = shared.parent;
+		}
+		for (Transform t = source.transform; t != shared; t = t.parent)
+		{
+			Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(data));
+		}
+		for (Transform t = target.transform; t != shared; t = t.parent)
+		{
+			Send<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(data));
+		}
+		Send<IDragHandler>(dragged, h => h.OnDrag(data));
+		GameObject drop = Handler<IDropHandler>(target);
+		if (drop != null)
+		{
+			Send<IDropHandler>(drop, h => h.OnDrop(data));
+		}
+		Send<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
+	}
+
+	static bool Under(Transform t, Transform root)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t == root)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>The object or its nearest parent with an active handler of T, as Unity's ExecuteEvents.GetEventHandler finds it.</summary>
+	static GameObject Handler<T>(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			if (Handlers<T>(t.gameObject).Any())
+			{
+				return t.gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The active components of the object itself that handle T.</summary>
+	static T[] Handlers<T>(GameObject go) => go.GetComponentsInChildren<T>().Where(h => h is Behaviour b && b.gameObject == go && b.isActiveAndEnabled).ToArray();
+
+	/// <summary>Runs the object's handlers of T; as in Unity's event system, an exception of one is logged and the next runs.</summary>
+	static void Send<T>(GameObject go, Action<T> call)
+	{
+		foreach (T handler in Handlers<T>(go))
+		{
+			try { call(handler); }
+			catch (Exception e) { Debug.LogException(e); }
+		}
 	}
 }
