@@ -83,12 +83,12 @@ public class CountrySelectGUI : MonoBehaviour
                                            " : " + System.Environment.NewLine + " : " + System.Environment.NewLine +
                                            " : ";
 
-                // The league count comes from this country's entry, but the club count is the size
-                // of selectableClubs as a whole, so it is the same for every country.
+                // The league count comes from this country's entry, the club count from the
+                // selectable clubs of this country.
                 string descriptionRightSide = countryPopulation[countryID] + "m" + System.Environment.NewLine +
                                               StartMenuControl.Instance.Data.selectableCountries[countryID].leagues.Length +
                                               System.Environment.NewLine +
-                                              StartMenuControl.Instance.Data.selectableClubs.Count + System.Environment.NewLine +
+                                              StartMenuControl.Instance.Data.selectableClubs.Values.Count(c => c.NationID == countryID) + System.Environment.NewLine +
                                               GetTitleValuesFromDictionary(wmTitleDictionary, countryID) + System.Environment.NewLine +
                                               GetTitleValuesFromDictionary(emTitleDictionary, countryID); ;
 
