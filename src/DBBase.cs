@@ -89,6 +89,15 @@ public static class DBBase
     }
 
     /// <summary>
+    /// Gets the url of the temporary copy that DBUpdater updates.
+    /// </summary>
+    /// <returns>Url of the database to use.</returns>
+    public static string GetTemporaryUpdateDBPath()
+    {
+        return module.GetTemporaryUpdateDBPath();
+    }
+
+    /// <summary>
     /// Creates (connects) a database command for a given SQL query
     /// </summary>
     /// <param name="query">SQL query to be executed.</param>

@@ -74,6 +74,11 @@ public class DBBaseMono : IDBBase
 		return dBTestingPath;
 	}
 
+	public string GetTemporaryUpdateDBPath()
+	{
+		return dBTempUpdatePath;
+	}
+
 	// create parameter that are reused often, by preparing their names.
 	public void PrepareParameters(IEnumerable<string> parameterNames)
 	{

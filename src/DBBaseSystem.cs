@@ -98,6 +98,11 @@ public class DBBaseSystem : IDBBase
 		return dBTestingPath;
 	}
 
+	public string GetTemporaryUpdateDBPath()
+	{
+		return dBTempUpdatePath;
+	}
+
 	// create parameter that are reused often, by preparing their names.
 	public void PrepareParameters(IEnumerable<string> parameterNames)
 	{

@@ -81,6 +81,11 @@ public interface IDBBase
     string GetTestingDBPath();
 
     /// <summary>
+    /// Returns the file path to the temporary copy that DBUpdater updates
+    /// </summary>
+    string GetTemporaryUpdateDBPath();
+
+    /// <summary>
     /// Change the SQL command.
     /// </summary>
     /// <param name='query'>

@@ -40,7 +40,7 @@ public class DatabaseTests
 		Assert.Equal(20, rows["leagues"].Rows.Count);
 		Assert.Equal(327, rows["clubs"].Select("ID > -1").Length);
 		Assert.Equal(327 * 22, rows["kickers"].Rows.Count);
-		Assert.Equal(127, Convert.ToInt32(rows["savegamesnippet"].Rows[0]["BuildNumber"]));
+		Assert.Equal(131, Convert.ToInt32(rows["savegamesnippet"].Rows[0]["BuildNumber"]));
 	}
 
 	static string[] Names(DataRow[] found) => Array.ConvertAll(found, r => (string)r["Name"]);

@@ -33,7 +33,7 @@ public static class HostRun
 		"show SummarySelectPrefab(Clone)", "click ButtonNext", "wait 400",
 	};
 
-	static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>Starts the host in this process and runs the commands; what it printed.</summary>
 	public static string InProcess(params string[] commands)
@@ -62,13 +62,16 @@ public static class HostRun
 	}
 
 	/// <summary>Runs the host program with the commands on its standard input; what it printed.</summary>
-	public static string Program(params string[] commands)
+	public static string Program(params string[] commands) => ProgramIn(NewDataPath(), commands);
+
+	/// <summary>Runs the host program on the persistentDataPath given (a later run can go on with its saves); what it printed.</summary>
+	public static string ProgramIn(string dataPath, params string[] commands)
 	{
 		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 		};
-		start.Environment["GAME_PERSISTENT_DATA_PATH"] = NewDataPath();
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dataPath;
 		using (Process host = Process.Start(start))
 		{
 			var error = host.StandardError.ReadToEndAsync();

@@ -1,9 +1,12 @@
+using System.Data.SQLite;
+using System.IO;
 using System.Linq;
 using Xunit;
 
 /// <summary>
 /// The options menu's jobs, each through the host's commands after the new-game walk (Erika Muster at SV Berlin):
-/// game and general settings, credits, saving a game, and back to the main menu to continue the saved game.
+/// game and general settings, credits, saving a game, and back to the main menu to continue the saved game; a save of
+/// an older build, updated as it loads.
 /// </summary>
 public class SaveLoadJobTests
 {
@@ -93,5 +96,50 @@ public class SaveLoadJobTests
 		string list = output.Substring(output.IndexOf("> show SaveGame(Clone)"));
 		Assert.Contains("contentParent", list);
 		Assert.DoesNotContain("Spiel1", list);
+	}
+
+	/// <summary>
+	/// A save of build 130 (without leagues.Seed, which the 130→131 updater adds) is updated by DBUpdater and loads; a
+	/// copy marked as build 121, which no updater leads on from, is listed as incompatible and its pop-up deletes it.
+	/// London Rovers (the first country's first club): with the updater's seed -1, SV Berlin's league would put a
+	/// match on the winter training camp.
+	/// </summary>
+	[Fact]
+	public void SaveOfAnOlderBuildIsUpdatedAndLoaded()
+	{
+		string dataPath = HostRun.NewDataPath();
+		HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Where(c => !c.StartsWith("click CountrySelectPrefab")).Concat(SaveSpiel1).ToArray());
+		string saves = Path.Combine(dataPath, "SaveGames");
+		File.Copy(Path.Combine(saves, "Spiel1.db"), Path.Combine(saves, "Alt.db"));
+		Sql(Path.Combine(saves, "Spiel1.db"), "ALTER TABLE leagues DROP COLUMN Seed; UPDATE savegamesnippet SET BuildNumber = @build;", ("@build", 130));
+		Sql(Path.Combine(saves, "Alt.db"), "UPDATE savegamesnippet SET BuildNumber = @build, PathToSaveGame = @path, Description = @name, SaveGameDateRL = SaveGameDateRL - 1;",
+			("@build", 121), ("@path", "Alt.db"), ("@name", "Alt"));
+
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonLoadGame", "wait 40", "show contentParent",
+			"click saveGameTemplate(Clone)#2/LoadButton", "show MultiOptionWarningPopUp(Clone)", "click OptionButton(Clone)/Frame/Button", "wait 40",
+			"click saveGameTemplate(Clone)/LoadButton", "wait 400", "show GameFrameCanvas").Replace("\r", "");
+
+		Assert.Contains("SaveName \"Localized Text not found: \"SaveGameNotCompatibleMarker\"Alt\"", output);
+		Assert.Contains("Text \"Localized Text not found: \"Delete\"\"", output);
+		Assert.False(File.Exists(Path.Combine(saves, "Alt.db")));
+		Assert.Contains("Updating from 130 to 131", output);
+		Assert.Contains("GameManager: Hiding LoadScreen after Loading a SaveGame", output);
+		Assert.Contains("TxtClubName \"London Rovers\"", output.Substring(output.LastIndexOf("> show GameFrameCanvas")));
+	}
+
+	static void Sql(string db, string sql, params (string Name, object Value)[] values)
+	{
+		using (var connection = new SQLiteConnection("Data Source=" + db))
+		{
+			connection.Open();
+			using (var command = new SQLiteCommand(sql, connection))
+			{
+				foreach (var value in values)
+				{
+					command.Parameters.AddWithValue(value.Name, value.Value);
+				}
+				command.ExecuteNonQuery();
+			}
+		}
 	}
 }

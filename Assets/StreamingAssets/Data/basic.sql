@@ -306,7 +306,7 @@ CREATE TEMP TABLE t_start AS SELECT '2024-07-01' AS d;
 INSERT INTO savegamesnippet(SavedSlotID, UserID, PlayDurationSeconds, CurrentDateInGame, SaveGameDateRL, NationID,
   CoachIconID, CoachLevel, ClubID, LeaguePosition, DifficultyID, GameModeID, GameSavedCount, MajorVersion,
   MinorVersion, RevisionNumber, BuildNumber, Description)
-VALUES(0, 1, 0, 0, 0, 0, 0, 0, -1, 0, 0, 0, 0, 1, 0, 1, 127, 'basic');
+VALUES(0, 1, 0, 0, 0, 0, 0, 0, -1, 0, 0, 0, 0, 1, 0, 1, 131, 'basic');
 
 INSERT INTO initialSeasonData VALUES(2024, 7, 1, 30, 2);
 INSERT INTO creditLimitRules VALUES(4, 20, 10, 50000000, 500000);

@@ -252,9 +252,9 @@ namespace Database.Updater
 
         private void DeleteTemporaryDB()
         {
-            // Deletes the file at the testing DB path; a missing file is ignored.
-            if (File.Exists(DBBase.GetTestingDBPath()))
-                File.Delete(DBBase.GetTestingDBPath());
+            // Deletes the temporary update copy; a missing file is ignored.
+            if (File.Exists(DBBase.GetTemporaryUpdateDBPath()))
+                File.Delete(DBBase.GetTemporaryUpdateDBPath());
         }
 
         [Serializable]
