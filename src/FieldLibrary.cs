@@ -68,14 +68,16 @@ public class FieldLibrary : MonoBehaviour
         PositionOfGameObject.Add(centerBackPanel, Kicker.NewPositions.CB);
         PositionOfGameObject.Add(rightBackPanel, Kicker.NewPositions.RB);
         // Both wing-back panels map back to the midfield positions, so the reverse map is not
-        // one-to-one. The LAM and RAM panels have no reverse entry at all.
+        // one-to-one.
         PositionOfGameObject.Add(leftWingBackPanel, Kicker.NewPositions.LM);  //NewPositions.LWB wird ignoriert und laeuft ueber Legacy-LM
         PositionOfGameObject.Add(defenseMidPanel, Kicker.NewPositions.CDM);
         PositionOfGameObject.Add(rightWingBackPanel, Kicker.NewPositions.RM); //NewPositions.RWB wird ignoriert und laeuft ueber Legacy-RM
         PositionOfGameObject.Add(leftMidPanel, Kicker.NewPositions.LM);
         PositionOfGameObject.Add(centerMidPanel, Kicker.NewPositions.CM);
         PositionOfGameObject.Add(rightMidPanel, Kicker.NewPositions.RM);
+        PositionOfGameObject.Add(leftWingPanel, Kicker.NewPositions.LAM);
         PositionOfGameObject.Add(attackingMidPanel, Kicker.NewPositions.CAM);
+        PositionOfGameObject.Add(rightWingPanel, Kicker.NewPositions.RAM);
         PositionOfGameObject.Add(leftForwardPanel, Kicker.NewPositions.LW);
         PositionOfGameObject.Add(centerForwardPanel, Kicker.NewPositions.CF);
         PositionOfGameObject.Add(rightForwardPanel, Kicker.NewPositions.RW);
