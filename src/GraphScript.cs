@@ -192,6 +192,11 @@ public class GraphScript : MonoBehaviour
         List<GraphDot> dots = graphs.SelectMany(graph => graph.Values).ToList();
         if (dots.Count == 0)
         {
+            // Without dots the graphs still get their containers and legend entries.
+            for (int g = 0; g < graphs.Count; g++)
+            {
+                DrawGraph(library, graphs[g], g, graphs.Count, settings, x => 0f, y => 0f);
+            }
             return library;
         }
 
