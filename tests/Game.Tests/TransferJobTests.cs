@@ -18,6 +18,7 @@ public class TransferJobTests
 		Assert.Contains("KScorerPoints", output);
 		Assert.Contains("KickerSalary", output);
 		Assert.Contains("ComponentText \"Richter, Tim\"", output);
+		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
 	[Fact]
