@@ -14,13 +14,15 @@ public class ClubJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnStadium", "click Tickets", "type TicketPricePerSeatTypeRow(Clone)/SliderComponent/CellSlider 9",
-			"show TicketPricePerSeatTypeRow(Clone)", "show TotalCapacityValue",
+			"show TicketPricePerSeatTypeAnchor", "show TotalCapacityValue",
 		}).ToArray());
 
 		Assert.Contains("SliderText \"¤ 35\"", output);
 		Assert.Contains("Capacity \"39500\"", output);
 		Assert.Contains("PossibleIncome \"¤ 1382500\"", output);
 		Assert.Contains("TotalCapacityValue \"55500\"", output);
+		// The VIP slider holds the league's preset price itself.
+		Assert.Matches("CellSlider \\[slider 120\\]\\s+SliderText \"¤ 120\"", output);
 	}
 
 	[Fact]
