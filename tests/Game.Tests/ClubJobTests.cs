@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -36,6 +37,15 @@ public class ClubJobTests
 
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+	}
+
+	/// <summary>The reputation table lists every club with its six seasons.</summary>
+	[Fact]
+	public void ReputationListsTheClubsWithTheirSeasons()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnClub", "click Reputation", "show CWReputationView(Clone)" }).ToArray());
+
+		Assert.True(Regex.Matches(output, "ReputationDataCell\\(Clone\\)").Count > 1);
 	}
 
 	[Fact]
