@@ -32,7 +32,7 @@ public static class StaffGeneratorHelper
         cData.age = CalculateAge(cData.talent);
         cData.salary = CalculateSalary(cData.talent, cData.age, cData.sType);
 
-        cData.contractEndDate = new CalDate();
+        cData.contractEndDate = new CalDate(GetRandomContractEnd());
 
         // Additional default initial values
         cData.bonus = 0;

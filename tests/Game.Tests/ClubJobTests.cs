@@ -32,11 +32,26 @@ public class ClubJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "show TotalStaffMembers", "click Scout/Candidates/Button",
-			"click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show TotalStaffMembers",
+			"show StaffRow(Clone)", "click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept",
+			"show TotalStaffMembers",
 		}).ToArray());
 
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+		Assert.Matches("EmployedUntil\\s+ComponentText \"[1-9][0-9]* ", output);
+	}
+
+	/// <summary>A salary offer of 100 to a staff candidate angers him.</summary>
+	[Fact]
+	public void StaffNegotiationAnswersALowSalaryOffer()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "click Scout/Candidates/Button", "click StaffRow(Clone)/CellBtn",
+			"type OfferSalaryBox/InputField 100", "click RenegotiateBtn", "show ClubStaffNegotiation(Clone)",
+		}).ToArray());
+
+		Assert.Contains("FeedbackText \"Localized Text not found: \"Negotiation_Staff_Mood_Angry\"\"", output);
 	}
 
 	/// <summary>The reputation table lists every club with its six seasons.</summary>
