@@ -41,8 +41,8 @@ public class CareerJobTests
 			"click PrivateLifeBuyConfirmPopupPrefab(Clone)/ConfirmButton", "show privateAccountBalanceValue", "show assetsAndInvestmentsValue",
 		}).ToArray());
 
-		Assert.Contains("privateAccountBalanceValue \"¤ 100000\"", output);
-		Assert.Contains("privateAccountBalanceValue \"¤ 85000\"", output);
-		Assert.Contains("assetsAndInvestmentsValue \"¤ 10500\"", output);
+		Assert.Contains("privateAccountBalanceValue \"100.000 €\"", output);
+		Assert.Contains("privateAccountBalanceValue \"85.000 €\"", output);
+		Assert.Contains("assetsAndInvestmentsValue \"10.500 €\"", output);
 	}
 }

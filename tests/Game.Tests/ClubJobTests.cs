@@ -17,10 +17,10 @@ public class ClubJobTests
 			"show TicketPricePerSeatTypeRow(Clone)", "show TotalCapacityValue",
 		}).ToArray());
 
-		Assert.Contains("SliderText \"¤ 35\"", output);
-		Assert.Contains("Capacity \"39500\"", output);
-		Assert.Contains("PossibleIncome \"¤ 1382500\"", output);
-		Assert.Contains("TotalCapacityValue \"55500\"", output);
+		Assert.Contains("SliderText \"35 €\"", output);
+		Assert.Contains("Capacity \"39.500\"", output);
+		Assert.Contains("PossibleIncome \"1.382.500 €\"", output);
+		Assert.Contains("TotalCapacityValue \"55.500\"", output);
 	}
 
 	[Fact]
@@ -45,7 +45,7 @@ public class ClubJobTests
 			"show UpgradeMenu/TxtCostValue", "click UpgradeMenu/BtnUpgrade", "click WarningPopUp(Clone)/BtnAccept", "show ClubGroundsView(Clone)/UpgradeMenu",
 		}).ToArray());
 
-		Assert.Contains("TxtCostValue \"¤ 8000000\"", output);
+		Assert.Contains("TxtCostValue \"8.000.000 €\"", output);
 		Assert.Contains("TxtCostValue \" - \"", output);
 		Assert.Matches("TxtDuration \"120 [^\\n]*DaysRemain", output);
 		Assert.Contains("BtnUpgrade [button, not interactable]", output);
@@ -60,7 +60,7 @@ public class ClubJobTests
 		}).ToArray());
 
 		Assert.Contains("ChairmanTrust \"60%\"", output);
-		Assert.Contains("FullWorth \"¤ ", output);
+		Assert.Matches("FullWorth \"[0-9.]+ €\"", output);
 		Assert.Contains("ComponentText \"30000\"", output);
 	}
 }

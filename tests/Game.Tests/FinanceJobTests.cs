@@ -13,10 +13,10 @@ public class FinanceJobTests
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnFinances", "show CWOverview(Clone)" }).ToArray());
 
-		Assert.Contains("_creditLimitValueTxt \"¤ ", output);
-		Assert.DoesNotContain("_creditLimitValueTxt \"¤ 0\"", output);
+		Assert.Matches("_creditLimitValueTxt \"[0-9.]+ €\"", output);
+		Assert.DoesNotContain("_creditLimitValueTxt \"0 €\"", output);
 		Assert.Contains("BankAccountRow(Clone)", output);
-		Assert.Contains("Income \"+¤ ", output);
+		Assert.Matches("Income \"\\+[0-9.]+ €\"", output);
 	}
 
 	[Fact]
@@ -29,10 +29,10 @@ public class FinanceJobTests
 		}).ToArray());
 
 		string after = output.Split("> click BtnTakeCredit").Last();
-		Assert.Contains("_currentCreditsValueTxt \"¤ 0\"", output);
+		Assert.Contains("_currentCreditsValueTxt \"0 €\"", output);
 		Assert.Contains("BANKER:the loan was successfuly transferred into your account", after);
-		Assert.Contains("_currentCreditsValueTxt \"¤ ", after);
-		Assert.DoesNotContain("_currentCreditsValueTxt \"¤ 0\"", after);
+		Assert.Matches("_currentCreditsValueTxt \"[0-9.]+ €\"", after);
+		Assert.DoesNotContain("_currentCreditsValueTxt \"0 €\"", after);
 	}
 
 	[Fact]
@@ -47,8 +47,8 @@ public class FinanceJobTests
 
 		Assert.Contains("Negotiations_Head_Successful", output);
 		string after = output.Split("> show MainSponsorFullValue").Last();
-		Assert.Contains("MainSponsorFullValue \"¤ ", after);
-		Assert.DoesNotContain("MainSponsorFullValue \"¤ 0\"", after);
+		Assert.Matches("MainSponsorFullValue \"[0-9.]+ €\"", after);
+		Assert.DoesNotContain("MainSponsorFullValue \"0 €\"", after);
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class TransferJobTests
 		Assert.Contains("OptionTableRow(Clone)", output);
 		Assert.Contains("KickerTableRow(Clone)", output);
 		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
-		Assert.Matches("Marketworth\\s+ComponentText \"¤ [0-9]+\"", output);
+		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", output);
 	}
 
 	[Fact]

@@ -387,8 +387,8 @@ SELECT id, country, country, name, tier, 1, 2 * (size - 1), 0 FROM t_league;
 INSERT INTO leagueHierarchy
 SELECT a.id, b.id FROM t_league a LEFT JOIN t_league b ON b.country = a.country AND b.tier = a.tier + 1;
 
-INSERT INTO currencies VALUES(1, 'Euro', 'EUR', 1), (2, 'Pfund', 'GBP', 0.85), (3, 'Dollar', 'USD', 1.08),
-  (4, 'Franken', 'CHF', 0.95);
+INSERT INTO currencies VALUES(1, 'Euro', 'de-DE', 1), (2, 'Pfund', 'en-GB', 0.85), (3, 'Dollar', 'en-US', 1.08),
+  (4, 'Franken', 'de-CH', 0.95);
 
 -- Stadium of the user (loaded into CoreData.Buildings/Interior/Roofs/Security/Sectors): every part
 -- at stage 0, the game's own default. Roofs and security come before the sectors that link them.
