@@ -15,7 +15,7 @@ namespace Career
 
         /// <summary>
         /// Walks the XP caps one level at a time. Example: with 100 XP per level and currentExp
-        /// 250, the loop stops at level 2 with soll 100 and returns (2, 150).
+        /// 250, the loop stops at level 3 with soll 300 and returns (3, 50).
         /// </summary>
         [ContextMenu("TestCalculation")]
         public Tuple<int, int> CalculateLevelFromXP(int currentExp)
@@ -29,7 +29,7 @@ namespace Career
             while (!levelFound)
             {
                 soll += GetXPAmountForLevel(level);
-                if (soll + GetXPAmountForLevel(level + 1) <= currentExp)
+                if (soll <= currentExp)
                     level++;
                 else
                     levelFound = true;
@@ -37,7 +37,7 @@ namespace Career
 
             // The level is clamped to HardLevelCap, but the leftover XP is not, so it can go past
             // one level's worth.
-            return new Tuple<int, int>(Mathf.Min(level, GetCoachLevelCap()), currentExp - soll);
+            return new Tuple<int, int>(Mathf.Min(level, GetCoachLevelCap()), currentExp - soll + GetXPAmountForLevel(level));
         }
 
         public Tuple<int, int> GetMinMaxXPForLevel(int level)
@@ -45,9 +45,9 @@ namespace Career
             int xpMin = 0;
             int xpMax = 0;
 
-            // With 100 XP for every level, level 2 gives (200, 300). Each bound is offset by one
-            // level against the soll value used in CalculateLevelFromXP.
-            for (int i = 1; i < level + 1; i++)
+            // With 100 XP for every level, level 2 gives (100, 200): the XP at which the level
+            // starts and the XP at which the next one starts, as in CalculateLevelFromXP.
+            for (int i = 0; i < level; i++)
             {
                 xpMin += GetXPAmountForLevel(i);
                 xpMax += GetXPAmountForLevel(i + 1);
