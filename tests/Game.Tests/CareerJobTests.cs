@@ -42,7 +42,7 @@ public class CareerJobTests
 		}).ToArray());
 
 		Assert.Contains("privateAccountBalanceValue \"100.000 €\"", output);
-		Assert.Contains("privateAccountBalanceValue \"85.000 €\"", output);
-		Assert.Contains("assetsAndInvestmentsValue \"10.500 €\"", output);
+		Assert.Contains("privateAccountBalanceValue \"60.000 €\"", output);
+		Assert.Contains("assetsAndInvestmentsValue \"28.000 €\"", output);
 	}
 }

@@ -321,17 +321,17 @@ INSERT INTO kickerMeritLossLevels VALUES(1, 0.05), (2, 0.1), (3, 0.2);
 INSERT INTO kickerMarktetWorthBoundaries VALUES(100000), (500000), (1000000), (5000000), (10000000), (50000000),
   (100000000);
 
--- Category: 0 properties, 1 vehicles, 2 luxury goods, 3 holidays. Image: a 1x1 PNG.
+-- Category: 1 properties, 2 vehicles, 3 luxury goods, 4 holidays. Image: a 1x1 PNG.
 INSERT INTO PrivateAssetBlueprint(ID, Name, Description, Image, Cost, SellValue, MaintenanceCostPerMonth,
   DaysToExpireOnInit, DaysToExpireLeft, PlayerOwned, Category)
 SELECT column1, column2, column3,
   X'89504E470D0A1A0A0000000D4948445200000001000000010802000000907753DE0000000C49444154789C63F8FFFF3F0005FE02FE0DEF46B80000000049454E44AE426082',
   column4, column4 * 7 / 10, column5, column6, column6, 0, column7
-FROM (VALUES(1, 'Stadtwohnung', 'Wohnung in der Innenstadt', 350000, 900, 0, 0),
-  (2, 'Villa', 'Villa am See', 2500000, 6000, 0, 0), (3, 'Kombi', 'Familienauto', 40000, 300, 0, 1),
-  (4, 'Sportwagen', 'Zweisitzer', 250000, 1500, 0, 1), (5, 'Uhr', 'Armbanduhr', 15000, 0, 0, 2),
-  (6, 'Yacht', 'Motoryacht', 1200000, 8000, 0, 2), (7, 'Staedtereise', 'Wochenende in Paris', 3000, 0, 14, 3),
-  (8, 'Weltreise', 'Drei Monate um die Welt', 60000, 0, 90, 3));
+FROM (VALUES(1, 'Stadtwohnung', 'Wohnung in der Innenstadt', 350000, 900, 0, 1),
+  (2, 'Villa', 'Villa am See', 2500000, 6000, 0, 1), (3, 'Kombi', 'Familienauto', 40000, 300, 0, 2),
+  (4, 'Sportwagen', 'Zweisitzer', 250000, 1500, 0, 2), (5, 'Uhr', 'Armbanduhr', 15000, 0, 0, 3),
+  (6, 'Yacht', 'Motoryacht', 1200000, 8000, 0, 3), (7, 'Staedtereise', 'Wochenende in Paris', 3000, 0, 14, 4),
+  (8, 'Weltreise', 'Drei Monate um die Welt', 60000, 0, 90, 4));
 
 -- Areas as in ScoutingArea.Area (1-19).
 INSERT INTO countryRegions VALUES(1, 'CentralAmerica', 120), (2, 'NorthAmerica', 150), (3, 'SouthAmerica', 140),
