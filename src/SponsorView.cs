@@ -742,12 +742,12 @@ public class SponsorView : MonoBehaviour
 				switch (sponsor.Sponsortype)
 				{
 					case Sponsor.SponsorType.Main:
-					case Sponsor.SponsorType.Perimeter:
+					case Sponsor.SponsorType.Outfitter:
 					case Sponsor.SponsorType.Premium:
 						negotiatedSponsor = sponsor;
 						negMgr.SetupAndInitializeBigSponsorNegotiation(sponsor);
 						break;
-					case Sponsor.SponsorType.Outfitter:
+					case Sponsor.SponsorType.Perimeter:
 					case Sponsor.SponsorType.Partner:
 					case Sponsor.SponsorType.StadiumName:
 						negotiatedSponsor = sponsor;
