@@ -743,7 +743,7 @@ namespace MELVIREN.Negotiations
                 	}
 
                 	//durations must not drop below one, every other value not below zero
-                	if (currentData.DemandValue < 0)
+                	if (currentData.DemandValue < (isDuration ? 1 : 0))
                 	{
                 		currentData.DemandValue = isDuration ? 1 : 0;
                 	}
