@@ -50,7 +50,7 @@ public class CWMatchDayView : CWAStatistics {
 
     private void SetUpMatchDayDD(ILeague curLeague) {
         _listSchedule = curLeague.GetAllPairings();
-        _selectedMatchDay = 0;
+        _selectedMatchDay = 1;
 
         if (MatchDayDD != null) {
             InitDropDown(MatchDayDD);
@@ -72,7 +72,7 @@ public class CWMatchDayView : CWAStatistics {
     }
 
     /// <summary>
-    /// index keys both _listSchedule and MatchDays; the dropdown is set to it directly, the 1-based slider to index + 1.
+    /// index keys both _listSchedule and MatchDays; the dropdown and slider are set to it directly.
     /// </summary>
     public void UpdateMatchDayDD(int index) {
         _selectedMatchDay = index;
@@ -80,7 +80,7 @@ public class CWMatchDayView : CWAStatistics {
             MatchDayDD.value = index;
         }
         if (MatchDaySlider != null) {
-            MatchDaySlider.value = index + 1;
+            MatchDaySlider.value = index;
         }
         CleanStatistics();
         statisticsValue = new List<GameObject>();
