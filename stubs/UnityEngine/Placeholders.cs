@@ -21,10 +21,11 @@ namespace UnityEngine
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
-	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
-	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
-	/// class that the game's code adds itself, such as the pool's marker, and on a "complete" data prefab any game class
-	/// it does not list), and transform.Find(name) adds a blank child.
+	/// lists and arrays of what Unity serializes empty (others, such as an array of dictionaries, stay null), null
+	/// [Serializable] classes new, as Unity reads them. On a placeholder or a copy of one, GetComponent&lt;T&gt;() (and
+	/// GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game class that the game's code adds
+	/// itself, such as the pool's marker, and on a "complete" data prefab any game class it does not list), and
+	/// transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference to a scene object that the game's own methods assign (not
 	/// counting constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code
 	/// fills it, and so is one that they never read or that the data file gives as null; but a reference to a game
@@ -91,8 +92,8 @@ namespace UnityEngine
 					value = value ?? Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
-				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
-				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (t.IsArray && SerializedFields.IsElement(t.GetElementType())) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && SerializedFields.IsElement(t.GetGenericArguments()[0])) value = Activator.CreateInstance(t);
 				else if (SerializedFields.IsDataClass(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 				{
 					value = Activator.CreateInstance(t, true);
@@ -283,6 +284,11 @@ namespace UnityEngine
 		internal static bool IsDataClass(Type t) => (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
+
+		/// <summary>An element type that Unity serializes in an array or list: a primitive, enum or string, an Object, a
+		/// data class, or a struct of the engine's (Vector3, Color ...); not a dictionary, a nested array or list, an interface.</summary>
+		internal static bool IsElement(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsDataClass(t)
+			|| t.IsValueType && t.Assembly == stubs;
 
 		internal static void Populate(string json, object target, GameObject owner = null)
 		{
