@@ -71,14 +71,15 @@ public static class Scenes
 		refLib.WeekCycleCanvas.SetActive(false);
 		refLib.WeekCycleCanvas.GetComponent<CanvasGroup>().alpha = 0f;
 		refLib.MatchDayCanvas = Root("MatchDayCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName);
-		refLib.ManagerUI = Root("ManagerUI", "ManagerOfficeSelector");
-		Child(refLib.ManagerUI, "OfficeCamera", typeof(Camera).FullName);
+		refLib.ManagerUI = Root("ManagerUI", "ManagerOfficeSelector", typeof(Camera).FullName);
 		foreach (string office in Enum.GetNames(typeof(ManagerOfficeSelector.ManagerOfficeID)))
 		{
 			GameObject room = Child(refLib.ManagerUI, office, typeof(CanvasGroup).FullName, "ManagerOfficeNavigation");
 			Child(Child(room, "Grid"), "Desk");
 			room.SetActive(office == "Home");
 		}
+		// The office (with its camera) is inactive in the scene: GameGUI.Start wakes it hidden and puts it away once loading is done.
+		refLib.ManagerUI.SetActive(false);
 		Root("PortraitGenerator", "PortraitGenerator");
 	}
 

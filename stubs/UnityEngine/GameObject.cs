@@ -155,9 +155,10 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		static bool Collect<T>(Transform t, bool includeInactive, List<T> found, bool first)
+		/// <summary>As in Unity, the object it is called on is searched even when inactive; its children only when active (or includeInactive).</summary>
+		static bool Collect<T>(Transform t, bool includeInactive, List<T> found, bool first, bool self = true)
 		{
-			if (!includeInactive && !t.gameObject.activeInTree) return false;
+			if (!includeInactive && !self && !t.gameObject.activeInTree) return false;
 			foreach (Component c in t.gameObject.components)
 				if (c is T x && !c.destroyed)
 				{
@@ -165,7 +166,7 @@ namespace UnityEngine
 					if (first) return true;
 				}
 			foreach (Transform child in t.children)
-				if (Collect(child, includeInactive, found, first) && first) return true;
+				if (Collect(child, includeInactive, found, first, false) && first) return true;
 			return false;
 		}
 
