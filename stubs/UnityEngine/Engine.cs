@@ -110,6 +110,11 @@ namespace UnityEngine
 			// takes its time in real time, as frames do in Unity.
 			if (coroutines.Exists(c => c.waitingFor is WaitUntil || c.waitingFor is WaitWhile))
 				System.Threading.Thread.Sleep((int)(FrameSeconds * 1000));
+			DestroyPending();
+		}
+
+		static void DestroyPending()
+		{
 			while (toDestroy.Count > 0)
 			{
 				Object o = toDestroy[0];
@@ -445,6 +450,8 @@ namespace UnityEngine
 			foreach (GameObject go in made)
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray()) Activate(c);
+			// What the scene's Awake calls destroyed (a second singleton) is gone before sceneLoaded, as in Unity.
+			DestroyPending();
 			SceneManager.OnLoaded(new Scene(index), mode);
 		}
 
