@@ -124,10 +124,12 @@ public class MatchManager : MonoBehaviour, ITestableUserClub, ITestableInjuryMan
         var matchType = date.Event;
 
 
-        // Only these match events clear the next-pairing UI flag; any other event leaves it as it
-        // is.
+        // The match events clear the next-pairing UI flag; any other event leaves it as it is.
         switch (matchType)
         {
+            case EventDefinitions.Season.MatchLeague:
+            case EventDefinitions.Season.MatchAmCup:
+            case EventDefinitions.Season.MatchFriendly:
             case EventDefinitions.Season.MatchCupGroupSec:
             case EventDefinitions.Season.MatchCupFinalsFir:
             case EventDefinitions.Season.MatchCupFinalsSec:

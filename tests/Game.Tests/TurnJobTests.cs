@@ -18,6 +18,15 @@ public class TurnJobTests
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
+	/// <summary>A match day from the week overlay's line-up button to the office: the announcement, the calculated
+	/// match (the interactive match once turned off stays off), the report, the end screens and the training result.</summary>
+	static readonly string[] PlayMatchDay =
+	{
+		"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 100", "click MatchDay(Clone)/NextButton",
+		"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+		"click MatchDay(Clone)/NextButton", "wait 100",
+	};
+
 	/// <summary>The host's output from the first command after the walk on.</summary>
 	static string Run(params string[] commands)
 	{
@@ -58,5 +67,30 @@ public class TurnJobTests
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
 		Assert.Contains("MDESCupResults(Clone)", end);
+	}
+
+	/// <summary>After the cup match and the first league match day, the second league match day (23 August) offers
+	/// the line-up again, and its match is played on its day.</summary>
+	[Fact]
+	public void SecondLeagueMatchDayIsPlayedOnItsDay()
+	{
+		var commands = new List<string>();
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(NextWeek);
+		}
+		commands.AddRange(PlayMatchDay.Take(4));
+		commands.Add("click InteractiveMatchDayToggle");
+		commands.AddRange(PlayMatchDay.Skip(4));
+		commands.AddRange(NextWeek.Concat(NextWeek).Concat(PlayMatchDay).Concat(NextWeek));
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView" });
+		commands.AddRange(PlayMatchDay);
+		commands.Add("show GameFrameCanvas/GameMenu(Clone)/TxtNGAdditionalData");
+		string output = Run(commands.ToArray());
+
+		string day = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
+		Assert.Contains("DateText \"8 / 23 / 2024\"", day);
+		Assert.Contains("BtnLineUpView [button]", day);
+		Assert.Contains("TxtNGAdditionalData \"Localized Text not found: \"Matchday\" 3\"", day);
 	}
 }
