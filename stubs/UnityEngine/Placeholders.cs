@@ -312,7 +312,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks; with
+		/// values) and "children" (the same again; made first, in their order, so that the children the components' own
+		/// placeholders add come after them). It is a placeholder, so GetComponent adds what it lacks; with
 		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
 		class PrefabConverter : JsonConverter
 		{
@@ -330,6 +331,7 @@ namespace UnityEngine
 				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
+				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
 				{
 					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
@@ -343,7 +345,6 @@ namespace UnityEngine
 						using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, component);
 					});
 				}
-				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				return go;
 			}
 		}
