@@ -400,7 +400,8 @@ namespace Competitions
 
         public List<IMatch> GetPreviousPairings()
         {
-            return Schedule.GetLastPairing(CurrentMatchDayCount, Group);
+            // The schedule's keys are the engine's match days plus one (see BuildSchedule).
+            return Schedule.GetLastPairing(CurrentMatchDayCount + 1, Group);
         }
 
         public List<Club> GetPromotions()

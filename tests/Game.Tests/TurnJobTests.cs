@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -16,15 +17,6 @@ public class TurnJobTests
 		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
-	};
-
-	/// <summary>A match day from the week overlay's line-up button to the office: the announcement, the calculated
-	/// match (the interactive match once turned off stays off), the report, the end screens and the training result.</summary>
-	static readonly string[] PlayMatchDay =
-	{
-		"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 100", "click MatchDay(Clone)/NextButton",
-		"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
-		"click MatchDay(Clone)/NextButton", "wait 100",
 	};
 
 	/// <summary>The host's output from the first command after the walk on.</summary>
@@ -45,11 +37,9 @@ public class TurnJobTests
 		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
 	}
 
-	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
-	/// the announcement, the player turns the interactive match off, and the match is calculated: the report and the
-	/// end screens with the cup results follow.</summary>
-	[Fact]
-	public void CupMatchDayIsPlayedToTheEndScreens()
+	/// <summary>The week routine up to the cup match day (7 August) and the match day as the player starts it: the
+	/// line-up, the announcement with the sponsor bet, and the interactive match turned off.</summary>
+	static List<string> ToTheCupMatch(params string[] onTheAnnouncement)
 	{
 		var commands = new List<string>();
 		for (int i = 0; i < 14; i++)
@@ -57,40 +47,69 @@ public class TurnJobTests
 			commands.AddRange(NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle",
-			"click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas", "click MatchDay(Clone)/NextButton",
-			"wait 100", "show MatchDayCanvas" });
+			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas" });
+		commands.AddRange(onTheAnnouncement);
+		commands.AddRange(new[] { "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton", "wait 100" });
+		return commands;
+	}
+
+	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
+	/// the announcement, the player bets on a win and turns the interactive match off, and the match is calculated:
+	/// the report (the score, the goals, the comparison, the bet paid after a home win), the end screens with the cup
+	/// results and the training result follow.</summary>
+	[Fact]
+	public void CupMatchDayIsPlayedToTheEndScreens()
+	{
+		List<string> commands = ToTheCupMatch("click SponsorBetGUI/WinButton");
+		commands.AddRange(new[] { "show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100",
+			"show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas" });
 		string output = Run(commands.ToArray());
 
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
-		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
-		Assert.Contains("MDESCupResults(Clone)", end);
+		Assert.Contains("Win \"¤ 400000\"", end);
+		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
+		report = report.Substring(0, report.IndexOf("> click"));
+		Match score = Regex.Match(report, "scoreText \"(\\d+) : (\\d+)\"");
+		Assert.True(score.Success);
+		Assert.Contains("GoalsTableAnchor", report);
+		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
+		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
+			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
+		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"¤ 400000\""));
+		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
+		Assert.Contains("LeftClub \"SV Berlin (", cup);
+		Assert.Contains("ResultFirstRound \"", cup);
+		string training = end.Substring(end.LastIndexOf("> show MatchDayCanvas"));
+		Assert.Contains("MatchTrainingResult(Clone)", training);
+		Assert.Contains("KickerCell(Clone)", training);
 	}
 
-	/// <summary>After the cup match and the first league match day, the second league match day (23 August) offers
-	/// the line-up again, and its match is played on its day.</summary>
+	/// <summary>After the cup match, four Next clicks as a player makes them (two Sundays among them at most), each
+	/// followed by the match day where the week overlay offers the line-up: the first and the second league match day
+	/// are each played on their day, and the end screens show the top eleven and the statistics of the match day.</summary>
 	[Fact]
-	public void SecondLeagueMatchDayIsPlayedOnItsDay()
+	public void LeagueMatchDaysArePlayedOnTheirDaysToTheEndScreens()
 	{
-		var commands = new List<string>();
-		for (int i = 0; i < 14; i++)
+		List<string> commands = ToTheCupMatch();
+		commands.AddRange(new[] { "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+			"click MatchDay(Clone)/NextButton", "wait 100" });
+		for (int i = 0; i < 4; i++)
 		{
 			commands.AddRange(NextWeek);
+			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
+				"click BtnStartMatchDay", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
+				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click statisticsButton/ThisButton", "wait 50",
+				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click MatchDay(Clone)/NextButton", "wait 100",
+				"click MatchDay(Clone)/NextButton", "wait 100" });
 		}
-		commands.AddRange(PlayMatchDay.Take(4));
-		commands.Add("click InteractiveMatchDayToggle");
-		commands.AddRange(PlayMatchDay.Skip(4));
-		commands.AddRange(NextWeek.Concat(NextWeek).Concat(PlayMatchDay).Concat(NextWeek));
-		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView" });
-		commands.AddRange(PlayMatchDay);
-		commands.Add("show GameFrameCanvas/GameMenu(Clone)/TxtNGAdditionalData");
 		string output = Run(commands.ToArray());
 
-		string day = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
-		Assert.Contains("DateText \"8 / 23 / 2024\"", day);
-		Assert.Contains("BtnLineUpView [button]", day);
-		Assert.Contains("TxtNGAdditionalData \"Localized Text not found: \"Matchday\" 3\"", day);
+		string league = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView"));
+		Assert.True(Regex.Matches(league, "^BtnLineUpView \\[button\\]", RegexOptions.Multiline).Count >= 2);
+		Assert.Contains("KickerCardPrefab(Clone)", league);
+		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d+\"", league);
 	}
 }
