@@ -203,6 +203,42 @@ public class Coach : Person
 	public int wonGames { get { return wonGamesCount; } set => wonGamesCount = value; }
 	public int dismissed { get { return dismissedCount; } set => dismissedCount = value; }
 	public int quit { get { return quitCount; } set => quitCount = value; }
+
+	/// <summary>
+	/// Counts a finished match of the user's club: league games, national cup matches, international cup matches and
+	/// national team tournament matches, and the wins among them. Friendlies and matches without the club count nothing.
+	/// </summary>
+	public void CountMatch(MatchData match)
+	{
+		int userIndex = match.GetUserClubIndex();
+		if (userIndex == -1)
+			return;
+
+		switch (match.LeagueID)
+		{
+			case RulesStore.LeagueID.AmateurCup:
+			case RulesStore.LeagueID.NationalCup:
+				cupMatchesCount++;
+				break;
+			case RulesStore.LeagueID.ChampionsLeague:
+			case RulesStore.LeagueID.EuropaLeague:
+			case RulesStore.LeagueID.EuropaCup:
+				internationalCupMatchesCount++;
+				break;
+			case RulesStore.LeagueID.WorldCup:
+				internationalMatchesCount++;
+				break;
+			case RulesStore.LeagueID.ForeignLeague:
+			case RulesStore.LeagueID.YouthLeague:
+				return;
+			default:
+				leagueGamesCount++;
+				break;
+		}
+
+		if (match.Goals[userIndex] > match.Goals[1 - userIndex])
+			wonGamesCount++;
+	}
 	#endregion
 	#region Sportly Achievements
     public int Championships { get { return championships; } set => championships = value; }

@@ -84,6 +84,9 @@ namespace StateMachines.GameMenuStates.MatchDayStates
             // itself navigates away.
             _Owner.GUIRef.NextButton.interactable = false;
 
+            // The coach's career counters take the user's match of this match day.
+            GameManager.Instance.GetCoachOfCurrentUser().CountMatch(_Owner.GUIRef.MatchMgr.UserMatchData);
+
             // Make sure the MatchDayData singleton is reset before the next MatchDay
             _Owner.GUIRef.MatchMgr.MatchDayData.Reset();
             // Reset happens after the finance and report states have read MatchDayData, so it must
