@@ -50,6 +50,7 @@ public class CWFinancesOverview : MonoBehaviour
     [SerializeField] private GameObject _balancePopUpPrefab;
     [SerializeField] private GameObject _creditsPopUpPrefab;
     [SerializeField] private GameObject _incomeExpensesGraphPopUpPrefab;
+    [SerializeField] private GameObject _incomeExpensesDetailPopUpPrefab;
 
     [Space(5)]
     [Header("Misc")]
@@ -626,6 +627,7 @@ public class CWFinancesOverview : MonoBehaviour
         // The graph's x values are the CalDate keys built in ShowIncomeExpensesGraph, so this cast
         // holds for dots from these graphs.
         CalDate calDate = (CalDate)dot.XValue;
+        List<Booking> bookings = null;
 
         // Tells the graphs apart by their localized name, so it depends on the language not
         // changing between building and clicking.
@@ -633,15 +635,24 @@ public class CWFinancesOverview : MonoBehaviour
         {
             if (_dateGainDetailBookings.ContainsKey(calDate))
             {
-                List<Booking> bookings = _dateGainDetailBookings[calDate];
+                bookings = _dateGainDetailBookings[calDate];
             }
         }
         else
         {
             if (_dateCostDetailBookings.ContainsKey(calDate))
             {
-                List<Booking> bookings = _dateCostDetailBookings[calDate];
+                bookings = _dateCostDetailBookings[calDate];
             }
+        }
+
+        // The day's bookings of the clicked graph open in the detail pop-up.
+        if (bookings != null)
+        {
+            PopUpMgr.PushAndPeekPopUp(() =>
+            {
+                PopUpMgr.SpawnPopUp(_incomeExpensesDetailPopUpPrefab).GetComponent<IncomeExpensesDetailPopUp>().ShowBankStatmentDetails(graph.Name, bookings);
+            });
         }
     }
     #endregion
