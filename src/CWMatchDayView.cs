@@ -50,7 +50,7 @@ public class CWMatchDayView : CWAStatistics {
 
     private void SetUpMatchDayDD(ILeague curLeague) {
         _listSchedule = curLeague.GetAllPairings();
-        _selectedMatchDay = 0;
+        _selectedMatchDay = 1;
 
         if (MatchDayDD != null) {
             InitDropDown(MatchDayDD);
@@ -64,7 +64,7 @@ public class CWMatchDayView : CWAStatistics {
 
             MatchDayDD.AddOptions(options);
             MatchDayDD.onValueChanged.AddListener(delegate (int x) {
-                UpdateMatchDayDD(x);
+                UpdateMatchDayDD(x + 1);
             });
 
         }
@@ -72,15 +72,16 @@ public class CWMatchDayView : CWAStatistics {
     }
 
     /// <summary>
-    /// index keys both _listSchedule and MatchDays; the dropdown is set to it directly, the 1-based slider to index + 1.
+    /// index is the match day (from 1): it keys both _listSchedule and MatchDays and is the slider's value; the
+    /// dropdown's options start at 0.
     /// </summary>
     public void UpdateMatchDayDD(int index) {
         _selectedMatchDay = index;
         if (MatchDayDD != null) {
-            MatchDayDD.value = index;
+            MatchDayDD.value = index - 1;
         }
         if (MatchDaySlider != null) {
-            MatchDaySlider.value = index + 1;
+            MatchDaySlider.value = index;
         }
         CleanStatistics();
         statisticsValue = new List<GameObject>();
@@ -120,7 +121,7 @@ public class CWMatchDayView : CWAStatistics {
     }
 
     void PrevButtonPressed() {
-        if (_selectedMatchDay - 1 < 0 || _selectedMatchDay - 1 > _listSchedule.Count - 1) {
+        if (_selectedMatchDay - 1 < 1 || _selectedMatchDay - 1 > _listSchedule.Count) {
             return;
         }
         _selectedMatchDay--;
@@ -130,7 +131,7 @@ public class CWMatchDayView : CWAStatistics {
     void NextButtonPressed() {
         // On the matchday end screen the user may not step past currentMatchDay, set by
         // SetMatchDay.
-        if (_selectedMatchDay + 1 < 0 || _selectedMatchDay + 1 > (IsMatchDayEndScreen() ? currentMatchDay : _listSchedule.Count - 1)) {
+        if (_selectedMatchDay + 1 < 0 || _selectedMatchDay + 1 > (IsMatchDayEndScreen() ? currentMatchDay : _listSchedule.Count)) {
             return;
         }
         _selectedMatchDay++;
@@ -155,7 +156,7 @@ public class CWMatchDayView : CWAStatistics {
 
     protected void OnChangeMatchDaySlider(Slider slider) {
         _selectedMatchDay = (int)slider.value;
-        UpdateMatchDayDD(_selectedMatchDay - 1);
+        UpdateMatchDayDD(_selectedMatchDay);
     }
 
 }
