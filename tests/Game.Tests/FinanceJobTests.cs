@@ -2,9 +2,10 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The finance jobs as a player does them through the host: the overview with its bank statement, a credit taken in
-/// the credit pop-up, and a main sponsor signed through the sponsor negotiation, a
-/// batch of merchandise bought into storage.
+/// The finance jobs as a player does them through the host: the overview with its bank statement, its balance-sheet,
+/// bank-statement and graph pop-ups and a graph dot's bookings, a credit taken in the credit pop-up, a main sponsor
+/// signed through the big-sponsor negotiation and a perimeter sponsor through the small one, a batch of merchandise
+/// bought into storage.
 /// </summary>
 public class FinanceJobTests
 {
@@ -17,6 +18,26 @@ public class FinanceJobTests
 		Assert.DoesNotContain("_creditLimitValueTxt \"0 €\"", output);
 		Assert.Contains("BankAccountRow(Clone)", output);
 		Assert.Matches("Income \"\\+[0-9.]+ €\"", output);
+	}
+
+	[Fact]
+	public void OverviewPopUpsOpenAndAGraphDotShowsItsBookings()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnFinances", "click _balanceSheetPopUpButton", "show PopUpAnchor", "click CWBalanceSheet(Clone)/PopUpCloseButton",
+			"click _balancePopUpButton", "show PopUpAnchor", "click CWAccount(Clone)/PopUpCloseButton",
+			"click _incomeExpensesGraphPopUpButton", "show PopUpAnchor", "click CWDetailedGraphView(Clone)/_popUpCloseButton",
+			"click GraphDot(Clone)", "show PopUpAnchor",
+		}).ToArray());
+
+		string[] popups = output.Split("> show PopUpAnchor").TakeLast(4).ToArray();
+		Assert.DoesNotContain("Popup without IPopup Interface spawned", output);
+		Assert.Contains("LeftText \"5.000.000 €\"", popups[0]);
+		Assert.Contains("AmountTxt \"5.000.000 €\"", popups[1]);
+		Assert.Contains("seasonOverviewTable", popups[2]);
+		Assert.Contains("IncomeExpensesDetailPopUp(Clone)", popups[3]);
+		Assert.Contains("CellContent(Clone) \"+5.000.000 €\"", popups[3]);
 	}
 
 	[Fact]
@@ -42,13 +63,33 @@ public class FinanceJobTests
 		{
 			"click BtnFinances", "click Sponsors", "show MainSponsorFullValue", "click PositiveContainer/NegotiateBtn",
 			"click BigSponsorNegotiation(Clone)/NegotiateBtn", "click AcceptNegotiationBtn", "show TxtTitle",
-			"click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show MainSponsorFullValue",
+			"click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show MainSponsorFullValue", "click MainSponsorSlot/SponsorSlotBtn",
+			"show DurationValue",
 		}).ToArray());
 
 		Assert.Contains("Negotiations_Head_Successful", output);
 		string after = output.Split("> show MainSponsorFullValue").Last();
 		Assert.Matches("MainSponsorFullValue \"[0-9.]+ €\"", after);
 		Assert.DoesNotContain("MainSponsorFullValue \"0 €\"", after);
+		Assert.Contains("DurationValue \"", after);
+		Assert.DoesNotContain("DurationValue \"0 ", after);
+	}
+
+	[Fact]
+	public void PerimeterSponsorIsSignedThroughTheSmallNegotiation()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnFinances", "click Sponsors", "click PerimeterSponsorSlotAnchor/SponsorSlotPrefab(Clone)/SponsorSlotBtn",
+			"click PositiveContainer/NegotiateBtn", "show PopUpAnchor", "click SmallSponsorNegotiation(Clone)/NegotiateBtn", "click AcceptNegotiationBtn",
+			"click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show PerimeterSponsorFullValue",
+		}).ToArray());
+
+		Assert.DoesNotContain("SmallSponsorNegotiationsPopUp.Update", output);
+		Assert.DoesNotContain("BigSponsor.ClubBigSponsorNegotiation.", output);
+		Assert.Contains("SmallSponsorNegotiation(Clone)", output.Split("> show PopUpAnchor").Last());
+		Assert.Matches("PerimeterSponsorFullValue \"[0-9.]+ €\"", output);
+		Assert.DoesNotContain("PerimeterSponsorFullValue \"0 €\"", output);
 	}
 
 	[Fact]
