@@ -2,8 +2,9 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The statistics jobs as a player does them through the host: the league table of the user's league, and its
-/// match days (the fixtures of a match day).
+/// The statistics jobs as a player does them through the host: the league table of the user's league and of another
+/// country, its match days (the fixtures of a match day, stepped back and forth), and the eternal table, the national
+/// cup, the four rankings and the international history.
 /// </summary>
 public class StatisticsJobTests
 {
@@ -18,11 +19,57 @@ public class StatisticsJobTests
 	}
 
 	[Fact]
+	public void LeagueTableOfAnotherCountryShowsAfterChoosingIt()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStatistics", "type _countryDD Localized Text not found: \"FRA\"", "show LeagueTableDataTable",
+		}).ToArray());
+
+		string after = output.Split("> show LeagueTableDataTable").Last();
+		Assert.Contains("ComponentText \"FC Paris\"", after);
+		Assert.DoesNotContain("ComponentText \"SV Berlin\"", after);
+	}
+
+	[Fact]
 	public void MatchDaysShowTheFixturesOfAMatchDay()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnStatistics", "click StatsFixture", "show CWMatchDayView(Clone)" }).ToArray());
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStatistics", "click StatsFixture", "show CWMatchDayView(Clone)", "click CWMatchDayView(Clone)/PrevButton",
+			"click CWMatchDayView(Clone)/NextButton", "show CWMatchDayView(Clone)/MatchDayDD",
+		}).ToArray());
 
-		Assert.Contains("LeagueInformationPrefab(Clone)", output);
-		Assert.Contains("SV Berlin", output.Split("> show CWMatchDayView(Clone)").Last());
+		string first = output.Split("> show CWMatchDayView(Clone)")[1];
+		Assert.Contains("LeagueInformationPrefab(Clone)", first);
+		Assert.Contains("SV Berlin", first);
+		Assert.Contains("MatchDayDD [dropdown \"1. ", first);
+		Assert.Contains("MatchDayDD [dropdown \"2. ", output.Split("> show CWMatchDayView(Clone)/MatchDayDD").Last());
+		Assert.DoesNotContain("KeyNotFoundException", output);
+	}
+
+	[Fact]
+	public void EternalTableCupRankingsAndHistoryShowTheirClubs()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStatistics", "click StatsEternalTable", "show LeagueAnchor",
+			"click Localized Text not found: \"CupCompetitions\"", "show CompAnchor",
+			"click Rankings", "show RankingsAnchor", "click StatsRankKickers", "show RankingsAnchor",
+			"click StatsRankFiveYear", "show RankingsAnchor", "click StatsRankEternalTable", "show RankingsAnchor",
+			"click History", "show CWHistoryView(Clone)",
+		}).ToArray());
+
+		string[] views = output.Split("> show ").TakeLast(7).ToArray();
+		Assert.Contains("CWEternalTableView(Clone)", views[0]);
+		Assert.Contains("ComponentText \"SV Berlin\"", views[0]);
+		Assert.Contains("Club1 \"", views[1]);
+		Assert.Contains("CWClubsView(Clone)", views[2]);
+		Assert.Contains("ComponentText \"SV Berlin\"", views[2]);
+		Assert.Contains("PlayerName", views[3]);
+		Assert.Contains("Season1Points", views[4]);
+		Assert.Contains("CWEternalView(Clone)", views[5]);
+		Assert.Contains("ComponentText \"SV Berlin\"", views[5]);
+		Assert.Contains("headerText \"Localized Text not found: \"ChampionsLeague\"\"", views[6]);
 	}
 }
