@@ -2,9 +2,9 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The career jobs as a player does them through the host: the personal view with the contract and the quests, and
-/// a talent point spent in the talent tree, an asset bought
-/// in private matters.
+/// The career jobs as a player does them through the host: the personal view with the contract, the experience and
+/// the quests, a talent point spent in the talent tree, an asset bought in private matters, the trainer achievements
+/// after the first (cup) match, and the national team's view with its four tabs.
 /// </summary>
 public class CareerJobTests
 {
@@ -15,6 +15,8 @@ public class CareerJobTests
 
 		Assert.Contains("SeasonObjectiveValue \"Localized Text not found: \"Quest_SeasonLeague_Placement\"\"", output);
 		Assert.Contains("TotalEXPValue \"0\"", output);
+		Assert.Contains("CurrentEXPValue \"0\"", output);
+		Assert.Contains("NeededEXPForNextLevelValue \"100\"", output);
 		Assert.Contains("SideQuestText0 \"Localized Text not found: \"Quest_NextEnemy_TwoGoals\"\"", output);
 	}
 
@@ -44,5 +46,53 @@ public class CareerJobTests
 		Assert.Contains("privateAccountBalanceValue \"100.000 €\"", output);
 		Assert.Contains("privateAccountBalanceValue \"60.000 €\"", output);
 		Assert.Contains("assetsAndInvestmentsValue \"28.000 €\"", output);
+	}
+
+	/// <summary>Fourteen weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first
+	/// round on 7 August, calculated, and through its end screens; the trainer achievements then count the cup
+	/// match.</summary>
+	[Fact]
+	public void TrainerAchievementsCountTheCupMatchPlayed()
+	{
+		string[] nextWeek =
+		{
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+		};
+		var commands = HostRun.NewGameWalk.ToList();
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(nextWeek);
+		}
+		commands.AddRange(new[]
+		{
+			"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 100", "click InteractiveMatchDayToggle",
+			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 200",
+			"click BtnCareer", "click Achievements", "show TrainerAchievements(Clone)",
+		});
+		string output = HostRun.Program(commands.ToArray());
+
+		string achievements = output.Substring(output.LastIndexOf("> show TrainerAchievements(Clone)"));
+		Assert.Contains("leagueGames \"0\"", achievements);
+		Assert.Contains("cupMatches \"1\"", achievements);
+	}
+
+	[Fact]
+	public void NationalTeamTabsOpenAndTheOtherMenusStillOpen()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnNationalTeam", "show MainCanvasAnchor", "click Localized Text not found: \"NationalTeamSquad\"",
+			"click Localized Text not found: \"NationalTeamCompetitions\"", "click Localized Text not found: \"NationalTeamStatistics\"",
+			"show MainCanvasAnchor", "click BtnCareer", "show MainCanvasAnchor",
+		}).ToArray());
+
+		string[] views = output.Split("> show MainCanvasAnchor").TakeLast(3).ToArray();
+		Assert.Contains("NationalTeamOverview(Clone)", views[0]);
+		Assert.Contains("NationalTeamStatistics(Clone)", views[1]);
+		Assert.Contains("PersonalView(Clone)", views[2]);
+		Assert.DoesNotContain("ShowNationalTeamOverview.EnterState", output);
 	}
 }
