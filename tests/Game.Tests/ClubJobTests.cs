@@ -26,6 +26,8 @@ public class ClubJobTests
 		Assert.Matches("CellSlider \\[slider 120\\]\\s+SliderText \"¤ 120\"", output);
 	}
 
+	/// <summary>The club starts with the staff of its buildings; a scout candidate (his contract running from today)
+	/// is hired through the staff negotiation.</summary>
 	[Fact]
 	public void StaffCandidateIsHiredThroughTheNegotiation()
 	{
@@ -36,8 +38,11 @@ public class ClubJobTests
 			"show TotalStaffMembers",
 		}).ToArray());
 
-		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
-		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+		MatchCollection counts = Regex.Matches(output, "TotalStaffMembers\\s+Description \"[^\\n]*: ([0-9]+)\"");
+		Assert.Equal(2, counts.Count);
+		int before = int.Parse(counts[0].Groups[1].Value);
+		Assert.True(before > 0);
+		Assert.Equal(before + 1, int.Parse(counts[1].Groups[1].Value));
 		Assert.Matches("EmployedUntil\\s+ComponentText \"[1-9][0-9]* ", output);
 	}
 

@@ -299,7 +299,8 @@ CREATE TABLE trainingunitstatistics(WeekID INTEGER, Count_Free INTEGER, Count_Re
 -- Seed: fixed rows
 -- ---------------------------------------------------------------------------------------------
 
--- The new game starts on 1 July 2024 (initialSeasonData). Ticks of a date:
+-- The new game starts on Sunday 30 June 2024 (initialSeasonData: the calendar starts a season on a Sunday, and
+-- the initial staff is hired only on that date); ages count from 1 July 2024. Ticks of a date:
 -- CAST(julianday(date) - 1721425.5 AS INTEGER) * 864000000000 (whole days since 0001-01-01).
 CREATE TEMP TABLE t_start AS SELECT '2024-07-01' AS d;
 
@@ -308,7 +309,7 @@ INSERT INTO savegamesnippet(SavedSlotID, UserID, PlayDurationSeconds, CurrentDat
   MinorVersion, RevisionNumber, BuildNumber, Description)
 VALUES(0, 1, 0, 0, 0, 0, 0, 0, -1, 0, 0, 0, 0, 1, 0, 1, 127, 'basic');
 
-INSERT INTO initialSeasonData VALUES(2024, 7, 1, 30, 2);
+INSERT INTO initialSeasonData VALUES(2024, 6, 30, 30, 2);
 INSERT INTO creditLimitRules VALUES(4, 20, 10, 50000000, 500000);
 INSERT INTO creditLimitRulesLeagueRestrictions VALUES(1, 100), (2, 60), (3, 30);
 
