@@ -21,15 +21,21 @@ public class TransferJobTests
 		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
+	/// <summary>The market opens on the leagues of the user's country; a league's club shows its whole squad.</summary>
 	[Fact]
-	public void TransferMarketListsTheCountriesAndTheKickersOfOtherClubs()
+	public void TransferMarketListsTheLeaguesClubsAndSquads()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Transfer market", "show WorldMap(Clone)" }).ToArray());
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Transfer market", "show LeagueClubMenuTable", "click OptionTableRow(Clone)", "click OptionTableRow(Clone)#2",
+			"show KickerDataTable",
+		}).ToArray());
 
-		Assert.Contains("OptionTableRow(Clone)", output);
-		Assert.Contains("KickerTableRow(Clone)", output);
-		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
-		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", output);
+		Assert.Matches("LeagueClubMenuTable\\s+Viewport\\s+Content\\s+OptionTableRow\\(Clone\\) \\[button\\]\\s+ClubCrest\\s+Image\\s+RowText\\s+ComponentText [^\\n]*FirstLeague", output);
+		string squad = output.Substring(output.LastIndexOf("> show KickerDataTable"));
+		Assert.True(Regex.Matches(squad, "KickerTableRow\\(Clone\\)").Count > 11);
+		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", squad);
+		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", squad);
 	}
 
 	[Fact]
