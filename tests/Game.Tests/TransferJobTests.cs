@@ -59,6 +59,27 @@ public class TransferJobTests
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
+	/// <summary>With the window open (July) the search lists the market's kickers; the goalkeeper toggle off and an age
+	/// range of 30-31 narrow the list to field players of those ages.</summary>
+	[Fact]
+	public void KickerSearchFiltersByPositionAndAge()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek).Concat(new[]
+		{
+			"click BtnTransfer", "click Search", "show Table", "click kickerFilters/GK", "type ageFromDropdown 30", "type ageToDropdown 31",
+			"wait 100", "show Table",
+		}).ToArray());
+
+		int first = output.IndexOf("> show Table"), last = output.LastIndexOf("> show Table");
+		string before = output.Substring(first, last - first), after = output.Substring(last);
+		Assert.True(Regex.Matches(before, "KickerTableCell\\(Clone\\)").Count > 1);
+		Assert.Contains("Position\n          ComponentText \"Localized Text not found: \"Goalkeeper\"\"", before);
+		MatchCollection ages = Regex.Matches(after, "\n        Age\n          ComponentText \"([0-9]+)\"");
+		Assert.NotEmpty(ages);
+		Assert.All(ages, a => Assert.InRange(int.Parse(a.Groups[1].Value), 30, 31));
+		Assert.DoesNotContain("Goalkeeper", after);
+	}
+
 	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
 	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
 	/// demands brings him into the squad.</summary>
