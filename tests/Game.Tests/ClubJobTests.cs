@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -14,13 +15,15 @@ public class ClubJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnStadium", "click Tickets", "type TicketPricePerSeatTypeRow(Clone)/SliderComponent/CellSlider 9",
-			"show TicketPricePerSeatTypeRow(Clone)", "show TotalCapacityValue",
+			"show TicketPricePerSeatTypeAnchor", "show TotalCapacityValue",
 		}).ToArray());
 
-		Assert.Contains("SliderText \"¤ 35\"", output);
-		Assert.Contains("Capacity \"39500\"", output);
-		Assert.Contains("PossibleIncome \"¤ 1382500\"", output);
-		Assert.Contains("TotalCapacityValue \"55500\"", output);
+		Assert.Contains("SliderText \"35 €\"", output);
+		Assert.Contains("Capacity \"39.500\"", output);
+		Assert.Contains("PossibleIncome \"1.382.500 €\"", output);
+		Assert.Contains("TotalCapacityValue \"55.500\"", output);
+		// The VIP slider holds the league's preset price itself.
+		Assert.Matches("CellSlider \\[slider 120\\]\\s+SliderText \"120 €\"", output);
 	}
 
 	[Fact]
@@ -29,11 +32,36 @@ public class ClubJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "show TotalStaffMembers", "click Scout/Candidates/Button",
-			"click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show TotalStaffMembers",
+			"show StaffRow(Clone)", "click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept",
+			"show TotalStaffMembers",
 		}).ToArray());
 
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
 		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+		Assert.Matches("EmployedUntil\\s+ComponentText \"[1-9][0-9]* ", output);
+	}
+
+	/// <summary>A salary offer of 100 to a staff candidate angers him; the duration box shows years.</summary>
+	[Fact]
+	public void StaffNegotiationAnswersALowSalaryOffer()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "click Scout/Candidates/Button", "click StaffRow(Clone)/CellBtn",
+			"type OfferSalaryBox/InputField 100", "click RenegotiateBtn", "show ClubStaffNegotiation(Clone)",
+		}).ToArray());
+
+		Assert.Contains("FeedbackText \"Localized Text not found: \"Negotiation_Staff_Mood_Angry\"\"", output);
+		Assert.Matches("OfferDurationBox\\s+Background\\s+InputField \\[input \"[1-5] Localized Text not found: \"Years?\"\"\\]", output);
+	}
+
+	/// <summary>The reputation table lists every club with its six seasons.</summary>
+	[Fact]
+	public void ReputationListsTheClubsWithTheirSeasons()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnClub", "click Reputation", "show CWReputationView(Clone)" }).ToArray());
+
+		Assert.True(Regex.Matches(output, "ReputationDataCell\\(Clone\\)").Count > 1);
 	}
 
 	[Fact]
@@ -45,7 +73,7 @@ public class ClubJobTests
 			"show UpgradeMenu/TxtCostValue", "click UpgradeMenu/BtnUpgrade", "click WarningPopUp(Clone)/BtnAccept", "show ClubGroundsView(Clone)/UpgradeMenu",
 		}).ToArray());
 
-		Assert.Contains("TxtCostValue \"¤ 8000000\"", output);
+		Assert.Contains("TxtCostValue \"8.000.000 €\"", output);
 		Assert.Contains("TxtCostValue \" - \"", output);
 		Assert.Matches("TxtDuration \"120 [^\\n]*DaysRemain", output);
 		Assert.Contains("BtnUpgrade [button, not interactable]", output);
@@ -60,7 +88,7 @@ public class ClubJobTests
 		}).ToArray());
 
 		Assert.Contains("ChairmanTrust \"60%\"", output);
-		Assert.Contains("FullWorth \"¤ ", output);
+		Assert.Matches("FullWorth \"[0-9.]+ €\"", output);
 		Assert.Contains("ComponentText \"30000\"", output);
 	}
 }
