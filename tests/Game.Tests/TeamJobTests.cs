@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -71,5 +73,139 @@ public class TeamJobTests
 		Assert.Contains("TableRowPrefab(Clone)", output);
 		Assert.Contains("CWManagementView(Clone)", output);
 		Assert.Contains("KickerName \"", output.Substring(output.IndexOf("> show TeamAnchor")));
+	}
+
+	/// <summary>The part of the output from the command on to the next command.</summary>
+	static string After(string output, string command)
+	{
+		string rest = output.Substring(output.IndexOf("> " + command) + command.Length + 2);
+		int next = rest.IndexOf("\n> ");
+		return next < 0 ? rest : rest.Substring(0, next);
+	}
+
+	[Fact]
+	public void LineUpTakesKickersOnTheFieldTheBenchAndBackToTheList()
+	{
+		string output = Run("click BtnTeam", "show KickerDetailsPrefab(Clone)#12", "show centerForwardPanel/PlaceholderPrefab(Clone)",
+			"drag KickerDetailsPrefab(Clone)#12 leftBackPanel/PlaceholderPrefab(Clone)", "drag centerForwardPanel/PlaceholderPrefab(Clone) BenchPanel/Slot1",
+			"show KickerDetailsPrefab(Clone)#3", "drag KickerDetailsPrefab(Clone)#3 interactiveTableScrollRect", "click BtnStatistics", "click BtnTeam",
+			"show leftBackPanel", "show BenchPanel/Slot1", "show interactiveTableScrollRect/Content");
+
+		string benched = Regex.Match(After(output, "show KickerDetailsPrefab(Clone)#12"), "Name \"\\w\\. (\\S+)\"").Groups[1].Value;
+		string listed = Regex.Match(After(output, "show KickerDetailsPrefab(Clone)#3"), "Name \"(\\w\\. \\S+)\"").Groups[1].Value;
+		string forward = Regex.Match(After(output, "show centerForwardPanel/PlaceholderPrefab(Clone)"), "NameText \"(\\S+)\"").Groups[1].Value;
+		Assert.Contains("NameText \"" + benched + "\"", After(output, "show leftBackPanel"));
+		Assert.Contains("NameText \"" + forward + "\"", After(output, "show BenchPanel/Slot1"));
+		Assert.Matches("Name \"" + Regex.Escape(listed) + "\"\n(    .*\n)*?    IsOnPosition \"-\"", After(output, "show interactiveTableScrollRect/Content"));
+		Assert.Matches("Name \"\\w\\. " + benched + "\"\n(    .*\n)*?    IsOnPosition \".*LeftDefender.*\"", After(output, "show interactiveTableScrollRect/Content"));
+	}
+
+	[Fact]
+	public void EnemyAnalysisPlacesTheWingMidfielders()
+	{
+		string output = Run("click BtnTeam", "click systemOfPlayButton", "click LineUpPlayingSystemsPopUp(Clone)/PlayingSystemGUI/PlayStyles/CounterPressing/ThisButton",
+			"click WarningPopUp(Clone)/BtnAccept", "click LineUpPlayingSystemsPopUp(Clone)/PlayingSystemGUI/Formations/Formation1/ThisButton", "click ApplyButton",
+			"click LineUpEnemy", "show LineUpEnemyPrefab(Clone)/userFieldLib/leftWingPanel");
+
+		Assert.Contains("_kickerPositionText \"Localized Text not found: \"LeftWideMidfielder\"\"", output);
+		Assert.DoesNotContain("KeyNotFoundException", output);
+	}
+
+	[Fact]
+	public void MoveEditorSavesExportsAndImportsAMove()
+	{
+		string name = "TeamTest" + Guid.NewGuid().ToString("N");
+		string export = Path.Combine(UnityEngine.Application.streamingAssetsPath, "ExportedMoveSets", name);
+		try
+		{
+			string output = Run("click BtnTeam", "click Tactics", "click TacticsMoveEditor", "click NewFreeKicksPenaltyLineCenter/createNewMoveVariantButton",
+				"drag MoveEditorPrefab(Clone)/Kicker7 MoveEditorPrefab(Clone)/Kicker10", "click exportMoveSetButton", "type ExportName " + name,
+				"click ExportMoveSetsPopUp(Clone)/ExportButton", "click importMoveSetButton", "click ImportMoveSetsPopup(Clone)/Content/RowTemplate(Clone)",
+				"click ImportMoveSetsPopup(Clone)/LoadButton", "show MoveEditorPrefab(Clone)");
+
+			string move = File.ReadAllText(Path.Combine(export, "FreeKicks", "PenaltyLineCenter", "PenaltyLineCenter.json"));
+			Assert.Single(Regex.Matches(move, "\"_endPosition\": \\{"));
+			Assert.Contains("NameInputField [input \"PenaltyLineCenter\"]", After(output, "show MoveEditorPrefab(Clone)"));
+			Assert.Equal(2, Regex.Matches(After(output, "show MoveEditorPrefab(Clone)"), "  MoveVariant\\(Clone\\)\n").Count);
+			Assert.DoesNotContain("at MoveEditor.", output);
+		}
+		finally
+		{
+			if (Directory.Exists(export))
+			{
+				Directory.Delete(export, true);
+			}
+		}
+	}
+
+	[Fact]
+	public void ShortTermTrainingSetsAUnitForADay()
+	{
+		string output = Run("click BtnTeam", "click Training", "click TrainingShortterm", "click WeekPlanSetting/Thursday/TrainingUnitPrefab(Clone)#2",
+			"click TrainingUnitSelectionPopUp(Clone)/PlayStyleContainer/UnitPrefab(Clone)#3", "show WeekPlanSetting/Thursday");
+
+		Assert.Contains("TrainingUnitPrefab(Clone) \"Localized Text not found: \"TrainingUnit_TikiTakaStyle\"\" [button]", After(output, "show WeekPlanSetting/Thursday"));
+	}
+
+	[Fact]
+	public void TrainingPlanIsSavedAndListedForLoading()
+	{
+		string name = "TeamTest" + Guid.NewGuid().ToString("N");
+		try
+		{
+			string output = Run("click BtnTeam", "click Training", "show WeekListContent/WeekEntryPrefab(Clone)#52", "click CoTrainerPlanBtn", "click SavePlanBtn",
+				"type NameInputField " + name, "click TrainingPlanPopUpSave(Clone)/SaveButton", "click LoadPlanBtn", "show TrainingPlanPopUpLoad(Clone)/TableContent");
+
+			Assert.Contains("TrainingWeek_Balanced", After(output, "show WeekListContent/WeekEntryPrefab(Clone)#52"));
+			Assert.Contains("ComponentText \"" + name + "\"", After(output, "show TrainingPlanPopUpLoad(Clone)/TableContent"));
+			Assert.DoesNotContain("ArgumentOutOfRangeException", output);
+		}
+		finally
+		{
+			File.Delete(Path.Combine(UnityEngine.Application.streamingAssetsPath, "Training", "Plans", name + ".json"));
+		}
+	}
+
+	[Fact]
+	public void TrainingStatisticsShowTheirLegendsOnTheFirstDay()
+	{
+		string output = Run("click BtnTeam", "click Training", "click TrainingStatistics", "show injuriesGraphAnchor");
+
+		Assert.Contains("GraphName \"Localized Text not found: \"Stamina\"\"", After(output, "show injuriesGraphAnchor"));
+		Assert.DoesNotContain("ArgumentOutOfRangeException", output);
+	}
+
+	[Fact]
+	public void U23KickerSheetSwitchesItsTabs()
+	{
+		string output = Run("click BtnTeam", "click U23", "click U23Squad", "click TableRowPrefab(Clone)/RowButton", "click BtnContractTab", "show KickerTabAnchor");
+
+		Assert.Contains("ContractTabPrefab(Clone)", After(output, "show KickerTabAnchor"));
+		Assert.DoesNotContain("Button_Interaction_NoMasks", output);
+	}
+
+	[Fact]
+	public void YouthAcademyCountsTheSeatedYouths()
+	{
+		string output = Run("click BtnTeam", "click Localized Text not found: \"YouthKickers\"", "click YouthManagement", "click tableRow(Clone)/RowButton",
+			"click AcademyAssignSeatButton", "click WarningPopUp(Clone)/BtnAccept", "click MentoringAssignSeatButton", "click WarningPopUp(Clone)/BtnAccept",
+			"click YouthDataSheetPopUp(Clone)/CloseButton", "click YouthAcademy", "show CWAcademyView(Clone)");
+
+		string academy = After(output, "show CWAcademyView(Clone)");
+		Assert.Contains("FilledAcademySeatsText \"1\"", academy);
+		Assert.Contains("FilledMentoringSeatsText \"1\"", academy);
+	}
+
+	[Fact]
+	public void KickerSheetOfAnotherClubShowsOnlyItsButtons()
+	{
+		string output = Run("click BtnTeam", "click LineUpEnemy", "click enemyFieldLib/keeperPanel/EnemyAnalysisPlaceholderPrefab(Clone)/_kickerSheetButton",
+			"show KickerData(Clone)");
+
+		string sheet = After(output, "show KickerData(Clone)");
+		Assert.Contains("BtnNegotiate", sheet);
+		Assert.Contains("WatchList \"Localized Text not found: \"Favorite\"\"", sheet);
+		Assert.DoesNotContain("BtnDismiss", sheet);
+		Assert.DoesNotContain("BtnTransferOption", sheet);
 	}
 }
