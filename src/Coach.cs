@@ -116,9 +116,10 @@ public class Coach : Person
 		// A NULL level column loads as level 0.
 		Level = DBNull.Value != levelData ? Convert.ToInt32(levelData) : 0;
 
-		// Loading also writes this coach's ID back onto its club, so ClubID has to be a key in
-		// Clubs or this throws.
-		GameManager.Instance.Data.Clubs[ClubID].CoachID = ID;
+		// Loading also writes this coach's ID back onto its club; a ClubID of 0 means no club (a
+		// manager career's coach before the first contract), as FormerClubID does below.
+		if (ClubID != 0)
+			GameManager.Instance.Data.Clubs[ClubID].CoachID = ID;
 
 		var intFormerClubID = Convert.ToInt32(dataRow["FormerClubID"]);
 		FormerClub = intFormerClubID != 0 ? tempCoreData.Clubs[intFormerClubID] : null;

@@ -144,8 +144,8 @@ public class DBDataHelper
     }
 
     /// <summary>
-    /// Looks up every coach's club by ClubID through the indexer, so a ClubID missing from Clubs
-    /// throws. A player coach overwrites a club that already has a coach; any other coach is set
+    /// Looks up every coach's club by ClubID through the indexer; a coach without a club (ClubID 0,
+    /// a manager career's coach before the first contract) is skipped. A player coach overwrites a club that already has a coach; any other coach is set
     /// only on a club with no coach. When two non-player coaches share a club, the outcome depends
     /// on whether setting CoachID also fills Coach.
     /// </summary>
@@ -153,6 +153,8 @@ public class DBDataHelper
     {
         foreach (var coach in cData.AvailableCoaches)
         {
+            if (coach.Value.ClubID == 0)
+                continue;
             if (coach.Value.IsPlayer && cData.Clubs[coach.Value.ClubID].Coach != null)
             {
                 cData.Clubs[coach.Value.ClubID].CoachID = coach.Value.ID;
