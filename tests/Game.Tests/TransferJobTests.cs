@@ -18,6 +18,7 @@ public class TransferJobTests
 		Assert.Contains("KScorerPoints", output);
 		Assert.Contains("KickerSalary", output);
 		Assert.Contains("ComponentText \"Richter, Tim\"", output);
+		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
 	[Fact]
@@ -28,7 +29,7 @@ public class TransferJobTests
 		Assert.Contains("OptionTableRow(Clone)", output);
 		Assert.Contains("KickerTableRow(Clone)", output);
 		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
-		Assert.Matches("Marketworth\\s+ComponentText \"¤ [0-9]+\"", output);
+		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", output);
 	}
 
 	[Fact]
