@@ -187,7 +187,7 @@ public class DispoSystem
                 if (CurrentDispo < AllowedDispo)
                 {
                     //GAMEOVER
-                    Debug.LogError("GAMEOVER [Todo: need a Screen here]");
+                    GUIManager.Instance.PopUpMgr.PushAndPeekPopUp(() => GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.GameOverScreen));
                 }
                 else
                 {

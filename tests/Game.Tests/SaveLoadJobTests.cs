@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The options menu's jobs, each through the host's commands after the new-game walk (Erika Muster at SV Berlin):
 /// game and general settings, credits, saving a game, and back to the main menu to continue the saved game; a save of
-/// an older build, updated as it loads.
+/// an older build, updated as it loads; the game over of a save deep in debt.
 /// </summary>
 public class SaveLoadJobTests
 {
@@ -125,6 +125,24 @@ public class SaveLoadJobTests
 		Assert.Contains("Updating from 130 to 131", output);
 		Assert.Contains("GameManager: Hiding LoadScreen after Loading a SaveGame", output);
 		Assert.Contains("TxtClubName \"London Rovers\"", output.Substring(output.LastIndexOf("> show GameFrameCanvas")));
+	}
+
+	/// <summary>A save of the second season whose debt is past the allowed overdraft on the last day of the bankruptcy
+	/// countdown: the next day ends the game with the game over screen, whose button goes back to the main menu.</summary>
+	[Fact]
+	public void DebtPastTheLimitEndsTheGame()
+	{
+		string dataPath = HostRun.NewDataPath();
+		HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Concat(SaveSpiel1).ToArray());
+		Sql(Path.Combine(dataPath, "SaveGames", "Spiel1.db"), "UPDATE counts SET Seasons = @season; UPDATE financeData SET Season = @season, "
+			+ "Balance = @debt, DispoCurrent = @debt, DaysUntilBankruptcy = @days, BankruptcyImminent = @imminent;",
+			("@season", 1), ("@debt", -90000000), ("@days", 1), ("@imminent", 1));
+
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonContinue", "wait 400", "click BtnNextTurn", "wait 100",
+			"show PopUpAnchor", "click GameOverScreen(Clone)/BtnBack", "wait 400", "show MainCanvasAnchor").Replace("\r", "");
+
+		Assert.Contains("GameOverScreen(Clone)", output.Substring(output.IndexOf("> show PopUpAnchor")));
+		Assert.Contains("ButtonContinue [button]", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
 	}
 
 	static void Sql(string db, string sql, params (string Name, object Value)[] values)
