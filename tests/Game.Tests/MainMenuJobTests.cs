@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The main menu's and the new game's jobs through the host's commands: the country selection with each country's
-/// clubs, and the Real Manager Career, whose coach starts without a club and signs with one of the clubs that offer.
+/// clubs, the Real Manager Career, whose coach starts without a club and signs with one of the clubs that offer, and
+/// the settings with their language and defaults.
 /// </summary>
 public class MainMenuJobTests
 {
@@ -36,5 +37,26 @@ public class MainMenuJobTests
 		string club = Regex.Match(output, "ClubName \"([^\"]+)\"").Groups[1].Value;
 		Assert.Contains("TxtClubName \"" + club + "\"", output.Substring(output.IndexOf("> show GameFrameCanvas")));
 		Assert.Contains("Ticker(Clone)", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
+	}
+
+	/// <summary>German and a lower master volume are accepted in the settings and kept after a restart; the reset
+	/// brings back the defaults (full volume, English).</summary>
+	[Fact]
+	public void SettingsKeepGermanAndResetToTheDefaults()
+	{
+		string dataPath = HostRun.NewDataPath();
+		HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "type SldMaster 0.3", "type LanguageDropdown German",
+			"click BtnAccept", "wait 100");
+
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "show Settings(Clone)",
+			"click BtnReset", "wait 100", "show Settings(Clone)").Replace("\r", "");
+
+		string restarted = output.Substring(output.IndexOf("> show Settings(Clone)"));
+		Assert.Contains("LanguageDropdown [dropdown \"Deutsch\"]", restarted);
+		Assert.DoesNotContain("SldMaster [slider 1]", restarted);
+		string reset = output.Substring(output.LastIndexOf("> show Settings(Clone)"));
+		Assert.Contains("LanguageDropdown [dropdown \"English\"]", reset);
+		Assert.Contains("SldMaster [slider 1]", reset);
+		Assert.Contains("ResolutionDropdown [dropdown \"1920 x 1080 @ 60Hz\"]", reset);
 	}
 }
