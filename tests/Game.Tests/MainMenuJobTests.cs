@@ -51,7 +51,7 @@ public class MainMenuJobTests
 		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "show Settings(Clone)",
 			"click BtnReset", "wait 100", "show Settings(Clone)").Replace("\r", "");
 
-		string restarted = output.Substring(output.IndexOf("> show Settings(Clone)"));
+		string restarted = output.Substring(output.IndexOf("> show Settings(Clone)"), output.IndexOf("> click BtnReset") - output.IndexOf("> show Settings(Clone)"));
 		Assert.Contains("LanguageDropdown [dropdown \"Deutsch\"]", restarted);
 		Assert.DoesNotContain("SldMaster [slider 1]", restarted);
 		string reset = output.Substring(output.LastIndexOf("> show Settings(Clone)"));
