@@ -746,7 +746,7 @@ public class ME_KickerPositionModule
     
     private int[] GetPositionLocationInAttackArray(Kicker.NewPositions position)
     {
-        for (int i = 0; i < attackingPositionLocations.Length; i++)
+        for (int i = 0; i < attackingPositionLocations.GetLength(0); i++)
         {
             if (attackingPositionLocations[i, 2] == (int)position)
             {
@@ -759,7 +759,7 @@ public class ME_KickerPositionModule
     
     private int[] GetPositionLocationInDefenceArray(Kicker.NewPositions position)
     {
-        for (int i = 0; i < defendingPositionLocations.Length; i++)
+        for (int i = 0; i < defendingPositionLocations.GetLength(0); i++)
         {
             if (defendingPositionLocations[i, 2] == (int)position)
             {

@@ -291,7 +291,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
     /// <summary>
     /// Picks the on-field user kicker with the lowest TeamCaptain task value, the first in the
     /// captain order. Only values below 100 can win, and it returns null when no kicker qualifies.
-    /// Outside preview mode every on-field kicker must have an entry in the captain dictionary.
+    /// Kickers missing from the captain dictionary are skipped.
     /// </summary>
     public Kicker GetCurrentCaptain()
     {
@@ -310,7 +310,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
         foreach (KeyValuePair<int, MatchKickerCache> kvp in matchData.MatchTeams[matchData.GetUserClubIndex()].MatchKickers)
         {
             MatchKickerCache matchKickerCacheElement = kvp.Value;
-            if (!SettingsService.IsPreviewModeOn || teamCaptainSubDict.ContainsKey(matchKickerCacheElement.Kicker))
+            if (teamCaptainSubDict.ContainsKey(matchKickerCacheElement.Kicker))
             {
                 if (matchKickerCacheElement.onField)
                 {
