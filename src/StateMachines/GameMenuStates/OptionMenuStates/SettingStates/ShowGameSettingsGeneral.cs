@@ -612,7 +612,11 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
             // their new sizes first.
             yield return new WaitForEndOfFrame();
             LayoutRebuilder.ForceRebuildLayoutImmediate(SMUtils.Select<GameGUIProcessor>().Owner.GUIRef.SubMenuControl.parent.GetComponent<RectTransform>());
-            GameManager.Instance.GUIMgr.WeeklySchedule.RefreshLocaTexts();
+            // The weekly schedule registers when the week overlay first wakes (the first Next); before that there is none.
+            if (GameManager.Instance.GUIMgr.WeeklySchedule != null)
+            {
+                GameManager.Instance.GUIMgr.WeeklySchedule.RefreshLocaTexts();
+            }
 
             yield return new WaitForEndOfFrame();
         }
