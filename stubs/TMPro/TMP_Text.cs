@@ -1,5 +1,6 @@
 // Stand-in for TextMesh Pro's text (TMPro.TMP_Text, TextMeshProUGUI) and its font asset and enums. The text and the
-// settings are kept; nothing is laid out or drawn, so sizes come out as zero.
+// settings are kept (a text that names no font has the shared default font asset); nothing is laid out or drawn, so
+// sizes come out as zero.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,9 +40,16 @@ namespace TMPro
 	public abstract class TMP_Text : MaskableGraphic
 	{
 		[SerializeField] protected string m_text = string.Empty;
+		TMP_FontAsset m_fontAsset;
+		/// <summary>The font asset of texts that name none, shared by all of them (TMP's default font asset).</summary>
+		static TMP_FontAsset s_DefaultFont;
 
 		public virtual string text { get => m_text; set => m_text = value; }
-		public TMP_FontAsset font { get; set; }
+		public TMP_FontAsset font
+		{
+			get => m_fontAsset ??= s_DefaultFont ??= ScriptableObject.CreateInstance<TMP_FontAsset>();
+			set => m_fontAsset = value;
+		}
 		public float fontSize { get; set; } = 36f;
 		public FontStyles fontStyle { get; set; }
 		public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
