@@ -19,7 +19,8 @@ public static class HostRun
 	const int FramesPerCommand = 20;
 
 	/// <summary>From the main menu, a new game with a fixed club (SelectClub) at SV Berlin, the first club of the
-	/// first German league, to the home screen of scene 1; once with empty names, which the game refuses.</summary>
+	/// first German league, through the preseason screen (Ready) to the home screen of scene 1; once with empty names,
+	/// which the game refuses.</summary>
 	public static readonly string[] NewGameWalk =
 	{
 		"wait 400",
@@ -31,9 +32,10 @@ public static class HostRun
 		"click ButtonNext", "wait 40",
 		"click ButtonNext", "wait 40",
 		"show SummarySelectPrefab(Clone)", "click ButtonNext", "wait 400",
+		"click readyButton/ThisButton", "wait 40",
 	};
 
-	static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>Starts the host in this process and runs the commands; what it printed.</summary>
 	public static string InProcess(params string[] commands)
@@ -62,13 +64,16 @@ public static class HostRun
 	}
 
 	/// <summary>Runs the host program with the commands on its standard input; what it printed.</summary>
-	public static string Program(params string[] commands)
+	public static string Program(params string[] commands) => ProgramIn(NewDataPath(), commands);
+
+	/// <summary>Runs the host program on the persistentDataPath given (a later run can go on with its saves); what it printed.</summary>
+	public static string ProgramIn(string dataPath, params string[] commands)
 	{
 		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 		};
-		start.Environment["GAME_PERSISTENT_DATA_PATH"] = NewDataPath();
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dataPath;
 		using (Process host = Process.Start(start))
 		{
 			var error = host.StandardError.ReadToEndAsync();

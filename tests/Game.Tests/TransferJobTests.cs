@@ -18,17 +18,24 @@ public class TransferJobTests
 		Assert.Contains("KScorerPoints", output);
 		Assert.Contains("KickerSalary", output);
 		Assert.Contains("ComponentText \"Richter, Tim\"", output);
+		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
+	/// <summary>The market opens on the leagues of the user's country; a league's club shows its whole squad.</summary>
 	[Fact]
-	public void TransferMarketListsTheCountriesAndTheKickersOfOtherClubs()
+	public void TransferMarketListsTheLeaguesClubsAndSquads()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Transfer market", "show WorldMap(Clone)" }).ToArray());
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Transfer market", "show LeagueClubMenuTable", "click OptionTableRow(Clone)", "click OptionTableRow(Clone)#2",
+			"show KickerDataTable",
+		}).ToArray());
 
-		Assert.Contains("OptionTableRow(Clone)", output);
-		Assert.Contains("KickerTableRow(Clone)", output);
-		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
-		Assert.Matches("Marketworth\\s+ComponentText \"¤ [0-9]+\"", output);
+		Assert.Matches("LeagueClubMenuTable\\s+Viewport\\s+Content\\s+OptionTableRow\\(Clone\\) \\[button\\]\\s+ClubCrest\\s+Image\\s+RowText\\s+ComponentText [^\\n]*FirstLeague", output);
+		string squad = output.Substring(output.LastIndexOf("> show KickerDataTable"));
+		Assert.True(Regex.Matches(squad, "KickerTableRow\\(Clone\\)").Count > 11);
+		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", squad);
+		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", squad);
 	}
 
 	[Fact]
@@ -47,10 +54,31 @@ public class TransferJobTests
 	/// kicker of the user's and the cup draw are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
 		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
+
+	/// <summary>With the window open (July) the search lists the market's kickers; the goalkeeper toggle off and an age
+	/// range of 30-31 narrow the list to field players of those ages.</summary>
+	[Fact]
+	public void KickerSearchFiltersByPositionAndAge()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek).Concat(new[]
+		{
+			"click BtnTransfer", "click Search", "show Table", "click kickerFilters/GK", "type ageFromDropdown 30", "type ageToDropdown 31",
+			"wait 100", "show Table",
+		}).ToArray());
+
+		int first = output.IndexOf("> show Table"), last = output.LastIndexOf("> show Table");
+		string before = output.Substring(first, last - first), after = output.Substring(last);
+		Assert.True(Regex.Matches(before, "KickerTableCell\\(Clone\\)").Count > 1);
+		Assert.Contains("Position\n          ComponentText \"Localized Text not found: \"Goalkeeper\"\"", before);
+		MatchCollection ages = Regex.Matches(after, "\n        Age\n          ComponentText \"([0-9]+)\"");
+		Assert.NotEmpty(ages);
+		Assert.All(ages, a => Assert.InRange(int.Parse(a.Groups[1].Value), 30, 31));
+		Assert.DoesNotContain("Goalkeeper", after);
+	}
 
 	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
 	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
