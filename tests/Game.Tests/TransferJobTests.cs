@@ -21,6 +21,20 @@ public class TransferJobTests
 		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
+	/// <summary>An own kicker is put on the market for sale from his sheet's transfer-option pop-up.</summary>
+	[Fact]
+	public void OwnKickerIsListedForSaleFromHisSheet()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click BtnKickerCell", "show TransferOption", "click BtnTransferOption",
+			"click KickerDataTransferOptionPopUp(Clone)/Purchase/ThisButton", "click KickerDataTransferOptionPopUp(Clone)/BackBtn", "show TransferOption",
+		}).ToArray());
+
+		Assert.Contains("TransferOption \"Localized Text not found: \"PutOnTransferMarket\"\"", output);
+		Assert.Contains("TransferOption \"Localized Text not found: \"TransferRemove\"\"", output.Substring(output.LastIndexOf("> show TransferOption")));
+	}
+
 	/// <summary>The market opens on the leagues of the user's country; a league's club shows its whole squad.</summary>
 	[Fact]
 	public void TransferMarketListsTheLeaguesClubsAndSquads()
