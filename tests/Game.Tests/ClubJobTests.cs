@@ -84,6 +84,25 @@ public class ClubJobTests
 		Assert.Contains("BtnUpgrade [button, not interactable]", output);
 	}
 
+	/// <summary>A sector's configuration pop-up shows its four rows; benches chosen for its seats show their cost and
+	/// time, and buying schedules the construction.</summary>
+	[Fact]
+	public void SectorSeatsUpgradeIsScheduledFromItsConfiguration()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStadium", "click Club grounds", "click BlocksToggle", "click blocksTableAnchor/blockTableRowPrefab(Clone)/Button",
+			"type sectorRowPrefab(Clone)#2/DropDown Localized Text not found: \"Benches\"", "show SectorConfiguratorPrefab(Clone)",
+			"click SectorConfiguratorPrefab(Clone)/closeButton", "click buy", "show blocksTableAnchor/blockTableRowPrefab(Clone)",
+		}).ToArray());
+
+		string popUp = output.Substring(output.IndexOf("> show SectorConfiguratorPrefab(Clone)"));
+		Assert.Equal(4, Regex.Matches(popUp.Substring(0, popUp.IndexOf("> click")), "sectorRowPrefab\\(Clone\\)").Count);
+		Assert.Contains("Duration \"Localized Text not found: \"ConstructionTime\": 14 ", popUp);
+		Assert.Contains("TotalCost \"400.000 €\"", popUp);
+		Assert.Matches("ConstructionTimeText \"[^\\n]*ConstructionTimeLeft", output.Substring(output.LastIndexOf("> show blocksTableAnchor")));
+	}
+
 	[Fact]
 	public void ClubManagementShowsTheChairmansTrustAndTheLicences()
 	{
