@@ -124,4 +124,21 @@ public class TransferJobTests
 		Assert.Contains("TextComponent \"Planning\"", network);
 		Assert.Contains("CWResultView(Clone)", network);
 	}
+
+	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
+	/// opens the mission pop-up; accepting it sends him there.</summary>
+	[Fact]
+	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
+			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
+		}).ToArray());
+
+		Assert.Contains("ScoutMissionPopUp(Clone)\n  ScoutOccupation", output);
+		string table = output.Substring(output.LastIndexOf("> show ScoutTableContent"));
+		Assert.Matches("Region\\s+ComponentText \"Localized Text not found: \"NorthAmerica\"\"", table);
+		Assert.Matches("BarAdditionalValue \"[1-9][0-9]*\"", table);
+	}
 }
