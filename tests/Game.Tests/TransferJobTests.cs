@@ -21,6 +21,20 @@ public class TransferJobTests
 		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
+	/// <summary>An own kicker is put on the market for sale from his sheet's transfer-option pop-up.</summary>
+	[Fact]
+	public void OwnKickerIsListedForSaleFromHisSheet()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click BtnKickerCell", "show TransferOption", "click BtnTransferOption",
+			"click KickerDataTransferOptionPopUp(Clone)/Purchase/ThisButton", "click KickerDataTransferOptionPopUp(Clone)/BackBtn", "show TransferOption",
+		}).ToArray());
+
+		Assert.Contains("TransferOption \"Localized Text not found: \"PutOnTransferMarket\"\"", output);
+		Assert.Contains("TransferOption \"Localized Text not found: \"TransferRemove\"\"", output.Substring(output.LastIndexOf("> show TransferOption")));
+	}
+
 	/// <summary>The market opens on the leagues of the user's country; a league's club shows its whole squad.</summary>
 	[Fact]
 	public void TransferMarketListsTheLeaguesClubsAndSquads()
@@ -109,5 +123,22 @@ public class TransferJobTests
 		string network = output.Substring(output.LastIndexOf("> show TransferAnchor"));
 		Assert.Contains("TextComponent \"Planning\"", network);
 		Assert.Contains("CWResultView(Clone)", network);
+	}
+
+	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
+	/// opens the mission pop-up; accepting it sends him there.</summary>
+	[Fact]
+	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
+			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
+		}).ToArray());
+
+		Assert.Contains("ScoutMissionPopUp(Clone)\n  ScoutOccupation", output);
+		string table = output.Substring(output.LastIndexOf("> show ScoutTableContent"));
+		Assert.Matches("Region\\s+ComponentText \"Localized Text not found: \"NorthAmerica\"\"", table);
+		Assert.Matches("BarAdditionalValue \"[1-9][0-9]*\"", table);
 	}
 }
