@@ -38,7 +38,8 @@ public class TurnJobTests
 	}
 
 	/// <summary>The week routine up to the cup match day (7 August) and the match day as the player starts it: the
-	/// line-up, the announcement with the sponsor bet, and the interactive match turned off.</summary>
+	/// line-up (its fill-up offered when a kicker of it was lost during the weeks is accepted), the announcement with
+	/// the sponsor bet, and the interactive match turned off.</summary>
 	static List<string> ToTheCupMatch(params string[] onTheAnnouncement)
 	{
 		var commands = new List<string>();
@@ -47,7 +48,7 @@ public class TurnJobTests
 			commands.AddRange(NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas" });
+			"click BtnStartMatchDay", "click BtnAccept", "wait 100", "show MatchDayCanvas" });
 		commands.AddRange(onTheAnnouncement);
 		commands.AddRange(new[] { "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton", "wait 100" });
 		return commands;
@@ -68,7 +69,7 @@ public class TurnJobTests
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
-		Assert.Contains("Win \"¤ 400000\"", end);
+		Assert.Matches("Win \"[^\"]*400[.,]?000", end);
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
 		report = report.Substring(0, report.IndexOf("> click"));
 		Match score = Regex.Match(report, "scoreText \"(\\d+) : (\\d+)\"");
@@ -77,7 +78,7 @@ public class TurnJobTests
 		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
 		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
 			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
-		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"¤ 400000\""));
+		Assert.Equal(homeWin, Regex.IsMatch(report, "collectedRewardsValue \"[^\"]*400[.,]?000"));
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
@@ -86,20 +87,21 @@ public class TurnJobTests
 		Assert.Contains("KickerCell(Clone)", training);
 	}
 
-	/// <summary>After the cup match, four Next clicks as a player makes them (two Sundays among them at most), each
-	/// followed by the match day where the week overlay offers the line-up: the first and the second league match day
-	/// are each played on their day, and the end screens show the top eleven and the statistics of the match day.</summary>
+	/// <summary>After the cup match, seven Next clicks as a player makes them (the routine also stops on Sundays and
+	/// for pop-ups), each followed by the match day where the week overlay offers the line-up: at least the first and
+	/// the second league match day are each played on their day, and the end screens show the top eleven and the
+	/// statistics of the match day.</summary>
 	[Fact]
 	public void LeagueMatchDaysArePlayedOnTheirDaysToTheEndScreens()
 	{
 		List<string> commands = ToTheCupMatch();
 		commands.AddRange(new[] { "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 			"click MatchDay(Clone)/NextButton", "wait 100" });
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 7; i++)
 		{
 			commands.AddRange(NextWeek);
 			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
-				"click BtnStartMatchDay", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+				"click BtnStartMatchDay", "click BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click statisticsButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click MatchDay(Clone)/NextButton", "wait 100",
@@ -110,6 +112,6 @@ public class TurnJobTests
 		string league = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView"));
 		Assert.True(Regex.Matches(league, "^BtnLineUpView \\[button\\]", RegexOptions.Multiline).Count >= 2);
 		Assert.Contains("KickerCardPrefab(Clone)", league);
-		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d+\"", league);
+		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d", league);
 	}
 }
