@@ -67,7 +67,7 @@ public class CareerJobTests
 		}
 		commands.AddRange(new[]
 		{
-			"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 100", "click InteractiveMatchDayToggle",
+			"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 200",
 			"click BtnCareer", "click Achievements", "show TrainerAchievements(Clone)",

@@ -38,7 +38,8 @@ public class TurnJobTests
 	}
 
 	/// <summary>The week routine up to the cup match day (7 August) and the match day as the player starts it: the
-	/// line-up, the announcement with the sponsor bet, and the interactive match turned off.</summary>
+	/// line-up (filled up by the co-trainer when a training injury left a place empty), the announcement with the
+	/// sponsor bet, and the interactive match turned off.</summary>
 	static List<string> ToTheCupMatch(params string[] onTheAnnouncement)
 	{
 		var commands = new List<string>();
@@ -47,7 +48,7 @@ public class TurnJobTests
 			commands.AddRange(NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas" });
+			"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "show MatchDayCanvas" });
 		commands.AddRange(onTheAnnouncement);
 		commands.AddRange(new[] { "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton", "wait 100" });
 		return commands;
@@ -99,7 +100,7 @@ public class TurnJobTests
 		{
 			commands.AddRange(NextWeek);
 			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
-				"click BtnStartMatchDay", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+				"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click statisticsButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click MatchDay(Clone)/NextButton", "wait 100",
