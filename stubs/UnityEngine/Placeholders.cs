@@ -21,10 +21,11 @@ namespace UnityEngine
 	/// ScriptableObject one instance per type, its values read from Assets/Data/&lt;TypeName&gt;.json where that file
 	/// exists (a component its values from Assets/Data/&lt;TypeName&gt;.json too, where that file exists); Sprite,
 	/// Texture2D, AudioClip, Material, fonts and clips blank objects. Null strings become "", null
-	/// lists and arrays empty, null [Serializable] classes new, as Unity reads them. On a placeholder or a copy of
-	/// one, GetComponent&lt;T&gt;() (and GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game
-	/// class that the game's code adds itself, such as the pool's marker, and on a "complete" data prefab any game class
-	/// it does not list), and transform.Find(name) adds a blank child.
+	/// lists and arrays of what Unity serializes empty (others, such as an array of dictionaries, stay null), null
+	/// [Serializable] classes new, as Unity reads them. On a placeholder or a copy of one, GetComponent&lt;T&gt;() (and
+	/// GetComponentInChildren&lt;T&gt;() when none is found) adds the T (but for a game class that the game's code adds
+	/// itself, such as the pool's marker, and on a "complete" data prefab any game class it does not list), and
+	/// transform.Find(name) adds a blank child.
 	/// Two readings of what the scene holds: a reference to a scene object that the game's own methods assign (not
 	/// counting constructors, property setters, OnValidate and Reset) is one the scene leaves empty, since the code
 	/// fills it, and so is one that they never read or that the data file gives as null; but a reference to a game
@@ -91,8 +92,8 @@ namespace UnityEngine
 					value = value ?? Make(t, f.Name.Replace("<", "").Replace(">k__BackingField", ""), owner, target);
 				}
 				else if (t == typeof(string)) value = "";
-				else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
-				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+				else if (t.IsArray && SerializedFields.IsElement(t.GetElementType())) value = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && SerializedFields.IsElement(t.GetGenericArguments()[0])) value = Activator.CreateInstance(t);
 				else if (SerializedFields.IsDataClass(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 				{
 					value = Activator.CreateInstance(t, true);
@@ -284,6 +285,11 @@ namespace UnityEngine
 			&& !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && t != typeof(string)
 			&& !(t.Namespace ?? "").StartsWith("System");
 
+		/// <summary>An element type that Unity serializes in an array or list: a primitive, enum or string, an Object, a
+		/// data class, or a struct of the engine's (Vector3, Color ...); not a dictionary, a nested array or list, an interface.</summary>
+		internal static bool IsElement(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsDataClass(t)
+			|| t.IsValueType && t.Assembly == stubs;
+
 		internal static void Populate(string json, object target, GameObject owner = null)
 		{
 			var settings = new JsonSerializerSettings
@@ -312,7 +318,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
-		/// values) and "children" (the same again). It is a placeholder, so GetComponent adds what it lacks; with
+		/// values) and "children" (the same again; made first, in their order, so that the children the components' own
+		/// placeholders add come after them). It is a placeholder, so GetComponent adds what it lacks; with
 		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
 		class PrefabConverter : JsonConverter
 		{
@@ -330,6 +337,7 @@ namespace UnityEngine
 				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
+				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				foreach (JProperty c in (o["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
 				{
 					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Name)).FirstOrDefault(x => x != null)
@@ -343,7 +351,6 @@ namespace UnityEngine
 						using (JsonReader values = c.Value.CreateReader()) serializer.Populate(values, component);
 					});
 				}
-				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
 				return go;
 			}
 		}

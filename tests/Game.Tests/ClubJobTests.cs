@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -14,26 +15,58 @@ public class ClubJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnStadium", "click Tickets", "type TicketPricePerSeatTypeRow(Clone)/SliderComponent/CellSlider 9",
-			"show TicketPricePerSeatTypeRow(Clone)", "show TotalCapacityValue",
+			"show TicketPricePerSeatTypeAnchor", "show TotalCapacityValue",
 		}).ToArray());
 
-		Assert.Contains("SliderText \"¤ 35\"", output);
-		Assert.Contains("Capacity \"39500\"", output);
-		Assert.Contains("PossibleIncome \"¤ 1382500\"", output);
-		Assert.Contains("TotalCapacityValue \"55500\"", output);
+		Assert.Contains("SliderText \"35 €\"", output);
+		Assert.Contains("Capacity \"39.500\"", output);
+		Assert.Contains("PossibleIncome \"1.382.500 €\"", output);
+		Assert.Contains("TotalCapacityValue \"55.500\"", output);
+		// The VIP slider holds the league's preset price itself.
+		Assert.Matches("CellSlider \\[slider 120\\]\\s+SliderText \"120 €\"", output);
 	}
 
+	/// <summary>The club starts with the staff of its buildings; a scout candidate (his contract running from today)
+	/// is hired through the staff negotiation.</summary>
 	[Fact]
 	public void StaffCandidateIsHiredThroughTheNegotiation()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "show TotalStaffMembers", "click Scout/Candidates/Button",
-			"click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show TotalStaffMembers",
+			"show StaffRow(Clone)", "click StaffRow(Clone)/CellBtn", "click AcceptBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept",
+			"show TotalStaffMembers",
 		}).ToArray());
 
-		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 0\"", output);
-		Assert.Matches("TotalStaffMembers\\s+Description \"[^\\n]*: 1\"", output);
+		MatchCollection counts = Regex.Matches(output, "TotalStaffMembers\\s+Description \"[^\\n]*: ([0-9]+)\"");
+		Assert.Equal(2, counts.Count);
+		int before = int.Parse(counts[0].Groups[1].Value);
+		Assert.True(before > 0);
+		Assert.Equal(before + 1, int.Parse(counts[1].Groups[1].Value));
+		Assert.Matches("EmployedUntil\\s+ComponentText \"[1-9][0-9]* ", output);
+	}
+
+	/// <summary>A salary offer of 100 to a staff candidate angers him; the duration box shows years.</summary>
+	[Fact]
+	public void StaffNegotiationAnswersALowSalaryOffer()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "click Scout/Candidates/Button", "click StaffRow(Clone)/CellBtn",
+			"type OfferSalaryBox/InputField 100", "click RenegotiateBtn", "show ClubStaffNegotiation(Clone)",
+		}).ToArray());
+
+		Assert.Contains("FeedbackText \"Localized Text not found: \"Negotiation_Staff_Mood_Angry\"\"", output);
+		Assert.Matches("OfferDurationBox\\s+Background\\s+InputField \\[input \"[1-5] Localized Text not found: \"Years?\"\"\\]", output);
+	}
+
+	/// <summary>The reputation table lists every club with its six seasons.</summary>
+	[Fact]
+	public void ReputationListsTheClubsWithTheirSeasons()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnClub", "click Reputation", "show CWReputationView(Clone)" }).ToArray());
+
+		Assert.True(Regex.Matches(output, "ReputationDataCell\\(Clone\\)").Count > 1);
 	}
 
 	[Fact]
@@ -45,10 +78,29 @@ public class ClubJobTests
 			"show UpgradeMenu/TxtCostValue", "click UpgradeMenu/BtnUpgrade", "click WarningPopUp(Clone)/BtnAccept", "show ClubGroundsView(Clone)/UpgradeMenu",
 		}).ToArray());
 
-		Assert.Contains("TxtCostValue \"¤ 8000000\"", output);
+		Assert.Contains("TxtCostValue \"8.000.000 €\"", output);
 		Assert.Contains("TxtCostValue \" - \"", output);
 		Assert.Matches("TxtDuration \"120 [^\\n]*DaysRemain", output);
 		Assert.Contains("BtnUpgrade [button, not interactable]", output);
+	}
+
+	/// <summary>A sector's configuration pop-up shows its four rows; benches chosen for its seats show their cost and
+	/// time, and buying schedules the construction.</summary>
+	[Fact]
+	public void SectorSeatsUpgradeIsScheduledFromItsConfiguration()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStadium", "click Club grounds", "click BlocksToggle", "click blocksTableAnchor/blockTableRowPrefab(Clone)/Button",
+			"type sectorRowPrefab(Clone)#2/DropDown Localized Text not found: \"Benches\"", "show SectorConfiguratorPrefab(Clone)",
+			"click SectorConfiguratorPrefab(Clone)/closeButton", "click buy", "show blocksTableAnchor/blockTableRowPrefab(Clone)",
+		}).ToArray());
+
+		string popUp = output.Substring(output.IndexOf("> show SectorConfiguratorPrefab(Clone)"));
+		Assert.Equal(4, Regex.Matches(popUp.Substring(0, popUp.IndexOf("> click")), "sectorRowPrefab\\(Clone\\)").Count);
+		Assert.Contains("Duration \"Localized Text not found: \"ConstructionTime\": 14 ", popUp);
+		Assert.Contains("TotalCost \"400.000 €\"", popUp);
+		Assert.Matches("ConstructionTimeText \"[^\\n]*ConstructionTimeLeft", output.Substring(output.LastIndexOf("> show blocksTableAnchor")));
 	}
 
 	[Fact]
@@ -60,7 +112,7 @@ public class ClubJobTests
 		}).ToArray());
 
 		Assert.Contains("ChairmanTrust \"60%\"", output);
-		Assert.Contains("FullWorth \"¤ ", output);
+		Assert.Matches("FullWorth \"[0-9.]+ €\"", output);
 		Assert.Contains("ComponentText \"30000\"", output);
 	}
 }

@@ -66,8 +66,7 @@ public static class HostRun
 	/// <summary>Runs the host program with the commands on its standard input; what it printed.</summary>
 	public static string Program(params string[] commands) => ProgramIn(NewDataPath(), commands);
 
-	/// <summary>Runs the host program on the given persistentDataPath (where an earlier run left its saves), with the
-	/// commands on its standard input; what it printed.</summary>
+	/// <summary>Runs the host program on the persistentDataPath given (a later run can go on with its saves); what it printed.</summary>
 	public static string ProgramIn(string dataPath, params string[] commands)
 	{
 		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))

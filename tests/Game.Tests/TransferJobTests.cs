@@ -18,17 +18,38 @@ public class TransferJobTests
 		Assert.Contains("KScorerPoints", output);
 		Assert.Contains("KickerSalary", output);
 		Assert.Contains("ComponentText \"Richter, Tim\"", output);
+		Assert.DoesNotContain("RenegotiateMann", output);
 	}
 
+	/// <summary>An own kicker is put on the market for sale from his sheet's transfer-option pop-up.</summary>
 	[Fact]
-	public void TransferMarketListsTheCountriesAndTheKickersOfOtherClubs()
+	public void OwnKickerIsListedForSaleFromHisSheet()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[] { "click BtnTransfer", "click Transfer market", "show WorldMap(Clone)" }).ToArray());
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click BtnKickerCell", "show TransferOption", "click BtnTransferOption",
+			"click KickerDataTransferOptionPopUp(Clone)/Purchase/ThisButton", "click KickerDataTransferOptionPopUp(Clone)/BackBtn", "show TransferOption",
+		}).ToArray());
 
-		Assert.Contains("OptionTableRow(Clone)", output);
-		Assert.Contains("KickerTableRow(Clone)", output);
-		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", output);
-		Assert.Matches("Marketworth\\s+ComponentText \"¤ [0-9]+\"", output);
+		Assert.Contains("TransferOption \"Localized Text not found: \"PutOnTransferMarket\"\"", output);
+		Assert.Contains("TransferOption \"Localized Text not found: \"TransferRemove\"\"", output.Substring(output.LastIndexOf("> show TransferOption")));
+	}
+
+	/// <summary>The market opens on the leagues of the user's country; a league's club shows its whole squad.</summary>
+	[Fact]
+	public void TransferMarketListsTheLeaguesClubsAndSquads()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Transfer market", "show LeagueClubMenuTable", "click OptionTableRow(Clone)", "click OptionTableRow(Clone)#2",
+			"show KickerDataTable",
+		}).ToArray());
+
+		Assert.Matches("LeagueClubMenuTable\\s+Viewport\\s+Content\\s+OptionTableRow\\(Clone\\) \\[button\\]\\s+ClubCrest\\s+Image\\s+RowText\\s+ComponentText [^\\n]*FirstLeague", output);
+		string squad = output.Substring(output.LastIndexOf("> show KickerDataTable"));
+		Assert.True(Regex.Matches(squad, "KickerTableRow\\(Clone\\)").Count > 11);
+		Assert.Matches("KickerName\\s+ComponentText \"[^\"]+, [^\"]+\"", squad);
+		Assert.Matches("Marketworth\\s+ComponentText \"[0-9.]+ €\"", squad);
 	}
 
 	[Fact]
@@ -51,6 +72,27 @@ public class TransferJobTests
 		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
+
+	/// <summary>With the window open (July) the search lists the market's kickers; the goalkeeper toggle off and an age
+	/// range of 30-31 narrow the list to field players of those ages.</summary>
+	[Fact]
+	public void KickerSearchFiltersByPositionAndAge()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek).Concat(new[]
+		{
+			"click BtnTransfer", "click Search", "show Table", "click kickerFilters/GK", "type ageFromDropdown 30", "type ageToDropdown 31",
+			"wait 100", "show Table",
+		}).ToArray());
+
+		int first = output.IndexOf("> show Table"), last = output.LastIndexOf("> show Table");
+		string before = output.Substring(first, last - first), after = output.Substring(last);
+		Assert.True(Regex.Matches(before, "KickerTableCell\\(Clone\\)").Count > 1);
+		Assert.Contains("Position\n          ComponentText \"Localized Text not found: \"Goalkeeper\"\"", before);
+		MatchCollection ages = Regex.Matches(after, "\n        Age\n          ComponentText \"([0-9]+)\"");
+		Assert.NotEmpty(ages);
+		Assert.All(ages, a => Assert.InRange(int.Parse(a.Groups[1].Value), 30, 31));
+		Assert.DoesNotContain("Goalkeeper", after);
+	}
 
 	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
 	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
@@ -81,5 +123,22 @@ public class TransferJobTests
 		string network = output.Substring(output.LastIndexOf("> show TransferAnchor"));
 		Assert.Contains("TextComponent \"Planning\"", network);
 		Assert.Contains("CWResultView(Clone)", network);
+	}
+
+	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
+	/// opens the mission pop-up; accepting it sends him there.</summary>
+	[Fact]
+	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
+			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
+		}).ToArray());
+
+		Assert.Contains("ScoutMissionPopUp(Clone)\n  ScoutOccupation", output);
+		string table = output.Substring(output.LastIndexOf("> show ScoutTableContent"));
+		Assert.Matches("Region\\s+ComponentText \"Localized Text not found: \"NorthAmerica\"\"", table);
+		Assert.Matches("BarAdditionalValue \"[1-9][0-9]*\"", table);
 	}
 }
