@@ -56,7 +56,7 @@ public class CareerJobTests
 	{
 		string[] nextWeek =
 		{
-			"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 		};

@@ -14,7 +14,7 @@ public class TurnJobTests
 	/// draw) are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
