@@ -38,7 +38,7 @@ public class TurnJobTests
 		string frame = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"7 / ", frame);
 		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
-		Assert.Contains("TxtAccountBalance \"¤ ", frame);
+		Assert.Matches("TxtAccountBalance \"[^\"]*[0-9]", frame);
 		string week = frame.Substring(frame.IndexOf("> show weeklySchedule/DaySelectDataTable"));
 		Assert.Single(Regex.Matches(week, "NewSponsorOfferTitle"));
 	}
