@@ -68,7 +68,7 @@ public class TurnJobTests
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
-		Assert.Contains("Win \"¤ 400000\"", end);
+		Assert.Contains("Win \"400.000 €\"", end);
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
 		report = report.Substring(0, report.IndexOf("> click"));
 		Match score = Regex.Match(report, "scoreText \"(\\d+) : (\\d+)\"");
@@ -77,7 +77,7 @@ public class TurnJobTests
 		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
 		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
 			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
-		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"¤ 400000\""));
+		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"400.000 €\""));
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
