@@ -49,14 +49,14 @@ public class CareerJobTests
 	}
 
 	/// <summary>Fourteen weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first
-	/// round on 7 August, calculated, and through its end screens; the trainer achievements then count the cup
-	/// match.</summary>
+	/// round on 7 August (the co-trainer fills a line-up that injuries left short), calculated, and through its end
+	/// screens; the trainer achievements then count the cup match.</summary>
 	[Fact]
 	public void TrainerAchievementsCountTheCupMatchPlayed()
 	{
 		string[] nextWeek =
 		{
-			"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 		};
@@ -67,7 +67,8 @@ public class CareerJobTests
 		}
 		commands.AddRange(new[]
 		{
-			"click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 100", "click InteractiveMatchDayToggle",
+			"show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 50",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 50", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 200",
 			"click BtnCareer", "click Achievements", "show TrainerAchievements(Clone)",
