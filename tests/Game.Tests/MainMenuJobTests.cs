@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>
 /// The main menu's and the new game's jobs through the host's commands: the country selection with each country's
 /// clubs, the Real Manager Career, whose coach starts without a club and signs with one of the clubs that offer, and
-/// the settings with their language and defaults.
+/// the settings with their language and defaults, and the changelog of the version button.
 /// </summary>
 public class MainMenuJobTests
 {
@@ -58,5 +58,18 @@ public class MainMenuJobTests
 		Assert.Contains("LanguageDropdown [dropdown \"English\"]", reset);
 		Assert.Contains("SldMaster [slider 1]", reset);
 		Assert.Contains("ResolutionDropdown [dropdown \"1920 x 1080 @ 60Hz\"]", reset);
+	}
+
+	/// <summary>The version button opens the changelog pop-up with the text of ChangeLog.txt; its close button closes
+	/// it.</summary>
+	[Fact]
+	public void VersionButtonShowsTheChangeLog()
+	{
+		string output = HostRun.Program("wait 400", "click VersionDisplayer/Btn", "wait 20", "show PopUpAnchor",
+			"click ChangeLogPopUp(Clone)/BtnClose", "wait 20", "show PopUpAnchor").Replace("\r", "");
+
+		string opened = output.Substring(output.IndexOf("> show PopUpAnchor"), output.IndexOf("> click ChangeLogPopUp") - output.IndexOf("> show PopUpAnchor"));
+		Assert.Contains("txtChangeLog \"Version 1.0.1.127", opened);
+		Assert.DoesNotContain("ChangeLogPopUp(Clone)", output.Substring(output.LastIndexOf("> show PopUpAnchor")));
 	}
 }
