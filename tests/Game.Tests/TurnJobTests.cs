@@ -14,7 +14,7 @@ public class TurnJobTests
 	/// draw) are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
@@ -26,15 +26,21 @@ public class TurnJobTests
 		return output.Substring(output.IndexOf("> " + commands[0]));
 	}
 
+	/// <summary>The week overlay lists each message of the week once, on its day, and the frame shows the account
+	/// balance.</summary>
 	[Fact]
 	public void NextMovesTheDateOnAndCountsDownToTheMatch()
 	{
 		string output = Run(NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
-			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame" }).ToArray());
+			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame", "show GameFrameCanvas/GameMenu(Clone)/TxtAccountBalance",
+			"show weeklySchedule/DaySelectDataTable" }).ToArray());
 
 		string frame = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"7 / ", frame);
 		Assert.DoesNotContain("TxtDaysUntilNextGame \"38\"", frame);
+		Assert.Contains("TxtAccountBalance \"¤ ", frame);
+		string week = frame.Substring(frame.IndexOf("> show weeklySchedule/DaySelectDataTable"));
+		Assert.Single(Regex.Matches(week, "NewSponsorOfferTitle"));
 	}
 
 	/// <summary>The week routine up to the cup match day (7 August) and the match day as the player starts it: the
