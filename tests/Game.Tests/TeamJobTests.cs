@@ -12,7 +12,7 @@ public class TeamJobTests
 {
 	/// <summary>The host's output from the first team command on (standard output; its standard error, with the logged
 	/// exceptions of the whole run, follows at the end).</summary>
-	static string Run(params string[] commands)
+	internal static string Run(params string[] commands)
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(commands).ToArray()).Replace("\r", "");
 		return output.Substring(output.IndexOf("> " + commands[0]));
@@ -76,7 +76,7 @@ public class TeamJobTests
 	}
 
 	/// <summary>The part of the output from the command on to the next command.</summary>
-	static string After(string output, string command)
+	internal static string After(string output, string command)
 	{
 		string rest = output.Substring(output.IndexOf("> " + command) + command.Length + 2);
 		int next = rest.IndexOf("\n> ");
@@ -109,33 +109,6 @@ public class TeamJobTests
 
 		Assert.Contains("_kickerPositionText \"Localized Text not found: \"LeftWideMidfielder\"\"", output);
 		Assert.DoesNotContain("KeyNotFoundException", output);
-	}
-
-	[Fact]
-	public void MoveEditorSavesExportsAndImportsAMove()
-	{
-		string name = "TeamTest" + Guid.NewGuid().ToString("N");
-		string export = Path.Combine(UnityEngine.Application.streamingAssetsPath, "ExportedMoveSets", name);
-		try
-		{
-			string output = Run("click BtnTeam", "click Tactics", "click TacticsMoveEditor", "click NewFreeKicksPenaltyLineCenter/createNewMoveVariantButton",
-				"drag MoveEditorPrefab(Clone)/Kicker7 MoveEditorPrefab(Clone)/Kicker10", "click exportMoveSetButton", "type ExportName " + name,
-				"click ExportMoveSetsPopUp(Clone)/ExportButton", "click importMoveSetButton", "click ImportMoveSetsPopup(Clone)/Content/RowTemplate(Clone)",
-				"click ImportMoveSetsPopup(Clone)/LoadButton", "show MoveEditorPrefab(Clone)");
-
-			string move = File.ReadAllText(Path.Combine(export, "FreeKicks", "PenaltyLineCenter", "PenaltyLineCenter.json"));
-			Assert.Single(Regex.Matches(move, "\"_endPosition\": \\{"));
-			Assert.Contains("NameInputField [input \"PenaltyLineCenter\"]", After(output, "show MoveEditorPrefab(Clone)"));
-			Assert.Equal(2, Regex.Matches(After(output, "show MoveEditorPrefab(Clone)"), "  MoveVariant\\(Clone\\)\n").Count);
-			Assert.DoesNotContain("at MoveEditor.", output);
-		}
-		finally
-		{
-			if (Directory.Exists(export))
-			{
-				Directory.Delete(export, true);
-			}
-		}
 	}
 
 	[Fact]
@@ -207,5 +180,40 @@ public class TeamJobTests
 		Assert.Contains("WatchList \"Localized Text not found: \"Favorite\"\"", sheet);
 		Assert.DoesNotContain("BtnDismiss", sheet);
 		Assert.DoesNotContain("BtnTransferOption", sheet);
+	}
+}
+
+/// <summary>
+/// The move editor's job through the host. The move sets live in StreamingAssets/&lt;coach&gt;&lt;club&gt;/MoveSets, which every
+/// host of a new game (Erika Muster at SV Berlin) deletes when it quits, so this test runs while no other host runs.
+/// </summary>
+[Collection("engine")]
+public class TeamMoveEditorJobTests
+{
+	[Fact]
+	public void MoveEditorSavesExportsAndImportsAMove()
+	{
+		string name = "TeamTest" + Guid.NewGuid().ToString("N");
+		string export = Path.Combine(UnityEngine.Application.streamingAssetsPath, "ExportedMoveSets", name);
+		try
+		{
+			string output = TeamJobTests.Run("click BtnTeam", "click Tactics", "click TacticsMoveEditor", "click NewFreeKicksPenaltyLineCenter/createNewMoveVariantButton",
+				"drag MoveEditorPrefab(Clone)/Kicker7 MoveEditorPrefab(Clone)/Kicker10", "click exportMoveSetButton", "type ExportName " + name,
+				"click ExportMoveSetsPopUp(Clone)/ExportButton", "click importMoveSetButton", "click ImportMoveSetsPopup(Clone)/Content/RowTemplate(Clone)",
+				"click ImportMoveSetsPopup(Clone)/LoadButton", "show MoveEditorPrefab(Clone)");
+
+			string move = File.ReadAllText(Path.Combine(export, "FreeKicks", "PenaltyLineCenter", "PenaltyLineCenter.json"));
+			Assert.Single(Regex.Matches(move, "\"_endPosition\": \\{"));
+			Assert.Contains("NameInputField [input \"PenaltyLineCenter\"]", TeamJobTests.After(output, "show MoveEditorPrefab(Clone)"));
+			Assert.Equal(2, Regex.Matches(TeamJobTests.After(output, "show MoveEditorPrefab(Clone)"), "  MoveVariant\\(Clone\\)\n").Count);
+			Assert.DoesNotContain("at MoveEditor.", output);
+		}
+		finally
+		{
+			if (Directory.Exists(export))
+			{
+				Directory.Delete(export, true);
+			}
+		}
 	}
 }
