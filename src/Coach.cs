@@ -116,9 +116,10 @@ public class Coach : Person
 		// A NULL level column loads as level 0.
 		Level = DBNull.Value != levelData ? Convert.ToInt32(levelData) : 0;
 
-		// Loading also writes this coach's ID back onto its club, so ClubID has to be a key in
-		// Clubs or this throws.
-		GameManager.Instance.Data.Clubs[ClubID].CoachID = ID;
+		// Loading also writes this coach's ID back onto its club; a ClubID of 0 means no club (a
+		// manager career's coach before the first contract), as FormerClubID does below.
+		if (ClubID != 0)
+			GameManager.Instance.Data.Clubs[ClubID].CoachID = ID;
 
 		var intFormerClubID = Convert.ToInt32(dataRow["FormerClubID"]);
 		FormerClub = intFormerClubID != 0 ? tempCoreData.Clubs[intFormerClubID] : null;
@@ -203,6 +204,42 @@ public class Coach : Person
 	public int wonGames { get { return wonGamesCount; } set => wonGamesCount = value; }
 	public int dismissed { get { return dismissedCount; } set => dismissedCount = value; }
 	public int quit { get { return quitCount; } set => quitCount = value; }
+
+	/// <summary>
+	/// Counts a finished match of the user's club: league games, national cup matches, international cup matches and
+	/// national team tournament matches, and the wins among them. Friendlies and matches without the club count nothing.
+	/// </summary>
+	public void CountMatch(MatchData match)
+	{
+		int userIndex = match.GetUserClubIndex();
+		if (userIndex == -1)
+			return;
+
+		switch (match.LeagueID)
+		{
+			case RulesStore.LeagueID.AmateurCup:
+			case RulesStore.LeagueID.NationalCup:
+				cupMatchesCount++;
+				break;
+			case RulesStore.LeagueID.ChampionsLeague:
+			case RulesStore.LeagueID.EuropaLeague:
+			case RulesStore.LeagueID.EuropaCup:
+				internationalCupMatchesCount++;
+				break;
+			case RulesStore.LeagueID.WorldCup:
+				internationalMatchesCount++;
+				break;
+			case RulesStore.LeagueID.ForeignLeague:
+			case RulesStore.LeagueID.YouthLeague:
+				return;
+			default:
+				leagueGamesCount++;
+				break;
+		}
+
+		if (match.Goals[userIndex] > match.Goals[1 - userIndex])
+			wonGamesCount++;
+	}
 	#endregion
 	#region Sportly Achievements
     public int Championships { get { return championships; } set => championships = value; }

@@ -1,8 +1,10 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
 /// The main menu's and the new game's jobs through the host's commands: the country selection with each country's
-/// clubs.
+/// clubs, the Real Manager Career, whose coach starts without a club and signs with one of the clubs that offer, and
+/// the settings with their language and defaults.
 /// </summary>
 public class MainMenuJobTests
 {
@@ -16,5 +18,45 @@ public class MainMenuJobTests
 
 		Assert.Contains("RightSide \"82.79m\n3\n56\n", output);
 		Assert.Contains("RightSide \"60.59m\n8\n85\n", output);
+	}
+
+	/// <summary>Random offers: the interested clubs show, the club refuses a far higher salary, the coach accepts its
+	/// offer and the game reaches the home screen of that club.</summary>
+	[Fact]
+	public void RealManagerCareerSignsWithAnInterestedClub()
+	{
+		string output = HostRun.Program("wait 400", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika", "type lastName Muster",
+			"click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
+			"click ButtonNext", "wait 400", "show InterestedClubColumnContainer",
+			"click InterestedClubColumn(Clone)/NegotiateButton", "type SalarySB/InputField 900000", "click NegotiateBtn", "wait 40",
+			"show ClubCoachNegotiation(Clone)", "click AcceptNegotiationBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "wait 400",
+			"show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
+
+		Assert.Equal(3, Regex.Matches(output, "NegotiateButtonText").Count);
+		Assert.Contains("KI did not accept Proposal", output);
+		string club = Regex.Match(output, "ClubName \"([^\"]+)\"").Groups[1].Value;
+		Assert.Contains("TxtClubName \"" + club + "\"", output.Substring(output.IndexOf("> show GameFrameCanvas")));
+		Assert.Contains("Ticker(Clone)", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
+	}
+
+	/// <summary>German and a lower master volume are accepted in the settings and kept after a restart; the reset
+	/// brings back the defaults (full volume, English).</summary>
+	[Fact]
+	public void SettingsKeepGermanAndResetToTheDefaults()
+	{
+		string dataPath = HostRun.NewDataPath();
+		HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "type SldMaster 0.3", "type LanguageDropdown German",
+			"click BtnAccept", "wait 100");
+
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "show Settings(Clone)",
+			"click BtnReset", "wait 100", "show Settings(Clone)").Replace("\r", "");
+
+		string restarted = output.Substring(output.IndexOf("> show Settings(Clone)"), output.IndexOf("> click BtnReset") - output.IndexOf("> show Settings(Clone)"));
+		Assert.Contains("LanguageDropdown [dropdown \"Deutsch\"]", restarted);
+		Assert.DoesNotContain("SldMaster [slider 1]", restarted);
+		string reset = output.Substring(output.LastIndexOf("> show Settings(Clone)"));
+		Assert.Contains("LanguageDropdown [dropdown \"English\"]", reset);
+		Assert.Contains("SldMaster [slider 1]", reset);
+		Assert.Contains("ResolutionDropdown [dropdown \"1920 x 1080 @ 60Hz\"]", reset);
 	}
 }

@@ -14,7 +14,7 @@ public class TurnJobTests
 	/// draw) are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
@@ -69,7 +69,7 @@ public class TurnJobTests
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
-		Assert.Matches("Win \"[^\"]*400[.,]?000", end);
+		Assert.Contains("Win \"400.000 €\"", end);
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
 		report = report.Substring(0, report.IndexOf("> click"));
 		Match score = Regex.Match(report, "scoreText \"(\\d+) : (\\d+)\"");
@@ -78,7 +78,7 @@ public class TurnJobTests
 		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
 		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
 			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
-		Assert.Equal(homeWin, Regex.IsMatch(report, "collectedRewardsValue \"[^\"]*400[.,]?000"));
+		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"400.000 €\""));
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
@@ -112,6 +112,6 @@ public class TurnJobTests
 		string league = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView"));
 		Assert.True(Regex.Matches(league, "^BtnLineUpView \\[button\\]", RegexOptions.Multiline).Count >= 2);
 		Assert.Contains("KickerCardPrefab(Clone)", league);
-		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d", league);
+		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d[\\d.]*\"", league);
 	}
 }
