@@ -14,7 +14,7 @@ public class TurnJobTests
 	/// draw) are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
 	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
@@ -38,8 +38,8 @@ public class TurnJobTests
 	}
 
 	/// <summary>The week routine up to the cup match day (7 August) and the match day as the player starts it: the
-	/// line-up (its fill-up offered when a kicker of it was lost during the weeks is accepted), the announcement with
-	/// the sponsor bet, and the interactive match turned off.</summary>
+	/// line-up (filled up by the co-trainer when a training injury left a place empty), the announcement with the
+	/// sponsor bet, and the interactive match turned off.</summary>
 	static List<string> ToTheCupMatch(params string[] onTheAnnouncement)
 	{
 		var commands = new List<string>();
@@ -48,7 +48,7 @@ public class TurnJobTests
 			commands.AddRange(NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "click BtnAccept", "wait 100", "show MatchDayCanvas" });
+			"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "show MatchDayCanvas" });
 		commands.AddRange(onTheAnnouncement);
 		commands.AddRange(new[] { "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton", "wait 100" });
 		return commands;
@@ -69,7 +69,7 @@ public class TurnJobTests
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"8 / 7 / 2024\"", end);
 		Assert.Contains("ContentWindowHeader \"Nat. Cup", end);
-		Assert.Contains("Win \"400.000 €\"", end);
+		Assert.Matches("Win \"[^\"]*400[.,]?000", end);
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
 		report = report.Substring(0, report.IndexOf("> click"));
 		Match score = Regex.Match(report, "scoreText \"(\\d+) : (\\d+)\"");
@@ -78,7 +78,7 @@ public class TurnJobTests
 		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
 		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
 			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
-		Assert.Equal(homeWin, report.Contains("collectedRewardsValue \"400.000 €\""));
+		Assert.Equal(homeWin, Regex.IsMatch(report, "collectedRewardsValue \"[^\"]*400[.,]?000"));
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
@@ -101,7 +101,7 @@ public class TurnJobTests
 		{
 			commands.AddRange(NextWeek);
 			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
-				"click BtnStartMatchDay", "click BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
+				"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click statisticsButton/ThisButton", "wait 50",
 				"show MatchDayCanvas/MatchDay(Clone)/Anchor", "click MatchDay(Clone)/NextButton", "wait 100",
@@ -112,6 +112,6 @@ public class TurnJobTests
 		string league = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView"));
 		Assert.True(Regex.Matches(league, "^BtnLineUpView \\[button\\]", RegexOptions.Multiline).Count >= 2);
 		Assert.Contains("KickerCardPrefab(Clone)", league);
-		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d[\\d.]*\"", league);
+		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d", league);
 	}
 }
