@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The live match through the host's commands after the new-game walk: the cup match day of 7 August played with the
+/// announcement's interactive match left on, from the kick-off to the final whistle, with the halftime pop-ups.
+/// </summary>
+public class LiveMatchJobTests
+{
+	/// <summary>One Next click as a player makes it, answering the pop-ups the week may raise (as in TurnJobTests).</summary>
+	static readonly string[] NextWeek =
+	{
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+	};
+
+	/// <summary>A stretch of the match, then what a break asks for: the substitution pop-up (at halftime, or for an
+	/// injured or sent-off kicker) is saved as it stands, and at halftime the speech's first topic is given.</summary>
+	static readonly string[] Stretch =
+	{
+		"wait 200", "click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
+		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/Topic1/Button",
+		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/ProceedSpeechBtn/ThisButton", "wait 80",
+		"show HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechBubbles",
+		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechBubbles/FinishSpeechBtn",
+	};
+
+	/// <summary>The live feed plays the minutes with the match's text, halftime brings the substitution pop-up and
+	/// the speech, and after the final whistle the report and the end screens with the cup results follow. The
+	/// player turns the 3D replays off and the tempo up on the live feed's sliders (the stand-in draws no replay).</summary>
+	[Fact]
+	public void LiveMatchIsPlayedWithHalftimeToTheEndScreens()
+	{
+		var commands = new List<string>(HostRun.NewGameWalk);
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(NextWeek);
+		}
+		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
+			"wait 100", "click MatchDay(Clone)/NextButton", "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });
+		for (int i = 0; i < 16; i++)
+		{
+			commands.AddRange(Stretch);
+		}
+		commands.AddRange(new[] { "show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText", "show MatchLiveFeed(Clone)/LiveTickerGUI",
+			"show MatchLiveFeed(Clone)/ScoreBoardGUI/MatchScore", "click BtnNext/button/ThisButton", "wait 100", "show MatchDayCanvas",
+			"click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100",
+			"show MatchDayCanvas" });
+		string output = HostRun.Program(commands.ToArray()).Replace("\r", "");
+		output = output.Substring(output.IndexOf("> click MatchDay(Clone)/NextButton"));
+
+		Assert.Contains("SpeechText \"Heads up, we can do this!\"", output);
+		string end = output.Substring(output.LastIndexOf("> show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText"));
+		Assert.Matches("CurrentMinuteText \"(90|120)'", end);
+		Assert.Contains(" tries his luck.", end);
+		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
+		Assert.Contains("MDESCupResults(Clone)", end);
+	}
+}
