@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The start: does Unity's part for the game's scripts. It registers the builders of scene 0 (start menu) and
 /// scene 1 (the game), runs the [RuntimeInitializeOnLoadMethod] methods, loads scene 0 and runs frames, and takes
-/// typed commands on standard input, one a line: show [NAME], click NAME, type NAME TEXT, wait [N], quit.
+/// typed commands on standard input, one a line: show [NAME], click NAME, type NAME TEXT, drag FROM TO, wait [N], quit.
 /// </summary>
 public static class Program
 {
