@@ -120,12 +120,13 @@ public static class Commands
 	/// <summary>A component of the object; unlike GetComponent&lt;T&gt;, it adds nothing to a placeholder.</summary>
 	static T Get<T>(GameObject go) where T : class => go.GetComponent(typeof(T)) as T;
 
-	/// <summary>Clicks the first active Button or Toggle named NAME that is interactable, else the object's IPointerClickHandler.</summary>
+	/// <summary>Clicks the first active Button or Toggle named NAME that is interactable and not covered by a later pop-up's
+	/// click blocker, else the object's IPointerClickHandler.</summary>
 	static void Click(string name)
 	{
 		foreach (GameObject go in Find(name))
 		{
-			if (Get<Selectable>(go) is Selectable selectable && !selectable.IsInteractable())
+			if (Get<Selectable>(go) is Selectable selectable && !selectable.IsInteractable() || Covered(go.transform))
 			{
 				continue;
 			}
@@ -139,6 +140,23 @@ public static class Commands
 			}
 		}
 		Console.WriteLine("nothing to click at " + name);
+	}
+
+	/// <summary>Whether a click blocker (PopUpManager's ClickBlocker, spawned under the pop-up anchor before each pop-up) lies
+	/// above the object, a later active sibling of it or of one of its parents: in Unity that blocker takes the click.</summary>
+	static bool Covered(Transform t)
+	{
+		for (; t.parent != null; t = t.parent)
+		{
+			for (int i = t.GetSiblingIndex() + 1; i < t.parent.childCount; i++)
+			{
+				if (t.parent.GetChild(i).name == "ClickBlocker(Clone)" && t.parent.GetChild(i).gameObject.activeInHierarchy)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
 	/// <summary>Enters TEXT into the input field NAME and ends the edit; on a slider, moves it to the number TEXT; on a dropdown,

@@ -58,7 +58,7 @@ public class CareerJobTests
 		{
 			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+			"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 		};
 		var commands = HostRun.NewGameWalk.ToList();
 		for (int i = 0; i < 14; i++)

@@ -51,7 +51,7 @@ public class HomeJobTests
 			"click _elementHolder/_prefab(Clone)#2/_button", "click FriendlyMatchPopUp(Clone)/_nextButton/ThisButton", "show PopUpAnchor",
 			"click _prefab(Clone)#2/_button", "show FriendlyMatchPopUp(Clone)", "click FriendlyMatchPopUp(Clone)/_rejectButton",
 			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-			"click BtnWeekCycleGoToOffice", "wait 20", "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
+			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
 			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton",
 			"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances",
 			"show CWOverview(Clone)").Replace("\r", "");
@@ -82,7 +82,7 @@ public class HomeJobTests
 	{
 		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
-			"click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
+			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
 			"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",
 			"click Filters/Transfermarket", "click Filters/Team", "click Filters/Training", "click Filters/Scouting", "click Filters/Sport",
 			"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor");

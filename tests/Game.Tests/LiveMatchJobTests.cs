@@ -13,7 +13,7 @@ public class LiveMatchJobTests
 	{
 		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
 	/// <summary>A stretch of the match, then what a break asks for: the substitution pop-up (at halftime, or for an

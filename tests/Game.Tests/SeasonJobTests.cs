@@ -15,7 +15,7 @@ public class SeasonJobTests
 	{
 		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
 	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and

@@ -69,8 +69,8 @@ public class TransferJobTests
 	static readonly string[] NextWeek =
 	{
 		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click WarningPopUp(Clone)/BtnAccept",
-		"click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
+		"click acceptButton", "click acceptButton", "click ClubKickerNegotiation_Selling(Clone)/RejectBtn", "click KoDrawPopUp(Clone)/NextButton",
+		"wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
 	/// <summary>With the window open (July) the search lists the market's kickers; the goalkeeper toggle off and an age

@@ -16,7 +16,7 @@ public class TurnJobTests
 	{
 		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
 	/// <summary>The host's output from the first command after the walk on.</summary>
