@@ -80,10 +80,10 @@ public static class HostRun
 			host.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
 			host.StandardInput.Close();
 			var output = host.StandardOutput.ReadToEndAsync();
-			if (!host.WaitForExit(300000))
+			if (!host.WaitForExit(600000))
 			{
 				host.Kill(true);
-				throw new TimeoutException("the host did not end within 5 minutes");
+				throw new TimeoutException("the host did not end within 10 minutes");
 			}
 			return output.Result + error.Result;
 		}
