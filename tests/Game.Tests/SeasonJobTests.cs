@@ -19,7 +19,7 @@ public class SeasonJobTests
 	};
 
 	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and
-	/// its Next closes it (a second click, as the hidden result pop-up above it takes the first); the next Next starts
+	/// its Next closes it once the club's result pop-up above it (promotion, relegation or title) is closed; the next Next starts
 	/// the new season: its preseason screen opens and the frame shows the new season's first match.</summary>
 	[Fact]
 	public void SeasonEndsWithItsPopUpAndTheNextSeasonStartsWithItsPreseason()
@@ -39,7 +39,7 @@ public class SeasonJobTests
 		}
 
 		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonContinue", "wait 400" }.Concat(NextWeek)
-			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click SeasonEndPopup(Clone)/NextButton",
+			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
 				"wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20", "show PopUpAnchor" }).Concat(NextWeek)
 			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)", "show SeasonPrepCanvas" }).ToArray()).Replace("\r", "");
 
