@@ -690,16 +690,11 @@ public class PlannerGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Inless state is 0 -> selectedByIndex - 1
+    /// The dropdown lists the stages from the current one up -> selectedState - currentState
     /// </summary>
     private int GetDropDownValueOfState(int selectedState, int currentState)
     {
-        if (currentState <= 0)
-        {
-            return selectedState;
-        }
-
-        return selectedState - 1;
+        return selectedState - currentState;
     }
 
     private void UpdateTotalValues()

@@ -66,10 +66,9 @@ public class SectorConfigurationGUI : MonoBehaviour
 
         if (sectorComponentID == Stadium.SectorComponentID.Sector)
         {
-            // Stage index mapping: with more than four options index 0 is a real stage, otherwise
-            // index 0 means stage 1. E.g. 3 options, value 2 gives stage 3; 5 options, value 2
-            // gives stage 2.
-            selectedStage = dropdown.options.Count > 4 ? dropdown.value : dropdown.value + 1;
+            // Stage index mapping: the options start at the sector's current stage, so index 0 is
+            // the current stage. E.g. current stage 3, value 1 gives stage 4.
+            selectedStage = sectorRef.CurrentStage + dropdown.value;
 
             //Only show n-1 stages. Example. If stage slider is at 0 for sectors -> no construction takes place, so don't show
             rowSec.DropDown.onValueChanged.AddListener((a) =>
@@ -144,7 +143,7 @@ public class SectorConfigurationGUI : MonoBehaviour
             PlannerGUI.SectorToDropDown[sectorRef].value = dropdown.value;
         // Same mapping as in SpawnRow; both must change together or the stored stage and the
         // displayed costs disagree.
-        selectedStage = dropdown.options.Count > 4 ? dropdown.value : dropdown.value + 1;
+        selectedStage = sectorRef.CurrentStage + dropdown.value;
 
         if (selectedStage > 0)
         {

@@ -93,13 +93,20 @@ public class ClubJobTests
 		{
 			"click BtnStadium", "click Club grounds", "click BlocksToggle", "click blocksTableAnchor/blockTableRowPrefab(Clone)/Button",
 			"type sectorRowPrefab(Clone)#2/DropDown Localized Text not found: \"Benches\"", "show SectorConfiguratorPrefab(Clone)",
-			"click SectorConfiguratorPrefab(Clone)/closeButton", "click buy", "show blocksTableAnchor/blockTableRowPrefab(Clone)",
+			"type sectorRowPrefab(Clone)/DropDown 4 Localized Text not found: \"SectorStages\" (15000 Localized Text not found: \"Seats\")",
+			"show SectorConfiguratorPrefab(Clone)", "click SectorConfiguratorPrefab(Clone)/closeButton", "click buy", "click WarningPopUp(Clone)/BtnAccept",
+			"show blocksTableAnchor/blockTableRowPrefab(Clone)",
 		}).ToArray());
 
 		string popUp = output.Substring(output.IndexOf("> show SectorConfiguratorPrefab(Clone)"));
-		Assert.Equal(4, Regex.Matches(popUp.Substring(0, popUp.IndexOf("> click")), "sectorRowPrefab\\(Clone\\)").Count);
+		popUp = popUp.Substring(0, popUp.IndexOf("> type"));
+		Assert.Equal(4, Regex.Matches(popUp, "sectorRowPrefab\\(Clone\\)").Count);
 		Assert.Contains("Duration \"Localized Text not found: \"ConstructionTime\": 14 ", popUp);
 		Assert.Contains("TotalCost \"400.000 €\"", popUp);
+		string stagePopUp = output.Substring(output.LastIndexOf("> show SectorConfiguratorPrefab(Clone)"));
+		Assert.Contains("Costs \"Localized Text not found: \"Cost\": 24.000.000 €\"", stagePopUp);
+		Assert.Contains("Duration \"Localized Text not found: \"ConstructionTime\": 6 ", stagePopUp);
+		Assert.Contains("TotalCost \"24.600.000 €\"", stagePopUp);
 		Assert.Matches("ConstructionTimeText \"[^\\n]*ConstructionTimeLeft", output.Substring(output.LastIndexOf("> show blocksTableAnchor")));
 	}
 
