@@ -7,17 +7,17 @@ public class SeatAmountConfig : ScriptableObject
 {
     public int[] OuterCurveSeatCount = new int[4]; //SeatCount per stage
     public int[] OuterCurveBuildTime = new int[4]; //Matches in construction per stage
-    public int[] OuterCurveBuildCost = new int[4]; //Cost in €(Euro) per stage
+    public int[] OuterCurveBuildCost = new int[4]; //Cost in €(Euro) per seat of the stage
     public float[] OuterCurveBonusFactor = new float[4]; //Factor for TicketPrice per stage
 
     public int[] InnerCurveSeatCount = new int[4]; //SeatCount per stage
     public int[] InnerCurveBuildTime = new int[4]; //Matches in construction per stage
-    public int[] InnerCurveBuildCost = new int[4]; //Cost in €(Euro) per stage
+    public int[] InnerCurveBuildCost = new int[4]; //Cost in €(Euro) per seat of the stage
     public float[] InnerCurveBonusFactor = new float[4]; //Factor for TicketPrice per stage
 
     public int[] StandSeatCount = new int[4]; //SeatCount per stage
     public int[] StandBuildTime = new int[4]; //Matches in construction per stage
-    public int[] StandBuildCost = new int[4]; //Cost in €(Euro) per stage
+    public int[] StandBuildCost = new int[4]; //Cost in €(Euro) per seat of the stage
     public float[] StandBonusFactor = new float[4]; //Factor for TicketPrice per stage
 
     /// <summary>
