@@ -126,19 +126,35 @@ public class TransferJobTests
 	}
 
 	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
-	/// opens the mission pop-up; accepting it sends him there.</summary>
+	/// opens the mission pop-up; accepting it sends him there. Eight Next clicks on (past 28 July), the mission of 28
+	/// days has ended: the region's coverage has grown and the scout is free again.</summary>
 	[Fact]
 	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		string[] nextWeek =
+		{
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+		};
+		var commands = HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
 			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
-		}).ToArray());
+		}).ToList();
+		for (int i = 0; i < 8; i++)
+		{
+			commands.AddRange(nextWeek);
+		}
+		commands.AddRange(new[] { "click BtnTransfer", "click Scouting", "click Network", "show RegionRow(Clone)#2", "show ScoutTableContent" });
+		string output = HostRun.Program(commands.ToArray());
 
 		Assert.Contains("ScoutMissionPopUp(Clone)\n  ScoutOccupation", output);
-		string table = output.Substring(output.LastIndexOf("> show ScoutTableContent"));
+		string table = output.Substring(output.IndexOf("> show ScoutTableContent"));
 		Assert.Matches("Region\\s+ComponentText \"Localized Text not found: \"NorthAmerica\"\"", table);
 		Assert.Matches("BarAdditionalValue \"[1-9][0-9]*\"", table);
+		string region = output.Substring(output.LastIndexOf("> show RegionRow(Clone)#2"));
+		Assert.Matches("ScoutingReach\\s+ComponentText \"[12]0 %\"", region);
+		Assert.DoesNotMatch("Region\\s+ComponentText \"Localized Text not found: \"NorthAmerica\"\"", output.Substring(output.LastIndexOf("> show ScoutTableContent")));
 	}
 }
