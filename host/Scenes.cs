@@ -87,7 +87,7 @@ public static class Scenes
 	/// system; the GUI manager's reference library points at them.</summary>
 	static ReferenceLibrary CameraAndCanvases(GameObject gui)
 	{
-		GameObject camera = Root("Main Camera", typeof(Camera).FullName, "CameraControl");
+		GameObject camera = Root("Main Camera", typeof(Camera).FullName, typeof(AudioListener).FullName, "CameraControl");
 		Child(camera, "WideScreenBG", "WideScreenBG");
 		GameObject mainCanvas = Root("MainCanvas", typeof(Canvas).FullName, typeof(CanvasGroup).FullName, typeof(GraphicRaycaster).FullName);
 		var refLib = gui.GetComponent<ReferenceLibrary>();
