@@ -16,18 +16,22 @@ public class LiveMatchJobTests
 		"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
 
-	/// <summary>A stretch of the match, then what a break asks for: the substitution pop-up (at halftime, or for an
-	/// injured or sent-off kicker) is saved as it stands, and at halftime the speech's first topic is given.</summary>
+	/// <summary>A stretch of the match, then what a break asks for: on the substitution pop-up (at halftime, or for an
+	/// injured or sent-off kicker) the centre forward is dragged onto the first bench slot, which swaps him with that
+	/// bench kicker, and the line-up is saved; at halftime the speech's first topic is given.</summary>
 	static readonly string[] Stretch =
 	{
-		"wait 200", "click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
+		"wait 200", "drag SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Field/FieldLib/centerForwardPanel/PlaceholderPrefab(Clone) "
+			+ "SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/BenchPanel/Slot1",
+		"click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/Topic1/Button",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/ProceedSpeechBtn/ThisButton", "wait 80",
 		"show HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechBubbles",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechBubbles/FinishSpeechBtn",
 	};
 
-	/// <summary>The live feed plays the minutes with the match's text, halftime brings the substitution pop-up and
+	/// <summary>The live feed plays the minutes with the match's text, halftime brings the substitution pop-up, whose
+	/// drag swaps the centre forward for a bench kicker (the ticker shows "incoming (number) -> outgoing (number)"), and
 	/// the speech, and after the final whistle the report and the end screens with the cup results follow. The
 	/// player turns the 3D replays off and the tempo up on the live feed's sliders (the stand-in draws no replay).</summary>
 	[Fact]
@@ -55,6 +59,7 @@ public class LiveMatchJobTests
 		string end = output.Substring(output.LastIndexOf("> show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText"));
 		Assert.Matches("CurrentMinuteText \"(90|120)'", end);
 		Assert.Contains(" tries his luck.", end);
+		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", end);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
 		Assert.Contains("MDESCupResults(Clone)", end);
 	}
