@@ -135,7 +135,7 @@ public class TransferJobTests
 		{
 			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-			"click BtnAccept", "click BtnWeekCycleGoToOffice", "wait 20",
+			"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 		};
 		var commands = HostRun.NewGameWalk.Concat(new[]
 		{
