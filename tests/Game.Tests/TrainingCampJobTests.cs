@@ -1,0 +1,34 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The preseason's training camp, through the host as a player books it: the new game of the walk, before Ready, opens
+/// the camp view from the preseason screen, chooses a camp on the world map and books it.
+/// </summary>
+public class TrainingCampJobTests
+{
+	/// <summary>The camp in the Netherlands (its special event always comes) is booked for the default five days from
+	/// 30 June 2024; after Ready, Next runs the camp's days and its last day raises the camp's event pop-up with its
+	/// effects.</summary>
+	[Fact]
+	public void CampIsChosenBookedAndItsEventShowsAfterItsDays()
+	{
+		string[] walk = HostRun.NewGameWalk.Take(HostRun.NewGameWalk.Length - 2).ToArray();
+		string output = HostRun.Program(walk.Concat(new[]
+		{
+			"click trainingCampButton/ThisButton", "wait 40",
+			"click WorldMap(Clone)/Canvas1/Countries/Netherlands", "wait 20",
+			"click TrainingCampPopUp(Clone)/OkayButton", "wait 20",
+			"click WorldMap(Clone)/UICanvas/WarningPopUp(Clone)/BtnAccept", "wait 20",
+			"show WorldMap(Clone)/Canvas1/SelectionLabel",
+			"click readyButton/ThisButton", "wait 40",
+			"click BtnNextTurn", "wait 100", "click BtnAccept", "click BtnAccept", "wait 20", "show PopUpAnchor",
+		}).ToArray()).Replace("\r", "");
+
+		string booked = output.Substring(output.IndexOf("> show WorldMap(Clone)/Canvas1/SelectionLabel"));
+		Assert.Contains("TrainingCamp_Netherlands", booked.Substring(0, booked.IndexOf("> click readyButton")));
+		string afterCamp = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
+		Assert.Contains("GameEventPopUp(Clone)", afterCamp);
+		Assert.Contains("TrainingCamp_Netherlands_SpecialEvent", afterCamp);
+	}
+}
