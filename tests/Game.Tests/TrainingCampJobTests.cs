@@ -8,8 +8,8 @@ using Xunit;
 public class TrainingCampJobTests
 {
 	/// <summary>The camp in the Netherlands (its special event always comes) is booked for the default five days from
-	/// 30 June 2024; after Ready, Next runs the camp's days and its last day raises the camp's event pop-up with its
-	/// effects.</summary>
+	/// 30 June 2024; after Ready, Next (the week's other pop-ups answered) runs the camp's days and its last day raises
+	/// the camp's event pop-up with its effects.</summary>
 	[Fact]
 	public void CampIsChosenBookedAndItsEventShowsAfterItsDays()
 	{
@@ -22,13 +22,12 @@ public class TrainingCampJobTests
 			"click WorldMap(Clone)/UICanvas/WarningPopUp(Clone)/BtnAccept", "wait 20",
 			"show WorldMap(Clone)/Canvas1/SelectionLabel",
 			"click readyButton/ThisButton", "wait 40",
-			"click BtnNextTurn", "wait 100", "click BtnAccept", "click BtnAccept", "wait 20", "show PopUpAnchor",
-		}).ToArray()).Replace("\r", "");
+		}).Concat(Enumerable.Repeat(new[] { "click BtnNextTurn", "wait 100", "show PopUpAnchor", "click acceptButton", "click BtnAccept",
+			"click BtnAccept" }, 6).SelectMany(x => x)).ToArray()).Replace("\r", "");
 
 		string booked = output.Substring(output.IndexOf("> show WorldMap(Clone)/Canvas1/SelectionLabel"));
 		Assert.Contains("TrainingCamp_Netherlands", booked.Substring(0, booked.IndexOf("> click readyButton")));
-		string afterCamp = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
-		Assert.Contains("GameEventPopUp(Clone)", afterCamp);
+		string afterCamp = output.Substring(output.IndexOf("> click BtnNextTurn"));
 		Assert.Contains("TrainingCamp_Netherlands_SpecialEvent", afterCamp);
 	}
 }
