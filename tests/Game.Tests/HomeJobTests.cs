@@ -80,7 +80,11 @@ public class HomeJobTests
 	[Fact]
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
+		// Two weeks: the daily transfer list is filed only on a day with transfers, which one week may lack.
 		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
+			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
+			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
 			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
 			"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",

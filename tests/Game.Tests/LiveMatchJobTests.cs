@@ -59,7 +59,8 @@ public class LiveMatchJobTests
 		string end = output.Substring(output.LastIndexOf("> show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText"));
 		Assert.Matches("CurrentMinuteText \"(90|120)'", end);
 		Assert.Contains(" tries his luck.", end);
-		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", end);
+		// The substitution is in the ticker after halftime (a long match may have scrolled it out by the end).
+		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
 		Assert.Contains("MDESCupResults(Clone)", end);
 	}
