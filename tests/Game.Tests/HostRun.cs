@@ -35,6 +35,16 @@ public static class HostRun
 		"click readyButton/ThisButton", "wait 40",
 	};
 
+	/// <summary>One Next click as a player makes it: the week routine runs until it stops (a Sunday, a match day, a
+	/// pop-up); the pop-ups it may raise at random (a game event, a contract notice, an offer for a kicker, the cup
+	/// draw) are answered, and the week overlay is left through its office button.</summary>
+	public static readonly string[] NextWeek =
+	{
+		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
+		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
+		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
+	};
+
 	public static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>Starts the host in this process and runs the commands; what it printed.</summary>

@@ -8,14 +8,6 @@ using Xunit;
 /// </summary>
 public class LiveMatchJobTests
 {
-	/// <summary>One Next click as a player makes it, answering the pop-ups the week may raise (as in TurnJobTests).</summary>
-	static readonly string[] NextWeek =
-	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-	};
-
 	/// <summary>A stretch of the match, then what a break asks for: on the substitution pop-up (at halftime, or for an
 	/// injured or sent-off kicker) the centre forward is dragged onto the first bench slot, which swaps him with that
 	/// bench kicker, and the line-up is saved; at halftime the speech's first topic is given.</summary>
@@ -40,7 +32,7 @@ public class LiveMatchJobTests
 		var commands = new List<string>(HostRun.NewGameWalk);
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(NextWeek);
+			commands.AddRange(HostRun.NextWeek);
 		}
 		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
 			"wait 100", "click MatchDay(Clone)/NextButton", "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });

@@ -10,14 +10,6 @@ using Xunit;
 /// </summary>
 public class SeasonJobTests
 {
-	/// <summary>One Next click, with the pop-ups the week routine may raise answered (as TurnJobTests.NextWeek).</summary>
-	static readonly string[] NextWeek =
-	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-	};
-
 	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and
 	/// its Next closes it once the club's result pop-up above it (promotion, relegation or title) is closed; the next Next starts
 	/// the new season: its preseason screen opens and the frame shows the new season's first match.</summary>
@@ -38,9 +30,9 @@ public class SeasonJobTests
 			}
 		}
 
-		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonContinue", "wait 400" }.Concat(NextWeek)
+		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonContinue", "wait 400" }.Concat(HostRun.NextWeek)
 			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
-				"wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20", "show PopUpAnchor" }).Concat(NextWeek)
+				"wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20", "show PopUpAnchor" }).Concat(HostRun.NextWeek)
 			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)", "show SeasonPrepCanvas" }).ToArray()).Replace("\r", "");
 
 		string seasonEnd = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));

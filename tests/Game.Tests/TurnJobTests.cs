@@ -9,16 +9,6 @@ using Xunit;
 /// </summary>
 public class TurnJobTests
 {
-	/// <summary>One Next click as a player makes it: the week routine runs until it stops (a Sunday, a match day, a
-	/// pop-up); the pop-ups it may raise at random (a game event, a contract notice, an offer for a kicker, the cup
-	/// draw) are answered, and the week overlay is left through its office button.</summary>
-	static readonly string[] NextWeek =
-	{
-		"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-	};
-
 	/// <summary>The host's output from the first command after the walk on.</summary>
 	static string Run(params string[] commands)
 	{
@@ -31,7 +21,7 @@ public class TurnJobTests
 	[Fact]
 	public void NextMovesTheDateOnAndCountsDownToTheMatch()
 	{
-		string output = Run(NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
+		string output = Run(HostRun.NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
 			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame", "show GameFrameCanvas/GameMenu(Clone)/TxtAccountBalance",
 			"show weeklySchedule/DaySelectDataTable" }).ToArray());
 
@@ -51,7 +41,7 @@ public class TurnJobTests
 		var commands = new List<string>();
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(NextWeek);
+			commands.AddRange(HostRun.NextWeek);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
 			"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "show MatchDayCanvas" });
@@ -105,7 +95,7 @@ public class TurnJobTests
 			"click MatchDay(Clone)/NextButton", "wait 100" });
 		for (int i = 0; i < 7; i++)
 		{
-			commands.AddRange(NextWeek);
+			commands.AddRange(HostRun.NextWeek);
 			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
 				"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
