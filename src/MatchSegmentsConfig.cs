@@ -269,7 +269,9 @@ public class MatchSegmentsConfig
 
         float _chancePercentage = 0f;
 
-        if (_randomPercentage <= 0.45f) //First halt has a specific probability to occur
+        // The first half of the period is rolled only while it is played; a reroll after its end
+        // (after halftime) places the remaining actions in the second half.
+        if (_randomPercentage <= 0.45f && (_currentHalfTime == MatchHalf.FirstHalf || _currentHalfTime == MatchHalf.ExtraTimeFirstHalf)) //First halt has a specific probability to occur
         {
             _chancePercentage = _segmentsFirstHalf.Sum(x => x.ChancePercentage); // Apply probability after Adjustment to compensate occupied segments
 
