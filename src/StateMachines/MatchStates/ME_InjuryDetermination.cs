@@ -51,6 +51,7 @@ namespace StateMachines.MatchStates
 
             _injuryCache = _owner.LatestInjury;
             _injuryMatchClub = _injuryCache.Team;
+            _owner.KickerPositionModule.InitializeLists(_injuryMatchClub, _injuryMatchClub.IsHomeTeam ? _owner.LiveMatchDataHandler.Away : _owner.LiveMatchDataHandler.Home);
             (MatchKickerCache injuryMatchKicker, Kicker.NewPositions position) = _owner.KickerPositionModule.SetKickerOnRandomPosition(_injuryMatchClub);
             _injuryMatchKicker = injuryMatchKicker;
             // Must run after _injuryCache is set, because it reads the injured team to pick the
