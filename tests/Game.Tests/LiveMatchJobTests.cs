@@ -8,14 +8,15 @@ using Xunit;
 /// </summary>
 public class LiveMatchJobTests
 {
-	/// <summary>A stretch of the match, then what a break asks for: on the substitution pop-up (at halftime, or for an
-	/// injured or sent-off kicker) the centre forward is dragged onto the first bench slot, which swaps him with that
-	/// bench kicker, and the line-up is saved; at halftime the speech's first topic is given.</summary>
+	/// <summary>A stretch of the match, then what a break asks for: on the substitution pop-up (at halftime, at the breaks
+	/// of extra time, or for an injured or sent-off kicker) the centre forward is dragged onto the first bench slot, which
+	/// swaps him with that bench kicker (once the substitutions are used up, the warning that says so is closed), and
+	/// the line-up is saved; at halftime the speech's first topic is given.</summary>
 	static readonly string[] Stretch =
 	{
 		"wait 200", "drag SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Field/FieldLib/centerForwardPanel/PlaceholderPrefab(Clone) "
 			+ "SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/BenchPanel/Slot1",
-		"click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
+		"click WarningPopUp(Clone)/BtnAccept", "click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/Topic1/Button",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/ProceedSpeechBtn/ThisButton", "wait 80",
 		"show HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechBubbles",
@@ -24,9 +25,10 @@ public class LiveMatchJobTests
 
 	/// <summary>The live feed plays the minutes with the match's text, halftime brings the substitution pop-up, whose
 	/// drag swaps the centre forward for a bench kicker (the ticker shows "incoming (number) -> outgoing (number)"), and
-	/// the speech, and after the final whistle the report and the end screens with the cup results follow. The
-	/// player turns the 3D replays off and the tempo up on the live feed's sliders (the stand-in draws no replay).</summary>
-	[Fact(Skip = "the live match's random course misses the halftime speech or the final whistle in about one run of three (issue 24 stays open)")]
+	/// the speech; the match runs to the final whistle after 90 or 120 minutes and their stoppage time (the ticker's
+	/// last entry), and the report and the end screens with the cup results follow. The player turns the 3D replays
+	/// off and the tempo up on the live feed's sliders (the stand-in draws no replay).</summary>
+	[Fact]
 	public void LiveMatchIsPlayedWithHalftimeToTheEndScreens()
 	{
 		var commands = new List<string>(HostRun.NewGameWalk);
@@ -49,7 +51,7 @@ public class LiveMatchJobTests
 
 		Assert.Contains("SpeechText \"Heads up, we can do this!\"", output);
 		string end = output.Substring(output.LastIndexOf("> show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText"));
-		Assert.Matches("CurrentMinuteText \"(90|120)'", end);
+		Assert.Matches("MatchMinute \"(90|120)'( \\+\\d+)?\"\n\\s+EventTitle \".*EndOfMatch", end);
 		Assert.Contains(" tries his luck.", end);
 		// The substitution is in the ticker after halftime (a long match may have scrolled it out by the end).
 		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
