@@ -1,8 +1,10 @@
 // Stand-in for Unity's API (Animator, Animation, clips, curves, gradients), used only so the game's code runs
-// outside the engine. Nothing is animated: states are kept, curves and gradients are evaluated.
+// outside the engine. Nothing is moved: the legacy Animation's enabled states advance their time each frame and fire
+// their clips' events, curves and gradients are evaluated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -10,15 +12,30 @@ namespace UnityEngine
 
 	public class Motion : Object { }
 
+	/// <summary>Keeps its curves; its length is the time of their last key (a clip asset with no curves: the length it was
+	/// read with).</summary>
 	public class AnimationClip : Motion
 	{
+		readonly List<AnimationCurve> curves = new List<AnimationCurve>();
+		internal float assetLength;
+
 		public float frameRate { get; set; } = 60f;
-		public float length => 0f;
 		public bool legacy { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
 
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
+		public float length
+		{
+			get
+			{
+				float end = curves.Count == 0 ? assetLength : 0f;
+				foreach (AnimationCurve curve in curves)
+					foreach (Keyframe key in curve.keys) end = Math.Max(end, key.time);
+				return end;
+			}
+		}
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add(curve);
 	}
 
 	public class AnimationEvent
@@ -72,13 +89,46 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 	}
 
+	/// <summary>Legacy animation: each frame (after Update, before LateUpdate) the time of each enabled state of an active
+	/// Animation advances by the frame's time and speed, and the events of its clip that it passes are called on the
+	/// object's scripts (with the event where the method takes one), as Unity does. Nothing is moved.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
+		static readonly List<Animation> playing = new List<Animation>();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
 
-		public void AddClip(AnimationClip clip, string newName) => states[newName] = new AnimationState { clip = clip };
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			states[newName] = new AnimationState { clip = clip };
+			if (!playing.Contains(this)) playing.Add(this);
+		}
+
+		internal static void Advance(float deltaTime)
+		{
+			playing.RemoveAll(a => a.destroyed || a.gameObject == null);
+			foreach (Animation a in playing.ToArray())
+				if (a.isActiveAndEnabled)
+					foreach (AnimationState state in new List<AnimationState>(a.states.Values))
+						if (state.enabled)
+						{
+							float from = state.time;
+							state.time += deltaTime * state.speed;
+							foreach (AnimationEvent e in state.clip?.events ?? new AnimationEvent[0])
+								if (from < e.time && e.time <= state.time && !a.destroyed) a.Fire(e);
+						}
+		}
+
+		void Fire(AnimationEvent e)
+		{
+			foreach (Component c in gameObject.components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.destroyed) continue;
+				MethodInfo m = c.GetType().GetMethod(e.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (m != null) m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { e } : null);
+			}
+		}
 
 		public void RemoveClip(AnimationClip clip)
 		{

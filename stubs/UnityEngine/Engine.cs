@@ -13,7 +13,8 @@
 //   Engine.QuitRequested  true once Application.Quit was called (OnApplicationQuit has run).
 // Loading a scene destroys what is not DontDestroyOnLoad, runs its builder, gives each null serialized reference of
 // what it built a placeholder (see Placeholders), then calls Awake and OnEnable on it; sceneLoaded fires after that.
-// A frame: scene operations, Start (for new behaviours), FixedUpdate, Update, Invoke calls and coroutines, LateUpdate,
+// A frame: scene operations, Start (for new behaviours), FixedUpdate, Update, Invoke calls and coroutines, the legacy
+// Animations' clips (their time and events), LateUpdate,
 // WaitForEndOfFrame coroutines, then the objects destroyed in the frame go. A frame in which a coroutine waits on
 // WaitUntil/WaitWhile lasts FrameSeconds in real time (another thread may be what it waits for); others run at once. Messages are found by name on the
 // game's classes, private or not, and an exception in one is logged like Unity does, and the frame goes on.
@@ -100,6 +101,7 @@ namespace UnityEngine
 				}
 			foreach (Coroutine co in coroutines.ToArray())
 				if (!co.done && !(co.waitingFor is WaitForEndOfFrame) && Ready(co)) Step(co);
+			Animation.Advance(FrameSeconds);
 			ForEachStarted("LateUpdate");
 			inEndOfFrame = true;
 			foreach (Coroutine co in coroutines.ToArray())

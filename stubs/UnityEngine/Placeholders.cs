@@ -292,7 +292,17 @@ namespace UnityEngine
 
 		internal static void Populate(string json, object target, GameObject owner = null)
 		{
-			var settings = new JsonSerializerSettings
+			JsonSerializerSettings settings = Settings();
+			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
+			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>A prefab asset read from its JSON (as a GameObject given in the data).</summary>
+		internal static GameObject Prefab(string json) => PrefabConverter.Prefab(JObject.Parse(json), null, JsonSerializer.Create(Settings()));
+
+		static JsonSerializerSettings Settings()
+		{
+			return new JsonSerializerSettings
 			{
 				ContractResolver = new FieldResolver(),
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
@@ -301,8 +311,6 @@ namespace UnityEngine
 				TypeNameHandling = TypeNameHandling.Auto,
 				SerializationBinder = new ClassNames(),
 			};
-			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
-			JsonConvert.PopulateObject(json, target, settings);
 		}
 
 		/// <summary>An object given with "$type": "ClassName" is of that class of the game's (an asset of a subclass in
@@ -433,13 +441,13 @@ namespace UnityEngine
 				return props;
 			}
 
-			/// <summary>The stand-ins' own serialized strings (a text's m_text): a prefab in the data may give them.</summary>
+			/// <summary>The stand-ins' own serialized strings (a text's m_text, a renderer's material names): a prefab in the data may give them.</summary>
 			static IEnumerable<FieldInfo> StubStrings(Type type)
 			{
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					if (t.Assembly == typeof(Object).Assembly)
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if (f.FieldType == typeof(string) && f.IsDefined(typeof(SerializeField), true)) yield return f;
+							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[])) && f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
 	}

@@ -94,7 +94,12 @@ namespace UnityEngine
 			get { return shared ?? (shared = new Material()); }
 			set { shared = value; }
 		}
-		public Material[] materials => new[] { material };
+		/// <summary>The names of the materials that the prefab's renderer holds (a prefab in the data may give them);
+		/// materials gives an instance of each, as Unity does, else the one material.</summary>
+		[SerializeField] string[] m_Materials = new string[0];
+		Material[] instances;
+		public Material[] materials => m_Materials.Length == 0 ? new[] { material }
+			: instances ?? (instances = Array.ConvertAll(m_Materials, n => new Material { name = n + " (Instance)" }));
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -285,11 +290,19 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		Mesh shared;
+
+		/// <summary>As in Unity, reading mesh where none is set makes a new one; sharedMesh does not.</summary>
+		public Mesh mesh
+		{
+			get { return shared ?? (shared = new Mesh()); }
+			set { shared = value; }
+		}
+
 		public Mesh sharedMesh
 		{
-			get { return mesh; }
-			set { mesh = value; }
+			get { return shared; }
+			set { shared = value; }
 		}
 	}
 

@@ -123,11 +123,47 @@ namespace UnityEngine
 		public static string GetString(string key) => Values.TryGetValue(key, out object v) && v is string s ? s : "";
 	}
 
-	/// <summary>The game ships no Resources folder: Load finds nothing and returns null.</summary>
+	/// <summary>Loads from Assets/Resources/&lt;path&gt; (Unity's layout; the path has no extension): a TextAsset from a .xml or
+	/// .txt file, a GameObject from a .json data prefab (the format of Assets/Data), a Texture2D from a .png or .jpg
+	/// (its size read from the file), an AnimationClip from an .anim file (JSON: its frameRate and length); null where
+	/// nothing of that type is there, as in Unity. Each asset is read once.</summary>
 	public static class Resources
 	{
-		public static T Load<T>(string path) where T : Object => null;
-		public static Object Load(string path) => null;
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+		public static Object Load(string path) => Load(path, typeof(Object));
+
+		static Object Load(string path, Type type)
+		{
+			string file = Path.Combine(Application.dataPath, "Resources", path);
+			foreach (string ext in new[] { ".xml", ".txt", ".json", ".png", ".jpg", ".anim" })
+			{
+				if (!File.Exists(file + ext)) continue;
+				Type held = ext == ".json" ? typeof(GameObject) : ext == ".png" || ext == ".jpg" ? typeof(Texture2D)
+					: ext == ".anim" ? typeof(AnimationClip) : typeof(TextAsset);
+				if (!type.IsAssignableFrom(held)) continue;
+				if (loaded.TryGetValue(file + ext, out Object asset)) return asset;
+				string name = Path.GetFileName(path);
+				if (held == typeof(GameObject)) asset = SerializedFields.Prefab(File.ReadAllText(file + ext));
+				else if (held == typeof(TextAsset)) asset = new TextAsset { text = File.ReadAllText(file + ext) };
+				else if (held == typeof(Texture2D))
+				{
+					var texture = new Texture2D();
+					texture.LoadImage(File.ReadAllBytes(file + ext));
+					asset = texture;
+				}
+				else
+				{
+					var clip = JsonConvert.DeserializeAnonymousType(File.ReadAllText(file + ext), new { frameRate = 0f, length = 0f });
+					asset = new AnimationClip { frameRate = clip.frameRate, assetLength = clip.length };
+				}
+				asset.name = name;
+				return loaded[file + ext] = asset;
+			}
+			return null;
+		}
+
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1f };
 	}
 
