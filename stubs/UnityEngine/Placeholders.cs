@@ -317,7 +317,7 @@ namespace UnityEngine
 				throw new NotSupportedException();
 		}
 
-		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
+		/// <summary>A GameObject given in the data is a prefab: its "name", "active" (false: saved inactive), "localPosition", "components" (class name:
 		/// values) and "children" (the same again; made first, in their order, so that the children the components' own
 		/// placeholders add come after them). It is a placeholder, so GetComponent adds what it lacks; with
 		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
@@ -334,7 +334,8 @@ namespace UnityEngine
 
 			internal static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
 			{
-				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false,
+					activeSelfValue = (bool?)o["active"] ?? true };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
