@@ -292,7 +292,17 @@ namespace UnityEngine
 
 		internal static void Populate(string json, object target, GameObject owner = null)
 		{
-			var settings = new JsonSerializerSettings
+			JsonSerializerSettings settings = Settings();
+			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
+			JsonConvert.PopulateObject(json, target, settings);
+		}
+
+		/// <summary>A prefab asset read from its JSON (as a GameObject given in the data).</summary>
+		internal static GameObject Prefab(string json) => PrefabConverter.Prefab(JObject.Parse(json), null, JsonSerializer.Create(Settings()));
+
+		static JsonSerializerSettings Settings()
+		{
+			return new JsonSerializerSettings
 			{
 				ContractResolver = new FieldResolver(),
 				ObjectCreationHandling = ObjectCreationHandling.Replace,
@@ -301,8 +311,6 @@ namespace UnityEngine
 				TypeNameHandling = TypeNameHandling.Auto,
 				SerializationBinder = new ClassNames(),
 			};
-			if (owner != null) settings.Converters.Insert(0, new ChildConverter(owner));
-			JsonConvert.PopulateObject(json, target, settings);
 		}
 
 		/// <summary>An object given with "$type": "ClassName" is of that class of the game's (an asset of a subclass in
@@ -317,7 +325,7 @@ namespace UnityEngine
 				throw new NotSupportedException();
 		}
 
-		/// <summary>A GameObject given in the data is a prefab: its "name", "localPosition", "components" (class name:
+		/// <summary>A GameObject given in the data is a prefab: its "name", "active" (false: saved inactive), "localPosition", "components" (class name:
 		/// values) and "children" (the same again; made first, in their order, so that the children the components' own
 		/// placeholders add come after them). It is a placeholder, so GetComponent adds what it lacks; with
 		/// "complete": true, no game class beyond those listed (a check for one finds none, as in Unity).</summary>
@@ -334,7 +342,8 @@ namespace UnityEngine
 
 			internal static GameObject Prefab(JObject o, Transform parent, JsonSerializer serializer)
 			{
-				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false };
+				var go = new GameObject((string)o["name"] ?? "") { placeholder = true, asset = parent == null, complete = (bool?)o["complete"] ?? false,
+					activeSelfValue = (bool?)o["active"] ?? true };
 				if (parent != null) go.transform.SetParent(parent, false);
 				if (o["localPosition"] is JObject p) go.transform.localPosition = new Vector3((float?)p["x"] ?? 0f, (float?)p["y"] ?? 0f, (float?)p["z"] ?? 0f);
 				foreach (JObject child in (o["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>()) Prefab(child, go.transform, serializer);
@@ -433,13 +442,13 @@ namespace UnityEngine
 				return props;
 			}
 
-			/// <summary>The stand-ins' own serialized strings (a text's m_text): a prefab in the data may give them.</summary>
+			/// <summary>The stand-ins' own serialized strings (a text's m_text, a renderer's material names): a prefab in the data may give them.</summary>
 			static IEnumerable<FieldInfo> StubStrings(Type type)
 			{
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					if (t.Assembly == typeof(Object).Assembly)
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if (f.FieldType == typeof(string) && f.IsDefined(typeof(SerializeField), true)) yield return f;
+							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[])) && f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
 	}
