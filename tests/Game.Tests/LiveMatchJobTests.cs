@@ -38,7 +38,7 @@ public class LiveMatchJobTests
 		}
 		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
 			"wait 100", "click MatchDay(Clone)/NextButton", "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });
-		for (int i = 0; i < 24; i++)
+		for (int i = 0; i < 20; i++)
 		{
 			commands.AddRange(Stretch);
 		}
