@@ -435,9 +435,9 @@ public class MatchSegmentsConfig
         if (segmentPool.Count != 0)
         {
             Debug.Log($"...{segmentPool.Count} segments in segmentPool left...");
-            // This fallback ranks segments by their adjusted values and never returns a blocked one
-            // (0), so when every segment is blocked, as after halftime, it returns null.
-            _chosenSegment = segmentPool.Find(x => segmentsWithProbs[x] > 0 && segmentsWithProbs[x] == segmentPool.Max(y => segmentsWithProbs[y]));
+            // This fallback ranks segments by their raw ChancePercentage, not the adjusted values,
+            // so it can return a blocked segment. If the pool is empty, it returns null.
+            _chosenSegment = segmentPool.Find(x => x.ChancePercentage == segmentPool.Max(y => y.ChancePercentage));
         }
         else 
             Debug.Log("...no segments in segmentPool left...");

@@ -11,8 +11,9 @@ public class LiveLeagueMatchJobTests
 {
 	/// <summary>The live feed runs with its league table to the final whistle (the player keeps the line-up and gives
 	/// the first topic at halftime); the report shows the score and the MVP, and after the end screens the league table
-	/// of the statistics gives SV Berlin that one match with its goals and points.</summary>
-	[Fact(Skip = "the live match stops in about one run of four when no attacking position is manned for the text mode (KeyNotFound '(ENDE)', issue 24 stays open)")]
+	/// of the statistics gives SV Berlin that one match with its goals and points. The 3D replays stay on, as a new
+	/// player has them: each goal's replay runs through before the match goes on.</summary>
+	[Fact]
 	public void LiveLeagueMatchResultStandsInTheLeagueTable()
 	{
 		var commands = new List<string>(HostRun.NewGameWalk);
@@ -33,7 +34,7 @@ public class LiveLeagueMatchJobTests
 			commands.Add("wait 200");
 		}
 		commands.AddRange(matchDay);
-		commands.AddRange(new[] { "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });
+		commands.Add("type SliderPlaySpeed 1");
 		for (int i = 0; i < 8; i++)
 		{
 			commands.AddRange(new[] { "wait 200", "click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
@@ -54,6 +55,8 @@ public class LiveLeagueMatchJobTests
 		int home = int.Parse(score.Groups[1].Value), away = int.Parse(score.Groups[2].Value);
 		bool atHome = report.Contains("_leftClubName \"SV Berlin\"");
 		int own = atHome ? home : away, other = atHome ? away : home;
+		// The 3D replays are left on: a goal's replay runs through on the stand-in and the match goes on.
+		Assert.True(home + away == 0 || Regex.IsMatch(output, "Finished (goal-pos|penalty)/"));
 		string table = output.Substring(output.LastIndexOf("> show CWLeagueTableView(Clone)"));
 		string row = table.Substring(table.IndexOf("ComponentText \"SV Berlin\""));
 		Assert.Equal((own > other ? 3 : own == other ? 1 : 0).ToString(), Regex.Match(row, "Points\n\\s+ComponentText \"(\\d+)\"").Groups[1].Value);

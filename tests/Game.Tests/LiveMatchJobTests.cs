@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -56,6 +57,14 @@ public class LiveMatchJobTests
 		// The substitution is in the ticker after halftime (a long match may have scrolled it out by the end).
 		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
-		Assert.Contains("MDESCupResults(Clone)", end);
+		// The report of the finished match: its MVP, the live score and the comparison; the cup results list the club.
+		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
+		Assert.Matches("mvpValue \"\\w\\. \\w+\"", report);
+		Match live = Regex.Match(end, "MatchScore \"(\\d+ : \\d+)\"");
+		Assert.Contains("scoreText \"" + (live.Success ? live.Groups[1].Value : "0 : 0") + "\"", report);
+		Assert.Matches("BallControl\n\\s+LeftBarValue \"[1-9]\\d*%\"", report);
+		Assert.Matches("Club \"SV Berlin \\(", end.Substring(end.IndexOf("MDESCupResults(Clone)")));
+		Assert.DoesNotContain("InitComparisonDetails", end);
+		Assert.DoesNotContain("GoalHappendAfterExtraTime", end);
 	}
 }
