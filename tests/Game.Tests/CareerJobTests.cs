@@ -54,16 +54,10 @@ public class CareerJobTests
 	[Fact]
 	public void TrainerAchievementsCountTheCupMatchPlayed()
 	{
-		string[] nextWeek =
-		{
-			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-			"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-		};
 		var commands = HostRun.NewGameWalk.ToList();
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(nextWeek);
+			commands.AddRange(HostRun.NextWeek);
 		}
 		commands.AddRange(new[]
 		{

@@ -81,15 +81,10 @@ public class HomeJobTests
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
 		// Two weeks: the daily transfer list is filed only on a day with transfers, which one week may lack.
-		string output = Run("click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
-			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20", "click BtnAccept",
-			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
+		string output = Run(HostRun.NextWeek.Concat(HostRun.NextWeek).Concat(new[] { "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
 			"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",
 			"click Filters/Transfermarket", "click Filters/Team", "click Filters/Training", "click Filters/Scouting", "click Filters/Sport",
-			"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor");
+			"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor" }).ToArray());
 
 		string inbox = output.Substring(output.LastIndexOf("> show DaySelectDataTable"));
 		Assert.True(Regex.Matches(inbox.Substring(0, inbox.IndexOf("> click")), "InboxItemPrefab\\(Clone\\)").Count >= 3);

@@ -131,12 +131,6 @@ public class TransferJobTests
 	[Fact]
 	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
 	{
-		string[] nextWeek =
-		{
-			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
-			"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
-			"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
-		};
 		var commands = HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
@@ -144,7 +138,7 @@ public class TransferJobTests
 		}).ToList();
 		for (int i = 0; i < 8; i++)
 		{
-			commands.AddRange(nextWeek);
+			commands.AddRange(HostRun.NextWeek);
 		}
 		commands.AddRange(new[] { "click BtnTransfer", "click Scouting", "click Network", "show RegionRow(Clone)#2", "show ScoutTableContent" });
 		string output = HostRun.Program(commands.ToArray());
