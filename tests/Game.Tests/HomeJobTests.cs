@@ -76,7 +76,7 @@ public class HomeJobTests
 	}
 
 	/// <summary>After the first week the inbox lists its messages (the daily transfer list, the sponsor offer, the
-	/// training performance, ...); a message opens in its pop-up, and the daily transfer list with its rows.</summary>
+	/// training performance, ...); a message opens in its pop-up, and the daily transfer list with a row for each transfer.</summary>
 	[Fact]
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
@@ -95,6 +95,8 @@ public class HomeJobTests
 		Assert.Matches("PopupTitle \"[^\"]+", popups);
 		string transfers = inbox.Substring(inbox.LastIndexOf("> show PopUpAnchor"));
 		Assert.Contains("DailyTransfersView(Clone)", transfers);
-		Assert.Contains("referenceObject(Clone)", transfers);
+		// A row for each transfer, up to the pool's first 13 (SkipListAmount 10 and ExtraPadding 2 past the first row).
+		int count = int.Parse(Regex.Match(transfers, "TransferCount \"(\\d+)\"").Groups[1].Value);
+		Assert.Equal(System.Math.Min(count, 13), Regex.Matches(transfers, "referenceObject\\(Clone\\)").Count);
 	}
 }
