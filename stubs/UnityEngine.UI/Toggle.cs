@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI.Toggle and ToggleGroup. isOn is kept and onValueChanged fires when it changes;
-// in a group, a toggle turning on turns the others off, and the last one on stays on unless allowSwitchOff.
+// in a group, a toggle turning on turns the others off, and the last one on stays on unless allowSwitchOff; an active
+// toggle belongs to its group (OnEnable joins it, OnDisable leaves it), as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +40,20 @@ namespace UnityEngine.UI
 		}
 
 		public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+			if (m_Group != null)
+				m_Group.RegisterToggle(this);
+		}
+
+		protected override void OnDisable()
+		{
+			if (m_Group != null)
+				m_Group.UnregisterToggle(this);
+			base.OnDisable();
+		}
 
 		void Set(bool value, bool sendCallback)
 		{
