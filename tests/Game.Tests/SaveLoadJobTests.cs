@@ -101,30 +101,32 @@ public class SaveLoadJobTests
 	/// <summary>
 	/// A save of build 130 (without leagues.Seed, which the 130→131 updater adds) is updated by DBUpdater and loads; a
 	/// copy marked as build 121, which no updater leads on from, is listed as incompatible and its pop-up deletes it.
-	/// London Rovers (the first country's first club): with the updater's seed -1, SV Berlin's league would put a
-	/// match on the winter training camp.
+	/// With the updater's seed -1 the old scheduler plans SV Berlin's league, whose second half starts after the
+	/// winter training camp: the next week comes.
 	/// </summary>
 	[Fact]
 	public void SaveOfAnOlderBuildIsUpdatedAndLoaded()
 	{
 		string dataPath = HostRun.NewDataPath();
-		HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Where(c => !c.StartsWith("click CountrySelectPrefab")).Concat(SaveSpiel1).ToArray());
+		HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Concat(SaveSpiel1).ToArray());
 		string saves = Path.Combine(dataPath, "SaveGames");
 		File.Copy(Path.Combine(saves, "Spiel1.db"), Path.Combine(saves, "Alt.db"));
 		Sql(Path.Combine(saves, "Spiel1.db"), "ALTER TABLE leagues DROP COLUMN Seed; UPDATE savegamesnippet SET BuildNumber = @build;", ("@build", 130));
 		Sql(Path.Combine(saves, "Alt.db"), "UPDATE savegamesnippet SET BuildNumber = @build, PathToSaveGame = @path, Description = @name, SaveGameDateRL = SaveGameDateRL - 1;",
 			("@build", 121), ("@path", "Alt.db"), ("@name", "Alt"));
 
-		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonLoadGame", "wait 40", "show contentParent",
+		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonLoadGame", "wait 40", "show contentParent",
 			"click saveGameTemplate(Clone)#2/LoadButton", "show MultiOptionWarningPopUp(Clone)", "click OptionButton(Clone)/Frame/Button", "wait 40",
-			"click saveGameTemplate(Clone)/LoadButton", "wait 400", "show GameFrameCanvas").Replace("\r", "");
+			"click saveGameTemplate(Clone)/LoadButton", "wait 400" }.Concat(HostRun.NextWeek).Append("show GameFrameCanvas").ToArray()).Replace("\r", "");
 
 		Assert.Contains("SaveName \"Localized Text not found: \"SaveGameNotCompatibleMarker\"Alt\"", output);
 		Assert.Contains("Text \"Localized Text not found: \"Delete\"\"", output);
 		Assert.False(File.Exists(Path.Combine(saves, "Alt.db")));
 		Assert.Contains("Updating from 130 to 131", output);
 		Assert.Contains("GameManager: Hiding LoadScreen after Loading a SaveGame", output);
-		Assert.Contains("TxtClubName \"London Rovers\"", output.Substring(output.LastIndexOf("> show GameFrameCanvas")));
+		string frame = output.Substring(output.LastIndexOf("> show GameFrameCanvas"));
+		Assert.Contains("TxtClubName \"SV Berlin\"", frame);
+		Assert.Contains("DateText \"7 / 7 / 2024\"", frame);
 	}
 
 	/// <summary>A save of the second season whose debt is past the allowed overdraft on the last day of the bankruptcy
