@@ -211,8 +211,14 @@ public class MatchDayData
 
     public decimal GetIncomeTicket()
     {
-        // The ticket value set for this match: the day's ticket sales, or a friendly's stadium income.
-        return isHomeGame ? TicketValue : 0;
+        // A friendly's ticket value is its stadium income; a league or cup match's is the last entry of this
+        // season's ticket history (SetValues overwrites the ticket value for those).
+        if (!isHomeGame)
+            return 0;
+        if (isFriendlyMatch)
+            return TicketValue;
+        var ticketHistory = GameManager.Instance.TicketMgr.TicketDataHolder.GetTotalIncomePerMatchCurrentSeason();
+        return ticketHistory[ticketHistory.Count - 1];
     }
 
     public decimal GetFeeValue()
