@@ -166,10 +166,9 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             // Adds to the stored league total each time this screen is entered, so entering it
             // again for the same match day counts that day twice.
             ticketDataHolder.SetTotalVisitorCountCurrentLeague(ticketDataHolder.GetTotalVisitorCountOfCurrentLeague() + totalVisitorLastMatchDay);
-            // The number of pairings is halved to get the match count. For example, 18 pairings
-            // and 270000 visitors give 270000 / 9 = 30000. Integer division truncates, and fewer
-            // than 2 pairings would divide by zero.
-            var averageCountAllMatches = totalVisitorLastMatchDay / (pairings.Count / 2);
+            // One pairing per match: 9 pairings and 270000 visitors give 270000 / 9 = 30000.
+            // Integer division truncates, and no pairings would divide by zero.
+            var averageCountAllMatches = totalVisitorLastMatchDay / pairings.Count;
             var totalCount = ticketDataHolder.GetTotalVisitorCountOfCurrentLeague();
             // Integer average over all match day results. It divides by zero if no match days
             // exist.
