@@ -58,8 +58,8 @@ public class SeasonOverviewTable : MonoBehaviour
             yield return loadRoutine.coroutine;
             _accountStatements = GameManager.Instance.Finances.GetCachedAccountStatements();
             _cells = new List<GameObject>();
-            // Opens on the season index stored in CompData.SeasonalLeagueStatistics.
-            int selectedseasonID = GameManager.Instance.Data.CompData.SeasonalLeagueStatistics;
+            // Opens on the current season as the bookings count it (from 0; the season history counts from 1).
+            int selectedseasonID = GameManager.Instance.SeasonCount;
             UpdateSeasonOverviewTable(selectedseasonID);
             _isInitialized = true;
         }
@@ -70,17 +70,17 @@ public class SeasonOverviewTable : MonoBehaviour
         _seletecSeasonID = selectedseasonID;
 
         //Get Current Season History (Current or Previous Season)
-        SeasonHistoryEntry selectedSeason = GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID];
+        SeasonHistoryEntry selectedSeason = GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1];
 
         PreviousSeasonHeaderTxt.text = SettingsService.GetLocalizedText("PreviousSeason", LocalizationManager.Category.Words) + " " +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear - 1).ToString() + "/" + GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear.ToString();
+            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear - 1).ToString() + "/" + GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear.ToString();
         SelectedSeasonHeaderTxt.text = SettingsService.GetLocalizedText("SelectedSeason", LocalizationManager.Category.Words) + " " +
-            GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].SeasonName;
+            GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].SeasonName;
 
 
         NextSeasonHeaderTxt.text = SettingsService.GetLocalizedText("NextSeason", LocalizationManager.Category.Words) + " " +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear + 1).ToString() + "/" +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID].StartYear + 2).ToString();
+            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear + 1).ToString() + "/" +
+            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear + 2).ToString();
 
         // Children go back to the pool and are then detached so new rows are not mixed with ones
         // pending removal.
