@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -43,7 +44,8 @@ public class HomeJobTests
 	}
 
 	/// <summary>A friendly arranged on a free day (1 July, at home against FC Hamburg) is in the calendar; the week stops
-	/// on its day, the friendly is played (the interactive match turned off), and its fee is booked on that day.</summary>
+	/// on its day, the friendly is played (the interactive match turned off), and its fee and its ticket income (the
+	/// pop-up's seat settings in full) are booked on that day.</summary>
 	[Fact]
 	public void FriendlyMatchArrangedOnAFreeDayIsPlayedOnItsDay()
 	{
@@ -54,7 +56,7 @@ public class HomeJobTests
 			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
 			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton",
 			"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances",
-			"show CWOverview(Clone)").Replace("\r", "");
+			"click _balancePopUpButton", "show PopUpAnchor").Replace("\r", "");
 
 		int reopened = output.LastIndexOf("> show FriendlyMatchPopUp(Clone)");
 		Assert.Contains("PopUpAnchor\n> click", output);
@@ -63,7 +65,10 @@ public class HomeJobTests
 		string matchDay = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"7 / 1 / 2024\"", matchDay);
 		Assert.Contains("ContentWindowHeader \"Localized Text not found: \"FriendlyMatch\"\"", matchDay);
-		Assert.Matches("Date \"7/1/2024\"\n\\s+Text [^\n]+\n\\s+Income\n\\s+Expense \"-", output.Substring(output.LastIndexOf("> show CWOverview(Clone)")));
+		string statement = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
+		Assert.Matches("FriendlyGameWith\" FC Hamburg\"\n\\s+AmountTxt \"-", statement);
+		string seats = Regex.Match(output, "_totamMaximum \"(\\d+)\"").Groups[1].Value;
+		Assert.Matches("TicketIncomeFriendlyGame\" \"\n\\s+AmountTxt \"" + int.Parse(seats).ToString("N0", new CultureInfo("de-DE")) + " €\"", statement);
 	}
 
 	[Fact]

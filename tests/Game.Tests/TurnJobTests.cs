@@ -53,13 +53,15 @@ public class TurnJobTests
 	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
 	/// the announcement, the player bets on a win and turns the interactive match off, and the match is calculated:
 	/// the report (the score, the goals, the comparison, the bet paid after a home win), the end screens with the cup
-	/// results and the training result follow.</summary>
+	/// results and the training result follow; the bank statement holds the home match's ticket income, the report's
+	/// crowd income.</summary>
 	[Fact]
 	public void CupMatchDayIsPlayedToTheEndScreens()
 	{
 		List<string> commands = ToTheCupMatch("click SponsorBetGUI/WinButton");
 		commands.AddRange(new[] { "show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100",
-			"show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas" });
+			"show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas",
+			"click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances", "click _balancePopUpButton", "show PopUpAnchor" });
 		string output = Run(commands.ToArray());
 
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
@@ -78,6 +80,8 @@ public class TurnJobTests
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
+		string ticketIncome = Regex.Match(report, "viewerIncomeValue \"([^\"]+)\"").Groups[1].Value;
+		Assert.Matches("TicketIncome\" \"\n\\s+AmountTxt \"" + Regex.Escape(ticketIncome) + "\"", end.Substring(end.LastIndexOf("> show PopUpAnchor")));
 		string training = end.Substring(end.LastIndexOf("> show MatchDayCanvas"));
 		Assert.Contains("MatchTrainingResult(Clone)", training);
 		Assert.Contains("KickerCell(Clone)", training);
@@ -86,7 +90,7 @@ public class TurnJobTests
 	/// <summary>After the cup match, seven Next clicks as a player makes them (the routine also stops on Sundays and
 	/// for pop-ups), each followed by the match day where the week overlay offers the line-up: at least the first and
 	/// the second league match day are each played on their day, and the end screens show the top eleven and the
-	/// statistics of the match day.</summary>
+	/// statistics of the match day (its average crowd over its nine matches).</summary>
 	[Fact]
 	public void LeagueMatchDaysArePlayedOnTheirDaysToTheEndScreens()
 	{
@@ -108,6 +112,7 @@ public class TurnJobTests
 		string league = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView"));
 		Assert.True(Regex.Matches(league, "^BtnLineUpView \\[button\\]", RegexOptions.Multiline).Count >= 2);
 		Assert.Contains("KickerCardPrefab(Clone)", league);
-		Assert.Matches("AverageVisitorCountOfMatchDay \"\\d", league);
+		Match visitors = Regex.Match(league, "SummedVisitorCountOfMatchDay \"([\\d.]+)\"\n\\s+AverageVisitorCountOfMatchDay \"([\\d.]+)\"");
+		Assert.Equal(int.Parse(visitors.Groups[1].Value.Replace(".", "")) / 9, int.Parse(visitors.Groups[2].Value.Replace(".", "")));
 	}
 }
