@@ -36,6 +36,7 @@ public class FinanceJobTests
 		Assert.Contains("LeftText \"5.000.000 €\"", popups[0]);
 		Assert.Contains("AmountTxt \"5.000.000 €\"", popups[1]);
 		Assert.Contains("seasonOverviewTable", popups[2]);
+		Assert.Matches("TxtPreviousSeasonMoneyValue \"-\"\n\\s+TxtSelectedSeasonMoneyValue \"5.000.000 €\"", popups[2]);
 		Assert.Contains("IncomeExpensesDetailPopUp(Clone)", popups[3]);
 		Assert.Contains("CellContent(Clone) \"+5.000.000 €\"", popups[3]);
 	}
