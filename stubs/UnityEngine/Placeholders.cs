@@ -429,7 +429,7 @@ namespace UnityEngine
 				var props = new List<JsonProperty>();
 				if (typeof(ScriptableObject).IsAssignableFrom(type))
 					props.Add(CreateProperty(typeof(Object).GetProperty("name"), memberSerialization));
-				foreach (FieldInfo f in Fields(type).Concat(StubStrings(type)))
+				foreach (FieldInfo f in Fields(type).Concat(StubValues(type)))
 				{
 					if (typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)
 						&& !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
@@ -442,13 +442,14 @@ namespace UnityEngine
 				return props;
 			}
 
-			/// <summary>The stand-ins' own serialized strings (a text's m_text, a renderer's material names): a prefab in the data may give them.</summary>
-			static IEnumerable<FieldInfo> StubStrings(Type type)
+			/// <summary>The stand-ins' own serialized strings and numbers (a text's m_text, a renderer's material names, a slider's
+			/// m_MinValue and m_MaxValue): a prefab in the data may give them.</summary>
+			static IEnumerable<FieldInfo> StubValues(Type type)
 			{
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					if (t.Assembly == typeof(Object).Assembly)
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[])) && f.IsDefined(typeof(SerializeField), true)) yield return f;
+							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[]) || f.FieldType == typeof(float)) && f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
 	}
