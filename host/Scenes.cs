@@ -96,7 +96,8 @@ public static class Scenes
 		refLib.MainCanvasAnchor = Child(mainCanvas, "MainCanvasAnchor", typeof(CanvasGroup).FullName);
 		// The main view's "Anchor", which the preseason screen finds by name and fades out while it is open.
 		Child(mainCanvas, "Anchor", typeof(CanvasGroup).FullName);
-		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor");
+		// The pop-up anchor is a canvas of its own: the tooltip shows on it (ToolTip.Start takes its Canvas).
+		refLib.PopUpAnchor = Child(mainCanvas, "PopUpAnchor", typeof(Canvas).FullName);
 		refLib.FormationLibrary = Root("FormationLibrary", "FormationLibrary");
 		refLib.FormationLibraryScript = refLib.FormationLibrary.GetComponent<FormationLibrary>();
 		Root("EventSystem", typeof(EventSystem).FullName);
