@@ -10,13 +10,13 @@ using Xunit;
 public class LiveMatchJobTests
 {
 	/// <summary>A stretch of the match, then what a break asks for: on the substitution pop-up (at halftime, at the breaks
-	/// of extra time, or for an injured or sent-off kicker) the centre forward is dragged onto the first bench slot, which
-	/// swaps him with that bench kicker (once the substitutions are used up, the warning that says so is closed), and
+	/// of extra time, or for an injured or sent-off kicker) the first bench slot is dragged onto the centre forward, which
+	/// brings that bench kicker on for him (once the substitutions are used up, the warning that says so is closed), and
 	/// the line-up is saved; at halftime the speech's first topic is given.</summary>
 	static readonly string[] Stretch =
 	{
-		"wait 200", "drag SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Field/FieldLib/centerForwardPanel/PlaceholderPrefab(Clone) "
-			+ "SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/BenchPanel/Slot1",
+		"wait 200", "drag SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/BenchPanel/Slot1 "
+			+ "SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Field/FieldLib/centerForwardPanel/PlaceholderPrefab(Clone)",
 		"click WarningPopUp(Clone)/BtnAccept", "click SubstitutionPopup(Clone)/Anchor/SubstitutionLineUpView/Save",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/Topic1/Button",
 		"click HalftimeSpeechPopup(Clone)/halftimeSpeechView/SpeechTopics/ProceedSpeechBtn/ThisButton", "wait 80",
@@ -25,7 +25,7 @@ public class LiveMatchJobTests
 	};
 
 	/// <summary>The live feed plays the minutes with the match's text, halftime brings the substitution pop-up, whose
-	/// drag swaps the centre forward for a bench kicker (the ticker shows "incoming (number) -> outgoing (number)"), and
+	/// drag brings a bench kicker on for the centre forward (the ticker shows "incoming (number) -> outgoing (number)"), and
 	/// the speech; the match runs to the final whistle after 90 or 120 minutes and their stoppage time (the ticker's
 	/// last entry), and the report and the end screens with the cup results follow. The player turns the 3D replays
 	/// off and the tempo up on the live feed's sliders (the stand-in draws no replay).</summary>
@@ -56,6 +56,7 @@ public class LiveMatchJobTests
 		Assert.Contains(" tries his luck.", end);
 		// The substitution is in the ticker after halftime (a long match may have scrolled it out by the end).
 		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
+		Assert.DoesNotContain("at DraggablePlaceHolder.", output);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
 		// The report of the finished match: its MVP, the live score and the comparison; the cup results list the club.
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
