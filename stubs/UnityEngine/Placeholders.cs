@@ -442,14 +442,14 @@ namespace UnityEngine
 				return props;
 			}
 
-			/// <summary>The stand-ins' own serialized strings (a text's m_text, a renderer's material names) and references to
-			/// components (a toggle's m_Group): a prefab in the data may give them.</summary>
+			/// <summary>The stand-ins' own serialized strings and numbers (a text's m_text, a renderer's material names, a slider's
+			/// m_MinValue and m_MaxValue) and references to components (a toggle's m_Group): a prefab in the data may give them.</summary>
 			static IEnumerable<FieldInfo> StubFields(Type type)
 			{
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 					if (t.Assembly == typeof(Object).Assembly)
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[]) || typeof(Component).IsAssignableFrom(f.FieldType))
+							if ((f.FieldType == typeof(string) || f.FieldType == typeof(string[]) || f.FieldType == typeof(float) || typeof(Component).IsAssignableFrom(f.FieldType))
 								&& f.IsDefined(typeof(SerializeField), true)) yield return f;
 			}
 		}
