@@ -611,6 +611,11 @@ namespace Competitions
                 c.CurrentLeague = this;
             }
 
+            // The last season's engine league goes with it: until CreateSchedule builds the new one,
+            // the ranking is the new group's order (GetRankedClubs), as before a new game's first
+            // schedule, so the national cup's draw finds every club of the new group.
+            League = null;
+
             // Match days count from 1, while the engine's MatchDay counts from 0 (see
             // BuildSchedule).
             CurrentMatchDayCount = 1;

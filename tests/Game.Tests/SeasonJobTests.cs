@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -10,14 +11,11 @@ using Xunit;
 /// </summary>
 public class SeasonJobTests
 {
-	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and
-	/// its Next closes it once the club's result pop-up above it (promotion, relegation or title) is closed; the next Next starts
-	/// the new season: its preseason screen opens and the frame shows the new season's first match.</summary>
-	[Fact]
-	public void SeasonEndsWithItsPopUpAndTheNextSeasonStartsWithItsPreseason()
+	/// <summary>The new game of the walk given, saved as Spiel1 and moved on to 25 June 2025; the save's folder.</summary>
+	static string MovedSave(IEnumerable<string> walk)
 	{
 		string dataPath = HostRun.NewDataPath();
-		HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Concat(new[] { "click BtnOptions", "click Saved games",
+		HostRun.ProgramIn(dataPath, walk.Concat(new[] { "click BtnOptions", "click Saved games",
 			"type nameInputField Spiel1", "click NewSaveButton", "wait 300" }).ToArray());
 		using (var save = new SQLiteConnection("Data Source=" + Path.Combine(dataPath, "SaveGames", "Spiel1.db")))
 		{
@@ -29,6 +27,16 @@ public class SeasonJobTests
 				command.ExecuteNonQuery();
 			}
 		}
+		return dataPath;
+	}
+
+	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and
+	/// its Next closes it once the club's result pop-up above it (promotion, relegation or title) is closed; the next Next starts
+	/// the new season: its preseason screen opens and the frame shows the new season's first match.</summary>
+	[Fact]
+	public void SeasonEndsWithItsPopUpAndTheNextSeasonStartsWithItsPreseason()
+	{
+		string dataPath = MovedSave(HostRun.NewGameWalk);
 
 		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonContinue", "wait 400" }.Concat(HostRun.NextWeek)
 			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
@@ -48,5 +56,44 @@ public class SeasonJobTests
 		Assert.DoesNotContain("EndOfSeason", newSeason);
 		Assert.Contains("PreseasonOverView(Clone)", newSeason);
 		Assert.Contains("UserText \"Erika Muster\"", newSeason);
+	}
+
+	/// <summary>Italy's season change, from a new game at US Roma (Serie A; the third country to the right) moved on as
+	/// above: the new season's national cup is drawn with four clubs in each pot of its first round (the top four of
+	/// Serie C at home, Serie B from place 17 away, read from the new season's leagues), Ready closes the preseason,
+	/// the weeks go on to the first league match day (18 August 2025), which is played, and the frame shows the second.</summary>
+	[Fact]
+	public void ItalysSecondSeasonStartsWithItsCupAndPlaysItsFirstMatchDay()
+	{
+		List<string> walk = HostRun.NewGameWalk.ToList();
+		walk.Insert(walk.IndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton"), "click CountrySelectPrefab(Clone)/Carousel/RightButton");
+		string dataPath = MovedSave(walk);
+		var commands = new List<string> { "wait 400", "click ButtonContinue", "wait 400" };
+		commands.AddRange(HostRun.NextWeek);
+		commands.AddRange(new[] { "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
+		commands.AddRange(HostRun.NextWeek);
+		commands.AddRange(new[] { "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(HostRun.NextWeek);
+		}
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle" });
+		for (int i = 0; i < 5; i++)
+		{
+			commands.AddRange(new[] { "click MatchDay(Clone)/NextButton", "wait 100" });
+		}
+		commands.Add("show GameFrameCanvas/GameMenu(Clone)");
+		string output = HostRun.ProgramIn(dataPath, commands.ToArray()).Replace("\r", "");
+
+		Assert.Contains("PreRoundClubs: Count Total: 8\nHomeSeed: 4 AwaySeed: 4", output);
+		Assert.DoesNotContain("ArgumentOutOfRangeException", output);
+		Assert.DoesNotContain("KeyNotFoundException", output);
+		string ready = output.Substring(output.IndexOf("> show SeasonPrepCanvas"));
+		Assert.DoesNotContain("PreseasonGUI(Clone)", ready.Substring(0, ready.IndexOf("> click BtnNextTurn")));
+		Assert.Contains("DateText \"8 / 18 / 2025\"", ready.Substring(ready.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")));
+		string played = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)"));
+		Assert.Contains("DateText \"8 / 19 / 2025\"", played);
+		Assert.Contains("\"Matchday\" 2\"", played);
 	}
 }
