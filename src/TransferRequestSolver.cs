@@ -482,13 +482,13 @@ public class TransferRequestSolver
           case Kicker.TransferOption.Loan:
           {
               GameManager.Instance.NegotiationMgr.SetupKickerLeaseNegotiation(this.dataRef.Clubs[request.Request.FromClubID]
-                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp());
+                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp(), isUserContractor: true);
               GameManager.Instance.NegotiationMgr.StartNegotiations();
           } break;
           case Kicker.TransferOption.LoanWithPossiblePurchase:
           {
               GameManager.Instance.NegotiationMgr.SetupKickerLeaseWithBuyOptionNegotiation(this.dataRef.Clubs[request.Request.FromClubID]
-                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp());
+                , GameManager.Instance.GetClubOfCurrentUser(), request.UserKicker, GameManager.Instance.Calendar.GetCurrentDate().GetTimeStamp(), isUserContractor: true);
               GameManager.Instance.NegotiationMgr.StartNegotiations();
           } break;
       }
