@@ -350,7 +350,7 @@ public class SpinBox : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                 return value.ToString() + " " + SettingsService.GetLocalizedWord(value == 1 ? "Match" : "Matches");
             case FormattingTypes.ThousandSeparator:
                 // Cast to int: values above int.MaxValue overflow here.
-                return value >= 1000 ? GUIUtilities.ConvertIntToStringWithThousandSeparator((int)value) : value.ToString();
+                return value >= 1000 ? GUIUtilities.ConvertIntToStringWithThousandSeparator((int)value, true) : value.ToString();
             default:
                 return value.ToString();
         }
