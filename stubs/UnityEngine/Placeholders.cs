@@ -367,7 +367,8 @@ namespace UnityEngine
 		/// <summary>A GameObject or component given by name or path ("a/b") in a scene object's data is the object's
 		/// child there (holding that component; "." is the object itself): the prefab's own part, found, else made blank. A GameObject given as
 		/// an object is a prefab (PrefabConverter); a component given as an object is the object's child of that form
-		/// (its "name", "components" ...), for a part holding more than the field's class.</summary>
+		/// (its "name", "components" ...), for a part holding more than the field's class; made inside an active object, it
+		/// wakes (Awake, OnEnable), as an object made inside an active one does in Unity.</summary>
 		class ChildConverter : JsonConverter
 		{
 			readonly GameObject owner;
@@ -387,7 +388,10 @@ namespace UnityEngine
 					JToken token = JToken.Load(reader);
 					if (token.Type == JTokenType.Null) return null;
 					if (!(token is JObject o)) return existing;
-					return t == typeof(GameObject) ? PrefabConverter.Prefab(o, null, serializer) : PrefabConverter.Prefab(o, owner.transform, serializer).GetComponent(t);
+					if (t == typeof(GameObject)) return PrefabConverter.Prefab(o, null, serializer);
+					GameObject part = PrefabConverter.Prefab(o, owner.transform, serializer);
+					if (!Engine.IsSuspended && part.activeInHierarchy) Engine.ActivateTree(part, true);
+					return part.GetComponent(t);
 				}
 				Transform child = owner.transform;
 				foreach (string name in ((string)reader.Value).Split('/'))
