@@ -20,20 +20,32 @@ public class MainMenuJobTests
 		Assert.Contains("RightSide \"60.59m\n8\n85\n", output);
 	}
 
-	/// <summary>Random offers: the interested clubs show, the club refuses a far higher salary, the coach accepts its
-	/// offer and the game reaches the home screen of that club.</summary>
+	/// <summary>Random offers: the interested clubs show; the club refuses a far higher salary (130.000 €, 9 years) and
+	/// moves its offer up, accepts 100.000 €, and the coach accepts its offer, which is then his contract (its salary and
+	/// the duration moved from 10 years toward the typed 9); the game reaches the home screen of that club.</summary>
 	[Fact]
 	public void RealManagerCareerSignsWithAnInterestedClub()
 	{
 		string output = HostRun.Program("wait 400", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika", "type lastName Muster",
 			"click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
 			"click ButtonNext", "wait 400", "show InterestedClubColumnContainer",
-			"click InterestedClubColumn(Clone)/NegotiateButton", "type SalarySB/InputField 900000", "click NegotiateBtn", "wait 40",
+			"click InterestedClubColumn(Clone)/NegotiateButton", "show SalaryOffer", "type SalarySB/InputField 130000", "type DurationSB/InputField 9",
+			"click NegotiateBtn", "wait 40", "show SalaryOffer", "type SalarySB/InputField 100000", "click NegotiateBtn", "wait 40",
 			"show ClubCoachNegotiation(Clone)", "click AcceptNegotiationBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "wait 400",
 			"show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Equal(3, Regex.Matches(output, "NegotiateButtonText").Count);
-		Assert.Contains("KI did not accept Proposal", output);
+		string[] rounds = output.Split("> click NegotiateBtn");
+		Assert.Contains("KI did not accept Proposal", rounds[1]);
+		Assert.DoesNotContain("Current AI is happy with offer", rounds[1]);
+		MatchCollection offers = Regex.Matches(output, "SalaryOffer \"([0-9.]+) €\"");
+		Assert.True(decimal.Parse(offers[1].Groups[1].Value.Replace(".", "")) > decimal.Parse(offers[0].Groups[1].Value.Replace(".", "")));
+		Assert.Contains("Current AI is happy with offer", rounds[2]);
+		Assert.DoesNotContain("NaN %", output);
+		string salary = offers[2].Groups[1].Value.Replace(".", "");
+		string duration = Regex.Match(rounds[2], "DurationOffer \"([0-9]+) ").Groups[1].Value;
+		Assert.NotEqual("10", duration);
+		Assert.Matches("CurrentContract:\nSalary: " + salary + "\n[^>]*\nDuration: " + duration + "\n", output);
 		string club = Regex.Match(output, "ClubName \"([^\"]+)\"").Groups[1].Value;
 		Assert.Contains("TxtClubName \"" + club + "\"", output.Substring(output.IndexOf("> show GameFrameCanvas")));
 		Assert.Contains("Ticker(Clone)", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
