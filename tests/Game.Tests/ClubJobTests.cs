@@ -46,7 +46,8 @@ public class ClubJobTests
 		Assert.Matches("EmployedUntil\\s+ComponentText \"[1-9][0-9]* ", output);
 	}
 
-	/// <summary>A salary offer of 100 to a staff candidate angers him; the duration box shows years.</summary>
+	/// <summary>A salary offer of 100 to a staff candidate angers him; the duration box shows years (the word's missing
+	/// localization cut at the box's 12 characters, as its input field's character limit does).</summary>
 	[Fact]
 	public void StaffNegotiationAnswersALowSalaryOffer()
 	{
@@ -57,7 +58,7 @@ public class ClubJobTests
 		}).ToArray());
 
 		Assert.Contains("FeedbackText \"Localized Text not found: \"Negotiation_Staff_Mood_Angry\"\"", output);
-		Assert.Matches("OfferDurationBox\\s+Background\\s+InputField \\[input \"[1-5] Localized Text not found: \"Years?\"\"\\]", output);
+		Assert.Matches("OfferDurationBox\\s+Background\\s+InputField \\[input \"[1-5] Localized \"\\]", output);
 	}
 
 	/// <summary>The reputation table lists every club with its six seasons.</summary>
