@@ -3,8 +3,8 @@ using Xunit;
 
 /// <summary>
 /// The career jobs as a player does them through the host: the personal view with the contract, the experience and
-/// the quests, a talent point spent in the talent tree, an asset bought in private matters, the trainer achievements
-/// after the first (cup) match, and the national team's view with its four tabs.
+/// the quests, a talent point spent in the talent tree, an asset bought in private matters (its card offering Buy, then
+/// Sell only), the trainer achievements after the first (cup) match, and the national team's view with its four tabs.
 /// </summary>
 public class CareerJobTests
 {
@@ -39,13 +39,17 @@ public class CareerJobTests
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
-			"click BtnCareer", "click Private matters", "click VehiclesButton", "show privateAccountBalanceValue", "click buyButton",
-			"click PrivateLifeBuyConfirmPopupPrefab(Clone)/ConfirmButton", "show privateAccountBalanceValue", "show assetsAndInvestmentsValue",
+			"click BtnCareer", "click Private matters", "click VehiclesButton", "show privateAccountBalanceValue", "show AssetHolderPrefab(Clone)",
+			"click buyButton", "click PrivateLifeBuyConfirmPopupPrefab(Clone)/ConfirmButton", "show privateAccountBalanceValue",
+			"show assetsAndInvestmentsValue", "show AssetHolderPrefab(Clone)",
 		}).ToArray());
 
 		Assert.Contains("privateAccountBalanceValue \"100.000 €\"", output);
 		Assert.Contains("privateAccountBalanceValue \"60.000 €\"", output);
 		Assert.Contains("assetsAndInvestmentsValue \"28.000 €\"", output);
+		string[] cards = output.Split("> show AssetHolderPrefab(Clone)");
+		Assert.StartsWith("\nAssetHolderPrefab(Clone)\n  buyButton [button]\n  assetImage", cards[1]);
+		Assert.StartsWith("\nAssetHolderPrefab(Clone)\n  sellButton [button]\n  assetImage", cards[2]);
 	}
 
 	/// <summary>Fourteen weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first

@@ -1,11 +1,12 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
 /// The finance jobs as a player does them through the host: the overview with its bank statement, its balance-sheet,
 /// bank-statement and graph pop-ups and a graph dot's bookings, a credit taken in the credit pop-up, a main sponsor
 /// signed through the big-sponsor negotiation and a perimeter sponsor through the small one, a batch of merchandise
-/// bought into storage.
+/// bought into storage (and the amount box of a product's purchase pop-up counting pieces).
 /// </summary>
 public class FinanceJobTests
 {
@@ -56,23 +57,30 @@ public class FinanceJobTests
 		Assert.DoesNotContain("_currentCreditsValueTxt \"0 €\"", after);
 	}
 
+	/// <summary>The sponsor's duration is raised by two years with the duration box's Up button; the signed contract
+	/// has it (the sponsor's demand follows the longer offer), and the signed sponsor's row offers Terminate only.</summary>
 	[Fact]
 	public void MainSponsorIsSignedThroughTheNegotiation()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
-			"click BtnFinances", "click Sponsors", "show MainSponsorFullValue", "click PositiveContainer/NegotiateBtn",
+			"click BtnFinances", "click Sponsors", "show MainSponsorFullValue", "click PositiveContainer/NegotiateBtn", "show DurationSB/InputField",
+			"click DurationSB/UpButton", "click DurationSB/UpButton", "show DurationSB/InputField",
 			"click BigSponsorNegotiation(Clone)/NegotiateBtn", "click AcceptNegotiationBtn", "show TxtTitle",
 			"click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show MainSponsorFullValue", "click MainSponsorSlot/SponsorSlotBtn",
-			"show DurationValue",
+			"show DurationValue", "show CWSponsors(Clone)",
 		}).ToArray());
 
 		Assert.Contains("Negotiations_Head_Successful", output);
 		string after = output.Split("> show MainSponsorFullValue").Last();
 		Assert.Matches("MainSponsorFullValue \"[0-9.]+ €\"", after);
 		Assert.DoesNotContain("MainSponsorFullValue \"0 €\"", after);
-		Assert.Contains("DurationValue \"", after);
-		Assert.DoesNotContain("DurationValue \"0 ", after);
+		int[] typed = Regex.Matches(output.Substring(output.IndexOf("> show DurationSB/InputField")), "InputField \\[input \"([0-9]+) ").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+		Assert.Equal(typed[0] + 2, typed[1]);
+		Assert.Contains("DurationValue \"" + typed[1] + " ", after);
+		string row = output.Substring(output.LastIndexOf("> show CWSponsors(Clone)"));
+		Assert.Contains("TerminateBtn", row);
+		Assert.DoesNotContain("NegotiateBtn", row);
 	}
 
 	[Fact]
@@ -98,7 +106,8 @@ public class FinanceJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
 			"click BtnFinances", "click Localized Text not found: \"Merchandising\"", "show StorageTableContent",
-			"click SmallContainer/OrderButton", "click ConfirmButton", "show StorageTableContent",
+			"click SmallContainer/OrderButton", "click ConfirmButton", "show StorageTableContent", "click StorageButton",
+			"type AmountSpinBox/InputField 2500", "show AmountSpinBox/InputField",
 		}).ToArray());
 
 		string before = output.Split("> click SmallContainer/OrderButton")[0];
@@ -106,5 +115,6 @@ public class FinanceJobTests
 		Assert.Contains("StorageAmount \"0\"", before);
 		Assert.Contains("ProductName \"Localized Text not found: \"Merch_Jerseys\"\"", after);
 		Assert.DoesNotContain("StorageAmount \"0\"", after);
+		Assert.Contains("InputField [input \"2.500\"]", after);
 	}
 }
