@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The jobs of the transfer menu, each through the host's commands from the home screen of a new game: the squad
-/// lists, the transfer market (clubs and their kickers), the kicker search and a negotiation with a kicker.
+/// lists, the transfer market (clubs and their kickers), the kicker search and a negotiation with a kicker, a club's loan
+/// request for a listed kicker.
 /// </summary>
 public class TransferJobTests
 {
@@ -109,6 +110,44 @@ public class TransferJobTests
 		Assert.NotEqual("", kicker);
 		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
 		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
+	}
+
+	/// <summary>At a third-league club (League 3 picked in the new game) the first twelve kickers are listed for loan from
+	/// their sheets (as many as the squad allows; one whose contract ends within a year is refused with a warning). On
+	/// 1 July a club's request for one of them opens its lease negotiation, and accepting it takes him out of the squad.
+	/// A request finds a listed kicker only by position and strength, and the window's requests wait in a queue that
+	/// stops at the first it cannot fill, so in about two new games of three none comes: the game is started anew (up to
+	/// sixteen times) until one does.</summary>
+	[Fact]
+	public void LoanRequestForAListedKickerIsAnswered()
+	{
+		var commands = HostRun.NewGameWalk.ToList();
+		commands.InsertRange(commands.LastIndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton") + 3,
+			new[] { "click LeagueSelectPrefab(Clone)/Carousel/RightButton", "click LeagueSelectPrefab(Clone)/Carousel/RightButton" });
+		commands.AddRange(new[] { "click BtnTransfer", "click BtnKickerCell" });
+		for (int i = 0; i < 12; i++)
+		{
+			commands.AddRange(new[]
+			{
+				"click BtnTransferOption", "click KickerDataTransferOptionPopUp(Clone)/Loan/ThisButton", "click WarningPopUp(Clone)/BtnAccept",
+				"click KickerDataTransferOptionPopUp(Clone)/BackBtn", "click BtnShowNextKicker",
+			});
+		}
+		commands.Add("click BtnBack");
+		commands.AddRange(HostRun.NextWeek.Take(4));
+		commands.AddRange(new[] { "show KickerLeaseNegotiation_Out(Clone)/KickerName", "click KickerLeaseNegotiation_Out(Clone)/AcceptBtn", "wait 20", "show TxtTitle" });
+		commands.AddRange(HostRun.NextWeek.Skip(4));
+		commands.AddRange(new[] { "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" });
+		string output = "";
+		for (int game = 0; game < 16 && !output.Contains("\nKickerName \""); game++)
+		{
+			output = HostRun.Program(commands.ToArray());
+		}
+
+		string kicker = Regex.Match(output, "\nKickerName \"([^\"]+)\"").Groups[1].Value;
+		Assert.NotEqual("", kicker);
+		Assert.Contains("TxtTitle \"Localized Text not found: \"Negotiations_Head_Successful\"\"", output);
+		Assert.DoesNotContain("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
 	}
 
 	/// <summary>The Scouting tab lists the discovered kickers with their filters; the Network tab has the planning and
