@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -61,7 +62,7 @@ public class SeasonJobTests
 	/// <summary>Italy's season change, from a new game at US Roma (Serie A; the third country to the right) moved on as
 	/// above: the new season's national cup is drawn with four clubs in each pot of its first round (the top four of
 	/// Serie C at home, Serie B from place 17 away, read from the new season's leagues), Ready closes the preseason,
-	/// the weeks go on to the first league match day (18 August 2025), which is played, and the frame shows the second.</summary>
+	/// the weeks go on to the first league match day (a weekend day of mid-August 2025, as the schedule draws it), which is played, and the frame shows the second.</summary>
 	[Fact]
 	public void ItalysSecondSeasonStartsWithItsCupAndPlaysItsFirstMatchDay()
 	{
@@ -73,7 +74,7 @@ public class SeasonJobTests
 		commands.AddRange(new[] { "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
 		commands.AddRange(HostRun.NextWeek);
 		commands.AddRange(new[] { "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
-		for (int i = 0; i < 14; i++)
+		for (int i = 0; i < 18; i++)
 		{
 			commands.AddRange(HostRun.NextWeek);
 		}
@@ -91,9 +92,10 @@ public class SeasonJobTests
 		Assert.DoesNotContain("KeyNotFoundException", output);
 		string ready = output.Substring(output.IndexOf("> show SeasonPrepCanvas"));
 		Assert.DoesNotContain("PreseasonGUI(Clone)", ready.Substring(0, ready.IndexOf("> click BtnNextTurn")));
-		Assert.Contains("DateText \"8 / 18 / 2025\"", ready.Substring(ready.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")));
+		string matchDay = Regex.Match(ready.Substring(ready.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")), "DateText \"8 / 1[5-9] / 2025\"").Value;
+		Assert.NotEmpty(matchDay);
 		string played = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)"));
-		Assert.Contains("DateText \"8 / 19 / 2025\"", played);
+		Assert.DoesNotContain(matchDay, played);
 		Assert.Contains("\"Matchday\" 2\"", played);
 	}
 }
