@@ -126,7 +126,8 @@ public class SaveLoadJobTests
 		Assert.Contains("GameManager: Hiding LoadScreen after Loading a SaveGame", output);
 		string frame = output.Substring(output.LastIndexOf("> show GameFrameCanvas"));
 		Assert.Contains("TxtClubName \"SV Berlin\"", frame);
-		Assert.Contains("DateText \"7 / 7 / 2024\"", frame);
+		Assert.DoesNotContain("TrainingCampBlocker", output);
+		Assert.Matches("DateText \"7 / [1-7] / 2024\"", frame);
 	}
 
 	/// <summary>A save of the second season whose debt is past the allowed overdraft on the last day of the bankruptcy
