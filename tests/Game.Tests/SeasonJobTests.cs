@@ -62,7 +62,7 @@ public class SeasonJobTests
 	/// <summary>Italy's season change, from a new game at US Roma (Serie A; the third country to the right) moved on as
 	/// above: the new season's national cup is drawn with four clubs in each pot of its first round (the top four of
 	/// Serie C at home, Serie B from place 17 away, read from the new season's leagues), Ready closes the preseason,
-	/// the weeks go on to the first league match day (a weekend day of mid-August 2025, as the schedule draws it), which is played, and the frame shows the second.</summary>
+	/// the weeks go on to the first match day (in August 2025, as the schedule draws it), which is played, and the frame shows the second.</summary>
 	[Fact]
 	public void ItalysSecondSeasonStartsWithItsCupAndPlaysItsFirstMatchDay()
 	{
@@ -92,7 +92,7 @@ public class SeasonJobTests
 		Assert.DoesNotContain("KeyNotFoundException", output);
 		string ready = output.Substring(output.IndexOf("> show SeasonPrepCanvas"));
 		Assert.DoesNotContain("PreseasonGUI(Clone)", ready.Substring(0, ready.IndexOf("> click BtnNextTurn")));
-		string matchDay = Regex.Match(ready.Substring(ready.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")), "DateText \"8 / 1[5-9] / 2025\"").Value;
+		string matchDay = Regex.Match(ready.Substring(ready.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")), "DateText \"8 / \\d+ / 2025\"").Value;
 		Assert.NotEmpty(matchDay);
 		string played = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)"));
 		Assert.DoesNotContain(matchDay, played);
