@@ -54,9 +54,11 @@ public class LiveMatchJobTests
 		string end = output.Substring(output.LastIndexOf("> show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText"));
 		Assert.Matches("MatchMinute \"(90|120)'( \\+\\d+)?\"\n\\s+EventTitle \".*EndOfMatch", end);
 		Assert.Contains(" tries his luck.", end);
-		// The substitution is in the ticker after halftime (a long match may have scrolled it out by the end).
-		Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
+		// A drag that met the open substitution pop-up brings its kicker on, as the ticker shows. (When halftime opens the
+		// pop-up in the frames between a stretch's drag and its Save, that Save closes it unchanged.)
 		Assert.DoesNotContain("at DraggablePlaceHolder.", output);
+		if (output.Contains("Slot1 dropped on PlaceholderPrefab(Clone)"))
+			Assert.Matches("\\(\\d+\\)\n-> <color=#[0-9A-F]+>\\w+</color> \\(\\d+\\)\"", output);
 		Assert.Contains("MatchDayMatchReportPrefab(Clone)", end);
 		// The report of the finished match: its MVP, the live score and the comparison; the cup results list the club.
 		string report = end.Substring(end.IndexOf("MatchDayMatchReportPrefab(Clone)"));
