@@ -73,14 +73,14 @@ public class SeasonOverviewTable : MonoBehaviour
         SeasonHistoryEntry selectedSeason = GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1];
 
         PreviousSeasonHeaderTxt.text = SettingsService.GetLocalizedText("PreviousSeason", LocalizationManager.Category.Words) + " " +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear - 1).ToString() + "/" + GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear.ToString();
+            (selectedSeason.StartYear - 1).ToString() + "/" + selectedSeason.StartYear.ToString();
         SelectedSeasonHeaderTxt.text = SettingsService.GetLocalizedText("SelectedSeason", LocalizationManager.Category.Words) + " " +
-            GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].SeasonName;
+            selectedSeason.SeasonName;
 
 
         NextSeasonHeaderTxt.text = SettingsService.GetLocalizedText("NextSeason", LocalizationManager.Category.Words) + " " +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear + 1).ToString() + "/" +
-            (GameManager.Instance.Data.SeasonHistory.SeasonHistoryData[selectedseasonID + 1].StartYear + 2).ToString();
+            (selectedSeason.StartYear + 1).ToString() + "/" +
+            (selectedSeason.StartYear + 2).ToString();
 
         // Children go back to the pool and are then detached so new rows are not mixed with ones
         // pending removal.
