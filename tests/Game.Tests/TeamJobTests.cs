@@ -198,10 +198,16 @@ public class TeamMoveEditorJobTests
 		try
 		{
 			string output = TeamJobTests.Run("click BtnTeam", "click Tactics", "click TacticsMoveEditor", "click NewFreeKicksPenaltyLineCenter/createNewMoveVariantButton",
-				"drag MoveEditorPrefab(Clone)/Kicker7 MoveEditorPrefab(Clone)/Kicker10", "click exportMoveSetButton", "type ExportName " + name,
+				"drag MoveEditorPrefab(Clone)/Kicker7 MoveEditorPrefab(Clone)/Kicker10", "click BtnHome", "click BtnTeam", "click Tactics", "click TacticsMoveEditor",
+				"show CornersOffensivLeftSide", "show FreeKicksPenaltyLineCenter", "click exportMoveSetButton", "type ExportName " + name,
 				"click ExportMoveSetsPopUp(Clone)/ExportButton", "click importMoveSetButton", "click ImportMoveSetsPopup(Clone)/Content/RowTemplate(Clone)",
 				"click ImportMoveSetsPopup(Clone)/LoadButton", "show MoveEditorPrefab(Clone)");
 
+			string corners = TeamJobTests.After(output, "show CornersOffensivLeftSide"), freeKicks = TeamJobTests.After(output, "show FreeKicksPenaltyLineCenter");
+			Assert.Contains("\n  MoveVariant(Clone)\n", corners);
+			Assert.Contains("NameInputField [input \"OffensivLeftSide\"]", corners);
+			Assert.Contains("\n  MoveVariant(Clone)\n", freeKicks);
+			Assert.Contains("NameInputField [input \"PenaltyLineCenter\"]", freeKicks);
 			string move = File.ReadAllText(Path.Combine(export, "FreeKicks", "PenaltyLineCenter", "PenaltyLineCenter.json"));
 			Assert.Single(Regex.Matches(move, "\"_endPosition\": \\{"));
 			Assert.Contains("NameInputField [input \"PenaltyLineCenter\"]", TeamJobTests.After(output, "show MoveEditorPrefab(Clone)"));
