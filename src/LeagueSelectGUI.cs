@@ -62,8 +62,9 @@ public class LeagueSelectGUI : MonoBehaviour
 
         for (int leagueIterator = 0; leagueIterator < LeagueNames.Count; leagueIterator++)
         {
-            // Outside preview mode every league is listed.
-            if (!SettingsService.IsPreviewModeOn || leagueIterator <= limitPos)
+            // Only the leagues a user's club plays in (QuestConfigs knows the first three); the lower
+            // ones are skip leagues without matches.
+            if (leagueIterator <= limitPos)
             {
                 CMCellDto data = new CMCellDto(leagueIterator, CarouselCellPrefab);
 
@@ -72,7 +73,7 @@ public class LeagueSelectGUI : MonoBehaviour
         }
 
         Carousel.UpdateData(dataList);
-        // Looping needs more than three cells, so preview mode never loops.
+        // Looping needs more than three cells, so the carousel never loops.
         Carousel.loop = dataList.Count > 3;
     }
 }

@@ -255,27 +255,20 @@ public class StartMenuControl : MonoBehaviour
     }
 
     /// <summary>
-    /// In preview mode only first and second leagues are candidates, plus the third unless it is
-    /// deactivated. An empty candidate list throws on indexing.
+    /// Only first and second leagues are candidates, plus the third unless it is deactivated (the
+    /// lower ones are skip leagues without matches). An empty candidate list throws on indexing.
     /// </summary>
     private LeaguesV2.ILeague GetRandomLeague(Country selectedCountry)
     {
         int index;
         LeaguesV2.ILeague[] candidates = null;
-        if (!SettingsService.IsPreviewModeOn)
+        if (SettingsService.Instance.IsThirdLeagueDeactivated)
         {
-            candidates = selectedCountry.leagues;
+            candidates = selectedCountry.leagues.ToList().FindAll(x => x.GetLeagueID() == RulesStore.LeagueID.FirstLeague || x.GetLeagueID() == RulesStore.LeagueID.SecondLeague).ToArray();
         }
         else
         {
-            if (SettingsService.Instance.IsThirdLeagueDeactivated)
-            {
-                candidates = selectedCountry.leagues.ToList().FindAll(x => x.GetLeagueID() == RulesStore.LeagueID.FirstLeague || x.GetLeagueID() == RulesStore.LeagueID.SecondLeague).ToArray();
-            }
-            else
-            {
-                candidates = selectedCountry.leagues.ToList().FindAll(x => x.GetLeagueID() == RulesStore.LeagueID.FirstLeague || x.GetLeagueID() == RulesStore.LeagueID.SecondLeague || x.GetLeagueID() == RulesStore.LeagueID.ThirdLeague).ToArray();
-            }
+            candidates = selectedCountry.leagues.ToList().FindAll(x => x.GetLeagueID() == RulesStore.LeagueID.FirstLeague || x.GetLeagueID() == RulesStore.LeagueID.SecondLeague || x.GetLeagueID() == RulesStore.LeagueID.ThirdLeague).ToArray();
         }
 
         index = UnityEngine.Random.Range(0, candidates.Length);
