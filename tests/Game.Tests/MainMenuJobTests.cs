@@ -1,10 +1,14 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
 /// The main menu's and the new game's jobs through the host's commands: the country selection with each country's
 /// clubs, the Real Manager Career, whose coach starts without a club and signs with one of the clubs that offer, and
-/// the settings with their language and defaults, and the changelog of the version button.
+/// the settings with their language and defaults, and the changelog of the version button, and the leagues the new game
+/// offers, each played.
 /// </summary>
 public class MainMenuJobTests
 {
@@ -18,6 +22,54 @@ public class MainMenuJobTests
 
 		Assert.Contains("RightSide \"82.79m\n4\n62\n", output);
 		Assert.Contains("RightSide \"60.59m\n8\n85\n", output);
+	}
+
+	/// <summary>The carousel's last league of Italy (seven clicks to the right, as far as the carousel goes) is League 3,
+	/// and ten random clubs (Back and Next draw anew) are each in League 1 to 3; the last one drawn and Italy's League 3
+	/// each start and play their first league match day: the frame's next match is match day 2.</summary>
+	[Fact]
+	public void NewGameOffersOnlyLeaguesThatPlay()
+	{
+		List<string> walk = HostRun.NewGameWalk.ToList();
+		walk.Insert(walk.IndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton"), "click CountrySelectPrefab(Clone)/Carousel/RightButton");
+		walk.InsertRange(walk.LastIndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton") + 3,
+			Enumerable.Repeat("click LeagueSelectPrefab(Clone)/Carousel/RightButton", 7));
+		var random = new List<string> { "wait 400", "click ButtonStartWithFixedClub", "wait 40", "type firstName Erika", "type lastName Muster",
+			"click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40" };
+		for (int i = 0; i < 9; i++)
+		{
+			random.AddRange(new[] { "show SummarySelectPrefab(Clone)/LeagueNumber", "click ButtonBack", "wait 40", "click ButtonNext", "wait 40" });
+		}
+		random.AddRange(new[] { "show SummarySelectPrefab(Clone)/LeagueNumber", "click ButtonNext", "wait 400", "click readyButton/ThisButton", "wait 40" });
+		Task<string> italy = Task.Run(() => HostRun.Program(walk.Concat(ToTheLeagueMatchDays()).ToArray()));
+		string randomClub = HostRun.Program(random.Concat(ToTheLeagueMatchDays()).ToArray()).Replace("\r", "");
+
+		Assert.Contains("LeagueNumber \"3\"", italy.Result);
+		Assert.Matches("TxtNGAdditionalData [^\n]*\"Matchday\" 2\"", italy.Result);
+		MatchCollection drawn = Regex.Matches(randomClub, "LeagueNumber \"(\\d)\"");
+		Assert.Equal(10, drawn.Count);
+		Assert.All(drawn, league => Assert.InRange(int.Parse(league.Groups[1].Value), 1, 3));
+		Assert.Matches("TxtNGAdditionalData [^\n]*\"Matchday\" 2\"", randomClub);
+	}
+
+	/// <summary>From the preseason's end on: the weeks to the first match day (the cup's, calculated: the announcement's
+	/// interactive match turned off), then seven weeks with their match days; the frame's next match after each.</summary>
+	static IEnumerable<string> ToTheLeagueMatchDays()
+	{
+		string[] matchDay = { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100" };
+		string[] endScreens = Enumerable.Repeat(new[] { "click MatchDay(Clone)/NextButton", "wait 100" }, 5).SelectMany(c => c)
+			.Append("show GameFrameCanvas/GameMenu(Clone)/TxtNGAdditionalData").ToArray();
+		var commands = new List<string>();
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(HostRun.NextWeek);
+		}
+		commands.AddRange(matchDay.Append("click InteractiveMatchDayToggle").Concat(endScreens));
+		for (int i = 0; i < 7; i++)
+		{
+			commands.AddRange(HostRun.NextWeek.Concat(matchDay).Concat(endScreens));
+		}
+		return commands;
 	}
 
 	/// <summary>Random offers: the interested clubs show; the club refuses a far higher salary (130.000 €, 9 years) and
