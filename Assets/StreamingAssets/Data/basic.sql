@@ -341,17 +341,17 @@ INSERT INTO countryRegions VALUES(1, 'CentralAmerica', 120), (2, 'NorthAmerica',
   (12, 'SouthEastAsia', 150), (13, 'SouthAsia', 140), (14, 'WesternAsia', 120), (15, 'CentralEurope', 60),
   (16, 'NorthernEurope', 80), (17, 'EasternEurope', 80), (18, 'SouthernEurope', 70), (19, 'WesternEurope', 60);
 
--- The five playable countries (DBQueriesNewGameData.CountryQuery asks for them by name) with three
--- leagues each (Italy eight, below), and some countries for nationalities only: at least 22 in all, since the new-game user
+-- The five playable countries (DBQueriesNewGameData.CountryQuery asks for them by name) with four
+-- leagues each (Germany and France five, Italy eight, below), and some countries for nationalities only: at least 22 in all, since the new-game user
 -- view reads the 22nd name of the nationality list (UserSelection.defaultNationalityIndex). Flag: a 1x1 PNG.
 INSERT INTO countries(ID, FMZockerID, FMZockerContinentID, oldID, Name, iso_2, iso_3, LeagueCount,
   minPlayerStrength, maxPlayerStrength, isPlayable, ScoutAreaID, TVMoney, CountryFlag)
 SELECT column1, column1, column2, column1, column3, column4, column5, column6, column7, column8, column6 > 0,
   column9, column10,
   X'89504E470D0A1A0A0000000D4948445200000001000000010802000000907753DE0000000C49444154789C63F8FFFF3F0005FE02FE0DEF46B80000000049454E44AE426082'
-FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 4, 40, 90, 15, 1100000000),
+FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 5, 40, 90, 15, 1100000000),
   (14, 1, 'England', 'GB', 'ENG', 4, 42, 92, 19, 2000000000),
-  (18, 1, 'Frankreich', 'FR', 'FRA', 4, 38, 86, 19, 700000000),
+  (18, 1, 'Frankreich', 'FR', 'FRA', 5, 38, 86, 19, 700000000),
   (45, 1, 'Spanien', 'ES', 'ESP', 4, 40, 90, 18, 1400000000),
   (27, 1, 'Italien', 'IT', 'ITA', 8, 40, 88, 18, 1100000000),
   (4, 1, 'Österreich', 'AT', 'AUT', 0, 30, 80, 15, 100000000),
@@ -376,13 +376,16 @@ FROM (VALUES(21, 1, 'Deutschland', 'DE', 'DEU', 4, 40, 90, 15, 1100000000),
 -- Tiers 4-8 (ReputationManager averages each league type 1-8) are skip leagues (no matches are
 -- played); Italy's have five clubs each, the fewest that League.GetPromotions/GetDemotions take.
 -- Every country has at least tier 4, as the season end's promotion page reads the first four leagues;
--- the others' have six clubs, the first six of which the national cup takes, so its field stays even.
+-- the others' have six clubs, the first six of which the national cup takes. Its field is 64
+-- (CompetitionFinalizerBase.GetQualifiedClubs), so Germany and France, whose tiers 1-3 hold 56 clubs,
+-- have a tier 5 (five clubs, as Italy's), whose first two the cup takes too.
 CREATE TEMP TABLE t_league(id INTEGER PRIMARY KEY, country INTEGER, tier INTEGER, size INTEGER, name TEXT);
 INSERT INTO t_league VALUES(34, 21, 1, 18, 'Bundesliga'), (35, 21, 2, 18, '2. Bundesliga'), (36, 21, 3, 20, '3. Liga'),
-  (37, 21, 4, 6, 'Regionalliga'),
+  (37, 21, 4, 6, 'Regionalliga'), (38, 21, 5, 5, 'Oberliga'),
   (48, 14, 1, 20, 'Premier League'), (49, 14, 2, 24, 'EFL Championship'), (50, 14, 3, 24, 'EFL League One'),
   (51, 14, 4, 6, 'EFL League Two'),
   (60, 18, 1, 18, 'Ligue 1'), (61, 18, 2, 20, 'Ligue 2'), (62, 18, 3, 18, 'National'), (63, 18, 4, 6, 'National 2'),
+  (64, 18, 5, 5, 'National 3'),
   (187, 45, 1, 20, 'Primera División'), (188, 45, 2, 22, 'Segunda División'), (189, 45, 3, 20, 'Primera Federación'),
   (190, 45, 4, 6, 'Segunda Federación'),
   (87, 27, 1, 20, 'Serie A'), (88, 27, 2, 20, 'Serie B'), (89, 27, 3, 20, 'Serie C'),
