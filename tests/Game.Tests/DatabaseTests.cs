@@ -37,9 +37,9 @@ public class DatabaseTests
 
 		Assert.Equal(new[] { "Deutschland", "England", "Frankreich", "Italien", "Spanien" },
 			Names(rows["countries"].Select("isPlayable = 1", "Name")));
-		Assert.Equal(24, rows["leagues"].Rows.Count);
-		Assert.Equal(351, rows["clubs"].Select("ID > -1").Length);
-		Assert.Equal(351 * 22, rows["kickers"].Rows.Count);
+		Assert.Equal(26, rows["leagues"].Rows.Count);
+		Assert.Equal(361, rows["clubs"].Select("ID > -1").Length);
+		Assert.Equal(361 * 22, rows["kickers"].Rows.Count);
 		Assert.Equal(131, Convert.ToInt32(rows["savegamesnippet"].Rows[0]["BuildNumber"]));
 	}
 

@@ -16,7 +16,7 @@ public class MainMenuJobTests
 			"click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
 			"show CountrySelectPrefab(Clone)").Replace("\r", "");
 
-		Assert.Contains("RightSide \"82.79m\n4\n62\n", output);
+		Assert.Contains("RightSide \"82.79m\n5\n67\n", output);
 		Assert.Contains("RightSide \"60.59m\n8\n85\n", output);
 	}
 
