@@ -68,13 +68,31 @@ public class SaveLoadJobTests
 		Assert.Contains("TxtSaveName \"Spiel1\"", output.Substring(output.IndexOf("> show tableContent")));
 	}
 
+	/// <summary>The continued game goes on as a new one: the weeks pass the national cup's draw (27 July) to its first
+	/// match day (7 August), which is played.</summary>
 	[Fact]
 	public void MainMenuContinuesTheSavedGame()
 	{
-		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "show ButtonContinue", "click ButtonContinue", "wait 400", "show GameFrameCanvas" }).ToArray());
+		var commands = SaveAndGoToMainMenu.Concat(new[] { "show ButtonContinue", "click ButtonContinue", "wait 400", "show GameFrameCanvas" }).ToList();
+		for (int i = 0; i < 14; i++)
+		{
+			commands.AddRange(HostRun.NextWeek);
+		}
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle" });
+		for (int i = 0; i < 4; i++)
+		{
+			commands.AddRange(new[] { "click MatchDay(Clone)/NextButton", "wait 100" });
+		}
+		commands.Add("show GameFrameCanvas/GameMenu(Clone)/DateText");
+		string output = Run(commands.ToArray());
 
 		Assert.Contains("ButtonContinue [button]", output.Substring(output.IndexOf("> show ButtonContinue")));
-		AssertSavedGameLoaded(output);
+		AssertSavedGameLoaded(output.Substring(0, output.IndexOf("> click BtnNextTurn")));
+		Assert.DoesNotContain("is not available at this tournament", output);
+		string cupDay = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
+		Assert.Contains("DateText \"8 / 7 / 2024\"", cupDay.Substring(0, cupDay.IndexOf("> click BtnLineUpView")));
+		Assert.Contains("DateText \"8 / 8 / 2024\"", output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText")));
 	}
 
 	[Fact]

@@ -53,15 +53,17 @@ public class TurnJobTests
 	/// <summary>On the cup match day the week overlay offers the line-up instead of Next; the match day starts with
 	/// the announcement, the player bets on a win and turns the interactive match off, and the match is calculated:
 	/// the report (the score, the goals, the comparison, the bet paid after a home win), the end screens with the cup
-	/// results and the training result follow; the bank statement holds the home match's ticket income, the report's
-	/// crowd income.</summary>
+	/// results and the training result follow; the statistics' cup view shows the second round full (16 pairings of
+	/// the 64 clubs' winners), with SV Berlin when it won; the bank statement holds the home match's ticket income, the
+	/// report's crowd income.</summary>
 	[Fact]
 	public void CupMatchDayIsPlayedToTheEndScreens()
 	{
 		List<string> commands = ToTheCupMatch("click SponsorBetGUI/WinButton");
 		commands.AddRange(new[] { "show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100",
 			"show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas",
-			"click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances", "click _balancePopUpButton", "show PopUpAnchor" });
+			"click MatchDay(Clone)/NextButton", "wait 100", "click BtnStatistics", "click Localized Text not found: \"CupCompetitions\"",
+			"show CompAnchor", "click BtnFinances", "click _balancePopUpButton", "show PopUpAnchor" });
 		string output = Run(commands.ToArray());
 
 		string end = output.Substring(output.LastIndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
@@ -74,12 +76,17 @@ public class TurnJobTests
 		Assert.True(score.Success);
 		Assert.Contains("GoalsTableAnchor", report);
 		Assert.Contains("LeftBarValue \"" + score.Groups[1].Value + "\"", report);
-		bool homeWin = report.Contains("_leftClubName \"SV Berlin\"")
-			&& int.Parse(score.Groups[1].Value) > int.Parse(score.Groups[2].Value);
+		bool home = report.Contains("_leftClubName \"SV Berlin\"");
+		bool won = int.Parse(score.Groups[home ? 1 : 2].Value) > int.Parse(score.Groups[home ? 2 : 1].Value);
+		bool homeWin = home && won;
 		Assert.Equal(homeWin, Regex.IsMatch(report, "collectedRewardsValue \"[^\"]*400[.,]?000"));
 		string cup = end.Substring(end.IndexOf("MDESCupResults(Clone)"));
 		Assert.Contains("LeftClub \"SV Berlin (", cup);
 		Assert.Contains("ResultFirstRound \"", cup);
+		string secondRound = end.Substring(end.IndexOf("> show CompAnchor"));
+		secondRound = secondRound.Substring(0, secondRound.IndexOf("> click"));
+		Assert.Equal(16, Regex.Matches(secondRound, "CupRow\\(Clone\\)").Count);
+		Assert.Equal(won, secondRound.Contains("\"SV Berlin\""));
 		string ticketIncome = Regex.Match(report, "viewerIncomeValue \"([^\"]+)\"").Groups[1].Value;
 		Assert.Matches("TicketIncome\" \"\n\\s+AmountTxt \"" + Regex.Escape(ticketIncome) + "\"", end.Substring(end.LastIndexOf("> show PopUpAnchor")));
 		string training = end.Substring(end.LastIndexOf("> show MatchDayCanvas"));
