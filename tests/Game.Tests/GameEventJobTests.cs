@@ -9,16 +9,22 @@ public class GameEventJobTests
 {
 	/// <summary>The new game's preseason weeks (up to the first match day), each event with several answers answered with
 	/// its second: that one alone stays ticked (the answers are one group), so it is the one applied, as accepting applies
-	/// the first ticked. Events come at random, so a run may bring none with several answers.</summary>
+	/// the first ticked. Events come at random, so about one new game of two brings none with several answers: the game is
+	/// started anew (up to sixteen times) until one does.</summary>
 	[Fact]
 	public void ChosenAnswerAloneStaysTicked()
 	{
 		string[] week = new[] { "click BtnNextTurn", "wait 100", "click choiceTemplate(Clone)#2", "show choiceContainer" }
 			.Concat(HostRun.NextWeek.Skip(2)).ToArray();
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(Enumerable.Repeat(week, 6).SelectMany(x => x)).ToArray()).Replace("\r", "");
+		string[] ticks = { };
+		for (int game = 0; game < 16 && !ticks.Any(t => t.Length > 1); game++)
+		{
+			string output = HostRun.Program(HostRun.NewGameWalk.Concat(Enumerable.Repeat(week, 6).SelectMany(x => x)).ToArray()).Replace("\r", "");
+			ticks = Regex.Matches(output, "> show choiceContainer\nchoiceContainer\n.*?\n> ", RegexOptions.Singleline)
+				.Select(answers => string.Concat(Regex.Matches(answers.Value, "choiceTemplate\\(Clone\\) \\[(.)\\]").Select(m => m.Groups[1].Value))).ToArray();
+		}
 
-		Assert.Contains("Next Click triggered", output);
-		foreach (Match answers in Regex.Matches(output, "> show choiceContainer\nchoiceContainer\n.*?\n> ", RegexOptions.Singleline))
-			Assert.Equal(" x", string.Concat(Regex.Matches(answers.Value, "choiceTemplate\\(Clone\\) \\[(.)\\]").Select(m => m.Groups[1].Value)).TrimEnd());
+		Assert.Contains(ticks, t => t.Length > 1);
+		Assert.All(ticks, t => Assert.Equal(" x", t.TrimEnd()));
 	}
 }
