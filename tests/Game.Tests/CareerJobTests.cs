@@ -52,21 +52,23 @@ public class CareerJobTests
 		Assert.StartsWith("\nAssetHolderPrefab(Clone)\n  sellButton [button]\n  assetImage", cards[2]);
 	}
 
-	/// <summary>Fourteen weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first
-	/// round on 7 August (the co-trainer fills a line-up that injuries left short), calculated, and through its end
+	/// <summary>Weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first round on
+	/// 7 August (about eight Next clicks; a pop-up or a week's overlay that comes late takes one more, and on the match
+	/// day Next is not there) (the co-trainer fills a line-up that injuries left short), calculated, and through its end
 	/// screens; the trainer achievements then count the cup match.</summary>
 	[Fact]
 	public void TrainerAchievementsCountTheCupMatchPlayed()
 	{
 		var commands = HostRun.NewGameWalk.ToList();
-		for (int i = 0; i < 14; i++)
+		for (int i = 0; i < 24; i++)
 		{
 			commands.AddRange(HostRun.NextWeek);
 		}
 		commands.AddRange(new[]
 		{
-			"show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "wait 50",
-			"click WarningPopUp(Clone)/BtnAccept", "wait 50", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle",
+			"show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "until BtnStartMatchDay", "click BtnStartMatchDay", "wait 50",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 50", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "until InteractiveMatchDayToggle",
+			"click InteractiveMatchDayToggle",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 200",
 			"click BtnCareer", "click Achievements", "show TrainerAchievements(Clone)",

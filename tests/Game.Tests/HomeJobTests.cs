@@ -54,7 +54,7 @@ public class HomeJobTests
 			"click _prefab(Clone)#2/_button", "show FriendlyMatchPopUp(Clone)", "click FriendlyMatchPopUp(Clone)/_rejectButton",
 			"click BtnNextTurn", "wait 100", "click acceptButton", "click acceptButton", "click BtnAccept", "click RejectBtn",
 			"click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20", "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "wait 100", "show MatchDayCanvas", "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton",
+			"until BtnStartMatchDay", "click BtnStartMatchDay", "wait 100", "until InteractiveMatchDayToggle", "show MatchDayCanvas", "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton",
 			"wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100", "click BtnFinances",
 			"click _balancePopUpButton", "show PopUpAnchor").Replace("\r", "");
 

@@ -33,17 +33,18 @@ public class LiveMatchJobTests
 	public void LiveMatchIsPlayedWithHalftimeToTheEndScreens()
 	{
 		var commands = new List<string>(HostRun.NewGameWalk);
-		for (int i = 0; i < 14; i++)
+		// To the match day, as CareerJobTests goes there.
+		for (int i = 0; i < 24; i++)
 		{
 			commands.AddRange(HostRun.NextWeek);
 		}
-		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
+		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "until BtnStartMatchDay", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
 			"wait 100", "click MatchDay(Clone)/NextButton", "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });
 		for (int i = 0; i < 20; i++)
 		{
 			commands.AddRange(Stretch);
 		}
-		commands.AddRange(new[] { "show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText", "show MatchLiveFeed(Clone)/LiveTickerGUI",
+		commands.AddRange(new[] { "until BtnNext/button/ThisButton", "show MatchLiveFeed(Clone)/TimeLineGUI/CurrentMinuteText", "show MatchLiveFeed(Clone)/LiveTickerGUI",
 			"show MatchLiveFeed(Clone)/ScoreBoardGUI/MatchScore", "click BtnNext/button/ThisButton", "wait 100", "show MatchDayCanvas",
 			"click MatchDay(Clone)/NextButton", "wait 100", "show MatchDayCanvas", "click MatchDay(Clone)/NextButton", "wait 100",
 			"show MatchDayCanvas" });

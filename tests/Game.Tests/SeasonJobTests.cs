@@ -17,7 +17,7 @@ public class SeasonJobTests
 	{
 		string dataPath = HostRun.NewDataPath();
 		HostRun.ProgramIn(dataPath, walk.Concat(new[] { "click BtnOptions", "click Saved games",
-			"type nameInputField Spiel1", "click NewSaveButton", "wait 300" }).ToArray());
+			"type nameInputField Spiel1", "click NewSaveButton", "wait 300", "until NewSaveButton" }).ToArray());
 		using (var save = new SQLiteConnection("Data Source=" + Path.Combine(dataPath, "SaveGames", "Spiel1.db")))
 		{
 			save.Open();
@@ -31,6 +31,9 @@ public class SeasonJobTests
 		return dataPath;
 	}
 
+	/// <summary>From the main menu, the saved game continued (once its save is loaded).</summary>
+	static readonly string[] Continue = { "wait 400", "until ButtonContinue", "click ButtonContinue", "wait 400", "until BtnNextTurn" };
+
 	/// <summary>On 28 June 2025 the season end pop-up opens with its pages (the promoted clubs of each league first) and
 	/// its Next closes it once the club's result pop-up above it (promotion, relegation or title) is closed; the next Next starts
 	/// the new season: its preseason screen opens and the frame shows the new season's first match.</summary>
@@ -39,10 +42,10 @@ public class SeasonJobTests
 	{
 		string dataPath = MovedSave(HostRun.NewGameWalk);
 
-		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonContinue", "wait 400" }.Concat(HostRun.NextWeek)
+		string output = HostRun.ProgramIn(dataPath, Continue.Concat(HostRun.NextWeek)
 			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
 				"wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20", "show PopUpAnchor" }).Concat(HostRun.NextWeek)
-			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)", "show SeasonPrepCanvas" }).ToArray()).Replace("\r", "");
+			.Concat(new[] { "until readyButton/ThisButton", "show GameFrameCanvas/GameMenu(Clone)", "show SeasonPrepCanvas" }).ToArray()).Replace("\r", "");
 
 		string seasonEnd = output.Substring(output.IndexOf("> show GameFrameCanvas/GameMenu(Clone)/DateText"));
 		Assert.Contains("DateText \"6 / 28 / 2025\"", seasonEnd);
@@ -69,12 +72,12 @@ public class SeasonJobTests
 		List<string> walk = HostRun.NewGameWalk.ToList();
 		walk.Insert(walk.IndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton"), "click CountrySelectPrefab(Clone)/Carousel/RightButton");
 		string dataPath = MovedSave(walk);
-		var commands = new List<string> { "wait 400", "click ButtonContinue", "wait 400" };
+		var commands = new List<string>(Continue);
 		commands.AddRange(HostRun.NextWeek);
 		commands.AddRange(new[] { "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
 		commands.AddRange(HostRun.NextWeek);
-		commands.AddRange(new[] { "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
-		for (int i = 0; i < 18; i++)
+		commands.AddRange(new[] { "until readyButton/ThisButton", "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
+		for (int i = 0; i < 26; i++)
 		{
 			commands.AddRange(HostRun.NextWeek);
 		}

@@ -17,7 +17,7 @@ public class TrainingCampJobTests
 		string[] walk = HostRun.NewGameWalk.Take(HostRun.NewGameWalk.Length - 2).ToArray();
 		string output = HostRun.Program(walk.Concat(new[]
 		{
-			"click trainingCampButton/ThisButton", "wait 40",
+			"click trainingCampButton/ThisButton", "wait 40", "until WorldMap(Clone)/Canvas1/Countries/Netherlands",
 			"click WorldMap(Clone)/Canvas1/Countries/Netherlands", "wait 20",
 			"click TrainingCampPopUp(Clone)/OkayButtonHolder/OkayButton", "wait 20",
 			"click WorldMap(Clone)/UICanvas/WarningPopUp(Clone)/BtnAccept", "wait 20",

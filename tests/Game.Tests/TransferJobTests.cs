@@ -104,7 +104,7 @@ public class TransferJobTests
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
 			.Concat(new[] { "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
 			.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
-			.Concat(new[] { "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
+			.Concat(new[] { "until KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
 
 		string kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
 		Assert.NotEqual("", kicker);
@@ -165,8 +165,8 @@ public class TransferJobTests
 	}
 
 	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
-	/// opens the mission pop-up; accepting it sends him there. Eight Next clicks on (past 28 July), the mission of 28
-	/// days has ended: the region's coverage has grown and the scout is free again.</summary>
+	/// opens the mission pop-up; accepting it sends him there. Weeks on to the cup match day (7 August; a week that comes
+	/// late takes a Next click more, on the match day Next is not there), the mission of 28 days has ended: the region's coverage has grown and the scout is free again.</summary>
 	[Fact]
 	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
 	{
@@ -175,7 +175,7 @@ public class TransferJobTests
 			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
 			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
 		}).ToList();
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 16; i++)
 		{
 			commands.AddRange(HostRun.NextWeek);
 		}
