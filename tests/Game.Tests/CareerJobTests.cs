@@ -52,17 +52,17 @@ public class CareerJobTests
 		Assert.StartsWith("\nAssetHolderPrefab(Clone)\n  sellButton [button]\n  assetImage", cards[2]);
 	}
 
-	/// <summary>Weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first round on
-	/// 7 August (about eight Next clicks; a pop-up or a week's overlay that comes late takes one more, and on the match
-	/// day Next is not there) (the co-trainer fills a line-up that injuries left short), calculated, and through its end
-	/// screens; the trainer achievements then count the cup match.</summary>
+	/// <summary>Fourteen weeks on (the week's random pop-ups answered, as TurnJobTests does) to the national cup's first
+	/// round on 7 August (seven Next clicks, more for the pop-ups that stop a week; on the match day Next is not there)
+	/// (the co-trainer fills a line-up that injuries left short), calculated, and through its end screens; the trainer
+	/// achievements then count the cup match.</summary>
 	[Fact]
 	public void TrainerAchievementsCountTheCupMatchPlayed()
 	{
 		var commands = HostRun.NewGameWalk.ToList();
-		for (int i = 0; i < 24; i++)
+		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
 		commands.AddRange(new[]
 		{

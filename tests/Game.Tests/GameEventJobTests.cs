@@ -14,7 +14,7 @@ public class GameEventJobTests
 	[Fact]
 	public void ChosenAnswerAloneStaysTicked()
 	{
-		string[] week = new[] { "click BtnNextTurn", "wait 100", "click choiceTemplate(Clone)#2", "show choiceContainer" }
+		string[] week = new[] { "click BtnWeekCycleGoToOffice", "click BtnNextTurn", "wait 100", "click choiceTemplate(Clone)#2", "show choiceContainer" }
 			.Concat(HostRun.NextWeek.Skip(2)).ToArray();
 		string[] ticks = { };
 		for (int game = 0; game < 16 && !ticks.Any(t => t.Length > 1); game++)

@@ -29,6 +29,9 @@ public static class HostRun
 
 	const int UntilChecks = 150;
 
+	/// <summary>How long a host program may run: a walk of many weeks takes minutes, on a loaded machine several times as long.</summary>
+	const int TimeoutMs = 1200000;
+
 	/// <summary>From the main menu (once its database is copied for use), a new game with a fixed club (SelectClub) at SV
 	/// Berlin, the first club of the first German league, through the preseason screen (Ready, once the new game is made)
 	/// to the home screen of scene 1; once with empty names, which the game refuses.</summary>
@@ -55,6 +58,10 @@ public static class HostRun
 		"click KoDrawPopUp(Clone)/NextButton", "wait 20", "click KoDrawPopUp(Clone)/NextButton", "wait 20",
 		"click BtnAccept", "click acceptButton", "click acceptButton", "click BtnWeekCycleGoToOffice", "wait 20",
 	};
+
+	/// <summary>NextWeek after closing the week overlay that the week before may have raised only after its office button
+	/// was clicked (a cup draw's week, a match day's eve), which otherwise covers this week's Next: no Next click is lost.</summary>
+	public static readonly string[] NextWeekAfterLateOverlay = new[] { "click BtnWeekCycleGoToOffice" }.Concat(NextWeek).ToArray();
 
 	public static string NewDataPath() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
@@ -142,7 +149,7 @@ public static class HostRun
 					bool? shown = null;
 					lock (output)
 					{
-						while (shown == null && !host.HasExited && timer.ElapsedMilliseconds < 600000)
+						while (shown == null && !host.HasExited && timer.ElapsedMilliseconds < TimeoutMs)
 						{
 							scanned = Scan(output, scanned, replies);
 							if (replies.Count < sent.Count || (shown = Shown(line.Substring(6), output.ToString(replies[sent.Count - 1], output.Length - replies[sent.Count - 1]))) == null)
@@ -159,10 +166,10 @@ public static class HostRun
 			}
 			host.StandardInput.Write("quit\n");
 			host.StandardInput.Close();
-			if (!host.WaitForExit((int)Math.Max(0, 600000 - timer.ElapsedMilliseconds)))
+			if (!host.WaitForExit((int)Math.Max(0, TimeoutMs - timer.ElapsedMilliseconds)))
 			{
 				host.Kill(true);
-				throw new TimeoutException("the host did not end within 10 minutes");
+				throw new TimeoutException("the host did not end within 20 minutes");
 			}
 			reading.Wait();
 			// An until line's checks: the echo `> show NAME` of each and the object or the word that it is not there go; the

@@ -34,9 +34,9 @@ public class LiveMatchJobTests
 	{
 		var commands = new List<string>(HostRun.NewGameWalk);
 		// To the match day, as CareerJobTests goes there.
-		for (int i = 0; i < 24; i++)
+		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
 		commands.AddRange(new[] { "click BtnLineUpView", "wait 50", "until BtnStartMatchDay", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept",
 			"wait 100", "click MatchDay(Clone)/NextButton", "type SliderDisplaySize 0", "type SliderPlaySpeed 1" });

@@ -77,9 +77,9 @@ public class SeasonJobTests
 		commands.AddRange(new[] { "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
 		commands.AddRange(HostRun.NextWeek);
 		commands.AddRange(new[] { "until readyButton/ThisButton", "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
-		for (int i = 0; i < 26; i++)
+		for (int i = 0; i < 18; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
 		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay",
 			"click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle" });

@@ -165,8 +165,8 @@ public class TransferJobTests
 	}
 
 	/// <summary>On the Network tab's map a scout dragged onto a region (North America, the region table's second row)
-	/// opens the mission pop-up; accepting it sends him there. Weeks on to the cup match day (7 August; a week that comes
-	/// late takes a Next click more, on the match day Next is not there), the mission of 28 days has ended: the region's coverage has grown and the scout is free again.</summary>
+	/// opens the mission pop-up; accepting it sends him there. Twelve Next clicks on (past 28 July: six, more for the
+	/// pop-ups that stop a week; on the cup match day, 7 August, Next is not there), the mission of 28 days has ended: the region's coverage has grown and the scout is free again.</summary>
 	[Fact]
 	public void ScoutDraggedOntoARegionIsSentOnANetworkMission()
 	{
@@ -175,9 +175,9 @@ public class TransferJobTests
 			"click BtnTransfer", "click Scouting", "click Network", "drag ScoutRow(Clone)/ScoutIcon RegionRow(Clone)#2/ScoutDropZone",
 			"show ScoutMissionPopUp(Clone)", "click ScoutMissionPopUp(Clone)/BtnAccept", "show ScoutTableContent",
 		}).ToList();
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < 12; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
 		commands.AddRange(new[] { "click BtnTransfer", "click Scouting", "click Network", "show RegionRow(Clone)#2", "show ScoutTableContent" });
 		string output = HostRun.Program(commands.ToArray());
