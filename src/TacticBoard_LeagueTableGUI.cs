@@ -27,8 +27,10 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Every club starts the match counted as played and drawn; later score changes in
-    /// UpdateMatchData move those draws to wins and losses.
+    /// Every club of the day's matches starts the match counted as played and drawn; later score changes in
+    /// UpdateMatchData move those draws to wins and losses. The day's other matches are already in the league's
+    /// standings (the day's start computes them) and the live feed plays their goals again, so their clubs start
+    /// from before those matches, as the live match's clubs do.
     /// </summary>
     public void SetUpLeagueTable(MatchDayData matchDayData, Club home, Club away)
         {
@@ -40,8 +42,18 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
             // The opponent of the user's club, whichever side the user plays on.
             Club club = (clubOfCurrentUser == home) ? away : home;
             var uilib = SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef;
+            List<MatchData> todaysMatches = matchDayData.League.GetCurrentMatchDayResults();
             foreach (KeyValuePair<Club, ContenderStats> keyValuePair in league)
             {
+                MatchData played = todaysMatches.Find(m => m.Clubs[0] == keyValuePair.Key || m.Clubs[1] == keyValuePair.Key);
+                if (played != null)
+                {
+                    int own = played.Goals[played.Clubs[0] == keyValuePair.Key ? 0 : 1], other = played.Goals[played.Clubs[0] == keyValuePair.Key ? 1 : 0];
+                    keyValuePair.Value.Played--;
+                    keyValuePair.Value.GoalsFor -= own;
+                    keyValuePair.Value.GoalsAgainst -= other;
+                    if (own > other) keyValuePair.Value.Wins--; else if (own < other) keyValuePair.Value.Losses--; else keyValuePair.Value.Draws--;
+                }
                 GameObject tableLine = GUIUtilities.SpawnGUI(this.LeagueTableCell, true, this.LeagueTableAnchor.transform, null);
 
                 LeagueTableCell component = tableLine.GetComponent<LeagueTableCell>();
@@ -68,8 +80,11 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
 
                 // These increments come after the row text is filled, so the row shows the stats
                 // from before this match.
-                matchDayData.LeagueStats[keyValuePair.Key].Draws ++;
-                matchDayData.LeagueStats[keyValuePair.Key].Played ++;
+                if (played != null || keyValuePair.Key == home || keyValuePair.Key == away)
+                {
+                    matchDayData.LeagueStats[keyValuePair.Key].Draws ++;
+                    matchDayData.LeagueStats[keyValuePair.Key].Played ++;
+                }
                 this.UpdateLeagueCellColor(tableLine, count);
                 
                 // counter
