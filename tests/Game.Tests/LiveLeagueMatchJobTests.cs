@@ -16,37 +16,38 @@ using Xunit;
 public class LiveLeagueMatchJobTests
 {
 	/// <summary>The live feed runs with its league table to the final whistle (the player keeps the line-up and gives
-	/// the first topic at halftime), the table counting each club's matches played as the statistics' table does after
+	/// the first topic at halftime), the table counting each club's matches played as it does from the standings after
 	/// the whistle; the report shows the score and the MVP, and after the end screens the league table
 	/// of the statistics gives SV Berlin that one match with its goals and points. The 3D replays stay on, as a new
 	/// player has them: each goal's replay runs through before the match goes on.</summary>
 	[Fact]
 	public void LiveLeagueMatchResultStandsInTheLeagueTable()
 	{
-		var commands = new List<string>(HostRun.NewGameWalk);
-		for (int i = 0; i < 14; i++)
-		{
-			commands.AddRange(HostRun.NextWeek);
-		}
 		string[] matchDay = { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100",
 			"click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton" };
 		string[] endScreens = { "click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 			"click MatchDay(Clone)/NextButton", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100" };
-		commands.AddRange(matchDay);
-		commands.Add("wait 100");
-		commands.AddRange(endScreens);
-		for (int i = 0; i < 3; i++)
-		{
-			commands.AddRange(HostRun.NextWeek);
-			commands.Add("wait 200");
-		}
-		commands.AddRange(matchDay);
-		commands.Add("type SliderPlaySpeed 2");
 		var walk = new StringBuilder();
 		string live = null, stretch = "";
 		using (var host = new SteppedHost())
 		{
+			var commands = new List<string>(HostRun.NewGameWalk);
+			for (int i = 0; i < 14; i++)
+			{
+				commands.AddRange(HostRun.NextWeek);
+			}
+			commands.AddRange(matchDay.Append("wait 100").Concat(endScreens));
 			walk.Append(host.Run(commands.ToArray()));
+			// Next until the first league match day that the schedule draws has its live feed (a week's pop-up or a slow
+			// week routine may stop a Next early).
+			string[] nextToMatchDay = HostRun.NextWeek.Append("wait 200").Concat(matchDay).Append("wait 50").Append("show LeagueTableAnchor").ToArray();
+			for (int i = 0; i < 10 && !stretch.Contains("> show LeagueTableAnchor\nLeagueTableAnchor"); i++)
+			{
+				stretch = host.Run(nextToMatchDay);
+				walk.Append(stretch);
+			}
+			walk.Append(host.Run("type SliderPlaySpeed 2"));
+			stretch = "";
 			// Stretch after stretch until the final whistle brings the live feed's Next (goal replays and stoppage time
 			// make a match longer); a stretch's league table is live when Next is not there yet after it.
 			for (int i = 0; i < 40 && !stretch.Contains("> show BtnNext/button/ThisButton\nThisButton"); i++)
