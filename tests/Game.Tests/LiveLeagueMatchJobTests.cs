@@ -34,7 +34,7 @@ public class LiveLeagueMatchJobTests
 			var commands = new List<string>(HostRun.NewGameWalk);
 			for (int i = 0; i < 14; i++)
 			{
-				commands.AddRange(HostRun.NextWeek);
+				commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 			}
 			commands.AddRange(matchDay.Append("wait 100").Concat(endScreens));
 			walk.Append(host.Run(commands.ToArray()));
