@@ -15,8 +15,8 @@ public class MainMenuJobTests
 	[Fact]
 	public void CountrySelectionShowsEachCountrysClubs()
 	{
-		string output = HostRun.Program("wait 400", "click ButtonStartWithFixedClub", "wait 40", "type firstName Erika", "type lastName Muster",
-			"click ButtonNext", "wait 40",
+		string output = HostRun.Program("wait 400", "until ButtonStartWithFixedClub", "click ButtonStartWithFixedClub", "wait 40", "type firstName Erika",
+			"type lastName Muster", "click ButtonNext", "wait 40",
 			"click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
 			"show CountrySelectPrefab(Clone)").Replace("\r", "");
 
@@ -34,13 +34,14 @@ public class MainMenuJobTests
 		walk.Insert(walk.IndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton"), "click CountrySelectPrefab(Clone)/Carousel/RightButton");
 		walk.InsertRange(walk.LastIndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton") + 3,
 			Enumerable.Repeat("click LeagueSelectPrefab(Clone)/Carousel/RightButton", 7));
-		var random = new List<string> { "wait 400", "click ButtonStartWithFixedClub", "wait 40", "type firstName Erika", "type lastName Muster",
-			"click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40" };
+		var random = new List<string> { "wait 400", "until ButtonStartWithFixedClub", "click ButtonStartWithFixedClub", "wait 40", "type firstName Erika",
+			"type lastName Muster", "click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40" };
 		for (int i = 0; i < 9; i++)
 		{
 			random.AddRange(new[] { "show SummarySelectPrefab(Clone)/LeagueNumber", "click ButtonBack", "wait 40", "click ButtonNext", "wait 40" });
 		}
-		random.AddRange(new[] { "show SummarySelectPrefab(Clone)/LeagueNumber", "click ButtonNext", "wait 400", "click readyButton/ThisButton", "wait 40" });
+		random.AddRange(new[] { "show SummarySelectPrefab(Clone)/LeagueNumber", "click ButtonNext", "wait 400", "until readyButton/ThisButton", "click readyButton/ThisButton",
+			"wait 40" });
 		Task<string> italy = Task.Run(() => HostRun.Program(walk.Concat(ToTheLeagueMatchDays()).ToArray()));
 		string randomClub = HostRun.Program(random.Concat(ToTheLeagueMatchDays()).ToArray()).Replace("\r", "");
 
@@ -59,15 +60,15 @@ public class MainMenuJobTests
 		string[] matchDay = { "click BtnLineUpView", "wait 50", "click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100" };
 		string[] endScreens = Enumerable.Repeat(new[] { "click MatchDay(Clone)/NextButton", "wait 100" }, 5).SelectMany(c => c)
 			.Append("show GameFrameCanvas/GameMenu(Clone)/TxtNGAdditionalData").ToArray();
-		var commands = new List<string>();
+		var commands = new List<string> { "until BtnNextTurn" };
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
-		commands.AddRange(matchDay.Append("click InteractiveMatchDayToggle").Concat(endScreens));
+		commands.AddRange(matchDay.Append("until InteractiveMatchDayToggle").Append("click InteractiveMatchDayToggle").Concat(endScreens));
 		for (int i = 0; i < 7; i++)
 		{
-			commands.AddRange(HostRun.NextWeek.Concat(matchDay).Concat(endScreens));
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay.Concat(matchDay).Concat(endScreens));
 		}
 		return commands;
 	}
@@ -78,13 +79,13 @@ public class MainMenuJobTests
 	[Fact]
 	public void RealManagerCareerSignsWithAnInterestedClub()
 	{
-		string output = HostRun.Program("wait 400", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika", "type lastName Muster",
-			"click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
-			"click ButtonNext", "wait 400", "show InterestedClubColumnContainer",
+		string output = HostRun.Program("wait 400", "until ButtonStartRealManagerCareer", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika",
+			"type lastName Muster", "click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
+			"click ButtonNext", "wait 400", "until InterestedClubColumn(Clone)/NegotiateButton", "show InterestedClubColumnContainer",
 			"click InterestedClubColumn(Clone)/NegotiateButton", "show SalaryOffer", "type SalarySB/InputField 130000", "type DurationSB/InputField 9",
 			"click NegotiateBtn", "wait 40", "show SalaryOffer", "type SalarySB/InputField 100000", "click NegotiateBtn", "wait 40",
 			"show ClubCoachNegotiation(Clone)", "click AcceptNegotiationBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "wait 400",
-			"show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
+			"until BtnNextTurn", "show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Equal(3, Regex.Matches(output, "NegotiateButtonText").Count);
 		string[] rounds = output.Split("> click NegotiateBtn");
@@ -109,10 +110,10 @@ public class MainMenuJobTests
 	public void SettingsKeepGermanAndResetToTheDefaults()
 	{
 		string dataPath = HostRun.NewDataPath();
-		HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "type SldMaster 0.3", "type LanguageDropdown German",
+		HostRun.ProgramIn(dataPath, "wait 400", "until ButtonSettingsState", "click ButtonSettingsState", "wait 40", "type SldMaster 0.3", "type LanguageDropdown German",
 			"click BtnAccept", "wait 100");
 
-		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonSettingsState", "wait 40", "show Settings(Clone)",
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "until ButtonSettingsState", "click ButtonSettingsState", "wait 40", "show Settings(Clone)",
 			"click BtnReset", "wait 100", "show Settings(Clone)").Replace("\r", "");
 
 		string restarted = output.Substring(output.IndexOf("> show Settings(Clone)"), output.IndexOf("> click BtnReset") - output.IndexOf("> show Settings(Clone)"));
@@ -129,7 +130,7 @@ public class MainMenuJobTests
 	[Fact]
 	public void VersionButtonShowsTheChangeLog()
 	{
-		string output = HostRun.Program("wait 400", "click VersionDisplayer/Btn", "wait 20", "show PopUpAnchor",
+		string output = HostRun.Program("wait 400", "until VersionDisplayer/Btn", "click VersionDisplayer/Btn", "wait 20", "show PopUpAnchor",
 			"click ChangeLogPopUp(Clone)/BtnClose", "wait 20", "show PopUpAnchor").Replace("\r", "");
 
 		string opened = output.Substring(output.IndexOf("> show PopUpAnchor"), output.IndexOf("> click ChangeLogPopUp") - output.IndexOf("> show PopUpAnchor"));

@@ -17,7 +17,8 @@ public class SaveLoadJobTests
 		return output.Substring(output.IndexOf("> " + commands[0]));
 	}
 
-	static readonly string[] SaveSpiel1 = { "click BtnOptions", "click Saved games", "type nameInputField Spiel1", "click NewSaveButton", "wait 300" };
+	static readonly string[] SaveSpiel1 = { "click BtnOptions", "click Saved games", "type nameInputField Spiel1", "click NewSaveButton", "wait 300",
+		"until NewSaveButton" };
 
 	/// <summary>Saves as Spiel1, then back to the main menu through the quit pop-up (scene 0 again).</summary>
 	static readonly string[] SaveAndGoToMainMenu = SaveSpiel1.Concat(new[] { "click GameBeingSavedPopUp(Clone)/BtnAccept", "click BtnQuit",
@@ -73,13 +74,14 @@ public class SaveLoadJobTests
 	[Fact]
 	public void MainMenuContinuesTheSavedGame()
 	{
-		var commands = SaveAndGoToMainMenu.Concat(new[] { "show ButtonContinue", "click ButtonContinue", "wait 400", "show GameFrameCanvas" }).ToList();
+		var commands = SaveAndGoToMainMenu.Concat(new[] { "until ButtonContinue", "show ButtonContinue", "click ButtonContinue", "wait 400",
+			"until BtnNextTurn", "show GameFrameCanvas" }).ToList();
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
-		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "click BtnStartMatchDay",
-			"click WarningPopUp(Clone)/BtnAccept", "wait 100", "click InteractiveMatchDayToggle" });
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "until BtnStartMatchDay", "click BtnStartMatchDay",
+			"click WarningPopUp(Clone)/BtnAccept", "wait 100", "until InteractiveMatchDayToggle", "click InteractiveMatchDayToggle" });
 		for (int i = 0; i < 4; i++)
 		{
 			commands.AddRange(new[] { "click MatchDay(Clone)/NextButton", "wait 100" });
@@ -98,8 +100,8 @@ public class SaveLoadJobTests
 	[Fact]
 	public void LoadGameListLoadsTheSavedGame()
 	{
-		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "click ButtonLoadGame", "wait 40", "show contentParent",
-			"click saveGameTemplate(Clone)/LoadButton", "wait 400", "show GameFrameCanvas" }).ToArray());
+		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "until ButtonLoadGame", "click ButtonLoadGame", "wait 40", "show contentParent",
+			"click saveGameTemplate(Clone)/LoadButton", "wait 400", "until BtnNextTurn", "show GameFrameCanvas" }).ToArray());
 
 		Assert.Contains("SaveName \"Spiel1\"", output.Substring(output.IndexOf("> show contentParent")));
 		AssertSavedGameLoaded(output);
@@ -108,7 +110,7 @@ public class SaveLoadJobTests
 	[Fact]
 	public void LoadGameListDeletesTheSavedGame()
 	{
-		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "click ButtonLoadGame", "wait 40", "click saveGameTemplate(Clone)/DeleteButton",
+		string output = Run(SaveAndGoToMainMenu.Concat(new[] { "until ButtonLoadGame", "click ButtonLoadGame", "wait 40", "click saveGameTemplate(Clone)/DeleteButton",
 			"click WarningPopUp(Clone)/BtnAccept", "wait 20", "show SaveGame(Clone)" }).ToArray());
 
 		string list = output.Substring(output.IndexOf("> show SaveGame(Clone)"));
@@ -133,9 +135,10 @@ public class SaveLoadJobTests
 		Sql(Path.Combine(saves, "Alt.db"), "UPDATE savegamesnippet SET BuildNumber = @build, PathToSaveGame = @path, Description = @name, SaveGameDateRL = SaveGameDateRL - 1;",
 			("@build", 121), ("@path", "Alt.db"), ("@name", "Alt"));
 
-		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "click ButtonLoadGame", "wait 40", "show contentParent",
+		string output = HostRun.ProgramIn(dataPath, new[] { "wait 400", "until ButtonLoadGame", "click ButtonLoadGame", "wait 40", "show contentParent",
 			"click saveGameTemplate(Clone)#2/LoadButton", "show MultiOptionWarningPopUp(Clone)", "click OptionButton(Clone)/Frame/Button", "wait 40",
-			"click saveGameTemplate(Clone)/LoadButton", "wait 400" }.Concat(HostRun.NextWeek).Append("show GameFrameCanvas").ToArray()).Replace("\r", "");
+			"until saveGameTemplate(Clone)/LoadButton", "click saveGameTemplate(Clone)/LoadButton", "wait 400", "until BtnNextTurn" }
+			.Concat(HostRun.NextWeek).Append("show GameFrameCanvas").ToArray()).Replace("\r", "");
 
 		Assert.Contains("SaveName \"Localized Text not found: \"SaveGameNotCompatibleMarker\"Alt\"", output);
 		Assert.Contains("Text \"Localized Text not found: \"Delete\"\"", output);
@@ -159,8 +162,9 @@ public class SaveLoadJobTests
 			+ "Balance = @debt, DispoCurrent = @debt, DaysUntilBankruptcy = @days, BankruptcyImminent = @imminent;",
 			("@season", 1), ("@debt", -90000000), ("@days", 1), ("@imminent", 1));
 
-		string output = HostRun.ProgramIn(dataPath, "wait 400", "click ButtonContinue", "wait 400", "click BtnNextTurn", "wait 100",
-			"show PopUpAnchor", "click GameOverScreen(Clone)/BtnBack", "wait 400", "show MainCanvasAnchor").Replace("\r", "");
+		string output = HostRun.ProgramIn(dataPath, "wait 400", "until ButtonContinue", "click ButtonContinue", "wait 400", "until BtnNextTurn", "click BtnNextTurn",
+			"wait 100", "until GameOverScreen(Clone)/BtnBack", "show PopUpAnchor", "click GameOverScreen(Clone)/BtnBack", "wait 400", "until ButtonContinue",
+			"show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Contains("GameOverScreen(Clone)", output.Substring(output.IndexOf("> show PopUpAnchor")));
 		Assert.Contains("ButtonContinue [button]", output.Substring(output.IndexOf("> show MainCanvasAnchor")));

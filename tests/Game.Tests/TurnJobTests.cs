@@ -21,7 +21,7 @@ public class TurnJobTests
 	[Fact]
 	public void NextMovesTheDateOnAndCountsDownToTheMatch()
 	{
-		string output = Run(HostRun.NextWeek.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText",
+		string output = Run(HostRun.NextWeek.Concat(new[] { "until BtnNextTurn", "show GameFrameCanvas/GameMenu(Clone)/DateText",
 			"show GameFrameCanvas/GameMenu(Clone)/TxtDaysUntilNextGame", "show GameFrameCanvas/GameMenu(Clone)/TxtAccountBalance",
 			"show weeklySchedule/DaySelectDataTable" }).ToArray());
 
@@ -41,10 +41,10 @@ public class TurnJobTests
 		var commands = new List<string>();
 		for (int i = 0; i < 14; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 		}
-		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50",
-			"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "show MatchDayCanvas" });
+		commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "click BtnLineUpView", "wait 50", "until BtnStartMatchDay",
+			"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "until InteractiveMatchDayToggle", "show MatchDayCanvas" });
 		commands.AddRange(onTheAnnouncement);
 		commands.AddRange(new[] { "click InteractiveMatchDayToggle", "click MatchDay(Clone)/NextButton", "wait 100" });
 		return commands;
@@ -106,7 +106,7 @@ public class TurnJobTests
 			"click MatchDay(Clone)/NextButton", "wait 100" });
 		for (int i = 0; i < 7; i++)
 		{
-			commands.AddRange(HostRun.NextWeek);
+			commands.AddRange(HostRun.NextWeekAfterLateOverlay);
 			commands.AddRange(new[] { "show GameFrameCanvas/GameMenu(Clone)/BtnLineUpView", "click BtnLineUpView", "wait 50",
 				"click BtnStartMatchDay", "click WarningPopUp(Clone)/BtnAccept", "wait 100", "click MatchDay(Clone)/NextButton", "wait 100",
 				"click MatchDay(Clone)/NextButton", "wait 100", "click topElevenButton/ThisButton", "wait 50",
