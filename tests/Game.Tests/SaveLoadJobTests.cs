@@ -152,7 +152,8 @@ public class SaveLoadJobTests
 	}
 
 	/// <summary>A save of the second season whose debt is past the allowed overdraft on the last day of the bankruptcy
-	/// countdown: the next day ends the game with the game over screen, whose button goes back to the main menu.</summary>
+	/// countdown: the next day ends the game with the game over screen (a game event of that day, raised over it, is
+	/// answered first), whose button goes back to the main menu.</summary>
 	[Fact]
 	public void DebtPastTheLimitEndsTheGame()
 	{
@@ -163,8 +164,8 @@ public class SaveLoadJobTests
 			("@season", 1), ("@debt", -90000000), ("@days", 1), ("@imminent", 1));
 
 		string output = HostRun.ProgramIn(dataPath, "wait 400", "until ButtonContinue", "click ButtonContinue", "wait 400", "until BtnNextTurn", "click BtnNextTurn",
-			"wait 100", "until GameOverScreen(Clone)/BtnBack", "show PopUpAnchor", "click GameOverScreen(Clone)/BtnBack", "wait 400", "until ButtonContinue",
-			"show MainCanvasAnchor").Replace("\r", "");
+			"wait 100", "until GameOverScreen(Clone)/BtnBack", "show PopUpAnchor", "click acceptButton", "click acceptButton", "click GameOverScreen(Clone)/BtnBack",
+			"wait 400", "until ButtonContinue", "show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Contains("GameOverScreen(Clone)", output.Substring(output.IndexOf("> show PopUpAnchor")));
 		Assert.Contains("ButtonContinue [button]", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
