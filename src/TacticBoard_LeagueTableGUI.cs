@@ -48,7 +48,8 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
                 MatchData played = todaysMatches.Find(m => m.Clubs[0] == keyValuePair.Key || m.Clubs[1] == keyValuePair.Key);
                 if (played != null)
                 {
-                    int own = played.Goals[played.Clubs[0] == keyValuePair.Key ? 0 : 1], other = played.Goals[played.Clubs[0] == keyValuePair.Key ? 1 : 0];
+                    int side = played.Clubs[0] == keyValuePair.Key ? 0 : 1;
+                    int own = played.Goals[side], other = played.Goals[1 - side];
                     keyValuePair.Value.Played--;
                     keyValuePair.Value.GoalsFor -= own;
                     keyValuePair.Value.GoalsAgainst -= other;
