@@ -85,11 +85,16 @@ public class HomeJobTests
 	[Fact]
 	public void InboxMessageOfTheWeekOpensInItsPopup()
 	{
-		// Two weeks: the daily transfer list is filed only on a day with transfers, which one week may lack.
-		string output = Run(HostRun.NextWeek.Concat(HostRun.NextWeek).Concat(new[] { "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
-			"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",
-			"click Filters/Transfermarket", "click Filters/Team", "click Filters/Training", "click Filters/Scouting", "click Filters/Sport",
-			"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor" }).ToArray());
+		// Two weeks: the daily transfer list is filed only on a day with transfers, which two weeks may lack (about one
+		// new game of two): the game is started anew (up to eight times) until it is filed.
+		string output = "";
+		for (int game = 0; game < 8 && !output.Substring(output.LastIndexOf("> show PopUpAnchor") + 1).Contains("DailyTransfersView(Clone)"); game++)
+		{
+			output = Run(HostRun.NextWeek.Concat(HostRun.NextWeek).Concat(new[] { "click BtnHome", "show DaySelectDataTable", "click Filters/Transfermarket",
+				"click Filters/Finances", "click MessageButton", "show PopUpAnchor", "click NotificationPopup(Clone)/Close",
+				"click Filters/Transfermarket", "click Filters/Team", "click Filters/Training", "click Filters/Scouting", "click Filters/Sport",
+				"click Filters/Marketing", "click Filters/Other", "click MessageButton", "show PopUpAnchor" }).ToArray());
+		}
 
 		string inbox = output.Substring(output.LastIndexOf("> show DaySelectDataTable"));
 		Assert.True(Regex.Matches(inbox.Substring(0, inbox.IndexOf("> click")), "InboxItemPrefab\\(Clone\\)").Count >= 3);
