@@ -58,8 +58,9 @@ public class FinanceJobTests
 		Assert.DoesNotContain("_currentCreditsValueTxt \"0 €\"", after);
 	}
 
-	/// <summary>The sponsor's duration is raised by two years with the duration box's Up button; the signed contract
-	/// has it (the sponsor's demand follows the longer offer), and the signed sponsor's row offers Terminate only.</summary>
+	/// <summary>The sponsor's duration is raised by two years with the duration box's Up button and offered; the signed
+	/// contract has the sponsor's demand after that offer (which follows the offer only partly, at random), and the
+	/// signed sponsor's row offers Terminate only.</summary>
 	[Fact]
 	public void MainSponsorIsSignedThroughTheNegotiation()
 	{
@@ -67,7 +68,7 @@ public class FinanceJobTests
 		{
 			"click BtnFinances", "click Sponsors", "show MainSponsorFullValue", "click PositiveContainer/NegotiateBtn", "show DurationSB/InputField",
 			"click DurationSB/UpButton", "click DurationSB/UpButton", "show DurationSB/InputField",
-			"click BigSponsorNegotiation(Clone)/NegotiateBtn", "click AcceptNegotiationBtn", "show TxtTitle",
+			"click BigSponsorNegotiation(Clone)/NegotiateBtn", "show DurationOffer", "click AcceptNegotiationBtn", "show TxtTitle",
 			"click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "show MainSponsorFullValue", "click MainSponsorSlot/SponsorSlotBtn",
 			"show DurationValue", "show CWSponsors(Clone)",
 		}).ToArray());
@@ -78,7 +79,9 @@ public class FinanceJobTests
 		Assert.DoesNotContain("MainSponsorFullValue \"0 €\"", after);
 		int[] typed = Regex.Matches(output.Substring(output.IndexOf("> show DurationSB/InputField")), "InputField \\[input \"([0-9]+) ").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.Equal(typed[0] + 2, typed[1]);
-		Assert.Contains("DurationValue \"" + typed[1] + " ", after);
+		string demand = Regex.Match(output.Substring(output.LastIndexOf("> show DurationOffer")), "DurationOffer \"([0-9]+) ").Groups[1].Value;
+		Assert.NotEqual("", demand);
+		Assert.Contains("DurationValue \"" + demand + " ", after);
 		string row = output.Substring(output.LastIndexOf("> show CWSponsors(Clone)"));
 		Assert.Contains("TerminateBtn", row);
 		Assert.DoesNotContain("NegotiateBtn", row);
