@@ -108,12 +108,7 @@ public static class HostRun
 	/// <summary>Runs the host program on the persistentDataPath given (a later run can go on with its saves); what it printed.</summary>
 	public static string ProgramIn(string dataPath, params string[] commands)
 	{
-		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
-		{
-			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-		};
-		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dataPath;
-		using (Process host = Process.Start(start))
+		using (Process host = Start(dataPath))
 		{
 			var error = host.StandardError.ReadToEndAsync();
 			var output = new StringBuilder();
@@ -187,6 +182,17 @@ public static class HostRun
 			}
 			return result + error.Result;
 		}
+	}
+
+	/// <summary>Starts the host program on the persistentDataPath given, its standard streams redirected.</summary>
+	internal static Process Start(string dataPath)
+	{
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+		};
+		start.Environment["GAME_PERSISTENT_DATA_PATH"] = dataPath;
+		return Process.Start(start);
 	}
 
 	/// <summary>Adds where the reply to each line sent begins (after its echo line `> ...`) from the lines of the output

@@ -103,12 +103,7 @@ sealed class SteppedHost : IDisposable
 
 	public SteppedHost()
 	{
-		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
-		{
-			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-		};
-		start.Environment["GAME_PERSISTENT_DATA_PATH"] = HostRun.NewDataPath();
-		host = Process.Start(start);
+		host = HostRun.Start(HostRun.NewDataPath());
 		host.ErrorDataReceived += (sender, e) => { lock (errors) errors.Append(e.Data).Append('\n'); };
 		host.BeginErrorReadLine();
 		// A host that hangs is ended, which ends its output.
