@@ -95,14 +95,14 @@ public class TransferJobTests
 		Assert.DoesNotContain("Goalkeeper", after);
 	}
 
-	/// <summary>With the transfer window open (July), a clubless kicker from the search is asked to talk on the first
-	/// free day; on that day the negotiation opens, an offer with more salary gets his answer, and accepting his
-	/// demands brings him into the squad.</summary>
+	/// <summary>With the transfer window open (July; once the week routine has ended and its overlay, raised late on a slow
+	/// machine, is closed), a clubless kicker from the search is asked to talk on the first free day; on that day the
+	/// negotiation opens, an offer with more salary gets his answer, and accepting his demands brings him into the squad.</summary>
 	[Fact]
 	public void NegotiationWithAClublessKickerBringsHimIntoTheSquad()
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
-			.Concat(new[] { "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
+			.Concat(new[] { "until BtnNextTurn", "click BtnWeekCycleGoToOffice", "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "until BtnCellKicker", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
 			.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
 			.Concat(new[] { "until KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
 
