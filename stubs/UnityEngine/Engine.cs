@@ -123,6 +123,11 @@ namespace UnityEngine
 				toDestroy.RemoveAt(0);
 				DestroyNow(o);
 			}
+			// The destroyed objects leave the lists in one pass (every reader passes over a destroyed one meanwhile):
+			// removing each one by one searched the whole list for it, so a frame that destroyed many objects of a big
+			// scene took minutes (a test's host hung in it for over 15 minutes).
+			objects.RemoveAll(g => g.destroyed);
+			behaviours.RemoveAll(b => b.destroyed);
 		}
 
 		static void ForEachStarted(string message)
@@ -347,7 +352,6 @@ namespace UnityEngine
 				{
 					foreach (Component c in g.components) Forget(c);
 					g.destroyed = true;
-					objects.Remove(g);
 				}
 			}
 			else if (obj is Transform)
@@ -375,11 +379,7 @@ namespace UnityEngine
 		static void Forget(Component c)
 		{
 			c.destroyed = true;
-			if (c is MonoBehaviour b)
-			{
-				behaviours.Remove(b);
-				StopCoroutines(b);
-			}
+			if (c is MonoBehaviour b) StopCoroutines(b);
 		}
 
 		static void Collect(GameObject go, List<GameObject> into)
