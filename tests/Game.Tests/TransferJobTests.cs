@@ -107,7 +107,8 @@ public class TransferJobTests
 			.Concat(new[] { "until KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
 
 		string kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
-		Assert.NotEqual("", kicker);
+		int search = output.IndexOf("> until BtnNextTurn");
+		Assert.True(kicker != "", "No clubless kicker's sheet (a CI run under load failed here):\n" + output.Substring(search, output.IndexOf("> click BtnBack") - search));
 		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
 		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
 	}
