@@ -97,18 +97,23 @@ public class TransferJobTests
 
 	/// <summary>With the transfer window open (July; once the week routine has ended and its overlay, raised late on a slow
 	/// machine, is closed), a clubless kicker from the search is asked to talk on the first free day; on that day the
-	/// negotiation opens, an offer with more salary gets his answer, and accepting his demands brings him into the squad.</summary>
+	/// negotiation opens, an offer with more salary gets his answer, and accepting his demands brings him into the squad.
+	/// How many kickers are clubless is random, and a game may list none: the game is started anew (up to eight times)
+	/// until one is listed.</summary>
 	[Fact]
 	public void NegotiationWithAClublessKickerBringsHimIntoTheSquad()
 	{
-		string output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
-			.Concat(new[] { "until BtnNextTurn", "click BtnWeekCycleGoToOffice", "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "until BtnCellKicker", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
-			.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
-			.Concat(new[] { "until KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
-
-		string kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
+		string output = "", kicker = "";
+		for (int game = 0; game < 8 && kicker == ""; game++)
+		{
+			output = HostRun.Program(HostRun.NewGameWalk.Concat(NextWeek)
+				.Concat(new[] { "until BtnNextTurn", "click BtnWeekCycleGoToOffice", "click BtnTransfer", "click Search", "click clublessToggle", "wait 20", "until BtnCellKicker", "click BtnCellKicker", "show TxtKickerName", "click BtnNegotiate", "click _button", "click BtnBack" })
+				.Concat(NextWeek).Concat(NextWeek).Concat(NextWeek)
+				.Concat(new[] { "until KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/Salary/UpButton", "click KickerPurchaseNegotiation(Clone)/RenegotiateBtn", "wait 20", "show KickerPurchaseNegotiation(Clone)/Feedback", "click KickerPurchaseNegotiation(Clone)/AcceptBtn", "wait 20", "click SquadNumberSelectorPopUp(Clone)/AcceptButton", "wait 20", "click BtnTransfer", "click Squad", "show CWMarketWorthView(Clone)" }).ToArray());
+			kicker = Regex.Match(output, "TxtKickerName \"#0 ([^\"]+)\"").Groups[1].Value;
+		}
 		int search = output.IndexOf("> until BtnNextTurn");
-		Assert.True(kicker != "", "No clubless kicker's sheet (a CI run under load failed here):\n" + output.Substring(search, output.IndexOf("> click BtnBack") - search));
+		Assert.True(kicker != "", "No clubless kicker's sheet:\n" + output.Substring(search, output.IndexOf("> click BtnBack") - search));
 		Assert.Matches("Feedback \"[^\n]*Negotiation_KickerPurchaseLease_Mood_", output);
 		Assert.Contains("ComponentText \"" + kicker + "\"", output.Substring(output.LastIndexOf("> show CWMarketWorthView(Clone)")));
 	}
