@@ -43,7 +43,7 @@ public class SeasonJobTests
 		string dataPath = MovedSave(HostRun.NewGameWalk);
 
 		string output = HostRun.ProgramIn(dataPath, Continue.Concat(HostRun.NextWeek)
-			.Concat(new[] { "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
+			.Concat(new[] { "until SeasonEndPopup(Clone)", "show GameFrameCanvas/GameMenu(Clone)/DateText", "show PopUpAnchor", "click CompetitionResultPopup(Clone)/NextButton",
 				"wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20", "show PopUpAnchor" }).Concat(HostRun.NextWeek)
 			.Concat(new[] { "until readyButton/ThisButton", "show GameFrameCanvas/GameMenu(Clone)", "show SeasonPrepCanvas" }).ToArray()).Replace("\r", "");
 
@@ -74,7 +74,7 @@ public class SeasonJobTests
 		string dataPath = MovedSave(walk);
 		var commands = new List<string>(Continue);
 		commands.AddRange(HostRun.NextWeek);
-		commands.AddRange(new[] { "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
+		commands.AddRange(new[] { "until SeasonEndPopup(Clone)", "click CompetitionResultPopup(Clone)/NextButton", "wait 20", "click SeasonEndPopup(Clone)/NextButton", "wait 20" });
 		commands.AddRange(HostRun.NextWeek);
 		commands.AddRange(new[] { "until readyButton/ThisButton", "click readyButton/ThisButton", "wait 40", "show SeasonPrepCanvas" });
 		for (int i = 0; i < 18; i++)
