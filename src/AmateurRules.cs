@@ -308,7 +308,7 @@ public class AmateurRules
     }
 
     /// <summary>
-    /// Picks the weight table by the user's league ID 1 to 4; other leagues always get 1.
+    /// Picks the weight table by the user's league ID 1 to 4; other leagues always get 7, the weakest.
     /// </summary>
     private int GetStrength()
     {
@@ -325,7 +325,7 @@ public class AmateurRules
             if((int)GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.GetLeagueID() == (i + 1))
                 return StrengthRelativeFrequency[i].GetIntFromPropabilities();
         }
-        return 1;
+        return 7;
     }
 
     private int GetTalent()
