@@ -22,8 +22,8 @@ public static class ArrayExtension
     {
         for (int i = 0; i < array.Length; i++)
         {
-            // A null element throws here.
-            if (array[i].Equals(obj))
+            // A null element is compared without throwing.
+            if (EqualityComparer<T>.Default.Equals(array[i], obj))
             {
                 return true;
             }
