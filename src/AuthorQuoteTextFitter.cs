@@ -39,12 +39,12 @@ public static class AuthorQuoteTextFitter
          TMP_TextInfo textInfo = textMeshPro.GetTextInfo(textMeshPro.text);
 
         // check last line length valid (bug if last line == 0px)
-        if (textInfo.lineInfo[textInfo.lineInfo.Length-1].length == 0 && textInfo.lineInfo.Length > 1)
+        if (textInfo.lineInfo[textInfo.lineCount-1].length == 0 && textInfo.lineCount > 1)
         {
-            return textInfo.lineInfo[textInfo.lineInfo.Length - 2].length;
+            return textInfo.lineInfo[textInfo.lineCount - 2].length;
         }
 
-        return textInfo.lineInfo[textInfo.lineInfo.Length-1].length;
+        return textInfo.lineInfo[textInfo.lineCount-1].length;
     }
 
     private static string[] SplittedText(TextMeshProUGUI textMeshPro)
