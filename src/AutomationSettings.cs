@@ -105,9 +105,8 @@ public class AutomationSettings : ScriptableObject
         // Amounts 2 and 1 give A, B, A.
         for (int i = 0; i < UnitSum; i++)//order the Units by looping over all Units
         {
-            // Loops only over the configured count, so after insertions the last entries of
-            // unitList are not reached.
-            for (int j = 0; j < categorySettings.UnitList.Count; j++)
+            // Loops over every entry of unitList, including inserted units.
+            for (int j = 0; j < unitList.Count; j++)
             {
                 if (tempUnitList[j].Amount > 0)
                 {
