@@ -53,6 +53,7 @@ public class BuildingsView : MonoBehaviour
 		BuildingStage = currentBuilding.CurrentStage;
 		HideSubMenues();
 		SetCameraPosition();
+		UpdateGUI();
     }
     #endregion
 
@@ -420,7 +421,7 @@ public class BuildingsView : MonoBehaviour
         // Renovation charges at once without a finance check, unlike upgrades.
         SubtractCost(false);
 
-        GameManager.Instance.StadiumMgr.stadiumUpgrader.ScheduleNewUpgrade(currentBuilding.BuildingID, new StadiumUpgrade(BuildingStage, GetRenovationDuration()));
+        GameManager.Instance.StadiumMgr.stadiumUpgrader.ScheduleNewUpgrade(currentBuilding.BuildingID, new StadiumUpgrade(currentBuilding.CurrentStage, GetRenovationDuration()));
 
         GameManager.Instance.StadiumMgr.stadiumSceneManager?.ShowSetBuildings(userStadium);
     }
