@@ -93,7 +93,7 @@ public class ButtonScript_Redesign : MonoBehaviour
                 wasDeactiveLastUpdate = true;
             }
         }
-        else if (wasDeactiveLastUpdate)
+        else if (wasDeactiveLastUpdate || isDeactivated)
         {
             SetIdle();
             wasDeactiveLastUpdate = !ThisButton.interactable;
@@ -213,7 +213,8 @@ public class ButtonScript_Redesign : MonoBehaviour
     }
     protected void SetDeactive()
     {
-        SetCurrentImage(currentImage, Deactive);
+        if (Deactive != null)
+            SetCurrentImage(currentImage, Deactive);
         SetTopLightColor(colorDeactive);
         // Icon gets the top light's deactivated colour because there is no separate disabled icon
         // colour.
@@ -343,7 +344,7 @@ public class ButtonScript_Redesign : MonoBehaviour
         Idle.gameObject.SetActive(args);
         Hover.gameObject.SetActive(args);
         Active.gameObject.SetActive(args);
-        // Deactive is optional here, but SetDeactive still reads its sprite.
+        // Deactive is optional; SetDeactive skips its sprite when it is missing.
         if (Deactive)
             Deactive.gameObject.SetActive(args);
     }
