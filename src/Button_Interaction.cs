@@ -36,6 +36,8 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
 
 	private float lerpTime = .3f;
 
+	private bool pressed;
+
     void Update()
     {
         // Disabled buttons never animate, so the greyed colours set in Start stay fixed.
@@ -61,7 +63,15 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             {
                 // The active colour is reapplied every frame instead of faded, so it stays fixed
                 // while the button is active.
-                SetActiveColor();
+                if (ActiveButtonCheck() || pressed)
+                {
+                    SetActiveColor();
+                }
+                else
+                {
+                    currentLerpTime = 0f;
+                    cid = ColorID.Original;
+                }
             }
             else if (!ActiveButtonCheck() && cid == ColorID.Hover)
             {
@@ -107,6 +117,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             {
                 SetActiveColor();
                 cid = ColorID.Active;
+                pressed = true;
                 // Setting currentLerpTime to 1 (above lerpTime 0.3) makes the next Update clamp it
                 // and treat any fade as finished.
                 currentLerpTime = 1f;
@@ -117,6 +128,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
     public void OnPointerUp(PointerEventData eventData)
     {
         this.ThisButton.OnPointerUp(eventData);
+        pressed = false;
             if (!ActiveButtonCheck()&& ThisButton.interactable)
             {
                 // The click only counts if the pointer is released over this same button; dragging
