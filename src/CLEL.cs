@@ -246,9 +246,8 @@ public class CLEL : MonoBehaviour {
 
     public List<Club> GetCurrentContenders(bool CL) {
         List<Club> newContenders = new List<Club>();
-        // tempContenders is created empty and never filled, so the loop below adds nothing and the
-        // method always returns an empty list.
-        Dictionary<Club, Uefa.Progression> tempContenders = new Dictionary<Club, Uefa.Progression>();
+        // tempContenders points at cLeague or eLeague, depending on the chosen competition.
+        Dictionary<Club, Uefa.Progression> tempContenders = CL ? cLeague : eLeague;
         Uefa.Progression first;
         Uefa.Progression second;
 
