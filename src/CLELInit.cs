@@ -233,7 +233,13 @@ public class CLELInit {
                 main.cLeague.Add(club, Uefa.Progression.CL_GroupStage);
                 CLDirect--;
             }
-            else if (CLimit > 0) { ChampionsLeagueQualified(i, UefaRank, Nation, bestLeague[i]); }
+            else if (CLimit > 0)
+            {
+                if (bestLeague[i] == LastCLChampion) { CLChampQualifiedThroughLeague = true; }
+                if (bestLeague[i] == LastELChampion) { ELChampQualifiedThroughLeague = true; }
+                if (bestLeague[i] == cupWinner) { belongingsAlreadySet = true; }
+                ChampionsLeagueQualified(i, UefaRank, Nation, bestLeague[i]);
+            }
             else if (ELDirect > 0)
             {
                 // A last-season champion already sits in the CL group stage, so its table slot is
