@@ -172,7 +172,7 @@ public class CLELMatchSetup
                 {
                     // double round robin with: Group vs Group, Rest vs Rest
                     // e.g. 5 Clubs, 20 Matches (2 Matches over halves of pot)
-                    if (j >= amount_of_pairings / 2 / 2 - 1)
+                    if (j >= amount_of_pairings / 2 / 2)
                     {
                         // Matchday keys count up per match within a group and restart at 0 for
                         // each group. The route part keeps keys apart between groups.
