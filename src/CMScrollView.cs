@@ -76,21 +76,21 @@ public class CMScrollView : FancyScrollView<CMCellDto>
 
         if (RightPanel != null || LeftPanel != null)
         {
-            resizeNavPanels(RightPanel.gameObject);
-            resizeNavPanels(LeftPanel.gameObject);
+            if (RightPanel != null) resizeNavPanels(RightPanel.gameObject);
+            if (LeftPanel != null) resizeNavPanels(LeftPanel.gameObject);
         }
 
 
         if (RightButton != null)
         {
             RightButton.onClick.AddListener(delegate { SetTargetIndex(1); });
-            RightPanel.onClick.AddListener(delegate { SetTargetIndex(1); });
+            if (RightPanel != null) RightPanel.onClick.AddListener(delegate { SetTargetIndex(1); });
         }
 
         if (LeftButton != null)
         {
             LeftButton.onClick.AddListener(delegate { SetTargetIndex(-1); });
-            LeftPanel.onClick.AddListener(delegate { SetTargetIndex(-1); });
+            if (LeftPanel != null) LeftPanel.onClick.AddListener(delegate { SetTargetIndex(-1); });
         }
     }
 
