@@ -327,18 +327,18 @@ public class CMVirtualReplay : MonoBehaviour {
                     }
                 }
                 // The fallback searches High, Low, then Middle for a non-empty list. The random
-                // bound, though, comes from the list at height.
-                if (PenaltyScenes[PenaltyShotHeight.High][goalMoment].Count > 0)
+                // bound comes from the list that is chosen.
+                if (PenaltyScenes[PenaltyShotHeight.High].ContainsKey(goalMoment) && PenaltyScenes[PenaltyShotHeight.High][goalMoment].Count > 0)
                 {
-                    replays.Add(PenaltyScenes[PenaltyShotHeight.High][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[height][goalMoment].Count)]);
+                    replays.Add(PenaltyScenes[PenaltyShotHeight.High][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[PenaltyShotHeight.High][goalMoment].Count)]);
                 }
-                else if (PenaltyScenes[PenaltyShotHeight.Low][goalMoment].Count > 0)
+                else if (PenaltyScenes[PenaltyShotHeight.Low].ContainsKey(goalMoment) && PenaltyScenes[PenaltyShotHeight.Low][goalMoment].Count > 0)
                 {
-                    replays.Add(PenaltyScenes[PenaltyShotHeight.Low][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[height][goalMoment].Count)]);
+                    replays.Add(PenaltyScenes[PenaltyShotHeight.Low][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[PenaltyShotHeight.Low][goalMoment].Count)]);
                 }
-                else if (PenaltyScenes[PenaltyShotHeight.Middle][goalMoment].Count > 0)
+                else if (PenaltyScenes[PenaltyShotHeight.Middle].ContainsKey(goalMoment) && PenaltyScenes[PenaltyShotHeight.Middle][goalMoment].Count > 0)
                 {
-                    replays.Add(PenaltyScenes[PenaltyShotHeight.Middle][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[height][goalMoment].Count)]);
+                    replays.Add(PenaltyScenes[PenaltyShotHeight.Middle][goalMoment][UnityEngine.Random.Range(0, PenaltyScenes[PenaltyShotHeight.Middle][goalMoment].Count)]);
                 }
                 else
                 {
