@@ -17,6 +17,8 @@ public abstract class CWAStatistics : MonoBehaviour {
     protected Club _userClub;
     protected Country _curCountry;
     protected ILeague _curLeague;
+    // Slot in _curCountry.leagues for each league dropdown option, by option position.
+    private List<int> _leagueSlots = new List<int>();
 
     protected Dictionary<int, List<IMatch>> _listSchedule;
 
@@ -92,6 +94,7 @@ public abstract class CWAStatistics : MonoBehaviour {
 
         if (_leagueDropDown != null) {
             InitDropDown(_leagueDropDown);
+            _leagueSlots.Clear();
 
             List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
             for (int i = 0; i < country.leagues.Length; i++) {
@@ -99,10 +102,11 @@ public abstract class CWAStatistics : MonoBehaviour {
                 if (!SettingsService.IsPreviewModeOn || i <= 2) {
                     if (country.leagues[i] != null) {
                         options.Add(new TMP_Dropdown.OptionData(((int)country.leagues[i].Type).ToString() + ". " + LeagueString));
+                        _leagueSlots.Add(i);
                         if (country.leagues[i] == _userClub.CurrentLeague) {
-                            // startIndex is the slot in country.leagues, so it matches the option
-                            // position only while no earlier slot is null or skipped.
-                            startIndex = i;
+                            // startIndex is the option position; _leagueSlots maps it back to the
+                            // slot in country.leagues, which UpdateLeagueDD takes.
+                            startIndex = options.Count - 1;
                         }
                     }
                 }
@@ -113,9 +117,9 @@ public abstract class CWAStatistics : MonoBehaviour {
             _leagueDropDown.value = startIndex;
 
             _leagueDropDown.onValueChanged.AddListener(delegate (int x) {
-                UpdateLeagueDD(x);
+                UpdateLeagueDD(_leagueSlots[x]);
             });
-            UpdateLeagueDD(startIndex);
+            UpdateLeagueDD(_leagueSlots[startIndex]);
         } else {
             _curLeague = _userClub.CurrentLeague;
         }
