@@ -104,6 +104,7 @@ public class CWEternalLeagueTableView : CWATableStatistics {
 
     protected override void UpdateLeagueDD(int x) {
         base.UpdateLeagueDD(x);
+        RemoveSlots();
         CreateSlots(_curLeague);
     }
 
