@@ -146,9 +146,8 @@ public class CWAccount : MonoBehaviour, IPointerClickHandler, IPopUp
 		balanceTo = CalDate.Parse(dateToText.text);
 
 		List<BankStatementEntry> tableEntries = new List<BankStatementEntry>();
-		// Each filter overwrites showRow rather than combining with it, so the last non-empty
-		// filter alone decides visibility. For example, any search match shows the row even when
-		// it falls outside the date range.
+		// Each filter is combined with showRow, so a row is shown only if it passes the date range
+		// and every non-empty filter.
 		foreach (var e in bankStatementList)
 		{
 			BankStatementEntry entry = e;
@@ -157,20 +156,19 @@ public class CWAccount : MonoBehaviour, IPointerClickHandler, IPopUp
 			showRow = CheckFilterDateRange(entry.booking);
 
 			// usageFilterText and the other filter texts are set only in InitColumnFilter and
-			// InitTableSearch. Until those run they are null, which is not "", so the filter check
-			// runs with a null pattern.
-			if (usageFilterText != "")
+			// InitTableSearch. Until those run they are null and treated like an empty filter.
+			if (!string.IsNullOrEmpty(usageFilterText))
 			{
-				showRow = CheckFilterUsage(entry.booking.Title.GetLocalizedText());
+				showRow = showRow && CheckFilterUsage(entry.booking.Title.GetLocalizedText());
 			}
-			if (categoryFilterText != "")
+			if (!string.IsNullOrEmpty(categoryFilterText))
 			{
-				showRow = CheckFilterCategory(SettingsService.GetLocalizedWord(entry.booking.Type.GetLocalizationKey()));
+				showRow = showRow && CheckFilterCategory(SettingsService.GetLocalizedWord(entry.booking.Type.GetLocalizationKey()));
 			}
 
-			if (searchFilterText != "")
+			if (!string.IsNullOrEmpty(searchFilterText))
 			{
-				showRow = CheckFilterSearch(entry.booking);
+				showRow = showRow && CheckFilterSearch(entry.booking);
 			}
 
 			entry.gui.gameObject.SetActive(showRow);
