@@ -115,6 +115,9 @@ public class CWBalanceSheet : MonoBehaviour, IPopUp
         Total.LeftBar.SetForegroundFillBar(0);
         Total.RightBar.SetForegroundFillBar(0);
 
+        IncomeSpectators = IncomeTVMoney = IncomePremiums = IncomeSponsors = IncomeMerchandising = IncomeTransfers = IncomeStaffSalaries = IncomeKickerSalaries = IncomeClubAndPenalties = IncomeStadium = IncomeCredits = IncomeOthers = 0;
+        ExpenseSpectators = ExpenseTVMoney = ExpensePremiums = ExpenseSponsors = ExpenseMerchandising = ExpenseTransfers = ExpenseStaffSalaries = ExpenseKickerSalaries = ExpenseClubAndPenalties = ExpenseStadium = ExpenseCredits = ExpenseOthers = 0;
+
         // read bookings from cache
         accountStatementList = GameManager.Instance.Finances.GetCachedAccountStatements();
 
