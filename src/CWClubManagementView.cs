@@ -208,9 +208,8 @@ public class CWClubManagementView : MonoBehaviour
     {
         // Months are approximated as whole weeks divided by 4 with integer division, so 55 days
         // gives 7 weeks and then 1 month, and 27 days gives 0. A contract with no recorded
-        // renegotiation also counts as 0 months, which makes it Unwilling until an attempt date
-        // exists.
-        var monthsSinceLastRenegotiation = GameManager.Instance.GetCoachOfCurrentUser().CurrentContract.LastRenegotiationAttempt == null? 0 : (GameManager.Instance.Calendar.GetCurrentDate().GetDateTime() - GameManager.Instance.GetCoachOfCurrentUser().CurrentContract.LastRenegotiationAttempt.GetDateTime()).Days / 7 / 4;
+        // renegotiation passes the month checks, so only trust and duration decide.
+        var monthsSinceLastRenegotiation = GameManager.Instance.GetCoachOfCurrentUser().CurrentContract.LastRenegotiationAttempt == null? int.MaxValue : (GameManager.Instance.Calendar.GetCurrentDate().GetDateTime() - GameManager.Instance.GetCoachOfCurrentUser().CurrentContract.LastRenegotiationAttempt.GetDateTime()).Days / 7 / 4;
         if (monthsSinceLastRenegotiation < 1)
         {
             //Cant renegotiate twice in the same month
