@@ -140,9 +140,9 @@ public class CWCredits : MonoBehaviour, IPopUp
     private void PayOffCredit(decimal input)
     {
         decimal currentCredit = GameManager.Instance.Finances.GetCurrentCredit();
-        // Balance is rounded to whole units so clamped amounts match the whole-number display,
-        // e.g. 1234.6 becomes 1235.
-        decimal curBalance = decimal.Round(GameManager.Instance.Finances.Balance);
+        // Balance is rounded down to whole units so clamped amounts never exceed the actual balance,
+        // e.g. 1234.6 becomes 1234.
+        decimal curBalance = decimal.Floor(GameManager.Instance.Finances.Balance);
 
         if (input > curBalance)
         {
@@ -209,8 +209,7 @@ public class CWCredits : MonoBehaviour, IPopUp
         decimal amountCheckCredit = GameManager.Instance.Finances.GetCurrentCredit() - curVal;
         decimal amountCheckBalance = GameManager.Instance.Finances.Balance - curVal;
 
-        // Rechecks against the unrounded balance, so an amount that passed the rounded check can
-        // still be refused here.
+        // Rechecks against the unrounded balance and the current credit before paying.
         if (curVal > 0 && amountCheckCredit >= 0 && amountCheckBalance >= 0)
         {
             GameManager.Instance.Finances.PayOffCredit(curVal, GameManager.Instance.Calendar.GetCurrentDate());
