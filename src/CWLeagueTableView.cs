@@ -77,7 +77,7 @@ public class CWLeagueTableView : CWATableStatistics {
         }
         _selectedMatchDay++;
         if (_matchDayDD != null) {
-            _matchDayDD.value = _selectedMatchDay - 1;
+            _matchDayDD.value = _selectedMatchDay - 1 - (round == ERound.SecondRound ? 16 : 0);
         }
         if (_matchDaySlider != null) {
             _matchDaySlider.value = _selectedMatchDay;
@@ -99,7 +99,7 @@ public class CWLeagueTableView : CWATableStatistics {
         }
         _selectedMatchDay--;
         if (_matchDayDD != null) {
-            _matchDayDD.value = _selectedMatchDay - 1;
+            _matchDayDD.value = _selectedMatchDay - 1 - (round == ERound.SecondRound ? 16 : 0);
         }
         if (_matchDaySlider != null) {
             _matchDaySlider.value = _selectedMatchDay;
@@ -145,7 +145,7 @@ public class CWLeagueTableView : CWATableStatistics {
 
         if (index + 1 > _curMatchday) {
             if (_matchDayDD != null) {
-                _matchDayDD.value = _curMatchday - 1;
+                _matchDayDD.value = _curMatchday - 1 - (round == ERound.SecondRound ? 16 : 0);
             }
             if (_matchDaySlider != null) {
                 _matchDaySlider.value = _curMatchday;
@@ -260,7 +260,7 @@ public class CWLeagueTableView : CWATableStatistics {
             _matchDayDD.AddOptions(options);
             _matchDayDD.onValueChanged.RemoveAllListeners();
             _matchDayDD.onValueChanged.AddListener(delegate (int x) {
-                UpdateMatchDayDD(x);
+                UpdateMatchDayDD(round == ERound.SecondRound ? x + 16 : x);
             });
 
         }
