@@ -138,9 +138,10 @@ public class CWScoutingView : KickerListGUI
                     RawKickerList.AddRange(miss.ResultList);
                     foreach (var kic in miss.ResultList)
                     {
-                        // Uses Add, so a kicker that shows up in two missions' results throws
-                        // here.
-                        KickerToScoutMissionData.Add(kic.ID, miss);
+                        // A kicker that shows up in two missions' results keeps its first
+                        // mission.
+                        if (!KickerToScoutMissionData.ContainsKey(kic.ID))
+                            KickerToScoutMissionData.Add(kic.ID, miss);
                         // The dictionary records which kickers were already announced, so the
                         // inbox notification is sent only once per kicker.
                         if (!gm.ScoutingMgr.MissionHandler.ScoutedKickerIDDictionary.ContainsKey(kic.ID))
@@ -239,6 +240,7 @@ public class CWScoutingView : KickerListGUI
     {
         Table.ClearTableCells();
         TableRows.Clear();
+        filteredScoutedKickers = new List<Kicker>();
         Table.ScaleScrollTable(null, 0, RectTransform.Axis.Vertical, false);
        
     }
