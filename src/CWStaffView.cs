@@ -71,6 +71,11 @@ public class CWStaffView : MonoBehaviour
         UpdateStaffView();
     }
 
+    private void OnDestroy()
+    {
+        GUIManager.Instance.PopUpMgr.onFinalDespawn.RemoveListener(UpdateStaffView);
+    }
+
     private void SetupStaffView()
     {
         // Club Manager Section
@@ -204,6 +209,7 @@ public class CWStaffView : MonoBehaviour
         sEntry.CanvasGroup.alpha = 1f;
 
         sEntry.Talent?.gameObject.SetActive(true);
+        sEntry.Description.gameObject.SetActive(true);
         sEntry.Current.gameObject.SetActive(true);
         sEntry.Calculation.gameObject.SetActive(true);
         sEntry.StaffListButton.transform.parent.gameObject.SetActive(true);
