@@ -344,8 +344,8 @@ public class CWYouthAcademyView: MonoBehaviour
 
         List<decimal> calculatedGrid = new List<decimal>();
 
-        // The grid holds slider values 0 to 19 only, so the returned value is at most 19.
-        for (int i = 0; i < 20; i++)
+        // The grid holds slider values 0 to 20, matching the slider's range.
+        for (int i = 0; i <= 20; i++)
         {
             calculatedGrid.Add(SliderValueToBudget(i));
         }
