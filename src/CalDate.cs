@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Runtime.Serialization;
 using UnityEngine;
 using static EventDefinitions;
 
@@ -417,6 +418,13 @@ public class CalDate : IComparable<ICalDate>, IComparable, ICalDate, IEquatable<
         CurrentDay = 0;
         CurrentMonth = 0;
         CurrentYear = 0;
+    }
+
+    [OnDeserialized]
+    private void OnDeserializedRebuildDate(StreamingContext context)
+    {
+        dateTime = new DateTime(TimeStamp, DateTimeKind.Utc);
+        ResetDayMonthYearCache();
     }
 
     #region IComparer overrides
