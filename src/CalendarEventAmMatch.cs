@@ -73,7 +73,7 @@ public class CalendarEventAmMatch : MonoBehaviour, ICalendarEventInit, ICalendar
             {
                 SMUtils.ReverseNestedSwitchToState(
                     SMUtils.Select<CupCompGUIProcessor>(),
-                    StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowNatCup.Instance,
+                    StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowAMCup.Instance,
                     StateIDs.StatsAmCup,
                     SMUtils.Select<CupCompGUIProcessor>().Owner.GUIRef.NestedSubMenuControl);
             });

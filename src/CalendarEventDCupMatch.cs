@@ -33,7 +33,7 @@ public class CalendarEventDCupMatch : MonoBehaviour, ICalendarAnimation, ICalend
             SMUtils.ReverseNestedSwitchToState(
                 SMUtils.Select<CupCompGUIProcessor>(),
                 StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowNatCup.Instance,
-                StateIDs.StatsAmCup,
+                StateIDs.StatsNatCup,
                 SMUtils.Select<CupCompGUIProcessor>().Owner.GUIRef.NestedSubMenuControl);
         });
 

@@ -40,7 +40,7 @@ public class CalendarEventElCupMatch : MonoBehaviour, ICalendarAnimation, ICalen
             SMUtils.ReverseNestedSwitchToState(
                 SMUtils.Select<CupCompGUIProcessor>(),
                 StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowNatCup.Instance,
-                StateIDs.StatsAmCup,
+                StateIDs.StatsNatCup,
                 SMUtils.Select<CupCompGUIProcessor>().Owner.GUIRef.NestedSubMenuControl);
         });
 

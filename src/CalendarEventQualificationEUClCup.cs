@@ -29,7 +29,7 @@ public class CalendarEventQualificationEuClCup : MonoBehaviour, ICalendarAnimati
         // The second queued action switches the nested cup menu to the national cup page, so it
         // has to run after the first one.
         Action b = () => SMUtils.ReverseNestedSwitchToState<CupCompGUIProcessor>(SMUtils.Select<CupCompGUIProcessor>(),
-            StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowNatCup.Instance, StateIDs.StatsAmCup, SMUtils.Select<CupCompGUIProcessor>().Owner.GUIRef.NestedSubMenuControl);
+            StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates.ShowNatCup.Instance, StateIDs.StatsNatCup, SMUtils.Select<CupCompGUIProcessor>().Owner.GUIRef.NestedSubMenuControl);
 
         // Both actions are queued on the statistics view button in this order, because the nested
         // switch relies on the outer state.
