@@ -263,6 +263,8 @@ public class CalendarWindowElement : MonoBehaviour, IPointerEnterHandler, IPoint
             return;
         }
 
+        _isCurrentDay = false;
+        _activeDayImage.SetActive(false);
         if (_calendarDaySprite != null)
         {
             _mainImage.sprite = _calendarDaySprite;
