@@ -106,7 +106,10 @@ public class CanvasAnimation : MonoBehaviour
 
         Instance.StartCoroutine(GUIUtilities.Blur());
         
-        FadeOutChildCanvasGroups(group);
+        if (group != null)
+        {
+            FadeOutChildCanvasGroups(group);
+        }
         
         yield return FadeOutYield(group);
         
