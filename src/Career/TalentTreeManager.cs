@@ -29,6 +29,7 @@ namespace Career
             // assigned at the end of FillUpCoreDataTalentDictionary.
             FillUpCoreDataTalentDictionary();
             LoadSavedTalents();
+            CheckForExtendedMasteryLeveling();
         }
 
         /// <summary>
