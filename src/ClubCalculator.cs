@@ -207,14 +207,14 @@ public static class ClubCalculator
 	public static int CalculateExpectedPoints(Club kickerClub)
 	{
 		int result = CalculateExpectedLeagueResult(kickerClub);
-		// Places run 1 to 17, so index 0 is never read and expectedPoints[place] gives the points
-		// of the place one below; for example, place 1 yields 66, not 76.
+		// Places run 1 to 17, so expectedPoints[place - 1] gives the points of that place; for
+		// example, place 1 yields 76.
 		if (result > expectedPoints.Length)
 		{
-			result = expectedPoints.Length - 1;
+			result = expectedPoints.Length;
 		}
 
-		return expectedPoints[result];
+		return expectedPoints[result - 1];
 	}
 
 	public static int CalculateRelegationRisk(Club kickerClub)
