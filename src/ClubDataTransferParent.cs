@@ -43,7 +43,7 @@ public class ClubDataTransferParent : MonoBehaviour
     public void UpdateOverallBalance(decimal value)
     {
         balance += value;
-        overallBalance.text = SettingsService.GetLocalizedText("OverallBalance", LocalizationManager.Category.Words) + ": " + (balance > 0 ? "-" + GUIUtilities.ConvertDecimalToStringNoCents(balance) : "+" + GUIUtilities.ConvertDecimalToStringNoCents(balance).Remove(0, 1));
+        overallBalance.text = SettingsService.GetLocalizedText("OverallBalance", LocalizationManager.Category.Words) + ": " + (balance > 0 ? "-" + GUIUtilities.ConvertDecimalToStringNoCents(balance) : "+" + (balance < 0 ? GUIUtilities.ConvertDecimalToStringNoCents(balance).Remove(0, 1) : GUIUtilities.ConvertDecimalToStringNoCents(balance)));
     }
 
     private void SetupSeasonDropdown()
