@@ -149,9 +149,9 @@ public class ClubDataTransferTab : MonoBehaviour
                     continue;
                 }
 
-                // Incoming tab: lists transfers whose previous club is not this club, shown with
+                // Incoming tab: lists transfers into this club from another club, shown with
                 // the previous contract's worth and fee.
-                if (fromOther && transfer.fromClub != _club)
+                if (fromOther && transfer.toClub == _club && transfer.fromClub != _club)
                 {
                     // This tab is FROM
                     KickerDataTransferDataCell cell = GUIUtilities.SpawnGUI(Row, true, ScrollContent).GetComponent<KickerDataTransferDataCell>();
@@ -172,7 +172,7 @@ public class ClubDataTransferTab : MonoBehaviour
                     transferSum += allTransfers[i].prevContract.TransferSum;
                     counter++;
                 }
-                else if (!fromOther && transfer.toClub != _club)
+                else if (!fromOther && transfer.fromClub == _club && transfer.toClub != _club)
                 {
                     // This tab is TO
                     KickerDataTransferDataCell cell = GUIUtilities.SpawnGUI(Row, true, ScrollContent).GetComponent<KickerDataTransferDataCell>();
@@ -195,7 +195,7 @@ public class ClubDataTransferTab : MonoBehaviour
                 }
                 else
                 {
-                    noHistoryObject.SetActive(true);
+                    continue;
                 }
             }
 
