@@ -135,6 +135,7 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
         if (JerseyCtrl != null)
         {
             Destroy(JerseyCtrl.gameObject);
+            JerseyCtrl = null;
         }
     }
 
@@ -143,6 +144,7 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
 		if(JerseyCtrl != null)
         {
 			Destroy(JerseyCtrl.gameObject);
+            JerseyCtrl = null;
         }
 	}
 
@@ -262,16 +264,21 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
             // The index is copied per iteration because the load callback can run after the loop
             // has moved on.
             var displayId = i;
-            // A cell joins TextureSwatchButtons and gets its click handler only when its thumbnail
-            // arrives. Until then it shows no texture and selects nothing.
+            // A cell joins TextureSwatchButtons at once but gets its click handler only when its
+            // thumbnail arrives. Until then it shows no texture and selects nothing.
+            TextureSwatchButtons.Add(cell);
             SettingsService.Instance.JerseyUtils.LoadThumbnail(CurrentTexturePickerClothingType.ToPatternType(), i, (tex) =>
             {
+                if (cell == null)
+                {
+                    Destroy(tex);
+                    return;
+                }
                 loadedThumbnailTextures.Add(tex);
                 cell.PickerColorDisplay.transform.GetComponentInChildren<RawImage>().texture = tex;
                 cell.PickerColorID = displayId;
                 // The pattern applies to whichever clothing type is current at click time.
                 cell.BtnPickerSelector.onClick.AddListener(() => { JerseyCtrl.SetPatternID(CurrentTexturePickerClothingType, cell.PickerColorID); });
-                TextureSwatchButtons.Add(cell);
             });
 
         }
@@ -384,10 +391,10 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
 
     void SetupJerseyGUI(JerseyHolder userJerseyHolder)
     {
-        // The turntable, button listeners and swatches must be created only once. Later calls from
-        // Init, InitializeDefault or InitializeGUI return here, so no listener is added twice by
-        // this method.
-        if (initialized)
+        // Button listeners and swatches must be created only once. Later calls from Init,
+        // InitializeDefault or InitializeGUI return here while the turntable exists; after Clear
+        // or Reset only the turntable is rebuilt, so no listener is added twice by this method.
+        if (initialized && JerseyCtrl != null)
         {
             return;
         }
@@ -411,12 +418,15 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
             }            
         }
 
-        SetUpMainButtons();
-        SetUpColorButtons();
-        SetUpPatternButtons();
+        if (!initialized)
+        {
+            SetUpMainButtons();
+            SetUpColorButtons();
+            SetUpPatternButtons();
+            // This is subscribed only once, because the initialized guard stops repeat runs.
+            ColorPickerCUI._onValueChange += OnColorValueChange;
+        }
         UpdateColorDisplays();
-        // This is subscribed only once, because the initialized guard stops repeat runs.
-        ColorPickerCUI._onValueChange += OnColorValueChange;
 
         initialized = true;
     }
