@@ -67,6 +67,7 @@ public class ClubNegotiationGameFrameGUI : MonoBehaviour
 		{
 			_isreactivationDone = true;
 			GameManager.Instance.IsUserClubSelected = false;
+			ActivateNextButton();
 			if (GameManager.Instance.IsAutomatedButtonClickRequired)
 			{
 				GameManager.Instance.IsAutomatedButtonClickRequired = false;
