@@ -78,9 +78,8 @@ public class ClubSelectionHelper : MonoBehaviour
         List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
         for (int i = 0; i < country.leagues.Length; i++)
         {
-            // Leagues that are null are left out of the options, but UpdateLeagueDD indexes
-            // country.leagues directly. The option index only matches the array when the nulls
-            // come after all non-null entries.
+            // Leagues that are null are left out of the options, and UpdateLeagueDD skips them
+            // too when it maps an option index back to country.leagues.
             if (country.leagues[i] != null)
                 options.Add(new TMP_Dropdown.OptionData(country.leagues[i].Type.ToString()));
         }
@@ -112,7 +111,12 @@ public class ClubSelectionHelper : MonoBehaviour
 
     void UpdateLeagueDD(int Value)
     {
-        selectedLeague = selectedCountry.leagues[Value];
+        selectedLeague = null;
+        for (int i = 0, n = 0; i < selectedCountry.leagues.Length; i++)
+        {
+            if (selectedCountry.leagues[i] == null) continue;
+            if (n++ == Value) { selectedLeague = selectedCountry.leagues[i]; break; }
+        }
         SetUpClubDropdown(selectedLeague);
     }
 
