@@ -153,6 +153,8 @@ public class Coach : Person
 		IsPlayer = tempIsPlayer;
 		UserID = tempUserId;
 		PlayingTechnique = (Enums.Tactics.PlayingTechniques)temPlayStyle;
+		favouriteCountryID = DBBase.reader.GetInt32(DBBase.reader.GetOrdinal("FavouriteCountryID"));
+		favouriteClubID = DBBase.reader.GetInt32(DBBase.reader.GetOrdinal("FavouriteClubID"));
 		Level = tempLevel;
 		AccountBalance = tempAccountBalance;
 		FormerClub = tempFormerClubID != 0 ? tempCoreData.Clubs[tempFormerClubID] : null;
