@@ -205,7 +205,7 @@ public class CompetitionManager : MonoBehaviour
             if (countryItem.Value != null)
                 foreach (var iLeague in countryItem.Value.leagues)
                 {
-                    iLeague.EndSeason();
+                    iLeague?.EndSeason();
                 }
         }
 
@@ -215,8 +215,12 @@ public class CompetitionManager : MonoBehaviour
             {
                 foreach (var iLeague in countryItem.Value.leagues)
                 {
-                    // The contender lookup runs before the null check below, so a null league
-                    // entry throws here.
+                    // Null league entries are skipped before the contender lookup.
+                    if (iLeague == null)
+                    {
+                        Debug.LogWarning("Why is there an empty League?");
+                        continue;
+                    }
                     foreach(var club in coreData.CompData.SeasonalContenders[0][iLeague.ID])
                     {
                         club.CurrentLeague = iLeague;
@@ -236,7 +240,7 @@ public class CompetitionManager : MonoBehaviour
         {
             foreach (var lItem in cItem.Value.leagues)
             {
-                lItem.CreateSchedule(CalManager);
+                lItem?.CreateSchedule(CalManager);
             }
         }
     }
