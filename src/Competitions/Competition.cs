@@ -196,9 +196,13 @@ namespace Competitions
 		/// <returns>Match that occur on the given <param ref="date"/></returns>
 		public virtual IReadOnlyList<Match> GetScheduledMatchesOnDay(DateTime date)
 		{
-			// The lookup is by exact DateTime, so a date with a different time of day finds
-			// nothing. A miss returns an empty array, never null.
-			if (scheduledMatches.TryGetValue(date, out var matches))
+			// Matches are grouped by exact DateTime, so every group on the same calendar day is
+			// collected. A miss returns an empty array, never null.
+			var matches = scheduledMatches
+				.Where(pair => pair.Key.Date == date.Date)
+				.SelectMany(pair => pair.Value)
+				.ToArray();
+			if (matches.Length > 0)
 			{
 				return matches;
 			}
