@@ -331,9 +331,9 @@ namespace Competitions
 
         public IEnumerable<IMatch> GetMatchesOnMatchDay(int matchDay)
         {
-            // The check is reversed: a relegation index reads the league schedule, and any other
-            // index falls through to the relegation competition.
-            if (IsRelegationIndex(matchDay))
+            // A league index reads the league schedule, and a relegation index falls through to
+            // the relegation competition.
+            if (!IsRelegationIndex(matchDay))
             {
                 return ScheduledMatchToBridge(
                     League.GetScheduledMatches().Where(m => m.MatchDay == matchDay));
