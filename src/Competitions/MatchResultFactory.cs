@@ -32,12 +32,15 @@ namespace Competitions
 
         /// <summary>
         /// Goals[0] is taken as the home side's goals and Goals[1] as the away side's. The result
-        /// is ordered home then away, not by Competitor1/Competitor2.
+        /// is ordered home then away, not by Competitor1/Competitor2. At a neutral ground, where
+        /// no side is home, Goals[0] goes to data.Clubs[0] and Goals[1] to the other side.
         /// </summary>
         public static IMatchResult FromMatchData(IScheduledMatch match, MatchData data)
         {
-            match.TryGetHomeCompetitor(out var homeCompetitor);
-            match.TryGetAwayCompetitor(out var awayCompetitor);
+            if (!match.TryGetHomeCompetitor(out var homeCompetitor) || !match.TryGetAwayCompetitor(out var awayCompetitor))
+            {
+                return CreateResultWithGoals(match, new ClubCompetitor(data.Clubs[0]), data.Goals[0], data.Goals[1]);
+            }
 
             var competitorResult1 = new CompetitorResult{Competitor = homeCompetitor.Resolve(), Goals = data.Goals[0]};
             var competitorResult2 = new CompetitorResult {Competitor = awayCompetitor.Resolve(), Goals = data.Goals[1]};
