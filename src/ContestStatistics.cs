@@ -15,8 +15,8 @@ public class ContestStatistics : ISaveGame
         private set;
     }
     /// <summary>
-    /// Keyed by club ID, while GetClubToStandingsDict and ResetStandings index Participants with
-    /// the same key, so the two only agree when IDs equal list positions.
+    /// Keyed by club ID by CreateStandings; CLEL keys it by position in Participants, which is
+    /// what GetClubToStandingsDict and ResetStandings read the key as.
     /// </summary>
     public Dictionary<int, ContenderStats> Standings;
     public Dictionary<int, Dictionary<KeyValuePair<int, int>, MatchData>> MatchDays
@@ -105,9 +105,8 @@ public class ContestStatistics : ISaveGame
 
     public void ResetStandings()
     {
-        // Replacing values while enumerating Keys changes the dictionary during enumeration and
-        // throws.
-        foreach (var key in Standings.Keys)
+        // Keys are copied first so values can be replaced while iterating.
+        foreach (var key in Standings.Keys.ToList())
         {
             Standings[key] = new ContenderStats(Participants[key], SeasonNum);
         }
