@@ -679,7 +679,7 @@ public class Country : ISaveGame
     public bool Load(IDataReader reader, CoreData tempCoreData)
 
     {
-        IDataRecord record = DBBase.reader;
+        IDataRecord record = reader;
 
         int idOrdinal = record.GetOrdinal("FMZockerID");
 
@@ -1398,7 +1398,7 @@ public class Country : ISaveGame
                 break;
         }
 
-        return Mathf.CeilToInt(position / MAXPOSITION * 0.01f);
+        return Mathf.CeilToInt(position * 100f / MAXPOSITION);
     }
         
     
