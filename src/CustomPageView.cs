@@ -55,8 +55,9 @@ public class CustomPageView : MonoBehaviour
 
 	private void SpawnCell(CustomPageCellSettings Data)
 	{
-		// Spawned rows are never added to Cells, so DeleteTable does not remove them.
+		// Spawned rows are added to Cells so DeleteTable can remove them.
 		Transform Entry = GUIUtilities.SpawnGUI(CustomCell, true, TableRect).transform;
+		Cells.Add(Entry.gameObject);
 
 		for (int x = 0; x < Data.Content.Count; x++)
 		{
@@ -156,6 +157,7 @@ public class CustomPageView : MonoBehaviour
 		{
 			GUIUtilities.DestroyGUI(Cells[x]);
 		}
+		Cells.Clear();
 	}
 }
 
