@@ -29,6 +29,7 @@ public class DBBaseMono : IDBBase
 
 	private List<SqliteParameter> parameters;
 	private Dictionary<string, SqliteParameter> reusableParameters;
+	private readonly object connectionLock = new object();
 	public IDbConnection dbconn { get; set; }
 	public IDbCommand dbcmd { get; set; }
 	public IDataReader reader { get; set; }
@@ -359,6 +360,7 @@ public class DBBaseMono : IDBBase
 	{
 		var connection = SelectDataBase(databaseType: dbselector);
 		Debug.Log(message: "CONNECTION TO DB: " + connection);
+		lock (connectionLock)
 		using (dbconn = new SqliteConnection(connectionString: connection))
 		{
 			dbconn.Open();
@@ -544,6 +546,8 @@ public class DBBaseMono : IDBBase
 	/// </summary>
 	public void CloseConnection()
 	{
+		lock (connectionLock)
+		{
 		if (reader != null)
 		{
 			reader.Dispose();
@@ -570,6 +574,7 @@ public class DBBaseMono : IDBBase
 			{
 				dbconn = null;
 			}
+		}
 		}
 	}
 
