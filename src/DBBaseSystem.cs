@@ -41,6 +41,7 @@ public class DBBaseSystem : IDBBase
 	public IDataReader reader { get { return _reader; } set { _reader = value as SQLiteDataReader; } }
 
 	private Thread dbThread;
+	private readonly object dbLock = new object();
 	readonly AutoResetEvent jobSyncEvent;
 	readonly ConcurrentQueue<DbJob> jobs;
 
@@ -206,8 +207,11 @@ public class DBBaseSystem : IDBBase
 
 		if (File.Exists(path: nameWithPath))
 		{
-			CloseConnection();
-			File.Delete(path: nameWithPath);
+			lock (dbLock)
+			{
+				CloseConnection();
+				File.Delete(path: nameWithPath);
+			}
 			Debug.Log(message: "<color=red>DELETED Save DB File: " + nameWithPath + "</color>");
 			return true;
 		}
@@ -263,11 +267,14 @@ public class DBBaseSystem : IDBBase
 
 	private void ResetUseDatabase(string destinationFile)
 	{
-		CloseConnection();
-		if (File.Exists(path: destinationFile))
+		lock (dbLock)
 		{
-			Debug.Log(message: "<color=olive>" + nameof(DBBaseSystem) + ": Development Option: " + destinationFile + " deleted.</color>");
-			File.Delete(path: destinationFile);
+			CloseConnection();
+			if (File.Exists(path: destinationFile))
+			{
+				Debug.Log(message: "<color=olive>" + nameof(DBBaseSystem) + ": Development Option: " + destinationFile + " deleted.</color>");
+				File.Delete(path: destinationFile);
+			}
 		}
 	}
 
@@ -279,25 +286,28 @@ public class DBBaseSystem : IDBBase
 	{
 		//2019.06.02: Test shows that dbconnection closed before or after copying without consequences.
 		destinationDBWasOverwritten = false;
-		CloseConnection();
-		if (!File.Exists(path: destinationFile))
+		lock (dbLock)
 		{
-			File.Copy(sourceFile, destinationFile);
-			destinationDBWasOverwritten = false;
-			Debug.Log(message: "<color=green>" + $"{nameof(DBBaseSystem)}:" + " DB File " + Path.GetFileNameWithoutExtension(sourceFile) + ".db copied to " + destinationFile + " </color> ");
-			return true;
-		}
-		else if (destinationFile != dBUsePath)
-		{
-			File.Copy(sourceFile, destinationFile, overwrite: true);
-			destinationDBWasOverwritten = true;
-			Debug.Log(message: "<color=green>" + $"{nameof(DBBaseSystem)}:" + " Following DB File was overwritten:" + destinationFile + " </color> ");
-			return true;
-		}
-		else
-		{
-			Debug.Log(message: $"<color=red>{nameof(DBBaseSystem)}: A use DB was found. Need to check if it happend by loading a Savegame or Startmenu.</color>");
-			return false;
+			CloseConnection();
+			if (!File.Exists(path: destinationFile))
+			{
+				File.Copy(sourceFile, destinationFile);
+				destinationDBWasOverwritten = false;
+				Debug.Log(message: "<color=green>" + $"{nameof(DBBaseSystem)}:" + " DB File " + Path.GetFileNameWithoutExtension(sourceFile) + ".db copied to " + destinationFile + " </color> ");
+				return true;
+			}
+			else if (destinationFile != dBUsePath)
+			{
+				File.Copy(sourceFile, destinationFile, overwrite: true);
+				destinationDBWasOverwritten = true;
+				Debug.Log(message: "<color=green>" + $"{nameof(DBBaseSystem)}:" + " Following DB File was overwritten:" + destinationFile + " </color> ");
+				return true;
+			}
+			else
+			{
+				Debug.Log(message: $"<color=red>{nameof(DBBaseSystem)}: A use DB was found. Need to check if it happend by loading a Savegame or Startmenu.</color>");
+				return false;
+			}
 		}
 	}
 
@@ -481,10 +491,13 @@ public class DBBaseSystem : IDBBase
 	public void DeleteUseDB()
 	{
 		var destinationfile = dBUsePath;
-		DBBase.CloseConnection();
-		if (File.Exists(path: destinationfile))
+		lock (dbLock)
 		{
-			File.Delete(path: destinationfile);
+			DBBase.CloseConnection();
+			if (File.Exists(path: destinationfile))
+			{
+				File.Delete(path: destinationfile);
+			}
 		}
 	}
 	
@@ -502,10 +515,13 @@ public class DBBaseSystem : IDBBase
 				var isSuccessful = false;
 				try
 				{
-					if (newJob.DbSelector != null)
-						ConnectToDB(newJob.Queries, newJob.DbSelector.Value);
-					else
-						ConnectToDB(newJob.Queries);
+					lock (dbLock)
+					{
+						if (newJob.DbSelector != null)
+							ConnectToDB(newJob.Queries, newJob.DbSelector.Value);
+						else
+							ConnectToDB(newJob.Queries);
+					}
 
 					isSuccessful = true;
 				}
