@@ -120,9 +120,10 @@ public class DBDataModifyTable : MonoBehaviour
         Debug.Log("Tables created");
         yield return this.StartCoroutine<int>(dbMain.ExportCoreDataToDB(data, DBType.dbBase)).coroutine;
         Debug.Log("Tables filled with actual Game Data.");
-        // Replaces only the local parameter; the caller's CoreData keeps the first import and is
-        // not refreshed.
+        // Replaces the local parameter and the Data field, so the checks that follow inspect the
+        // second import.
         data = new CoreData();
+        Data = data;
         yield return this.StartCoroutine<int>(dbMain.ImportCoreDataFromDB(data, DBType.dbBase, true)).coroutine;
         Debug.Log("Actual Game Data replaced with Database Data.");
     }
