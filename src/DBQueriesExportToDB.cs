@@ -546,9 +546,8 @@ public class DBQueriesExportToDB
                     DBBase.SetParameterValue(reuseParameters[11], kvp.Value.favouriteCountryID);
                     DBBase.SetParameterValue(reuseParameters[12], kvp.Value.favouriteClubID);
                     DBBase.SetParameterValue(reuseParameters[13], kvp.Value.AccountBalance);
-                    // FormerClubID gets FavouriteClub.ID here, while InsertUserCoach uses
-                    // FormerClub.ID; either club must be set or the read throws.
-                    DBBase.SetParameterValue(reuseParameters[14], kvp.Value.FavouriteClub.ID);
+                    // FormerClubID gets FormerClub.ID, as in InsertUserCoach; no former club is stored as 0.
+                    DBBase.SetParameterValue(reuseParameters[14], kvp.Value.FormerClub != null ? kvp.Value.FormerClub.ID : 0);
                     DBBase.dbcmd.ExecuteNonQuery();
 
                 }
@@ -627,7 +626,7 @@ public class DBQueriesExportToDB
             DBBase.SetParameterValue(reuseParameters[11], DataToImport.UserCoach.favouriteCountryID);
             DBBase.SetParameterValue(reuseParameters[12], DataToImport.UserCoach.favouriteClubID);
             DBBase.SetParameterValue(reuseParameters[13], DataToImport.UserCoach.AccountBalance);
-            DBBase.SetParameterValue(reuseParameters[14], DataToImport.UserCoach.FormerClub.ID);
+            DBBase.SetParameterValue(reuseParameters[14], DataToImport.UserCoach.FormerClub != null ? DataToImport.UserCoach.FormerClub.ID : 0);
             DBBase.dbcmd.ExecuteNonQuery();
             DBBase.ClearReusableParameters();
         }
@@ -839,9 +838,8 @@ public class DBQueriesExportToDB
         using (DBBase.dbcmd = DBBase.dbconn.CreateCommand())
         {
             List<string> reuseParameters = new List<string> { "@id", "@name", "@nationid", "@kickercount", "@balance", "@curLid", "@curPla", "@region", "@darkcolor", "@lightcolor", "@youthBudget" };
-            // There are eleven parameter names but ten columns, so @youthBudget is set and bound
-            // but never written.
-            string query = "INSERT INTO clubs(ID, Name, NationID, KickerCount, Balance, CurrentLeagueID, Placement, Region, DarkColor, LightColor) VALUES(" + StringifyList(reuseParameters) + ")";
+            // There are eleven parameter names for eleven columns, in the same order.
+            string query = "INSERT INTO clubs(ID, Name, NationID, KickerCount, Balance, CurrentLeagueID, Placement, Region, DarkColor, LightColor, YouthBudget) VALUES(" + StringifyList(reuseParameters) + ")";
             DBBase.dbcmd.CommandText = query;
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(reuseParameters);
@@ -1019,8 +1017,7 @@ public class DBQueriesExportToDB
         using (DBBase.dbcmd = DBBase.dbconn.CreateCommand())
         {
             List<string> reuseParameters = new List<string> { "@id", "@fname", "@lname", "@faceid", "@bdate", "@age", "@pos", "@str", "@tal", "@curClubID", "@natCountryID", "@tfs", "@tra", "@mor", "@sta", "@fre", "@inj", "@squadnum", "@ethnos", "@currentSquadID", "@hasAcademySeat", "@hasMentoringSeat", "@negotiationWaitingDays", "@favorited", "@marketWorth", "@trainingPosition", "@selectedMentorID" };
-            // There are 27 names, but index 19 (@currentSquadID) and index 24 (@marketWorth) are
-            // never given a value in the loop.
+            // There are 27 names, one for each column, in the same order.
             string query = "INSERT INTO kickers(ID,Forename,Lastname,FaceID,Birthdate,Age,Position,Strength,Talent,CurrentClubID,NativeCountryIDFMZocker,Transfer,Training,Morale,Stamina,Freshness,Injured,SquadNumber, Ethnos, CurrentSquadID, HasAcademySeat, HasMentoringSeat, NegotiationWaitingDays, Favorited, MarketWorth, TrainingPosition, SelectedMentorID) VALUES(" + StringifyList(reuseParameters) + ")";
             DBBase.dbcmd.CommandText = query;
             DBBase.dbcmd.Prepare();
@@ -1052,12 +1049,15 @@ public class DBQueriesExportToDB
                 DBBase.SetParameterValue(reuseParameters[16], item.Injured);
                 DBBase.SetParameterValue(reuseParameters[17], item.SquadNumber);
                 DBBase.SetParameterValue(reuseParameters[18], item.Ethnos);
+                // As in Kicker.Save: a kicker in none of its club's squads gets null.
+                DBBase.SetParameterValue(reuseParameters[19], item.CurrentClub != null && item.TryGetSquadType(out Club.SquadType squadType, item.CurrentClub) && (int)squadType >= 0 ? item.CurrentClub.Squads[squadType].ID : (int?)null);
                 DBBase.SetParameterValue(reuseParameters[20], item.hasAcademySeat);
                 DBBase.SetParameterValue(reuseParameters[21], item.hasMentoringSeat);
                 DBBase.SetParameterValue(reuseParameters[22], item.NegotiationWaitingDays);
                 DBBase.SetParameterValue(reuseParameters[23], item.Favorited ? 1 : 0);
-                DBBase.SetParameterValue(reuseParameters[24], (int)item.trainingPosition);
-                DBBase.SetParameterValue(reuseParameters[25], item.selectedMentor.ID);
+                DBBase.SetParameterValue(reuseParameters[24], item.MarketWorth);
+                DBBase.SetParameterValue(reuseParameters[25], (int)item.trainingPosition);
+                DBBase.SetParameterValue(reuseParameters[26], item.selectedMentor?.ID);
                 DBBase.dbcmd.ExecuteNonQuery();
             }
             DBBase.ClearReusableParameters();
