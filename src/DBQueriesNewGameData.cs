@@ -1027,6 +1027,7 @@ public class DBQueriesNewGameData
             
                 while (DBBase.reader.Read())
                 {
+                    gameSnippet = new SaveGameSnippet();
                     int SavedSlotID = DBBase.reader.GetInt32(ord_SavedSlotID);
                     // Nullable columns fall back to 0 or to an empty string. The other columns
                     // must hold values.
