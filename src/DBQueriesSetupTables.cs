@@ -292,7 +292,7 @@ public class DBQueriesSetupTables
             SquadNumber INTEGER,
             PRIMARY KEY (ID), 
             FOREIGN KEY (currentClubID) REFERENCES clubs (ID), 
-            FOREIGN KEY (NativeCountryIDQuasaLia) REFERENCES countries (QuasaLiaID)
+            FOREIGN KEY (NativeCountryIDQuasaLia) REFERENCES countries (ID)
             )");
 
         // The key is HomeJersey together with UserID, so each user has at most one row per
@@ -386,10 +386,11 @@ public class DBQueriesSetupTables
 
 
         Command(@"CREATE TABLE seasons (
-             SeasonID INTEGER, 
+             ID INTEGER, 
+             SeasonID INTEGER UNIQUE, 
              Startyear INTEGER, 
              SeasonName TEXT, 
-             PRIMARY KEY(ID AUTOINCREMENT)");
+             PRIMARY KEY(ID AUTOINCREMENT))");
 
         // No key or UNIQUE column, so duplicate staff rows, including duplicate IDs, are accepted.
         Command(@"CREATE TABLE IF NOT EXISTS staff
@@ -1042,7 +1043,7 @@ public class DBQueriesSetupTables
         Command(@"DROP TABLE IF EXISTS trainingsettings");
         Command(@"DROP Table IF EXISTS userjerseys");
         Command(@"DROP Table IF EXISTS counts");
-        Command(@"DROP Table IF EXISTS standingorder");
+        Command(@"DROP Table IF EXISTS staff");
         Command(@"DROP Table IF EXISTS staffCandidates");
         Command(@"DROP Table IF EXISTS playstyles");
         Command(@"DROP Table IF EXISTS standingorder");
