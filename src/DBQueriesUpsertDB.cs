@@ -3620,7 +3620,7 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
-            if (DataToImport.UserJerseys != null)
+            if (DataToImport.Users != null)
             {
                 // Null users are skipped.
                 foreach (User user in DataToImport.Users.Values)
@@ -3677,7 +3677,7 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
-            if (DataToImport.UserJerseys != null)
+            if (DataToImport.Users != null)
             {
                 foreach (User user in DataToImport.Users.Values)
                 {
