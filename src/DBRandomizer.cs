@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class DBRandomizer : MonoBehaviour
 {
-    private List<int> Counts = new List<int>();
+    private List<int> Counts = new List<int>(new int[17]);
     public void RandomKickerPosTest()
     {
         // Every call appends 17 more zeros, so the log only reads from the first 17 entries and
