@@ -153,8 +153,9 @@ public class DailyTransfersView : InboxEntryView, IPopUp, IPopupCloseByEscape
                 cell.KickerPositionMarked.SetText(SettingsService.GetLocalizedText(kicker.newPosition.GetLocalizationKey(), LocalizationManager.Category.Tokens));
                 cell.KickerStrength.SetText(kicker.GetDisplayValue());
                 cell.KickerAge.SetText(kicker.Age.ToString());
-                cell.TransferSum.SetText(GetPaidPriceForKickerTransfer(kicker.GetCurrentContract()));
-                cell.TransferType.SetText(SettingsService.GetLocalizedText(kicker.GetCurrentContract().Option.GetLocalizationKey(), LocalizationManager.Category.Words));
+                KickerContract shownContract = oldKickerContracts.FirstOrDefault(x => GameManager.Instance.Data.Kickers[x.Key] == kicker).Value ?? kicker.GetCurrentContract();
+                cell.TransferSum.SetText(GetPaidPriceForKickerTransfer(shownContract));
+                cell.TransferType.SetText(SettingsService.GetLocalizedText(shownContract.Option.GetLocalizationKey(), LocalizationManager.Category.Words));
                 cell.OldClub.SetText(kicker.PreviousClub != null ? kicker.PreviousClub.Name : "Scouted");
 
                 cell.NewClub.SetText(kicker.CurrentClub != null ? kicker.CurrentClub.Name : " - ");
