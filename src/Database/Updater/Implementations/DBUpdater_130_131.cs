@@ -19,11 +19,23 @@ namespace Database.Updater.Implementations
 		{
 			using (DBBase.dbcmd = DBBase.dbconn.CreateCommand())
 			{
-				DBBase.dbcmd.CommandText = "ALTER TABLE leagues ADD Seed INTEGER;";
-				DBBase.dbcmd.ExecuteNonQuery();
+				DBBase.dbcmd.CommandText = "PRAGMA table_info(leagues);";
+				bool hasSeed = false;
+				using (var reader = DBBase.dbcmd.ExecuteReader())
+				{
+					while (reader.Read())
+						if (string.Equals(reader["name"].ToString(), "Seed", System.StringComparison.OrdinalIgnoreCase))
+							hasSeed = true;
+				}
 
-				DBBase.dbcmd.CommandText = "UPDATE leagues SET Seed = -1;";
-				DBBase.dbcmd.ExecuteNonQuery();
+				if (!hasSeed)
+				{
+					DBBase.dbcmd.CommandText = "ALTER TABLE leagues ADD Seed INTEGER;";
+					DBBase.dbcmd.ExecuteNonQuery();
+
+					DBBase.dbcmd.CommandText = "UPDATE leagues SET Seed = -1;";
+					DBBase.dbcmd.ExecuteNonQuery();
+				}
 
 				DBBase.dbcmd.CommandText = "UPDATE savegamesnippet SET BuildNumber = 131;";
 				DBBase.dbcmd.ExecuteNonQuery();
