@@ -412,7 +412,7 @@ public class DatePicker : MonoBehaviour
         int tmpMonth = calendarManager.GetStartDate().GetMonth();
 
         // Inside the start year, months before the start month are refused.
-        if (newDate.GetMonth() < tmpMonth)
+        if (newDate.GetYear() < calendarManager.GetStartYear() || newDate.GetMonth() < tmpMonth)
         {
             return false;
         }
@@ -440,7 +440,7 @@ public class DatePicker : MonoBehaviour
         {
             // The normal picker may look at most one month past the current month; both pickers
             // are blocked beyond the current year.
-            if (newDateMonth > (tmpMonth + 1))
+            if (newDateMonth > (tmpMonth + 1) && newDate.GetYear() == actualYear)
             {
                 return false;
             }
