@@ -167,9 +167,9 @@ public class DetailedGraphMonthOverview : MonoBehaviour
         }
         if (!graph2DropDown.options[graph2DropDown.value].text.Equals("-"))
         {
-            // Graph 2 passes profit: false, so it plots only negative bookings while graph 1 plots
-            // only positive ones.
-            Graph g2 = CreateGraph(graphID: 1, graphSeasonID: graph2DropDown.value, graphDesc: graph2DropDown.options[graph2DropDown.value].text, graphColor: Color.red, profit: false);
+            // Graph 2 uses the same profit setting as graph 1, so both seasons are compared on the
+            // same basis.
+            Graph g2 = CreateGraph(graphID: 1, graphSeasonID: graph2DropDown.value, graphDesc: graph2DropDown.options[graph2DropDown.value].text, graphColor: Color.red);
             if (g2 != null)
             {
                 graphs.Add(g2);
