@@ -229,7 +229,10 @@ namespace DorlaRen.Math
             float v1_relative = 2 * (value1 - prevA1) / (prevB1 - prevA1) - 1;
 
             if (afterA1 > afterB1)
+            {
                 v1_relative *= -1;
+                Swap(ref afterA1, ref afterB1);
+            }
 
             return (v1_relative + 1) / 2 * (afterB1 - afterA1) + afterA1;
         }
@@ -333,7 +336,7 @@ namespace DorlaRen.Math
                     value *= 10.0M;
                     power -= 1;
                 }
-                while (System.Math.Abs(value) > 10M)
+                while (System.Math.Abs(value) >= 10M)
                 {
                     value /= 10.0M;
                     power += 1;
