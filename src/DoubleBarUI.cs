@@ -70,9 +70,9 @@ public class DoubleBarUI : MonoBehaviour
         alphaKey[1].time = 1.0f;
 
         gradient.SetKeys(colorKey, alphaKey);
-        // For negatives, value/maxvalue is negative when maxvalue is positive and clamps to time
-        // 0, giving NegativeColor at any strength.
-        return gradient.Evaluate(value/maxvalue);
+        // For negatives, the time runs from 1 (neutral) down toward 0 (NegativeColor) as the
+        // magnitude grows.
+        return gradient.Evaluate(value < 0 ? 1f - Mathf.Abs(value / maxvalue) : value/maxvalue);
     }
     // Start is called before the first frame update
     void Start()
