@@ -59,14 +59,14 @@ public class DraggableElement : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 	public void OnDrag(PointerEventData eventData) {
 		if (isDraggable) {
 			// Without a camera the element does not follow the pointer. When a camera is set,
-			// Camera.main is used for the conversion.
+			// that camera is used for the conversion.
 			if(cam != null)
 			{
 				Vector3 pos = Input.mousePosition;
 				// A fixed depth of 100 units in front of the camera is used for the
 				// screen-to-world conversion.
 				pos.z = 100.0f;
-				transform.position = Camera.main.ScreenToWorldPoint(pos);
+				transform.position = cam.ScreenToWorldPoint(pos);
 			}
 		}
 	}
@@ -129,7 +129,7 @@ public class DraggableElement : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 	/// Undoes a drag: the element rejoins its origin's layout and can be dragged again.
 	/// </summary>
 	public void ResetElement() {
-		SetLayoutIgnoreStatus(true);
+		SetLayoutIgnoreStatus(false);
 		transform.SetParent(origin);
 		transform.position = origin.position;
 		isDraggable = true;
