@@ -22,9 +22,8 @@ public class DraggableElementDropZone : MonoBehaviour, IDropHandler, IPointerEnt
 			else
 			{
 				dragElement.transform.SetParent(this.transform);
-				// The world position is assigned to localPosition, so the element ends up offset
-				// from the zone by that amount and not on it.
-				dragElement.transform.localPosition = this.transform.position;
+				// A zero localPosition places the element on the zone itself.
+				dragElement.transform.localPosition = Vector3.zero;
 
 			}
 			dragElement.ToggleRaycastTargets(true);
@@ -55,7 +54,7 @@ public class DraggableElementDropZone : MonoBehaviour, IDropHandler, IPointerEnt
 	public void SetParentAndPositionToDraggableElementAnchor(Transform target)
 	{
 		target.SetParent(dragElementAnchor);
-		target.localPosition = dragElementAnchor.position;
+		target.localPosition = Vector3.zero;
 	}
 
 }
