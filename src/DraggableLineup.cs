@@ -122,16 +122,16 @@ public class DraggableLineUp : MonoBehaviour, IBeginDragHandler, IDragHandler , 
             {
                 var lineUpPopup = lu as SubstitutionPopupGUI;
 
-                if ((startParent.parent != lu.benchPanel && parentToReturnTo.parent.gameObject == lu.benchPanel) ||  (startParent.parent == lu.benchPanel.transform && parentToReturnTo.parent.gameObject != lu.benchPanel))
+                if ((startParent.parent != lu.benchPanel.transform && parentToReturnTo.parent.gameObject == lu.benchPanel) ||  (startParent.parent == lu.benchPanel.transform && parentToReturnTo.parent.gameObject != lu.benchPanel))
                 {
                     // A swap is allowed while substitutions and phases remain, or when it undoes a
                     // substitution already noted this time.
                     if ((lineUpPopup.LoadLineUpManager.SubstitutionCountValue > 0 && (lineUpPopup.LoadLineUpManager.PhrasesCountValue > 0 || lineUpPopup.LoadLineUpManager.SubstitutionPhaseReduced)) ||
-                        (startParent.parent != lu.benchPanel && parentToReturnTo.parent.gameObject == lu.benchPanel && (lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsKey(kicker) || lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsValue(benchDraggedToField.GetComponent<LinkedObjects>().kicker))) ||
+                        (startParent.parent != lu.benchPanel.transform && parentToReturnTo.parent.gameObject == lu.benchPanel && (lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsKey(kicker) || lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsValue(benchDraggedToField.GetComponent<LinkedObjects>().kicker))) ||
                         (startParent.parent == lu.benchPanel.transform && parentToReturnTo.parent.gameObject != lu.benchPanel && (lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsValue(kicker) || lineUpPopup.LoadLineUpManager.TempSubstitution.ContainsKey(benchDraggedToField.GetComponent<LinkedObjects>().kicker))))
                     {
 
-                        if (startParent.parent != lu.benchPanel && parentToReturnTo.parent.gameObject == lu.benchPanel)
+                        if (startParent.parent != lu.benchPanel.transform && parentToReturnTo.parent.gameObject == lu.benchPanel)
                         {
                             lineUpPopup.NoteSubstitution(kicker, benchDraggedToField.GetComponent<LinkedObjects>().kicker);
                         }
@@ -142,7 +142,7 @@ public class DraggableLineUp : MonoBehaviour, IBeginDragHandler, IDragHandler , 
                     }
                     else//if substitution is invalid
                     {
-                        if (startParent.parent != lu.benchPanel && parentToReturnTo.parent.gameObject == lu.benchPanel || startParent.parent == lu.benchPanel.transform && parentToReturnTo.parent.gameObject != lu.benchPanel)
+                        if (startParent.parent != lu.benchPanel.transform && parentToReturnTo.parent.gameObject == lu.benchPanel || startParent.parent == lu.benchPanel.transform && parentToReturnTo.parent.gameObject != lu.benchPanel)
                         {
                             // A refused swap puts the player back and rebuilds the line-up before
                             // the warning, and returns before the swap below.

@@ -118,18 +118,18 @@ public class DropZoneKickerList : MonoBehaviour, IDropHandler
 
                 // Same field and bench rule and allowance check as DraggablePlaceHolder.OnEndDrag,
                 // seen from the list side.
-                if ((drop.StartParent != lu.benchPanel && drag.kickerOnField.transform.parent.parent == lu.benchPanel) ||
-                    (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel))
+                if ((drop.StartParent != lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent == lu.benchPanel.transform) ||
+                    (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel.transform))
                 {
                     if ((sp.LoadLineUpManager.SubstitutionCountValue > 0 && (sp.LoadLineUpManager.PhrasesCountValue > 0 || sp.LoadLineUpManager.SubstitutionPhaseReduced))
-                     || ((drop.StartParent != lu.benchPanel && drag.kickerOnField.transform.parent.parent == lu.benchPanel) && (sp.LoadLineUpManager.TempSubstitution.ContainsKey(drop.Kicker) || sp.LoadLineUpManager.TempSubstitution.ContainsValue(drag.kicker)))
-                     || (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel && (sp.LoadLineUpManager.TempSubstitution.ContainsKey(drag.kicker) || sp.LoadLineUpManager.TempSubstitution.ContainsValue(drop.Kicker))))
+                     || ((drop.StartParent != lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent == lu.benchPanel.transform) && (sp.LoadLineUpManager.TempSubstitution.ContainsKey(drop.Kicker) || sp.LoadLineUpManager.TempSubstitution.ContainsValue(drag.kicker)))
+                     || (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel.transform && (sp.LoadLineUpManager.TempSubstitution.ContainsKey(drag.kicker) || sp.LoadLineUpManager.TempSubstitution.ContainsValue(drop.Kicker))))
                     {
-                        if (drop.StartParent != lu.benchPanel && drag.kickerOnField.transform.parent.parent == lu.benchPanel)
+                        if (drop.StartParent != lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent == lu.benchPanel.transform)
                         {
                             sp.NoteSubstitution(drop.Kicker, drag.kicker);
                         }
-                        else if (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel)
+                        else if (drop.StartParent == lu.benchPanel.transform && drag.kickerOnField.transform.parent.parent != lu.benchPanel.transform)
                         {
                             sp.NoteSubstitution(drag.kicker, drop.Kicker);
                         }
