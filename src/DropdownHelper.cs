@@ -75,6 +75,8 @@ public class DropdownHelper : MonoBehaviour, IPointerUpHandler, IPointerExitHand
     private bool isOpen = false;
     private int originalValue = 0;
 
+    private Color? savedCaptionColor;
+
     #endregion
 
     /// <summary>
@@ -137,15 +139,15 @@ public class DropdownHelper : MonoBehaviour, IPointerUpHandler, IPointerExitHand
 
     private void SetDropDownTextColors()
     {
-        var tempColor = Selection.captionText.color;
-
         if (!Selection.interactable)
         {
+            if (savedCaptionColor == null) savedCaptionColor = Selection.captionText.color;
             Selection.captionText.color = GameDesignData.Colors.GuiBase.GetFontColor(GUIColors.FontColorStyle.Deactive);            
         }
-        else
+        else if (savedCaptionColor != null)
         {
-            Selection.captionText.color = tempColor;
+            Selection.captionText.color = savedCaptionColor.Value;
+            savedCaptionColor = null;
         }
     }
 
@@ -383,8 +385,8 @@ public class DropdownHelper : MonoBehaviour, IPointerUpHandler, IPointerExitHand
             }
         }
 
-        // The last row is never marked or returned, even when the index points at it.
-        if (tableObjects.Count - 1 > OptionCount)
+        // Marks and returns the row at the index, when there is one.
+        if (OptionCount >= 0 && tableObjects.Count > OptionCount)
         {
             Transform checkmark = tableObjects[OptionCount].transform.GetChild(3);
             if ((checkmark) && (checkmark.GetComponent<Image>()))
