@@ -158,6 +158,7 @@ public class EnemyAnalysisView : MonoBehaviour
             (!this.nextMatchDay.HasValue || nextMatch.GetNextMatchDay() != nextMatchDay))
         {
             this.nextMatchDay = nextMatch.GetNextMatchDay();
+            areBackgroundColorsSet = false;
             this.TxtDate.text = this.nextMatchDay == null ? "" : this.nextMatchDay.Value.ToString("d");
             nextMatch.SetupCrestsForMatchUp(HomeCrestImg, AwayCrestImg);
             nextMatch.SetClubCrestLinks(HomeCrestBtn, AwayCrestBtn);
@@ -598,9 +599,8 @@ public class EnemyAnalysisView : MonoBehaviour
         TxtAwayRespect.text = aRespect.ToString();
         this.CenterBarRPT.value = GetCenterBarPositionPercent(hRespect, aRespect);
 
-        // The coach icons follow the pairing order, where Key is the user's club, and not the
-        // home/away order used for the other figures.
-        if (targetPairing.Key == gameManager.GetClubOfCurrentUser())
+        // The coach icons follow the home/away order used for the other figures.
+        if (home == gameManager.GetClubOfCurrentUser())
         {
             HomeCoachImg.sprite = UserSpr;
             AwayCoachImg.sprite = ComputerSpr;
