@@ -119,7 +119,7 @@ public class EternalRankingsGUI : MonoBehaviour
         {
             InitDropDown(_countryDD);
             List<TMP_Dropdown.OptionData> allCountriesOut = new List<TMP_Dropdown.OptionData>();
-            for (int i = 0; i < countries.Count; i++)
+            foreach (int i in countries.Keys.OrderBy(k => k))
             {
                 if (countries.ContainsKey(i) && countries[i].isPlayable)
                 {

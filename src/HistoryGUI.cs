@@ -70,8 +70,8 @@ public class HistoryGUI : MonoBehaviour
             InitDropDown(_countryDD);
 
             List<TMP_Dropdown.OptionData> ListOfCountries = new List<TMP_Dropdown.OptionData>();
-            // Assumes keys run from 0 to Count-1; any key outside that range is skipped.
-            for (int i = 0; i < countries.Count; i++)
+            // Playable countries are listed in ID order.
+            foreach (int i in new SortedSet<int>(countries.Keys))
             {
                 if (countries.ContainsKey(i) && countries[i].isPlayable)
                 {

@@ -150,9 +150,9 @@ public class KickerRankingsGUI : MonoBehaviour {
             InitDropDown(_countryDD);
 
             List<TMP_Dropdown.OptionData> countryOptions = new List<TMP_Dropdown.OptionData>();
-            // Only playable countries with IDs 0..Count-1 are added, in ID order, matching the
-            // dropdown after the leading option.
-            for (int i = 0; i < countries.Count; i++)
+            // Only playable countries are added, in ID order, matching the dropdown after the
+            // leading option.
+            foreach (int i in countries.Keys.OrderBy(k => k))
             {
                 if (countries.ContainsKey(i) && countries[i].isPlayable)
                 {

@@ -1537,9 +1537,8 @@ public class MyPageView : MonoBehaviour
         Dictionary<Kicker, decimal> UnsortedValueDictionary = new Dictionary<Kicker, decimal>();
         Dictionary<int, Country> Countries = this.Data.Countries;
 
-        // Country keys are probed from 0 to Count - 1. A country whose key is at or above Count is
-        // skipped.
-        for (int i = 0; i < Countries.Count; i++)
+        // Every country key is probed.
+        foreach (int i in Countries.Keys)
         {
             if (Countries.ContainsKey(i))
             {

@@ -72,4 +72,21 @@ public class StatisticsJobTests
 		Assert.Contains("ComponentText \"SV Berlin\"", views[5]);
 		Assert.Contains("headerText \"Localized Text not found: \"ChampionsLeague\"\"", views[6]);
 	}
+
+	/// <summary>Spain (ID 45) and Italy (ID 27) have IDs above the number of countries (22); the club and eternal
+	/// rankings' country dropdowns list them all the same.</summary>
+	[Fact]
+	public void RankingsCountryDropdownsListEveryPlayableCountry()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStatistics", "click Rankings", "type _countryDD Localized Text not found: \"ESP\"", "show RankingsAnchor",
+			"click StatsRankEternalTable", "type _countryDD Localized Text not found: \"ITA\"", "show RankingsAnchor",
+		}).ToArray());
+
+		string[] views = output.Split("> show RankingsAnchor").TakeLast(2).ToArray();
+		Assert.DoesNotContain("no option", output);
+		Assert.Contains("ComponentText \"CD Madrid\"", views[0]);
+		Assert.Contains("ComponentText \"US Roma\"", views[1]);
+	}
 }
