@@ -151,7 +151,7 @@ public class FakeRecords
             else
             {
                 // Clubs outside the five nations get this fixed list in place of national counts.
-                NatCups = new List<int>() { 0, 1, 2, 3, 4, 5 };
+                NatCups = new List<int>() { 0, 0 };
             }
             results.AddRange(NatCups);
             // A club is kept if it received any national or cup share; clubs with none are left
