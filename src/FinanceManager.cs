@@ -679,10 +679,9 @@ public class FinanceManager : MonoBehaviour
         {
             if (i != (int)BookingType.None && _standingOrders.ContainsKey((BookingType)i))
             {
-                for (int j = 0; j < _standingOrders[(BookingType)i].Count; j++)
+                foreach (int j in _standingOrders[(BookingType)i].Keys.ToList())
                 {
-                    // Orders are looked up by keys from 0 to Count-1, so an order whose ID is
-                    // Count or higher is not checked here. An order ends only on a day whose
+                    // Every order ID of the type is checked. An order ends only on a day whose
                     // timestamp exactly matches its end.
                     if (_standingOrders[(BookingType)i].ContainsKey(j) && currentDate.GetTimeStamp() == _standingOrders[(BookingType)i][j].EndDateTimeStamp)
                     {
@@ -743,7 +742,8 @@ public class FinanceManager : MonoBehaviour
                     // In the month an order starts, the days before its start day are taken off.
                     // Example: 3,100 starting on day 10 of a 31-day month books 3,100 - 1,000 =
                     // 2,100. The (long) cast drops any fraction.
-                    if (new CalDate(standingOrder.StartDateTimeStamp, EventDefinitions.Season.None).GetMonth() == currentDate.GetMonth())
+                    if (new CalDate(standingOrder.StartDateTimeStamp, EventDefinitions.Season.None).GetMonth() == currentDate.GetMonth()
+                        && calendar.GetPassedMonths(new CalDate(standingOrder.StartDateTimeStamp, EventDefinitions.Season.None), currentDate) < 12)
                     {
                         decimal difference = GetMonthlyPaymentDifference(standingOrder.Value,
                                                                      currentDate.GetDaysInMonth(),
@@ -1082,9 +1082,12 @@ public class FinanceManager : MonoBehaviour
         {
             if (i != (int)BookingType.None)
             {
-                for (int j = 0; j < _standingOrders[(BookingType)i].Count; j++)
+                foreach (StandingOrder newStandingOrder in _standingOrders[(BookingType)i].Values)
                 {
-                    StandingOrder newStandingOrder = _standingOrders[(BookingType)i][j];
+                    if (newStandingOrder.Manner != BookingManner.Gain)
+                    {
+                        continue;
+                    }
                     accountStatment.Add(new Booking(counts.GetNextAvailableBankStatementID(),
                                                                     GameManager.Instance.SeasonCount,
                                                                     GameManager.Instance.GetCurrentUser().currentClub.ID,
@@ -1108,9 +1111,8 @@ public class FinanceManager : MonoBehaviour
         {
             if (i != (int)BookingType.None)
             {
-                for (int j = 0; j < _standingOrders[(BookingType)i].Count; j++)
+                foreach (StandingOrder newStandingOrder in _standingOrders[(BookingType)i].Values)
                 {
-                    StandingOrder newStandingOrder = _standingOrders[(BookingType)i][j];
 
                     // Only orders with a negative value are listed as expenses.
                     if (newStandingOrder.Value < 0)
