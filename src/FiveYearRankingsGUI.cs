@@ -106,7 +106,7 @@ public class FiveYearRankingsGUI : MonoBehaviour {
         
         string dash = "-";
         int ranking = 1;
-        foreach (var entry in fiveYearsValuation)
+        foreach (var entry in fiveYearsValuation.Where(e => sortedClubs.Contains(e.Key)))
         {
             CWRankingsRow row = GUIUtilities.SpawnGUI(RankingsRow, true, Content, null).GetComponent<CWRankingsRow>();
 
@@ -219,7 +219,7 @@ public class FiveYearRankingsGUI : MonoBehaviour {
         return SettingsService.GetLocalizedText(
                     GameManager.Instance.Data.Countries[countryID]
                     .leagues.Where(x => x.GetLeagueID() == (leagueId))
-                    .FirstOrDefault().GetLeagueID().GetLocalizationKey(),
+                    .FirstOrDefault()?.GetLeagueID().GetLocalizationKey() ?? leagueId.GetLocalizationKey(),
                     LocalizationManager.Category.Words
                 );
     }
