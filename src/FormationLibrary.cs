@@ -190,9 +190,8 @@ public class FormationLibrary : MonoBehaviour
                     FormationToPrefab.Add(Formation, obj);
                     PrefabToFormation.Add(obj, Formation);
                     AllFormations.Add(Formation);
-                    // This cast assumes the array index equals the play style's enum value,
-                    // regardless of the PlayStyleType field.
-                    FormationToPlayStyleID.Add(Formation,(Enums.Tactics.PlayStyle.ID)i);
+                    // The play style is taken from the entry's PlayStyleType field.
+                    FormationToPlayStyleID.Add(Formation, PlayStyleBasedFormations[i].PlayStyleType);
                 }
             }
         }
