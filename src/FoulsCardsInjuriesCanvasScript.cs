@@ -192,7 +192,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
             // totalActions is a float, so this is a floating-point division and not an integer
             // one. For example, 3 fouls in this phase out of a TotalFouls of 12 gives 0.25, and
             // the label reads "3 || 0.25". The same applies to the seven loops below.
-            textStr += PhaseOneActionCounts[i].ToString() + " || " + (PhaseOneActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseOneActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseOneActionCounts[i] / totalActions).ToString("F2");
             PhaseOneActions[i].text = textStr;
         }
 
@@ -220,7 +220,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseTwoActionCounts[i].ToString() + " || " + (PhaseTwoActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseTwoActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseTwoActionCounts[i] / totalActions).ToString("F2");
             PhaseTwoActions[i].text = textStr;
         }
 
@@ -248,7 +248,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseThreeActionCounts[i].ToString() + " || " + (PhaseThreeActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseThreeActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseThreeActionCounts[i] / totalActions).ToString("F2");
             PhaseThreeActions[i].text = textStr;
         }
 
@@ -276,7 +276,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseFourActionCounts[i].ToString() + " || " + (PhaseFourActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseFourActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseFourActionCounts[i] / totalActions).ToString("F2");
             PhaseFourActions[i].text = textStr;
         }
 
@@ -304,7 +304,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseFiveActionCounts[i].ToString() + " || " + (PhaseFiveActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseFiveActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseFiveActionCounts[i] / totalActions).ToString("F2");
             PhaseFiveActions[i].text = textStr;
         }
 
@@ -332,7 +332,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseSixActionCounts[i].ToString() + " || " + (PhaseSixActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseSixActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseSixActionCounts[i] / totalActions).ToString("F2");
             PhaseSixActions[i].text = textStr;
         }
 
@@ -360,7 +360,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseSevenActionCounts[i].ToString() + " || " + (PhaseSevenActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseSevenActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseSevenActionCounts[i] / totalActions).ToString("F2");
             PhaseSevenActions[i].text = textStr;
         }
         for (int i = 0; i < PhaseEightActions.Length; i++)
@@ -387,7 +387,7 @@ public class FoulsCardsInjuriesCanvasScript : MonoBehaviour
                     totalActions = 0;
                     break;
             }
-            textStr += PhaseEightActionCounts[i].ToString() + " || " + (PhaseEightActionCounts[i] / totalActions).ToString("F2");
+            textStr += PhaseEightActionCounts[i].ToString() + " || " + (totalActions == 0 ? 0f : PhaseEightActionCounts[i] / totalActions).ToString("F2");
             PhaseEightActions[i].text = textStr;
         }
     }
