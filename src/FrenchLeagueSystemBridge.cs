@@ -17,7 +17,7 @@ public class FrenchLeagueSystemBridge : LeagueSystemBridge
         // No system is created until all three leagues are set.
         if (league1 != null && league2 != null && league3 != null)
         {
-            leagueSystem = new GermanLeagueSystem(GameManager.Instance.Calendar,
+            leagueSystem = new FrenchLeagueSystem(GameManager.Instance.Calendar,
                                                      league1,
                                                      league2,
                                                      league3);
