@@ -163,15 +163,15 @@ public class FriendlyMatchCalculater : MonoBehaviour
         string name = SettingsService.GetLocalizedText("NationalLeague", LocalizationManager.Category.Words);
         for (int i = 0; i < country.leagues.Length; i++)
         {
-            // Null leagues are skipped but i still counts them, so option positions can drift from
-            // array indices after a null slot, and UpdateLeagueDD indexes the array with the
-            // option value.
+            // Null leagues are skipped, so option positions can drift from array indices after a
+            // null slot, and UpdateLeagueDD maps the option position back to the non-null league
+            // at that position.
             if (country.leagues[i] != null)
             {
                 leagueList.Add(new TMP_Dropdown.OptionData(((int)country.leagues[i].Type).ToString() + ". " + name));
                 if (country.leagues[i] == _curClub.CurrentLeague)
                 {
-                    curSelLeague = i;
+                    curSelLeague = leagueList.Count - 1;
                 }
             }
         }
@@ -230,7 +230,19 @@ public class FriendlyMatchCalculater : MonoBehaviour
     /// <param name="value"></param>
     private void UpdateLeagueDD(int value)
     {
-        _curLeague = _curCountry.leagues[value];
+        int pos = 0;
+        for (int i = 0; i < _curCountry.leagues.Length; i++)
+        {
+            if (_curCountry.leagues[i] != null)
+            {
+                if (pos == value)
+                {
+                    _curLeague = _curCountry.leagues[i];
+                    break;
+                }
+                pos++;
+            }
+        }
         CreateLeaguePrefabs();
     }
 

@@ -240,8 +240,8 @@ public class TournamentTeamSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds one option per non-null league, with the list index kept in line with leagues only
-    /// when no entry is null.
+    /// Builds one option per non-null league; UpdateLeagueDD maps an option position back to the
+    /// non-null league at that position.
     /// </summary>
     private void SetUpLeagueDropdown(Country country)
     {
@@ -256,7 +256,7 @@ public class TournamentTeamSpawner : MonoBehaviour
                 options.Add(new TMP_Dropdown.OptionData($"{(int)country.leagues[i].Type}. {National}"));
                 if (country.leagues[i] == _ownerClub.CurrentLeague)
                 {
-                    index = i;
+                    index = options.Count - 1;
                 }
             }
         }
@@ -281,7 +281,7 @@ public class TournamentTeamSpawner : MonoBehaviour
 
     private void UpdateLeagueDD(int value)
     {
-        _curLeague = _curCountry.leagues[value];
+        _curLeague = _curCountry.leagues.Where(l => l != null).ElementAt(value);
         CreateLeaguePrefabs();
     }
 
