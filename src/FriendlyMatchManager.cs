@@ -111,8 +111,8 @@ public class FriendlyMatchManager                 //====================== Contr
             
             StadiumSpace.Stadium home = null;
 
-            // The stadium used depends on IsHome. When it is true, the home club's stadium is
-            // used; otherwise the away club's is.
+            // The match is always played in the home club's stadium, whether or not the user's
+            // club is the home team.
             if (conf.IsHome)
             {
                 home = conf.HomeTeam.Stadium;
@@ -121,7 +121,7 @@ public class FriendlyMatchManager                 //====================== Contr
 
             else
             {
-                home = conf.AwayTeam.Stadium;
+                home = conf.HomeTeam.Stadium;
 
             }
 
