@@ -65,7 +65,7 @@ public class GUIAnim_TableContent : MonoBehaviour
             else{
                 for(int i = alphas.Count - 1; i >= 0; i--){
                     if(alphas[i] != null){
-                        alphas[i].alpha = Mathf.Lerp(startAlpha, endAlpha, Mathf.Lerp(time + i * singleTime, endAlpha, time / duration));
+                        alphas[i].alpha = Mathf.Lerp(startAlpha, endAlpha, Mathf.Lerp(time + i * singleTime, 1f, time / duration));
                     }
                 }
             }
