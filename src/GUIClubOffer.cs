@@ -147,7 +147,7 @@ public class GUIClubOffer : MonoBehaviour, IPopUp, IPopupCloseByEscape
     private void AcceptButtonPressed()
     {
         // Reads the panel chosen last, or the first one if no button was clicked.
-        Debug.Log(Panels[curIndex].GetComponent<GUIClubOfferReferences>().MyClub.Name);
+        Debug.Log(Panels[curIndex].GetComponent<GUIClubOfferReferences>().MyClub?.Name);
         Destroy(gameObject);
     }
 
