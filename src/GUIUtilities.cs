@@ -22,9 +22,9 @@ public static class GUIUtilities {
     }
 
     public static void LoadCultureInfo(CurrencyValues values) {
-        // Contains needs both the key and the value to match. When the key is already there with
-        // another value the else branch overwrites it, and an equal pair is simply assigned again.
-        if (!cultureInfos.Contains(new KeyValuePair<int, CurrencyValues>(values.id, values))) {
+        // ContainsKey checks only the key. When the key is already there the else branch
+        // overwrites its value.
+        if (!cultureInfos.ContainsKey(values.id)) {
             cultureInfos.Add(values.id, values);
         } else {
             cultureInfos[values.id] = values;
@@ -826,7 +826,7 @@ public static class GUIUtilities {
         var colorComparer = new ThresholdColorComparer(15f / 255f);
 
         // fill colors with distinct colors
-        for (int i = 0; i < sortedHistogram.Count; i++) {
+        for (int i = 0; i < sortedHistogram.Count && colors.Count < returnColorCount; i++) {
             Color currentColor = sortedHistogram[i].Item1;
 
             if (!colors.Contains(currentColor, colorComparer)) {
