@@ -362,7 +362,7 @@ public class GameDesignData : MonoBehaviour
     public static TrainingConfigs Training => Instance.training.Verify("");
     public static TrainingInfluences TrainingInfluences => Instance.trainingInfluences.Verify("");
     public static KickerGenerationConfigs KickerGeneration => Instance.kickerGeneration.Verify("kickerGeneration");
-    public static KickerAttributesConfigs KickerAttributes => instance.kickerAttributes;
+    public static KickerAttributesConfigs KickerAttributes => Instance.kickerAttributes;
     /// <summary>
     /// Builds a new CountryRegionsTools on every access; nothing is cached.
     /// </summary>
@@ -380,7 +380,7 @@ public class GameDesignData : MonoBehaviour
     public static StadiumConfigs Stadium => Instance.stadium.Verify("stadium");
     public static NegotiationConfigContainer Negotiation => Instance.negotiation.Verify("negotiation");
 
-    public static NegotiationConfigs NewNegotiationConfigs => instance.newNegotiationConfigs.Verify("newNegotiationConfigs");
+    public static NegotiationConfigs NewNegotiationConfigs => Instance.newNegotiationConfigs.Verify("newNegotiationConfigs");
     public static AnimationConfigs AnimationConfigs => Instance.animationConfigs.Verify("animationConfigs");
     public static MatchEngineProbabilityConfigs MatchEngineProbabilityConfigs => Instance.matchEngineProbabilityConfigs.Verify("matchEngineProbabilityConfigs");
     public static TextModeConfig TextModeConfig => Instance.textModeConfig.Verify("textModeConfig");
