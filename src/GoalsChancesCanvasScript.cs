@@ -559,9 +559,9 @@ public class GoalsChancesCanvasScript : MonoBehaviour
         float strongChanceAverageSecondhalf = chancesSecondHalf != 0 ? (float)TotalStrongTeamChancesSecondHalf / (float)chancesSecondHalf : 0;
         float equalChanceAveragesecondHalf = chancesSecondHalf != 0 ? (float)TotalEqualChancesSecondHalf / (float)chancesSecondHalf : 0;
 
-        // The weak count is the half total minus the strong count, and its share is 1 minus the
-        // strong share; for example, 12 goals with 9 strong gives Weak 3 = 0.25. Equal is appended
-        // straight after with no separator.
+        // The weak count is the half total minus the strong and equal counts, and its share is 1
+        // minus the strong and equal shares; for example, 12 goals with 9 strong and none equal
+        // gives Weak 3 = 0.25. Equal is appended straight after with no separator.
         _panelText = "Strong: ";
         _panelText += strongGoalsFirstHalf.ToString();
         _panelText += " = ";
@@ -571,10 +571,10 @@ public class GoalsChancesCanvasScript : MonoBehaviour
             _panelText += 0f;
         _panelText += " || ";
         _panelText += "Weak: ";
-        _panelText += (totalGoalsFirstHalf - strongGoalsFirstHalf).ToString();
+        _panelText += (totalGoalsFirstHalf - strongGoalsFirstHalf - equalGoalsFirstHalf).ToString();
         _panelText += " = ";
         if (totalGoalsFirstHalf != 0)
-            _panelText += string.Format("{0:0.00}", 1 - strongGoalAverageFirstHalf);
+            _panelText += string.Format("{0:0.00}", 1 - strongGoalAverageFirstHalf - equalGoalAverageFirstHalf);
         else
             _panelText += 0f;
         _panelText += "Equal: ";
@@ -595,10 +595,10 @@ public class GoalsChancesCanvasScript : MonoBehaviour
             _panelText += 0f;
         _panelText += " || ";
         _panelText += "Weak: ";
-        _panelText += (goalsSecondHalf - TotalStrongTeamGoalsSecondHalf).ToString();
+        _panelText += (goalsSecondHalf - TotalStrongTeamGoalsSecondHalf - TotalEqualGoalsSecondHalf).ToString();
         _panelText += " = ";
         if (goalsSecondHalf != 0)
-            _panelText += string.Format("{0:0.00}", 1 - strongGoalAverageSecondHalf);
+            _panelText += string.Format("{0:0.00}", 1 - strongGoalAverageSecondHalf - equalGoalAverageSecondHalf);
         else
             _panelText += 0f;
         _panelText += "Equal: ";
@@ -620,10 +620,10 @@ public class GoalsChancesCanvasScript : MonoBehaviour
             _panelText += 0f;
         _panelText += " || ";
         _panelText += "Weak: ";
-        _panelText += (totalChancesFirstHalf - strongChancesFirstHalf).ToString();
+        _panelText += (totalChancesFirstHalf - strongChancesFirstHalf - equalChancesFirstHalf).ToString();
         _panelText += " = ";
         if (totalChancesFirstHalf != 0)
-            _panelText += string.Format("{0:0.00}", 1 - strongChanceAverageFirstHalf);
+            _panelText += string.Format("{0:0.00}", 1 - strongChanceAverageFirstHalf - equalChanceAveragefirstHalf);
         else
             _panelText += 0f;
         _panelText += "Equal: ";
@@ -644,10 +644,10 @@ public class GoalsChancesCanvasScript : MonoBehaviour
             _panelText += 0f;
         _panelText += " || ";
         _panelText += "Weak: ";
-        _panelText += (chancesSecondHalf - TotalStrongTeamChancesSecondHalf).ToString();
+        _panelText += (chancesSecondHalf - TotalStrongTeamChancesSecondHalf - TotalEqualChancesSecondHalf).ToString();
         _panelText += " = ";
         if (chancesSecondHalf != 0)
-            _panelText += string.Format("{0:0.00}", 1 - strongChanceAverageSecondhalf);
+            _panelText += string.Format("{0:0.00}", 1 - strongChanceAverageSecondhalf - equalChanceAveragesecondHalf);
         else
             _panelText += 0f;
         _panelText += "Equal: ";
