@@ -303,15 +303,14 @@ public class GridScript : MonoBehaviour
 
             foreach (var cell in Cells)
             {
-                // Poly points 0 and 3 are read as the lowest and highest values, so each sorted
-                // array needs at least four points.
+                // The first and last sorted points are read as the lowest and highest values.
                 if (Poly.YSortedPoints.Length != 0 && Poly.XSortedPoints.Length != 0)
                 {
                     var cellLocation = cell.transform.position;
                     // Cheap bounding box rejection before the exact polygon test. Cells outside
                     // the box are removed from both collections.
-                    if (cellLocation.y > Poly.YSortedPoints[3].y || cellLocation.y < Poly.YSortedPoints[0].y ||
-                        cellLocation.x > Poly.XSortedPoints[3].x || cellLocation.x < Poly.XSortedPoints[0].x)
+                    if (cellLocation.y > Poly.YSortedPoints[Poly.YSortedPoints.Length - 1].y || cellLocation.y < Poly.YSortedPoints[0].y ||
+                        cellLocation.x > Poly.XSortedPoints[Poly.XSortedPoints.Length - 1].x || cellLocation.x < Poly.XSortedPoints[0].x)
                     {
                         cell.KickerListForTackles[kickerTeamLoc].Remove(targetKicker.MatchKicker);
                         targetKicker.MatchKicker.KickerCells.Remove(cell);
