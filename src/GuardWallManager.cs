@@ -61,10 +61,10 @@ public class GuardWallManager : MonoBehaviour
                     Sector[] neighbours = GetTargetSlotNeighbours(stadium, sec.Key);
 
                     DisplayGuardWallsForSector(physicalTier, GuardWalls[sec.Key]);
-                    // Side walls are trimmed using the neighbour's raw stage, while the sector's
-                    // own tier uses stage minus one.
-                    HideGuardWallsForSide(neighbours[0].CurrentStage, GetLeftGuardWallsForSector(sec.Key));
-                    HideGuardWallsForSide(neighbours[1].CurrentStage, GetRightGuardWallsForSector(sec.Key));
+                    // Side walls are trimmed using the neighbour's tier, mapped from its stage the
+                    // same way as the sector's own tier; a null neighbour trims nothing.
+                    HideGuardWallsForSide(neighbours[0] != null ? EvaluateSectorStageForGuardWallPreviewDisplay(neighbours[0].CurrentStage) : 0, GetLeftGuardWallsForSector(sec.Key));
+                    HideGuardWallsForSide(neighbours[1] != null ? EvaluateSectorStageForGuardWallPreviewDisplay(neighbours[1].CurrentStage) : 0, GetRightGuardWallsForSector(sec.Key));
                 }
             }
         }
@@ -104,6 +104,10 @@ public class GuardWallManager : MonoBehaviour
             if (preview || userStadium.Sectors[item.Key].IsUpgrading)
             {
                 SetGuardWallAsBlinking(physicalTier, GuardWalls[item.Key]);
+            }
+            else
+            {
+                SetGuardWallAsBlinking(0, GuardWalls[item.Key]);
             }
         }
     }
@@ -278,12 +282,12 @@ public class GuardWallManager : MonoBehaviour
     /// </summary>
     private void SetGuardWallAsBlinking(int currTier, GuardWallBlock guardWalls)
     {
-        guardWalls.T1_Left.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
-        guardWalls.T1_Right.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
-        guardWalls.T2_Left.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
-        guardWalls.T2_Right.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
-        guardWalls.T3_Left.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
-        guardWalls.T3_Right.GetComponentInChildren<AlphaSinus>().HasToBlink = false;
+        guardWalls.T1_Left.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
+        guardWalls.T1_Right.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
+        guardWalls.T2_Left.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
+        guardWalls.T2_Right.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
+        guardWalls.T3_Left.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
+        guardWalls.T3_Right.GetComponentInChildren<AlphaSinus>(true).HasToBlink = false;
 
         if (currTier >= 1)
         {
@@ -319,14 +323,14 @@ public class GuardWallManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the lowest neighbourTier pieces on one side. Nothing is hidden when neighbourTier is 3
-    /// or more, since the count check fails. Example: a tier of 2 hides T1 and T2.
+    /// Hides the lowest neighbourTier pieces on one side. The count check keeps the index within
+    /// the list. Example: a tier of 2 hides T1 and T2.
     /// </summary>
     private void HideGuardWallsForSide(int neighbourTier, List<GameObject> guardWalls)
     {
         for (int i = 0; i < neighbourTier; i++)
         {
-            if (neighbourTier < guardWalls.Count)
+            if (i < guardWalls.Count)
             {
                 guardWalls[i].SetActive(false);
             }
