@@ -79,8 +79,10 @@ namespace Inbox
 
         protected override void SaveToSaveString(ISaveStringWriter blobWriter)
         {
-            // Entries are copied into the lists only while the lists are empty. Entries added
-            // after a load or an earlier save are not written.
+            // The lists are rebuilt from all current entries on every save.
+            this.kickerIDs.Clear();
+            this.contractIDs.Clear();
+            this.contentOrderIDs.Clear();
             if (this.kickerIDs.Count == 0)
             {
                 foreach (DailyTransfersData dayEntry in dayEntries)

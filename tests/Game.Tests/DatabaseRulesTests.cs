@@ -48,4 +48,47 @@ public class DatabaseRulesTests
 		Assert.True(UpdaterGraph.TryMakeGraph(128, DBUpdater.UpdaterTargetFlags.SaveFile, out graph));
 		Assert.Equal(new[] { typeof(DBUpdater_127_130), typeof(DBUpdater_130_131) }, graph.GetUpdatePath(131).ToArray());
 	}
+
+	/// <summary>Reaches the daily transfer message's save string, as InboxDataContainer.Save writes it to ExtraData.</summary>
+	class DailyTransfersSaver : Inbox.DailyTransfersContainer
+	{
+		public DailyTransfersSaver() : base(20240701, 3, 1) { }
+
+		public string ExtraData()
+		{
+			using (var writer = new SaveStringWriter())
+			{
+				SaveToSaveString(writer);
+				return writer.GetString();
+			}
+		}
+	}
+
+	/// <summary>A daily transfer message saved, given another entry and saved again, loads back through the inbox row
+	/// with both entries, its ID and its category.</summary>
+	[Fact]
+	public void DailyTransferMessageKeepsEveryEntryItsIdAndCategoryOverSaveAndLoad()
+	{
+		var message = new DailyTransfersSaver { ID = 42, InboxCategory = CoreSystem.InboxCategory.Transfermarket };
+		message.AddEntry(101, 201, 0);
+		message.ExtraData(); // an earlier save of the same message
+		message.AddEntry(102, 202, 1);
+
+		var table = new System.Data.DataTable();
+		foreach (string column in new[] { "ID", "UserID", "DayID", "OrderID", "InboxType", "InboxCategory", "DisplayLocaKey",
+			"DynamicTitle", "WasOpened", "SerializedMessage", "ExtraData" })
+		{
+			table.Columns.Add(column);
+		}
+		table.Rows.Add(message.ID, 1, 20240701L, 3, 2, (int)message.InboxCategory, "DailyTransferlist", "", false, "", message.ExtraData());
+
+		var row = new Inbox.InboxDataContainer();
+		Assert.True(row.Load(table.Rows[0], null));
+
+		var loaded = Assert.IsType<Inbox.DailyTransfersContainer>(row.RealContainer);
+		Assert.Equal(2, loaded.GetEntryCount());
+		Assert.Equal(102, loaded.GetEntry(1).KickerID);
+		Assert.Equal(42, loaded.ID);
+		Assert.Equal(CoreSystem.InboxCategory.Transfermarket, loaded.InboxCategory);
+	}
 }
