@@ -126,9 +126,12 @@ namespace Inbox
                     using (reader = new SaveStringReader(ExtraData)) {
                         result = tempContainer.LoadFromSaveString(reader);
                     }
-                    // Only the fields passed to the constructor and the message are copied over.
-                    // ID, category and DynamicTitle stay on this object, not on RealContainer.
+                    // The fields passed to the constructor, the message, ID, category and
+                    // DynamicTitle are copied over to RealContainer.
                     tempContainer.serializedMessage = serializedMessage;
+                    tempContainer.ID = ID;
+                    tempContainer.InboxCategory = InboxCategory;
+                    tempContainer.DynamicTitle = DynamicTitle;
                     RealContainer = tempContainer;
                     break;
                 case 8:
