@@ -94,6 +94,7 @@ namespace Inbox
                 Data.OverrideTitle = "";
 
             int savedType = blobReader.ReadInt();
+            Data.ButtonType = (NotificationButtonType)savedType;
 
             // Only type 3 (TrainingPerformance) stores the nine stat lists. Reading them for any
             // other type would shift every later field.
