@@ -476,8 +476,9 @@ public class InterestedClubsView : MonoBehaviour, IPopUp
         }
         //Favourite country
         else {
-            // The favourite country is returned without checking that it is in the playable list.
-            return GameManager.Instance.GetCoachOfCurrentUser().FavouriteCountry;
+            // The favourite country is returned if it is playable, otherwise a random playable one.
+            Country favouriteCountry = GameManager.Instance.GetCoachOfCurrentUser().FavouriteCountry;
+            return offerData.playableCountries.Contains(favouriteCountry) ? favouriteCountry : GetRandomPlayableCountry(offerData.playableCountries);
         }
     }
 
@@ -529,8 +530,10 @@ public class InterestedClubsView : MonoBehaviour, IPopUp
             selectedCountry = SelectCountryForOffer(offerData, data);
 
             //Get clubs that play for a club that is playable AND in the time difference of the coach level (compared to clubs)
+            // If the selected country has no viable club, a second pass considers all playable countries.
+            for (int pass = 0; pass < 2 && offeredClubs.Count == 0; pass++) {
             foreach (var playableClub in offerData.playableClubs) {
-                if (playableClub.NationID == selectedCountry.ID) {
+                if (pass == 1 || playableClub.NationID == selectedCountry.ID) {
                     levelDifference = (int)playableClub.GetAverageClubStrength(Club.SquadType.Professional) - modifiedCoachLevel;
                     // Clubs in a first league that are far weaker than the coach are clamped to
                     // -70 so they stay inside the probability table and the same-league window in
@@ -552,12 +555,13 @@ public class InterestedClubsView : MonoBehaviour, IPopUp
                     }
                 }
             }
+            }
 
             //Pull a random club from the list
             Club[] offeredClubsArray = offeredClubs.ToArray();
             offeredClubsArray.FisherYatesShuffle();
-            // If no club in the chosen country is viable, the array is empty and indexing it
-            // throws, so every selectable country needs at least one club within range.
+            // If no playable club in any country is viable, the array is empty and indexing it
+            // throws, so at least one club needs to be within range.
             returnClubs[i] = offeredClubsArray[Random.Range(0, offeredClubsArray.Length)];
             // Removing the drawn club means the other two slots and later rerolls cannot offer the
             // same club twice. As a result _playableClubs shrinks by three on every roll.
