@@ -189,10 +189,9 @@ public class InteriorConfigurationGUI : MonoBehaviour
                     stageRowInstance.BuyBoni.text = SettingsService.GetLocalizedWord("Bonus") + ": " + GetInteriorStageLicenceText(stageCounter, interior.InteriorID);
                     stageRowInstance.BuyCosts.text = SettingsService.GetLocalizedWord("ConstructionCost") + ": " + GUIUtilities.ConvertDecimalToStringNoCents(GetUpgradeInteriorCost(interior, stageCounter));
                     stageRowInstance.BuyTime.text = SettingsService.GetLocalizedWord("ConstructionTime") + ": " + GetUpgradeInteriorDuration(interior, stageCounter).ToString() + " " + SettingsService.GetLocalizedWord("Days");
-                    // This compares the dropdown value with the absolute stage, while the buy
-                    // handler writes the offset from the current stage; the two match only when
-                    // the current stage is 0.
-                    if (PlannerGUI.InteriorToDropDown[interior].value == stageCounter)
+                    // This compares the dropdown value with the offset from the current stage,
+                    // the same value the buy handler writes.
+                    if (PlannerGUI.InteriorToDropDown[interior].value == selectedStage)
                     {
                         // Re-applies a pick already made in the dropdown, so the row opens with
                         // Undo showing.
