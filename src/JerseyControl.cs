@@ -316,11 +316,13 @@ public class JerseyControl : MonoBehaviour {
 	/// <param name="target">Target cloth to apply to.</param>
 	/// <param name="PatternID">Which pattern to apply.</param>
 	private void ApplyPatternToMaterial(ClothingType target, int PatternID) {
-		// A pattern is reloaded only when the cached one has finished loading and has a different
-		// ID. A cached entry that is still loading, or has the same ID, ends the call early.
+		// A pattern is reloaded only when the cached one has a different ID. A cached entry with
+		// the same ID ends the call early.
 		if (appliedTextures.TryGetValue(target, out var appliedTexture)) {
-			if (appliedTexture.IsLoaded && appliedTexture.id != PatternID) {
-				appliedTexture.Dispose();
+			if (appliedTexture.id != PatternID) {
+				if (appliedTexture.IsLoaded) {
+					appliedTexture.Dispose();
+				}
 			} else {
 				return;
 			}
@@ -328,14 +330,18 @@ public class JerseyControl : MonoBehaviour {
 
 		// The cache entry is stored before the load starts, so repeated UpdateMaterials calls
 		// during the load return early instead of starting another load.
-		appliedTextures[target] = new AppliedTexture(PatternID);
+		var requested = new AppliedTexture(PatternID);
+		appliedTextures[target] = requested;
 
 		var Cloths = GetClothTarget(target);
 
 		JerseyUtils.LoadTexture(PatternID, target, tex => {
-			// Runs when the load finishes. It writes into whatever entry is stored for this cloth
-			// at that time.
-			appliedTextures[target].texture = tex;
+			// Runs when the load finishes. A load replaced by a newer request is dropped.
+			if (appliedTextures[target] != requested) {
+				Destroy(tex);
+				return;
+			}
+			requested.texture = tex;
 			foreach (Renderer c in Cloths) {
 				c.material.SetTexture("_APatternTex", tex);
 			}
