@@ -574,7 +574,7 @@ public class Kicker : ISaveGame
         }
         public int GetHashCode(Kicker obj)
         {
-            return unchecked((FNVConstants.OffsetBasis ^ obj.GetHashCode()) * FNVConstants.Prime);
+            return unchecked((FNVConstants.OffsetBasis ^ obj.ID.GetHashCode()) * FNVConstants.Prime);
         }
     }
 
@@ -1761,7 +1761,7 @@ public class Kicker : ISaveGame
         DBBase.SetParameterValue(parameters[15], Freshness);
         DBBase.SetParameterValue(parameters[16], SquadNumber);
         DBBase.SetParameterValue(parameters[17], Ethnos);
-        if (kickerClub != null && TryGetSquadType(out squadType, kickerClub))
+        if (kickerClub != null && TryGetSquadType(out squadType, kickerClub) && (int)squadType >= 0)
         {
             // The squad ID is only written when the player is actually found in one of
             // kickerClub's squads. Otherwise null is written, which Load reads back as -1.
