@@ -168,6 +168,7 @@ public static class KickerCalculator
             }
 
             // add malus if is in 1st or 2nd team
+            if (clubSquads != null)
             foreach (var item in clubSquads)
             {
                 // Only the first dictionary entry is checked. If the kicker is not in that squad,
