@@ -159,6 +159,8 @@ public class KickerContract : ISaveGame
         AutomaticRenewalOnNonRelegation = contract.AutomaticRenewalOnNonRelegation;
         AutomaticRenewalAfterGames = contract.AutomaticRenewalAfterGames;
         IsAmateur = contract.IsAmateur;
+        BuyOptionPrice = contract.BuyOptionPrice;
+        CurrentMarketWorth = contract.CurrentMarketWorth;
     }
 
     /// <summary>
