@@ -44,6 +44,7 @@ public class KickerDataContractsTab : MonoBehaviour
         // since the goal bonus amount is not shown for them.
         GoalTextToZeroLabel.text = kicker.newPosition == Kicker.NewPositions.GK ? SettingsService.GetLocalizedText("GoalToZeroBonus", LocalizationManager.Category.Words) : SettingsService.GetLocalizedText("GoalBonus", LocalizationManager.Category.Words);
         GoalText.text = kicker.newPosition == Kicker.NewPositions.GK ? "-" : GUIUtilities.ConvertDecimalToString(contract.GoalBonus, 0);
+        ToZeroText.text = kicker.newPosition == Kicker.NewPositions.GK ? GUIUtilities.ConvertDecimalToString(contract.GoalBonus, 0) : "-";
         MasteryText.text = GUIUtilities.ConvertDecimalToString(contract.MasteryBonus, 0);
         IntCupText.text = GUIUtilities.ConvertDecimalToString(contract.InternationalBonus, 0);
         NoRelegationText.text = GUIUtilities.ConvertDecimalToString(contract.NonRelegationBonus, 0);
