@@ -457,9 +457,10 @@ public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape
         if (kicker.CurrentClub != null)
         {
             // Only the user's own kickers get the squad-number settings action. The button is
-            // hidden for other clubs, and this branch does not reactivate it.
+            // hidden for other clubs and shown again here.
             if (kicker.CurrentClub == GameManager.Instance.GetClubOfCurrentUser())
             {
+                SettingsButton.gameObject.SetActive(true);
                 SettingsButton.onClick.RemoveAllListeners();
                 SettingsButton.onClick.AddListener(() =>
                 {
@@ -519,8 +520,8 @@ public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape
 
     private void SetupKickerButtons(Kicker kicker)
     {
-        // These panels are hidden for clubless kickers but are not shown again on this path when a
-        // later kicker has a club.
+        // These panels are hidden for clubless kickers and shown again when a later kicker has a
+        // club.
         if (kicker.CurrentClub == null)
         {
             BtnContractTab.gameObject.SetActive(false);
@@ -530,6 +531,16 @@ public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape
             ClubContainer.SetActive(false);
             ClubCrestImage.gameObject.SetActive(false);
             KickerDataColumnBackround.gameObject.SetActive(false);
+        }
+        else
+        {
+            BtnContractTab.gameObject.SetActive(true);
+            BtnPerformanceTab.gameObject.SetActive(true);
+            BtnMarketValueTab.gameObject.SetActive(true);
+            NoClub.SetActive(false);
+            ClubContainer.SetActive(true);
+            ClubCrestImage.gameObject.SetActive(true);
+            KickerDataColumnBackround.gameObject.SetActive(true);
         }
         // Clubless kickers also reach this point after the club panels are hidden, and then
         // continue as transfer targets.
