@@ -331,6 +331,10 @@ public class KickerDropdownFilter
             return false;
         }
 
+        if (!CheckFavoritesFilter(kicker)) {
+            return false;
+        }
+
         return true;
     }
 
