@@ -67,7 +67,8 @@ public class ScoutRules : ScriptableObject
         SettingsService.Instance.KickerPicUtils.SetSpriteForKicker(kicker);
 
         // Overwrites the last name assigned by the random name helper.
-        kicker.LastName = "Scoutmann";
+        kicker.LastName = NameGenerator.GetRandomName(kicker.NativeCountry.ID,
+            NameType.COMMON | NameType.OLD);
 
         SetKickerPosition(kicker, cluster, position);
         SetKickerSidePosition(kicker);
@@ -209,9 +210,9 @@ public class ScoutRules : ScriptableObject
     {
         float worshipValueCenteredAroundZero = GameDesignData.Scouting.GetAreaData(region).Worship - 0.5f;
         float maximalBonusPercentage = GameDesignData.Scouting.ScoutedKickerStrengthWorshipBonus;
-        // Lerp clamps t to 0..1, so a worship below 0.5 gives t 0 and the full malus. For example,
-        // worship 0.75 gives t 0.25.
-        return Mathf.RoundToInt(Mathf.Lerp(maximalBonusPercentage * -1f, maximalBonusPercentage, worshipValueCenteredAroundZero));
+        // Shifting back by 0.5 maps worship 0..1 to t 0..1, so worship 0.5 gives no bonus. For example,
+        // worship 0.75 gives t 0.75.
+        return Mathf.RoundToInt(Mathf.Lerp(maximalBonusPercentage * -1f, maximalBonusPercentage, worshipValueCenteredAroundZero + 0.5f));
     }
 
     private int GetKickerAge()
@@ -359,7 +360,6 @@ public class TransferRules : ScriptableObject
         kicker.NativeCountry = GetTransferCountry(data, data.Clubs[request.FromClubID].Nation);
 
         KickerGeneratorHelper.SetKickerRandomName(kicker);
-        KickerGeneratorHelper.SetKickerAttributeValues(kicker);
 
         // Replaces the last name assigned by the random name helper.
         kicker.LastName = NameGenerator.GetRandomName(kicker.NativeCountry.ID,
@@ -372,6 +372,7 @@ public class TransferRules : ScriptableObject
         kicker.BirthDate = new CalDate(KickerGeneratorHelper.AgeToDateTimeTicks(kicker.Age));
         kicker.Talent = GetTransferKickerTalent(kicker.Age);
         kicker.Strength = GetTransferKickerStrength(request);
+        KickerGeneratorHelper.SetKickerAttributeValues(kicker);
 
         kicker.Transfer = Kicker.TransferOption.Purchase;
 
