@@ -35,9 +35,9 @@ public class KickerGlyph : MonoBehaviour {
 
 		// A temporary value of exactly zero counts as unset, so the base freshness shows instead;
 		// a real zero can never be displayed from the match cache.
-		SetFreshness (k.MatchKicker.TemporaryFreshness == 0 ? k.Freshness : k.MatchKicker.TemporaryFreshness);
+		SetFreshness (k.MatchKicker == null || k.MatchKicker.TemporaryFreshness == 0 ? k.Freshness : k.MatchKicker.TemporaryFreshness);
 
-		SetMorale (k.MatchKicker.TemporaryMorale == 0 ? k.Motivation : k.MatchKicker.TemporaryMorale);
+		SetMorale (k.MatchKicker == null || k.MatchKicker.TemporaryMorale == 0 ? k.Motivation : k.MatchKicker.TemporaryMorale);
 	}
 
 	public Color GetGradeColor () {
