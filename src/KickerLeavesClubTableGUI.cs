@@ -23,7 +23,7 @@ public class KickerLeavesClubTableGUI : MonoBehaviour
 
     private List<Kicker> _sortedKickers;
 
-    private Dictionary<Kicker, GameObject> _kickerToRow;
+    private Dictionary<Kicker, GameObject> _kickerToRow = new Dictionary<Kicker, GameObject>();
 
     public void InitializeGUI()
     {
@@ -48,6 +48,7 @@ public class KickerLeavesClubTableGUI : MonoBehaviour
             if (kicker.HasContract && contract.GetEndDate() == date)
             {
                 GameObject rowObject = Instantiate<GameObject>(_rowPrefab, _tableAnchor);
+                _kickerToRow[kicker] = rowObject;
 
                 KickerLeavesClubTableRowLib table = rowObject.GetComponent<KickerLeavesClubTableRowLib>();
 
@@ -113,9 +114,10 @@ public class KickerLeavesClubTableGUI : MonoBehaviour
         _sortedKickers = sortedList;
 
         //Sort the gameobjects according to the List
-        for (int i = 0; i < _kickerToRow.Count; i++)
+        for (int i = 0, row = 0; i < sortedList.Count; i++)
         {
-            _kickerToRow[sortedList[i]].transform.SetSiblingIndex(i);
+            if (_kickerToRow.TryGetValue(sortedList[i], out GameObject rowObject))
+                rowObject.transform.SetSiblingIndex(row++);
         }
     }
 }
