@@ -20,6 +20,7 @@ public class KickerPictureUtilities : MonoBehaviour
     public IEnumerator InitializeKickerPictures(CoreData data)
     {
         KickerPictures.Clear();
+        yield return LoadKickerPictures();
 
         // The default sprite must exist before sprites are assigned, or kickers without a picture
         // get null.
