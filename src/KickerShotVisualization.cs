@@ -53,6 +53,9 @@ public class KickerShotVisualization : MonoBehaviour
         }
         else {
             ShotDirection.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(ShotDirection.gameObject.GetComponent<RectTransform>().sizeDelta.x, distance);
+            Color shotColor = ShotDirection.color;
+            shotColor.a = 1f;
+            ShotDirection.color = shotColor;
         }
         // The marker only exists to measure distance and is removed within the same call.
         Destroy(Target);
