@@ -224,6 +224,7 @@ public class KickerStats
 			AverageGrade = (AverageGrade * MatchesWithGrades +
 				other.AverageGrade * other.MatchesWithGrades) / (MatchesWithGrades + other.MatchesWithGrades);
 		}
+		MatchesWithGrades += other.MatchesWithGrades;
 		MatchesPlayed += other.MatchesPlayed;
 		LeaguePoints += other.LeaguePoints;
 
