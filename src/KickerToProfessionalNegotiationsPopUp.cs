@@ -292,10 +292,12 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 		GoalBonusRowName.text = negotiation.negotiationObject.newPosition == Kicker.NewPositions.GK
 			? SettingsService.GetLocalizedWord("GoalToZeroBonus") : SettingsService.GetLocalizedWord("GoalBonus");
 
-		YouthKickerManager youthManager = negotiation.negotiationObject.CurrentClub.GetYouthKickerManager();
+		YouthKickerManager youthManager = negotiation.negotiationObject.CurrentClub == null
+			? null : negotiation.negotiationObject.CurrentClub.GetYouthKickerManager();
 		// The kicker leaves the in-negotiation list as soon as the pop-up opens, whatever the
 		// outcome.
-		youthManager.YouthKickersInNegotiations.Remove(negotiation.negotiationObject);
+		if (youthManager != null)
+			youthManager.YouthKickersInNegotiations.Remove(negotiation.negotiationObject);
 		RenegotiateBtn.onClick.AddListener(() =>
 		{
 			// Marks the current offer for evaluation and starts the patience timer and the
@@ -386,7 +388,8 @@ public class KickerToProfessionalNegotiationsPopUp : MonoBehaviour, IPopUp
 	/// </summary>
 	private void ApplyContractChanges(YouthKickerManager youthManager, Kicker kicker)
 	{
-		youthManager.RemoveYouth(kicker);
+		if (youthManager != null)
+			youthManager.RemoveYouth(kicker);
 		if(kicker.GetCurrentContract() != null)
 			kicker.GetCurrentContract().IsExpired = true;
 	}
