@@ -181,8 +181,8 @@ public class KickerTransactionValueConfig : ScriptableObject
     private float GetKickerLoyaltyModifier(KickerContract contract)
     {
         // Integer division gives whole years: 30 months gives 2, and the result is capped at 4;
-        // under 12 months it is 0, which zeroes the market worth.
-        return Mathf.Clamp(contract.Duration / 12, 0, 4);
+        // under 12 months it is 0. The year count indexes the loyalty bonus list.
+        return kickerLoyaltyBonus[Mathf.Clamp(contract.Duration / 12, 0, 4)];
     }
 
     private decimal GetKickerPersonalAchievements(Kicker kicker, List<KickerStats> kStats)
