@@ -130,10 +130,11 @@ public class KoDrawGUI : MonoBehaviour, IPopUp, IPopupCloseByEscape
     {
 
         userClub = GameManager.Instance.GetClubOfCurrentUser();
-        var childCount = teamsPanel.transform.childCount;
+        enemyClub = null;
+        var childCount = allTeams.Count;
 
         groupCheck = true;
-        // childCount is read once before the loop, so panel children destroyed during the draw do
+        // childCount is taken from allTeams once before the loop, so panel children destroyed during the draw do
         // not shorten it; it must be even or allTeams[i + 1] goes out of range.
         for (int i = 0; i < childCount; i += 2)
         {
