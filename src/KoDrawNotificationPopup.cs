@@ -120,14 +120,14 @@ public class KoDrawNotificationPopup : InboxEntryView
     }
 
     /// <summary>
-    /// Walks this popup's own transform children. Destroy takes effect at frame end, so the child
+    /// Walks the pair container's transform children. Destroy takes effect at frame end, so the child
     /// count stays stable during the loop.
     /// </summary>
     private void DespawnAllPairs()
 	{
-        for(int i = 0; i < transform.childCount; i++)
+        for(int i = 0; i < allPairs.childCount; i++)
 		{
-            DespawnPair(transform.GetChild(i));
+            DespawnPair(allPairs.GetChild(i));
 		}
 	}
 	#endregion
