@@ -149,12 +149,12 @@ public class League : CompetitionBase, ILeague
             // relegation match after the season keeps its distance.
             indexCounter += day+1 >= numRunningMatchdays ? leagueData.RelegationMatchInterval : interval;
             // Skips ahead in steps of two while the day holds another event. The user's league may
-            // not play on vacation days, other leagues may. Nothing checks the calendar length, so
-            // the index can run past the list.
-            while ( ((dateTimes[indexCounter].Event != EventDefinitions.Season.None && dateTimes[indexCounter].Event != EventDefinitions.Season.Vacation) && 
+            // not play on vacation days, other leagues may. Skipping stops at the end of the
+            // calendar.
+            while (indexCounter < dateTimes.Count && (((dateTimes[indexCounter].Event != EventDefinitions.Season.None && dateTimes[indexCounter].Event != EventDefinitions.Season.Vacation) && 
                      this != GameManager.Instance.GetClubOfCurrentUser().CurrentLeague) ||
                     (dateTimes[indexCounter].Event != EventDefinitions.Season.None && 
-                      this == GameManager.Instance.GetClubOfCurrentUser().CurrentLeague))
+                      this == GameManager.Instance.GetClubOfCurrentUser().CurrentLeague)))
             {
                 indexCounter += 2;
             }
