@@ -60,6 +60,15 @@ public class LeagueTableCell : MonoBehaviour
         }
 
         /// <summary>
+        /// Clears any flash cut short when the cell is disabled
+        /// </summary>
+        private void OnDisable()
+        {
+            this.blinking = false;
+            this.TableBlurHover.gameObject.SetActive(false);
+        }
+
+        /// <summary>
         /// Blinks the cell green or red to show the position change
         /// </summary>
         /// <param name="upRank"></param>
