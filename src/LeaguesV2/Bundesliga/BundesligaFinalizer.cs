@@ -286,7 +286,7 @@ namespace LeaguesV2.Bundesliga
 			{
 				matchData = ((!(flag2 && leagueID == RulesStore.LeagueID.SecondLeague) || !flag) ? RootLeague.Schedule.PairingsPerDay[indices[0]][0].GetResultData() : RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[indices2[0]][0].GetResultData());
 			}
-			else if (flag2 && leagueID == RulesStore.LeagueID.ThirdLeague && flag)
+			else if (flag2 && ((leagueID == RulesStore.LeagueID.ThirdLeague && flag) || (leagueID == RulesStore.LeagueID.SecondLeague && RootLeague.ChildLeagues[0].GetRankedClubs()[2] == GameManager.Instance.GetClubOfCurrentUser())))
 			{
 				matchData = RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices3[0]][0].GetResultData();
 			}
