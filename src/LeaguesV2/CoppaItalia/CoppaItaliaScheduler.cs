@@ -118,12 +118,21 @@ namespace LeaguesV2.CoppaItalia
                 // to 8 go straight to the round of sixteen pot instead.
                 if (_squad.CurrentLeague.ID == 87 && _squad.GetCurrentPorisitonInLeague() >= 9)
                 {
+                    if (HomeSeedFirstRound.Count >= 16)
+                    {
+                        int index = HomeSeedFirstRound.FindLastIndex(c => c.Squads[Club.SquadType.Professional].CurrentLeague.ID == 88);
+                        if (index >= 0)
+                        {
+                            AwaySeedFirstRound.Add(HomeSeedFirstRound[index]);
+                            HomeSeedFirstRound.RemoveAt(index);
+                        }
+                    }
                     HomeSeedFirstRound.Add(club);
                 }
                 else if (_squad.CurrentLeague.ID == 88 && _squad.GetCurrentPorisitonInLeague() <= 16)
                 {
                     // Home seeding is capped at 16 places, filled in group order before the
-                    // shuffle. League 88 clubs that arrive after the cap go to the away pot.
+                    // shuffle. League 88 clubs beyond the cap go to the away pot.
                     if (HomeSeedFirstRound.Count < 16)
                     {
                         HomeSeedFirstRound.Add(club);
