@@ -83,8 +83,8 @@ namespace LeaguesV2.ItalianLeague
         }
 
         /// <summary>
-        /// Each stage is filled once the current matchday reaches its first day and is rewritten on
-        /// every later call. It only stays stable if the standings and results it reads no longer
+        /// Each stage is filled once the current matchday reaches its first day and, except for the
+        /// semi-final draw, is rewritten on every later call. It only stays stable if the standings and results it reads no longer
         /// change.
         /// </summary>
         private void SetRelegationPairsForLeague(League league)
@@ -116,11 +116,11 @@ namespace LeaguesV2.ItalianLeague
                 }
                 // Stage 2: the two knockout winners and ranks 3 and 4 are drawn at random into two
                 // home-and-away semi-finals.
-                if (_currentMatchDay >= _relegationMatchDayIndices[2])
+                if (_currentMatchDay >= _relegationMatchDayIndices[2] && _currentMatchDay < _relegationMatchDayIndices[3])
                 {
                     Club[] _openClubs = new Club[] { league.Schedule.PairingsPerDay[_relegationMatchDayIndices[0]][1].Winner, league.Schedule.PairingsPerDay[_relegationMatchDayIndices[1]][1].Winner, _rankedClubs[2], _rankedClubs[3] };
                     // The draw is shuffled again on every call that reaches this stage, so the
-                    // pairings can change until the matchday moves past it.
+                    // pairings can change until the first semi-final leg's day has passed.
                     _openClubs.Shuffle();
                     league.Schedule.PairingsPerDay[_relegationMatchDayIndices[2]][0].HomeClub = _openClubs[0];
                     league.Schedule.PairingsPerDay[_relegationMatchDayIndices[2]][0].AwayClub = _openClubs[1];
