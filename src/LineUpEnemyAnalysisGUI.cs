@@ -107,6 +107,7 @@ public class LineUpEnemyAnalysisGUI : MonoBehaviour
                 // three kickers of strength 80, 60 and 70 the ranks are 0, 2 and 1.
                 List<Kicker> sortedKickers = _enemyLineUp
                     .GetAllFieldKickers()
+                    .Where(x => x.Key != null)
                     .OrderByDescending(x => LineUpHelper.GetKickerTeamTaskStrength(x.Key, taskType))
                     .Select(x => x.Key)
                     .ToList();
