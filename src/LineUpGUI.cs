@@ -786,8 +786,8 @@ public class LineUpGUI : MonoBehaviour
             if (k.Key != null && !k.Key.Injured)
             {
                 Debug.Log("Bench.Key: " + k.Key.GetFullFormattedName(false));
-                // This SetParent keeps world position, unlike the field placement above.
-                KickerToKickerGlyph[k.Key].transform.SetParent(benchPanel.transform.GetChild(counter));
+                // Reparents without keeping world position, like the field placement above.
+                KickerToKickerGlyph[k.Key].transform.SetParent(benchPanel.transform.GetChild(counter), false);
                 KickerToKickerGlyph[k.Key].SetActive(true);
                 counter++;
             }

@@ -559,7 +559,7 @@ public class SubstitutionPopupGUI : LineUpGUI
                 Debug.Log("Bench.Key: " + item.Key.GetFullFormattedName(false));
                 // Only non-null bench entries advance i2, so kickers fill bench slots in order
                 // with no gaps.
-                KickerToKickerGlyph[item.Key].transform.SetParent(benchPanel.transform.GetChild(i2));
+                KickerToKickerGlyph[item.Key].transform.SetParent(benchPanel.transform.GetChild(i2), false);
                 KickerToKickerGlyph[item.Key].SetActive(true);
                 if (item.Key.MatchKicker.substitutedOut != 0)
                 {
