@@ -49,9 +49,10 @@ public class LineUpKickerLib : MonoBehaviour
         StatusIconBenchImage.overrideSprite = StatusIconImage.overrideSprite;
         // The bench icon appears only when the field icon is active in the hierarchy and the card
         // is on the bench.
+        bool benchIconWasShown = StatusIconBenchGameObject.activeInHierarchy;
         StatusIconBenchGameObject.SetActive(StatusIconObject.activeInHierarchy && isOnBench);
-        // The field icon is hidden only while the bench icon is showing, so a card with no status
-        // is left alone.
-        if (StatusIconBenchGameObject.activeInHierarchy) { StatusIconObject.SetActive(!isOnBench); }
+        // The field icon is toggled only while the bench icon is or was showing, so a card with no
+        // status is left alone.
+        if (StatusIconBenchGameObject.activeInHierarchy || benchIconWasShown) { StatusIconObject.SetActive(!isOnBench); }
     }
 }
