@@ -84,10 +84,10 @@ public class CWSquadMarketWorthView : KickerListGUI
         obj.KName.SetText(kicker.GetFullFormattedName());
         obj.KMarketworth.SetText(GUIUtilities.ConvertDecimalToString(kicker.MarketWorth));
         obj.KAge.SetText(kicker.Age.ToString());
-        obj.KTransferFee.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().TransferSum));
+        obj.KTransferFee.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract()?.TransferSum ?? 0));
         // The difference is unsigned: a value of 5,000,000 against a fee of 7,000,000 shows
         // 2,000,000. The float round trip can lose precision on large amounts.
-        obj.KDifference.SetText(GUIUtilities.ConvertDecimalToString((decimal)Mathf.Abs((float)kicker.MarketWorth - (float)kicker.GetCurrentContract().TransferSum)));
+        obj.KDifference.SetText(GUIUtilities.ConvertDecimalToString((decimal)Mathf.Abs((float)kicker.MarketWorth - (float)(kicker.GetCurrentContract()?.TransferSum ?? 0))));
         obj.KJerseyNumber.SetText(kicker.SquadNumber.ToString());
         obj.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);
         // The cell needs the player itself so that squad number edits can be written back.

@@ -307,7 +307,7 @@ namespace ListOrderers
                 case OrderAttribute.LastMatchSubOutTime:
                     return SmartOrder(kickers, x => x.MatchKicker.substitutedOut, descending);
                 case OrderAttribute.Difference:
-                    return SmartOrder(kickers, x => Mathf.Abs((float)x.MarketWorth - (float)x.GetCurrentContract().TransferSum), descending);
+                    return SmartOrder(kickers, x => Mathf.Abs((float)x.MarketWorth - (float)(x.GetCurrentContract()?.TransferSum ?? 0)), descending);
                 case OrderAttribute.MasteryPremium:
                     // A missing contract counts as a bonus of 0 here and in the other premium
                     // cases.
