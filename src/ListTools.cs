@@ -24,6 +24,8 @@ public class ListTools
         if (resultIndex < 0)
             return list;
 
+        list.Add(targetList[resultIndex]);
+
         // upper loop search for entries with the same value 
         for (int i = resultIndex; i >= 0; i--)
         {
