@@ -242,8 +242,16 @@ public class LiveMatchDataHandling : MonoBehaviour
     /// </summary>
     public void MatchAbortionDataHandling()
     {
-        // Only the opposing side receives three goals; the user's goal count is left as it is.
-        if (_home.Club == _userClub)
+        // If the opposing side cannot field a valid line-up, the user's side receives three goals and
+        // the opponent none; otherwise only the opposing side receives three goals and the user's
+        // goal count is left as it is.
+        MatchClubCache opponent = _home.Club == _userClub ? _away : _home;
+        if (opponent.Goalkeeper == null || opponent.GetLineUpCount() < 7)
+        {
+            _matchStats.Goals[opponent.IsHomeTeam ? 1 : 0] = 3;
+            _matchStats.Goals[opponent.IsHomeTeam ? 0 : 1] = 0;
+        }
+        else if (_home.Club == _userClub)
         {
             _matchStats.Goals[1] = 3;
         }
