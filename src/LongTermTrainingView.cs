@@ -78,6 +78,7 @@ public class LongTermTrainingView : MonoBehaviour
     public void FillPlanWithLoadedTrainingPlan()
     {
         ResetPlanGUI();
+        trainingWeekTableRows.Clear();
 
         for (int i = 0; i < trainingManager.CurrentTrainingPlan.TrainingWeeks.Count; i++)
         {
@@ -102,6 +103,7 @@ public class LongTermTrainingView : MonoBehaviour
             row.Stamina.SetText(Mathf.Round(singleWeek.GetStaminaPointChanceForEntireWeek()));
 
             SetupPersonalTrainingDropDown(row.PersonalTrainingDropdown, singleWeek.GetKickerInSpecialTraining(), row.WeekID);
+            trainingWeekTableRows.Add(row);
 
             if (trainingManager.GetCurrentGameWeekID() == i)
             {
