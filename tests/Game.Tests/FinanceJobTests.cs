@@ -121,4 +121,19 @@ public class FinanceJobTests
 		Assert.DoesNotContain("StorageAmount \"0\"", after);
 		Assert.Contains("InputField [input \"2.500\"]", after);
 	}
+
+	/// <summary>The main sponsor's opening offer (most of its demand, as the negotiation opens) is accepted when it is
+	/// offered: the sponsor answers without a counter proposal.</summary>
+	[Fact]
+	public void MainSponsorAcceptsAnOfferNearItsDemand()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnFinances", "click Sponsors", "click PositiveContainer/NegotiateBtn", "click BigSponsorNegotiation(Clone)/NegotiateBtn",
+		}).ToArray());
+
+		string round = output.Split("> click BigSponsorNegotiation(Clone)/NegotiateBtn").Last();
+		Assert.Contains("BigSponsor: was proposal Accepted? = True", round);
+		Assert.DoesNotContain("KI did not accept Proposal", round);
+	}
 }

@@ -52,8 +52,8 @@ namespace MELVIREN.Negotiations.BigSponsor
         }
 
         /// <summary>
-        /// Accepts when the current score sum, as a ratio of the ideal sum, is at least 50; with an
-        /// ideal of zero the ratio is taken as 1.
+        /// Accepts when the current score sum, as a percentage of the ideal sum, is at least 50; with
+        /// an ideal of zero the percentage is taken as 100.
         /// </summary>
         public override bool WasProposalAccepted(Club evaluator)
         {
@@ -66,12 +66,12 @@ namespace MELVIREN.Negotiations.BigSponsor
 
             // Guards the decimal division, which would throw on a zero ideal sum.
             if (ideal != 0)
-                FinalDecider = current / ideal;
+                FinalDecider = current / ideal * 100;
             else
-                FinalDecider = 1;
+                FinalDecider = 100;
 
-            // The threshold compares a ratio, so current must be at least fifty times the ideal
-            // for this to pass; a ratio of 1 does not.
+            // The threshold compares a percentage, so current must be at least half the ideal
+            // for this to pass.
             if (FinalDecider >= 50)
             {
                 Bool = true;
