@@ -64,8 +64,7 @@ namespace MELVIREN.Negotiations
         }
 
         /// <summary>
-        /// The argument is not used; returns the value stored under key Count - 1 rather than a
-        /// value for the given data, and 0 when nothing could be saved.
+        /// Returns the value stored for the given data, and 0 when nothing is saved for it.
         /// </summary>
         public decimal GetPreviouslySetNegotiationValue(NegotiationData data)
         {
@@ -73,8 +72,8 @@ namespace MELVIREN.Negotiations
             {
                 SaveCurrentNegotiationValues();
             }
-            // Indexing by Count - 1 throws if keys are not a contiguous range starting at 0.
-            return PreviousNegotiationValues.Count > 0 ? PreviousNegotiationValues[PreviousNegotiationValues.Count - 1] : 0;
+            int previousValue;
+            return PreviousNegotiationValues.TryGetValue(data.ID, out previousValue) ? previousValue : 0;
         }
 
         /// <summary>
@@ -221,12 +220,12 @@ namespace MELVIREN.Negotiations
             // If the ideal score is 0 the raw current score is used as the ratio.
             if (idealScore != 0)
             {
-                acceptanceVal /= idealScore;
+                acceptanceVal = acceptanceVal / idealScore * 100;
             }
 
             Debug.LogWarning("currentScore: " + currentScore + " | idealScore: " + idealScore + " | result: " + acceptanceVal);
-            // The ratio is compared against 50, so, for example, a current score of 400 against an
-            // ideal of 500 gives 0.8 and is not accepted.
+            // The ratio, as a percentage, is compared against 50, so, for example, a current score
+            // of 400 against an ideal of 500 gives 80 and is accepted.
             if (acceptanceVal >= 50)
             {
                 isAccepted = true;
