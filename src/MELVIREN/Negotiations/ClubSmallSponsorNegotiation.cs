@@ -58,7 +58,7 @@ namespace MELVIREN.Negotiations
             decimal acceptanceVal = currentScore;
             if (idealScore != 0)
             {
-                acceptanceVal /= idealScore;
+                acceptanceVal = acceptanceVal / idealScore * 100;
             }
             else
             {

@@ -141,12 +141,12 @@ namespace MELVIREN.Negotiations
 			decimal score = currScore;
 			if (idealScore != 0)
 			{
-				score = currScore / idealScore;
+				score = currScore / idealScore * 100;
 			}
 			
 			UnityEngine.Debug.LogWarning("currentScore: " + currScore + " | idealScore: " + idealScore + " | result: " + score);
-			// score is a ratio of current to ideal points, so it only reaches 50 when the current
-			// sum is at least fifty times the ideal (e.g. 1000 / 20 = 50). When the ideal sum is
+			// score is the current sum as a percentage of the ideal sum, so it reaches 50 when the
+			// current sum is at least half the ideal (e.g. 10 / 20 gives 50). When the ideal sum is
 			// zero the raw current sum is compared instead.
 			if (score >= 50)
 			{

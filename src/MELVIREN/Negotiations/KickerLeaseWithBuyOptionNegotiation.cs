@@ -131,13 +131,13 @@ namespace MELVIREN.Negotiations
             // zero.
             if (idealScore != 0)
             {
-                finalResult = currentScore / idealScore;
+                finalResult = currentScore / idealScore * 100;
             }
 
             Debug.LogWarning("currentScore: " + currentScore + " | idealScore: " + idealScore + " | result: " + finalResult);
 
-            // Accepted when the current/ideal ratio reaches at least 50. For example, 120 / 2 = 60
-            // passes and 80 / 2 = 40 fails. A zero ideal makes this compare the raw score.
+            // Accepted when the current sum reaches at least 50 percent of the ideal. For example,
+            // 60 of 100 passes and 40 of 100 fails. A zero ideal makes this compare the raw score.
             if (finalResult >= 50)
             {
                 result = true;
