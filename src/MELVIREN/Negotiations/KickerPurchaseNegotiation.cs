@@ -279,9 +279,9 @@ namespace MELVIREN.Negotiations
         
 
         /// <summary>
-        /// Turns the score ratio into currentBidPercentage. The offer is accepted when the ratio is
-        /// 50 or more and no bidder is higher. A bidder above the current percentage always
-        /// overrides acceptance.
+        /// Turns the score percentage into currentBidPercentage. The offer is accepted when the
+        /// percentage is 50 or more and no bidder is higher. A bidder above the current
+        /// percentage always overrides acceptance.
         /// </summary>
         public override bool WasProposalAccepted(Club evaluator)
         {
@@ -317,7 +317,7 @@ namespace MELVIREN.Negotiations
             debugString += "RelegationOption " + (data.RelegationOption.ActiveForNegotiation ? data.RelegationOption.NegotiationScore + " * " + data.RelegationOption.Weight : " INACTIVE ") + Environment.NewLine;
             if (idealSum != 0)
             {
-                currentPunctuality = currentSum / idealSum;
+                currentPunctuality = currentSum * 100 / idealSum;
             }
 
             // Clamped before the int cast, because a very large decimal would throw on conversion.

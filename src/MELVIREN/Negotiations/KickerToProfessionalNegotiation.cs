@@ -167,7 +167,7 @@ namespace MELVIREN.Negotiations
             Negotiations.Kickers.KickerPurchaseNegotiationDataHolder dataHolder = GetNegotiationData<Negotiations.Kickers.KickerPurchaseNegotiationDataHolder>();
             Debug.LogWarning("Checking Proposal for Acceptance.");
 
-            // Score is relative to the ideal sum, e.g. 60 current over an ideal of 100 gives 0.6.
+            // Score is relative to the ideal sum, e.g. 60 current over an ideal of 100 gives 60 percent.
             // With an ideal of zero the raw current score is used instead.
             decimal currentScore = (decimal)GetCurrentSumOfNegotiationScores(dataHolder.NegotiationDataLibrary);
             int idealScore = GetIdealSumOfNegotiationScores(dataHolder.NegotiationDataLibrary);
@@ -191,7 +191,7 @@ namespace MELVIREN.Negotiations
             debugString1 += "RelegationOption " + (dataHolder.RelegationOption.ActiveForNegotiation ? dataHolder.RelegationOption.NegotiationScore + " * " + dataHolder.RelegationOption.Weight : " INACTIVE ") + Environment.NewLine;
             if (idealScore != 0)
             {
-                relativeScore = currentScore / idealScore;
+                relativeScore = currentScore * 100 / idealScore;
             }
             // The percentage is truncated to an int and clamped so the cast cannot overflow;
             // bidders compare against this value.
