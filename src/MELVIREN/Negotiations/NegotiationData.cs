@@ -81,8 +81,8 @@ namespace MELVIREN.Negotiations
 		public decimal GetScoreAsDemandValue(float score)
 		{
 			// Converts points to demand units proportionally, rounded up, e.g. 5 of weight 20 on
-			// demand 1000 gives 250. A weight of zero divides by zero here.
-			decimal value = decimal.Ceiling((decimal)(score / Weight * (float)DemandValue));
+			// demand 1000 gives 250. A weight of zero gives zero.
+			decimal value = decimal.Ceiling((decimal)((Weight != 0 ? score / Weight : 0f) * (float)DemandValue));
 
 			// A zero result, e.g. from a zero demand, falls back to scaling by the offer.
 			if(value == 0)
@@ -95,7 +95,7 @@ namespace MELVIREN.Negotiations
 
         public decimal GetScoreAsOfferValue(float score)
         {
-            return decimal.Round((decimal)(score / Weight * (float)OfferValue));
+            return decimal.Round((decimal)((Weight != 0 ? score / Weight : 0f) * (float)OfferValue));
         }
 
         /// <summary>
@@ -135,9 +135,9 @@ namespace MELVIREN.Negotiations
         /// <returns></returns>
         private decimal DeNormalizeValue(int score, decimal offer, decimal demand)
         {
-            // score / Weight is integer division, so any score below the weight gives the offer
-            // itself, and equal to it gives the demand.
-            return (Weight > 0 ? (score / Weight) : 0) * (demand - offer) + offer;
+            // score / Weight is the proportion between offer and demand, so a score of zero gives
+            // the offer itself, and equal to the weight gives the demand.
+            return (Weight > 0 ? ((decimal)score / Weight) : 0) * (demand - offer) + offer;
         }
 
 		/// <summary>
