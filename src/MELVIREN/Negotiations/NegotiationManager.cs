@@ -136,8 +136,10 @@ namespace MELVIREN.Negotiations
                     if (exitClause > (GameManager.Instance.Finances.Balance + GameManager.Instance.Finances.GetCreditLimit() - GameManager.Instance.Finances.GetCurrentCredit()))
                     {
                         this.DeclineContractBecauseCreditLimitReached(negotiation);
-                        // On refusal the kicker's ID stays in the scheduled list, because the
-                        // early return skips the removal below.
+                        // On refusal the kicker is unmarked here, because the early return
+                        // skips the removal below.
+                        realNegotiation.negotiationObject.currentlyBuying = false;
+                        this.KickerIDWithScheduledNegotiations.Remove(realNegotiation.negotiationObject.ID);
                         return;
                     }
                 }
