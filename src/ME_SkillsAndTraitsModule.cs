@@ -505,9 +505,12 @@ public class ME_SkillsAndTraitsModule
     /// </summary>
     public float GetGoalkeeperSkillBonusGoals(MatchKickerCache opponentGoalkeeper)
     {
-        // The tactic is read from the goalkeeper's own club, although the field is named
-        // ConditionalTacticsEnemy.
-        OffensiveOpponentHalf opponentTactic = opponentGoalkeeper.MatchTeam.Club.Coach.PlayStyle.SelectedOffensiveOpponentHalfTactic;
+        // The tactic is read from the attacking club, the other club in the trait kicker cache.
+        MatchClubCache attackingClub = opponentGoalkeeper.MatchTeam;
+        foreach (var club in _traitKickers.Keys)
+            if (club != opponentGoalkeeper.MatchTeam)
+                attackingClub = club;
+        OffensiveOpponentHalf opponentTactic = attackingClub.Club.Coach.PlayStyle.SelectedOffensiveOpponentHalfTactic;
 
         foreach (var skill in _goalKeeperGoalSkills)
             if (skill is KickerSkillGoalkeeperWithFormular formularSkill)
