@@ -297,7 +297,7 @@ public class ME_StatusUpdateModule
         }
 
         // When the goal levels the score, Fighter kickers who had their behind-bonus lose it
-        // again. This loop does not reset the HasFighterBonus flag.
+        // again, and their HasFighterBonus flag is cleared.
         if (WasGoalEqualizer(goals))
         {
             foreach(var kicker in scoringTeam.KickersOnField.Values)
@@ -309,6 +309,7 @@ public class ME_StatusUpdateModule
                         if(trait.NameLocaKey == "KickerTraitFighter")
                         {
                             kicker.TemporaryMorale -= _mep.ProbabilityConfigs.KickerTraitsConfig.KickerTraitProbabilityHolder.Fighter.ValueA;
+                            kicker.HasFighterBonus = false;
                         }
                     }
                 }
@@ -316,8 +317,7 @@ public class ME_StatusUpdateModule
         }
 
         // A conceding team that is now behind gives Fighter kickers the bonus only if they do not
-        // hold it already. This loop never sets HasFighterBonus, so the flag is set only in the
-        // trait handler.
+        // hold it already, and sets HasFighterBonus for the kickers that receive it.
         if (IsTeamBehind(defendignTeam))
         {
             foreach (var kicker in defendignTeam.KickersOnField.Values)
@@ -329,6 +329,7 @@ public class ME_StatusUpdateModule
                         if (trait.NameLocaKey == "KickerTraitFighter")
                         {
                             kicker.TemporaryMorale += _mep.ProbabilityConfigs.KickerTraitsConfig.KickerTraitProbabilityHolder.Fighter.ValueA;
+                            kicker.HasFighterBonus = true;
                         }
                     }
                 }
