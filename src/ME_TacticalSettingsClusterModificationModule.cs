@@ -147,9 +147,9 @@ public class ME_TacticalSettingsClusterModificationModule
                 if (attackSides[0] != attackSides[1] || attackSides[1] != attackSides[2])
                 {
 
-                    // The attack-side weighting is applied only while wing play progress is below
+                    // The attack-side weighting is applied only while wing play progress is above
                     // zero.
-                    if (matchClub.Club.ClubSkills[Clubs.Skills.ID.WingPlay].Progress < 0)
+                    if (matchClub.Club.ClubSkills[Clubs.Skills.ID.WingPlay].Progress > 0)
                     {
                         TacticalAttackSidesObject to = settingObject as TacticalAttackSidesObject;
                         if (to.ID == Tactics.PlayStyle.AttackSides.left && attackSides[0])
