@@ -238,9 +238,9 @@ public void OnPointerExit(PointerEventData eventData)
                 {
                     imgCol = Colorx.Slerp(HoverImageColor, ImageColor, t);
 
-                    // Blending from the current text colour each frame makes the text move toward
-                    // HoverTextColor in both states.
-                    txtCol = Colorx.Slerp(teMeshPro.color, HoverTextColor, t);
+                    // Blending from the current text colour each frame moves the text back toward
+                    // OriginalTextColor.
+                    txtCol = Colorx.Slerp(teMeshPro.color, OriginalTextColor, t);
 
                     iconCol = Colorx.Slerp(Color.white, originalIconColor, t);
                     MainImage.color = imgCol;
