@@ -1069,6 +1069,9 @@ public class MatchAutoCalculation
         }
 
 
+        // The list is sorted before _indices is built, so each index points at a slot in the
+        // sorted list and never at the excluded or a null entry.
+        list.Sort(new Comparison<MatchKickerCache>(MatchKickerCache.CompareByStrengthinMatch));
         _indices.Clear();
         for (var i = 0; i < _listCount; i++)
         {
@@ -1077,10 +1080,6 @@ public class MatchAutoCalculation
                 _indices.Add(i);
             }
         }
-
-        // The list is sorted after _indices was built from the unsorted order, so each index now
-        // points at a slot in the sorted list and may land on the excluded or a null entry.
-        list.Sort(new Comparison<MatchKickerCache>(MatchKickerCache.CompareByStrengthinMatch));
         // rng percentage that determines who get's a goal shot or assist
         var rng = UnityEngine.Random.Range(1, 101);
         if (_indices.Count == 1)
@@ -1173,6 +1172,9 @@ public class MatchAutoCalculation
             {
                 Debug.Log(k.Position + "|" + k.newPosition);
             }
+
+            AbortMatch(team);
+            return;
         }
 
         // First assign goalkeeper because he is not variable
@@ -1387,7 +1389,7 @@ public class MatchAutoCalculation
             }
 
             // With match-day data present but no user line-up, this may return null, which
-            // FillTeamWithKickers does not handle.
+            // FillTeamWithKickers treats as a forfeit of this team.
             return userClub.Coach.PlayStyle.SelectedLineUp;
         }
 
