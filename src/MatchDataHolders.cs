@@ -87,6 +87,18 @@ public class ContenderStats : ISaveGame
         Wins = other.Wins;
         Draws = other.Draws;
         Played = other.Played;
+        GoalsForAway = other.GoalsForAway;
+        GoalsAgainstAway = other.GoalsAgainstAway;
+        WinsAway = other.WinsAway;
+        DrawsAway = other.DrawsAway;
+        LossesAway = other.LossesAway;
+        GoalsForHome = other.GoalsForHome;
+        GoalsAgainstHome = other.GoalsAgainstHome;
+        WinsHome = other.WinsHome;
+        DrawsHome = other.DrawsHome;
+        LossesHome = other.LossesHome;
+        m_ClubID = other.m_ClubID;
+        m_CompetitionID = other.m_CompetitionID;
         SeasonNum = seasonNum;
     }
 
