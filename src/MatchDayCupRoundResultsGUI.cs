@@ -154,13 +154,13 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
         Slider.minValue = startIndex == 1 ? 0.0f : 1.0f;
         Slider.maxValue = startIndex;
         Slider.value = startIndex;
-        SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName(startIndex, (_cup as NatCup).CountryID));
+        SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName(startIndex, _cup is NatCup natCup ? natCup.CountryID : userClub.Nation.ID));
         Slider.onValueChanged.AddListener(delegate (float a)
         {
             // Every slider change fully rebuilds the table for the chosen round and renames the
             // round label.
             InitializeRound((int)Slider.value);
-            SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName((int)Slider.value, (_cup as NatCup).CountryID));
+            SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName((int)Slider.value, _cup is NatCup nc ? nc.CountryID : userClub.Nation.ID));
         });
     }
 
@@ -293,7 +293,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
             wordFirstPart = SettingsService.GetLocalizedWord("AMCup") + ", " + SettingsService.GetLocalizedCountryByID(userClub.Nation.ID);
             roundIndex = userClub.CurrentAMCup.GetLastMatchDayCount();
         }
-        var wordSecondPart = SettingsService.GetLocalizedWord("Results") + ": " + NatCupRoundWordingUtil.GetNatCupRoundName(roundIndex, (_cup as NatCup).CountryID);
+        var wordSecondPart = SettingsService.GetLocalizedWord("Results") + ": " + NatCupRoundWordingUtil.GetNatCupRoundName(roundIndex, _cup is NatCup natCup ? natCup.CountryID : userClub.Nation.ID);
         TitleText.text = wordFirstPart + ": " + wordSecondPart;
     }
 
