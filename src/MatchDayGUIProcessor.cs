@@ -42,15 +42,15 @@ public class MatchDayGUIProcessor : MonoBehaviour, IStateMachineOwner<MatchDayGU
     }
 
     /// <summary>
-    /// Adds a LiveMatchDataHandling component, but does not store it in LiveMatchDataHandler.
+    /// Adds a LiveMatchDataHandling component and stores it in LiveMatchDataHandler.
     /// </summary>
     public void Initialize()
     {
-        gameObject.AddComponent<LiveMatchDataHandling>();
+        LiveMatchDataHandler = gameObject.AddComponent<LiveMatchDataHandling>();
     }
 
     /// <summary>
-    /// Destroys the handler held in LiveMatchDataHandler, which Initialize does not fill in.
+    /// Destroys the handler held in LiveMatchDataHandler, which Initialize fills in.
     /// </summary>
     public void Release()
     {
