@@ -177,8 +177,8 @@ public class MatchKickerCache
     {
         public bool Equals(MatchKickerCache x, MatchKickerCache y)
         {
-            // Equality is by Kicker.ID, but the hash uses the object's own hash code, so two
-            // distinct caches with the same ID may hash differently.
+            // Equality is by Kicker.ID, and the hash uses the same ID, so two distinct caches
+            // with the same ID hash alike.
             return x.Kicker.ID == y.Kicker.ID;
         }
 
@@ -186,7 +186,7 @@ public class MatchKickerCache
         {
             unchecked // Integer overflow is fine, just wrap
             {
-                return ((int)FNVConstants.OffsetBasis ^ (int)obj.GetHashCode()) * (int)FNVConstants.Prime;
+                return ((int)FNVConstants.OffsetBasis ^ (int)obj.Kicker.ID.GetHashCode()) * (int)FNVConstants.Prime;
             }
         }
     }
