@@ -831,7 +831,7 @@ public class MatchLiveFeedGUI : MonoBehaviour, IMatchEngineObserver
     {
         foreach (KeyValuePair<Kicker, KickerInMatch> kickerAndKicker in KickerToKickerInMatch)
         {
-            kickerAndKicker.Value.isDraggable = true;
+            kickerAndKicker.Value.isDraggable = !kickerAndKicker.Value.EnemyKicker;
             // Ownership is decided by the kicker's current club, not by which field he sits on.
             if (kickerAndKicker.Key.CurrentClub != GameManager.Instance.GetClubOfCurrentUser())
             {
