@@ -150,16 +150,16 @@ public class MatchReportComparison : MonoBehaviour
             _compareRows[0].LeftBar.SetForegroundFillBar((float)matchDayData.Goals[0] / _matchComparisonDataRef.goalMaxBarValue);
             _compareRows[0].RightBar.SetForegroundFillBar((float)matchDayData.Goals[1] / _matchComparisonDataRef.goalMaxBarValue);
             _compareRows[1].LeftBar.SetForegroundFillBar((float)_matchComparisonDataRef.leftChances / _matchComparisonDataRef.chancesMaxBarValue);
-            _compareRows[2].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftBallcontrol);
-            _compareRows[3].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftTackleQuota);
+            _compareRows[2].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftBallcontrol / 100f);
+            _compareRows[3].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftTackleQuota / 100f);
             _compareRows[4].LeftBar.SetForegroundFillBar((float)_matchComparisonDataRef.leftFouls / _matchComparisonDataRef.foulsMaxBarValue);
-            _compareRows[5].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftPassQuota);
+            _compareRows[5].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftPassQuota / 100f);
             _compareRows[6].LeftBar.SetForegroundFillBar(_matchComparisonDataRef.leftRunPerf / _matchComparisonDataRef.runPerfHighest);
             _compareRows[1].RightBar.SetForegroundFillBar((float)_matchComparisonDataRef.rightChances / _matchComparisonDataRef.chancesMaxBarValue);
-            _compareRows[2].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightBallcontrol);
-            _compareRows[3].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightTackleQuota);
+            _compareRows[2].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightBallcontrol / 100f);
+            _compareRows[3].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightTackleQuota / 100f);
             _compareRows[4].RightBar.SetForegroundFillBar((float)_matchComparisonDataRef.rightFouls / _matchComparisonDataRef.foulsMaxBarValue);
-            _compareRows[5].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightPassQuota);
+            _compareRows[5].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightPassQuota / 100f);
             _compareRows[6].RightBar.SetForegroundFillBar(_matchComparisonDataRef.rightRunPerf / _matchComparisonDataRef.runPerfHighest);
         }
         else
@@ -364,8 +364,8 @@ public class MatchReportComparison : MonoBehaviour
                     row.LeftBar.ForegroundFillBar.color = isUser ? greenBarColor : redBarColor;
                 }
             }
-            else if ((!isUser && row.LeftBar.ForegroundFillBar.fillAmount > row.RightBar.ForegroundFillBar.fillAmount)
-                     || (isUser && row.LeftBar.ForegroundFillBar.fillAmount < row.RightBar.ForegroundFillBar.fillAmount))
+            else if ((row.Type != CompareRowType.Fouls && row.LeftBar.ForegroundFillBar.fillAmount > row.RightBar.ForegroundFillBar.fillAmount)
+                     || (row.Type == CompareRowType.Fouls && row.LeftBar.ForegroundFillBar.fillAmount < row.RightBar.ForegroundFillBar.fillAmount))
             {
                 row.RightBar.ForegroundFillBar.color = redBarColor;
                 row.LeftBar.ForegroundFillBar.color = greenBarColor;
@@ -434,7 +434,9 @@ public class MatchReportComparison : MonoBehaviour
         if (Instance.GetClubOfCurrentUser().ClubSkills[Clubs.Skills.ID.PressingAgainst].Progress > 0)
         {
             #region Skill_usages
-            strTmp += defensiveTurnUpTacticObject.OwnQuotaModificator;
+            strTmp += leftClub == _userClub
+                ? defensiveTurnUpTacticObject.OwnQuotaModificator
+                : -defensiveTurnUpTacticObject.OwnQuotaModificator;
 
             #endregion
         }
