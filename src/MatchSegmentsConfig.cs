@@ -432,12 +432,14 @@ public class MatchSegmentsConfig
         Debug.LogError("Roll did not match any existing probability: " + rolledPercentage);
         Debug.Log("Try fetching available MatchSegment...");
 
-        if (segmentPool.Count != 0)
+        List<MatchSegment> _availableSegments = segmentPool.Where(x => !IsSegmentProbabilityZero(segmentsWithProbs, x)).ToList();
+
+        if (_availableSegments.Count != 0)
         {
-            Debug.Log($"...{segmentPool.Count} segments in segmentPool left...");
-            // This fallback ranks segments by their raw ChancePercentage, not the adjusted values,
-            // so it can return a blocked segment. If the pool is empty, it returns null.
-            _chosenSegment = segmentPool.Find(x => x.ChancePercentage == segmentPool.Max(y => y.ChancePercentage));
+            Debug.Log($"...{_availableSegments.Count} segments in segmentPool left...");
+            // This fallback ranks segments by their adjusted values and skips those at zero, so it
+            // never returns a blocked segment. If no segment is left, it returns null.
+            _chosenSegment = _availableSegments.Find(x => segmentsWithProbs[x] == _availableSegments.Max(y => segmentsWithProbs[y]));
         }
         else 
             Debug.Log("...no segments in segmentPool left...");

@@ -71,4 +71,22 @@ public class LiveMatchJobTests
 		Assert.DoesNotContain("InitComparisonDetails", end);
 		Assert.DoesNotContain("GoalHappendAfterExtraTime", end);
 	}
+
+	/// <summary>With every regular-time segment already full, no segment is left to book an action in: the roll
+	/// offers none, rather than a full one (whose slots are all taken).</summary>
+	[Fact]
+	public void MatchSegmentRollOffersNoSegmentWhenAllAreOccupied()
+	{
+		var config = new MatchSegmentsConfig();
+		config.LoadJsonData();
+		var h = config.MatchSegmentProbabilityHolder;
+		var occupied = new List<MatchSegment>
+		{
+			h.FirstHalfBeginning, h.FirstHalfMiddle, h.FirstHalfEnding, h.OvertimeFirstHalf,
+			h.SecondHalfBeginning, h.SecondHalfMiddle, h.SecondHalfEnding, h.OvertimeSecondHalf,
+		};
+
+		for (int i = 0; i < 20; i++)
+			Assert.Null(config.ReturnRandomAvailableMatchSegment(occupied, false));
+	}
 }
