@@ -105,7 +105,7 @@ public class MatchboardTeamValue : MonoBehaviour, IMatchboardItem
 
         int total = ours + enemy;
         // Fill is the home share of the total. Example: 3 home and 1 away give a fill of 0.75.
-        BarImage.fillAmount = (1.0f / total) * ours;
+        BarImage.fillAmount = total == 0 ? 0.5f : (1.0f / total) * ours;
         HomeText.text = ours.ToString();
         AwayText.text = enemy.ToString();
     }
