@@ -90,8 +90,10 @@ public class MedicalGUI : MonoBehaviour
                 Pool.Destroy(notRows[i]);
         notRows.Clear();
 
-        // UpdateGUI never hides the empty-state texts, so once shown they stay visible even if
-        // rows are created later.
+        // The empty-state texts are hidden again and only switched on by the row builders when
+        // their list is still empty.
+        NoInjuriesTextObj.SetActive(false);
+        NoNotificationsTextObj.SetActive(false);
         CreateInjuredKickerRows();
         CreateNotificationRows();
     }
