@@ -36,7 +36,7 @@ public class MeshCombiner : MonoBehaviour
             // dropped.
             combine[i].subMeshIndex = 0;
             combine[i].mesh         = meshFilters[i].sharedMesh;
-            combine[i].transform    = meshFilters[i].transform.localToWorldMatrix;
+            combine[i].transform    = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
         }
 
         finalMesh.CombineMeshes(combine);

@@ -151,6 +151,15 @@ namespace UnityEngine
 
 		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
+		public Matrix4x4 worldToLocalMatrix
+		{
+			get
+			{
+				Vector3 o = InverseTransformPoint(Vector3.zero);
+				return Matrix4x4.Columns(InverseTransformPoint(Vector3.right) - o, InverseTransformPoint(Vector3.up) - o, InverseTransformPoint(Vector3.forward) - o, o);
+			}
+		}
+
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
 		public Vector3 InverseTransformPoint(Vector3 p)

@@ -283,6 +283,17 @@ namespace UnityEngine
 			return new Matrix4x4 { m = new[] { cx.x, cy.x, cz.x, pos.x, cx.y, cy.y, cz.y, pos.y, cx.z, cy.z, cz.z, pos.z, 0f, 0f, 0f, 1f } };
 		}
 
+		internal static Matrix4x4 Columns(Vector3 cx, Vector3 cy, Vector3 cz, Vector3 pos) =>
+			new Matrix4x4 { m = new[] { cx.x, cy.x, cz.x, pos.x, cx.y, cy.y, cz.y, pos.y, cx.z, cy.z, cz.z, pos.z, 0f, 0f, 0f, 1f } };
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			var r = new float[16];
+			for (int i = 0; i < 16; i++)
+				for (int k = 0; k < 4; k++) r[i] += a[i / 4, k] * b[k, i % 4];
+			return new Matrix4x4 { m = r };
+		}
+
 		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
 			this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
 			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
