@@ -106,6 +106,8 @@ public class Coroutine<T>
 			if (isCancelled)
 			{
 				e = new CoroutineCancelledException();
+				running = false;
+				finished = true;
 				yield break;
 			}
 
@@ -122,6 +124,8 @@ public class Coroutine<T>
 			{
 				this.e = e;
 				Debug.LogError(e);
+				running = false;
+				finished = true;
 				yield break;
 			}
 
