@@ -86,11 +86,13 @@ public class MotivationCalculator
 						ModifyKickerMotivation(item.Kicker, flag ? 3 : (-3));
 					}
 				}
-				// Fouls and substitutions are evaluated once per non-null team, so with two teams
-				// each card and each early substitution is applied twice.
-				CalculateKickerFouls(stats);
-				CalculateSubstitutionMorale(stats);
 			}
+		}
+		// Fouls and substitutions are evaluated once per match.
+		if (!stats.MatchAbort.Key)
+		{
+			CalculateKickerFouls(stats);
+			CalculateSubstitutionMorale(stats);
 		}
 	}
 
@@ -224,7 +226,7 @@ public class MotivationCalculator
 	private static void CalculateInternationalBonus(Kicker kicker, int modifier)
 	{
 		Club currentClub = kicker.CurrentClub;
-		decimal num = kicker.GetCurrentContract().InternationalBonus;
+		decimal num = kicker.GetCurrentContract()?.InternationalBonus ?? 0m;
 		if (num != 0m && num > 10000m)
 		{
 			if (currentClub.CurrentLeague.GetLeagueID() == RulesStore.LeagueID.FirstLeague)
@@ -250,7 +252,7 @@ public class MotivationCalculator
 	private static void CalculateNonRelegationBonus(Kicker kicker, int modifier)
 	{
 		Club currentClub = kicker.CurrentClub;
-		decimal num = kicker.GetCurrentContract().NonRelegationBonus;
+		decimal num = kicker.GetCurrentContract()?.NonRelegationBonus ?? 0m;
 		if (num != 0m && num > 10000m)
 		{
 			// Positions 1-15 gain, 16 and below lose.
