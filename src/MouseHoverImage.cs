@@ -16,7 +16,7 @@ public class MouseHoverImage : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        // Only the hover fade is stopped; the main image fade can overlap a previous one.
+        // Any running hover or main image fade is stopped before a new one starts.
         if (_fadeCoroutine != null)
         {
             StopCoroutine(_fadeCoroutine);
@@ -24,6 +24,10 @@ public class MouseHoverImage : MonoBehaviour, IPointerEnterHandler, IPointerExit
         _fadeCoroutine = StartCoroutine(FadeIn(_hoverImage));
         if(_mainImage != null)
         {
+            if (_mainImgFadeCoroutine != null)
+            {
+                StopCoroutine(_mainImgFadeCoroutine);
+            }
             _mainImgFadeCoroutine = StartCoroutine(FadeOut(_mainImage));
         }
     }
@@ -37,6 +41,10 @@ public class MouseHoverImage : MonoBehaviour, IPointerEnterHandler, IPointerExit
         _fadeCoroutine = StartCoroutine(FadeOut(_hoverImage));
         if (_mainImage != null)
         {
+            if (_mainImgFadeCoroutine != null)
+            {
+                StopCoroutine(_mainImgFadeCoroutine);
+            }
             _mainImgFadeCoroutine = StartCoroutine(FadeIn(_mainImage));
         }
     }
