@@ -86,7 +86,7 @@ namespace MoveEditor
 				}
 				PassPath.SetActive(true);
             }
-			else if(moveEditorManager.BallControllingKicker != this && moveEditorManager.BallControllingKicker.IsSelected)
+			else if(moveEditorManager.BallControllingKicker != this && moveEditorManager.BallControllingKicker != null && moveEditorManager.BallControllingKicker.IsSelected)
             {
 				moveEditorManager.PassReceivingKicker = this;
 				moveEditorManager.PassPosition = transform.position;
@@ -127,7 +127,7 @@ namespace MoveEditor
 		public void OnPointerExit(PointerEventData eventData)
 		{
 			// Leaving the kicker already chosen as receiver keeps the highlight.
-			if (moveEditorManager.BallControllingKicker != this && moveEditorManager.PassReceivingKicker != this && moveEditorManager.BallControllingKicker.IsSelected)
+			if (moveEditorManager.BallControllingKicker != this && moveEditorManager.PassReceivingKicker != this && moveEditorManager.BallControllingKicker != null && moveEditorManager.BallControllingKicker.IsSelected)
 			{
 				SetPassColor(DefaultArrowColor);
 			}
