@@ -90,7 +90,12 @@ namespace MoveEditor
         {
             // An existing export with the same name is deleted first, so exporting replaces rather
             // than merges.
-            var targetDirectory = Path.Combine(MoveEditorSerializer.GetExportDirectoryPath(), ExportName.text);
+            var exportRoot = Path.GetFullPath(MoveEditorSerializer.GetExportDirectoryPath()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            var targetDirectory = Path.GetFullPath(Path.Combine(exportRoot, ExportName.text)).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            if (Path.GetDirectoryName(targetDirectory) != exportRoot)
+            {
+                yield break;
+            }
             if (System.IO.Directory.Exists(targetDirectory))
             {
                 System.IO.Directory.Delete(targetDirectory, true);
