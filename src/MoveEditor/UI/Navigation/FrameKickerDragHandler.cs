@@ -81,7 +81,10 @@ namespace MoveEditor.UI.Navigation
                 this.transform.SetParent(benchPanel);
                 kicker.ShowBackground(true);
                 kicker.RunPath.SetActive(false);
-                moveEditorManager.BenchKickers.Add(kicker);
+                if (!moveEditorManager.BenchKickers.Contains(kicker))
+                {
+                    moveEditorManager.BenchKickers.Add(kicker);
+                }
                 moveEditorManager.FieldKickers.Remove(kicker);
                 if (moveEditorManager.BallControllingKicker == this.kicker)
                 {
