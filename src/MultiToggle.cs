@@ -31,7 +31,10 @@ public class MultiToggle : MonoBehaviour
     public void AddToggle(Toggle toggle)
     {
         subToggles.Add(toggle);
-        RegisterToggle(toggle);
+        if (thisToggle != null)
+        {
+            RegisterToggle(toggle);
+        }
     }
 
     private void RegisterToggle(Toggle toggle)
@@ -54,7 +57,7 @@ public class MultiToggle : MonoBehaviour
     private void ProcessSubToggleChange(bool isOn)
     {
         // The count relies on each sub toggle event reporting a real change; a toggle added
-        // through AddToggle before Start is registered twice.
+        // through AddToggle before Start is registered once, by Start.
         selectedSubToggleCount += isOn ? 1 : -1;
         if (selectedSubToggleCount == 0)
         {
