@@ -825,10 +825,9 @@ public class MyPageView : MonoBehaviour
         int count = Statements.Count;
 
         // This shows at most the last 20 statements by BookingID. With 50 statements, LowerBound
-        // is 30 and UpperBound is 49. With 0 statements both bounds are 0, so Statements[0] is
-        // read.
+        // is 30 and UpperBound is 49. With 0 statements UpperBound is -1, so no row is read.
         int LowerBound = count - 20 < 0 ? 0 : count - 20;
-        int UpperBound = count - 1 < 0 ? 0 : count - 1;
+        int UpperBound = count - 1;
 
 
         for (int i = UpperBound; i >= LowerBound; i--)
