@@ -304,12 +304,13 @@ public class Negotiation_TransferKickerPurchaseLease_MoodConfigs
     }
 
     /// <summary>
-    /// Traits are a single-row table. The bound checks the row count, but the read always uses row
-    /// 0.
+    /// Traits are a single-row table. The bound checks the values of row 0, and the read always uses
+    /// row 0.
     /// </summary>
     public int GetMoodModifierValue(Enums.Negotiation.Mood.KickerTraitAvailability hasTrait)
     {
-        if (MoodModifiers_CharacterTraits.Count - 1 < (int) hasTrait)
+        if (MoodModifiers_CharacterTraits.Count == 0 ||
+            MoodModifiers_CharacterTraits[0].Values.Count - 1 < (int) hasTrait)
         {
             return 0;
         }
