@@ -279,8 +279,7 @@ namespace UnityEngine
 
 		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
-			Vector3 cx = q * new Vector3(s.x, 0f, 0f), cy = q * new Vector3(0f, s.y, 0f), cz = q * new Vector3(0f, 0f, s.z);
-			return new Matrix4x4 { m = new[] { cx.x, cy.x, cz.x, pos.x, cx.y, cy.y, cz.y, pos.y, cx.z, cy.z, cz.z, pos.z, 0f, 0f, 0f, 1f } };
+			return Columns(q * new Vector3(s.x, 0f, 0f), q * new Vector3(0f, s.y, 0f), q * new Vector3(0f, 0f, s.z), pos);
 		}
 
 		internal static Matrix4x4 Columns(Vector3 cx, Vector3 cy, Vector3 cz, Vector3 pos) =>
