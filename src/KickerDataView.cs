@@ -522,26 +522,14 @@ public class KickerDataView : MonoBehaviour, IPopUp, IPopupCloseByEscape
     {
         // These panels are hidden for clubless kickers and shown again when a later kicker has a
         // club.
-        if (kicker.CurrentClub == null)
-        {
-            BtnContractTab.gameObject.SetActive(false);
-            BtnPerformanceTab.gameObject.SetActive(false);
-            BtnMarketValueTab.gameObject.SetActive(false);
-            NoClub.SetActive(true);
-            ClubContainer.SetActive(false);
-            ClubCrestImage.gameObject.SetActive(false);
-            KickerDataColumnBackround.gameObject.SetActive(false);
-        }
-        else
-        {
-            BtnContractTab.gameObject.SetActive(true);
-            BtnPerformanceTab.gameObject.SetActive(true);
-            BtnMarketValueTab.gameObject.SetActive(true);
-            NoClub.SetActive(false);
-            ClubContainer.SetActive(true);
-            ClubCrestImage.gameObject.SetActive(true);
-            KickerDataColumnBackround.gameObject.SetActive(true);
-        }
+        bool hasClub = kicker.CurrentClub != null;
+        BtnContractTab.gameObject.SetActive(hasClub);
+        BtnPerformanceTab.gameObject.SetActive(hasClub);
+        BtnMarketValueTab.gameObject.SetActive(hasClub);
+        NoClub.SetActive(!hasClub);
+        ClubContainer.SetActive(hasClub);
+        ClubCrestImage.gameObject.SetActive(hasClub);
+        KickerDataColumnBackround.gameObject.SetActive(hasClub);
         // Clubless kickers also reach this point after the club panels are hidden, and then
         // continue as transfer targets.
         if (BelongsToUserClub(kicker) == true)
