@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -111,12 +112,7 @@ public class ClubSelectionHelper : MonoBehaviour
 
     void UpdateLeagueDD(int Value)
     {
-        selectedLeague = null;
-        for (int i = 0, n = 0; i < selectedCountry.leagues.Length; i++)
-        {
-            if (selectedCountry.leagues[i] == null) continue;
-            if (n++ == Value) { selectedLeague = selectedCountry.leagues[i]; break; }
-        }
+        selectedLeague = selectedCountry.leagues.Where(l => l != null).ElementAtOrDefault(Value);
         SetUpClubDropdown(selectedLeague);
     }
 

@@ -1,5 +1,6 @@
 using LeaguesV2;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -230,19 +231,7 @@ public class FriendlyMatchCalculater : MonoBehaviour
     /// <param name="value"></param>
     private void UpdateLeagueDD(int value)
     {
-        int pos = 0;
-        for (int i = 0; i < _curCountry.leagues.Length; i++)
-        {
-            if (_curCountry.leagues[i] != null)
-            {
-                if (pos == value)
-                {
-                    _curLeague = _curCountry.leagues[i];
-                    break;
-                }
-                pos++;
-            }
-        }
+        _curLeague = _curCountry.leagues.Where(l => l != null).ElementAt(value);
         CreateLeaguePrefabs();
     }
 
