@@ -121,7 +121,7 @@ public class EternalRankingsGUI : MonoBehaviour
             List<TMP_Dropdown.OptionData> allCountriesOut = new List<TMP_Dropdown.OptionData>();
             foreach (int i in countries.Keys.OrderBy(k => k))
             {
-                if (countries.ContainsKey(i) && countries[i].isPlayable)
+                if (countries[i].isPlayable)
                 {
                     string name = SettingsService.GetLocalizedText(countries[i].ISO_3, LocalizationManager.Category.Countries);
                     allCountriesOut.Add(new TMP_Dropdown.OptionData(name));

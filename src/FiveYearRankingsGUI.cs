@@ -249,7 +249,7 @@ public class FiveYearRankingsGUI : MonoBehaviour {
             List<TMP_Dropdown.OptionData> countryOptions = new List<TMP_Dropdown.OptionData>();
             foreach (int i in countries.Keys.OrderBy(k => k))
             {
-                if (countries.ContainsKey(i) && countries[i].isPlayable)
+                if (countries[i].isPlayable)
                 {
                     string countryName = SettingsService.GetLocalizedText(countries[i].ISO_3, LocalizationManager.Category.Countries);
                     countryOptions.Add(new TMP_Dropdown.OptionData(countryName));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 using TMPro;
@@ -71,9 +72,9 @@ public class HistoryGUI : MonoBehaviour
 
             List<TMP_Dropdown.OptionData> ListOfCountries = new List<TMP_Dropdown.OptionData>();
             // Playable countries are listed in ID order.
-            foreach (int i in new SortedSet<int>(countries.Keys))
+            foreach (int i in countries.Keys.OrderBy(k => k))
             {
-                if (countries.ContainsKey(i) && countries[i].isPlayable)
+                if (countries[i].isPlayable)
                 {
                     string countryName = SettingsService.GetLocalizedText(countries[i].ISO_3, LocalizationManager.Category.Countries);
                     ListOfCountries.Add(new TMP_Dropdown.OptionData(countryName));

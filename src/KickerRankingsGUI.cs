@@ -154,7 +154,7 @@ public class KickerRankingsGUI : MonoBehaviour {
             // leading option.
             foreach (int i in countries.Keys.OrderBy(k => k))
             {
-                if (countries.ContainsKey(i) && countries[i].isPlayable)
+                if (countries[i].isPlayable)
                 {
                     string countryName = SettingsService.GetLocalizedText(countries[i].ISO_3, LocalizationManager.Category.Countries);
                     countryOptions.Add(new TMP_Dropdown.OptionData(countryName));
