@@ -83,14 +83,11 @@ namespace Inbox
             this.kickerIDs.Clear();
             this.contractIDs.Clear();
             this.contentOrderIDs.Clear();
-            if (this.kickerIDs.Count == 0)
+            foreach (DailyTransfersData dayEntry in dayEntries)
             {
-                foreach (DailyTransfersData dayEntry in dayEntries)
-                {
-                    this.kickerIDs.Add(dayEntry.KickerID);
-                    this.contractIDs.Add(dayEntry.ContractID);
-                    this.contentOrderIDs.Add(dayEntry.ContentOrderID);
-                }
+                this.kickerIDs.Add(dayEntry.KickerID);
+                this.contractIDs.Add(dayEntry.ContractID);
+                this.contentOrderIDs.Add(dayEntry.ContentOrderID);
             }
 
             blobWriter.WriteIntList(kickerIDs);
