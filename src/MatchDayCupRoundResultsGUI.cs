@@ -27,6 +27,8 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
     private int currentRound;
     private CalculateTargetClubsForCup.ECupType cupType;
     private CompetitionBase _cup;
+    /// <summary>The country whose round names are shown: the national cup's, or the user's club's for the amateur cup.</summary>
+    private int CupCountryID => _cup is NatCup natCup ? natCup.CountryID : userClub.Nation.ID;
     #endregion
 
     #region Initialization
@@ -154,13 +156,13 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
         Slider.minValue = startIndex == 1 ? 0.0f : 1.0f;
         Slider.maxValue = startIndex;
         Slider.value = startIndex;
-        SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName(startIndex, _cup is NatCup natCup ? natCup.CountryID : userClub.Nation.ID));
+        SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName(startIndex, CupCountryID));
         Slider.onValueChanged.AddListener(delegate (float a)
         {
             // Every slider change fully rebuilds the table for the chosen round and renames the
             // round label.
             InitializeRound((int)Slider.value);
-            SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName((int)Slider.value, _cup is NatCup nc ? nc.CountryID : userClub.Nation.ID));
+            SliderText.SetText(NatCupRoundWordingUtil.GetNatCupRoundName((int)Slider.value, CupCountryID));
         });
     }
 
@@ -293,7 +295,7 @@ public class MatchDayCupRoundResultsGUI : MonoBehaviour, ICreateTableMatch
             wordFirstPart = SettingsService.GetLocalizedWord("AMCup") + ", " + SettingsService.GetLocalizedCountryByID(userClub.Nation.ID);
             roundIndex = userClub.CurrentAMCup.GetLastMatchDayCount();
         }
-        var wordSecondPart = SettingsService.GetLocalizedWord("Results") + ": " + NatCupRoundWordingUtil.GetNatCupRoundName(roundIndex, _cup is NatCup natCup ? natCup.CountryID : userClub.Nation.ID);
+        var wordSecondPart = SettingsService.GetLocalizedWord("Results") + ": " + NatCupRoundWordingUtil.GetNatCupRoundName(roundIndex, CupCountryID);
         TitleText.text = wordFirstPart + ": " + wordSecondPart;
     }
 
