@@ -1050,7 +1050,7 @@ public class DBQueriesExportToDB
                 DBBase.SetParameterValue(reuseParameters[17], item.SquadNumber);
                 DBBase.SetParameterValue(reuseParameters[18], item.Ethnos);
                 // As in Kicker.Save: a kicker in none of its club's squads gets null.
-                DBBase.SetParameterValue(reuseParameters[19], item.CurrentClub != null && item.TryGetSquadType(out Club.SquadType squadType, item.CurrentClub) && (int)squadType >= 0 ? item.CurrentClub.Squads[squadType].ID : (int?)null);
+                DBBase.SetParameterValue(reuseParameters[19], item.GetSquadIDIn(item.CurrentClub));
                 DBBase.SetParameterValue(reuseParameters[20], item.hasAcademySeat);
                 DBBase.SetParameterValue(reuseParameters[21], item.hasMentoringSeat);
                 DBBase.SetParameterValue(reuseParameters[22], item.NegotiationWaitingDays);

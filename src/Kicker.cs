@@ -494,6 +494,15 @@ public class Kicker : ISaveGame
     }
 
     /// <summary>
+    /// The ID of club's squad that holds this kicker, or null when club is null or he is in none of
+    /// its squads.
+    /// </summary>
+    public int? GetSquadIDIn(Club club)
+    {
+        return club != null && TryGetSquadType(out Club.SquadType squadType, club) && (int)squadType >= 0 ? club.Squads[squadType].ID : (int?)null;
+    }
+
+    /// <summary>
     /// Returns true if the current player is lent to another club.
     /// Must be in a loaned squad - at the time of checking - and only in that squad outside of their regular squad.
     /// </summary>
@@ -1761,16 +1770,9 @@ public class Kicker : ISaveGame
         DBBase.SetParameterValue(parameters[15], Freshness);
         DBBase.SetParameterValue(parameters[16], SquadNumber);
         DBBase.SetParameterValue(parameters[17], Ethnos);
-        if (kickerClub != null && TryGetSquadType(out squadType, kickerClub) && (int)squadType >= 0)
-        {
-            // The squad ID is only written when the player is actually found in one of
-            // kickerClub's squads. Otherwise null is written, which Load reads back as -1.
-            DBBase.SetParameterValue(parameters[18], kickerClub.Squads[squadType].ID);
-        }
-        else
-        {
-            DBBase.SetParameterValue(parameters[18], null);
-        }
+        // The squad ID is only written when the player is actually found in one of kickerClub's
+        // squads. Otherwise null is written, which Load reads back as -1.
+        DBBase.SetParameterValue(parameters[18], GetSquadIDIn(kickerClub));
         DBBase.SetParameterValue(parameters[19], hasAcademySeat);
         DBBase.SetParameterValue(parameters[20], hasMentoringSeat);
         DBBase.SetParameterValue(parameters[21], NegotiationWaitingDays);
