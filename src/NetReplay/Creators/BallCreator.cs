@@ -71,7 +71,7 @@ namespace NetReplay.Creators
                             360.0f * shiftVector.magnitude / (framesMultiplier * 2 * Mathf.PI * rollingRadius),
                             new Vector3(shiftVector.z, 0.0f, -shiftVector.x));
 
-                    rotationQuaternion *= addRotation;
+                    rotationQuaternion = addRotation * rotationQuaternion;
                 }
 
                 return rotationQuaternion;
