@@ -213,11 +213,11 @@ namespace NetReplay.Creators
                 else
                     color = new Color(1, 1, 1, 1);
 
-                // SingleOrDefault returns null for an unknown TeamId, and reading Players on it
-                // then throws; duplicate TeamIds throw as well.
+                // SingleOrDefault returns null for an unknown TeamId, and the mark is then
+                // skipped; duplicate TeamIds throw.
                 var team = runtimeIncident.Teams.SingleOrDefault(x => x.Team.TeamId == gameMarkTeamId);
 
-                if (team.Players != null)
+                if (team != null && team.Players != null)
                     foreach (var runtimePlayer in team.Players)
                     {
                         var keyframes = new List<Keyframe>();
