@@ -80,8 +80,12 @@ namespace NetReplay.Creators
             int scorerId = runtimeIncident.Incident.Authorid;
             foreach (Team team in match.Teams)
             {
-                // team.Players is not checked for null here, unlike in the second pass, so a team
-                // with no players throws before that warning is reached.
+                // A team with no players is skipped here and reported in the second pass.
+                if (team.Players == null)
+                {
+                    teamCount++;
+                    continue;
+                }
                 foreach (Player player in team.Players)
                 {
                     if (player.PlayerId == scorerId)
@@ -186,8 +190,8 @@ namespace NetReplay.Creators
             // Cameras
             if (match.Cameras == null)
             {
-                // Returning here leaves the incident with no cameras. SetupPresets then still
-                // indexes cameras[0].
+                // Returning here leaves the incident with no cameras. SetupPresets then adds no
+                // preset.
                 Debug.LogWarningFormat("No cameras specified!");
                 return;
             }
@@ -236,9 +240,13 @@ namespace NetReplay.Creators
 
             string cameraName = presetCamera.Object;
             var cameras = runtimeIncident.Cameras.Where(x => x.IncidentCamera.Name == cameraName).ToList();
-            // These only log. With no match, cameras[0] below throws. With several matches, the
+            // With no match, no preset is added. With several matches, the
             // first one is used.
-            if (cameras.Count == 0) Debug.LogWarningFormat("Camera '{0}' has not found for preset '{1}'!", cameraName, presetCamera.Name);
+            if (cameras.Count == 0)
+            {
+                Debug.LogWarningFormat("Camera '{0}' has not found for preset '{1}'!", cameraName, presetCamera.Name);
+                return;
+            }
             if (cameras.Count > 1) Debug.LogWarningFormat("{1} cameras named '{0}' have found for preset '{2}'!", cameraName, cameras.Count, presetCamera.Name);
 
             // The selected preset shares the same GameMarks instance as "cTop", not a copy.
