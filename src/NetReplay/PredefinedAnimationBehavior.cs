@@ -240,6 +240,10 @@ namespace NetReplay
             // The first slot whose end is not yet reached. A time inside the gap before that
             // slot's FromTime means it falls between two slots.
             var i = _predefinedAnimationStates.FindIndex(x => transformTime <= x.ToTime);
+            if (i < 0)
+            {
+                return;
+            }
             var currentState = _predefinedAnimationStates[i];
             PredefinedAnimationState previousState = null;
 
