@@ -108,6 +108,7 @@ namespace NetReplay
             IsReady = false;
             Effects = null;
             Presets = null;
+            _currentPresetIndex = 0;
 
             UnityHelper.RemoveAndDestroyClips(GetComponent<Animation>());
             UnityHelper.RemoveAndDestroyChildren(transform);
@@ -142,6 +143,7 @@ namespace NetReplay
             _animationWithStates = runtimeIncident.GetAnimationWithStates().ToList();
             Length = runtimeIncident.AnimationLength;
             Speed = 1;
+            SetValueOfAnimationStates(x => x.speed = SlowMotionFactor * Speed);
             Time = 0;
             // The last preset is selected first, and the switch back to 0 then deactivates it.
             // This starts from preset 0 with the flags computed.
@@ -390,9 +392,8 @@ namespace NetReplay
         {
             _currentPresetIndex = index;
             CanSelectPreviousPreset = index > 0;
-            // This is Count - 2, not Count - 1, so CanSelectNextPreset is false on the
-            // second-to-last preset as well.
-            CanSelectNextPreset = index < (Presets.Count - 2);
+            // CanSelectNextPreset is false only on the last preset.
+            CanSelectNextPreset = index < (Presets.Count - 1);
         }
         private void OnPresetActivated(RuntimePreset preset)
         {
