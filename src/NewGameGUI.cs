@@ -202,7 +202,7 @@ public class NewGameGUI : MonoBehaviour
 			Dots.RemoveAt(Dots.Count-1);
 		}
 		foreach (Image image in Dots) {
-			image.enabled = false;
+			image.enabled = Dots.IndexOf(image) < StatusTitles.Count;
 		}
 	}
 
