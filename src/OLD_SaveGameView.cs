@@ -105,6 +105,7 @@ public class OLD_SaveGameView : MonoBehaviour
 	{
 		GameObject newCell = GUIUtilities.SpawnGUI(CompactSaveGameCell, true, TableRect);
 		SaveGameCell cell = newCell.GetComponent<SaveGameCell>();
+		cell.OnSelected.AddListener(() => { selectedDataIndex = index; });
 		CompactSaveGameDisplays.Add(cell.gameObject);
 	}
 
