@@ -208,8 +208,21 @@ public class OldClubOfferCalculator
     {
         bool foundClub = false;
         Club club = null;
-        // Loops until it finds an index not yet offered; with every index in [min, max) used, it
-        // never ends.
+        // Loops until it finds an index not yet offered; with every index in [min, max) used, a
+        // random index in the range is taken again.
+        bool hasFreeIndex = false;
+        for (int i = min; i < max; i++)
+        {
+            if (!ClubOfferIndex.Contains(i))
+            {
+                hasFreeIndex = true;
+            }
+        }
+        if (!hasFreeIndex)
+        {
+            foundClub = true;
+            club = league.GetClub(UnityEngine.Random.Range(min, max));
+        }
         while (!foundClub)
         {
             // The upper bound is exclusive: with min 1 and max 18, indices 1 to 17 can be drawn.
