@@ -98,7 +98,7 @@ public class OnDemandQuestCompletioner
         // E.g. New contract starts on 01.01.2020 (dd.mm.yyyy) and old contract ended on 31.12.2019 (dd.mm.yyyy)
         // (One day earlier, the player can't give him money back that would be eventless with the completion)
 
-        bool foundPreviousValidContract = true;
+        bool foundPreviousValidContract = false;
         // A chain only counts when a cancelled, accepted older contract ends exactly on the start
         // date of the active contract.
         foreach (Sponsor s in sponsorManager.AllUserSponsors[Sponsor.SponsorType.Main])
@@ -107,7 +107,7 @@ public class OnDemandQuestCompletioner
             if (s.Contract.Accepted && s.Contract != lastMainSponsorContract)
             {
                 // Reset value
-                foundPreviousValidContract = true;
+                foundPreviousValidContract = false;
                 if (s.Contract.Cancelled)
                 {
                     // Let's check if the start date of the new/current contract is equal to the end of the cancelled contract
@@ -119,8 +119,7 @@ public class OnDemandQuestCompletioner
                 }
             }
         }
-        // This returns true whenever an active contract exists, even if no matching cancelled
-        // contract is found.
+        // This returns false when no matching cancelled contract is found.
         return foundPreviousValidContract;
     }
 
@@ -436,13 +435,13 @@ public class OnDemandQuestCompletioner
                 }
 
 
-            // As written, this case accepts a draw as well as a win.
+            // This case accepts only a win.
             case (int)Definitions.QuestTargets.NextEnemyMatchResult.MinimumWin:
                 {
-                    // Quest completed if user club had minimum a draw or won the match
+                    // Quest completed only if user club won the match
                     if (Math.Abs(matchResult.Goals[0] - matchResult.Goals[1]) == 0)  // goal difference will be 0 after draw
                     {
-                        return true;
+                        return false;
                     }
                     // When Winner is null this dereference throws; for a draw it is never reached,
                     // because the draw check above returns first.
