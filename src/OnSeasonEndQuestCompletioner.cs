@@ -127,7 +127,7 @@ public class OnSeasonEndQuestCompletioner
         }
 
         // achieved condition
-        if(userClub.CurrentNatCup.ClubReachedRound[userClub] == ((int)quest.WinCondition))
+        if(userClub.CurrentNatCup.ClubReachedRound[userClub] >= ((int)quest.WinCondition))
         {
             return true;
         }
