@@ -111,6 +111,8 @@ public class PallinoButton_Animated : MonoBehaviour, IPointerClickHandler
 
         if (instant)
         {
+            StopAllCoroutines();
+            CurrentState = State.Open;
             rect.sizeDelta = OpenSize;
             return;
         }
@@ -127,6 +129,8 @@ public class PallinoButton_Animated : MonoBehaviour, IPointerClickHandler
 
         if (instant)
         {
+            StopAllCoroutines();
+            CurrentState = State.Closed;
             rect.sizeDelta = ClosedSize;
             button.gameObject.SetActive(false);
             return;
