@@ -27,13 +27,17 @@ public class PauseButton : MonoBehaviour
     bool _isPaused = true;
 
     /// <summary>
-    /// MEP is fetched lazily in case this runs before Start has cached it.
+    /// MEP and sbcontrol are fetched lazily in case this runs before Start has cached them.
     /// </summary>
     internal   IEnumerator ButtonPressed(StateMachine<MatchLiveFeedGUIProcessor> stateMachine)
     {   
         if(MEP == null)
         {
             MEP = SMUtils.Select<MatchEngineProcessor>().Owner;
+        }
+        if(sbcontrol == null)
+        {
+            sbcontrol = SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.SBControl;
         }
         if(!IsPauseActionActive)
         {
