@@ -290,15 +290,15 @@ public class PersonalQuestGUI : MonoBehaviour
                     {
                         // Progress is cup rounds reached over total rounds. At grade 2 of 6 the
                         // fill is about 0.33. A TotalGradesCount of 0 gives infinity or NaN.
+                        NationalCupSeasonQuest.GradedQuestProgress[0].gameObject.SetActive(true);
                         NationalCupSeasonQuest.GradedQuestProgress[0].SetForegroundFillBar(
                             (float)gradedQuest.CurGrade /
                             (float)gradedQuest.TotalGradesCount);
                     }
                     else
                     {
-                        // The bar is only ever deactivated here and never reactivated in the
-                        // national branch, so once hidden it stays hidden for later calls on this
-                        // instance.
+                        // The bar is hidden here and activated again by the branch above on a
+                        // later call that has a description key.
                         NationalCupSeasonQuest.GradedQuestProgress[0].gameObject.SetActive(false);
                     }
 
@@ -408,6 +408,7 @@ public class PersonalQuestGUI : MonoBehaviour
 
         if (nextMatchClub is not null)
         {
+            NextEnemyClubCrest.transform.parent.gameObject.SetActive(true);
             NextEnemyClubCrest.gameObject.SetActive(true);
             NextEnemyClubCrest.overrideSprite = nextMatchClub.TeamLogo;
 
@@ -421,8 +422,7 @@ public class PersonalQuestGUI : MonoBehaviour
             NextEnemyClubCrest.gameObject.SetActive(false);
             NextEnemyClubName.gameObject.SetActive(false);
             // With no next league match, the crest's parent container is hidden as well. The match
-            // branch above never reactivates that parent, so it stays hidden on later calls even
-            // when a match exists.
+            // branch above reactivates that parent on later calls when a match exists.
             NextEnemyClubCrest.transform.parent.gameObject.SetActive(false);
             NoNextMatch.SetActive(true);
         }
