@@ -462,6 +462,7 @@ public class PlannerGUI : MonoBehaviour
             // listed roof cannot index outside the list.
             lib.RoofDropDown.SetValueWithoutNotify(Mathf.Clamp(upgradeRoofs,0,roofList.Count-1));
             lib.RoofDropDown.captionText.text = roofList[Mathf.Clamp(upgradeRoofs, 0, roofList.Count - 1)].text;
+            lib.SelectedRoofStage = lib.Sector.Roofs.CurrentStage;
             lib.RoofDropDown.onValueChanged.AddListener(delegate (int a)
             {
                 OnRoofStageSelect(lib);
@@ -478,6 +479,7 @@ public class PlannerGUI : MonoBehaviour
             upgradeSecurity = upgradeSecurity < 0 ? 0 : upgradeSecurity;
             lib.SecurityDropDown.SetValueWithoutNotify(upgradeSecurity);
             lib.SecurityDropDown.captionText.text = securityList[upgradeSecurity].text;
+            lib.SelectedSecurityStage = lib.Sector.Security.CurrentStage;
             lib.SecurityDropDown.onValueChanged.AddListener(delegate (int a)
             {
                 OnSecurityStageSelect(lib);
@@ -573,9 +575,10 @@ public class PlannerGUI : MonoBehaviour
             lib.DropDown.AddOptions(list);
 
             int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(building);
-            // The scheduled target is used as the dropdown index, while the options start at
-            // CurrentStage.
-            lib.DropDown.SetValueWithoutNotify(upgradeStage);
+            upgradeStage = upgradeStage <= lib.Building.CurrentStage ? lib.Building.CurrentStage : upgradeStage;
+            // The options start at CurrentStage, so the scheduled target is offset by it to get
+            // the dropdown index.
+            lib.DropDown.SetValueWithoutNotify(upgradeStage - lib.Building.CurrentStage);
             lib.DropDown.captionText.text = SettingsService.GetLocalizedWord(currentBuilding.GetBuildingConfig<BuildingConfig>(upgradeStage).BuildingLocaKey);
             lib.DropDown.onValueChanged.AddListener(delegate (int a)
             {
@@ -651,7 +654,8 @@ public class PlannerGUI : MonoBehaviour
                 lib.DropDown.AddOptions(list);
 
                 int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(interior);
-                lib.DropDown.SetValueWithoutNotify(upgradeStage);
+                upgradeStage = upgradeStage <= lib.Interior.CurrentStage ? lib.Interior.CurrentStage : upgradeStage;
+                lib.DropDown.SetValueWithoutNotify(upgradeStage - lib.Interior.CurrentStage);
                 lib.DropDown.captionText.text = SettingsService.GetLocalizedWord(interior.GetLocalizationKey(upgradeStage));
                 lib.DropDown.onValueChanged.AddListener(delegate (int a)
                 {
@@ -1188,12 +1192,12 @@ public class PlannerGUI : MonoBehaviour
                     //Selected an upgrade
                     if (kvp.Value.CurrentStage != 0 && kvp.Key <= lib.SelectedStage && kvp.Key > lib.Sector.CurrentStage && lib.Sector.CurrentStage < lib.SelectedStage)
                     {
-                        // Both seat conditions can be true for the same entry, and then two seat
-                        // upgrades are scheduled.
+                        // The second seat condition is only checked when this one does not match,
+                        // so each entry schedules at most one seat upgrade.
                         stadiumMgr.stadiumUpgrader.ScheduleNewUpgrade(lib.Sector.SectorID, Stadium.SectorComponentID.Seats, new SeatUpgrade(kvp.Value.CurrentStage, lib.ConstructionTime, lib.Sector.GetSectorStageSeatCapacity(kvp.Key), lib.SelectedStage));
                     }
                     //Seats are selected for upgrade 
-                    if (kvp.Key <= lib.SelectedStage && kvp.Value.CurrentStage > lib.Sector.SeatsPerStage[lib.SelectedStage].CurrentStage)
+                    else if (kvp.Key <= lib.SelectedStage && kvp.Value.CurrentStage > lib.Sector.SeatsPerStage[lib.SelectedStage].CurrentStage)
                     {
                         stadiumMgr.stadiumUpgrader.ScheduleNewUpgrade(lib.Sector.SectorID, Stadium.SectorComponentID.Seats, new SeatUpgrade(kvp.Value.CurrentStage, lib.ConstructionTime, lib.Sector.GetSectorStageSeatCapacity(kvp.Key), lib.SelectedStage));
                     }
