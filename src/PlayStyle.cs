@@ -61,7 +61,7 @@ public class PlayStyle
 
 	public FormationID GetSelectedFormationID()
 	{
-		string[] formationName = Regex.Split(_formationPrefabs[SelectedFormation].name, "[^\\d]");
+		string[] formationName = Regex.Split(GetPlayStyleFormations()[SelectedFormation].name, "[^\\d]");
 		// The digits of the prefab name become the numeric formation id. If the name has no
 		// digits, int.Parse throws.
 		int formattedFormationId = int.Parse(string.Join("", formationName));
