@@ -85,6 +85,7 @@ public class PlayingSystemsView : MonoBehaviour
 	{
 		_curUser = GameManager.Instance.GetCurrentUser();
 		_curPlayStyle = _curUser.userSettings.GetSelectedPlayStyle();
+		previouslySelectedStyle = _curPlayStyle.PlayStyleType;
 		formationLibrary = GUIManager.Instance.RefLib.FormationLibrary.GetComponent<FormationLibrary>();
 
 		TacticsFieldGUI.SetFormation(_curPlayStyle.SelectedLineUp);
