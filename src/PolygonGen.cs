@@ -80,6 +80,7 @@ public class PolygonGen : MonoBehaviour
         Triangulator Tr = new Triangulator(points);
         int[] indeces = Tr.Triangulate();
 
+        Destroy(thisMesh);
         thisMesh = new Mesh();
 
         thisMesh.vertices = points3D;
