@@ -126,7 +126,7 @@ public class PortraitGenerator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reuses an MPortraitHolder already on the parent; otherwise pops one from the pool for the
+	/// Reuses an MPortraitHolder already under the parent; otherwise pops one from the pool for the
 	/// kicker's ethnicity and size.
 	/// </summary>
 	public GameObject CreatePortrait(Kicker kicker, Transform parent, PortraitSize portraitSize = PortraitSize.Small, bool assignParentScale = false, 
@@ -191,7 +191,7 @@ public class PortraitGenerator : MonoBehaviour
 
 	MPortraitHolder GetExistingPortrait(Transform parent)
 	{
-		return parent.GetComponent<MPortraitHolder>();
+		return parent.GetComponentInChildren<MPortraitHolder>();
 	}
 
 	#region SetupMethods
