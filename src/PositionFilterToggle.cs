@@ -84,8 +84,8 @@ public class PositionFilterToggle : MonoBehaviour {
 		dropShadow.gameObject.SetActive (isOn);
 		topLight.gameObject.SetActive (isOn);
 		positionText.color = isOn ? textColor_Light : textColor_Dark;
-		// The checkmark is shown while the toggle is off, not on.
-		checkmark.gameObject.SetActive (!isOn);
+		// The checkmark is shown while the toggle is on.
+		checkmark.gameObject.SetActive (isOn);
 	}
 
 	Color[] GetColorGradientFromKickerPosition (Kicker.Positions pos) {

@@ -65,6 +65,22 @@ public class TransferJobTests
 		Assert.Contains("ageFromDropdown", output);
 	}
 
+	/// <summary>A position filter of the search shows its checkmark while it is on, and hides it once clicked off.</summary>
+	[Fact]
+	public void PositionFilterShowsItsCheckmarkOnlyWhileOn()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnTransfer", "click Search", "show kickerFilters/GK", "click kickerFilters/GK", "show kickerFilters/GK",
+		}).ToArray()).Replace("\r", "");
+
+		int first = output.IndexOf("> show kickerFilters/GK"), last = output.LastIndexOf("> show kickerFilters/GK");
+		string on = output.Substring(first, last - first), off = output.Substring(last);
+		Assert.Contains("GK [x]\n  checkmark", on);
+		Assert.Contains("GK [ ]", off);
+		Assert.DoesNotContain("checkmark", off);
+	}
+
 	/// <summary>One Next click: the week routine runs until it stops; a game event, a contract notice, an offer for a
 	/// kicker of the user's and the cup draw are answered, and the week overlay is left through its office button.</summary>
 	static readonly string[] NextWeek =
