@@ -186,6 +186,8 @@ public class PreseasonGUI : MonoBehaviour
 
     private void SwitchToTrainingCamp()
     {
+        StateControl.Switch(SMUtils.Select<PreseasonPreparationProcessor>(), null);
+
         // The last state is set before the menu switch so the training camp view opens on
         // ShowTrainingCamp.
         SMUtils.Select<TrainingCampGUIProcessor>().OverrideLastState(StateMachines.GameMenuStates.ClubStates.ShowTrainingCamp.Instance);
@@ -197,6 +199,8 @@ public class PreseasonGUI : MonoBehaviour
 
     private void SwitchToTickets()
     {
+        StateControl.Switch(SMUtils.Select<PreseasonPreparationProcessor>(), null);
+
         // Only ever sets the flag to true: if it is already true it stays, otherwise it becomes
         // true.
         StateMachines.GameMenuStates.StadiumStates.ShowTickets.Instance.IsStateSetupForPreseasonView =

@@ -35,4 +35,20 @@ public class TrainingCampJobTests
 		string afterCamp = output.Substring(output.IndexOf("> click BtnNextTurn"));
 		Assert.Contains("TrainingCamp_Netherlands_SpecialEvent", afterCamp);
 	}
+
+	/// <summary>The preseason screen opens on its overview; the training camp tab closes the overview, so only the camp
+	/// view shows.</summary>
+	[Fact]
+	public void CampTabClosesThePreseasonOverview()
+	{
+		string[] walk = HostRun.NewGameWalk.Take(HostRun.NewGameWalk.Length - 2).ToArray();
+		string output = HostRun.Program(walk.Concat(new[]
+		{
+			"show SeasonPrepCanvas", "click trainingCampButton/ThisButton", "wait 40", "show SeasonPrepCanvas",
+		}).ToArray());
+
+		int first = output.IndexOf("> show SeasonPrepCanvas"), last = output.LastIndexOf("> show SeasonPrepCanvas");
+		Assert.Contains("PreseasonOverView(Clone)", output.Substring(first, last - first));
+		Assert.DoesNotContain("PreseasonOverView(Clone)", output.Substring(last));
+	}
 }
