@@ -47,9 +47,8 @@ public class PrivateAsset : ISaveGame
         this.sellValue = Convert.ToInt32(dataRow["SellValue"]);
         this.maintenanceCost = Convert.ToInt32(dataRow["MaintenanceCostPerMonth"]);
         this.daysToExpireOnInit = Convert.ToInt32(dataRow["DaysToExpireOnInit"]);
-        // Remaining days always restart from DaysToExpireOnInit on load, even though Save writes
-        // daysToExpireLeft separately.
-        this.daysToExpireLeft = Convert.ToInt32(dataRow["DaysToExpireOnInit"]);
+        // Remaining days are read from DaysToExpireLeft, which Save writes.
+        this.daysToExpireLeft = Convert.ToInt32(dataRow["DaysToExpireLeft"]);
         this.category = Convert.ToInt32(dataRow["Category"]);
 
         this.effectBlueprints = new List<PrivateAssetEffect>();
