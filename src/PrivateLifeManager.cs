@@ -67,6 +67,7 @@ public static class PrivateLifeManager
         LoadAllImagesFromDB();
         //LOAD CSV FILES
         await LoadTextAndPopulateAssociatedList();
+        SetLoadDataStateComplete();
     }
 
     /// <summary>
@@ -217,8 +218,8 @@ public static class PrivateLifeManager
         // this equals the 1-based DB key used by the ownership methods.
         assetDataList.Add(new AssetData(CreatedCount + 1, playerOwnsAsset, sprite, cost, sellValue,
             maintenanceCost, category));
-         // Only assets owned at creation add to LivingExpenses; later ownership changes here do
-         // not adjust it.
+         // Only assets owned at creation add to LivingExpenses here; later ownership changes are
+         // applied by PrivateMattersController.GainAssetOwnership and LoseAssetOwnership.
          if (playerOwnsAsset)
             LivingExpenses += maintenanceCost;
         CreatedCount++;
