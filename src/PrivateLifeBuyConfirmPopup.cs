@@ -57,6 +57,9 @@ public class PrivateLifeBuyConfirmPopup : MonoBehaviour, IPopUp
     {
         PrivateMattersController.instance.privateLifeLocalisation.LocalizeBuyConfirmPopup(this);
 
+        ConfirmButton.onClick.RemoveAllListeners();
+        CancelButton.onClick.RemoveAllListeners();
+        CloseButton.onClick.RemoveAllListeners();
         ConfirmButton.onClick.AddListener(delegate { BuyAsset(); });
         CancelButton.onClick.AddListener(delegate { ClosePopup(); });
         CloseButton.onClick.AddListener(delegate { ClosePopup(); });

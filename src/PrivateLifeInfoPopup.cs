@@ -93,6 +93,10 @@ public class PrivateLifeInfoPopup : MonoBehaviour, IPopUp
 
 
         // infoPopupIsPresent tells the confirm popup to close this popup too when it finishes.
+        // Earlier listeners are cleared first, since Init runs on every enable.
+        buyButton.onClick.RemoveAllListeners();
+        sellButton.onClick.RemoveAllListeners();
+        closeButton.onClick.RemoveAllListeners();
         buyButton.onClick.AddListener(delegate { PrivateMattersController.instance.privateMattersModel.currentAssetHolder = assetHolderScript; PrivateMattersController.instance.privateMattersModel.infoPopupIsPresent = true; Manager.SpawnPopUp(PrivateMattersController.instance.privateMattersModel.PrivateLifeBuyConfirmPopupPrefab); });
         sellButton.onClick.AddListener(delegate { PrivateMattersController.instance.privateMattersModel.currentAssetHolder = assetHolderScript; PrivateMattersController.instance.privateMattersModel.infoPopupIsPresent = true; Manager.SpawnPopUp(PrivateMattersController.instance.privateMattersModel.PrivateLifeSellConfirmPopupPrefab); });
 

@@ -29,8 +29,8 @@ public class PrivateLifeSellConfirmPopup : MonoBehaviour, IPopUp
 
     void OnEnable()
     {
-        // Init runs on every enable, so listeners are added again each time the popup is shown;
-        // repeated enables can fire SellAsset more than once per click.
+        // Init runs on every enable; it clears earlier listeners before adding them again,
+        // so each click fires SellAsset only once.
         Init();
     }
     
@@ -42,6 +42,10 @@ public class PrivateLifeSellConfirmPopup : MonoBehaviour, IPopUp
     {
         //3d gui neue methode -> strings werden per csv datei bzw. privateLifeLocalisation gesetzt
         PrivateMattersController.instance.privateLifeLocalisation.LocalizeSellConfirmPopup(this);
+
+        ConfirmButton.onClick.RemoveAllListeners();
+        CancelButton.onClick.RemoveAllListeners();
+        CloseButton.onClick.RemoveAllListeners();
 
         ConfirmButton.onClick.AddListener(() =>
         {
