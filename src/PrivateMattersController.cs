@@ -417,10 +417,15 @@ public class PrivateMattersController : MonoBehaviour
             // After a row is removed, the last child of the category's content holder becomes the
             // current row, so the next spawn fills it. With no other child left, the current row
             // is cleared.
+            ReduceContentHolderHeightByOneRow();
             int amountChildren = GetActiveCurrentRow().transform.parent.childCount;
             if (amountChildren > 1)
             {
                 PrivateAssetRow nextRow = GetActiveCurrentRow().transform.parent.GetChild(amountChildren - 1).GetComponent<PrivateAssetRow>();
+                if (nextRow == privateAssetRow)
+                {
+                    nextRow = GetActiveCurrentRow().transform.parent.GetChild(amountChildren - 2).GetComponent<PrivateAssetRow>();
+                }
 
                 if (nextRow != null)
                 {
@@ -442,7 +447,6 @@ public class PrivateMattersController : MonoBehaviour
 
             privateMattersModel.AssetRows.Remove(privateAssetRow);
             DestroyRow(privateAssetRow.gameObject);
-            ReduceContentHolderHeightByOneRow();
         }
     }
 
