@@ -310,6 +310,12 @@ public class QuestDataHelper
             return false;
         }
 
+        if (clel.cLeague == null)
+        {
+            Debug.LogError("Error: Can't check if user club: " + userClub.Name + " is qualified for champions league! Champions league list is empty!");
+            return false;
+        }
+
         foreach(Club club in clel.cLeague.Keys)
         {
             if (club.ID == userClub.ID)
@@ -331,6 +337,12 @@ public class QuestDataHelper
             return false;
         }
 
+        if (clel.eLeague == null)
+        {
+            Debug.LogError("Error: Can't check if user club: " + userClub.Name + " is qualified for europe league! Europe league list is empty!");
+            return false;
+        }
+
         foreach (Club club in clel.eLeague.Keys)
         {
             if (club.ID == userClub.ID)
@@ -343,9 +355,8 @@ public class QuestDataHelper
     }
 
     /// <summary>
-    /// Makes only one bubble pass, so just the strongest cluster is sure to end last; the other
-    /// entries are not fully ordered. For values 3, 1, 2, 4 the result is 1, 2, 3, 4 only by chance
-    /// of the input.
+    /// Bubble sorts ascending, so the strongest cluster ends last. For values 3, 1, 2, 4 the result
+    /// is 1, 2, 3, 4.
     /// </summary>
     public List<KeyValuePair<Kicker.Positions, float>> GetSortedClusterStrength(Club club)
     {
@@ -370,15 +381,18 @@ public class QuestDataHelper
         sortedClusterStrength.Add(new KeyValuePair<Kicker.Positions, float>(Kicker.Positions.Midfield, midfieldStrength));
         sortedClusterStrength.Add(new KeyValuePair<Kicker.Positions, float>(Kicker.Positions.Forward, forwardStrength));
 
-        for (int i = 0; i < sortedClusterStrength.Count - 1; i++)
+        for (int pass = 0; pass < sortedClusterStrength.Count - 1; pass++)
         {
-            if (sortedClusterStrength[i].Value > sortedClusterStrength[i + 1].Value)
+            for (int i = 0; i < sortedClusterStrength.Count - 1 - pass; i++)
             {
-                var tmp1 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i].Key, sortedClusterStrength[i].Value);
-                var tmp2 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i + 1].Key, sortedClusterStrength[i + 1].Value);
+                if (sortedClusterStrength[i].Value > sortedClusterStrength[i + 1].Value)
+                {
+                    var tmp1 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i].Key, sortedClusterStrength[i].Value);
+                    var tmp2 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i + 1].Key, sortedClusterStrength[i + 1].Value);
 
-                sortedClusterStrength[i] = tmp2;
-                sortedClusterStrength[i + 1] = tmp1;
+                    sortedClusterStrength[i] = tmp2;
+                    sortedClusterStrength[i + 1] = tmp1;
+                }
             }
         }
 
