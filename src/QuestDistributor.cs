@@ -111,8 +111,14 @@ public class QuestDistributor
         List<SeasonLeagueQuestConfigObject>     seasonObjectiveQuests       = _questConfigs.GetSeasonalLeagueQuestsByID(SeasonLeagueQuestIDs.SeasonObjective, clubForPotentialQuest.NationID, clubForPotentialQuest.CurrentLeague.GetLeagueID());
         int                                     seasonObjectiveQuestIndex   = GetLeagueQuestIndexByRanking(clubForPotentialQuest.CurrentLeague, userClubRanking, seasonObjectiveQuests);
 
-        // The index comes straight from GetLeagueQuestIndexByRanking and is used without the range
-        // check done in GenerateLeagueSeasonObjectiveQuest.
+        // GetLeagueQuestIndexByRanking returns -1 when no config threshold fits. The quest then
+        // keeps its default values.
+        if (seasonObjectiveQuestIndex < 0 || seasonObjectiveQuestIndex >= seasonObjectiveQuests.Count)
+        {
+            Debug.LogError("Can't get quest index for generating coach contract quest. Quest index: '" + seasonObjectiveQuestIndex + "' is invalid!");
+            return seasonObjective;
+        }
+
         SetSeasonalQuestDataByConfigQuestData(seasonObjectiveQuests[seasonObjectiveQuestIndex], seasonObjective);
         
         return seasonObjective;
@@ -631,8 +637,8 @@ public class QuestDistributor
     /// <summary>
     /// Config index grows with the user's share of the two clubs' combined top strength. Example: 4
     /// configs, user 60 and opponent 40 give a share of 0.6, and 0.6 / 0.25 = 2.4 rounds to index
-    /// 2. Equal strengths give index 2 of 4. The index stays in range only while the share is below
-    /// (n - 0.5) / n, which is 0.875 for n = 4. Two zero strengths give NaN.
+    /// 2. Equal strengths give index 2 of 4. A share that would round to n is held at the last
+    /// index, n - 1. Two zero strengths give NaN.
     /// </summary>
     private void GenerateNextEnemyMatchResultQuest(NextEnemyQuest quest, Club userClub, Club enemyClub)
     {
@@ -644,7 +650,7 @@ public class QuestDistributor
         float                            userStrengthInPercentOfEnemyStrength = userClubStrength / (userClubStrength + enemyClubStrength);
         float                            strengthPercentage = 1.0f / numberOfQuests;
         // Mathf.RoundToInt rounds halves to even, so 2.5 becomes 2.
-        int                              questConfigObjIndex = Mathf.RoundToInt(userStrengthInPercentOfEnemyStrength / strengthPercentage);
+        int                              questConfigObjIndex = Mathf.Min(Mathf.RoundToInt(userStrengthInPercentOfEnemyStrength / strengthPercentage), numberOfQuests - 1);
 
         quest.WinCondition          = questConfigObjs[questConfigObjIndex].WinConditions[0];
         quest.ExperienceReward      = Mathf.RoundToInt(questConfigObjs[questConfigObjIndex].ExperiencePoints[0]);
@@ -662,7 +668,7 @@ public class QuestDistributor
     {
         List<NextEnemyQuestConfigObject>    questConfigObjs     = _questConfigs.GetNextEnemyQuestsByID(NextEnemyQuestIDs.Sportiness);
         // UnityEngine.Random.Range with int arguments excludes the upper bound.
-        NextEnemyQuestConfigObject          randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        NextEnemyQuestConfigObject          randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
         NextEnemyQuest                      questInstance       = null;
         float                               winCondition        = randomConfigObj.WinConditions[0];
         int                                 expReward           = randomConfigObj.ExperiencePoints[0];
@@ -693,7 +699,7 @@ public class QuestDistributor
     private NextEnemyQuest GenerateNextEnemyFairnessQuest()
     {
         List<NextEnemyQuestConfigObject>    questConfigObjs     = _questConfigs.GetNextEnemyQuestsByID(NextEnemyQuestIDs.Fairness);
-        NextEnemyQuestConfigObject          randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        NextEnemyQuestConfigObject          randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
         NextEnemyQuest                      questInstance       = null;
         float                               winCondition        = randomConfigObj.WinConditions[0];
         int                                 expReward           = randomConfigObj.ExperiencePoints[0];
@@ -756,7 +762,7 @@ public class QuestDistributor
     private void GenerateClubAndFinancesBilanceQuest(ClubAndFinancesQuest quest)                                                                                                             
     {
         List<ClubAndFinancesQuestConfigObject> questConfigObjs = _questConfigs.GetClubAndFinancesQuestByID(ClubAndFinancesQuestIDs.Bilance);
-        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         quest.WinCondition = randomConfigObj.WinConditions[0];
         quest.ExperienceReward = randomConfigObj.ExperiencePoints[0];
@@ -768,7 +774,7 @@ public class QuestDistributor
     private void GenerateClubAndFinancesSponsoringQuest(ClubAndFinancesQuest quest)                                                                                                         
     {
         List<ClubAndFinancesQuestConfigObject> questConfigObjs = _questConfigs.GetClubAndFinancesQuestByID(ClubAndFinancesQuestIDs.Sponsoring);
-        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         quest.WinCondition = randomConfigObj.WinConditions[0];
         quest.ExperienceReward = randomConfigObj.ExperiencePoints[0];
@@ -783,7 +789,7 @@ public class QuestDistributor
     private void GenerateClubAndFinancesTransferQuest(ClubAndFinancesQuest quest, User user)                                                                                            
     {
         List<ClubAndFinancesQuestConfigObject> questConfigObjs = _questConfigs.GetClubAndFinancesQuestByID(ClubAndFinancesQuestIDs.Transfer);
-        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        ClubAndFinancesQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         // The target is the squad's average player worth in millions. The division happens in the
         // source numeric type before the cast to float. Example: an average worth of 2,500,000
@@ -835,7 +841,7 @@ public class QuestDistributor
     {
         List<StadiumAndInfrastructureQuestConfigObject> questConfigObjs    = _questConfigs.GetStadiumAndInfrastructureQuestsByID(StadiumAndInfrastructureQuestIDs.Stadium);
         // Drawn before the early return, so a random value is used even when the quest is kept.
-        StadiumAndInfrastructureQuestConfigObject       randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        StadiumAndInfrastructureQuestConfigObject       randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
         
         // don't populate stadium quest if there was already generated and is still ongoing
         if (quest.GetQuestEndDate() > 0 && !quest.IsQuestCompleted())
@@ -876,7 +882,7 @@ public class QuestDistributor
     private void GenerateStadiumAndInfrastructureClubGroundsQuest(StadiumAndInfrastructureQuest quest, User user)
     {
         List<StadiumAndInfrastructureQuestConfigObject> questConfigObjs    = _questConfigs.GetStadiumAndInfrastructureQuestsByID(StadiumAndInfrastructureQuestIDs.ClubGrounds);
-        StadiumAndInfrastructureQuestConfigObject       randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        StadiumAndInfrastructureQuestConfigObject       randomConfigObj     = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         // don't populate club grounds quest if there was already generated and is still ongoing
         if (quest.GetQuestEndDate() > 0 && !quest.IsQuestCompleted())
@@ -914,7 +920,7 @@ public class QuestDistributor
     private void GenerateStadiumAndInfrastructureMerchandiseQuest(StadiumAndInfrastructureQuest quest)
     {
         List<StadiumAndInfrastructureQuestConfigObject> questConfigObjs = _questConfigs.GetStadiumAndInfrastructureQuestsByID(StadiumAndInfrastructureQuestIDs.Merchandise);
-        StadiumAndInfrastructureQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        StadiumAndInfrastructureQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         quest.WinCondition = randomConfigObj.WinConditions[0];
         quest.ExperienceReward = randomConfigObj.ExperiencePoints[0];
@@ -959,7 +965,7 @@ public class QuestDistributor
     private void GenerateSquadAndYouthClubWorthSeasonObjectiveQuest(SquadAndYouthQuest quest, User user)
     {
         List<SquadAndYouthQuestConfigObject> questConfigObjs = _questConfigs.GetSquadAndYouthQuestsByID(SquadAndYouthQuestIDs.Squad);
-        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
         
         decimal clubKickerWorth = user.currentClub.GetClubKickerMarketworth(Club.SquadType.Professional);
 
@@ -976,7 +982,7 @@ public class QuestDistributor
     private void GenerateSquadAndYouthYouthQuest(SquadAndYouthQuest quest)
     {
         List<SquadAndYouthQuestConfigObject> questConfigObjs = _questConfigs.GetSquadAndYouthQuestsByID(SquadAndYouthQuestIDs.Youth);
-        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         quest.WinCondition = randomConfigObj.WinConditions[0];
         quest.ExperienceReward = randomConfigObj.ExperiencePoints[0];
@@ -992,7 +998,7 @@ public class QuestDistributor
     private void GenerateSquadAndYouthTeamQuest(SquadAndYouthQuest quest, User user)
     {
         List<SquadAndYouthQuestConfigObject> questConfigObjs = _questConfigs.GetSquadAndYouthQuestsByID(SquadAndYouthQuestIDs.Team);
-        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count - 1)];
+        SquadAndYouthQuestConfigObject randomConfigObj = questConfigObjs[UnityEngine.Random.Range(0, questConfigObjs.Count)];
 
         Club currentClub = user.currentClub;
         List<KeyValuePair<Kicker.Positions, float>> clusterStrenghtsSorted = _questDataHelper.GetSortedClusterStrength(currentClub);
