@@ -340,11 +340,11 @@ public class QuestManager : MonoBehaviour
 
         var questConfigObjects = GameDesignData.QuestConfigurations.GetSeasonalLeagueQuestsByID(SeasonLeagueQuestIDs.SeasonObjective,countryID, leagueID);
 
-        for(int q = 0;q< questConfigObjects.Count; q++) 
+        for(int q = questConfigObjects.Count - 1; q >= 0; q--) 
         {
-            // Takes the first config whose required placement is at or above the given placement
-            // number; an empty string when none applies.
-            if(questConfigObjects[q].WinConditions[0] <= placement)
+            // Walks from the last config back, taking the first whose required placement the given
+            // placement meets or beats; an empty string when none applies.
+            if(placement <= questConfigObjects[q].WinConditions[0])
             {
                 questText = SettingsService.GetLocalizedText(questConfigObjects[q].DescriptionLocaKeys[0]);
                 break;
