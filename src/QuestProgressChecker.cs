@@ -77,7 +77,7 @@ public class QuestProgressChecker
         }
         else
         {
-            if(reachedMatchDay >= currentMatchDay)
+            if(reachedMatchDay >= quest.WinCondition)
             {
                 // Reaching the goal round marks the quest complete here as a side effect of the
                 // check.
