@@ -67,9 +67,9 @@ public class RectRotator : MonoBehaviour
     /// </summary>
     public void StopAnimations(bool pulsing = true, bool rotation = true, bool scalePulsing = true)
     {
-        shouldRotate = !rotation;
-        shouldPulse = !pulsing;
-        shouldScalePulse = !scalePulsing;
+        if (rotation) shouldRotate = false;
+        if (pulsing) shouldPulse = false;
+        if (scalePulsing) shouldScalePulse = false;
     }
     
     public void StartAnimations(bool pulsing = true, bool rotation = true, bool scalePulsing = true)
@@ -308,7 +308,7 @@ public class RectRotator : MonoBehaviour
                     rtf.sizeDelta = defaultSize;
                 }
             }
-            // image is read on every pass, so this coroutine needs an Image on the same object.
+            // image is read on every pass while changing color, so that needs an Image on the same object.
             if (isChangingColor)
             {
                 if (!useCoSine)
@@ -324,7 +324,7 @@ public class RectRotator : MonoBehaviour
             }
             else
             {
-                if (image.color.a != defaultAlpha)
+                if (image != null && image.color.a != defaultAlpha)
                 {
                     image.color = new Color(image.color.r, image.color.g, image.color.b, defaultAlpha);
                 }
@@ -332,6 +332,8 @@ public class RectRotator : MonoBehaviour
 
             yield return new WaitForEndOfFrame();
         }
+        rtf.localRotation = defaultRotation;
+        rtf.sizeDelta = defaultSize;
         isCoroutineRunning = false;
         yield return null;
     }
