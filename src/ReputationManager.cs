@@ -363,15 +363,15 @@ public class ReputationManager
     public KeyTuple<decimal, decimal> GetReputationValueRangeInLeague(LeaguesV2.ILeague league)
     {
         // get lower and higher value
-        decimal lower = new decimal();
+        decimal lower = league.Group.Count > 0 ? decimal.MaxValue : new decimal();
         decimal higher = new decimal();
-        // Both bounds start at zero, so lower never rises above zero and higher never drops below
-        // it. A club that lowers 'lower' is not also checked against 'higher'.
+        // Lower starts above every club and higher starts at zero, so higher never drops below
+        // zero.
         foreach (Club club in league.Group)
         {
             if (lower > club.CurrentTotalReputation)
                 lower = club.CurrentTotalReputation;
-            else if (higher < club.CurrentTotalReputation)
+            if (higher < club.CurrentTotalReputation)
                 higher = club.CurrentTotalReputation;
         }
         return new KeyTuple<decimal, decimal>(lower, higher);
