@@ -98,7 +98,7 @@ public class ReputationSponsorRankingConfig : ScriptableObject
             values += " BOTTOM " + bottom.ToString();
             decimal margin = top - bottom;
             values += " MARGIN " + margin.ToString();
-            value = bottom + (remainder * margin);
+            value = top - (remainder * margin);
         }
         values += " Result " + value.ToString();
         return value;
