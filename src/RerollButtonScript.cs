@@ -162,17 +162,20 @@ public class RerollButtonScript : MonoBehaviour
     protected void SetDeactive()
     {
         // timesRerolled picks the colour set, so the deactive look also follows the reroll count.
+        isDeactivated = true;
+        if (timesRerolled < 0) return;
         SetFillColor(colorDeactive[timesRerolled]);
         SetTopLightColor(colorDeactiveLight[timesRerolled]);
-        isDeactivated = true;
     }
     protected void SetHover()
     {
+        if (timesRerolled < 0) return;
         SetFillColor(colorHover[timesRerolled]);
         SetTopLightColor(colorHoverLight[timesRerolled]);
     }
     protected void SetActive()
     {
+        if (timesRerolled < 0) return;
         SetFillColor(colorActive[timesRerolled]);
         SetTopLightColor(colorActiveLight[timesRerolled]);
     }
@@ -180,6 +183,7 @@ public class RerollButtonScript : MonoBehaviour
     protected void SetIdle()
     {
         isDeactivated = false;
+        if (timesRerolled < 0) return;
         SetFillColor(colorIdle[timesRerolled]);
         SetTopLightColor(colorIdleLight[timesRerolled]);
     }
