@@ -272,9 +272,12 @@ public class SaveGameView : MonoBehaviour
         });
         NewSaveButton.onClick.AddListener(() =>
         {
-            // This searches this view's own parents, not a row, so it is normally null. The save
-            // then counts as new unless the name matches.
-            currentlySelectedRow = gameObject.GetComponentInParent<SaveGameCell>();
+            // A row already matched by name is kept. Otherwise this searches this view's own
+            // parents, not a row, so it is normally null and the save counts as new.
+            if (currentlySelectedRow == null)
+            {
+                currentlySelectedRow = gameObject.GetComponentInParent<SaveGameCell>();
+            }
             UpdateInputFieldColors(currentSaveName);
             //If the button NewSave was pressed but no name has been entered, don't do anything
             if (!IsCurrentlySaving && !string.IsNullOrEmpty(currentSaveName))
@@ -463,7 +466,7 @@ public class SaveGameView : MonoBehaviour
         foreach (SaveGameCell rowIdx in SpawnedRows.Keys)
         {
             //Same streing but not same instance of a string, so we compare the values instead.
-            if (currentSaveName != null && string.Equals(rowIdx.TxtSaveName.text, CleanSaveName(currentSaveName), StringComparison.OrdinalIgnoreCase))
+            if (currentSaveName != null && string.Equals(CleanSaveName(rowIdx.TxtSaveName.text), CleanSaveName(currentSaveName), StringComparison.OrdinalIgnoreCase))
             {
                 foundRow = rowIdx;
                 return true;
@@ -514,7 +517,7 @@ public class SaveGameView : MonoBehaviour
         OnBeginSave.Invoke();
         bool exportWasSuccessful = false;
         // Reached only when nothing was typed. A null sgCell would throw here.
-        if(currentSaveName == null)
+        if(string.IsNullOrEmpty(currentSaveName))
         {
             //If the save is not already selected, set the current save name to the save name of the selected row
             currentSaveName = GetFileName(sgCell.SGSnippet);
@@ -554,7 +557,7 @@ public class SaveGameView : MonoBehaviour
             else if(sgCell != null)
             {
                 yield return this.sgsHolder.FindSaveGames(GameManager.Instance.Data);
-                UpdateSaveRow(sgCell, sgCell.SGSnippet);
+                UpdateSaveRow(sgCell, this.sgsHolder.CurrentSaveGameSnippet);
             }
         }
         // Always invoked, even on failure, so the buttons are re-enabled and the popup closes.

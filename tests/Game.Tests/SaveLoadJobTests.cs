@@ -69,6 +69,21 @@ public class SaveLoadJobTests
 		Assert.Contains("TxtSaveName \"Spiel1\"", output.Substring(output.IndexOf("> show tableContent")));
 	}
 
+	/// <summary>A save named Spiel#1 is written as Spiel1.db; a new save typed as Spiel1 goes to the same file, so the
+	/// game asks before overwriting it, and the listed row then shows the new save.</summary>
+	[Fact]
+	public void SaveUnderAListedSavesFileNameAsksAndRefreshesItsRow()
+	{
+		string output = Run("click BtnOptions", "click Saved games", "type nameInputField Spiel#1", "click NewSaveButton", "wait 300",
+			"until NewSaveButton", "click GameBeingSavedPopUp(Clone)/BtnAccept", "type nameInputField Spiel1", "click NewSaveButton",
+			"show PopUpAnchor", "click WarningPopUp(Clone)/BtnAccept", "wait 300", "until NewSaveButton", "show tableContent");
+
+		Assert.Contains("TxtTitle \"Localized Text not found: \"OverwriteSaveGame\"\"", output.Substring(output.IndexOf("> show PopUpAnchor")));
+		string list = output.Substring(output.IndexOf("> show tableContent"));
+		Assert.Contains("TxtSaveName \"Spiel1\"", list);
+		Assert.DoesNotContain("Spiel#1", list);
+	}
+
 	/// <summary>The continued game goes on as a new one: the weeks pass the national cup's draw (27 July) to its first
 	/// match day (7 August), which is played.</summary>
 	[Fact]
