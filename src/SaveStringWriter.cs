@@ -21,7 +21,8 @@ public class SaveStringWriter : ISaveStringWriter, IDisposable
     /// </summary>
     public string GetString()
     {
-        return sBuilder.ToString().TrimEnd(',');
+        var text = sBuilder.ToString();
+        return text.EndsWith(",") ? text.Substring(0, text.Length - 1) : text;
     }
 
     public void WriteBool(bool value)
