@@ -204,25 +204,28 @@ public class ScoutingMissionFilterPopUp : MonoBehaviour, IPopUp, IPopupCloseByEs
 			SType = KickerSkills.SkillType.Field;
 		}
 
+		List<KickerSkillObject> shownSkills = new List<KickerSkillObject>();
 		for (int i = 0; i < allSkills.Count; i++)
 		{
 			if (SType == null)
 			{
 				SkillOptions.Add(new TMP_Dropdown.OptionData(allSkills[i].LocalizedSkillName));
+				shownSkills.Add(allSkills[i]);
 			}
 			else if (allSkills[i].skillType == SType)
 			{
 				SkillOptions.Add(new TMP_Dropdown.OptionData(allSkills[i].LocalizedSkillName));
+				shownSkills.Add(allSkills[i]);
 			}
 		}
 		dropdown.ClearOptions();
 		dropdown.AddOptions(SkillOptions);
-		dropdown.onValueChanged.AddListener(delegate { SetSkillName(dropdown.value, dropdownIdentifier); });
+		dropdown.onValueChanged.AddListener(delegate { SetSkillName(dropdown.value == 0 ? 0 : allSkills.IndexOf(shownSkills[dropdown.value - 1]) + 1, dropdownIdentifier); });
 	}
 	void SetSkillName(int skillIndex, int identifier)
 	{
-		// Index 0 means no skill; otherwise index i maps to allSkills[i - 1], which assumes the
-		// dropdown listed every skill unfiltered.
+		// Index 0 means no skill; otherwise index i maps to allSkills[i - 1], so callers pass an
+		// index into the unfiltered skill list.
 		if (skillIndex == 0)
 		{
 			SetDropdownSkills[identifier] = null;
@@ -477,11 +480,11 @@ public class ScoutingMissionFilterPopUp : MonoBehaviour, IPopUp, IPopupCloseByEs
 		// Setup League
 		if (setLeagueID != 0)
 		{
-			// Converts the dropdown index to a LeagueID: 1 is subtracted only when the country has
-			// a single league.
-			int subtract = 1;
-			if (setCountryID != 0 && GameManager.Instance.Data.Countries[setCountryID].leagues.Length > 1)
-				subtract = 0;
+			// Converts the dropdown index to a LeagueID: 1 is subtracted only when the country's
+			// first league is ForeignLeague, as in SetupClubDropDown.
+			int subtract = 0;
+			if (setCountryID != 0 && GameManager.Instance.Data.Countries[setCountryID].leagues[0].GetLeagueID() == RulesStore.LeagueID.ForeignLeague)
+				subtract = 1;
 			
 			leagueID = (RulesStore.LeagueID)(setLeagueID - subtract);
 
