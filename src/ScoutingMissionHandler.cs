@@ -194,8 +194,8 @@ public class ScoutingMissionHandler
 
         List<Kicker> foundFittingKickers = this.SearchForFittingKickersBasedOnScoutMission(mission);
         bool returnShow = false;
-        // When no skill applies, the returned list is empty and the mission finds nothing, even if
-        // the search matched kickers.
+        // When no skill applies, the fitting kickers come back unsorted and are picked at random
+        // below.
         foundFittingKickers = this.SortFoundFittingKickersBasedOnChefScoutSkills(foundFittingKickers, out returnShow);
         List<int> scoutMissionIDs = new List<int>();
 
@@ -312,7 +312,7 @@ public class ScoutingMissionHandler
         bool multiMeritCheck = false;
         bool ageCheck = false;
         bool experienceCheck = false;
-        List<Kicker> sortedList = new List<Kicker>();
+        List<Kicker> sortedList = unsortedList;
 
         if (GameManager.Instance.StaffMgr.CheckForStaffMember(StaffConfigs.StaffType.Chefscout))
         {
@@ -334,9 +334,12 @@ public class ScoutingMissionHandler
         Func<Kicker, int> standardSort = x => x.ID;
 
         // Debug Forcing all skill criteria.
-        strengthCheck = true;
-        formCheck = true;
-        ageCheck = true;
+        if (SettingsService.Instance.ScoutingMissionDebug)
+        {
+            strengthCheck = true;
+            formCheck = true;
+            ageCheck = true;
+        }
 
         scoutHasApplicableSkills = strengthCheck || formCheck || multiMeritCheck || ageCheck || experienceCheck ? true : false;
 
@@ -454,7 +457,7 @@ public class ScoutingMissionHandler
         }
 
         // Check for skills bitmask.
-        if (mission.TargetSkillMerits != 0)
+        if (mission.TargetSkillMerits > 0)
         {
             // Every skill in the mask is required.
             for (int g = 0; g < skillIDs.Count; g++)
