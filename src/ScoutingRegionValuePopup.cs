@@ -63,6 +63,7 @@ public class ScoutingRegionValuePopup : MonoBehaviour, IPopUp, IPopupCloseByEsca
 		InfoText.text = newInfoText;
 		HeaderText?.SetText(Localize(regionStringKey, LocalizationManager.Category.Words));
 		CostValue?.SetText(GUIUtilities.ConvertDecimalToStringNoCents((decimal)data.MonthlyCost));
+		CoverageValue?.SetText(GameManager.Instance.Data.ScoutingAreas[region].regionCoverage.ToString() + "%");
 		SizeValue?.SetText(GetRVString(data.Size));
 		ChanceValue?.SetText(GetRVString(data.Potential));
 		// The color is set without a null check, unlike SetText above, so ChanceValue and
