@@ -29,6 +29,7 @@ public class ScoutingReportRow : MonoBehaviour, DataUI<ScoutingReportRowData> {
         CCTask.SetText(data.task);
         // The row must carry a Button component, otherwise this throws. The click then runs the
         // report's onButtonPress.
+        GetComponent<Button>().onClick.RemoveAllListeners();
         GetComponent<Button>().onClick.AddListener(data.onButtonPress);
     }
 }
