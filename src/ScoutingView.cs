@@ -390,8 +390,8 @@ public class ScoutingView : MonoBehaviour
                 SpawnScoutIconsForRegion(staffID, mission.GetMissionArea()); // spawn scout icon in region table and map icon
 
                 // The hover and click handlers capture this mission. The hover actions are
-                // reassigned on each refresh, but AddListener below appends, so each refresh of an
-                // occupied Network row adds another click listener.
+                // reassigned on each refresh, and the row's click listeners are cleared before the
+                // new one is added.
                 row.GetComponent<UIHover>().EnterAction = () =>
                 {
                     HighlightRegionMeshes(mission.GetMissionRegion().SArea, true);
@@ -416,6 +416,7 @@ public class ScoutingView : MonoBehaviour
 
                     GUIManager.Instance.ToolTip.HideToolTip();
                 };
+               row.GetComponent<Button>().onClick.RemoveAllListeners();
                row.GetComponent<Button>().onClick.AddListener(() =>
                {
                    Markers[mission.GetMissionRegion().SArea].BtnRegion.onClick.Invoke();
