@@ -170,6 +170,7 @@ public class SeasonInternationalGradedQuest : SeasonInternationalQuest, IGradedQ
     protected override float LoadWinCondition(ISaveStringReader blobReader)
     {
         this._winConditions = blobReader.ReadFloatList();
+        this.TotalGradesCount = this._winConditions != null ? this._winConditions.Count - 1 : 0;
         return 0;
     }
 

@@ -170,6 +170,7 @@ public class SeasonLeagueGradedQuest : SeasonLeagueQuest, IGradedQuest
     protected override float LoadWinCondition(ISaveStringReader blobReader)
     {
         _winConditions = blobReader.ReadFloatList();
+        TotalGradesCount = _winConditions != null ? _winConditions.Count - 1 : 0;
         return 0;
     }
 
