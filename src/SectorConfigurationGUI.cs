@@ -24,6 +24,7 @@ public class SectorConfigurationGUI : MonoBehaviour
 
     public Dictionary<Stadium.SectorComponentID, SectorConfigurationRowLib> SectorComponentToRowLib;
     private int selectedStage;
+    private bool isSettingUp;
 
     /// <summary>
     /// Expects PlannerGUI to already hold dropdowns for this sector in all four maps; a missing
@@ -40,7 +41,9 @@ public class SectorConfigurationGUI : MonoBehaviour
         UpdateTotalValues();
         // Runs after all four rows exist, because it looks up the Seats, Roof and Security rows by
         // key.
+        isSettingUp = true;
         SetDropDownInteractivity();
+        isSettingUp = false;
     }
     
     private void UpdateTotalValues()
@@ -242,9 +245,12 @@ public class SectorConfigurationGUI : MonoBehaviour
         {
             // Any stage change discards earlier seat, roof and security choices, because their
             // costs depend on the selected stage.
-            SectorComponentToRowLib[Stadium.SectorComponentID.Seats].DropDown.value = 0;
-            SectorComponentToRowLib[Stadium.SectorComponentID.Roofs].DropDown.value = 0;
-            SectorComponentToRowLib[Stadium.SectorComponentID.Security].DropDown.value = 0;
+            if (!isSettingUp)
+            {
+                SectorComponentToRowLib[Stadium.SectorComponentID.Seats].DropDown.value = 0;
+                SectorComponentToRowLib[Stadium.SectorComponentID.Roofs].DropDown.value = 0;
+                SectorComponentToRowLib[Stadium.SectorComponentID.Security].DropDown.value = 0;
+            }
 
             if (SectorComponentToRowLib[Stadium.SectorComponentID.Seats].DropDown)
             {

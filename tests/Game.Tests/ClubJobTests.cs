@@ -111,6 +111,25 @@ public class ClubJobTests
 		Assert.Matches("ConstructionTimeText \"[^\\n]*ConstructionTimeLeft", output.Substring(output.LastIndexOf("> show blocksTableAnchor")));
 	}
 
+	/// <summary>Benches chosen for a sector's seats stay chosen, in the pop-up and in the planner, when the sector's
+	/// configuration pop-up is opened again.</summary>
+	[Fact]
+	public void SectorSeatsChoiceStaysWhenItsConfigurationIsReopened()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnStadium", "click Club grounds", "click BlocksToggle", "click blocksTableAnchor/blockTableRowPrefab(Clone)/Button",
+			"type sectorRowPrefab(Clone)#2/DropDown Localized Text not found: \"Benches\"", "click SectorConfiguratorPrefab(Clone)/closeButton",
+			"click blocksTableAnchor/blockTableRowPrefab(Clone)/Button", "show SectorConfiguratorPrefab(Clone)",
+			"click SectorConfiguratorPrefab(Clone)/closeButton", "show blocksTableAnchor/blockTableRowPrefab(Clone)",
+		}).ToArray());
+
+		string popUp = output.Substring(output.LastIndexOf("> show SectorConfiguratorPrefab(Clone)"));
+		popUp = popUp.Substring(0, popUp.IndexOf("> click"));
+		Assert.Contains("DropDown [dropdown \"Localized Text not found: \"Benches\"\"]", popUp);
+		Assert.Contains("SeatDropDown [dropdown \"Localized Text not found: \"Benches\"\"]", output.Substring(output.LastIndexOf("> show blocksTableAnchor")));
+	}
+
 	[Fact]
 	public void ClubManagementShowsTheChairmansTrustAndTheLicences()
 	{
