@@ -51,8 +51,8 @@ public class SellTransferOptionPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscap
             // onward.
             button.Button.GetButton().onClick.AddListener(() => {
                 button.isOn = !button.isOn;
-                selectedButton = button.isOn ? button : null;
                 UpdateToggles(button.isOn, button.Transferoption);
+                selectedButton = button.isOn ? button : null;
             });
         }
         
@@ -125,6 +125,8 @@ public class SellTransferOptionPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscap
 
             if (k_Contract.GetRemainingContractDurationInMonths() <= 12)
             {
+                foreach (TransferOptionButton other in AllButtons)
+                    other.isOn = other.Transferoption == targetKicker.Transfer;
                 ShowWarningPopup();
                 return;
             }
