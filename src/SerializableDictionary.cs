@@ -33,7 +33,7 @@ using UnityEngine;
 		public void OnAfterDeserialize()
 		{
 			int count = keys.Length;
-			dictionary = new Dictionary<K, V>(count);
+			dictionary = new Dictionary<K, V>(count, dictionary != null ? dictionary.Comparer : null);
 
 			for (int i = 0; i < count; i++)
 			{
