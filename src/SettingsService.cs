@@ -275,6 +275,7 @@ public class SettingsService : MonoBehaviour
     /// </summary>
     void SceneWasLoaded(Scene scene, LoadSceneMode mode)
     {
+        if (_instance != this) return;
         appSettings.RestorePreferences();
         this.InitializeLanguage();
     }
