@@ -48,7 +48,7 @@ public class SnapScroll : MonoBehaviour, IEndDragHandler, IBeginDragHandler
 
         if (StepSize == 0 && this.SnapableObjects.Count > 1)
         {
-            stepSize = this.SnapableObjects[0].GetComponent<RectTransform>().anchoredPosition.x - this.SnapableObjects[1].GetComponent<RectTransform>().anchoredPosition.x;
+            stepSize = Mathf.Abs(this.SnapableObjects[0].GetComponent<RectTransform>().anchoredPosition.x - this.SnapableObjects[1].GetComponent<RectTransform>().anchoredPosition.x);
         }
         else
         {
