@@ -323,10 +323,11 @@ public class SoundManager : MonoBehaviour
         #region SoundVolume
         if (SettingsService.AppSettings.GetSoundIsActive())
         {
-            // When sound is active only UISoundVolume is set. ClickSoundVolume and
-            // UISoundDullVolume keep whatever value they last had, including -80 dB from an
-            // earlier mute.
+            // When sound is active UISoundVolume, ClickSoundVolume and UISoundDullVolume are all
+            // set to the SFX volume, as the settings screens do.
             MainMixer.SetFloat("UISoundVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
+            MainMixer.SetFloat("ClickSoundVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
+            MainMixer.SetFloat("UISoundDullVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
         }
         else
         {
@@ -710,7 +711,7 @@ public class SoundManager : MonoBehaviour
         // the menu rotation is skipped then.
         AudioSource currentMenuBackroundSource = isBackroundTrackARunning ? MenuBackroundSourceA : MenuBackroundSourceB;
 
-        elapsedTime = 0;
+        float elapsedTime = 0;
 
         // Click sources are silenced during the match and set back to full in the fade-out.
         clickSource.volume = 0;
@@ -741,7 +742,7 @@ public class SoundManager : MonoBehaviour
 
         AudioSource currentMenuBackroundSource = isBackroundTrackARunning ? MenuBackroundSourceA : MenuBackroundSourceB;
 
-        elapsedTime = 0;
+        float elapsedTime = 0;
         clickSource.volume = 1;
         clickSource2nd.volume = 1;
 
@@ -788,10 +789,9 @@ public class SoundManager : MonoBehaviour
 
     private IEnumerator FadeBetweenTacticBoardAudioSources(AudioSource currentSource, AudioSource nextSource, float timeToFade)
     {
-        // elapsedTime is a single field shared by every tactic-board fade. When fades overlap,
-        // such as an action clip during an ambience switch, each one resets the shared timer and
-        // they all advance it.
-        elapsedTime = 0;
+        // Each tactic-board fade keeps its own elapsedTime, so overlapping fades, such as an
+        // action clip during an ambience switch, do not disturb one another.
+        float elapsedTime = 0;
 
         nextSource.Play();
 
@@ -812,7 +812,7 @@ public class SoundManager : MonoBehaviour
 
     private IEnumerator FadeInSingleActionSound(AudioSource applauseSource, float timeToFade)
     {
-        elapsedTime = 0;
+        float elapsedTime = 0;
         applauseSource.Play();
         while (elapsedTime < timeToFade)
         {
