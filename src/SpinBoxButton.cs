@@ -73,7 +73,8 @@ public class SpinBoxButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
     IEnumerator StartInvoke()
     {
-        thisButton.onClick.Invoke(); //First invoke, since the button has already been held for 'TimeBeforeInvoke'.
+        if (thisButton.IsInteractable())
+            thisButton.onClick.Invoke(); //First invoke, since the button has already been held for 'TimeBeforeInvoke'.
 
         float timer = 0;
         float intervalTime = InitialInvokeIntervalInSeconds;
@@ -84,7 +85,7 @@ public class SpinBoxButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         {
             timer += Time.deltaTime;
 
-            if(timer >= intervalTime)
+            if(timer >= intervalTime && thisButton.IsInteractable())
             {
                 thisButton.onClick.Invoke();
                 
