@@ -361,7 +361,7 @@ public class SponsorManager
                 lengthFactor = 0;
                 if (calendar.GetEndDate().GetTimeStamp() > sponsor.Contract.GetEndDate().GetTimeStamp())
                 {
-                    lengthFactor = 12 - calendar.GetPassedMonths(calendar.GetStartDate(), sponsor.Contract.GetEndDate());
+                    lengthFactor = calendar.GetPassedMonths(calendar.GetCurrentDate(), sponsor.Contract.GetEndDate());
                 }
                 else
                 {
