@@ -339,6 +339,7 @@ public class SponsorView : MonoBehaviour
 						availableSlots[j].SponsorSlotBtn.onClick.AddListener(() =>
 						{
 							currentlySelectedSponsorSlotNumber = slotNumber;
+							currentlySelectedSponsorType = currentType;
 							Debug.LogWarning("clicked on an empty SponsorSlot, this will display its Offers. the SlotNumber is: " + currentlySelectedSponsorSlotNumber);
 							RecolorSlots(GetSponsorSlots(currentType), false, currentType, slotNumber);
 							ShowSponsorOffers(currentType, slotNumber);
@@ -409,7 +410,7 @@ public class SponsorView : MonoBehaviour
 		{
 			CreateSponsorOfferSlot(currentlySelectedSponsorOffers[i], i);
 		}
-		if (markSelectedSponsorOffer)
+		if (markSelectedSponsorOffer && currentSponsorOfferSlots.Count > 0)
 		{
 			MarkSelectedSponsorOffer();
 			// currentSelectedSponsor has been set by the centre slot's click that
@@ -769,20 +770,19 @@ public class SponsorView : MonoBehaviour
 		Func<decimal, string> rText = GUIUtilities.ConvertDecimalToStringNoCents;
 		Func<decimal, decimal> tDecimal = GUIUtilities.GetCustomRoundedDecimal;
 		var leagueMultiplier = ClubCalculator.GetSponsorLeagueMultiplicator();
+		var originalBasePay = contract.BasePay;
 		if(!contract.Accepted)
         {
 			// Unaccepted offers are stored unscaled, so the base pay is scaled to the league only
-			// for display and restored below. Example: 40000 at multiplier 1.5 gives 60000, and
-			// 60000 / 1.5 gives 40000 again.
+			// for display and restored below. Example: 40000 at multiplier 1.5 shows 60000, and
+			// 40000 is stored again afterwards.
 			contract.BasePay = (int)KickerCalculator.RoundToSignificantDigits((float)contract.BasePay * leagueMultiplier, 2);
 		}
 		BasePayValue.text = rText(contract.Accepted ? contract.GetFullContractValue() : tDecimal(contract.GetFullContractValue()));
 		HighestValue.text = rText(contract.Accepted ? contract.GetFullContractValue() : tDecimal(contract.GetFullContractValue()));
 		DurationValue.text = ((contract.DurationMonths / 12).ToString() + " " + SettingsService.GetLocalizedWord(contract.DurationMonths / 12 > 1 ? "Years" : "Year"));
-		// Restores the unscaled base pay. The int cast after rounding to two significant digits
-		// can make the restored value differ from the stored one, so repeated views of one offer
-		// may drift.
-		if (!contract.Accepted) contract.BasePay = (int)((float)contract.BasePay / leagueMultiplier);
+		// Restores the unscaled base pay saved above.
+		if (!contract.Accepted) contract.BasePay = originalBasePay;
 		SetAdditionalInfoDisplayStatus(false);
 	}
 
@@ -792,11 +792,16 @@ public class SponsorView : MonoBehaviour
 		Func<decimal, decimal> tDecimal = GUIUtilities.GetCustomRoundedDecimal;
 		float leagueMultiplier = 1;
 		leagueMultiplier = ClubCalculator.GetSponsorLeagueMultiplicator();
+		var originalBasePay = contract.BasePay;
+		var originalLeagueMasteryBonus = contract.LeagueMasteryBonus;
+		var originalIntCupQualification = contract.IntCupQualification;
+		var originalNationalCupBonus = contract.NationalCupBonus;
+		var originalInternationalCupBonus = contract.InternationalCupBonus;
 		if (!contract.Accepted)
 		{
 			// Every paid term of an unaccepted big contract is scaled and rounded to two
-			// significant digits for display. Each one must be divided back at the end of this
-			// method, or the stored offer grows on each view.
+			// significant digits for display. Each one must be restored at the end of this
+			// method, or the stored offer changes on each view.
 			contract.BasePay = (int)KickerCalculator.RoundToSignificantDigits((float)contract.BasePay * leagueMultiplier, 2);
 			contract.LeagueMasteryBonus = (int)KickerCalculator.RoundToSignificantDigits((float)contract.LeagueMasteryBonus * leagueMultiplier, 2);
 			contract.IntCupQualification = (int)KickerCalculator.RoundToSignificantDigits((float)contract.IntCupQualification * leagueMultiplier, 2);
@@ -815,15 +820,15 @@ public class SponsorView : MonoBehaviour
 		// While the offer is unaccepted, BasePay is still the scaled value here.
 		RelegationFineValue.text = (Mathf.InverseLerp(0, (float)contract.BasePay, (float)contract.RelegationFine) * 100f).ToString("N0") + " %";
 		SetAdditionalInfoDisplayStatus(true);
-		// Reverses the scaling above, in the same field set. A field scaled above but left out
+		// Restores the values saved above, in the same field set. A field scaled above but left out
 		// here would keep growing each time the offer is shown.
 		if (!contract.Accepted)
 		{
-			contract.BasePay = (int)((float)contract.BasePay / leagueMultiplier);
-			contract.LeagueMasteryBonus = (int)((float)contract.LeagueMasteryBonus / leagueMultiplier);
-			contract.IntCupQualification = (int)((float)contract.IntCupQualification / leagueMultiplier);
-			contract.NationalCupBonus = (int)((float)contract.NationalCupBonus / leagueMultiplier);
-			contract.InternationalCupBonus = (int)((float)contract.InternationalCupBonus / leagueMultiplier);
+			contract.BasePay = originalBasePay;
+			contract.LeagueMasteryBonus = originalLeagueMasteryBonus;
+			contract.IntCupQualification = originalIntCupQualification;
+			contract.NationalCupBonus = originalNationalCupBonus;
+			contract.InternationalCupBonus = originalInternationalCupBonus;
 		}
 	}
 
