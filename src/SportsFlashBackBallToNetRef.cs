@@ -31,7 +31,7 @@ public class SportsFlashBackBallToNetRef : MonoBehaviour
 
         // The ball can be destroyed and respawned, which leaves the collider pair empty, so it is
         // rebound each frame once that happens.
-        if (Ball != null && ClothScript.sphereColliders[0].first == null)
+        if (Ball != null && (ClothScript.sphereColliders.Length == 0 || ClothScript.sphereColliders[0].first == null))
         {
             ClothSphereColliderPair[] ClothSpheres = new ClothSphereColliderPair[1];
             ClothSpheres[0] = new ClothSphereColliderPair(Ball.GetComponent<SphereCollider>());
