@@ -56,9 +56,9 @@ public class SquadKickerFilters : MonoBehaviour
         //squadview, transferscreenpage and transferscreenbuy all call here first
         if (!initialized) { InitializeFilters(); }
 
-        // Throws if the saved dictionary lacks the player's position, which can happen for
-        // settings saved before a position was added.
-        if (!savedFilters.PositionDisplayStatus[k.newPosition])
+        // A position missing from the saved dictionary, which can happen for settings saved
+        // before a position was added, is treated as shown.
+        if (savedFilters.PositionDisplayStatus.TryGetValue(k.newPosition, out bool positionShown) && !positionShown)
         {
             return false; //sort out if the kicker is not to be shown due to his position
         }
@@ -72,7 +72,7 @@ public class SquadKickerFilters : MonoBehaviour
 
         // Strength is compared in display units, the same conversion used to build the strength
         // options; unparsable text counts as 0.
-        float numerical = float.TryParse(((float)k.Strength).GetDisplayValue(), out numerical) ? numerical : 0;
+        float numerical = float.TryParse(((float)k.Strength).GetDisplayValue(), out numerical) ? Mathf.RoundToInt(numerical) : 0;
         if (numerical < DropdownValueToInt(strengthFromDropdown) || numerical > DropdownValueToInt(strengthToDropdown))
         {
             return false; //sort out if the kicker is not to be shown due to his strength
@@ -98,7 +98,7 @@ public class SquadKickerFilters : MonoBehaviour
     {
         foreach (PositionFilterToggle pf in positionFilters)
         {
-            pf.isOn = savedFilters.PositionDisplayStatus[pf.Position];
+            pf.isOn = savedFilters.PositionDisplayStatus.TryGetValue(pf.Position, out bool positionShown) ? positionShown : true;
             // The lambda captures the loop variable pf; each toggle writes only its own position.
             pf.onValueChanged.AddListener(x =>
             {

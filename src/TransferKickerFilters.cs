@@ -122,7 +122,7 @@ public class TransferKickerFilters : MonoBehaviour {
 
         // Strength is compared on the display scale, the same scale the strength dropdown options
         // are built from. A display value that does not parse counts as 0.
-        float strengthDisplayNumber = float.TryParse(((float)k.Strength).GetDisplayValue(), out float performance) ? performance : 0;
+        float strengthDisplayNumber = float.TryParse(((float)k.Strength).GetDisplayValue(), out float performance) ? Mathf.RoundToInt(performance) : 0;
         if (strengthDisplayNumber < DropdownValueToInt(strengthFromDropdown) || strengthDisplayNumber > DropdownValueToInt(strengthToDropdown)) {
             return false;
         }

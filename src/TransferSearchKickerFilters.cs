@@ -63,7 +63,7 @@ public class TransferSearchKickerFilters : MonoBehaviour {
         }
 
         foreach (PositionFilterToggle pft in positionFilters) {
-            pft.isOn = savedFilters.PositionDisplayStatus[pft.Position];
+            pft.isOn = savedFilters.PositionDisplayStatus.TryGetValue(pft.Position, out bool positionShown) ? positionShown : true;
         }
     }
 
@@ -84,7 +84,7 @@ public class TransferSearchKickerFilters : MonoBehaviour {
             }
         }
 
-        if (!savedFilters.PositionDisplayStatus[k.newPosition]) {
+        if (savedFilters.PositionDisplayStatus.TryGetValue(k.newPosition, out bool positionShown) && !positionShown) {
             return false;
         }
         if (k.Age < savedFilters.ageRange[0] ||
@@ -94,7 +94,7 @@ public class TransferSearchKickerFilters : MonoBehaviour {
         float kickerStrength, tmpFloatHolder;
         // Strength is compared in the same rounded display form the dropdowns show; an unparsable
         // value counts as 0.
-        kickerStrength = (float.TryParse(((float)k.Strength).GetDisplayValue(), out tmpFloatHolder)) ? tmpFloatHolder : 0;
+        kickerStrength = (float.TryParse(((float)k.Strength).GetDisplayValue(), out tmpFloatHolder)) ? Mathf.RoundToInt(tmpFloatHolder) : 0;
 
         // Strength bounds are read from the dropdowns, not from savedFilters.strengthRange.
         if (kickerStrength < DropdownValueToInt(strengthFromDropdown) ||
@@ -113,7 +113,7 @@ public class TransferSearchKickerFilters : MonoBehaviour {
 
     private void SetupPositionToggles() {
         foreach (PositionFilterToggle pft in positionFilters) {
-            pft.isOn = savedFilters.PositionDisplayStatus[pft.Position];
+            pft.isOn = savedFilters.PositionDisplayStatus.TryGetValue(pft.Position, out bool positionShown) ? positionShown : true;
             // The closure captures pft, so each listener writes the position of its own toggle.
             pft.onValueChanged.AddListener(delegate (bool x) {
                 savedFilters.PositionDisplayStatus[pft.Position] = x;
