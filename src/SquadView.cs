@@ -94,7 +94,7 @@ public abstract class SquadView : MonoBehaviour
         Club club = GameManager.Instance.GetClubOfCurrentUser();
         string infoString = SettingsService.Localization.GetLocalizedValue("TransferSquad_InfoMessage", LocalizationManager.Category.Phrases);
         // Loaned-out players are in a separate list and are not counted in the squad size shown.
-        infoString = infoString.Replace("XXX", (club.Kickers.Count - club.LentKicker.Count).ToString());
+        infoString = infoString.Replace("XXX", club.Kickers.Count.ToString());
         infoString = infoString.Replace("YYY", GameManager.Instance.GetClubOfCurrentUser().GetDisplayValue(CoreSystem.ClubStrengthDisplayTypes.AverageSquadStrength, CoreSystem.StrengthTypes.DefaultStrength));
         infoString = infoString.Replace("ZZZ", GUIUtilities.ConvertDecimalToString(GetClubKickerMarketworth(GameManager.Instance.GetClubOfCurrentUser())));
         InfoField.text = infoString;
