@@ -262,7 +262,7 @@ public class StadiumConfigurationGUI : MonoBehaviour, IPopUp
                 // current stage.
                 VisualizeStageState(StageState.Active, i);
             }
-            else if (i < building.CurrentStage)
+            else if (i <= building.CurrentStage)
             {
                 VisualizeStageState(StageState.Inactiv, i);
             }
@@ -294,7 +294,7 @@ public class StadiumConfigurationGUI : MonoBehaviour, IPopUp
                         // Reopening with the planner already pointing at this stage restores the
                         // selected state by replaying the buy click.
                         if (PlannerGUI != null &&
-                        PlannerGUI.BuildingToDropDown[building].value == i)
+                        PlannerGUI.BuildingToDropDown[building].value == selectedStage)
                         {
                             curRow.BuyButton.onClick.Invoke();
                         }
@@ -572,14 +572,15 @@ public class StadiumConfigurationGUI : MonoBehaviour, IPopUp
         {
             case StageState.Active:
                 this.stageObjects[stage].GetComponent<CanvasGroup>().alpha = 1f;
-                // The Active state adds highlight and border; other states do not clear them, so
-                // callers restore by redrawing.
+                // The Active state adds highlight and border; the Inactiv state clears them again.
                 this.stageObjects[stage].GetComponent<Image>().color = this.stageObjects[stage].GetComponent<ConfigurationRowLib>().Selected;
                 this.stageObjects[stage].GetComponent<ConfigurationRowLib>().Border.SetActive(true);
                 break;
 
             case StageState.Inactiv:
                 this.stageObjects[stage].GetComponent<CanvasGroup>().alpha = 1f;
+                this.stageObjects[stage].GetComponent<Image>().color = this.buildingRowPrefab.GetComponent<Image>().color;
+                this.stageObjects[stage].GetComponent<ConfigurationRowLib>().Border.SetActive(false);
                 break;
 
             case StageState.Unbuild:
