@@ -52,7 +52,8 @@ public class StadiumManager
 
     /// <summary>
     /// Raises all non-field sectors to stage 1, then stage 2 and so on, stopping as soon as total
-    /// capacity reaches SeatAmount. If the target can never be reached, this loop does not end.
+    /// capacity reaches SeatAmount. If the target can never be reached, the loop stops once every
+    /// sector is at its highest stage.
     /// </summary>
     public void SetStadionTotalSeatAmount(Stadium stadion, int SeatAmount)
     {
@@ -60,6 +61,7 @@ public class StadiumManager
         bool DoIt = false;
         while (!DoIt)
         {
+            bool allMaxed = true;
             // Sector 0 is skipped throughout the stadium code, because the field sector has no
             // seats, roofs or security.
             for (int i = 0, j = Enum.GetValues(typeof(Stadium.SectorID)).Length; i < j; i++)
@@ -67,6 +69,7 @@ public class StadiumManager
                 if (i != 0)
                 {
                     stadion.Sectors[(Stadium.SectorID)i].CurrentStage = stageSelector;
+                    if (stageSelector < stadion.Sectors[(Stadium.SectorID)i].MaxStage - 1) allMaxed = false;
                     if (stadion.GetTotalSeatCapacity() >= SeatAmount)
                     {
                         DoIt = true;
@@ -74,6 +77,7 @@ public class StadiumManager
                     }
                 }
             }
+            if (allMaxed) DoIt = true;
             stageSelector++;
         }
     }
