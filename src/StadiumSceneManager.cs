@@ -559,11 +559,10 @@ public class StadiumSceneManager : MonoBehaviour {
         for (int i = 0; i < StadiumSectorRef[type].Count; i++) {
             if (type != Stadium.SectorID.None) {
                 Debug.Log("i : " + i + "   sector.CurrentStage: " + sector.CurrentStage);
-                // Operator precedence groups this as (upgrading and target index) or (built
-                // index). During an upgrade, both the built block and the target block are
-                // therefore active, and both blink.
+                // During an upgrade of the sector stage only the target block is active and blinks.
+                // Otherwise the built block is shown, blinking while another part is upgrading.
                 if (sector.IsUpgrading == true && i == stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(type, Stadium.SectorComponentID.Sector) - 1
-                    || (i == sector.CurrentStage - 1)) {
+                    || ((sector.IsUpgrading != true || stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(type, Stadium.SectorComponentID.Sector) == 0) && i == sector.CurrentStage - 1)) {
                     StadiumSectorRef[type][i].SetActive(true);
 
                     if (sector.IsUpgrading == true) {
@@ -682,7 +681,7 @@ public class StadiumSceneManager : MonoBehaviour {
             // family is therefore always hidden for this sector.
             SetLightState(RoofLightRef, slot, stadion, -1, preview);
         } else {
-            if (lightTier >= 0 && stadion.Sectors[slot].Roofs.CurrentStage > 1 && stadion.Sectors[slot].CurrentStage > 0) {
+            if (lightTier > 0 && stadion.Sectors[slot].Roofs.CurrentStage > 1 && stadion.Sectors[slot].CurrentStage > 0) {
                 // Roof light lists for blocks 1 to 3 hold the four RoofT0 lights first and then
                 // the four RoofT123 lights. Adding 4 moves the index into the second half.
                 // Floodlight stage 2 on a roof past stage 1 becomes 6, which selects list index 5,
@@ -697,16 +696,15 @@ public class StadiumSceneManager : MonoBehaviour {
 
     private void SetLightState(Dictionary<KeyValuePair<Stadium.SectorID, int>, List<GameObject>> lights, Stadium.SectorID slot,
                                Stadium stadion, int lightTier, bool preview) {
-        int sectorTier = stadion.Sectors[slot].CurrentStage;
+        int sectorTier = stadion.Sectors[slot].CurrentStage - 1;
         List<GameObject> lightGOList = new List<GameObject>();
         for (int i = 0; i < 4; i++) {
             // This indexer throws if the key is missing. Only the four corner sectors are filled,
             // for indices 0 to 3, so callers must pass a corner slot.
             lightGOList = lights[new KeyValuePair<Stadium.SectorID, int>(slot, i)];
             for (int j = 0; j < lightGOList.Count; j++) {
-                // Light lists are keyed by sector stage used directly as the block index, while
-                // sectors and roofs elsewhere use stage minus one. A sector at stage 2 lights
-                // block index 2, not 1. Stage 4 matches no index 0 to 3, so every light is hidden.
+                // Light lists are keyed by sector stage minus one as the block index, like
+                // sectors and roofs elsewhere. A sector at stage 2 lights block index 1.
                 if (i == sectorTier && j == lightTier - 1) {
                     lightGOList[j].SetActive(true);
                     SetBlinking(lightGOList[j], preview);
