@@ -414,7 +414,18 @@ namespace StadiumSpace
                                 if (upgradeQueue.Count == 0)
                                 {
                                     SectorUpgrades.Remove(sectorTuple);
-                                    TargetStadium.Sectors[(Stadium.SectorID)i].IsUpgrading = false;
+                                    bool otherComponentQueued = false;
+                                    foreach (var key in SectorUpgrades.Keys)
+                                    {
+                                        if (key.Item1 == (Stadium.SectorID)i)
+                                        {
+                                            otherComponentQueued = true;
+                                        }
+                                    }
+                                    if (!otherComponentQueued)
+                                    {
+                                        TargetStadium.Sectors[(Stadium.SectorID)i].IsUpgrading = false;
+                                    }
                                 }
                             }
                         }
