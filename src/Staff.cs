@@ -291,7 +291,7 @@ public abstract class Staff : IDBSaveable
     {
         foreach (var skill in skillList)
         {
-            if (HasSkill(skillID))
+            if (skill.SkillID == skillID && HasSkill(skillID))
                 return skill;
         }
 
