@@ -49,8 +49,8 @@ public class StaffContract
     {
         get
         {
-            // Divides by 4, not 7, so 40 remaining days give 10 weeks.
-            return RemainingDays / 4;
+            // Divides by 7, so 40 remaining days give 5 weeks.
+            return RemainingDays / 7;
         }
     }
     /// <summary>
@@ -60,8 +60,8 @@ public class StaffContract
     {
         get
         {
-            // Divides the week count by 12, so 480 remaining days give 120 weeks and 10 months.
-            return RemainingWeeks / 12;
+            // Divides the days by 30, so 365 remaining days give 12 months.
+            return RemainingDays / 30;
         }
     }
     /// <summary>
@@ -71,7 +71,7 @@ public class StaffContract
     {
         get
         {
-            // Chained on the month count: 5760 days give 1440 weeks, 120 months and 10 years.
+            // Chained on the month count: 365 days give 12 months and 1 year.
             return RemainingMonths / 12;
         }
     }
@@ -101,8 +101,8 @@ public class StaffContract
     {
         get
         {
-            // Same divisor of 4 as RemainingWeeks: 360 days give 90 weeks.
-            return TotalDurationInDays / 4;
+            // Same divisor of 7 as RemainingWeeks: 364 days give 52 weeks.
+            return TotalDurationInDays / 7;
         }
     }   
     /// <summary>
@@ -112,9 +112,8 @@ public class StaffContract
     {
         get
         {
-            // Divides the days directly by 12, skipping the week step used by RemainingMonths, so
-            // 360 days give 30 months here but 7 there.
-            return TotalDurationInDays / 12;
+            // Divides the days by 30, as RemainingMonths does, so 360 days give 12 months.
+            return TotalDurationInDays / 30;
         }
     }
     /// <summary>

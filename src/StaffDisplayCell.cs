@@ -153,9 +153,8 @@ public class StaffDisplayCell : MonoBehaviour
 		}
 
 		TxtStaffJobTitle.text = staff.Occupation.ToString();
-		// TotalDurationInDays is divided by 4 and then by 12 with integer division, so 365 gives
-		// 365/4 = 91, then 91/12 = 7.
-		TxtContractDurationValue.text = (staff.Contract.TotalDurationInDays / 4 / 12).ToString() + " Months";
+		// TotalDurationInMonths divides the days by 30, so 365 gives 12.
+		TxtContractDurationValue.text = staff.Contract.TotalDurationInMonths.ToString() + " Months";
 		TxtSalaryValue.text = GUIUtilities.ConvertDecimalToString(staff.Contract.YearlySalary);
 		SetTalentBarTo(staff.Talent * 25);
 
