@@ -63,8 +63,8 @@ public class StaffDisplay : MonoBehaviour
 	private void UpdateDisplay()
 	{
 		_txtStaffJobTitle.text = SettingsService.GetLocalizedText(_staff.Occupation.GetLocalizationKey());
-		// The value shown here is Contract.ContractEnd followed by the localized word for months.
-		_txtContractDurationValue.text = _staff.Contract.ContractEnd + " " + SettingsService.GetLocalizedText("Months");
+		// The value shown here is the number of months from Contract.ContractStart to Contract.ContractEnd followed by the localized word for months.
+		_txtContractDurationValue.text = ((_staff.Contract.ContractEnd.Year - _staff.Contract.ContractStart.Year) * 12 + _staff.Contract.ContractEnd.Month - _staff.Contract.ContractStart.Month) + " " + SettingsService.GetLocalizedText("Months");
 		_txtSalaryValue.text = GUIUtilities.ConvertDecimalToString((decimal)_staff.Contract.YearlySalary);
 		// Talent is scaled by 25 to a percentage, so a talent of 4 fills the bar.
 		SetTalentBarTo(_staff.Talent * 25);
