@@ -79,9 +79,11 @@ public class StaffDisplayCell : MonoBehaviour
 
 	private void UpdateDisplay()
 	{
-		// After firing, staff is null. The display then returns early and keeps the old texts.
+		// After firing, staff is null. The display then returns early and keeps the old texts, and
+		// the status button loses its handler, which would read the null staff.
 		if (staff == null)
 		{
+			BtnHandleStaffStatus.onClick.RemoveAllListeners();
 			return;
 		}
 
