@@ -104,8 +104,9 @@ public class StaffDisplayPopUpGUI : MonoBehaviour, IPopUp, IPopupCloseByEscape
             ShowStaffNegotiationPopUp();
         });
 
-        // Unlike the other two buttons its listeners are not cleared first, so each InitializeGUI
-        // call adds another copy of this handler.
+        // Like the other two buttons its listeners are cleared first, so repeated InitializeGUI
+        // calls keep a single copy of this handler.
+        _acceptDemandButton.onClick.RemoveAllListeners();
         _acceptDemandButton.onClick.AddListener(() =>
         {
             // The extension is added to the current contract end, not to today, so the same date
@@ -141,6 +142,7 @@ public class StaffDisplayPopUpGUI : MonoBehaviour, IPopUp, IPopupCloseByEscape
 
         if (isInterestedInExtending)
         {
+            bubble2.SetActive(true);
             // Asks for 5 percent more, cut off to whole units: 40000 becomes 42000.
             wantedSalary = (int)(_curSelectedStaff.Contract.YearlySalary * 1.05f);
             wantedDuration = GameDesignData.Negotiation.StaffNegotiationConfig.GetDurationDemand(_curSelectedStaff.Age, _curSelectedStaff.Talent);
@@ -150,7 +152,7 @@ public class StaffDisplayPopUpGUI : MonoBehaviour, IPopUp, IPopupCloseByEscape
         else
         {
             bubble1Text.text = SettingsService.GetLocalizedText("Staff_NotInterestedInExtension", LocalizationManager.Category.Phrases).Replace("XXX", _curSelectedStaff.GetFullName(true));
-            // Only ever hidden here, never shown again in this method.
+            // Hidden here; shown again when the staff member is willing to extend.
             bubble2.SetActive(false);
         }
 
