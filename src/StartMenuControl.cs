@@ -192,7 +192,7 @@ public class StartMenuControl : MonoBehaviour
     /// </summary>
     private void CheckProcessorGUIRef<T, TGUI>(StateMachine<T> stateMachine, TGUI GUIRef)
     {
-        if (stateMachine.currentState != null && GUIRef == null)
+        if (stateMachine.currentState != null && (GUIRef == null || (GUIRef is UnityEngine.Object unityGUIRef && unityGUIRef == null)))
         {
             Debug.Log("STATEMACHINE WILL SWITCH TO NULL state: " + stateMachine.id);
             StateControl.Switch(stateMachine, null);

@@ -401,11 +401,10 @@ public class SMControl : MonoBehaviour
     private void CheckProcessorGUIRef<Tone, Ttwo>(StateMachines.StateMachine<Tone> stateMachine, Ttwo GUIRef)
     {
         // Only a machine that is in some state and whose GUIRef is null is switched; an idle
-        // machine is left alone. GUIRef is an unconstrained generic, so this is a plain reference
-        // test and does not go through UnityEngine.Object's overloaded ==. A destroyed but still
-        // referenced Unity object is therefore not treated as null here. A value-type Ttwo can
-        // never be null, so it never triggers a switch.
-        if (stateMachine.currentState != null && GUIRef == null)
+        // machine is left alone. A destroyed but still referenced Unity object counts as null
+        // through UnityEngine.Object's overloaded ==. A value-type Ttwo can never be null, so it
+        // never triggers a switch.
+        if (stateMachine.currentState != null && (GUIRef == null || (GUIRef is UnityEngine.Object unityGUIRef && unityGUIRef == null)))
             StateMachines.StateControl.Switch<Tone>(stateMachine, null, true, true, false);
     }
 }
