@@ -241,6 +241,11 @@ public class StartMenuRedesignGUI : MonoBehaviour
         foreach (var button in buttonList)
         {
             var textComponent = button.GetComponentInChildren<TextMeshProUGUI>();
+            if (textComponent == null)
+            {
+                continue;
+            }
+
             textComponent.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
                 textComponent.GetPreferredValues().x);
         }
