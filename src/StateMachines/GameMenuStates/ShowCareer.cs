@@ -42,9 +42,8 @@ namespace StateMachines.GameMenuStates
         public override StateIDs ID
         {
             get => StateIDs.Career;
-            // The setter assigns to the property itself, so any assignment recurses until the
-            // stack overflows.
-            set => ID = value;
+            // The setter stores the value in the base State's ID; the getter stays fixed.
+            set => base.ID = value;
         }
 
         public override void EnterState(GameGUIProcessor _owner)

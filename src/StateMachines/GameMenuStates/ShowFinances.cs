@@ -41,9 +41,9 @@ namespace StateMachines.GameMenuStates
         #endregion
 
         /// <summary>
-        /// The setter assigns to ID itself and recurses endlessly if ever used.
+        /// The setter stores the value in the base State's ID; the getter stays fixed.
         /// </summary>
-        public override StateIDs ID { get => StateIDs.Finances; set => ID = value; }
+        public override StateIDs ID { get => StateIDs.Finances; set => base.ID = value; }
 
         public override void EnterState(GameGUIProcessor _owner)
         {

@@ -46,9 +46,9 @@ namespace StateMachines.GameMenuStates
         #endregion
 
         /// <summary>
-        /// The setter assigns to ID itself and recurses endlessly if ever used.
+        /// The setter stores the value in the base State's ID; the getter stays fixed.
         /// </summary>
-        public override StateIDs ID { get => StateIDs.Stadium; set => ID = value; }
+        public override StateIDs ID { get => StateIDs.Stadium; set => base.ID = value; }
 
         public override void EnterState(GameGUIProcessor _owner)
         {

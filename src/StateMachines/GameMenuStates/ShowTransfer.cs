@@ -18,7 +18,7 @@ namespace StateMachines.GameMenuStates
 
         public override StateIDs ID {
             get => StateIDs.Transfer;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         public int ScoutingSubMenuState {

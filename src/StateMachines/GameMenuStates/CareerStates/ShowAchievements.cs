@@ -43,7 +43,7 @@ namespace StateMachines.GameMenuStates.CareerStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

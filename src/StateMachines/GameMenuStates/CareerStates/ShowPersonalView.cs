@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.CareerStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.ClubStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

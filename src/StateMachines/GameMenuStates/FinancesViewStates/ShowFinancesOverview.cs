@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.FinancesViewStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -45,7 +45,7 @@ namespace StateMachines.GameMenuStates.FinancesViewStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.HomeStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

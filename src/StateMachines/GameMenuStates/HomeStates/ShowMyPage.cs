@@ -16,7 +16,7 @@ namespace StateMachines.GameMenuStates.HomeStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -45,7 +45,7 @@ namespace StateMachines.GameMenuStates.HomeStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -20,9 +20,9 @@ namespace StateMachines.GameMenuStates.MatchDayStates
         User currentUser;
 
         /// <summary>
-        /// The setter calls itself and would recurse endlessly if it were ever used.
+        /// The setter stores the value in the base State's ID; the getter stays fixed.
         /// </summary>
-        public override StateIDs ID { get { return StateIDs.MatchDayEndScreens; } set { ID = value; } }
+        public override StateIDs ID { get { return StateIDs.MatchDayEndScreens; } set { base.ID = value; } }
 
         MDES_ShowGUI()
         {

@@ -47,7 +47,7 @@ namespace StateMachines.GameMenuStates.NationalTeamStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -13,7 +13,7 @@ namespace StateMachines.GameMenuStates.OptionMenuStates {
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.Credits; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

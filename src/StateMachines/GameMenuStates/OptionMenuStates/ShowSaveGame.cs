@@ -18,7 +18,7 @@ namespace StateMachines.GameMenuStates.OptionMenuStates
 		#region Properties
 
 		public override StateIDs ID { get { return StateIDs.SaveGames; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
 
 		#endregion

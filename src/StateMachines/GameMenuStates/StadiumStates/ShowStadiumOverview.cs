@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.StadiumStates {
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.StadiumOverview; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -19,7 +19,7 @@ namespace StateMachines.GameMenuStates.StadiumStates {
         {
             get { return StateIDs.Surrounding; } set
             {
-                ID = value;
+                base.ID = value;
             }
         }
         #endregion

@@ -17,7 +17,7 @@ namespace StateMachines.GameMenuStates.StadiumStates
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.Tickets; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

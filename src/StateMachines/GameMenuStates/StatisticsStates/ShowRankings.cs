@@ -20,7 +20,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

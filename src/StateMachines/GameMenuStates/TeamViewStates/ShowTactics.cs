@@ -16,7 +16,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates
 
         public override StateIDs ID {
             get => StateIDs.Tactics;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

@@ -17,7 +17,7 @@ namespace StateMachines.GameMenuStates.TransferStates
 
         public override StateIDs ID {
             get => StateIDs.Networking;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

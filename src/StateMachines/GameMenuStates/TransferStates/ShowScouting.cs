@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.TransferStates
 
         public override StateIDs ID {
             get => StateIDs.Scouting;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

@@ -17,7 +17,7 @@ namespace StateMachines.GameMenuStates.TransferStates
 
         public override StateIDs ID {
             get => StateIDs.Squad;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TransferStates
 
         public override StateIDs ID {
             get => StateIDs.Transfermarket;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.CareerStates.AchievementStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

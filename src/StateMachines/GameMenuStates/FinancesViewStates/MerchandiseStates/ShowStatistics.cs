@@ -44,7 +44,7 @@ namespace StateMachines.GameMenuStates.FinancesViewStates.MerchandiseStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

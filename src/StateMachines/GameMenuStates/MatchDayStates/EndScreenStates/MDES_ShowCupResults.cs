@@ -17,7 +17,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
         /// This returns MDESLeagueTable, the same ID the league-table state would plausibly use, so
         /// logic that looks states up by ID may not tell the two apart.
         /// </summary>
-        public override StateIDs ID { get { return StateIDs.MDESLeagueTable; } set { ID = value; } }
+        public override StateIDs ID { get { return StateIDs.MDESLeagueTable; } set { base.ID = value; } }
 
         MDES_ShowCupResults()
         {

@@ -28,7 +28,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -43,7 +43,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

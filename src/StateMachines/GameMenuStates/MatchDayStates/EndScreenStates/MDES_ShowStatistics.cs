@@ -30,7 +30,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

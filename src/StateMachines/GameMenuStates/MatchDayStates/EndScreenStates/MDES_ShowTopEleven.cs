@@ -29,7 +29,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

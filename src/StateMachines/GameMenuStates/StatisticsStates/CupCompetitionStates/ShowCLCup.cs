@@ -19,7 +19,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
         private ShowCLCup()

@@ -21,7 +21,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.CupCompetitionStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
         /// <summary>

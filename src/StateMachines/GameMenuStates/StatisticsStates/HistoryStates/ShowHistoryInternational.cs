@@ -19,7 +19,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.HistoryStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -18,7 +18,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.LeagueStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

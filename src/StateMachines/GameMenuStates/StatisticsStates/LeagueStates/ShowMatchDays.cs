@@ -21,7 +21,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.LeagueStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -19,7 +19,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.RankingStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

@@ -19,7 +19,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.RecordsStates
             }
             set
             {
-                ID = value;
+                base.ID = value;
             }
         }
 

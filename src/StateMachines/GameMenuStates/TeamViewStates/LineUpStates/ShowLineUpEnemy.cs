@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.LineUpStates
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.LineUpEnemy; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -13,7 +13,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.LineUpStates {
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.LineUpMedical; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -20,7 +20,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.LineUpStates {
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.LineUpSquad; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TacticsStates
 
         public override StateIDs ID {
             get => StateIDs.TacticsMoveEditor;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         

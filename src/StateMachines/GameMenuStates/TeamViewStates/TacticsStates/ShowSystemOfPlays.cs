@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TacticsStates
 
         public override StateIDs ID {
             get => StateIDs.TacticsSystemOfPlays;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         

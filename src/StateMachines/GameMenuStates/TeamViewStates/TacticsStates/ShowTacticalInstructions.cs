@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TacticsStates {
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.TacticsTacticalInstructions; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

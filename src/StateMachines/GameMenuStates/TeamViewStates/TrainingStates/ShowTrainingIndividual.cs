@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TrainingStates
 
         public override StateIDs ID {
             get => StateIDs.TrainingIndividual;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         

@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TrainingStates
 
         public override StateIDs ID {
             get => StateIDs.TrainingLongterm;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         

@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.TrainingStates
 
         public override StateIDs ID {
             get => StateIDs.TrainingStatistics;
-            set => ID = value;
+            set => base.ID = value;
         }
 
         

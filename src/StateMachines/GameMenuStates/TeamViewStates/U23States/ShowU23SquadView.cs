@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.U23States
 		#endregion
 		#region Properties
 		public override StateIDs ID { get { return StateIDs.U23Squad; } set { 
-			ID = value; }
+			base.ID = value; }
 		}
         #endregion
         #region Constructors

@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.YouthTeamStates
 
         public override StateIDs ID {
             get => StateIDs.YouthManagement;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

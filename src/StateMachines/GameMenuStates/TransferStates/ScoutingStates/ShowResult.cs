@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.TransferStates.ScoutingStates
 
         public override StateIDs ID {
             get => StateIDs.ScoutResult;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 

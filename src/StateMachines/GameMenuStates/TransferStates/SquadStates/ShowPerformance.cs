@@ -14,7 +14,7 @@ namespace StateMachines.GameMenuStates.TransferStates.SquadStates
 
         public override StateIDs ID {
             get => StateIDs.SquadPerformance;
-            set => ID = value;
+            set => base.ID = value;
         }
 
 
