@@ -13,6 +13,8 @@ namespace StateMachines.GameMenuStates.ClubStates
 
         GameObject localGORef;
 
+        private StateIDs _id;
+
         /// <summary>
         /// The constructor is private. A second construction does not replace the stored instance.
         /// </summary>
@@ -44,7 +46,7 @@ namespace StateMachines.GameMenuStates.ClubStates
             }
             set
             {
-                ID = value;
+                _id = value;
             }
         }
 
