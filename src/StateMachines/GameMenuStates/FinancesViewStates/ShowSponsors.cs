@@ -14,6 +14,8 @@ namespace StateMachines.GameMenuStates.FinancesViewStates
 
         GameObject localGORef;
 
+        bool _isStateSetupForPreseasonView;
+
         /// <summary>
         /// The constructor is private. A second construction does not replace the stored instance.
         /// </summary>
@@ -67,12 +69,12 @@ namespace StateMachines.GameMenuStates.FinancesViewStates
         {
             get
             {
-                return ((IPreseasonState)_instance).IsStateSetupForPreseasonView;
+                return _isStateSetupForPreseasonView;
             }
 
             set
             {
-                ((IPreseasonState)_instance).IsStateSetupForPreseasonView = value;
+                _isStateSetupForPreseasonView = value;
             }
         }
     }
