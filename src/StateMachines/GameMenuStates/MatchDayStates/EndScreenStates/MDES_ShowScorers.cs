@@ -202,13 +202,15 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
                     rankingSortButton.ToggleOrder(LegendMarkerKickers.ArrowStatus.Neutral);
                     break;
                 case sortingPosition.Descending:
-                    // The sort compares the position text as strings, so "10" comes before "2".
+                    // The position text is compared by length and then as a string, so "10" ranks above "2".
                     _goalscorerGUI.scorerObjects = _goalscorerGUI.scorerObjects.OrderByDescending(
+                        (x) => x.Position.ComponentText.text.Length).ThenByDescending(
                         (x) => x.Position.ComponentText.text).ToList();
                     rankingSortButton.ToggleOrder(LegendMarkerKickers.ArrowStatus.Descending);
                     break;
                 case sortingPosition.Ascending:
                     _goalscorerGUI.scorerObjects = _goalscorerGUI.scorerObjects.OrderBy(
+                        (x) => x.Position.ComponentText.text.Length).ThenBy(
                         (x) => x.Position.ComponentText.text).ToList();
                     rankingSortButton.ToggleOrder(LegendMarkerKickers.ArrowStatus.Ascending);
                     break;
