@@ -14,6 +14,8 @@ namespace StateMachines.GameMenuStates.NationalTeamStates
 
         GameObject _localGORef;
 
+        StateIDs _id = StateIDs.NationalTeamStatistics;
+
         /// <summary>
         /// The constructor is private, so Instance is the only way to create one. A second
         /// construction leaves the first instance in place.
@@ -43,11 +45,11 @@ namespace StateMachines.GameMenuStates.NationalTeamStates
         {
             get
             {
-                return StateIDs.NationalTeamStatistics;
+                return _id;
             }
             set
             {
-                ID = value;
+                _id = value;
             }
         }
 
