@@ -16,11 +16,12 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
         private static ShowGameSettings _instance;
         private GameMenuSettingsGUIProcessor _Owner;
         private GameObject localGORef;
+        private StateIDs _id = StateIDs.GameSettings;
         #endregion
 
         #region Properties
-        public override StateIDs ID { get { return StateIDs.GameSettings; } set { 
-			ID = value; }
+        public override StateIDs ID { get { return _id; } set { 
+			_id = value; }
 		}
         #endregion
 
