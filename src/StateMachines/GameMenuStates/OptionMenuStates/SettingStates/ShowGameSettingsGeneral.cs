@@ -50,7 +50,7 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
             }
             set
             {
-                ID = value;
+                // The ID of this state is fixed.
             }
         }
 
@@ -350,7 +350,7 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
         {
             // Supported resolutions depend on the screen mode, so the list is rebuilt when the
             // mode dropdown changes.
-            availableResolutions = ResolutionHandler.GetSupportedResolutions((FullScreenMode)fullScreenMode);
+            availableResolutions = ResolutionHandler.GetSupportedResolutions((FullScreenMode)ConvertSelectedScreenStringToInt(FullScreenOptions[fullScreenMode]));
             GUIInstance.ResolutionDropdown.ClearOptions();
             GUIInstance.ResolutionDropdown.AddOptions(ResolutionHandler.GetSupportedResolutionsAsString());
             GUIInstance.ResolutionDropdown.value = ResolutionHandler.GetCurrentResolutionPositionInResolutionsList();
