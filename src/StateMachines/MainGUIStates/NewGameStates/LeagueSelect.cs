@@ -81,7 +81,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
 
             // The cell id, the stored selection and the scroll target are all set so the carousel
             // starts on the remembered league.
-            if (leagueID != -1)
+            if (leagueID != -1 && leagueID < currentlyLoadedLeagues.Length)
             {
                 //for carousel use local carousel and localID
                 localGORef.GetComponent<LeagueSelectGUI>().Carousel.SelectedCell.CurrentCellID = leagueID;
