@@ -134,9 +134,8 @@ namespace StateMachines.MainGUIStates.NewGameStates
         private void SetupNationsDropDown(TMP_Dropdown dropdown, int cID)
         {
            
-                // Indexes the localized list with the key, so it throws when the key is not below
-                // the list count.
-                Debug.Log("<color=yellow>DO I TRIGGER</color>" + _localizedAvailableNationalities.Count.ToString() + " " + _localizedAvailableNationalities[cID]);
+                // Logs the list count and the country key.
+                Debug.Log("<color=yellow>DO I TRIGGER</color>" + _localizedAvailableNationalities.Count.ToString() + " " + cID);
             
 
            
