@@ -149,7 +149,7 @@ namespace StateMachines.MainGUIStates
             // follow the enum order.
             GUIInstance.ScreenModeDropdown.value = (int) SettingsService.AppSettings.GetFullScreenMode();
 
-            GUIInstance.ScreenModeDropdown.onValueChanged.AddListener((int x) => { UpdateResolutionDropDown(x); });
+            GUIInstance.ScreenModeDropdown.onValueChanged.AddListener((int x) => { UpdateResolutionDropDown(ConvertSelectedScreenStringToInt(FullScreenOptions[x])); });
 
             //quality
             availableQualities = new List<string>(QualitySettings.names);
