@@ -302,8 +302,8 @@ namespace StateMachines.MatchStates
                     }
                 }
 
-                // -1 means neither side scored. The else-if branch below still uses it as the
-                // attacking side, where it picks Away.
+                // -1 means neither side scored. The else-if branch below then takes the attacking
+                // side from the shot chance rolls.
                 int ConditionalWinner = goalIsShot ? winner : weakGoalIsShot ? loser : -1;
                 bool cond = goalIsShot || weakGoalIsShot;
 
@@ -466,7 +466,7 @@ namespace StateMachines.MatchStates
                 else if (chanceForShot)
                 {
                     aGoalWasAttempted = true;
-                    var scoringIndex = ConditionalWinner;
+                    var scoringIndex = ConditionalWinner >= 0 ? ConditionalWinner : (chanceForShotStrong == 1 ? winner : loser);
 
                     var scoringClub = scoringIndex == 0 ? _Owner.LiveMatchDataHandler.Home : _Owner.LiveMatchDataHandler.Away;
                     var takingClub = scoringClub == _Owner.LiveMatchDataHandler.Home ? _Owner.LiveMatchDataHandler.Away : _Owner.LiveMatchDataHandler.Home;
