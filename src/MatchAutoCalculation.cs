@@ -159,6 +159,7 @@ public class MatchAutoCalculation
 
         CalculatePositionSpecificGrade(kicker);
         CalculateGradeForTalentedKickers(kicker);
+        CalculateGradeForGoalOrAssist(kicker);
     }
 
     private void CalculateCardedKickerGrade(MatchKickerCache kicker)

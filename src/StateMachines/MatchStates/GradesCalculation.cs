@@ -108,6 +108,7 @@ namespace StateMachines.MatchStates
                     // can override them.
                     CalculatePositionSpecificGrade(kicker);
                     CalculateGradeForTalentedKickers(kicker);
+                    CalculateGradeForGoalOrAssist(kicker);
                 }
             }
         }
