@@ -46,9 +46,13 @@ namespace StateMachines.MatchStates
             if (_Owner.LiveMatchDataHandler.Site != null)
             {
                 PitchSurfaceBuildingConfig newConfig = _Owner.LiveMatchDataHandler.Site.GetCurrentPitchsurfaceStage();
-                // The same roll is reused below. A better pitch stage prevents every roll up to
-                // 1/bonus, and returning here skips the switch to ConditionInjuryCalculation.
-                if(injured <= 1f / newConfig.InjuryReductionBonus) { return; }
+                // A separate roll is used here. A better pitch stage prevents the injury for every
+                // roll up to 1/bonus, and the engine then moves on to ConditionInjuryCalculation.
+                if(UnityEngine.Random.Range(0f, 1f) <= 1f / newConfig.InjuryReductionBonus)
+                {
+                    _Owner.stateMachine.ChangeState(ConditionInjuryCalculation.Instance, false, true);
+                    return;
+                }
             }
             MatchClubCache teamWithinjuredKicker = _Owner.LiveMatchDataHandler.GetRandomTeam();
             
