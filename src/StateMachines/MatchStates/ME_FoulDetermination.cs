@@ -327,8 +327,8 @@ namespace StateMachines.MatchStates
             
             _owner.IsKickerInjuredOrRedCarded = true;
 
-            //If the tackling club is the user's club, the substitution call is automated
-            if (_tacklingMatchClub.Club == GameManager.Instance.GetClubOfCurrentUser())
+            //If the injured player's club is the user's club, the substitution call is automated
+            if (_ballPossessingMatchClub.Club == GameManager.Instance.GetClubOfCurrentUser())
             {
                 _owner.IsAutomatedSubstitutionCall = true;
             }
