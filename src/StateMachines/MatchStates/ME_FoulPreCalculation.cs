@@ -620,8 +620,9 @@ namespace StateMachines.MatchStates
                 // Range with int bounds excludes the upper bound, so the roll is a valid position
                 // among the unmarked stoppage fouls. GetOvertimeFoulIndices throws when there are
                 // none.
-                var roll = UnityEngine.Random.Range(0, GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury).Count);
-                UpdateFoulRecord(_owner.ActionSlotOccupationModule.FilterOvertimeActionsForCurrentAction(false, probabilityInfo.Item3)[probabilityInfo.Item3][roll] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury).Where(i => _owner.OvertimeMatchActions[probabilityInfo.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0)).ToList();
+                var roll = UnityEngine.Random.Range(0, freeIndices.Count);
+                UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);
                 // Stoppage of the first half is counted as half 0, and any other stoppage as half
                 // 1.
                 HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, (int)probabilityInfo.Item3 == 0 ? 0 : 1, isHomeTeam);
@@ -646,8 +647,9 @@ namespace StateMachines.MatchStates
 
             if (probabilityInfo.Item1)
             {
-                var roll = UnityEngine.Random.Range(0, GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome).Count);
-                UpdateFoulRecord(_owner.ActionSlotOccupationModule.FilterOvertimeActionsForCurrentAction(false, probabilityInfo.Item3)[probabilityInfo.Item3][roll] as FoulRecord, foulOutcome);
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome).Where(i => _owner.OvertimeMatchActions[probabilityInfo.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0)).ToList();
+                var roll = UnityEngine.Random.Range(0, freeIndices.Count);
+                UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, foulOutcome);
                 HalfTimeCacheSetting(foulOutcome, (int)probabilityInfo.Item3 == 0 ? 0 : 1, isHomeTeam);
             }
             else
@@ -716,20 +718,17 @@ namespace StateMachines.MatchStates
 
             if (overtimeYellowCardsToBeMovedUp.Count > 0)
             {
-                int count = _distributedYellowCards[isHomeTeam].Count;
-
                 foreach (var entry in overtimeYellowCardsToBeMovedUp)
                 {
-                    for (int i = 0; i < count; i++)
+                    int insertIndex = _distributedYellowCards[isHomeTeam].FindIndex(x => x.ActionSlot > 180);
+
+                    if (insertIndex >= 0)
                     {
-                        if (i > 180)
-                        {
-                            _distributedYellowCards[isHomeTeam].Insert(i, entry);
-                        }
-                        else if (i == _distributedYellowCards[isHomeTeam].Count - 1)
-                        {
-                            _distributedYellowCards[isHomeTeam].Add(entry);
-                        }
+                        _distributedYellowCards[isHomeTeam].Insert(insertIndex, entry);
+                    }
+                    else
+                    {
+                        _distributedYellowCards[isHomeTeam].Add(entry);
                     }
                 }
             }
@@ -885,15 +884,15 @@ namespace StateMachines.MatchStates
             if (isInjury)
             {
                 // An exhausted half is redirected to the other one. A second-half cursor at the
-                // end of the list forces the first half, and a first-half cursor past the
+                // end of the list forces the first half, and a first-half cursor at or past the
                 // first-half count forces the second half.
                 randomPercentage = result == 1 && (_currentSetIndexForShuffledInjuryActions[isHomeTeam][result] >= justTeamList.Count) ? 0f :
-                    result == 0 && (_currentSetIndexForShuffledInjuryActions[isHomeTeam][result] > foulsForCurrentTeam) ? 1f : randomPercentage;
+                    result == 0 && (_currentSetIndexForShuffledInjuryActions[isHomeTeam][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
             }
             else
             {
                 randomPercentage = result == 1 && (_currentSetIndexForShuffledActions[isHomeTeam][result] >= justTeamList.Count) ? 0f :
-                 result == 0 && (_currentSetIndexForShuffledActions[isHomeTeam][result] > foulsForCurrentTeam) ? 1f : randomPercentage;
+                 result == 0 && (_currentSetIndexForShuffledActions[isHomeTeam][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
             }
 
             result = randomPercentage <= 0.45f ? (int)Enums.MatchEngine.MatchHalf.FirstHalf : (int)Enums.MatchEngine.MatchHalf.SecondHalf;

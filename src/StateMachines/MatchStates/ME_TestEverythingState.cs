@@ -999,11 +999,11 @@ namespace StateMachines.MatchStates
             {
                 // The count comes from GetOvertimeFoulIndices, which throws when no foul in that
                 // half can take an injury.
-                index = UnityEngine.Random.Range(0,
-                    GetOvertimeFoulIndices(roll.Item3, FoulOutcome.Injury).Count);
+                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, FoulOutcome.Injury)
+                    .FindAll(i => _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0));
+                index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
-                    (_owner.ActionSlotOccupationModule.FilterOvertimeActionsForCurrentAction(false, roll.Item3)[
-                            roll.Item3][index]
+                    (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]]
                         as FoulRecord)!, FoulOutcome.Injury);
                 // Overtime outcomes are counted in the per-half caches as 0 for the first half and
                 // 1 for everything else.
@@ -1036,11 +1036,11 @@ namespace StateMachines.MatchStates
             int index;
             if (roll.Item1)
             {
-                index = UnityEngine.Random.Range(0,
-                    GetOvertimeFoulIndices(roll.Item3, foulOutcome).Count);
+                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, foulOutcome)
+                    .FindAll(i => _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0));
+                index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
-                    (_owner.ActionSlotOccupationModule
-                        .FilterOvertimeActionsForCurrentAction(false, roll.Item3)[roll.Item3][index] as FoulRecord)!,
+                    (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]] as FoulRecord)!,
                     foulOutcome);
                 HalfTimeCacheSetting(foulOutcome, roll.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
             }
