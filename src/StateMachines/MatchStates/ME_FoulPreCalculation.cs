@@ -977,7 +977,7 @@ namespace StateMachines.MatchStates
                     _totalFouls++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
-                else if (!isOvertimeFoulAvailableFirstHalf && !isOvertimeFoulAvailableSecondHalf && !isRegularTimeFoulAvailable && !isOvertimeRolled)
+                else if (!isOvertimeFoulAvailableFirstHalf && !isOvertimeFoulAvailableSecondHalf && !isRegularTimeFoulAvailable)
                 {
                     // Add a new overtime foul to a random half and count it for the team
                     var random = UnityEngine.Random.Range(0f, overtimeTotal);
@@ -1014,8 +1014,7 @@ namespace StateMachines.MatchStates
                 }
                 else
                 {
-                    // This is reached when stoppage time was rolled, none of that team's stoppage
-                    // fouls is free, and no regular-time foul is free either.
+                    // Only reached when the branches above do not cover the mix of flags.
                     throw new Exception($"1. Overtime was rolled, or no regular foul was available, but no foul in overtime is available. 2. No fouls available at all. Related Variables: {isOvertimeFoulAvailableFirstHalf} & {isOvertimeFoulAvailableSecondHalf} & {isRegularTimeFoulAvailable} & {isOvertimeRolled}");
                 }
             }

@@ -589,12 +589,17 @@ namespace StateMachines.MatchStates
             // If there is overtime happening set an available overtimechance from the overtimehalfactions in the current action to true with a random index. Then Exit.
             if (isOvertime)
             {
-                // The index is drawn from the count of all chance records in that half, but it is
-                // used to pick from the filtered list below, so the two lists must have the same
-                // length and order.
-                int overtimeGoalIndex = Random.Range(0, GetOvertimeChanceIndices(overtimeCacheHalf).Count);
-                var filteredOvertimeActions = _owner.ActionSlotOccupationModule.FilterOvertimeActionsForCurrentAction(true, overtimeCacheHalf);
-                var chanceRecord = (GoalChanceRecord)filteredOvertimeActions[overtimeCacheHalf][overtimeGoalIndex];
+                // The goal is placed on a random chance of this team in that half that is not yet
+                // marked as a goal.
+                var openOvertimeChances = new List<GoalChanceRecord>();
+                foreach (var overtimeAction in _owner.OvertimeMatchActions[overtimeCacheHalf])
+                {
+                    if (overtimeAction is GoalChanceRecord overtimeRecord && overtimeRecord.Team.IsHomeTeam == (isHomeTeam == 0) && overtimeRecord.ResultIsGoal == false)
+                    {
+                        openOvertimeChances.Add(overtimeRecord);
+                    }
+                }
+                var chanceRecord = openOvertimeChances[Random.Range(0, openOvertimeChances.Count)];
                 chanceRecord.ResultIsGoal = true;
                 return; // Early exit after setting overtime goal.
             }
@@ -652,10 +657,9 @@ namespace StateMachines.MatchStates
             var determinedHalf = randomPercentage <= 0.45f ? 0 : 1;
 
             // Second guard: if the second-half cursor has run past the team's timing list, force
-            // the first half; if the first-half cursor has passed the first-half count, force the
-            // second. The first-half test uses > rather than >=, so a cursor equal to the count
-            // still picks the first half.
-            randomPercentage = (determinedHalf == 1 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= absoluteTimingsList.Count) ? 0 : (determinedHalf == 0 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] > ammountOfPosibilitiesPerHalf) ? 1 : randomPercentage;
+            // the first half; if the first-half cursor has reached the first-half count, force the
+            // second.
+            randomPercentage = (determinedHalf == 1 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= absoluteTimingsList.Count) ? 0 : (determinedHalf == 0 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= ammountOfPosibilitiesPerHalf) ? 1 : randomPercentage;
             var determinedHalfWithWarranty = randomPercentage <= 0.45f ? 0 : 1;
 
             return determinedHalfWithWarranty;
@@ -719,7 +723,7 @@ namespace StateMachines.MatchStates
                     _numberOfChances++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
-                else if (!isOvertimeGoalAvailableFirstHalf && !isOvertimeGoalAvailableSecondHalf && !isRegularTimeGoalAvailable && !rollForOvertimeGoalCheck)
+                else if (!isOvertimeGoalAvailableFirstHalf && !isOvertimeGoalAvailableSecondHalf && !isRegularTimeGoalAvailable)
                 {
                     rollForOvertime = UnityEngine.Random.Range(0f, probabilitySum);
                     _halfCacheForOvertime = scheduleForFirstHalf(rollForOvertime, probabilityFirstHalf) ? Enums.MatchEngine.MatchHalf.FirstHalf : Enums.MatchEngine.MatchHalf.SecondHalf;
@@ -732,9 +736,7 @@ namespace StateMachines.MatchStates
                 }
                 else
                 {
-                    // Only reached when the branches above do not cover the mix of flags, for
-                    // example no extra-time chance, no regular chance, and the extra-time roll
-                    // succeeded.
+                    // Only reached when the branches above do not cover the mix of flags.
                     throw new System.Exception($"1. Overtime was rolled, or no regular Goal was available, but no Goal in overtime is available. 2. No Goals available at all. Related Variables: {isOvertimeGoalAvailableFirstHalf} & {isOvertimeGoalAvailableSecondHalf} & {isRegularTimeGoalAvailable} & {rollForOvertimeGoalCheck}");
                 }
             }

@@ -958,14 +958,13 @@ namespace StateMachines.MatchStates
             int index;
             if (roll.Item1)
             {
-                // Picks a random position within the count of overtime chance indices for that
-                // half.
-                index = UnityEngine.Random.Range(0,
-                    GetOvertimeChanceIndices(roll.Item3).Count);
+                // Picks a random chance of this team in that half that is not yet a goal.
+                List<int> openIndices = GetOvertimeChanceIndices(roll.Item3).FindAll(i =>
+                    _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0) &&
+                    !(_owner.OvertimeMatchActions[roll.Item3][i] as GoalChanceRecord).ResultIsGoal);
+                index = UnityEngine.Random.Range(0, openIndices.Count);
 
-                (_owner
-                        .ActionSlotOccupationModule
-                        .FilterOvertimeActionsForCurrentAction(true, roll.Item3)[roll.Item3][index] as
+                (_owner.OvertimeMatchActions[roll.Item3][openIndices[index]] as
                         GoalChanceRecord)
                     .ResultIsGoal = true;
             }
@@ -1633,7 +1632,7 @@ namespace StateMachines.MatchStates
                     _totalFouls++;
                     return new ValueTuple<bool, float, MatchHalf>(true, _randomPercentage, _halfCacheForOvertime);
                 }
-                else if (!firstHalfFoulAvailable && !secondHalfFoulAvailable && !regularFoulAvailable && !overridePenalties)
+                else if (!firstHalfFoulAvailable && !secondHalfFoulAvailable && !regularFoulAvailable)
                 {
                     roll =  UnityEngine.Random.Range(0f, combinedprobability);
                     _halfCacheForOvertime = scheduleForFirstHalf(roll, firsthalfprobability) ? MatchHalf.FirstHalf : MatchHalf.SecondHalf;
@@ -1647,8 +1646,7 @@ namespace StateMachines.MatchStates
                 }
                 else
                 {
-                    // Reached when overtime was rolled but neither overtime half has a free foul
-                    // and no regular foul is free either.
+                    // Only reached when the branches above do not cover the mix of flags.
                     throw new Exception("1. Overtime was rolled, or no regular foul was available, but no foul in overtime is available. 2. No fouls available at all. Related Variables: " +firstHalfFoulAvailable+" & "+secondHalfFoulAvailable +" & "+regularFoulAvailable + " & "+overridePenalties);
                 }
             }
