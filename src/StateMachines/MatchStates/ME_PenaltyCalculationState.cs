@@ -140,9 +140,9 @@ namespace StateMachines.MatchStates
 
 		private bool ArePenaltiesWon(int homeGoals, int awayGoals,  int team)
 		{
-			// Rounds are counted for the team that did not just shoot, since only its remaining
-			// kicks can still close the gap.
-			team = team == 0 ? 1 : 0;
+			// Rounds are counted for the trailing team, since only its remaining kicks can still
+			// close the gap.
+			team = homeGoals < awayGoals ? 0 : 1;
 
 			// Absolute goal difference; equal scores give 0.
 			int difference = (homeGoals > awayGoals || homeGoals == awayGoals) ? homeGoals - awayGoals : awayGoals - homeGoals;
