@@ -344,14 +344,17 @@ namespace StateMachines.MatchStates
             if (_homeStrength > _awayStrength)
             {
                 _goalsAndChanceProbabilityCache = 0.66f;
+                _strongerClubID = 0;
             }
             else if (_homeStrength < _awayStrength)
             {
                 _goalsAndChanceProbabilityCache = 0.33f;
+                _strongerClubID = 1;
             }
             else if (_homeStrength == _awayStrength)
             {
                 _goalsAndChanceProbabilityCache = 0.5f;
+                _strongerClubID = 2;
             }
 
             DistributeGoalsToTeams(numberOfGoals, _goalsAndChanceProbabilityCache);
@@ -1427,13 +1430,13 @@ namespace StateMachines.MatchStates
             {
                 // When the chosen half's cursor has run past its range, the roll flips to the
                 // other half. The second-half cursor is spent once it reaches the list count. The
-                // first-half cursor is spent once it passes the first-half count. Both halves are
+                // first-half cursor is spent once it reaches the first-half count. Both halves are
                 // not rechecked after the flip.
                 if ((cacheID == 1 && _currentSetIndexForShuffledInjuryActions[isHomeTeam][cacheID] >= actionList.Count))
                 {
                     randomPercentage = 0;
                 }
-                else if (cacheID == 0 && _currentSetIndexForShuffledInjuryActions[isHomeTeam][cacheID] >
+                else if (cacheID == 0 && _currentSetIndexForShuffledInjuryActions[isHomeTeam][cacheID] >=
                          possibilitiesFirstHalfTeam)
                 {
                     randomPercentage = 1;
@@ -1445,7 +1448,7 @@ namespace StateMachines.MatchStates
                 {
                     randomPercentage = 0;
                 }
-                else if ((cacheID == 0 && _currentSetIndexForShuffledActions[isHomeTeam][cacheID] >
+                else if ((cacheID == 0 && _currentSetIndexForShuffledActions[isHomeTeam][cacheID] >=
                                 possibilitiesFirstHalfTeam))
                 {
                     randomPercentage = 1;
@@ -2114,7 +2117,7 @@ namespace StateMachines.MatchStates
                             }
                         }
                     }
-                    else if (_homeStrength < _awayStrength)
+                    else if (_homeStrength == _awayStrength)
                     {
                         if (_foulRecordCache.Team == _owner.LiveMatchDataHandler.Home)
                         {
@@ -2420,7 +2423,7 @@ namespace StateMachines.MatchStates
                                 }
                             }
                         }
-                        else if (_homeStrength < _awayStrength)
+                        else if (_homeStrength == _awayStrength)
                         {
                             if (_foulRecordCache.Team == _owner.LiveMatchDataHandler.Home)
                             {
