@@ -341,7 +341,7 @@ namespace StateMachines.MatchStates
         {
             // The final whistle waits until no queued actions or stoppage-time actions are left,
             // so an action in progress can finish past the nominal slot.
-            if (_owner.CurrentActionSlot == (_owner.MatchEndingMinute + Overtime) * _owner.SlotsPerMinute && !_owner.CacheContainer.IsInExtraTime || _owner.CurrentActionSlot == (_owner.MatchEndingMinute + _owner.ExtraTimeDuration + Overtime) * _owner.SlotsPerMinute)
+            if (_owner.CurrentActionSlot >= (_owner.MatchEndingMinute + Overtime) * _owner.SlotsPerMinute && !_owner.CacheContainer.IsInExtraTime || _owner.CurrentActionSlot >= (_owner.MatchEndingMinute + _owner.ExtraTimeDuration + Overtime) * _owner.SlotsPerMinute)
                 if (_owner.TimeOfAction.Count == 0 && _owner.OvertimeOfAction.Count == 0)
                     return true;
             return false;
