@@ -106,9 +106,9 @@ namespace StateMachines.MatchStates
             }
             else if (positionRandom < defenseStrength + midfieldStrength)
             {
-                // The range sums slots 5 to 10, but the loop walks 5 to 13. If no slot passes, the
+                // The range sums slots 5 to 13, and the loop walks 5 to 13. If no slot passes, the
                 // method falls through to None.
-                int midfieldRandom = UnityEngine.Random.Range(0, positionStrengths[5] + positionStrengths[6] + positionStrengths[7] + positionStrengths[8] + positionStrengths[9] + positionStrengths[10]);
+                int midfieldRandom = UnityEngine.Random.Range(0, positionStrengths[5] + positionStrengths[6] + positionStrengths[7] + positionStrengths[8] + positionStrengths[9] + positionStrengths[10] + positionStrengths[11] + positionStrengths[12] + positionStrengths[13]);
                 int nextCount = 0;
                 for (int i = 5; i < 14; i++)
                 {
@@ -243,9 +243,9 @@ namespace StateMachines.MatchStates
                 {
                     _pos.y += yAxisPushing;
                 }
-                else if (yAxisPushing < 0 && (_pos.y - yAxisPushing > -20f && _pos.y - yAxisPushing < 40f))
+                else if (yAxisPushing < 0 && (_pos.y + yAxisPushing > -20f && _pos.y + yAxisPushing < 40f))
                 {
-                    _pos.y -= yAxisPushing;
+                    _pos.y += yAxisPushing;
                 }
                 matchKicker.Points[0].transform.parent.transform.position = _pos;
             }
