@@ -93,11 +93,12 @@ namespace StateMachines.MatchStates
                 }
             }
 
-            // The state changes here, but the checks below still run in the same call.
+            // The state changes here, and the checks below are skipped in the same call.
             if (owner.IsAbortRequested)
             {
                 owner.IsAbortRequested = false;
                 owner.stateMachine.ChangeState(EndOfMatchCalculation.Instance, true, true);
+                return;
             }
 
             if (_Owner.CurrentMinute < 90)
