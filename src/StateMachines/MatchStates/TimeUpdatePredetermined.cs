@@ -193,7 +193,7 @@ namespace StateMachines.MatchStates
 
             // A knockout match with no winner keeps simulating from minute 90 to 120 without
             // waiting on the threshold.
-            if (_Owner.CurrentMinute >= 90 && _Owner.CurrentMinute <= 120 && _Owner.LiveMatchDataHandler.MatchStats.Winner == null && _Owner.LiveMatchDataHandler.MatchStats.IsDrawAllowed == false)
+            if (_Owner.CurrentMinute >= 90 && _Owner.CurrentMinute < 120 && _Owner.LiveMatchDataHandler.MatchStats.Winner == null && _Owner.LiveMatchDataHandler.MatchStats.IsDrawAllowed == false)
             {
                 _Owner.stateMachine.ChangeState(TackleCalculation.Instance);
                 return;
