@@ -445,9 +445,9 @@ namespace StateMachines.MatchViewStates
         {
             this.ButtonPressedPreInit(this.GUIRef.FirstButtonField);
 
-            // The speech is looked up by difficulty group and lead index, not by which button was
+            // The speech is looked up by difficulty group and by which button was
             // pressed.
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][this.HalfTimeLead];
+            SpeechValue tempSpeechContainer = dictionary[this.Difficult][0];
 
             // Only the positive value is scaled by the malus; the negative side always applies in
             // full.
@@ -460,7 +460,7 @@ namespace StateMachines.MatchViewStates
         {
             this.ButtonPressedPreInit(this.GUIRef.SecondButtonField);
 
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][this.HalfTimeLead];
+            SpeechValue tempSpeechContainer = dictionary[this.Difficult][1];
 
             SpeechModifier tempSpeechModifier = GUIRef.WinningModifier[this.HalfTimeLead];
 
@@ -471,7 +471,7 @@ namespace StateMachines.MatchViewStates
         {
             this.ButtonPressedPreInit(this.GUIRef.ThirdButtonField);
 
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][this.HalfTimeLead];
+            SpeechValue tempSpeechContainer = dictionary[this.Difficult][2];
 
             SpeechModifier tempSpeechModifier = GUIRef.LosingModifier[this.HalfTimeLead];
 
