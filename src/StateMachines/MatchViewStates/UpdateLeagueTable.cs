@@ -126,10 +126,9 @@ namespace StateMachines.MatchViewStates
             }
             else // for end of match
             {
-                // At the end of the match the dictionary is rebuilt from the latest league
-                // standings. This needs _leagueStats to have been assigned by an earlier speed-up
-                // entry; otherwise Clear throws.
-                _leagueStats.Clear();
+                // At the end of the match a new dictionary is built from the latest league
+                // standings.
+                _leagueStats = new Dictionary<Club, ContenderStats>();
                 foreach (Club club in MatchManagerRef.MatchDayData.League.GetRankedClubs())
                 {
                     ContenderStats stats = new ContenderStats(latestContestStats.GetStandings(club), MatchManagerRef.MatchDayData.League.Statistics.Count);
