@@ -97,9 +97,11 @@ namespace StateMachines.MatchViewStates
 				{
 					Debug.Log("Kicker missed : " + ActionKicker);
 				}
-				// This indexer throws when the kicker is missing from the map. The log line above
-				// only reports the miss and does not prevent the lookup.
-				_Owner.GUIRef.KickerToKickerInMatch[ActionKicker].ActionCells.Add(ActionCell);
+				// The lookup only runs when the kicker is present in the map.
+				else
+				{
+					_Owner.GUIRef.KickerToKickerInMatch[ActionKicker].ActionCells.Add(ActionCell);
+				}
 			}
 
 			// A tackle only gets a ticker entry when it completes a dribbling combo, a passing
@@ -168,7 +170,7 @@ namespace StateMachines.MatchViewStates
 				}
 
 				// In this branch the acting team index is 0 for home and 1 for away, and the
-				// defending index is the other one. Outside this block both indices stay 0.
+				// defending index is the other one. Outside this block both indices stay 0 unless a case sets them.
 				if (ActionTeam.IsHomeTeam)
 					indexDefTeam++;
 				else
@@ -392,6 +394,8 @@ namespace StateMachines.MatchViewStates
 					string abortText = SettingsService.GetLocalizedText("MatchLiveFeed_MatchAborted", LocalizationManager.Category.Phrases);
 					abortText = abortText.Replace("XXX", ActionTeam.Club.Name);
 					_Owner.StartCoroutine(cell.AddTextBlock(abortText, 0, true));
+					indexActionTeam = ActionTeam.IsHomeTeam ? 0 : 1;
+					indexDefTeam = 1 - indexActionTeam;
 					_Owner.StartCoroutine(cell.FadeInResult());
 					if (GameManager.Instance.Calendar.GetCurrentDate().Event == EventDefinitions.Season.MatchLeague)
 					{
@@ -1232,7 +1236,7 @@ namespace StateMachines.MatchViewStates
 				Debug.Log("Defending Team is USERteam AWAY(1) or HOME(0): " + indexDefTeam);
 			}
 
-			if (Type == ActionType.Penalty)
+			if (IsPenalty)
 			{
 				// Penalty replays always use the left side, together with the shot height read
 				// from the node id. Other replays use the random side and a middle height.
