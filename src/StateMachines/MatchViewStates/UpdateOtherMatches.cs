@@ -23,7 +23,7 @@ namespace StateMachines.MatchViewStates
         /// Last minute already applied, so re-entering the state within the same minute adds no
         /// goal twice.
         /// </summary>
-        private int lastMin;
+        private int lastMin = -1;
         /// <summary>
         /// Private constructor for the singleton: only the first instance is stored, any later one
         /// is left unused.
@@ -61,6 +61,11 @@ namespace StateMachines.MatchViewStates
             {
                 UnityEngine.Debug.LogWarning("<color=red>Other Matches Update: Shots is null;  Not good</color>");
                 return;
+            }
+            // A minute earlier than the last applied one means a new match has started.
+            if (currentMin < lastMin)
+            {
+                lastMin = -1;
             }
             // Goals are applied only for a valid minute that has shots and was not applied yet;
             // otherwise the feed idles without touching the league table.
