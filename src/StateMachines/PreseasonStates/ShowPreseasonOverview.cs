@@ -12,7 +12,7 @@ namespace StateMachines.PreseasonStates
         private PreseasonPreparationProcessor _Owner;
         private GameObject Overview;
 
-        public override StateIDs ID { get => StateIDs.PreseasonOverview; set => ID = value; }
+        public override StateIDs ID { get => StateIDs.PreseasonOverview; set { } }
 
         /// <summary>
         /// The constructor only registers the first instance; later constructions leave the shared
