@@ -194,7 +194,7 @@ public class SubstitutionLineUpManager : MonoBehaviour, IPopUp
 
         
         // The line-up is written both to the selected play style and to the match-day data.
-        data.GetSelectedPlayStyle().SetSelectedLineUp(newLineUp);
+        GetSelectedPlayStyle().SetSelectedLineUp(newLineUp);
         data.SetLineUp(newLineUp);
 
         formationScript.UpdateField(newLineUp);
