@@ -674,6 +674,7 @@ public class SubstitutionPopupGUI : LineUpGUI
                 if (mlfg.TacticModeGUI.TempSubstitutions[i].IncomingKicker == kickerOut && mlfg.TacticModeGUI.TempSubstitutions[i].OutcomingKicker == kickerIn)
                 {
                     mlfg.TacticModeGUI.TempSubstitutions.RemoveAt(i);
+                    i--;
                     if (mlfg.TacticModeGUI.TempSubstitutions.Count == 0)
                     {
                         loadLineUpManager.PhrasesCountValue += 1;
@@ -697,6 +698,7 @@ public class SubstitutionPopupGUI : LineUpGUI
                     KickerToKickerGlyph[oldoutkicker].GetComponent<LineUpKickerLib>().SubOutIcon.SetActive(true);
                     KickerToKickerGlyph[oldoutkicker].GetComponent<LineUpKickerLib>().SubInIcon.SetActive(false);
                     mlfg.TacticModeGUI.TempSubstitutions.RemoveAt(i);
+                    i--;
                     // The minute passed is the current minute minus the overtime minute within the
                     // current half.
                     mlfg.TacticModeGUI.AddTempSubstitution(kickerOut.CurrentClub.MatchTeam, (mlfg.MEP.CurrentMinute - mlfg.MEP.ReturnCurrentOvertimeMinute(mlfg.MEP.CurrentMinute, mlfg.MEP.CurrentHalfTime)), oldoutkicker.MatchKicker, kickerIn.MatchKicker);
@@ -716,6 +718,7 @@ public class SubstitutionPopupGUI : LineUpGUI
 
                     var backup = mlfg.TacticModeGUI.TempSubstitutions[i].IncomingKicker;
                     mlfg.TacticModeGUI.TempSubstitutions.RemoveAt(i);
+                    i--;
                     mlfg.TacticModeGUI.AddTempSubstitution(kickerOut.CurrentClub.MatchTeam, (mlfg.MEP.CurrentMinute - mlfg.MEP.ReturnCurrentOvertimeMinute(mlfg.MEP.CurrentMinute, mlfg.MEP.CurrentHalfTime)), kickerOut.MatchKicker, backup.MatchKicker);
 
                     loadLineUpManager.TempSubstitution.Remove(kickerIn);
