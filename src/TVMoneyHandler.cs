@@ -118,11 +118,11 @@ public class TVMoneyHandler
                 // get maximum points
                 int rankSum = 0;
                 List<int> pointsPerStage = new List<int>();
-                // rankSum is 0+1+…+(n-1); with n clubs, rank/rankSum splits the performance
-                // pillar, e.g. n=4 gives rankSum 6.
+                // rankSum is 1+2+…+n; with n clubs, rank/rankSum splits the performance
+                // pillar, e.g. n=4 gives rankSum 10.
                 for (int i = 0; i < tierThreeLeagues; i++)
                 {
-                    rankSum += i;
+                    rankSum += i + 1;
                     pointsPerStage.Add(i);
                 }
                 pointsPerStage.Reverse();
