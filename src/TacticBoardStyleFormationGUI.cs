@@ -83,6 +83,7 @@ public class TacticBoardStyleFormationGUI : MonoBehaviour
             _selectedFormationButton =
                 FormationButtons[matchDayData.GetSelectedPlayStyle().SelectedFormation].GetButton();
             SetSelectedFormationButton(_selectedFormationButton);
+            SetFormationButtonTexts();
         }
     }
     
