@@ -397,7 +397,7 @@ public class TacticBoard_HeatMapModeGUI : MonoBehaviour
         }
         else if (GUI.SelectedKickers.Count > 0)
         {
-            GUI.HeatMap.SetActive(true);
+            GUI.HeatMap.SetActive(HeatMapHome.isOn || HeatMapAway.isOn);
 
             //update heatmap data
             UpdateData();

@@ -392,7 +392,7 @@ public class TacticsBoard_Analysis : TacticsBoard_InformationPanel {
             GUI.HeatMap.SetActive(false);
         }
         else if (GUI.SelectedKickers.Count > 0) {
-            GUI.HeatMap.SetActive(true);
+            GUI.HeatMap.SetActive(HeatMapHome.isOn || HeatMapAway.isOn);
             UpdateData();
             GUI.UpdateHeatMap(summedCellDict, summedHeighestCellAction);
         }
