@@ -93,10 +93,11 @@ public class TacticBoard_TacticModeGUI : MonoBehaviour
         // is applied at load. This assumes the kicker views start without portraits.
         if (glyphmode)
         {
-            SwitchGlyphs.AskForActiveButton(SwitchGlyphs.GetButton());
+            if (SwitchGlyphs != null)
+                SwitchGlyphs.AskForActiveButton(SwitchGlyphs.GetButton());
             KickerInMatch.ToggleKickerGlyphs(guiScript.KickerToKickerInMatch.Values);
         }
-        else
+        else if (SwitchGlyphs != null)
         {
             SwitchGlyphs.AskForActiveButton(null);
         }
