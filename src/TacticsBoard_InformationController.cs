@@ -81,6 +81,7 @@ public class TacticsBoard_InformationController : MonoBehaviour {
 
     private void DeactivateAllPanels() {
         foreach (var panel in PanelList) {
+            if (panel == null) continue;
             panel.gameObject.SetActive(false);
         }
     }
