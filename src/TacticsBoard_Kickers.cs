@@ -339,7 +339,7 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
 
             if (kvp.Key.CurrentPosition != Kicker.NewPositions.None)
             {
-                kvp.Value.Position.text = SettingsService.GetLocalizedToken(kvp.Key.Kicker.newPosition.GetLocalizationKey());
+                kvp.Value.Position.text = SettingsService.GetLocalizedToken(kvp.Key.CurrentPosition.GetLocalizationKey());
             }
             else
             {
@@ -499,6 +499,8 @@ public class TacticsBoard_Kickers : TacticsBoard_InformationPanel
 
         SpawnRows(0);
         SpawnRows(1);
+
+        sorter.SetRawKickerList(kickerToRowDict.Keys.Select(x => x.Kicker).ToList(), false);
     }
 
     /// <summary>
