@@ -94,8 +94,11 @@ public class TacticsBoard_Tactics : TacticsBoard_InformationPanel
                 for (int i = 0; i < positionToKeys.Value.Count && index < userClub.MatchTeam.KickersOnField.Count; i++, index++)
                 {
                     Transform objectPool = fieldLib.GameObjectOfPosition[positionToKeys.Key].transform;
-                    // The object is moved only if it is known, yet the name text below indexes the
-                    // same dictionary without that check.
+                    // An empty slot is skipped. The object is moved and labelled only if the player
+                    // is known.
+                    if (positionToKeys.Value[i].Key == null)
+                        continue;
+                    positionToKeys.Value[i].Key.MatchKicker.CurrentPosition = fieldLib.PositionOfGameObject[objectPool.gameObject];
                     if (guiScript.KickerToKickerInMatch.ContainsKey(positionToKeys.Value[i].Key))
                     {
                         guiScript.KickerToKickerInMatch[positionToKeys.Value[i].Key].transform.SetParent(objectPool);
@@ -103,10 +106,9 @@ public class TacticsBoard_Tactics : TacticsBoard_InformationPanel
                             new Vector3(-positionToKeys.Value[i].Value.x,
                                 -positionToKeys.Value[i].Value.y + guiScript.OffsetKickerInMatch,
                                 0);
-                    }
                    
-                    positionToKeys.Value[i].Key.MatchKicker.CurrentPosition = fieldLib.PositionOfGameObject[objectPool.gameObject];
-                    guiScript.KickerToKickerInMatch[positionToKeys.Value[i].Key].NameText.text = positionToKeys.Value[i].Key.LastName + " (" +  SettingsService.GetLocalizedToken(positionToKeys.Value[i].Key.MatchKicker.CurrentPosition.GetLocalizationKey()) + ")";
+                        guiScript.KickerToKickerInMatch[positionToKeys.Value[i].Key].NameText.text = positionToKeys.Value[i].Key.LastName + " (" +  SettingsService.GetLocalizedToken(positionToKeys.Value[i].Key.MatchKicker.CurrentPosition.GetLocalizationKey()) + ")";
+                    }
                 }
 
             }
