@@ -30,11 +30,11 @@ public class TacticsBoard_Team : TacticsBoard_InformationPanel
 
     public void UpdateComparison(MatchEngineProcessor mep)
     {
-        // Total minutes are fixed once, at the first update after kickoff: a tied score where a
-        // draw is not allowed adds extra time, e.g. 90 plus 30 gives 120.
-        if (comparison.TotalMatchMinutes == 0 && mep.CurrentMinute > 0)
+        // Total minutes are set at the first update after kickoff and extended once the match
+        // goes into extra time where a draw is not allowed, e.g. 90 plus 30 gives 120.
+        if ((comparison.TotalMatchMinutes == 0 || mep.CacheContainer.IsInOvertime) && mep.CurrentMinute > 0)
         {
-            if (!mep.LiveMatchDataHandler.MatchStats.IsDrawAllowed && mep.CacheContainer.GoalsCache[0] == mep.CacheContainer.GoalsCache[1])
+            if (!mep.LiveMatchDataHandler.MatchStats.IsDrawAllowed && mep.CacheContainer.IsInOvertime)
             {
                 comparison.TotalMatchMinutes = mep.MatchEndingMinute + mep.ExtraTimeDuration;
             }
