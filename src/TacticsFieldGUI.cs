@@ -127,7 +127,7 @@ public class TacticsFieldGUI : MonoBehaviour
             foreach (var ph in placeholders)
             {
 
-                // Placeholders set to UNDEFINED are saved as the goalkeeper, like the GK slot.
+                // Placeholders set to UNDEFINED are skipped; only the GK slot is saved as the goalkeeper.
                 if (ph.KickerPosition != Kicker.NewPositions.GK && ph.KickerPosition != Kicker.NewPositions.None)
                 {
                     if (hotfix)
@@ -151,7 +151,7 @@ public class TacticsFieldGUI : MonoBehaviour
                         tale.PositionToList[ph.KickerPosition].Add(new KeyValuePair<Kicker, Vector2>(ph.Kicker, ph.transform.localPosition));
                     }
                 }
-                else
+                else if (ph.KickerPosition == Kicker.NewPositions.GK)
                 {
                     tale.Goalkeeper = new KeyValuePair<Kicker, Vector2>(ph.Kicker, Vector2.zero);
                 }
