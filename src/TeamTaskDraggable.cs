@@ -69,6 +69,7 @@ public class TeamTaskDraggable : MonoBehaviour, IBeginDragHandler, IDragHandler,
             DragObject.GetComponent<CanvasGroup>().blocksRaycasts = true;
             // The copy is always destroyed on release; the drop zone reads DragObject in OnDrop.
             Pool.Destroy(DragObject);
+            DragObject = null;
         }
     }
     #endregion
