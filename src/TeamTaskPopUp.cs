@@ -104,6 +104,8 @@ public class TeamTaskPopUp : MonoBehaviour, IPopUp, IPopupCloseByEscape
         InitButtons();
         InitValues();
         SortNumberOrderList();
+        _sortingHelper.SetRawKickerList(_sortedSelectableKickerList);
+        _sortingHelper.SetSortedKickerList(_sortedSelectableKickerList);
     }
 
     public void SortNumberOrderList()
