@@ -293,7 +293,8 @@ public class Testing : MonoBehaviour {
                 );
 
                 //Fading in
-                originalCullingMask = theReplayBeh.selectedCamera.cullingMask;
+                if (theReplayBeh.selectedCamera.cullingMask != 1 << LayerMask.NameToLayer("UI"))
+                    originalCullingMask = theReplayBeh.selectedCamera.cullingMask;
                 // Shows only the UI layer during the intro so the pitch stays hidden behind the
                 // transition.
                 theReplayBeh.selectedCamera.cullingMask = 1 << LayerMask.NameToLayer("UI");
