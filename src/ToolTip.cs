@@ -45,6 +45,10 @@ public class ToolTip : MonoBehaviour
     /// </summary>
     public void ShowToolTip_Alt(string text, Canvas target = null)
     {
+        if (defaultCanvas == null)
+        {
+            defaultCanvas = GameObject.Find("PopupCanvas").GetComponent<Canvas>();
+        }
         targetCanvas = target == null ? defaultCanvas : target;
        
         if (text != string.Empty)
@@ -57,11 +61,19 @@ public class ToolTip : MonoBehaviour
     }
 
     /// <summary>
-    /// Parents the tooltip under the given transform. targetCanvas is not changed, and Update still
-    /// reads its planeDistance.
+    /// Parents the tooltip under the given transform. targetCanvas is only set, to the default canvas,
+    /// when it has none yet, because Update reads its planeDistance.
     /// </summary>
     public void ShowToolTip(string text, Transform parent)
     {
+        if (targetCanvas == null)
+        {
+            if (defaultCanvas == null)
+            {
+                defaultCanvas = GameObject.Find("PopupCanvas").GetComponent<Canvas>();
+            }
+            targetCanvas = defaultCanvas;
+        }
         HideToolTip();
         if (text != string.Empty)
         {
