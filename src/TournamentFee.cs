@@ -196,9 +196,8 @@ public class TournamentFee : ScriptableObject
             {
                 var percfactor = GetPercentageFactor(club);
 
-                // A factor of 0 only comes from a club outside leagues one to four, which selects
-                // the flat fee table.
-                if (percfactor == 0f)//flat fee
+                // A club below the fourth league selects the flat fee table.
+                if (club.CurrentLeague.GetLeagueID() > RulesStore.LeagueID.FourthLeague)//flat fee
                 {
                     return GetFlatFee(currentleagueuser, club);
                 }
