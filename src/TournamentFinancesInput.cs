@@ -36,8 +36,12 @@ public class TournamentFinancesInput : MonoBehaviour
             source = source.Replace(".", "");
             source = source.Replace(",", ".");
         }
-        // Parse throws on text that is still not a number, such as an empty entry.
-        decimal amount = decimal.Parse(source);
+        // Text that is still not a number, such as an empty entry, is ignored.
+        decimal amount;
+        if (!decimal.TryParse(source, out amount))
+        {
+            return;
+        }
         string displayValue = GUIUtilities.ConvertDecimalToString(amount);
         _SeedCapitalTxt.text = displayValue;
         _inputField.text = displayValue;
