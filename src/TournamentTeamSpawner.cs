@@ -205,6 +205,11 @@ public class TournamentTeamSpawner : MonoBehaviour
             var prefab = Instantiate(_prefab.gameObject, _anchor);
             TournamentTeamElement teamElement = prefab.GetComponent<TournamentTeamElement>();
             teamElement.Init(club, () => ButtonPressed(teamElement));
+            int rejectIndex = _rejectClubs.FindIndex(x => x.CurClub == club);
+            if (rejectIndex >= 0)
+            {
+                _rejectClubs[rejectIndex] = teamElement;
+            }
             // The owner colour is set first and overwritten by the selected colour when both
             // apply.
             if (club == _ownerClub)
