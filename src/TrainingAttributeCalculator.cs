@@ -253,16 +253,15 @@ public class TrainingAttributeCalculator
     /// <summary>
     /// Turns a fractional expected gain into whole points by probabilistic rounding. The integer
     /// part is always granted, and the fraction is the chance of one more point in the direction of
-    /// the sign. Example: 2.3 gives 2 points, or 3 with chance 0.3. For -1.4, the % operator keeps
-    /// the sign, so the remainder is -0.4 and NextDouble is never below it: negative values always
-    /// truncate toward zero, so -1.4 yields -1.
+    /// the sign. Example: 2.3 gives 2 points, or 3 with chance 0.3. For -1.4, the magnitude of the
+    /// remainder is used, so -1.4 yields -1, or -2 with chance 0.4.
     /// </summary>
     private int ConvertChanceToPoints(float normalizedChance)
     {
         // The result is also stored in the chancePoints field, so the field always holds the last
         // converted value, whether from stamina, freshness, mood or teamwork.
         chancePoints = (int)normalizedChance;
-        if (rand.NextDouble() < normalizedChance % 1)
+        if (rand.NextDouble() < System.Math.Abs(normalizedChance % 1))
         {
             chancePoints += System.Math.Sign(normalizedChance);
         }
