@@ -197,10 +197,9 @@ public class TrainingCampManager : MonoBehaviour
     public bool HasDateEverBeenATrainingCampDay(CalDate date, bool includeCurrentCamp = false)
     {
         bool hasDateBeenTrainingCampDayInThePast = CampDayHistory.Contains(date);
-        // With includeCurrentCamp false and a past match, the result still depends on the current
-        // CampDays, since IsDateATrainingCampDay is what gets returned.
-        if (hasDateBeenTrainingCampDayInThePast || includeCurrentCamp)
-            return IsDateATrainingCampDay(date);
+        // The current CampDays are consulted only when includeCurrentCamp is true.
+        if (includeCurrentCamp)
+            return hasDateBeenTrainingCampDayInThePast || IsDateATrainingCampDay(date);
 
         return hasDateBeenTrainingCampDayInThePast;
     }
