@@ -162,6 +162,7 @@ public class TrainingCampResultPopUp : KickerListGUI, IPopUp
             // is dequeued.
             yield return CellAnimations.Dequeue();
         }
+        Table.ScaleScrollTable(null, 0f, RectTransform.Axis.Vertical);
     }
     public IEnumerator SpawnKickerCell(Kicker kicker, Inbox.CampResultData.KickerTrainingData oldData, Inbox.CampResultData.KickerTrainingData newData, int Index)
     {
@@ -197,7 +198,7 @@ public class TrainingCampResultPopUp : KickerListGUI, IPopUp
                 int adjustedNewValue = 0;
                 // DifferenceValue is an absolute value, so both branches give back the old
                 // strength. For example, 60→63 gives 63−3=60, and 63→60 gives 60+3=63.
-                if (strengthDisplayData.DifferenceValue > 0)
+                if (strengthDifference > 0)
                 {
                     adjustedNewValue = newData.Strength - strengthDisplayData.DifferenceValue;
                 }
@@ -217,9 +218,9 @@ public class TrainingCampResultPopUp : KickerListGUI, IPopUp
 
                 var strengthDisplayDataAdvanced = UpdateDisplayDataTraining(oldData.Strength, newData.Strength, strengthDifferenceAdvanced);
                 float adjustedNewValueAdvanced = 0;
-                if (strengthDisplayDataAdvanced.DifferenceValue > 0)
+                if (strengthDisplayDataAdvanced.DifferenceValueFloat != 0)
                 {
-                    adjustedNewValueAdvanced = newData.Strength - strengthDisplayDataAdvanced.DifferenceValue;
+                    adjustedNewValueAdvanced = newData.Strength - strengthDisplayDataAdvanced.DifferenceValueFloat;
                 }
                 else
                 {
