@@ -58,8 +58,8 @@ public class TrainingClubSkillCalculator
                 }
             }
 
-            // Only weeks with at least one club skill unit update the record; otherwise the
-            // previous week's units stay in place.
+            // Only days with at least one club skill unit update the record; TryLoseSkillPoints
+            // empties it once it has been used for the week's loss.
             trainedUnitsPerClub[clubToTrain.ID] = units;
         }        
     }
@@ -83,6 +83,13 @@ public class TrainingClubSkillCalculator
                     club.ClubSkills[unit.ClubSkillType].Progress = club.ClubSkills[unit.ClubSkillType].Progress < -1.0f ? -1.0f : club.ClubSkills[unit.ClubSkillType].Progress > 1.0f ? 1.0f : club.ClubSkills[unit.ClubSkillType].Progress;
                 }
             }
+        }
+
+        // A club that trains no club skill until the next loss keeps an empty record, so every
+        // skill counts as untrained then.
+        if (trainedUnitsPerClub.ContainsKey(club.ID))
+        {
+            trainedUnitsPerClub[club.ID] = new List<TrainingUnit_Clubskill>();
         }
     }
 
