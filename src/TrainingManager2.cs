@@ -773,13 +773,14 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
 
     private void SetupTrainingIntensitiesDictionary(Dictionary<int, TrainingEnums.TrainingIntensities> trainingIntensityDict)
     {
-        // Only when the dictionary has fewer entries than known kickers is every kicker reset to
-        // Hard. This also overwrites intensities that already exist.
+        // Only when the dictionary has fewer entries than known kickers are missing kickers set to
+        // Hard. Intensities that already exist are kept.
         if (trainingIntensityDict != null && trainingIntensityDict.Count < gm.Data.Kickers.Count)
         {
             foreach (var kickerCarrierKVP in gm.Data.Kickers)
             {
-                TrainingIntensityPerKicker[kickerCarrierKVP.Key] = TrainingEnums.TrainingIntensities.Hard;
+                if (!TrainingIntensityPerKicker.ContainsKey(kickerCarrierKVP.Key))
+                    TrainingIntensityPerKicker[kickerCarrierKVP.Key] = TrainingEnums.TrainingIntensities.Hard;
             }
         }
     }
