@@ -205,18 +205,18 @@ public class TrainingSidePositionCalculator
             // The bonus is a percentage. With a duration of 10, a bonus of 20, and the tier-five
             // talent giving 50 at level 1, the cut is 20 + 20*0.5 = 30%, so 3 days and a duration
             // of 7.
-            duration -= Mathf.RoundToInt((float)duration * (charismeTrainer.BonusValue + (charismeTrainerISO.Unlocked
+            duration -= Mathf.RoundToInt((float)duration * ((charismeTrainer.BonusValue + (charismeTrainerISO.Unlocked
                 ? charismeTrainer.BonusValue * (charismeTrainerISO.GetBonusValueAtLevel(0) * charismeTrainerISO.CurrentLevel / 100f)
-                : 0f) / 100f));
+                : 0f)) / 100f));
         }
 
         if (trainerTrainer.Unlocked)
         {
             // Applied to the already reduced duration, so the two talent cuts multiply rather than
             // add.
-            duration -= Mathf.RoundToInt((float)duration * (trainerTrainer.BonusValue + (trainerTrainerISO.Unlocked
+            duration -= Mathf.RoundToInt((float)duration * ((trainerTrainer.BonusValue + (trainerTrainerISO.Unlocked
                 ? trainerTrainer.BonusValue * (trainerTrainerISO.GetBonusValueAtLevel(0) * trainerTrainerISO.CurrentLevel / 100f)
-                : 0f) / 100f));
+                : 0f)) / 100f));
         }
 
         //Difference from old and new Position (long positional change)
