@@ -16,6 +16,8 @@ public class TransferClubBreadcrumb : MonoBehaviour
     public List<CellComponentText> Crumbs = new List<CellComponentText>();
 
     private int currentCrumb = 0;
+    private Coroutine moveCoroutine;
+    private float moveTargetX;
 
     /// <summary>
     /// Adds a new element to the breadcrumb
@@ -47,12 +49,14 @@ public class TransferClubBreadcrumb : MonoBehaviour
 
     public void DeleteAllCrumbs()
     {
+        ShowCrumb(0);
         foreach (CellComponentText c in Crumbs)
         {
-            // Crumbs are removed but currentCrumb and the content size are not reset.
+            // Crumbs are removed after the content has been moved back to the first crumb.
             Pool.Destroy(c.gameObject);
         }
         Crumbs.Clear();
+        ScaleContent();
 
     }
 
@@ -73,6 +77,11 @@ public class TransferClubBreadcrumb : MonoBehaviour
     {
         Debug.Log("CurrentCrumb: " + currentCrumb + " | id: " + id);
         RectTransform rt = Content.GetComponent<RectTransform>();
+        float startX = moveCoroutine != null ? moveTargetX : rt.localPosition.x;
+        if (moveCoroutine != null)
+        {
+            StopCoroutine(moveCoroutine);
+        }
         float deltaMove = 0;
         //Move left
         if (id > currentCrumb)
@@ -82,18 +91,19 @@ public class TransferClubBreadcrumb : MonoBehaviour
             {
                 deltaMove += Crumbs[i].GetComponent<RectTransform>().sizeDelta.x;
             }
-            // The offset comes from the current position, so a new move started mid-animation
-            // starts from a part-way position and runs alongside the older coroutine.
-            StartCoroutine(MoveToPosition(rt.localPosition.x - deltaMove, 0.5f));
+            // The offset comes from the target of any move still running, which is stopped first.
+            moveTargetX = startX - deltaMove;
+            moveCoroutine = StartCoroutine(MoveToPosition(moveTargetX, 0.5f));
         }
         //Move Right
         else
         {
-            for (int i = id; i < currentCrumb; i++)
+            for (int i = id + 1; i <= currentCrumb; i++)
             {
                 deltaMove += Crumbs[i].GetComponent<RectTransform>().sizeDelta.x;
             }
-            StartCoroutine(MoveToPosition(rt.localPosition.x + deltaMove, 0.5f));
+            moveTargetX = startX + deltaMove;
+            moveCoroutine = StartCoroutine(MoveToPosition(moveTargetX, 0.5f));
 
         }
         // Updated at once, before the slide finishes.
@@ -124,5 +134,6 @@ public class TransferClubBreadcrumb : MonoBehaviour
             Content.localPosition = Vector3.Lerp(startPosition, targetPos, time / duration);
             yield return new WaitForEndOfFrame();
         }
+        moveCoroutine = null;
     }
 }
