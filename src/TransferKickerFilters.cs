@@ -112,7 +112,7 @@ public class TransferKickerFilters : MonoBehaviour {
             return false;
         }
 
-        if (!savedFilters.PositionDisplayStatus[k.newPosition]) {
+        if (savedFilters.PositionDisplayStatus.TryGetValue(k.newPosition, out bool positionShown) && !positionShown) {
             return false;
         }
 
