@@ -291,6 +291,7 @@ public class TransferMarketClubGUI : MonoBehaviour
 
                     uSettings.lastSelectedCountry = null;
                     uSettings.lastSelectedLeague = null;
+                    uSettings.lastSelectedClub = null;
                     break;
 
                 // Going back from clubs needs lastSelectedCountry to be set, since its ID picks
