@@ -155,7 +155,7 @@ public class TransferRequestGenerator
 
     private float CalculateClubAverageStrength(float strength, int count)
     {
-        return strength / count;
+        return count == 0 ? 0f : strength / count;
     }
 
     private void CalculateClubFullStrength(Club club)
@@ -338,7 +338,7 @@ public class TransferRequestGenerator
 
     private Kicker.TransferOption GetRandomTransferOption(Kicker kicker)
     {
-        var remainingContractDurationInMonths = kicker.GetCurrentContract().GetRemainingContractDurationInMonths();
+        var remainingContractDurationInMonths = kicker.GetCurrentContract()?.GetRemainingContractDurationInMonths();
         // With five months or less left the workaround or preview mode returns None; otherwise the
         // error is logged and the random pick below still runs.
         if (remainingContractDurationInMonths <= 5)
