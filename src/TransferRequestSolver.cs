@@ -49,7 +49,7 @@ public class TransferRequestSolver
 
   /// <summary>
   /// Makes one attempt per request that was on hold when this started. The head of
-  /// TransferRequestQueue is removed only when the attempt reports success.
+  /// OnHoldTransferRequestQueue is removed only when the attempt reports success.
   /// </summary>
   private void SolveOnHoldRequests()
   {
@@ -58,11 +58,11 @@ public class TransferRequestSolver
       var numberOfDelayedRequests =  this.dataRef.OnHoldTransferRequestQueue.Count;
       for (var i = 0; i < numberOfDelayedRequests; i++)
       {
-        if (this.dataRef.TransferRequestQueue.Count <= 0) continue;
-        var currentRequest = this.dataRef.TransferRequestQueue.Peek();
+        if (this.dataRef.OnHoldTransferRequestQueue.Count <= 0) continue;
+        var currentRequest = this.dataRef.OnHoldTransferRequestQueue.Peek();
         if (SolveTransferRequestBinarySearch(currentRequest))
         {
-          this.dataRef.TransferRequestQueue.Dequeue();
+          this.dataRef.OnHoldTransferRequestQueue.Dequeue();
         }
       }
       // Solving can put requests back on hold and grow the queue. The clamp keeps the counter from
