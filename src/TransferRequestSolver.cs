@@ -49,7 +49,8 @@ public class TransferRequestSolver
 
   /// <summary>
   /// Makes one attempt per request that was on hold when this started. The head of
-  /// OnHoldTransferRequestQueue is removed only when the attempt reports success.
+  /// OnHoldTransferRequestQueue is removed when the attempt reports success, and otherwise moved
+  /// to the back.
   /// </summary>
   private void SolveOnHoldRequests()
   {
@@ -63,6 +64,10 @@ public class TransferRequestSolver
         if (SolveTransferRequestBinarySearch(currentRequest))
         {
           this.dataRef.OnHoldTransferRequestQueue.Dequeue();
+        }
+        else
+        {
+          this.dataRef.OnHoldTransferRequestQueue.Enqueue(this.dataRef.OnHoldTransferRequestQueue.Dequeue());
         }
       }
       // Solving can put requests back on hold and grow the queue. The clamp keeps the counter from

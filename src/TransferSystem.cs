@@ -453,6 +453,10 @@ public partial class TransferSystem
                 {
                     dataref.TransferRequestQueue.Dequeue();
                 }
+                else
+                {
+                    dataref.TransferRequestQueue.Enqueue(dataref.TransferRequestQueue.Dequeue());
+                }
             }
 
             // on hold
@@ -461,6 +465,10 @@ public partial class TransferSystem
                 if (RequestSolver.SolveTransferRequestBinarySearch(dataref.OnHoldTransferRequestQueue.Peek()))
                 {
                     dataref.OnHoldTransferRequestQueue.Dequeue();
+                }
+                else
+                {
+                    dataref.OnHoldTransferRequestQueue.Enqueue(dataref.OnHoldTransferRequestQueue.Dequeue());
                 }
             }
 
