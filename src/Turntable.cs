@@ -76,6 +76,8 @@ public class Turntable : MonoBehaviour
             StopCoroutine(_animationCoroutine);
         }
         _currentMode = mode;
+        _stopTurntable = false;
+        _stopTurntableAfterCurrentTurn = false;
         _animationCoroutine = StartCoroutine(PerformAnimation(pivot));
     }
 
