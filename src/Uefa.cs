@@ -179,7 +179,7 @@ public class Uefa
         }
 
         if (oldProgress == Progression.EL_GroupStage
-            && newProgress == Progression.EL_CLRo32) // proceed to CL_R32
+            && newProgress == Progression.EL_Ro32) // proceed to EL_Ro32
         {
             // award win draw points
             uefaPointAward = CLStats.GetStandings(club).Draws * pointsValues[(int)Points.GSDraw]
