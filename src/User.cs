@@ -206,7 +206,7 @@ public class User : ISaveGame
     public void Save(IDbCommand dbcmd,List<string> parameters)
     {
             DBBase.SetParameterValue(parameters[0], this.userID);
-            DBBase.SetParameterValue(parameters[1], this.currentClub.ID);
+            DBBase.SetParameterValue(parameters[1], this.currentClub?.ID ?? -1);
             DBBase.SetParameterValue(parameters[2], this.difficultyID);
             DBBase.SetParameterValue(parameters[3], this.GameSavedCount);
             DBBase.SetParameterValue(parameters[4], (int)this.CurrentGameMode);
