@@ -20,6 +20,7 @@ public class UserManager : MonoBehaviour
     /// </summary>
     public void SetupAUser(int UserID, User user)
     {
+        if (Users == null) Users = new Dictionary<int, User>();
         Users.Add(UserID, user);
     }
     private void Start()
