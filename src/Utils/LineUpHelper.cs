@@ -65,12 +65,16 @@ namespace Utils
             notUsedKickerList.AddRange(AvailableKickers[Kicker.NewPositions.None]);
 
             List<List<KeyValuePair<Kicker, Vector2>>> lineUpLists = CurrentBuildingLineUp.GetAllLists();
-            if (AvailableKickers[Kicker.NewPositions.GK].Count > 0)
+            if (AvailableKickers[Kicker.NewPositions.GK].Count > 0 && (CurrentBuildingLineUp.Goalkeeper.Key == null || skipFilledKicker == false))
             {
                 // Only the first (best-sorted) goalkeeper is used. The other goalkeepers go to the
                 // unused list, and the slot keeps its formation coordinates.
                 CurrentBuildingLineUp.Goalkeeper = new KeyValuePair<Kicker, Vector2>(AvailableKickers[Kicker.NewPositions.GK][0], CurrentBuildingLineUp.Goalkeeper.Value);
                 AvailableKickers[Kicker.NewPositions.GK].RemoveAt(0);
+                notUsedKickerList.AddRange(AvailableKickers[Kicker.NewPositions.GK]);
+            }
+            else
+            {
                 notUsedKickerList.AddRange(AvailableKickers[Kicker.NewPositions.GK]);
             }
 
@@ -336,6 +340,7 @@ namespace Utils
             float resultingStrength = 0;
             float bestStrength = 0;
             LineUp bestLineUp = null;
+            bool lowerIsBetter = target == LineUpOption.Youngest || target == LineUpOption.LeastMatches;
 
             foreach (FormationID formation in formationList)
             {
@@ -387,9 +392,10 @@ namespace Utils
                         break;
                 }
 
-                // Because of >=, a tie goes to the later formation. The first formation always
-                // wins over the starting best of 0, unless its score is negative.
-                if (resultingStrength >= bestStrength)
+                // Because of >= (or <= for Youngest and LeastMatches), a tie goes to the later
+                // formation. The first formation always wins over the starting best of 0, unless
+                // its score is negative; for Youngest and LeastMatches the first always wins.
+                if (lowerIsBetter ? (bestLineUp == null || resultingStrength <= bestStrength) : resultingStrength >= bestStrength)
                 {
                     bestLineUp = result;
                     // The chosen formation is stamped on the line-up so its shape can be rebuilt.
