@@ -98,10 +98,11 @@ public class VersionDisplayer : MonoBehaviour
     void PrintChangeLog()
     {
         ShowChangeLog();
+        if (popUpInst == null)
+            return;
                               
-        // Relies on ShowChangeLog having spawned the popup synchronously. When the click closes
-        // the popup instead, ActivePopUp is whatever is now active.
-        ChangeLogPopUp popUp = GUIManager.Instance.PopUpMgr.ActivePopUp.GetComponent<ChangeLogPopUp>();
+        // Uses the popup ShowChangeLog spawned; nothing is filled when the click closed it or it was not spawned.
+        ChangeLogPopUp popUp = popUpInst.GetComponent<ChangeLogPopUp>();
         // Changes the tab size on the shared font asset, not just on this text.
         popUp.txtChangeLog.font.tabSize = 1;
         popUp.txtChangeLog.text = string.Join("\n", m_Content);

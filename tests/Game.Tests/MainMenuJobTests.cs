@@ -137,4 +137,18 @@ public class MainMenuJobTests
 		Assert.Contains("txtChangeLog \"Version 1.0.1.127", opened);
 		Assert.DoesNotContain("ChangeLogPopUp(Clone)", output.Substring(output.LastIndexOf("> show PopUpAnchor")));
 	}
+
+	/// <summary>A second click on the version button closes the changelog pop-up that it opened over the new game's
+	/// warning (empty names); the warning stays as it was, without the changelog's text.</summary>
+	[Fact]
+	public void VersionButtonClosesTheChangeLogOverAWarning()
+	{
+		string output = HostRun.Program("wait 400", "until ButtonStartWithFixedClub", "click ButtonStartWithFixedClub", "click ButtonNext",
+			"click VersionDisplayer/Btn", "wait 20", "click VersionDisplayer/Btn", "wait 20", "show PopUpAnchor").Replace("\r", "");
+
+		string shown = output.Substring(output.LastIndexOf("> show PopUpAnchor"));
+		Assert.Contains("WarningPopUp(Clone)", shown);
+		Assert.DoesNotContain("txtChangeLog", shown);
+		Assert.DoesNotContain("ChangeLogPopUp(Clone)", shown);
+	}
 }
