@@ -190,11 +190,11 @@ public class VisitorCalculator
 
         if (AmRound == 1)
         {
-            amCupVisitors /= 5000;
+            amCupVisitors = amCupVisitors * 5000 / 10000;
         }
         else if (AmRound == 2)
         {
-            amCupVisitors /= 6700;
+            amCupVisitors = amCupVisitors * 6700 / 10000;
         }
         else if (AmRound == 13)
         {
@@ -209,11 +209,11 @@ public class VisitorCalculator
 
         if (NatRound == 1)
         {
-            napCupVisitors /= 5000;
+            napCupVisitors = napCupVisitors * 5000 / 10000;
         }
         else if (NatRound == 2)
         {
-            napCupVisitors /= 6700;
+            napCupVisitors = napCupVisitors * 6700 / 10000;
         }
         else if (NatRound == 13)
         {
