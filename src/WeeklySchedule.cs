@@ -261,8 +261,8 @@ public class WeeklySchedule : MonoBehaviour
     ///Encapsulation for updating inbox items
     public void UpdateInboxItems()
     {
-        // The week is only reloaded on a Monday. On other days the CalDatesByWeek from earlier is
-        // reused, and on the first call it stays unset until a Monday occurs.
+        // The week is only reloaded on a Monday or when it has not been loaded yet. On other days
+        // the CalDatesByWeek from earlier is reused.
         GatherCalendarData();     // Reset Calendar with current Version
 
         //Table Cleaning before new set is established
@@ -389,7 +389,7 @@ public class WeeklySchedule : MonoBehaviour
     /// Gathers the dates used for displaying the entire current week.
     private void GatherCalendarData()
     {
-        if (_calendarManager.GetCurrentDate().GetDayOfWeek() == DayOfWeek.Monday)
+        if (CalDatesByWeek.Start == default(DateTime) || _calendarManager.GetCurrentDate().GetDayOfWeek() == DayOfWeek.Monday)
         {
             CalDatesByWeek = _calendarManager.CurrentWeek;
 
@@ -457,8 +457,8 @@ public class WeeklySchedule : MonoBehaviour
             if (category == CoreSystem.InboxCategory.Transfermarket &&
                 !_userSettings.TransferDisplayOptions[TransferDisplaySettings.DisplayDaily])
             {
-                // This break stops all later items of the same day, not just the transfer item.
-                break;
+                // Only the transfer item is skipped; later items of the same day are still shown.
+                continue;
             }
 
             var GUI = GUIUtilities.SpawnGUI(InboxItemPrefab, true, DayContent).GetComponent<DayMessageWeeklySchedule>();
