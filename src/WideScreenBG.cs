@@ -75,6 +75,7 @@ public class WideScreenBG : MonoBehaviour
     void OnDisable()
     {
         onDataLoaded -= DataLoadCompleted;
+        isUpdateRunning = false;
     }
 
     bool applicationQuitted = false;
@@ -318,6 +319,7 @@ public class WideScreenBG : MonoBehaviour
         // Throws ArgumentOutOfRangeException when no PNG loaded; the first loaded file is the
         // initial selection.
         this.selectedBackground = this.backgrounds[this.backgroundIDs[0]];
+        this.selectedBackGroundName = this.backgroundIDs[0];
 
         //Invoke Event once background sprites are loaded.
         if (onDataLoaded != null)
