@@ -91,11 +91,11 @@ public class WorldMapAndCameraPositioning : MonoBehaviour
         Transform focusPointOnMap = _map.transform;
         // Rotates the transform to read the target rotation and then rotates it straight back, so
         // the map only turns through the transition.
-        focusPointOnMap.Rotate(focusPointOnMap.up, angleInDegree);
+        focusPointOnMap.Rotate(focusPointOnMap.up, angleInDegree, Space.World);
 
         var target = _map.transform.rotation;
 
-        focusPointOnMap.Rotate(focusPointOnMap.up, -angleInDegree);
+        focusPointOnMap.Rotate(focusPointOnMap.up, -angleInDegree, Space.World);
 
         if (duration != null)
             _map.MoveTo(focusPointOnMap.position, target, (float)duration);

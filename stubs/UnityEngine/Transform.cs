@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum Space { World = 0, Self = 1 }
+
 	/// <summary>Position, rotation and scale relative to the parent, and the ordered list of children.</summary>
 	public class Transform : Component, IEnumerable
 	{
@@ -189,6 +191,12 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
 
 		public void Rotate(Vector3 axis, float angle) => localRotation = localRot * Quaternion.AngleAxis(angle, axis);
+
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			if (relativeTo == Space.Self) Rotate(axis, angle);
+			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
