@@ -514,7 +514,7 @@ public class YouthKickerManager
         }
 
         //Added strength if youthbudget is higher " non-initial Generation"
-        if (!initial & (UnityEngine.Random.Range(0, 100) < youthBudget))
+        if (!initial & (UnityEngine.Random.Range(0, 100) < youthBudgetValue))
         {
             strength++;
             Debug.Log("Strength of newly generated youth kicker got increased by 1 because of the budget");
@@ -587,12 +587,14 @@ public class YouthKickerManager
                         }
 
                         RemoveYouth(youthKickers[i][j]);
+                        j--;
                     }
 
                     else
                     {
                         youthKickers[i - 1].Add(youthKickers[i][j]);
-                        RemoveYouth(youthKickers[i][j]);
+                        youthKickers[i].RemoveAt(j);
+                        j--;
                     }
                 }
             }
