@@ -83,9 +83,5 @@ public class YouthTalentDiscoveredPopup : MonoBehaviour, IPopUp
     public void ClosePopup()
     {
         cancelButton.GetButton().onClick.Invoke();
-
-        // This reschedules itself every 0.1 s, so cancel keeps firing while this component stays
-        // alive and enabled.
-        Invoke(nameof(ClosePopup), 0.1f);
     }
 }
