@@ -37,14 +37,19 @@ public class xpfill : MonoBehaviour
         // Scales the percentage onto 0..endfill, e.g. 20% of 0.88 gives 0.176.
         currentfill = (endfill / 100f) * percentage; //sends progress to the fill loader
 
-        // A new lambda is never equal to the one added earlier, so this removes nothing, and each
-        // Start call adds one more listener.
-        GameManager.Instance.ProgressionSys.OnExperienceChanged.RemoveListener(() => { UpdateValues(); });
-        GameManager.Instance.ProgressionSys.OnExperienceChanged.AddListener(() => { UpdateValues(); });
+        // The method group compares equal to the one added earlier, so a repeated Start call
+        // replaces its listener instead of adding one more.
+        GameManager.Instance.ProgressionSys.OnExperienceChanged.RemoveListener(UpdateValues);
+        GameManager.Instance.ProgressionSys.OnExperienceChanged.AddListener(UpdateValues);
 
         xpbar.fillAmount = 0;
 
         UpdateValues();
+    }
+
+    private void OnDestroy()
+    {
+        GameManager.Instance.ProgressionSys.OnExperienceChanged.RemoveListener(UpdateValues);
     }
 
     private void Update()
@@ -233,14 +238,12 @@ public class xpfill : MonoBehaviour
                     break;
 
                 case InterpolationType.Smoothstart:
-                    // Unlike the Lerp case, this uses raw passedTime and not passedTime /
-                    // duration, so the curve only spans 0..1 when duration is 1 s.
-                    lerp = 1 - Mathf.Cos(passedTime * Mathf.PI * 0.5f);
+                    lerp = 1 - Mathf.Cos(Mathf.Clamp01(lerp) * Mathf.PI * 0.5f);
                     fillAmount = Mathf.Lerp(startPoint, endPoint, lerp);
                     break;
 
                 case InterpolationType.Smoothend:
-                    lerp = Mathf.Sin(passedTime * Mathf.PI * 0.5f);
+                    lerp = Mathf.Sin(Mathf.Clamp01(lerp) * Mathf.PI * 0.5f);
                     fillAmount = Mathf.Lerp(startPoint, endPoint, lerp);
                     break;
 
