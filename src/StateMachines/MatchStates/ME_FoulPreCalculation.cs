@@ -618,9 +618,9 @@ namespace StateMachines.MatchStates
             if (probabilityInfo.Item1)
             {
                 // Range with int bounds excludes the upper bound, so the roll is a valid position
-                // among the unmarked stoppage fouls. GetOvertimeFoulIndices throws when there are
-                // none.
-                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury).Where(i => _owner.OvertimeMatchActions[probabilityInfo.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0)).ToList();
+                // among this team's unmarked stoppage fouls. GetOvertimeFoulIndices throws when
+                // there are none.
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury, isHomeTeam);
                 var roll = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);
                 // Stoppage of the first half is counted as half 0, and any other stoppage as half
@@ -647,7 +647,7 @@ namespace StateMachines.MatchStates
 
             if (probabilityInfo.Item1)
             {
-                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome).Where(i => _owner.OvertimeMatchActions[probabilityInfo.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0)).ToList();
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome, isHomeTeam);
                 var roll = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, foulOutcome);
                 HalfTimeCacheSetting(foulOutcome, (int)probabilityInfo.Item3 == 0 ? 0 : 1, isHomeTeam);
@@ -759,7 +759,7 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private List<int> GetOvertimeFoulIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, Enums.MatchEngine.FoulOutcome foulOutcome)
+        private List<int> GetOvertimeFoulIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, Enums.MatchEngine.FoulOutcome foulOutcome, int isHomeTeam)
         {
             List<int> foulIndices = new();
 
@@ -767,7 +767,7 @@ namespace StateMachines.MatchStates
             // half.
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord fr)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord fr && fr.Team.IsHomeTeam == (isHomeTeam == 0))
                 {
                     switch (foulOutcome)
                     {

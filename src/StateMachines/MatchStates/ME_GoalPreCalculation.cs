@@ -591,15 +591,8 @@ namespace StateMachines.MatchStates
             {
                 // The goal is placed on a random chance of this team in that half that is not yet
                 // marked as a goal.
-                var openOvertimeChances = new List<GoalChanceRecord>();
-                foreach (var overtimeAction in _owner.OvertimeMatchActions[overtimeCacheHalf])
-                {
-                    if (overtimeAction is GoalChanceRecord overtimeRecord && overtimeRecord.Team.IsHomeTeam == (isHomeTeam == 0) && overtimeRecord.ResultIsGoal == false)
-                    {
-                        openOvertimeChances.Add(overtimeRecord);
-                    }
-                }
-                var chanceRecord = openOvertimeChances[Random.Range(0, openOvertimeChances.Count)];
+                var openOvertimeChances = GetOvertimeChanceIndices(overtimeCacheHalf, isHomeTeam);
+                var chanceRecord = (GoalChanceRecord)_owner.OvertimeMatchActions[overtimeCacheHalf][openOvertimeChances[Random.Range(0, openOvertimeChances.Count)]];
                 chanceRecord.ResultIsGoal = true;
                 return; // Early exit after setting overtime goal.
             }
@@ -620,18 +613,18 @@ namespace StateMachines.MatchStates
             _currentSetIndexForShuffledActions[isHomeTeam][determinedCorrectTimingWithWarranty]++;
         }
 
-        private List<int> GetOvertimeChanceIndices(Enums.MatchEngine.MatchHalf whichMatchHalf)
+        private List<int> GetOvertimeChanceIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, int isHomeTeam)
         {
             List<int> tempIndexList = new List<int>();
             for (int h = 0; h < _owner.OvertimeMatchActions[whichMatchHalf].Count; h++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][h] is GoalChanceRecord)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][h] is GoalChanceRecord record && record.Team.IsHomeTeam == (isHomeTeam == 0) && !record.ResultIsGoal)
                 {
                     tempIndexList.Add(h);
                 }
             }
             // An empty result is only logged. The caller then passes a count of 0 to Random.Range,
-            // gets 0, and indexes the filtered list with it.
+            // gets 0, and indexing the empty list with it throws.
             if (tempIndexList.Count == 0)
             {
                 Debug.LogError($"ChanceIndices Count in Overtime is 0 {whichMatchHalf}");

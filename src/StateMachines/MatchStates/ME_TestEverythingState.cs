@@ -962,9 +962,7 @@ namespace StateMachines.MatchStates
             if (roll.Item1)
             {
                 // Picks a random chance of this team in that half that is not yet a goal.
-                List<int> openIndices = GetOvertimeChanceIndices(roll.Item3).FindAll(i =>
-                    _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0) &&
-                    !(_owner.OvertimeMatchActions[roll.Item3][i] as GoalChanceRecord).ResultIsGoal);
+                List<int> openIndices = GetOvertimeChanceIndices(roll.Item3, isHomeTeam);
                 index = UnityEngine.Random.Range(0, openIndices.Count);
 
                 (_owner.OvertimeMatchActions[roll.Item3][openIndices[index]] as
@@ -999,10 +997,9 @@ namespace StateMachines.MatchStates
             int index;
             if (roll.Item1)
             {
-                // The count comes from GetOvertimeFoulIndices, which throws when no foul in that
-                // half can take an injury.
-                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, FoulOutcome.Injury)
-                    .FindAll(i => _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0));
+                // The count comes from GetOvertimeFoulIndices, which throws when no foul of this
+                // team in that half can take an injury.
+                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, FoulOutcome.Injury, isHomeTeam);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
                     (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]]
@@ -1038,8 +1035,7 @@ namespace StateMachines.MatchStates
             int index;
             if (roll.Item1)
             {
-                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, foulOutcome)
-                    .FindAll(i => _owner.OvertimeMatchActions[roll.Item3][i].Team.IsHomeTeam == (isHomeTeam == 0));
+                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, foulOutcome, isHomeTeam);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
                     (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]] as FoulRecord)!,
@@ -1066,18 +1062,19 @@ namespace StateMachines.MatchStates
         #region INDICES COLLECTORS
 
         /// <summary>
-        ///     Returns all indices for overtime goals and chances
+        ///     Returns the indices of the team's overtime chances that are not yet goals
         /// </summary>
         /// <param name="whichMatchHalf"></param>
+        /// <param name="isHomeTeam"></param>
         /// <returns></returns>
         /// <exception cref="Exception"></exception>
-        private List<int> GetOvertimeChanceIndices(MatchHalf whichMatchHalf)
+        private List<int> GetOvertimeChanceIndices(MatchHalf whichMatchHalf, int isHomeTeam)
         {
             List<int> possibilities = new List<int>();
 
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is GoalChanceRecord)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is GoalChanceRecord record && record.Team.IsHomeTeam == (isHomeTeam == 0) && !record.ResultIsGoal)
                 {
                     possibilities.Add(i);
                 }
@@ -1100,13 +1097,13 @@ namespace StateMachines.MatchStates
         /// <param name="foulOutcome"></param>
         /// <returns></returns>
         /// <exception cref="Exception"></exception>
-        private List<int> GetOvertimeFoulIndices(MatchHalf whichMatchHalf, FoulOutcome foulOutcome)
+        private List<int> GetOvertimeFoulIndices(MatchHalf whichMatchHalf, FoulOutcome foulOutcome, int isHomeTeam)
         {
             List<int> possibilities = new List<int>();
 
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord && _owner.OvertimeMatchActions[whichMatchHalf][i].Team.IsHomeTeam == (isHomeTeam == 0))
                 {
                     FoulRecord foulRecordCache = (_owner.OvertimeMatchActions[whichMatchHalf][i] as FoulRecord);
 
