@@ -575,7 +575,7 @@ public class PlannerGUI : MonoBehaviour
             lib.DropDown.AddOptions(list);
 
             int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(building);
-            upgradeStage = upgradeStage <= lib.Building.CurrentStage ? lib.Building.CurrentStage : upgradeStage;
+            upgradeStage = Mathf.Max(upgradeStage, lib.Building.CurrentStage);
             // The options start at CurrentStage, so the scheduled target is offset by it to get
             // the dropdown index.
             lib.DropDown.SetValueWithoutNotify(upgradeStage - lib.Building.CurrentStage);
@@ -654,7 +654,7 @@ public class PlannerGUI : MonoBehaviour
                 lib.DropDown.AddOptions(list);
 
                 int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(interior);
-                upgradeStage = upgradeStage <= lib.Interior.CurrentStage ? lib.Interior.CurrentStage : upgradeStage;
+                upgradeStage = Mathf.Max(upgradeStage, lib.Interior.CurrentStage);
                 lib.DropDown.SetValueWithoutNotify(upgradeStage - lib.Interior.CurrentStage);
                 lib.DropDown.captionText.text = SettingsService.GetLocalizedWord(interior.GetLocalizationKey(upgradeStage));
                 lib.DropDown.onValueChanged.AddListener(delegate (int a)

@@ -325,9 +325,10 @@ public class SoundManager : MonoBehaviour
         {
             // When sound is active UISoundVolume, ClickSoundVolume and UISoundDullVolume are all
             // set to the SFX volume, as the settings screens do.
-            MainMixer.SetFloat("UISoundVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
-            MainMixer.SetFloat("ClickSoundVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
-            MainMixer.SetFloat("UISoundDullVolume", Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f);
+            float sfxVolume = Mathf.Log10(SettingsService.AppSettings.GetSFXVolume()) * 20f;
+            MainMixer.SetFloat("UISoundVolume", sfxVolume);
+            MainMixer.SetFloat("ClickSoundVolume", sfxVolume);
+            MainMixer.SetFloat("UISoundDullVolume", sfxVolume);
         }
         else
         {

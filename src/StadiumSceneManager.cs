@@ -556,13 +556,14 @@ public class StadiumSceneManager : MonoBehaviour {
             return;
         }
 
+        // The stage that a queued upgrade of the sector itself reaches, or 0.
+        int targetStage = sector.IsUpgrading == true ? stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(type, Stadium.SectorComponentID.Sector) : 0;
         for (int i = 0; i < StadiumSectorRef[type].Count; i++) {
             if (type != Stadium.SectorID.None) {
                 Debug.Log("i : " + i + "   sector.CurrentStage: " + sector.CurrentStage);
                 // During an upgrade of the sector stage only the target block is active and blinks.
                 // Otherwise the built block is shown, blinking while another part is upgrading.
-                if (sector.IsUpgrading == true && i == stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(type, Stadium.SectorComponentID.Sector) - 1
-                    || ((sector.IsUpgrading != true || stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(type, Stadium.SectorComponentID.Sector) == 0) && i == sector.CurrentStage - 1)) {
+                if (i == (targetStage > 0 ? targetStage : sector.CurrentStage) - 1) {
                     StadiumSectorRef[type][i].SetActive(true);
 
                     if (sector.IsUpgrading == true) {

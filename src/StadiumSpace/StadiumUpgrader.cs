@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using StadiumSpace;
 
 namespace StadiumSpace
@@ -414,15 +415,7 @@ namespace StadiumSpace
                                 if (upgradeQueue.Count == 0)
                                 {
                                     SectorUpgrades.Remove(sectorTuple);
-                                    bool otherComponentQueued = false;
-                                    foreach (var key in SectorUpgrades.Keys)
-                                    {
-                                        if (key.Item1 == (Stadium.SectorID)i)
-                                        {
-                                            otherComponentQueued = true;
-                                        }
-                                    }
-                                    if (!otherComponentQueued)
+                                    if (!SectorUpgrades.Keys.Any(key => key.Item1 == (Stadium.SectorID)i))
                                     {
                                         TargetStadium.Sectors[(Stadium.SectorID)i].IsUpgrading = false;
                                     }
