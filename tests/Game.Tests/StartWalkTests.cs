@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 14, the start: through the host's scene builders and the stand-in, the new-game walk of the start menu
+/// The start: through the host's scene builders and the stand-in, the new-game walk of the start menu
 /// (scene 0) reaches the game (scene 1), whose home screen shows the ticker, with the chosen club as the user's club
 /// in GameManager's data.
 /// </summary>
