@@ -418,12 +418,12 @@ public class CLEL : MonoBehaviour {
         // At the EL semi stage, winners advance with a win and runner-ups with a loss. At the CL
         // group stage both the first and second placed clubs advance with a win.
         if (control.CurrentStageProgression[2] == Uefa.Progression.EL_Semi) {
-            foreach (var VARIABLE in Winners) {
-                Debug.Log("Winners are:" + VARIABLE.Key.Name + " " + VARIABLE.Value);
+            foreach (var winner in Winners) {
+                Debug.Log("Winners are:" + winner.Key.Name + " " + winner.Value);
             }
 
-            foreach (var VARIABLE1 in RunnerUps) {
-                Debug.Log("Runner Ups are:" + VARIABLE1.Key.Name + " " + VARIABLE1.Value);
+            foreach (var runnerUp in RunnerUps) {
+                Debug.Log("Runner Ups are:" + runnerUp.Key.Name + " " + runnerUp.Value);
             }
 
 
@@ -435,17 +435,17 @@ public class CLEL : MonoBehaviour {
             IncrementProgression(RunnerUps, true);
 
 
-            foreach (var VARIABLE in Winners) {
-                Debug.Log("WINNER: " + VARIABLE.Key.Name + " Progression is: " + VARIABLE.Value);
+            foreach (var winner in Winners) {
+                Debug.Log("WINNER: " + winner.Key.Name + " Progression is: " + winner.Value);
             }
 
 
-            foreach (var VARIABLE in RunnerUps) {
-                Debug.Log("RUNNERUP " + VARIABLE.Key.Name + " Progression is: " + VARIABLE.Value);
+            foreach (var runnerUp in RunnerUps) {
+                Debug.Log("RUNNERUP " + runnerUp.Key.Name + " Progression is: " + runnerUp.Value);
             }
 
-            foreach (var VARIABLE in ThirdPlace) {
-                Debug.Log("THIRD " + VARIABLE.Key.Name + "Progression is:" + VARIABLE.Value);
+            foreach (var thirdPlaced in ThirdPlace) {
+                Debug.Log("THIRD " + thirdPlaced.Key.Name + "Progression is:" + thirdPlaced.Value);
             }
         }
         else {
@@ -473,10 +473,10 @@ public class CLEL : MonoBehaviour {
         Uefa.Progression[] progress) {
         bool dup = false;
 
-        foreach (var VARIABLE in progress) {
+        foreach (var stage in progress) {
             // dup limits this to one pass even if the pause value appears more than once.
             // Winners.Add throws if a CL club is already a winner.
-            if (VARIABLE == Uefa.Progression.CL_KO_Pause && dup == false) {
+            if (stage == Uefa.Progression.CL_KO_Pause && dup == false) {
                 dup = !dup;
                 foreach (var club in cLeague) {
                     Winners.Add(club.Key, club.Value);
@@ -554,18 +554,18 @@ public class CLEL : MonoBehaviour {
         }
 
         if (control.CurrentStageProgression[1] == Uefa.Progression.CL_GroupStage) {
-            foreach (var VARIABLE in CurrentStageWinners) {
-                Debug.Log("StageWinners: " + VARIABLE.Key.Name + " " + VARIABLE.Value);
+            foreach (var stageWinner in CurrentStageWinners) {
+                Debug.Log("StageWinners: " + stageWinner.Key.Name + " " + stageWinner.Value);
             }
 
             RunnerUps = help.GetCurrentStageWinners(1);
 
             // Clubs placed fourth whose progression is still CL_GroupStage are removed from the
             // competition outright.
-            foreach (var VARIABLE in help.GetCurrentStageWinners(3)
+            foreach (var fourthPlaced in help.GetCurrentStageWinners(3)
                 .Where(p => p.Value == Uefa.Progression.CL_GroupStage).ToDictionary(p => p.Key, p => p.Value)) {
-                Debug.Log("CL Group " + VARIABLE.Key.Name + " for dropout ");
-                RemoveContendersOfGroupStage(VARIABLE.Key, VARIABLE.Value);
+                Debug.Log("CL Group " + fourthPlaced.Key.Name + " for dropout ");
+                RemoveContendersOfGroupStage(fourthPlaced.Key, fourthPlaced.Value);
             }
         }
 
