@@ -143,12 +143,12 @@ public class CLELMatchSetup
 
     public List<Club> RotateClubs(List<Club> group)
     {
-        Club temp;
+        Club movedClub;
         // Index 0 stays fixed and the rest move one place. This is the circle method: across
         // rotations every club meets every other club once.
-        temp = group[1]; // shift 1 to end
+        movedClub = group[1]; // shift 1 to end
         group.RemoveAt(1);
-        group.Add(temp);
+        group.Add(movedClub);
 
         return group;
     }

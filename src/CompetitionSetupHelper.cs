@@ -137,9 +137,9 @@ public class CompetitionSetupHelper
     //Rotate -> move second element to the end: (0, 1, 2) -> (0, 2, 1) (1, 0, 2) -> (1, 2, 0) (2, 0, 1) -> (2, 1, 0)
     public static List<int> RotateClubsIds(List<int> group)
     {
-        int temp = group[1];
+        int movedId = group[1];
         group.RemoveAt(1);
-        group.Add(temp);
+        group.Add(movedId);
         return group;
     }
 
