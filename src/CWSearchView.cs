@@ -273,16 +273,16 @@ public class CWSearchView : KickerListGUI
     protected override void ManageBackgroundAssets()
     {
         SortingHelper.SetRawKickerList(RawKickerList);
-        List<Kicker> temp = SortingHelper.GetSortedKickerList();
+        List<Kicker> sortedKickers = SortingHelper.GetSortedKickerList();
 
         SortedKickerList.Clear();
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < sortedKickers.Count; i++)
         {
-            if (kickerFilters.DoesKickerPassFilter(temp[i]))
+            if (kickerFilters.DoesKickerPassFilter(sortedKickers[i]))
             {
-                if (KickerNegotiationValidator.ValidateKickerNegotiation(temp[i]))
+                if (KickerNegotiationValidator.ValidateKickerNegotiation(sortedKickers[i]))
                 {
-                    SortedKickerList.Add(temp[i]);
+                    SortedKickerList.Add(sortedKickers[i]);
                 }
             }
         }
@@ -332,14 +332,14 @@ public class CWSearchView : KickerListGUI
                 {
                     kickerCell.Background.color = defaultCellBGColor;
                 }
-                string temp = "-";
+                string footText = "-";
                 if (k.Foot == Kicker.FootPreference.Left)
-                    temp = SettingsService.GetLocalizedText("FootPreferenceLeft", LocalizationManager.Category.Tokens);
+                    footText = SettingsService.GetLocalizedText("FootPreferenceLeft", LocalizationManager.Category.Tokens);
                 if (k.Foot == Kicker.FootPreference.Right)
-                    temp = SettingsService.GetLocalizedText("FootPreferenceRight", LocalizationManager.Category.Tokens);
+                    footText = SettingsService.GetLocalizedText("FootPreferenceRight", LocalizationManager.Category.Tokens);
                 if (k.Foot == Kicker.FootPreference.Both)
-                    temp = SettingsService.GetLocalizedText("FootPreferenceBoth", LocalizationManager.Category.Tokens);
-                kickerCell.Foot.SetText(temp);
+                    footText = SettingsService.GetLocalizedText("FootPreferenceBoth", LocalizationManager.Category.Tokens);
+                kickerCell.Foot.SetText(footText);
                 kickerCell.Age.SetText(k.Age.ToString());
                 kickerCell.Flag.SetFlag(k.NativeCountry);
 
