@@ -47,8 +47,8 @@ public static class CalendarElementFactory
 
     private static CalendarWindowElement CreatDay(CalDate day, CalendarMatchEntryData data, GameObject prefab, Transform parent, bool isCurrentDay, Action<CalendarWindowElement> clickAction)
     {
-        GameObject Obj = GameObject.Instantiate(prefab, parent);
-        CalendarWindowElement element = Obj.GetComponent<CalendarWindowElement>();
+        GameObject dayObject = GameObject.Instantiate(prefab, parent);
+        CalendarWindowElement element = dayObject.GetComponent<CalendarWindowElement>();
 
         element.Init(day, CalendarWindowElementSettings.Month(), data);
         if (isCurrentDay)

@@ -337,10 +337,10 @@ public class CalendarWindowElement : MonoBehaviour, IPointerEnterHandler, IPoint
     {
     }
 
-    private void CreatePrefab(GameObject obj, CalendarMatchEntryData data)
+    private void CreatePrefab(GameObject prefab, CalendarMatchEntryData data)
     {
-        GameObject tmp = Instantiate(obj, _animationPanel.gameObject.transform);
-        tmp.GetComponent<CalendarMatchEntry>().Init(data);
+        GameObject matchEntry = Instantiate(prefab, _animationPanel.gameObject.transform);
+        matchEntry.GetComponent<CalendarMatchEntry>().Init(data);
     }
 
     private void MarkActiveDay()
@@ -367,9 +367,9 @@ public class CalendarWindowElement : MonoBehaviour, IPointerEnterHandler, IPoint
 
     private void SetAlpha(float percent)
     {
-        Color temp = _mainImage.color;
-        temp.a = percent;
-        _mainImage.color = temp;
+        Color color = _mainImage.color;
+        color.a = percent;
+        _mainImage.color = color;
     }
 
     private void SetDateEnabled(bool b)
