@@ -115,10 +115,10 @@ public class CMVirtualReplay : MonoBehaviour {
             string localize_data = File.ReadAllText(streaming_asset_file_path, encoding);
             JObject o = JObject.Parse(localize_data);
             Dictionary<string, List<int>> parsedDict;
-            foreach (var res in o)
+            foreach (var entry in o)
             {
-                var replayName = res.Key;
-                var value = o[res.Key];
+                var replayName = entry.Key;
+                var value = o[entry.Key];
                 // Each top-level key maps moment names to scene numbers. For example,
                 // "goal-quick": {"hit": [1,2]} gives the paths goal-quick/hit/1 and
                 // goal-quick/hit/2 once AddPath runs.
@@ -597,9 +597,9 @@ public class CMVirtualReplay : MonoBehaviour {
         //"goal-quick/hit/2"
         foreach (int i in ReplayCount[shot][goal])
         {
-            var tmp = shot + "/" + goal + "/" + i.ToString();
-            replays.Add(tmp);
-            Debug.Log("Added to ReplayList: " + tmp);
+            var replayPath = shot + "/" + goal + "/" + i.ToString();
+            replays.Add(replayPath);
+            Debug.Log("Added to ReplayList: " + replayPath);
         }
     }
     #region ReplaySceneAdders
