@@ -262,17 +262,17 @@ public class CWYouthAcademyView: MonoBehaviour
         PreferredFormation.ClearOptions();
         PreferredFormation.AddOptions(GetFormationNames((Enums.Tactics.PlayStyle.ID)YouthTrainingFocus.value));
         // Falls back to the first formation when the saved youth formation is not in the list.
-        int X = 0;
+        int savedFormationIndex = 0;
         for (int i = 0; i < formationIDs.Count; i++)
         {
             if (formationIDs[i].ID == _curUser.userSettings.selectedFormationYouth.ID)
-                X = i;
+                savedFormationIndex = i;
         }
-        PreferredFormation.value = X;
+        PreferredFormation.value = savedFormationIndex;
         PreferredFormation.onValueChanged.AddListener(x => { SetFormation(x); }); 
         // Writes the resolved formation back, so a saved formation that is no longer listed is
         // replaced by the first one.
-        SetFormation(X);
+        SetFormation(savedFormationIndex);
     }
 
     private void SetFormation(int formationIndex)
