@@ -112,18 +112,16 @@ public class BreadCrumbScript_Redesign : MonoBehaviour
     /// </summary>
     private RectTransform GetTargetSize(RectTransform start)
     {
-        RectTransform temp = start;
-
-        if (temp.rect.height == 0)
+        if (start.rect.height == 0)
         {
-            if (temp.parent != null)
+            if (start.parent != null)
             {
-                return GetTargetSize(temp.parent.GetComponent<RectTransform>());
+                return GetTargetSize(start.parent.GetComponent<RectTransform>());
             }
 
             return null;
         }
-        return temp;
+        return start;
 
     }
 
