@@ -48,15 +48,15 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             {
                 currentLerpTime = lerpTime;
             }
-            float num = currentLerpTime / lerpTime;
+            float lerpProgress = currentLerpTime / lerpTime;
             // Same smootherstep easing as the main button: 0 and 1 map to themselves with flat
             // ends.
-            num = num * num * num * (num * (6f * num - 15f) + 10f);
+            lerpProgress = lerpProgress * lerpProgress * lerpProgress * (lerpProgress * (6f * lerpProgress - 15f) + 10f);
 
             //LastButton lerpen if cid == ColorID.Original
             if (!ActiveButtonCheck() && cid == ColorID.Original)
             {
-                LerpOriginal(num);
+                LerpOriginal(lerpProgress);
             }
             //ActiveButton needs to be persistent as active color
             else if (cid == ColorID.Active)
@@ -75,7 +75,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             }
             else if (!ActiveButtonCheck() && cid == ColorID.Hover)
             {
-                LerpHover(num);
+                LerpHover(lerpProgress);
             }
         }
     }
@@ -237,8 +237,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             if (text != null)
             {
 
-                Color k = Colorx.Slerp(text.color, TextHover, t);
-                text.color = k;
+                text.color = Colorx.Slerp(text.color, TextHover, t);
             }
 
         }
@@ -252,8 +251,7 @@ public class Button_Interaction : MonoBehaviour, IPointerEnterHandler, IPointerE
             if (text != null)
             {
 
-                Color k = Colorx.Slerp(text.color, TextDefault, t);
-                text.color = k;
+                text.color = Colorx.Slerp(text.color, TextDefault, t);
             }
 
         }

@@ -214,14 +214,12 @@ public class Button_Interaction_NoMasks : MonoBehaviour, IPointerEnterHandler, I
         {
             // Fades from the current colour rather than a fixed start, so an exit mid-hover
             // continues from wherever the hover fade stopped.
-            Color colorA = Colorx.Slerp(Img.color, OriginalColor, t);
-            Img.color = colorA;
+            Img.color = Colorx.Slerp(Img.color, OriginalColor, t);
         }
 
         if (TextComponent != null)
         {
-            Color colorAT = Colorx.Slerp(TextComponent.color, OriginalColorText, t);
-            TextComponent.color = colorAT;
+            TextComponent.color = Colorx.Slerp(TextComponent.color, OriginalColorText, t);
         }
     }
 }

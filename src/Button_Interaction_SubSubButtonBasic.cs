@@ -139,8 +139,7 @@ public class Button_Interaction_SubSubButtonBasic : MonoBehaviour, IPointerEnter
 
         if (TextComponent != null)
         {
-            Color colorAT = Colorx.Slerp(TargetTextColor, OriginalColorText, t);
-            TextComponent.color = colorAT;
+            TextComponent.color = Colorx.Slerp(TargetTextColor, OriginalColorText, t);
         }
     }
 }

@@ -196,8 +196,7 @@ public void OnPointerUp(PointerEventData eventData)
         }
         else if (cid == ColorID.Black)
         {
-            Color Lcol = Colorx.Slerp(OriginalColor, White, t);
-            Img.color = Lcol;
+            Img.color = Colorx.Slerp(OriginalColor, White, t);
 
          
 
