@@ -84,24 +84,24 @@ public class CWSquadLentKickersView : KickerListGUI
 
     protected override void SpawnRow(Kicker kicker, int index)
     {
-        var obj = GUIUtilities.SpawnGUI(KickerContractDataCell, true, TableRect).GetComponent<LentKickersKickerCell>();
+        var cell = GUIUtilities.SpawnGUI(KickerContractDataCell, true, TableRect).GetComponent<LentKickersKickerCell>();
 
-        obj.KickerPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        obj.KickerPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.newPosition.ToPosition()));
-        obj.KickerStrength.SetText(kicker.GetDisplayValue());
-        obj.KickerName.SetText(kicker.GetFullFormattedName());
-        obj.KickerSalary.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().Salary));
-        obj.ContractEnd.SetText(kicker.GetCurrentContract().GetEndDate().ToString("d"));
-        obj.CurrentClub.SetText($"{kicker.CurrentClub.Name}");
-        obj.Talent.SetTalent(kicker.Talent, kicker.IsLegendary);
-        obj.KickerAge.SetText(kicker.Age.ToString());
-        obj.Flag.SetFlag(kicker.NativeCountry);
+        cell.KickerPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
+        cell.KickerPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(kicker.newPosition.ToPosition()));
+        cell.KickerStrength.SetText(kicker.GetDisplayValue());
+        cell.KickerName.SetText(kicker.GetFullFormattedName());
+        cell.KickerSalary.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().Salary));
+        cell.ContractEnd.SetText(kicker.GetCurrentContract().GetEndDate().ToString("d"));
+        cell.CurrentClub.SetText($"{kicker.CurrentClub.Name}");
+        cell.Talent.SetTalent(kicker.Talent, kicker.IsLegendary);
+        cell.KickerAge.SetText(kicker.Age.ToString());
+        cell.Flag.SetFlag(kicker.NativeCountry);
         // The index counts only the rows spawned, so it matches the position in SortedKickerList
         // only while that list has no null entries.
-        obj.ListIndex = index;
-        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, obj.BtnKickerCell);
-        GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(kicker.CurrentClub, obj.CurrentClub.GetComponent<Button>());
-        Cells.Add(obj.gameObject);
+        cell.ListIndex = index;
+        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, cell.BtnKickerCell);
+        GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(kicker.CurrentClub, cell.CurrentClub.GetComponent<Button>());
+        Cells.Add(cell.gameObject);
     }
 
     protected override void Setup(Club club = null)

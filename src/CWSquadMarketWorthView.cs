@@ -76,26 +76,26 @@ public class CWSquadMarketWorthView : KickerListGUI
 
     protected override void SpawnRow(Kicker kicker, int index)
     {
-        var obj = GUIUtilities.SpawnGUI(MarketworthKickerCell, true, TableRect).GetComponent<MarketworthKickerCell>();
+        var cell = GUIUtilities.SpawnGUI(MarketworthKickerCell, true, TableRect).GetComponent<MarketworthKickerCell>();
 
-        obj.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
-        obj.KStr.SetText(kicker.GetDisplayValue());
-        obj.KName.SetText(kicker.GetFullFormattedName());
-        obj.KMarketworth.SetText(GUIUtilities.ConvertDecimalToString(kicker.MarketWorth));
-        obj.KAge.SetText(kicker.Age.ToString());
-        obj.KTransferFee.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract()?.TransferSum ?? 0));
+        cell.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
+        cell.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
+        cell.KStr.SetText(kicker.GetDisplayValue());
+        cell.KName.SetText(kicker.GetFullFormattedName());
+        cell.KMarketworth.SetText(GUIUtilities.ConvertDecimalToString(kicker.MarketWorth));
+        cell.KAge.SetText(kicker.Age.ToString());
+        cell.KTransferFee.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract()?.TransferSum ?? 0));
         // The difference is unsigned: a value of 5,000,000 against a fee of 7,000,000 shows
         // 2,000,000. The float round trip can lose precision on large amounts.
-        obj.KDifference.SetText(GUIUtilities.ConvertDecimalToString((decimal)Mathf.Abs((float)kicker.MarketWorth - (float)(kicker.GetCurrentContract()?.TransferSum ?? 0))));
-        obj.KJerseyNumber.SetText(kicker.SquadNumber.ToString());
-        obj.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);
+        cell.KDifference.SetText(GUIUtilities.ConvertDecimalToString((decimal)Mathf.Abs((float)kicker.MarketWorth - (float)(kicker.GetCurrentContract()?.TransferSum ?? 0))));
+        cell.KJerseyNumber.SetText(kicker.SquadNumber.ToString());
+        cell.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);
         // The cell needs the player itself so that squad number edits can be written back.
-        obj.targetKicker = kicker;
-        obj.ListIndex = index;
-        obj.Flag.SetFlag(kicker.NativeCountry);
-        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, obj.BtnKickerCell);
-        Cells.Add(obj.gameObject);
+        cell.targetKicker = kicker;
+        cell.ListIndex = index;
+        cell.Flag.SetFlag(kicker.NativeCountry);
+        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, cell.BtnKickerCell);
+        Cells.Add(cell.gameObject);
     }
 
 

@@ -121,23 +121,23 @@ public class CWSquadPremiumsView : KickerListGUI
 
     protected override void SpawnRow(Kicker kicker, int index)
     {
-        var obj = GUIUtilities.SpawnGUI(PremiumKickerCell, true, TableRect).GetComponent<PremiumsKickerCell>();
+        var cell = GUIUtilities.SpawnGUI(PremiumKickerCell, true, TableRect).GetComponent<PremiumsKickerCell>();
 
-        obj.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
-        obj.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
-        obj.KStrength.SetText(kicker.GetDisplayValue());
-        obj.KName.SetText(kicker.GetFullFormattedName());
-        obj.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);
+        cell.KPos.SetText(SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(kicker.newPosition),LocalizationManager.Category.Tokens));
+        cell.KPos.SetBackGroundColor(GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(kicker.newPosition)));
+        cell.KStrength.SetText(kicker.GetDisplayValue());
+        cell.KName.SetText(kicker.GetFullFormattedName());
+        cell.KTalent.SetTalent(kicker.Talent, kicker.IsLegendary);
         // Each bonus comes from the player's current contract.
-        obj.KGoalPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().GoalBonus));
-        obj.KIntPokalPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().InternationalBonus));
-        obj.KMasterPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().MasteryBonus));
-        obj.KMatchpremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().ParticipationBonus));
-        obj.KNonRelegationPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().NonRelegationBonus));
-        obj.KPointPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().PointBonus));
-        obj.ListIndex = index;
-        obj.Flag.SetFlag(kicker.NativeCountry);
-        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, obj.BtnKickerCell);
-        Cells.Add(obj.gameObject);
+        cell.KGoalPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().GoalBonus));
+        cell.KIntPokalPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().InternationalBonus));
+        cell.KMasterPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().MasteryBonus));
+        cell.KMatchpremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().ParticipationBonus));
+        cell.KNonRelegationPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().NonRelegationBonus));
+        cell.KPointPremium.SetText(GUIUtilities.ConvertDecimalToString(kicker.GetCurrentContract().PointBonus));
+        cell.ListIndex = index;
+        cell.Flag.SetFlag(kicker.NativeCountry);
+        GUIManager.Instance.PopUpMgr.SetupKickerSpecSheetButton(SortedKickerList, index, cell.BtnKickerCell);
+        Cells.Add(cell.gameObject);
     }
 }
