@@ -125,10 +125,10 @@ public class CWTrainingCampView : MonoBehaviour, IPopUp
             // The LocalizedText component is disabled first, otherwise it may overwrite the
             // composed label text.
             countryRef.SelectionLabel.GetComponentInChildren<TextMeshProUGUI>().GetComponentInChildren<LocalizedText>().enabled = false;
-            TextMeshProUGUI text = countryRef.SelectionLabel.GetComponentInChildren<TextMeshProUGUI>();
-            text.text = (SettingsService.GetLocalizedWord("TrainingCamp_SelectedCamp") + ": " + trainingManager.CurrentCamp.LocalizedCampName);
+            TextMeshProUGUI selectionLabel = countryRef.SelectionLabel.GetComponentInChildren<TextMeshProUGUI>();
+            selectionLabel.text = (SettingsService.GetLocalizedWord("TrainingCamp_SelectedCamp") + ": " + trainingManager.CurrentCamp.LocalizedCampName);
 
-            text.color = Color.white;
+            selectionLabel.color = Color.white;
             if(ColorUtility.TryParseHtmlString("#7BBB4B", out Color newColor))
                 countryRef.SelectionLabel.GetComponent<Image>().color = newColor;
         }
@@ -155,10 +155,10 @@ public class CWTrainingCampView : MonoBehaviour, IPopUp
             }
         }
 
-        TextMeshProUGUI text = countryRef.SelectionLabel.GetComponentInChildren<TextMeshProUGUI>();
-        text.text = (SettingsService.GetLocalizedWord("TrainingCamp_SelectedCamp") + ": " + trainingManager.CurrentCamp.LocalizedCampName);
+        TextMeshProUGUI selectionLabel = countryRef.SelectionLabel.GetComponentInChildren<TextMeshProUGUI>();
+        selectionLabel.text = (SettingsService.GetLocalizedWord("TrainingCamp_SelectedCamp") + ": " + trainingManager.CurrentCamp.LocalizedCampName);
 
-        text.color = Color.white;
+        selectionLabel.color = Color.white;
         if (ColorUtility.TryParseHtmlString("#7BBB4B", out Color newColor))
             countryRef.SelectionLabel.GetComponent<Image>().color = newColor;
     }

@@ -21,10 +21,10 @@ public class CellComponentSkills : MonoBehaviour {
                 // GetSkills can list skills the staff member lacks, so each is checked before its
                 // icon is spawned.
                 if (st.HasSkill(skillObj.SkillID)) {
-                    GameObject tmpSkill = Instantiate(SkillTemplate, SkillContainer);
-                    tmpSkill.gameObject.SetActive(true);
-                    tmpSkill.GetComponentInChildren<SkillIcon>().InitStaffSkillIcon(SettingsService.Instance.StaffPicUtils.GetSkillSprite(st.Occupation, skillObj.SkillID));
-                    tmpSkill.GetComponentInChildren<UIHoverToolTip>().UpdateToolTipText(SettingsService.GetLocalizedWord(skillObj.SkillLocaKey));
+                    GameObject skillIcon = Instantiate(SkillTemplate, SkillContainer);
+                    skillIcon.gameObject.SetActive(true);
+                    skillIcon.GetComponentInChildren<SkillIcon>().InitStaffSkillIcon(SettingsService.Instance.StaffPicUtils.GetSkillSprite(st.Occupation, skillObj.SkillID));
+                    skillIcon.GetComponentInChildren<UIHoverToolTip>().UpdateToolTipText(SettingsService.GetLocalizedWord(skillObj.SkillLocaKey));
                 }
             }
         }

@@ -498,7 +498,7 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
     {
         // The picker colour is captured before the holders are toggled and written back if it
         // changed in between. This way the mode switch alone never alters the colour.
-        var tempPickerColor = ColorPickerCUI.Color;
+        var savedPickerColor = ColorPickerCUI.Color;
 
        
         if (showSwatches)
@@ -512,9 +512,9 @@ public class ClubJerseyDesign : ClubSelectionPatternGUI, IBeginDragHandler, IDra
             ColorSwatchHolder.gameObject.SetActive(false);
         }
 
-        if (ColorPickerCUI.Color != tempPickerColor)
+        if (ColorPickerCUI.Color != savedPickerColor)
         {
-            ColorPickerCUI.Color = tempPickerColor;
+            ColorPickerCUI.Color = savedPickerColor;
         }
     }
 
