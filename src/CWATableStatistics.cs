@@ -68,14 +68,14 @@ public abstract class CWATableStatistics : CWAStatistics {
     /// must not list more clubs.
     /// </summary>
     private IList<ContenderStats> GetSortedListFromDictionary(Dictionary<int, ContenderStats> statsNew) {
-        ContenderStats[] list = new ContenderStats[statsNew.Count];
+        ContenderStats[] sortedStats = new ContenderStats[statsNew.Count];
         List<Club> order = _curLeague.GetRankedClubs();
         for (int i = 0; i < order.Count; i++) {
             Club c = order[i];
             ContenderStats cc = statsNew.Values.First(s => c.Equals(s.club));
-            list[i] = cc;
+            sortedStats[i] = cc;
         }
-        return list;
+        return sortedStats;
     }
 
     void InitSlots(GameObject slot, int i, int previousPosition, Club club, ContenderStats standing, int matchDay) {

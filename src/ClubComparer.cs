@@ -58,9 +58,9 @@ public class ClubComparer : IComparer<Club>
      
         // Head-to-head tie-break, reached only after points, goal difference and goals scored are
         // all level.
-        List<MatchData> list = statHolder.GetTotalMatchStatsBetweenClubs(x, y).ToList();
+        List<MatchData> directMatches = statHolder.GetTotalMatchStatsBetweenClubs(x, y).ToList();
         int GoalDiffComaparisonHome = 0, GoalDiffComaparisonAway = 0, pointsForSelfHome = 0, pointsForSelfAway = 0;
-        foreach (var directMatch in list)
+        foreach (var directMatch in directMatches)
         {
             
             // Both clubs' direct matches are summed into the same counters, so which club was at

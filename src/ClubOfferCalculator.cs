@@ -52,26 +52,26 @@ public class ClubOfferCalculator
     private decimal CalculateOfferedPointBonus(decimal salary)
     {
         // A salary of 100000 gives 2000 per point before rounding to tens.
-        var bonun = decimal.Round(salary * _bonusMultiplicators[0]);
-        return RoundToZeroAsLastDigit(bonun);
+        var bonus = decimal.Round(salary * _bonusMultiplicators[0]);
+        return RoundToZeroAsLastDigit(bonus);
     }
     
     private decimal CalculateOfferedCupRoundBonus(decimal salary)
     {
-        var bonun = decimal.Round(salary * _bonusMultiplicators[1]);
-        return RoundToZeroAsLastDigit(bonun);
+        var bonus = decimal.Round(salary * _bonusMultiplicators[1]);
+        return RoundToZeroAsLastDigit(bonus);
     }
     
     private decimal CalculateOfferedChampionOrPromotionBonus(decimal salary)
     {
-        var bonun = decimal.Round(salary * _bonusMultiplicators[2]);
-        return RoundToZeroAsLastDigit(bonun);
+        var bonus = decimal.Round(salary * _bonusMultiplicators[2]);
+        return RoundToZeroAsLastDigit(bonus);
     }
     
     private decimal CalculateOfferedQuestSuccessBonus(decimal salary)
     {
-        var bonun = decimal.Round(salary * _bonusMultiplicators[3]);
-        return RoundToZeroAsLastDigit(bonun);
+        var bonus = decimal.Round(salary * _bonusMultiplicators[3]);
+        return RoundToZeroAsLastDigit(bonus);
     }
 
     private SeasonLeagueQuest DetermineSeasonalQuest(Club club)

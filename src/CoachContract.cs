@@ -44,12 +44,12 @@ public class CoachContract : ISaveGame
 	[Obsolete("Use EndDate property instead")]
 	public CalDate GetEndDate()
 	{
-		var tempDate = new CalDate(StartDate);
-		tempDate.SetTimeStamp(StartDate.GetTimeStamp());
-		tempDate.ModifyDate(0, Duration + 1, 0);
-		tempDate.ModifyDate(-(tempDate.GetDay() - 1), 0, 0);
-		tempDate.ModifyDate(-1, 0, 0);
-		return tempDate;
+		var endDate = new CalDate(StartDate);
+		endDate.SetTimeStamp(StartDate.GetTimeStamp());
+		endDate.ModifyDate(0, Duration + 1, 0);
+		endDate.ModifyDate(-(endDate.GetDay() - 1), 0, 0);
+		endDate.ModifyDate(-1, 0, 0);
+		return endDate;
 	}
 
 	public CoachContract()
