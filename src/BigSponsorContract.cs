@@ -108,8 +108,7 @@ public class BigSponsorContract : SponsorContract
                 {
                     // Other types are parsed by their TypeDescriptor converter, which throws on
                     // text it cannot convert.
-                    object obj = converter.ConvertFromString(entry.Value);
-                    prop.SetValue(this, obj, null);
+                    prop.SetValue(this, converter.ConvertFromString(entry.Value), null);
                 }
             }
 

@@ -26,10 +26,9 @@ public abstract class CompetitionBase : ICompetitionBase, ISaveGame
     {
         get
         {
-            var list = Statistics;
             // Throws when no statistics exist yet; callers must ensure at least one season entry
             // was added first.
-            return list[^1];
+            return Statistics[^1];
         }
     }
 

@@ -119,7 +119,6 @@ public class Counts : IDBSaveable
     public void OnSeasonEnd()
     {
         // Only Seasons advances here. SeasonalTurns is left untouched.
-        int tmpseasons = Seasons + 1;
-        this.Seasons = tmpseasons;
+        this.Seasons = Seasons + 1;
     }
 }
