@@ -201,8 +201,7 @@ public class AmateurRules
 
         SettingsService.Instance.KickerPicUtils.SetSpriteForKicker(kicker);
 
-        var pos = cluster[Random.Range(0, cluster.Count)];
-        kicker.newPosition = pos;
+        kicker.newPosition = cluster[Random.Range(0, cluster.Count)];
         kicker.Position = Kicker.NewPositionToPosition(kicker.newPosition);
         kicker.GenerateInitialSidePositions(sideProps);
 
@@ -232,7 +231,7 @@ public class AmateurRules
 
         // GetStrength returns 0 to 7, so 8 minus it gives 1 to 8 on a 0 to 13 scale, for example 8
         // maps to about 61.
-        kicker.Strength = (int) MathExtension.RemapRange(8 - GetStrength(), 0, 13, 0, 100);
+        kicker.Strength = MathExtension.RemapRange(8 - GetStrength(), 0, 13, 0, 100);
 
         float marketWorth = (float) KickerCalculator.CalculateKickerMarketworth(kicker) * 0.01f;
 
