@@ -111,8 +111,8 @@ public class BugReportPopup : MonoBehaviour, IPopUp
 
         UnityWebRequest unityRequest = new UnityWebRequest(m_BaseURL + m_IssueAPI, "POST");
         UploadHandlerRaw uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(prettyJson));
-        unityRequest.uploadHandler = (UploadHandler)uploadHandler;
-        unityRequest.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        unityRequest.uploadHandler = uploadHandler;
+        unityRequest.downloadHandler = new DownloadHandlerBuffer();
         // The token goes in the header unencoded; the EncodeCredentials helpers and BuildJiraIssue
         // are not called here.
         unityRequest.SetRequestHeader("Authorization", m_ApiToken);
@@ -269,8 +269,8 @@ public class BugReportPopup : MonoBehaviour, IPopUp
 
         UnityWebRequest unityRequest = new UnityWebRequest(issueURL, "POST");
         UploadHandlerRaw uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(attachmentBody));
-        unityRequest.uploadHandler = (UploadHandler)uploadHandler;
-        unityRequest.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        unityRequest.uploadHandler = uploadHandler;
+        unityRequest.downloadHandler = new DownloadHandlerBuffer();
         unityRequest.SetRequestHeader("Authorization", m_ApiToken);
         unityRequest.SetRequestHeader("Accept", "application/json");
         unityRequest.SetRequestHeader("Content-Type", "application/json");

@@ -342,7 +342,7 @@ public class ButtonScript_ChangeOfColor : MonoBehaviour
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerDown;
-        entry.callback.AddListener((data) => { OnPointerDown((BaseEventData)data); });
+        entry.callback.AddListener((data) => { OnPointerDown(data); });
         trigger.triggers.Add(entry);
     }
 
@@ -350,7 +350,7 @@ public class ButtonScript_ChangeOfColor : MonoBehaviour
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerUp;
-        entry.callback.AddListener((data) => { OnPointerUp((BaseEventData)data); });
+        entry.callback.AddListener((data) => { OnPointerUp(data); });
         trigger.triggers.Add(entry);
     }
 
@@ -358,7 +358,7 @@ public class ButtonScript_ChangeOfColor : MonoBehaviour
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerExit;
-        entry.callback.AddListener((data) => { OnPointerExit((BaseEventData)data); });
+        entry.callback.AddListener((data) => { OnPointerExit(data); });
         trigger.triggers.Add(entry);
     }
 
@@ -366,7 +366,7 @@ public class ButtonScript_ChangeOfColor : MonoBehaviour
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerEnter;
-        entry.callback.AddListener((data) => { OnPointerEnter((BaseEventData)data); });
+        entry.callback.AddListener((data) => { OnPointerEnter(data); });
         trigger.triggers.Add(entry);
     }
 

@@ -142,7 +142,7 @@ public class ContentButtonScript_Redesign : MonoBehaviour
     {
         EventTrigger.Entry pointerDown = new EventTrigger.Entry();
         pointerDown.eventID = EventTriggerType.PointerDown;
-        pointerDown.callback.AddListener((data) => { OnPointerDown((BaseEventData)data); });
+        pointerDown.callback.AddListener((data) => { OnPointerDown(data); });
         trigger.triggers.Add(pointerDown);
     }
 
@@ -150,21 +150,21 @@ public class ContentButtonScript_Redesign : MonoBehaviour
     {
         EventTrigger.Entry pointerUp = new EventTrigger.Entry();
         pointerUp.eventID = EventTriggerType.PointerUp;
-        pointerUp.callback.AddListener((data) => { OnPointerUp((BaseEventData)data); });
+        pointerUp.callback.AddListener((data) => { OnPointerUp(data); });
         trigger.triggers.Add(pointerUp);
     }
     private void AddPointerExitEvent(EventTrigger trigger)
     {
         EventTrigger.Entry pointerExit = new EventTrigger.Entry();
         pointerExit.eventID = EventTriggerType.PointerExit;
-        pointerExit.callback.AddListener((data) => { OnPointerExit((BaseEventData)data); });
+        pointerExit.callback.AddListener((data) => { OnPointerExit(data); });
         trigger.triggers.Add(pointerExit);
     }
     private void AddPointerEnterEvent(EventTrigger trigger)
     {
         EventTrigger.Entry pointerEnter = new EventTrigger.Entry();
         pointerEnter.eventID = EventTriggerType.PointerEnter;
-        pointerEnter.callback.AddListener((data) => { OnPointerEnter((BaseEventData)data); });
+        pointerEnter.callback.AddListener((data) => { OnPointerEnter(data); });
         trigger.triggers.Add(pointerEnter);
     }
     /// <summary>
