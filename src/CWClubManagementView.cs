@@ -171,7 +171,7 @@ public class CWClubManagementView : MonoBehaviour
                 // The penalty is applied first and then clamped into 45 to 100, so a cancellation
                 // can never push trust below 45. For example, 48 minus 5 gives 43, which is stored
                 // as 45.
-                GameManager.Instance.GetClubOfCurrentUser().Chairmen.ChairmenTrust = (int)Mathf.Clamp(GameManager.Instance.GetClubOfCurrentUser().Chairmen.ChairmenTrust, 45, 100);
+                GameManager.Instance.GetClubOfCurrentUser().Chairmen.ChairmenTrust = Mathf.Clamp(GameManager.Instance.GetClubOfCurrentUser().Chairmen.ChairmenTrust, 45, 100);
 
                 UpdateChairmenTrust();
                 ShowDeclinedPopUp();

@@ -30,7 +30,7 @@ public class CalendarEventTournamentExecute : MonoBehaviour, ICalendarAnimation,
         {
             // The shown amount is Money times 8, so a Money of 1250 displays as 10000. The preview
             // widget uses the same factor, which keeps the two days showing the same figure.
-            _text.text = ((decimal)_data.Money * 8).ToString();
+            _text.text = (_data.Money * 8).ToString();
         } else
         {
             _text.text = SettingsService.GetLocalizedText("Tournament", LocalizationManager.Category.Words);

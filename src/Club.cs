@@ -720,7 +720,7 @@ public class Club : ISaveGame
             output += kicker.Age;
         }
 
-        return (decimal)(output / GetKickers(type).Count);
+        return output / GetKickers(type).Count;
     }
 
     public float GetAverageKickerAge_Float(SquadType type = SquadType.Professional)
@@ -966,7 +966,7 @@ public class Club : ISaveGame
         {
             if (item.Key != null)
             {
-                total += (int)item.Key.Stamina;
+                total += item.Key.Stamina;
             }
         }
         // Empty positions add no stamina but still count in the divisor.
@@ -1003,7 +1003,7 @@ public class Club : ISaveGame
         {
             if (item.Key != null)
             {
-                total += (int)item.Key.Freshness;
+                total += item.Key.Freshness;
             }
         }
         total /= kickersInLineUp.Count;
@@ -1044,7 +1044,7 @@ public class Club : ISaveGame
         {
             if (item.Key != null)
             {
-                total += (int)item.Key.Motivation;
+                total += item.Key.Motivation;
             }
         }
         // Empty slots (null keys) add nothing but still count in the divisor, so gaps in the
@@ -1260,7 +1260,7 @@ public class Club : ISaveGame
                 return SmartOrder(clubs, x => x.Squads[type].kickers.Count, descending);
 
             case OrderAttribute.StadiumSize:
-                return SmartOrder(clubs, x => (int)x.Stadium.Size, descending);
+                return SmartOrder(clubs, x => x.Stadium.Size, descending);
 
             case OrderAttribute.Fans:
                 // Fans, FinancialPower and unknown values fall through to return null, not the
@@ -1287,10 +1287,10 @@ public class Club : ISaveGame
 
             case OrderAttribute.PointsPlusHistory:
                 // Clubs with no eternal record count only their current points.
-                return SmartOrder(clubs, x => x.CurrentLeague.LatestStatistics.GetStandings(x).Points + (EternalData.EternalDatas.ContainsKey(x.ID) ? (int)EternalData.EternalDatas[x.ID].points : 0), descending);
+                return SmartOrder(clubs, x => x.CurrentLeague.LatestStatistics.GetStandings(x).Points + (EternalData.EternalDatas.ContainsKey(x.ID) ? EternalData.EternalDatas[x.ID].points : 0), descending);
 
             case OrderAttribute.EternalRankings:
-                return SmartOrder(clubs, x => (EternalData.EternalDatas.ContainsKey(x.ID) ? (int)EternalData.EternalDatas[x.ID].points : 0), descending);
+                return SmartOrder(clubs, x => (EternalData.EternalDatas.ContainsKey(x.ID) ? EternalData.EternalDatas[x.ID].points : 0), descending);
 
             default:
                 break;
