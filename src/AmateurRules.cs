@@ -206,24 +206,24 @@ public class AmateurRules
         kicker.GenerateInitialSidePositions(sideProps);
 
         kicker.Age = 18 + GetAge();
-        var isTrue = false;
+        var isBirthDateAccepted = false;
         // Redraws the birth date for 18 year olds until the birthday is later this year or today,
         // so the age stays 18; older players accept the first draw.
-        while (!isTrue)
+        while (!isBirthDateAccepted)
         {
             kicker.BirthDate = new(KickerGeneratorHelper.AgeToDateTimeTicks(kicker.Age));
             if(kicker.Age > 18)
             {
-                isTrue = true;
+                isBirthDateAccepted = true;
             }
             if(kicker.BirthDate.GetMonth() > GameManager.Instance.Calendar.GetCurrentDate().GetMonth())
             {
-                isTrue = true;
+                isBirthDateAccepted = true;
             }
             else if(kicker.BirthDate.GetMonth() == GameManager.Instance.Calendar.GetCurrentDate().GetMonth()
                 && kicker.BirthDate.GetDay() == GameManager.Instance.Calendar.GetCurrentDate().GetDay())
             {
-                isTrue = true;
+                isBirthDateAccepted = true;
             }
         }
 
