@@ -48,14 +48,13 @@ public class AssetAdjustHelper : MonoBehaviour
     /// </summary>
     RectTransform GetTargetSize(RectTransform start)
     {
-        var thistransform = start;
-        if (thistransform.rect.height != 0)
+        if (start.rect.height != 0)
         {
-            return thistransform;
+            return start;
         }
-        if (thistransform.parent != null)
+        if (start.parent != null)
         {
-            return GetTargetSize(thistransform.parent.GetComponent<RectTransform>());
+            return GetTargetSize(start.parent.GetComponent<RectTransform>());
         }
         return null;
     }

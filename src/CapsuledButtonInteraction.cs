@@ -181,8 +181,7 @@ public void OnPointerUp(PointerEventData eventData)
 
         if (cid == ColorID.Original)
         {
-            Color Lcol = Colorx.Slerp(White, OriginalColor, t);
-            Img.color = Lcol;
+            Img.color = Colorx.Slerp(White, OriginalColor, t);
 
             Color Ltext = Colorx.Slerp(Black,OriginalColorText, t);
             if (teMeshPro != null)
