@@ -22,23 +22,23 @@ public class CalendarEventNatCupMatch : MonoBehaviour, ICalendarEventInit, ICale
         // GetMatchDay is used directly as the index, so a date that is not a match day of this cup
         // would fail the lookup. SingleOrDefault still throws if the user appears in more than one
         // pairing.
-        LeaguesV2.IMatch gameInEUCup = competitonManager.TheNatCup.GetAllPairings()[competitonManager.GetMatchDay(caldate)].SingleOrDefault(s => s.HomeClub == maClub || s.AwayClub == maClub);
-        if (gameInEUCup != null && gameInEUCup.HomeClub != null && gameInEUCup.AwayClub != null)
+        LeaguesV2.IMatch gameInNatCup = competitonManager.TheNatCup.GetAllPairings()[competitonManager.GetMatchDay(caldate)].SingleOrDefault(s => s.HomeClub == maClub || s.AwayClub == maClub);
+        if (gameInNatCup != null && gameInNatCup.HomeClub != null && gameInNatCup.AwayClub != null)
         {
             // Alpha is set back to 1 each time, because the else branch may have hidden these
             // images on an earlier Init.
             _awayClubLogo.color = new Color(_awayClubLogo.color.r, _awayClubLogo.color.g, _awayClubLogo.color.b, 1);
             _homeClubLogo.color = new Color(_homeClubLogo.color.r, _homeClubLogo.color.g, _homeClubLogo.color.b, 1);
-            Club weAway = (gameInEUCup.HomeClub == maClub) ? gameInEUCup.AwayClub : gameInEUCup.HomeClub;
-            if (gameInEUCup.HomeClub == maClub)
+            Club opponent = (gameInNatCup.HomeClub == maClub) ? gameInNatCup.AwayClub : gameInNatCup.HomeClub;
+            if (gameInNatCup.HomeClub == maClub)
             {
                 _homeClubLogo.overrideSprite = maClub.TeamLogo;
-                _awayClubLogo.overrideSprite = weAway.TeamLogo;
+                _awayClubLogo.overrideSprite = opponent.TeamLogo;
             }
             else
             {
                 _awayClubLogo.overrideSprite = maClub.TeamLogo;
-                _homeClubLogo.overrideSprite = weAway.TeamLogo;
+                _homeClubLogo.overrideSprite = opponent.TeamLogo;
             }
         } else
         {

@@ -33,7 +33,7 @@ public class CalendarEventRelegationTwo : MonoBehaviour, ICalendarAnimation, ICa
 
         // The opponent, or null when there is no match. If the user is home, this can still be
         // null when the away side is not decided yet.
-        var weAway = gameUserLeague.HomeClub != null ? (gameUserLeague.HomeClub == maClub) ? gameUserLeague.AwayClub : gameUserLeague.HomeClub : null;
+        var opponent = gameUserLeague.HomeClub != null ? (gameUserLeague.HomeClub == maClub) ? gameUserLeague.AwayClub : gameUserLeague.HomeClub : null;
 
         if (gameUserLeague.HomeClub != null)
         {
@@ -41,28 +41,28 @@ public class CalendarEventRelegationTwo : MonoBehaviour, ICalendarAnimation, ICa
             if (gameUserLeague.HomeClub == maClub)
             {   //Wir sind home
                 lClubImage.overrideSprite = maClub.TeamLogo;
-                if (weAway == null)
+                if (opponent == null)
                 {
                     rClubImage.overrideSprite = null;
                     rightUnknownClub.SetActive(true);
                 }
                 else
                 {
-                    rClubImage.overrideSprite = weAway.TeamLogo;
+                    rClubImage.overrideSprite = opponent.TeamLogo;
                     rightUnknownClub.SetActive(false);
                 }
             }
             else
             {//Wir sind Away
                 rClubImage.overrideSprite = maClub.TeamLogo;
-                if (weAway == null)
+                if (opponent == null)
                 {
                     lClubImage.overrideSprite = null;
                     leftUnknownClub.SetActive(true);
                 }
                 else
                 {
-                    lClubImage.overrideSprite = weAway.TeamLogo;
+                    lClubImage.overrideSprite = opponent.TeamLogo;
                     leftUnknownClub.SetActive(false);
                 }
             }
