@@ -592,19 +592,19 @@ public class Country : ISaveGame
 
         // This groups leagues by their league ID. Within each list, leagues keep the order they
         // have in the leagues array. A null array or a null slot makes this throw.
-        Dictionary<RulesStore.LeagueID, List<LeaguesV2.ILeague>> tempDictionary = new Dictionary<RulesStore.LeagueID, List<LeaguesV2.ILeague>>();
+        Dictionary<RulesStore.LeagueID, List<LeaguesV2.ILeague>> leaguesByID = new Dictionary<RulesStore.LeagueID, List<LeaguesV2.ILeague>>();
 
-        foreach (LeaguesV2.ILeague var in leagues)
+        foreach (LeaguesV2.ILeague league in leagues)
 
         {
 
-            if (!tempDictionary.ContainsKey(var.GetLeagueID()))
+            if (!leaguesByID.ContainsKey(league.GetLeagueID()))
 
             {
 
-                tempDictionary.Add(var.GetLeagueID(), new List<LeaguesV2.ILeague>());
+                leaguesByID.Add(league.GetLeagueID(), new List<LeaguesV2.ILeague>());
 
-                tempDictionary[var.GetLeagueID()].Add(var);
+                leaguesByID[league.GetLeagueID()].Add(league);
 
             }
 
@@ -612,13 +612,13 @@ public class Country : ISaveGame
 
             {
 
-                tempDictionary[var.GetLeagueID()].Add(var);
+                leaguesByID[league.GetLeagueID()].Add(league);
 
             }
 
         }
 
-        return tempDictionary;
+        return leaguesByID;
 
     }
 
