@@ -47,20 +47,20 @@ public struct Booking : IDBSaveable
 
         // A null Title is saved as an empty-key word so that all four Title columns are always
         // present.
-        LocalizableWordWithParameter tempTitle = null;
+        LocalizableWordWithParameter savedTitle = null;
         if (Title != null)
         {
-            tempTitle = Title;
+            savedTitle = Title;
         }
         else
         {
-            tempTitle = new LocalizableWordWithParameter("");
+            savedTitle = new LocalizableWordWithParameter("");
         }
 
-        dataToSave.Add("Title_BaseLocaKey", tempTitle.BaseLocaKey);
-        dataToSave.Add("Title_Parameter", tempTitle.Parameter);
-        dataToSave.Add("Title_ParameterInterpretation", (int)tempTitle.ParameterInterpretation);
-        dataToSave.Add("Title_ParameterLocation", (int)tempTitle.ParameterLocation);
+        dataToSave.Add("Title_BaseLocaKey", savedTitle.BaseLocaKey);
+        dataToSave.Add("Title_Parameter", savedTitle.Parameter);
+        dataToSave.Add("Title_ParameterInterpretation", (int)savedTitle.ParameterInterpretation);
+        dataToSave.Add("Title_ParameterLocation", (int)savedTitle.ParameterLocation);
         
         // Manner is not saved. LoadClassData rebuilds it from the sign of Value.
         dataToSave.Add("Value", Value);

@@ -156,13 +156,13 @@ public class CLEL : MonoBehaviour {
 
     public List<List<Club>> GetPots(bool CL = true) {
         List<List<Club>> newPot = new List<List<Club>>();
-        Dictionary<int, List<Club>> tempPot = ClGroupStagePots;
+        Dictionary<int, List<Club>> groupStagePots = ClGroupStagePots;
         if (!CL) {
-            tempPot = ElGroupStagePots;
+            groupStagePots = ElGroupStagePots;
         }
 
 
-        foreach (KeyValuePair<int, List<Club>> pair in tempPot) {
+        foreach (KeyValuePair<int, List<Club>> pair in groupStagePots) {
             newPot.Add(pair.Value);
         }
 
@@ -246,8 +246,8 @@ public class CLEL : MonoBehaviour {
 
     public List<Club> GetCurrentContenders(bool CL) {
         List<Club> newContenders = new List<Club>();
-        // tempContenders points at cLeague or eLeague, depending on the chosen competition.
-        Dictionary<Club, Uefa.Progression> tempContenders = CL ? cLeague : eLeague;
+        // contenders points at cLeague or eLeague, depending on the chosen competition.
+        Dictionary<Club, Uefa.Progression> contenders = CL ? cLeague : eLeague;
         Uefa.Progression first;
         Uefa.Progression second;
 
@@ -260,7 +260,7 @@ public class CLEL : MonoBehaviour {
             second = control.CurrentStageProgression[3];
         }
 
-        foreach (KeyValuePair<Club, Uefa.Progression> contender in tempContenders) {
+        foreach (KeyValuePair<Club, Uefa.Progression> contender in contenders) {
             if (contender.Value == first || contender.Value == second) {
                 newContenders.Add(contender.Key);
             }

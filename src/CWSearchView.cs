@@ -188,17 +188,17 @@ public class CWSearchView : KickerListGUI
     /// </summary>
     private List<Kicker> GetClublessKickers()
     {
-        List<Kicker> tempKickers = new List<Kicker>();
+        List<Kicker> clublessKickers = new List<Kicker>();
         // Add kickers without a club
         foreach (var kvp in GameManager.Instance.Data.Kickers)
         {
             if (kvp.Value.CurrentClub == null)
             {
-                tempKickers.Add(kvp.Value);
+                clublessKickers.Add(kvp.Value);
             }
         }
 
-        return tempKickers;
+        return clublessKickers;
     }
 
     private void SetUpTransfermarketStatusTexts(ToolTip toolTip)

@@ -51,13 +51,13 @@ public class ContestStatistics : ISaveGame
     }
     public Dictionary<Club, ContenderStats> GetClubToStandingsDict()
     {
-        Dictionary<Club, ContenderStats> tempDict = new Dictionary<Club, ContenderStats>();
+        Dictionary<Club, ContenderStats> clubToStandings = new Dictionary<Club, ContenderStats>();
 
         foreach (KeyValuePair<int, ContenderStats> pair in Standings)
         {
-            tempDict.Add(Participants[pair.Key], pair.Value);
+            clubToStandings.Add(Participants[pair.Key], pair.Value);
         }
-        return tempDict;
+        return clubToStandings;
     }
 
     /// <summary>
@@ -154,10 +154,10 @@ public class ContestStatistics : ISaveGame
         }
 
         // Stored by club IDs in home/away order, so A vs B and B vs A are separate keys.
-        KeyValuePair<int, int> tempPair = new KeyValuePair<int, int>(pairing.Key.ID, pairing.Value.ID);
-        if (!MatchDays[MatchDayCount].ContainsKey(tempPair))
+        KeyValuePair<int, int> pairingIds = new KeyValuePair<int, int>(pairing.Key.ID, pairing.Value.ID);
+        if (!MatchDays[MatchDayCount].ContainsKey(pairingIds))
         {
-            MatchDays[MatchDayCount].Add(tempPair, matchStats);
+            MatchDays[MatchDayCount].Add(pairingIds, matchStats);
         }
         else
         {
@@ -275,11 +275,11 @@ public class ContestStatistics : ISaveGame
         if (pairing.Key == null || pairing.Value == null)
             return null;
 
-        KeyValuePair<int, int> tempPair = new KeyValuePair<int, int>(pairing.Key.ID, pairing.Value.ID);
+        KeyValuePair<int, int> pairingIds = new KeyValuePair<int, int>(pairing.Key.ID, pairing.Value.ID);
 
-        if (MatchDays.ContainsKey(matchDayCount) && MatchDays[matchDayCount].ContainsKey(tempPair))
+        if (MatchDays.ContainsKey(matchDayCount) && MatchDays[matchDayCount].ContainsKey(pairingIds))
         {
-            return MatchDays[matchDayCount][tempPair];
+            return MatchDays[matchDayCount][pairingIds];
         }
         return null;
     }
