@@ -181,8 +181,7 @@ public void OnPointerUp(PointerEventData eventData)
 
         if (cid == ColorID.Original)
         {
-            Color Lcol = Colorx.Slerp(White, OriginalColor, t);
-            Img.color = Lcol;
+            Img.color = Colorx.Slerp(White, OriginalColor, t);
 
             Color Ltext = Colorx.Slerp(Black,OriginalColorText, t);
             if (teMeshPro != null)
@@ -196,8 +195,7 @@ public void OnPointerUp(PointerEventData eventData)
         }
         else if (cid == ColorID.Black)
         {
-            Color Lcol = Colorx.Slerp(OriginalColor, White, t);
-            Img.color = Lcol;
+            Img.color = Colorx.Slerp(OriginalColor, White, t);
 
          
 
