@@ -141,47 +141,47 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
 
     public float GetDefensivePressingTrainingProgress(PlayStyle playStyle)
     {
-        float num = 0f;
+        float progress = 0f;
         switch (playStyle.SelectedDefensivePressingTactic)
         {
             case Enums.Tactics.PlayStyle.DefensivePressing.AttackPressing:
                 // Averages the club skills behind the chosen pressing. The three-skill case uses
                 // 0.33, so three values of 100 give 99, not 100. Unhandled tactics return 0.
-                float num4 = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
-                float num5 = UserClub.ClubSkills[Clubs.Skills.ID.DefenseOfOffense].Progress;
-                num = (num4 + num5) * 0.5f;
+                float attackPressing = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
+                float defenseOfOffense = UserClub.ClubSkills[Clubs.Skills.ID.DefenseOfOffense].Progress;
+                progress = (attackPressing + defenseOfOffense) * 0.5f;
                 break;
             case Enums.Tactics.PlayStyle.DefensivePressing.MiddlefieldPressing:
-                float num6 = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
-                num5 = UserClub.ClubSkills[Clubs.Skills.ID.DefenseOfOffense].Progress;
-                float num7 = UserClub.ClubSkills[Clubs.Skills.ID.DefensiveFormation].Progress;
-                num = (num6 + num5 + num7) * 0.33f;
+                float middlefieldPressing = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
+                defenseOfOffense = UserClub.ClubSkills[Clubs.Skills.ID.DefenseOfOffense].Progress;
+                float defensiveFormation = UserClub.ClubSkills[Clubs.Skills.ID.DefensiveFormation].Progress;
+                progress = (middlefieldPressing + defenseOfOffense + defensiveFormation) * 0.33f;
                 break;
             case Enums.Tactics.PlayStyle.DefensivePressing.DefensivePressing:
-                float num8 = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
-                num7 = UserClub.ClubSkills[Clubs.Skills.ID.DefensiveFormation].Progress;
-                num = (num8 + num7) * 0.5f;
+                float defensivePressing = UserClub.ClubSkills[Clubs.Skills.ID.Pressing].Progress;
+                defensiveFormation = UserClub.ClubSkills[Clubs.Skills.ID.DefensiveFormation].Progress;
+                progress = (defensivePressing + defensiveFormation) * 0.5f;
                 break;
         }
 
-        return num;
+        return progress;
     }
 
     public float GetDefensiveTurnUpTrainingProgress(PlayStyle playStyle)
     {
-        float num = 0f;
+        float progress = 0f;
         switch (playStyle.SelectedDefensiveTurnUpTactic)
         {
             case Enums.Tactics.PlayStyle.DefensiveTurnUp.CounterPressing:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.PressingAgainst].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.PressingAgainst].Progress;
                 break;
 
             case Enums.Tactics.PlayStyle.DefensiveTurnUp.PullBack:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.FallBack].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.FallBack].Progress;
                 break;
         }
 
-        return num;
+        return progress;
     }
 
     public int GetMatchKickerTrainingBonus(int kickerTalent, float currentRating)
@@ -196,76 +196,76 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
 
     public float GetOffensiveOpponentHalfTrainingProgress(PlayStyle playStyle)
     {
-        float num = 0f;
+        float progress = 0f;
 
         switch (playStyle.SelectedOffensiveOpponentHalfTactic)
         {
             case Enums.Tactics.PlayStyle.OffensiveOpponentHalf.Dribblings:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Dribbling].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Dribbling].Progress;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveOpponentHalf.ShortPasses:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Pass].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Pass].Progress;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveOpponentHalf.Flanks:
                 // Flanks averages flanking and header progress. Example: 40 and 60 give 50.
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Flanking].Progress + UserClub.ClubSkills[Clubs.Skills.ID.Header].Progress;
-                num *= 0.5f;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Flanking].Progress + UserClub.ClubSkills[Clubs.Skills.ID.Header].Progress;
+                progress *= 0.5f;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveOpponentHalf.AlwaysShoot:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Shots].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Shots].Progress;
                 break;
         }
 
-        return num;
+        return progress;
     }
 
     public float GetOffensiveOwnHalfTrainingProgress(PlayStyle playStyle)
     {
-        float num = 0f;
+        float progress = 0f;
 
         switch (playStyle.SelectedOffensiveOwnHalfTactic)
         {
             case Enums.Tactics.PlayStyle.OffensiveOwnHalf.SlowBuildUp:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Running].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Running].Progress;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveOwnHalf.KeepThePaceDown:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.BallTechnique].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.BallTechnique].Progress;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveOwnHalf.VerticalPlaying:
 
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Flanking].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Flanking].Progress;
                 break;
             case Enums.Tactics.PlayStyle.OffensiveOwnHalf.SecureOwnHalf:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.Shots].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.Shots].Progress;
                 break;
         }
 
-        return num;
+        return progress;
     }
 
     public float GetOffensiveTurnUpTrainingProgress(PlayStyle playStyle)
     {
-        float num = 0f;
+        float progress = 0f;
 
         switch (playStyle.SelectedOffensiveTurnUpTactic)
         {
             case Enums.Tactics.PlayStyle.OffensiveTurnUp.DirectAttack:
-                float num2 = UserClub.ClubSkills[Clubs.Skills.ID.DirectAttacks].Progress;
-                float num3 = UserClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress;
-                num = (num2 + num3) * 0.5f;
+                float directAttacks = UserClub.ClubSkills[Clubs.Skills.ID.DirectAttacks].Progress;
+                float wingPlay = UserClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress;
+                progress = (directAttacks + wingPlay) * 0.5f;
                 break;
 
             case Enums.Tactics.PlayStyle.OffensiveTurnUp.BallCirculation:
-                num = UserClub.ClubSkills[Clubs.Skills.ID.SavePlaymakingInDefense].Progress;
+                progress = UserClub.ClubSkills[Clubs.Skills.ID.SavePlaymakingInDefense].Progress;
                 break;
         }
 
-        return num;
+        return progress;
     }
 
     public TrainingUnit GetUnitByType(TrainingIDSystem.TrainingUnits unitType)
@@ -651,7 +651,7 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
         var percentBad = badCondition / GameManager.Instance.GetClubOfCurrentUser().Kickers.Count;
         percentBad = percentBad > 0.3f ? 3 : percentBad * 10; //if more than 30% are in bad condition this will always return 3(bad)
 
-        var list =  new List<List<string>>{
+        var contentKeys =  new List<List<string>>{
                         //bad < 10%                          bad < 20%                        bad < 30%                       bad 30%-100%
             new(){ "#phr_SportPsychologyReportContent1010", "#phr_SportPsychologyReportContent1020", "#phr_SportPsychologyReportContent1030", "#phr_SportPsychologyReportContent10Over30" },//good < 10%
             new(){ "#phr_SportPsychologyReportContent2010", "#phr_SportPsychologyReportContent2020", "#phr_SportPsychologyReportContent2030", "#phr_SportPsychologyReportContent20Over30" },//good < 20%
@@ -659,19 +659,19 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
             new(){ "#phr_SportPsychologyReportContentOver3010", "#phr_SportPsychologyReportContentOver3020", "#phr_SportPsychologyReportContentOver3030", "#phr_SportPsychologyReportContentOver30Over30" }//good 30%-100%
         };
 
-        var list2 = new List<string>();
-        list2.Add("#wrds_NoActionRequired");
-        list2.Add("#wrds_KeepWatching");
-        list2.Add("#wrds_ActionsRequired");
-        list2.Add("#wrds_ActionsUrgentlyRequired");
+        var recommendationKeys = new List<string>();
+        recommendationKeys.Add("#wrds_NoActionRequired");
+        recommendationKeys.Add("#wrds_KeepWatching");
+        recommendationKeys.Add("#wrds_ActionsRequired");
+        recommendationKeys.Add("#wrds_ActionsUrgentlyRequired");
 
         // percentGood and percentBad are each truncated to a row and column index from 0 to 3.
         // Shares up to 30% map to share * 10, so 0.25 gives index 2, and anything above 30% is
         // forced to 3. A share of exactly 0.3 gives 3.0 and also lands in the last slot.
-        var content = list[(int)percentGood][(int)percentBad];
+        var content = contentKeys[(int)percentGood][(int)percentBad];
         // The recommendation depends only on the bad share. It reuses the same 0 to 3 index as the
-        // content column, so list2 must keep exactly four entries in rising order of urgency.
-        var recommendation = list2[(int)percentBad];
+        // content column, so recommendationKeys must keep exactly four entries in rising order of urgency.
+        var recommendation = recommendationKeys[(int)percentBad];
 
         // Builds the inbox text from localisation keys and literal segments, each wrapped in
         // braces. The order is content, line break, the recommendation label, the separator, then
