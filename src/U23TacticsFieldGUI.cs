@@ -35,42 +35,42 @@ public class U23TacticsFieldGUI : MonoBehaviour
 	private void UpdatePlaceholder()
 	{
 		// Starts at 1 because index 0 is reserved for the goalkeeper below.
-		int num = 1;
+		int placeholderIndex = 1;
 		foreach (KeyValuePair<Kicker.NewPositions, List<KeyValuePair<Kicker, Vector2>>> positionTo in formationLineUp.PositionToList)
 		{
 			for (int i = 0; i < positionTo.Value.Count; i++)
 			{
-				// Players beyond the placeholder count are skipped, but num still advances, so
+				// Players beyond the placeholder count are skipped, but placeholderIndex still advances, so
 				// nothing later reuses a slot.
-				if (num < placeholders.Count)
+				if (placeholderIndex < placeholders.Count)
 				{
-					GameObject gameObject = fieldLib.GameObjectOfPosition[positionTo.Key];
-					placeholders[num].KickerPosition = positionTo.Key;
-					placeholders[num].transform.SetParent(gameObject.transform);
+					GameObject positionAnchor = fieldLib.GameObjectOfPosition[positionTo.Key];
+					placeholders[placeholderIndex].KickerPosition = positionTo.Key;
+					placeholders[placeholderIndex].transform.SetParent(positionAnchor.transform);
 					if (adjustTextColorBasedOnPosition)
 					{
-						placeholders[num].Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(positionTo.Key));
+						placeholders[placeholderIndex].Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(positionTo.Key));
 					}
-					placeholders[num].Position.text = positionTo.Key.GetLocalizationKey().GetLocalizedToken();
+					placeholders[placeholderIndex].Position.text = positionTo.Key.GetLocalizationKey().GetLocalizedToken();
 					// Reparenting first makes the stored Vector2 a position relative to the
 					// position's field anchor.
-					placeholders[num].transform.localPosition = positionTo.Value[i].Value;
-					placeholders[num].Kicker = positionTo.Value[i].Key;
+					placeholders[placeholderIndex].transform.localPosition = positionTo.Value[i].Value;
+					placeholders[placeholderIndex].Kicker = positionTo.Value[i].Key;
 				}
-				num++;
+				placeholderIndex++;
 			}
 		}
 		// The goalkeeper is set after the loop and sits at the centre of its anchor.
-		PlaceholderLib component = placeholders[0].GetComponent<PlaceholderLib>();
-		component.KickerPosition = Kicker.NewPositions.GK;
+		PlaceholderLib goalkeeperPlaceholder = placeholders[0].GetComponent<PlaceholderLib>();
+		goalkeeperPlaceholder.KickerPosition = Kicker.NewPositions.GK;
 		if (adjustTextColorBasedOnPosition)
 		{
-			component.Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(Kicker.NewPositions.GK));
+			goalkeeperPlaceholder.Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(Kicker.NewPositions.GK));
 		}
-		component.Position.text = Kicker.NewPositions.GK.GetLocalizationKey().GetLocalizedToken();
-		component.transform.SetParent(fieldLib.GameObjectOfPosition[Kicker.NewPositions.GK].transform);
-		component.transform.localPosition = Vector2.zero;
-		component.Kicker = formationLineUp.Goalkeeper.Key;
+		goalkeeperPlaceholder.Position.text = Kicker.NewPositions.GK.GetLocalizationKey().GetLocalizedToken();
+		goalkeeperPlaceholder.transform.SetParent(fieldLib.GameObjectOfPosition[Kicker.NewPositions.GK].transform);
+		goalkeeperPlaceholder.transform.localPosition = Vector2.zero;
+		goalkeeperPlaceholder.Kicker = formationLineUp.Goalkeeper.Key;
 		// Hover text and colour are computed from the multiplier captured here; the name and
 		// strength are read when the hover happens.
 		for (int j = 0; j < placeholders.Count; j++)
@@ -78,17 +78,17 @@ public class U23TacticsFieldGUI : MonoBehaviour
 			PlaceholderLib tempPlaceholder = placeholders[j];
 			TextMeshProUGUI tempText = tempPlaceholder.hoverObject.GetComponentInChildren(typeof(TextMeshProUGUI)) as TextMeshProUGUI;
 			float multiplicator = KickerAttributesConfig.DeterminePositionPreferenceMultiplicator(placeholders[j].Kicker, placeholders[j].KickerPosition);
-			UIHover component2 = placeholders[j].GetComponent<UIHover>();
+			UIHover enterHover = placeholders[j].GetComponent<UIHover>();
 			// Delegate.Combine appends, so each call adds another pair of enter and exit handlers
 			// to the same UIHover.
-			component2.EnterAction = (Action)Delegate.Combine(component2.EnterAction, (Action)delegate
+			enterHover.EnterAction = (Action)Delegate.Combine(enterHover.EnterAction, (Action)delegate
 			{
 				tempPlaceholder.hoverObject.SetActive(value: true);
 				tempPlaceholder.hoverObject.GetComponent<Image>().color = GUIUtilities.GetColorPositionPreferenceMalusSpecific(multiplicator);
 				tempText.text = tempPlaceholder.Kicker.GetFullFormattedName(false) + " (" + tempPlaceholder.Kicker.GetDisplayValue(CoreSystem.StrengthTypes.ActualStrength) + ")";
 			});
-			UIHover component3 = placeholders[j].GetComponent<UIHover>();
-			component3.ExitAction = (Action)Delegate.Combine(component3.ExitAction, (Action)delegate
+			UIHover exitHover = placeholders[j].GetComponent<UIHover>();
+			exitHover.ExitAction = (Action)Delegate.Combine(exitHover.ExitAction, (Action)delegate
 			{
 				tempPlaceholder.hoverObject.SetActive(value: false);
 			});

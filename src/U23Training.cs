@@ -141,25 +141,25 @@ public class U23Training : MonoBehaviour
 	/// </summary>
 	private void DecrValueOfHighestSlider(Slider exception = null)
 	{
-		float num = 0f;
+		float totalUnits = 0f;
 		foreach (Slider unitSlider in UnitSliders)
 		{
-			num += unitSlider.value;
+			totalUnits += unitSlider.value;
 		}
-		if (num > TrainingUnitsSld.value)
+		if (totalUnits > TrainingUnitsSld.value)
 		{
-			List<Slider> list = UnitSliders.OrderByDescending((Slider s) => s.value).ToList();
+			List<Slider> slidersByValue = UnitSliders.OrderByDescending((Slider s) => s.value).ToList();
 			// With ties, OrderByDescending keeps list order, so the earlier slider in UnitSliders
 			// counts as highest.
-			Slider obj = ((exception != null && list[0] == exception) ? list[1] : list[0]);
-			obj.value -= 1f;
+			Slider sliderToLower = ((exception != null && slidersByValue[0] == exception) ? slidersByValue[1] : slidersByValue[0]);
+			sliderToLower.value -= 1f;
 		}
-		if (num < TrainingUnitsSld.value)
+		if (totalUnits < TrainingUnitsSld.value)
 		{
-			List<Slider> list2 = UnitSliders.OrderByDescending((Slider s) => s.value).ToList();
+			List<Slider> slidersByValue = UnitSliders.OrderByDescending((Slider s) => s.value).ToList();
 			// A shortfall is also given to the highest slider, not the one that was lowered.
-			Slider obj2 = ((exception != null && list2[0] == exception) ? list2[1] : list2[0]);
-			obj2.value += 1f;
+			Slider sliderToRaise = ((exception != null && slidersByValue[0] == exception) ? slidersByValue[1] : slidersByValue[0]);
+			sliderToRaise.value += 1f;
 		}
 	}
 
@@ -196,12 +196,12 @@ public class U23Training : MonoBehaviour
 
 	private void UpdateWorkLoadDisplay()
 	{
-		float num = 0f;
+		float totalUnits = 0f;
 		foreach (Slider unitSlider in UnitSliders)
 		{
-			num += unitSlider.value;
+			totalUnits += unitSlider.value;
 		}
 		// Each unit counts as 10 %; for example 12 units show "120 %".
-		WorkloadValue.text = ((int)num * 10) + " %";
+		WorkloadValue.text = ((int)totalUnits * 10) + " %";
 	}
 }
