@@ -450,8 +450,7 @@ public class TacticalInstructionsView : MonoBehaviour
             _curUser.userSettings.SelectedCommitment = (Enums.Tactics.Commitments)(int)value;
             // key is computed here but not read afterwards.
             string key = _curUser.userSettings.SelectedCommitment.GetLocalizationKey();
-            string text = SettingsService.GetLocalizedText(_curUser.userSettings.SelectedCommitment.GetLocalizationKey(), LocalizationManager.Category.Words);
-            SliderSettingTexts[2].text = text;
+            SliderSettingTexts[2].text = SettingsService.GetLocalizedText(_curUser.userSettings.SelectedCommitment.GetLocalizationKey(), LocalizationManager.Category.Words);
             SaveChangesIfNeeded();
         });
 
@@ -520,13 +519,13 @@ public class TacticalInstructionsView : MonoBehaviour
     {
         _selectedOffensiveTurnUpButton = _offensiveTurnUpButtons[type].UI;
         _curPlayStyle.SetOffensiveTurnUpTactic(type);
-        List<ButtonScript_Redesign> list = new List<ButtonScript_Redesign>();
+        List<ButtonScript_Redesign> groupButtons = new List<ButtonScript_Redesign>();
 
         foreach (var button in _offensiveTurnUpButtons.Values)
         {
-            list.Add(button.UI.Button);
+            groupButtons.Add(button.UI.Button);
         }
-        SetSelectedButton(_selectedOffensiveTurnUpButton.Button.GetButton(), list);
+        SetSelectedButton(_selectedOffensiveTurnUpButton.Button.GetButton(), groupButtons);
 
         SaveChangesIfNeeded();
     }
@@ -535,13 +534,13 @@ public class TacticalInstructionsView : MonoBehaviour
     {
         _selectedOffensiveOpponentHalfButton = _offensiveOpponentHalfButtons[type].UI;
         _curPlayStyle.SetOffensiveOpponentHalfTactic(type);
-        List<ButtonScript_Redesign> list = new List<ButtonScript_Redesign>();
+        List<ButtonScript_Redesign> groupButtons = new List<ButtonScript_Redesign>();
 
         foreach (var button in _offensiveOpponentHalfButtons.Values)
         {
-            list.Add(button.UI.Button);
+            groupButtons.Add(button.UI.Button);
         }
-        SetSelectedButton(_selectedOffensiveOpponentHalfButton.Button.GetButton(), list);
+        SetSelectedButton(_selectedOffensiveOpponentHalfButton.Button.GetButton(), groupButtons);
 
         SaveChangesIfNeeded();
     }
@@ -550,13 +549,13 @@ public class TacticalInstructionsView : MonoBehaviour
     {
         _selectedOffensiveOwnHalfButton = _offensiveOwnHalfButtons[type].UI;
         _curPlayStyle.SetOffensiveOwnHalfTactic(type);
-        List<ButtonScript_Redesign> list = new List<ButtonScript_Redesign>();
+        List<ButtonScript_Redesign> groupButtons = new List<ButtonScript_Redesign>();
 
         foreach (var button in _offensiveOwnHalfButtons.Values)
         {
-            list.Add(button.UI.Button);
+            groupButtons.Add(button.UI.Button);
         }
-        SetSelectedButton(_selectedOffensiveOwnHalfButton.Button.GetButton(), list);
+        SetSelectedButton(_selectedOffensiveOwnHalfButton.Button.GetButton(), groupButtons);
 
         SaveChangesIfNeeded();
     }
@@ -565,13 +564,13 @@ public class TacticalInstructionsView : MonoBehaviour
     {
         _selectedDefensiveTurnUpButton = _defensiveTurnUpButtons[type].UI;
         _curPlayStyle.SetDefensiveTurnUpTactic(type);
-        List<ButtonScript_Redesign> list = new List<ButtonScript_Redesign>();
+        List<ButtonScript_Redesign> groupButtons = new List<ButtonScript_Redesign>();
 
         foreach (var button in _defensiveTurnUpButtons.Values)
         {
-            list.Add(button.UI.Button);
+            groupButtons.Add(button.UI.Button);
         }
-        SetSelectedButton(_selectedDefensiveTurnUpButton.Button.GetButton(), list);
+        SetSelectedButton(_selectedDefensiveTurnUpButton.Button.GetButton(), groupButtons);
 
         SaveChangesIfNeeded();
     }
@@ -580,13 +579,13 @@ public class TacticalInstructionsView : MonoBehaviour
     {
         _selectedDefensivePressingButton = _defensivePressingButtons[type].UI;
         _curPlayStyle.SetDefensivePressingTactic(type);
-        List<ButtonScript_Redesign> list = new List<ButtonScript_Redesign>();
+        List<ButtonScript_Redesign> groupButtons = new List<ButtonScript_Redesign>();
 
         foreach (var button in _defensivePressingButtons.Values)
         {
-            list.Add(button.UI.Button);
+            groupButtons.Add(button.UI.Button);
         }
-        SetSelectedButton(_selectedDefensivePressingButton.Button.GetButton(), list);
+        SetSelectedButton(_selectedDefensivePressingButton.Button.GetButton(), groupButtons);
 
         SaveChangesIfNeeded();
     }
