@@ -101,8 +101,7 @@ public class TacticBoardInstructionsGUI : MonoBehaviour
         CommitmentSlider.slider.onValueChanged.AddListener((float value) => {
             matchDayData.SelectedCommitment = (Commitments)value;
             matchDayData.SelectedCommitment.GetLocalizationKey();
-            var text = SettingsService.GetLocalizedText(matchDayData.SelectedCommitment.GetLocalizationKey(), LocalizationManager.Category.Words);
-            SliderSettingTexts[2].text = text;
+            SliderSettingTexts[2].text = SettingsService.GetLocalizedText(matchDayData.SelectedCommitment.GetLocalizationKey(), LocalizationManager.Category.Words);
             SaveChanges();
         });
 

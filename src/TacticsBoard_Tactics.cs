@@ -44,8 +44,8 @@ public class TacticsBoard_Tactics : TacticsBoard_InformationPanel
 		{
 			// A copy of the loop index is captured, so each listener opens its own panel rather
 			// than the last index.
-			int temp = i;
-			buttons[i].GetButton().onClick.AddListener(() => UpdatePanel(temp));
+			int panelIndex = i;
+			buttons[i].GetButton().onClick.AddListener(() => UpdatePanel(panelIndex));
 		}
 
 		// open the first panel

@@ -209,35 +209,35 @@ public class U23PlayingSystemsView : MonoBehaviour {
 
         for (int i = 0; i < formationsDropdown.options.Count; i++)
         {
-            var test = "";
+            var optionLabel = "";
 
             if (_curPlayStyle.PlayStyleType != Enums.Tactics.PlayStyle.ID.Individual)
             {
                 // Only the digits of the formation name are kept and joined with dashes; a name
                 // with digits 4, 4 and 2 becomes "4-4-2".
-                var tmp = string.Join(null, System.Text.RegularExpressions.Regex.Split(formations[i].name, "[^\\d]"));
+                var formationDigits = string.Join(null, System.Text.RegularExpressions.Regex.Split(formations[i].name, "[^\\d]"));
 
-                for (int j = 0; j < tmp.Length; j++)
+                for (int j = 0; j < formationDigits.Length; j++)
                 {
-                    test += tmp[j].ToString();
+                    optionLabel += formationDigits[j].ToString();
 
-                    if (j < tmp.Length - 1)
+                    if (j < formationDigits.Length - 1)
                     {
-                        test += "-";
+                        optionLabel += "-";
                     }
                 }
             }
             else if (_curUser.userSettings.IndividualLineUps.Count > 0) 
             {
-                test = _curUser.userSettings.IndividualLineUps[i].GetClusterCount();
+                optionLabel = _curUser.userSettings.IndividualLineUps[i].GetClusterCount();
             }
             else
             {
-                test = SettingsService.GetLocalizedPhrase("NotSet");
+                optionLabel = SettingsService.GetLocalizedPhrase("NotSet");
                 formationsDropdownHelper.SetDropdownInteractable(false);
             }
 
-            formationsDropdown.options[i].text = test;
+            formationsDropdown.options[i].text = optionLabel;
         }
 
         formationsDropdown.value = startIndex;

@@ -1238,9 +1238,9 @@ public class YouthKickerManager
         Kicker kicker = new Kicker();
 
         int its = 0;
-        bool tmp = false;
+        bool isKickerFound = false;
 
-        while (!tmp)
+        while (!isKickerFound)
         {
 
             // The search gives up after 500 draws. If every kicker has a preliminary contract,
@@ -1257,7 +1257,7 @@ public class YouthKickerManager
             if (!HasPreliminaryContract(youthKickers[randomClass][randomKicker]))
             {
                 kicker = youthKickers[randomClass][randomKicker];
-                tmp = true;
+                isKickerFound = true;
             }
         }
 
