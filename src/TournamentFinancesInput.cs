@@ -24,10 +24,10 @@ public class TournamentFinancesInput : MonoBehaviour
         _SeedCapitalTxt.text = GUIUtilities.ConvertDecimalToString(data.Money);
     }
 
-    private void ValueChanged(string arg0)
+    private void ValueChanged(string enteredText)
     {
         // Strips currency symbols only at the ends.
-        string source = arg0.Trim(new char[] { '€', '$' });
+        string source = enteredText.Trim(new char[] { '€', '$' });
          
         // When a comma is present it is treated as the decimal mark and dots as thousands, so
         // "1.500,50" becomes 1500.50.

@@ -236,10 +236,10 @@ public class WorldMapJoystickCameraControl: MonoBehaviour
     /// All three axes are tested, so z must also lie between the bounds; viewport points with z 0
     /// require mouse z 0.
     /// </summary>
-    bool LiesWithinBounds(Vector3 v1, Vector3 lowerBound, Vector3 upperBound)
+    bool LiesWithinBounds(Vector3 point, Vector3 lowerBound, Vector3 upperBound)
     {
-        return  v1.x >= lowerBound.x && v1.y >= lowerBound.y && v1.z >= lowerBound.z &&
-                v1.x <= upperBound.x && v1.y <= upperBound.y && v1.z <= upperBound.z;
+        return  point.x >= lowerBound.x && point.y >= lowerBound.y && point.z >= lowerBound.z &&
+                point.x <= upperBound.x && point.y <= upperBound.y && point.z <= upperBound.z;
     }
 
 
