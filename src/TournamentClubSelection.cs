@@ -96,9 +96,9 @@ public class TournamentClubSelection : MonoBehaviour
 
     private void CreateClub(Club club)
     {
-        TournamentClubElement obj = Instantiate(_prefab, _anchor);
-        obj.Init(club, () => RemoveClub(obj));
-        _elements.Add(obj);
+        TournamentClubElement element = Instantiate(_prefab, _anchor);
+        element.Init(club, () => RemoveClub(element));
+        _elements.Add(element);
         // Resizes the scroll area after each new row so the list can scroll to it.
         _dataTable.ScaleScrollTable(null, 0f, RectTransform.Axis.Vertical);
     }

@@ -323,27 +323,27 @@ public class TransferMarketClubGUI : MonoBehaviour
         {
             Country country = countries.ElementAt(g).Value;
 
-            TransferClubRow temp = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
+            TransferClubRow row = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
             // Rows alternate between the first two colours, so lightDarkAlternatingColors needs at
             // least two entries.
-            temp.Background.color = (g % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
+            row.Background.color = (g % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
 
-            temp.ClubCrest.SetImage(GameDesignData.Flags.GetFlag(country.ID));
-            temp.RowText.SetText(SettingsService.GetLocalizedCountryByID(country.ID));
+            row.ClubCrest.SetImage(GameDesignData.Flags.GetFlag(country.ID));
+            row.RowText.SetText(SettingsService.GetLocalizedCountryByID(country.ID));
 
-            temp.GetComponent<Button>().onClick.AddListener(() => {
+            row.GetComponent<Button>().onClick.AddListener(() => {
                 uSettings.lastSelectedCountry = country;
 
                 CreateLeagueEntriesForOptionTable(GetLeaguesOfCountry(country.ID));
                 countryRef.InvokeButtonClick(country.ID);
             });
 
-            SpawnedRows.Add(temp);
+            SpawnedRows.Add(row);
 
             // Remembers the row of the user's club's nation so it can be clicked automatically at
             // start-up.
             if (country.ID == GameManager.Instance.GetClubOfCurrentUser().NationID)
-                userCountryRow = temp;
+                userCountryRow = row;
         }
 
         Debug.LogWarning("Spawned Button count: " + SpawnedRows.Count);
@@ -420,16 +420,16 @@ public class TransferMarketClubGUI : MonoBehaviour
         {
             LeaguesV2.ILeague league = leagues[i];
 
-            TransferClubRow temp = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
-            temp.Background.color = (i % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
+            TransferClubRow row = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
+            row.Background.color = (i % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
 
-            temp.ClubCrest.SetImageColor(new Color(1, 1, 1, 0));
-            temp.RowText.SetText(SettingsService.GetLocalizedText(league.Type.ToString(), LocalizationManager.Category.Words));
+            row.ClubCrest.SetImageColor(new Color(1, 1, 1, 0));
+            row.RowText.SetText(SettingsService.GetLocalizedText(league.Type.ToString(), LocalizationManager.Category.Words));
 
-            temp.GetComponent<Button>().onClick.AddListener(() =>
+            row.GetComponent<Button>().onClick.AddListener(() =>
             { LeagueRowOnClickMethod(league); });
 
-            SpawnedRows.Add(temp);
+            SpawnedRows.Add(row);
         }
 
         // Showing a country's league list also fills the table with the players of all of its
@@ -458,17 +458,17 @@ public class TransferMarketClubGUI : MonoBehaviour
             Club club = clubs[i];
             int index = i;
 
-            TransferClubRow temp = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
-            temp.Background.color = (i % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
+            TransferClubRow row = GUIUtilities.SpawnGUI(navMenu.OptionTableRow, true, navMenu.LeagueClubMenuTable.ScrollTable.transform).GetComponent<TransferClubRow>();
+            row.Background.color = (i % 2 == 0) ? lightDarkAlternatingColors[0] : lightDarkAlternatingColors[1];
 
-            temp.ClubCrest.SetImage(club.TeamLogo);
-            temp.RowText.SetText(club.Name);
+            row.ClubCrest.SetImage(club.TeamLogo);
+            row.RowText.SetText(club.Name);
 
-            temp.GetComponent<Button>().onClick.AddListener(() =>
+            row.GetComponent<Button>().onClick.AddListener(() =>
             { ClubRowOnClickMethod(club, index); });
 
-            GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(club, temp.CrestBtn);
-            SpawnedRows.Add(temp);
+            GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(club, row.CrestBtn);
+            SpawnedRows.Add(row);
         }
     }
 
@@ -507,14 +507,14 @@ public class TransferMarketClubGUI : MonoBehaviour
 
     private void SetCountryFlag(int id)
     {
-        Color temp = navMenu.CountryFlag.ImgFlag.color;
+        Color flagColor = navMenu.CountryFlag.ImgFlag.color;
 
         // An ID of -1 hides both flags by setting alpha to 0 and keeping the colour; any other ID
         // shows them fully opaque and white.
         if (id == -1)
         {
-            navMenu.CountryFlag.ImgFlag.color = new Color(temp.r, temp.g, temp.b, 0);
-            navMenu.CountryFlagFake.ImgFlag.color = new Color(temp.r, temp.g, temp.b, 0);
+            navMenu.CountryFlag.ImgFlag.color = new Color(flagColor.r, flagColor.g, flagColor.b, 0);
+            navMenu.CountryFlagFake.ImgFlag.color = new Color(flagColor.r, flagColor.g, flagColor.b, 0);
         }
         else
         {
@@ -641,13 +641,13 @@ public class TransferMarketClubGUI : MonoBehaviour
     //To retrieve all kickers of a league
     private List<Kicker> GetKickersOfLeagues(LeaguesV2.ILeague[] leagues)
     {
-        List<Kicker> temp = new List<Kicker>();
+        List<Kicker> kickers = new List<Kicker>();
 
         foreach (LeaguesV2.ILeague league in leagues)
         {
-            temp.AddRange(GetKickersOfLeague(league));
+            kickers.AddRange(GetKickersOfLeague(league));
         }
-        return temp;
+        return kickers;
     }
 
     private List<Kicker> GetKickersOfLeague(LeaguesV2.ILeague league)
@@ -788,9 +788,9 @@ public class TransferMarketClubGUI : MonoBehaviour
     /// </summary>
     private void ClearOptionTable()
     {
-        foreach (TransferClubRow obj in SpawnedRows)
+        foreach (TransferClubRow row in SpawnedRows)
         {
-            Pool.Destroy(obj.gameObject);
+            Pool.Destroy(row.gameObject);
         }
 
         SpawnedRows.Clear();
