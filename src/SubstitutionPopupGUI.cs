@@ -580,11 +580,11 @@ public class SubstitutionPopupGUI : LineUpGUI
     /// </summary>
     public void ReSort()
     {
-        var list = KickerIsOnDict.ToList().OrderBy(x => x.Value).ToList();
+        var kickersByPosition = KickerIsOnDict.ToList().OrderBy(x => x.Value).ToList();
         // This loop relies on both dictionaries holding the same kickers, so the counts match.
         for (int i = 0; i < kickerDetailsObjects.Count; i++)
         {
-            kickerDetailsObjects[list[i].Key].transform.SetSiblingIndex(i);
+            kickerDetailsObjects[kickersByPosition[i].Key].transform.SetSiblingIndex(i);
         }
 
         foreach (KeyValuePair<Kicker, GameObject> kvp in kickerDetailsObjects)

@@ -26,13 +26,13 @@ public class TournamentExecute_KickerHealth
     {
         if (!_kickers.ContainsKey(club))
         {
-            var list = new List<KickerInformation>();
+            var kickerInfos = new List<KickerInformation>();
             foreach (var kicker in club.Kickers)
             {
                 var info = new KickerInformation(kicker, _multModifier);
-                list.Add(new KickerInformation(kicker, _multModifier));
+                kickerInfos.Add(new KickerInformation(kicker, _multModifier));
             }
-            _kickers.Add(club, list);
+            _kickers.Add(club, kickerInfos);
         }
         else
         {

@@ -111,16 +111,16 @@ public class U23Squad_Player : MonoBehaviour
     private void RemoveFiredKickers()
     {
         var fullList = GetFullSquadList(GameManager.Instance.GetClubOfCurrentUser());
-        var list = SortingHelper.GetSortedKickerList();
+        var sortedKickers = SortingHelper.GetSortedKickerList();
         // Goes backwards so removing items does not shift the ones still to be checked.
-        for (int i = list.Count - 1; i >= 0; i--)
+        for (int i = sortedKickers.Count - 1; i >= 0; i--)
         {
-            if (!fullList.Contains(list[i]))
+            if (!fullList.Contains(sortedKickers[i]))
             {
-                list.Remove(list[i]);
+                sortedKickers.Remove(sortedKickers[i]);
             }
         }
-        SortingHelper.SetSortedKickerList(list);
+        SortingHelper.SetSortedKickerList(sortedKickers);
     }
 
     private void UpdateSquadList()
@@ -131,16 +131,16 @@ public class U23Squad_Player : MonoBehaviour
 
     private List<Kicker> GetFullSquadList(Club club)
     {
-        var list = new List<Kicker>();
+        var squad = new List<Kicker>();
 
         // Copies into a new list, so changes to the sorting helper's list do not touch the club's
         // squad.
         for (int i = 0; i < club.U23Kickers.Count; i++)
         {
-            list.Add(club.U23Kickers[i]);
+            squad.Add(club.U23Kickers[i]);
         }
 
-        return list;
+        return squad;
     }
 
     private Color GetColorFromKickerPosition(Kicker.Positions pos)
