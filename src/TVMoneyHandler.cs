@@ -356,8 +356,7 @@ public class TVMoneyHandler
     {
         SetCountryID();
         // FirstOrDefault followed by .Group throws if the country has no league with this ID.
-        int t = GameManager.Instance.Data.Countries[CountryID].leagues.Where(x => x.GetLeagueID() == l).FirstOrDefault().Group.Count;
-        return t;
+        return GameManager.Instance.Data.Countries[CountryID].leagues.Where(x => x.GetLeagueID() == l).FirstOrDefault().Group.Count;
     }
 
     public int GetTotalGroupCount()

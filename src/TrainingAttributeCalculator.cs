@@ -217,9 +217,7 @@ public class TrainingAttributeCalculator
             }
         }        
         chance += GetTrainingCampModifier();
-        int avgPoints = ConvertChanceToPoints(chance);
-
-        return avgPoints;
+        return ConvertChanceToPoints(chance);
     }
 
     private int CalculateStaminaPoints(Kicker k, TrainingWeek tw)
@@ -233,9 +231,7 @@ public class TrainingAttributeCalculator
         chance *= 1 + GetIntensityModifier(k, chance);
         chance += SpecialTrainingModifier(k, tw);
         chance += GetTrainingCampModifier();
-        int avgPoints = ConvertChanceToPoints(chance);
-
-        return avgPoints;
+        return ConvertChanceToPoints(chance);
     }
 
     private int CalculateFreshnessPoints(Kicker k, TrainingWeek tw)
@@ -245,9 +241,7 @@ public class TrainingAttributeCalculator
         chance *= 1 + GetIntensityModifier(k, chance);
         chance += SpecialTrainingModifier(k, tw);
         chance += GetTrainingCampModifier();
-        int avgPoints = ConvertChanceToPoints(chance);
-
-        return avgPoints;
+        return ConvertChanceToPoints(chance);
     }
 
     /// <summary>
