@@ -550,22 +550,22 @@ public class SubstitutionPopupGUI : LineUpGUI
         {
             CreatePlaceHolder(FieldLib.keeperPanel, Vector3.zero).GetComponentInChildren<DraggablePlaceHolder>().enabled = false;
         }
-        var i2 = 0;
+        var benchSlotIndex = 0;
         Debug.Log("<color=white> LineUp Bench Size: " + lineUp.Bench.Count + "</color>");
         foreach (KeyValuePair<Kicker, Vector2> item in lineUp.Bench)
         {
             if(item.Key != null)
             {
                 Debug.Log("Bench.Key: " + item.Key.GetFullFormattedName(false));
-                // Only non-null bench entries advance i2, so kickers fill bench slots in order
+                // Only non-null bench entries advance benchSlotIndex, so kickers fill bench slots in order
                 // with no gaps.
-                KickerToKickerGlyph[item.Key].transform.SetParent(benchPanel.transform.GetChild(i2), false);
+                KickerToKickerGlyph[item.Key].transform.SetParent(benchPanel.transform.GetChild(benchSlotIndex), false);
                 KickerToKickerGlyph[item.Key].SetActive(true);
                 if (item.Key.MatchKicker.substitutedOut != 0)
                 {
                     KickerToKickerGlyph[item.Key].GetComponent<LineUpKickerLib>().SubOutIcon.SetActive(true);
                 }
-                i2++;
+                benchSlotIndex++;
             }
             else
             {

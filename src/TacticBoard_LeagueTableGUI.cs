@@ -43,48 +43,48 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
             Club club = (clubOfCurrentUser == home) ? away : home;
             var uilib = SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef;
             List<MatchData> todaysMatches = matchDayData.League.GetCurrentMatchDayResults();
-            foreach (KeyValuePair<Club, ContenderStats> keyValuePair in league)
+            foreach (KeyValuePair<Club, ContenderStats> standing in league)
             {
-                MatchData played = todaysMatches.Find(m => m.Clubs[0] == keyValuePair.Key || m.Clubs[1] == keyValuePair.Key);
+                MatchData played = todaysMatches.Find(m => m.Clubs[0] == standing.Key || m.Clubs[1] == standing.Key);
                 if (played != null)
                 {
-                    int side = played.Clubs[0] == keyValuePair.Key ? 0 : 1;
+                    int side = played.Clubs[0] == standing.Key ? 0 : 1;
                     int own = played.Goals[side], other = played.Goals[1 - side];
-                    keyValuePair.Value.Played--;
-                    keyValuePair.Value.GoalsFor -= own;
-                    keyValuePair.Value.GoalsAgainst -= other;
-                    if (own > other) keyValuePair.Value.Wins--; else if (own < other) keyValuePair.Value.Losses--; else keyValuePair.Value.Draws--;
+                    standing.Value.Played--;
+                    standing.Value.GoalsFor -= own;
+                    standing.Value.GoalsAgainst -= other;
+                    if (own > other) standing.Value.Wins--; else if (own < other) standing.Value.Losses--; else standing.Value.Draws--;
                 }
                 GameObject tableLine = GUIUtilities.SpawnGUI(this.LeagueTableCell, true, this.LeagueTableAnchor.transform, null);
 
-                LeagueTableCell component = tableLine.GetComponent<LeagueTableCell>();
+                LeagueTableCell cell = tableLine.GetComponent<LeagueTableCell>();
                 // Qualification colour takes a zero-based rank, so count - 1 is passed; e.g. the
                 // first row asks for index 0.
-                component.LeaguePositionImage.color = GameDesignData.Colors.GuiBase.GetQualificationColor(keyValuePair.Key.CurrentLeague, count - 1);
-                component.ClubPosition.text = count.ToString();
-                component.ClubName.text = keyValuePair.Key.Name;
-                if (keyValuePair.Key == clubOfCurrentUser)
+                cell.LeaguePositionImage.color = GameDesignData.Colors.GuiBase.GetQualificationColor(standing.Key.CurrentLeague, count - 1);
+                cell.ClubPosition.text = count.ToString();
+                cell.ClubName.text = standing.Key.Name;
+                if (standing.Key == clubOfCurrentUser)
                 {
-                    component.ClubName.color = GUIUtilities.GetEnemyOrUserColor(false);
+                    cell.ClubName.color = GUIUtilities.GetEnemyOrUserColor(false);
                 }
-                else if (keyValuePair.Key == club)
+                else if (standing.Key == club)
                 {
-                    component.ClubName.color = GUIUtilities.GetEnemyOrUserColor(true);
+                    cell.ClubName.color = GUIUtilities.GetEnemyOrUserColor(true);
                 }
-                component.ClubLeaguePoints.text = keyValuePair.Value.Points.ToString();
-                component.ClubGoalDifference.text = keyValuePair.Value.GoalDifference.ToString();
-                component.ClubGoals.text = keyValuePair.Value.GoalsFor.ToString();
-                component.ClubAgainsts.text = keyValuePair.Value.GoalsAgainst.ToString();
-                component.ClubMatchCount.text = keyValuePair.Value.Played.ToString();
+                cell.ClubLeaguePoints.text = standing.Value.Points.ToString();
+                cell.ClubGoalDifference.text = standing.Value.GoalDifference.ToString();
+                cell.ClubGoals.text = standing.Value.GoalsFor.ToString();
+                cell.ClubAgainsts.text = standing.Value.GoalsAgainst.ToString();
+                cell.ClubMatchCount.text = standing.Value.Played.ToString();
 
-                GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(keyValuePair.Key, tableLine.GetComponent<Button>());
+                GUIManager.Instance.PopUpMgr.SetupClubSpecSheetButton(standing.Key, tableLine.GetComponent<Button>());
 
                 // These increments come after the row text is filled, so the row shows the stats
                 // from before this match.
-                if (played != null || keyValuePair.Key == home || keyValuePair.Key == away)
+                if (played != null || standing.Key == home || standing.Key == away)
                 {
-                    matchDayData.LeagueStats[keyValuePair.Key].Draws ++;
-                    matchDayData.LeagueStats[keyValuePair.Key].Played ++;
+                    matchDayData.LeagueStats[standing.Key].Draws ++;
+                    matchDayData.LeagueStats[standing.Key].Played ++;
                 }
                 this.UpdateLeagueCellColor(tableLine, count);
                 
@@ -93,7 +93,7 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
 
                 // Add throws on a repeated key, so calling this twice without a new dictionary
                 // would fail; the dictionary is rebuilt at the top for that reason.
-                TempResult.Add(keyValuePair.Key, ResultType.Tie);
+                TempResult.Add(standing.Key, ResultType.Tie);
             }
         }
 
@@ -137,13 +137,13 @@ public class TacticBoard_LeagueTableGUI : MonoBehaviour
     }
 
     public void UpdateLeagueCellColor(GameObject clubLine, int count) {
-        Image component = clubLine.GetComponent<Image>();
+        Image rowImage = clubLine.GetComponent<Image>();
         // Rows alternate: even positions are white and odd ones light grey, e.g. row 1 grey and
         // row 2 white.
         if (count % 2 == 0) {
-            component.color = Color.white;
+            rowImage.color = Color.white;
             return;
         }
-        component.color = new Color(0.9f, 0.9f, 0.9f, 1);
+        rowImage.color = new Color(0.9f, 0.9f, 0.9f, 1);
     }
 }
