@@ -195,7 +195,7 @@ public class TicketManager : MonoBehaviour
         if (UserClub.CurrentNatCup != null)
         {
             Stadium stadium = GameManager.Instance.GetClubOfCurrentUser().Stadium;
-            int count1 = 0;
+            int incomePerMatch = 0;
             IReadOnlyList<decimal> ticketPricesOfSeatTypes = TicketDataHolder.GetPricesWithBonusAndDiscountPerSeatType(EventDefinitions.Season.MatchNatCup, true);
 
             // The ticket table is picked by league type minus one, so league types start at 1.
@@ -205,26 +205,26 @@ public class TicketManager : MonoBehaviour
             {
                 switch (seatType.GetSeatType()) // use prices with bonus and discount!
                 {
-                    case TicketSeatType.Stand: count1 += stadium.GetTotalSeatAmountBySetting(false, false) * (int)ticketPricesOfSeatTypes[4];
+                    case TicketSeatType.Stand: incomePerMatch += stadium.GetTotalSeatAmountBySetting(false, false) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.Stand];
                         break;
 
-                    case TicketSeatType.RoofedStand: count1 += stadium.GetTotalSeatAmountBySetting(true, false) * (int)ticketPricesOfSeatTypes[3];
+                    case TicketSeatType.RoofedStand: incomePerMatch += stadium.GetTotalSeatAmountBySetting(true, false) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.RoofedStand];
                         break;
 
-                    case TicketSeatType.Seat: count1 += stadium.GetTotalSeatAmountBySetting(false, true) * (int)ticketPricesOfSeatTypes[2];
+                    case TicketSeatType.Seat: incomePerMatch += stadium.GetTotalSeatAmountBySetting(false, true) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.Seat];
                         break;
 
-                    case TicketSeatType.RoofedSeat: count1 += stadium.GetTotalSeatAmountBySetting(true, true) * (int)ticketPricesOfSeatTypes[1];
+                    case TicketSeatType.RoofedSeat: incomePerMatch += stadium.GetTotalSeatAmountBySetting(true, true) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.RoofedSeat];
                         break;
 
-                    case TicketSeatType.VIP: count1 += stadium.GetNumberOfVIPSeats() * (int)ticketPricesOfSeatTypes[0];
+                    case TicketSeatType.VIP: incomePerMatch += stadium.GetNumberOfVIPSeats() * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.VIP];
                         break;
                 }
             }
 
             // Full-stadium income for one match, multiplied by the number of home matches. For
             // example, 10,000 at 15 over 3 home matches gives 450,000.
-            return count1 * count;
+            return incomePerMatch * count;
         }
 
         return 0;
@@ -252,31 +252,31 @@ public class TicketManager : MonoBehaviour
         if (UserClub.CurrentLeague != null)
         {
             Stadium stadium = GameManager.Instance.GetClubOfCurrentUser().Stadium;
-            int count1 = 0;
+            int incomePerMatch = 0;
             IReadOnlyList<decimal> ticketPricesOfSeatTypes = TicketDataHolder.GetPricesWithBonusAndDiscountPerSeatType(EventDefinitions.Season.MatchLeague, true);
 
             foreach (var seatType in GameDesignData.AllLeagueTicketValues.GetTicketValues()[(int)UserClub.CurrentLeague.Type-1].TicketValuesPerType)
             {
                 switch (seatType.GetSeatType()) // use prices with bonus and discount!
                 {
-                    case TicketSeatType.Stand: count1 += stadium.GetTotalSeatAmountBySetting(false, false) * (int)ticketPricesOfSeatTypes[4];
+                    case TicketSeatType.Stand: incomePerMatch += stadium.GetTotalSeatAmountBySetting(false, false) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.Stand];
                         break;
 
-                    case TicketSeatType.RoofedStand: count1 += stadium.GetTotalSeatAmountBySetting(true, false) * (int)ticketPricesOfSeatTypes[3];
+                    case TicketSeatType.RoofedStand: incomePerMatch += stadium.GetTotalSeatAmountBySetting(true, false) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.RoofedStand];
                         break;
 
-                    case TicketSeatType.Seat: count1 += stadium.GetTotalSeatAmountBySetting(false, true) * (int)ticketPricesOfSeatTypes[2];
+                    case TicketSeatType.Seat: incomePerMatch += stadium.GetTotalSeatAmountBySetting(false, true) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.Seat];
                         break;
 
-                    case TicketSeatType.RoofedSeat: count1 += stadium.GetTotalSeatAmountBySetting(true, true) * (int)ticketPricesOfSeatTypes[1];
+                    case TicketSeatType.RoofedSeat: incomePerMatch += stadium.GetTotalSeatAmountBySetting(true, true) * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.RoofedSeat];
                         break;
 
-                    case TicketSeatType.VIP: count1 += stadium.GetNumberOfVIPSeats() * (int)ticketPricesOfSeatTypes[0];
+                    case TicketSeatType.VIP: incomePerMatch += stadium.GetNumberOfVIPSeats() * (int)ticketPricesOfSeatTypes[(int)TicketSeatType.VIP];
                         break;
                 }
             }
 
-            return count1 * count;
+            return incomePerMatch * count;
         }
 
         return 0;
