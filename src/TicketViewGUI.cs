@@ -504,7 +504,7 @@ public class TicketViewGUI : MonoBehaviour
 
             // VIP seats use the stored price directly as the slider value rather than looking up
             // an index in priceSteps.
-            width = (float)(float)ticketManager.TicketDataHolder.GetNationalPricesPerSeatType()[(int)seatType];
+            width = (float)ticketManager.TicketDataHolder.GetNationalPricesPerSeatType()[(int)seatType];
         }
         else
         {
