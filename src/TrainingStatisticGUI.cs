@@ -254,7 +254,7 @@ public class TrainingStatisticGUI : MonoBehaviour
         row.GetComponent<Image>().enabled=true;
         counter++;
         // Holds the IndividualStyle unit so its row can be placed after all other playstyle rows.
-        TrainingUnit indivdualDribblingSomething = null;
+        TrainingUnit individualStyleUnit = null;
         foreach (TrainingUnit unit in units)
         {
                   
@@ -265,7 +265,7 @@ public class TrainingStatisticGUI : MonoBehaviour
             }
             else if (unit.UnitType == TrainingIDSystem.TrainingUnits.IndividualStyle)
             {
-                indivdualDribblingSomething = unit; //This needs to be added last.
+                individualStyleUnit = unit; //This needs to be added last.
                 continue;
             }
             row = GameObject.Instantiate(trainingUnitRowPrefab, trainingUnitContentAnchor).GetComponent<TrainingUnitCountRow>();
@@ -279,12 +279,12 @@ public class TrainingStatisticGUI : MonoBehaviour
         }
         // Null when no IndividualStyle unit exists in the Playstyles category; then no extra row
         // is made.
-        if (indivdualDribblingSomething != null)
+        if (individualStyleUnit != null)
         {
             row = GameObject.Instantiate(trainingUnitRowPrefab, trainingUnitContentAnchor).GetComponent<TrainingUnitCountRow>();
-            row.Name.text = SettingsService.GetLocalizedWord(indivdualDribblingSomething.UnitNameLocaKey);
-            row.TotalCount.text = unitCounts[indivdualDribblingSomething.UnitType].ToString();
-            row.WeekCount.text = unitCountsLastWeek[indivdualDribblingSomething.UnitType].ToString();
+            row.Name.text = SettingsService.GetLocalizedWord(individualStyleUnit.UnitNameLocaKey);
+            row.TotalCount.text = unitCounts[individualStyleUnit.UnitType].ToString();
+            row.WeekCount.text = unitCountsLastWeek[individualStyleUnit.UnitType].ToString();
             if (counter%2==0)
             row.GetComponent<Image>().enabled=true;
             counter ++;  
