@@ -115,10 +115,10 @@ public class U23PlayingSystemsView : MonoBehaviour {
     // Set Up Playstyle dropdown.
     private void SetUpPlaystyleDropdown()
     {
-        int value = 0;
+        int selectedIndex = 0;
         // Option 0 is "like first squad", so the enum values take indices from 1 onward; the index
         // of a style in playstyles is one less than its dropdown index.
-        int tmpInt = 1;
+        int dropdownIndex = 1;
 
         if (playstyleDropdown != null)
         {
@@ -134,9 +134,9 @@ public class U23PlayingSystemsView : MonoBehaviour {
 
                 if (val == _curUser.userSettings.SelectedPlayStyleU23)
                 {
-                    value = tmpInt;
+                    selectedIndex = dropdownIndex;
                 }
-                tmpInt++;
+                dropdownIndex++;
             }
             playstyleDropdown.AddOptions(styleTitle);
 
@@ -154,8 +154,8 @@ public class U23PlayingSystemsView : MonoBehaviour {
                 return;
             }
 
-            playstyleDropdown.value = value;
-            UpdatePlaystileDD(value);
+            playstyleDropdown.value = selectedIndex;
+            UpdatePlaystileDD(selectedIndex);
         }
     }
 
