@@ -110,17 +110,15 @@ public class TacticBoardDefensiveGUI : MonoBehaviour
     private void SetupTrainingProgressBars()
     {
         var training = GameManager.Instance.TrainingMgr2;
-        foreach (var t in _defensiveTurnUpButtons.Values)
+        foreach (var turnUp in _defensiveTurnUpButtons.Values)
         {
-            var turnUp = t;
             // The progress depends only on the play style, not on the button, so every turn-up
             // button gets the same bar values.
             var progress = training.GetDefensiveTurnUpTrainingProgress(_curPlayStyle);
             SetTrainingProgressBar(turnUp.UI.BarPositive, turnUp.UI.BarNegative, progress);
         }
-        foreach (var t in _defensivePressingButtons.Values)
+        foreach (var pressing in _defensivePressingButtons.Values)
         {
-            var pressing = t;
             // As with turn-up, all pressing buttons show the same progress.
             var progress = training.GetDefensivePressingTrainingProgress(_curPlayStyle);
             SetTrainingProgressBar(pressing.UI.BarPositive, pressing.UI.BarNegative, progress);
@@ -201,10 +199,9 @@ public class TacticBoardDefensiveGUI : MonoBehaviour
         _curPlayStyle.SetDefensiveTurnUpTactic(type);
         //Set Buttons
         var tempList = new List<ButtonScript_Redesign>();
-        foreach (var t in _defensiveTurnUpButtons.Values)
+        foreach (var button in _defensiveTurnUpButtons.Values)
         {
-            var b = t;
-            tempList.Add(b.UI.Button);
+            tempList.Add(button.UI.Button);
         }
         // Every button in the group gets the selected button and handles its own highlight, so
         // exactly one of them should end up active.
@@ -221,10 +218,9 @@ public class TacticBoardDefensiveGUI : MonoBehaviour
         _curPlayStyle.SetDefensivePressingTactic(type);
         //Set Buttons
         var tempList = new List<ButtonScript_Redesign>();
-        foreach (var t in _defensivePressingButtons.Values)
+        foreach (var button in _defensivePressingButtons.Values)
         {
-            var b = t;
-            tempList.Add(b.UI.Button);
+            tempList.Add(button.UI.Button);
         }
         SetSelectedButton(_selectedDefensivePressingButton.Button.GetButton(), tempList);
         SaveChangesIfNeeded();
