@@ -148,17 +148,15 @@ public class TransferRequestSolver
         continue;
       }
 
-      var kicker = userKicker;
-
       // The minimum strength is inclusive and the maximum is exclusive. With min 60 and max 70, a
       // strength of 70 does not match.
-      if (kicker.newPosition != request.RequiredNewPosition
-          || kicker.Strength < request.RequiredMinStrength
-          || kicker.Strength >= request.RequiredMaxStrength)
+      if (userKicker.newPosition != request.RequiredNewPosition
+          || userKicker.Strength < request.RequiredMinStrength
+          || userKicker.Strength >= request.RequiredMaxStrength)
       {
         continue;
       }
-      this.transferSystem.UserRequestQueue.Enqueue(new UserTransferRequest(kicker, request));
+      this.transferSystem.UserRequestQueue.Enqueue(new UserTransferRequest(userKicker, request));
       // Removing the kicker from the list stops it from matching a second request today. The
       // method returns right after the removal, so the cached count is never used on the shortened
       // list.
