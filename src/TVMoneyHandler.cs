@@ -154,15 +154,15 @@ public class TVMoneyHandler
 
     public string getClubSeasonDevelopment(Club club)
     {
-        string s = "";
+        string development = "";
         foreach (KeyValuePair<int, Dictionary<Club, int>> pair in clubRanksBySeason)
         {
             if (pair.Value.ContainsKey(club)) {
-                s += "S:"+pair.Key.ToString() + "->" + pair.Value[club].ToString();
+                development += "S:"+pair.Key.ToString() + "->" + pair.Value[club].ToString();
             }
                 
         }
-        return s;
+        return development;
     }
 
     /// <summary>

@@ -229,10 +229,10 @@ public class TournamentExecuteSemiFinal : MonoBehaviour
     {
         ColorImage(1);
         _isInitFinal = true;
-        Club a = GetBestClub(firstStats);
-        Club b = GetBestClub(secondStats);      
+        Club firstFinalist = GetBestClub(firstStats);
+        Club secondFinalist = GetBestClub(secondStats);      
 
-        _final = new KeyValuePair<Club, Club>(a, b);
+        _final = new KeyValuePair<Club, Club>(firstFinalist, secondFinalist);
 
         if (_guiSemiFinal)
         {
