@@ -154,15 +154,15 @@ public class TVMoneyHandler
 
     public string getClubSeasonDevelopment(Club club)
     {
-        string s = "";
+        string development = "";
         foreach (KeyValuePair<int, Dictionary<Club, int>> pair in clubRanksBySeason)
         {
             if (pair.Value.ContainsKey(club)) {
-                s += "S:"+pair.Key.ToString() + "->" + pair.Value[club].ToString();
+                development += "S:"+pair.Key.ToString() + "->" + pair.Value[club].ToString();
             }
                 
         }
-        return s;
+        return development;
     }
 
     /// <summary>
@@ -356,8 +356,7 @@ public class TVMoneyHandler
     {
         SetCountryID();
         // FirstOrDefault followed by .Group throws if the country has no league with this ID.
-        int t = GameManager.Instance.Data.Countries[CountryID].leagues.Where(x => x.GetLeagueID() == l).FirstOrDefault().Group.Count;
-        return t;
+        return GameManager.Instance.Data.Countries[CountryID].leagues.Where(x => x.GetLeagueID() == l).FirstOrDefault().Group.Count;
     }
 
     public int GetTotalGroupCount()

@@ -115,10 +115,10 @@ public class U23PlayingSystemsView : MonoBehaviour {
     // Set Up Playstyle dropdown.
     private void SetUpPlaystyleDropdown()
     {
-        int value = 0;
+        int selectedIndex = 0;
         // Option 0 is "like first squad", so the enum values take indices from 1 onward; the index
         // of a style in playstyles is one less than its dropdown index.
-        int tmpInt = 1;
+        int dropdownIndex = 1;
 
         if (playstyleDropdown != null)
         {
@@ -134,9 +134,9 @@ public class U23PlayingSystemsView : MonoBehaviour {
 
                 if (val == _curUser.userSettings.SelectedPlayStyleU23)
                 {
-                    value = tmpInt;
+                    selectedIndex = dropdownIndex;
                 }
-                tmpInt++;
+                dropdownIndex++;
             }
             playstyleDropdown.AddOptions(styleTitle);
 
@@ -154,8 +154,8 @@ public class U23PlayingSystemsView : MonoBehaviour {
                 return;
             }
 
-            playstyleDropdown.value = value;
-            UpdatePlaystileDD(value);
+            playstyleDropdown.value = selectedIndex;
+            UpdatePlaystileDD(selectedIndex);
         }
     }
 
@@ -209,35 +209,35 @@ public class U23PlayingSystemsView : MonoBehaviour {
 
         for (int i = 0; i < formationsDropdown.options.Count; i++)
         {
-            var test = "";
+            var optionLabel = "";
 
             if (_curPlayStyle.PlayStyleType != Enums.Tactics.PlayStyle.ID.Individual)
             {
                 // Only the digits of the formation name are kept and joined with dashes; a name
                 // with digits 4, 4 and 2 becomes "4-4-2".
-                var tmp = string.Join(null, System.Text.RegularExpressions.Regex.Split(formations[i].name, "[^\\d]"));
+                var formationDigits = string.Join(null, System.Text.RegularExpressions.Regex.Split(formations[i].name, "[^\\d]"));
 
-                for (int j = 0; j < tmp.Length; j++)
+                for (int j = 0; j < formationDigits.Length; j++)
                 {
-                    test += tmp[j].ToString();
+                    optionLabel += formationDigits[j].ToString();
 
-                    if (j < tmp.Length - 1)
+                    if (j < formationDigits.Length - 1)
                     {
-                        test += "-";
+                        optionLabel += "-";
                     }
                 }
             }
             else if (_curUser.userSettings.IndividualLineUps.Count > 0) 
             {
-                test = _curUser.userSettings.IndividualLineUps[i].GetClusterCount();
+                optionLabel = _curUser.userSettings.IndividualLineUps[i].GetClusterCount();
             }
             else
             {
-                test = SettingsService.GetLocalizedPhrase("NotSet");
+                optionLabel = SettingsService.GetLocalizedPhrase("NotSet");
                 formationsDropdownHelper.SetDropdownInteractable(false);
             }
 
-            formationsDropdown.options[i].text = test;
+            formationsDropdown.options[i].text = optionLabel;
         }
 
         formationsDropdown.value = startIndex;
