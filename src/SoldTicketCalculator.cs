@@ -146,57 +146,57 @@ public class SoldTicketCalculator
 	/// </summary>
 	private List<int> calcPriceFactor(Club club, Club enemy, IReadOnlyList<decimal> prices, EventDefinitions.Season matchType, bool international = false)
 	{
-		List<int> list = new List<int> { 100, 100, 100, 100, 100 }; //multiplicator
-		int num = (int)prices[4];
-		if (stadionSeatsStandingMultiplicator.TryGetValue(num, out float num2))
+		List<int> priceFactors = new List<int> { 100, 100, 100, 100, 100 }; //multiplicator
+		int price = (int)prices[4];
+		if (stadionSeatsStandingMultiplicator.TryGetValue(price, out float multiplier))
 		{
-			list[4] = (int)(num2 * 100f);
+			priceFactors[4] = (int)(multiplier * 100f);
 		}
-		num = (int)prices[3];
-		if (stadionSeatsStandingCoveredMultiplicator.TryGetValue(num, out num2))
+		price = (int)prices[3];
+		if (stadionSeatsStandingCoveredMultiplicator.TryGetValue(price, out multiplier))
 		{
-			list[3] = (int)(num2 * 100f);
+			priceFactors[3] = (int)(multiplier * 100f);
 		}
-		num = (int)prices[2];
-		if (stadionSeatsSittingMultiplicator.TryGetValue(num, out num2))
+		price = (int)prices[2];
+		if (stadionSeatsSittingMultiplicator.TryGetValue(price, out multiplier))
 		{
-			list[2] = (int)(num2 * 100f);
+			priceFactors[2] = (int)(multiplier * 100f);
 		}
-		num = (int)prices[1];
-		if (stadionSeatsSittingCoveredMultiplicator.TryGetValue(num, out num2))
+		price = (int)prices[1];
+		if (stadionSeatsSittingCoveredMultiplicator.TryGetValue(price, out multiplier))
 		{
-			list[1] = (int)(num2 * 100f);
+			priceFactors[1] = (int)(multiplier * 100f);
 		}
-		num = (int)prices[0];
+		price = (int)prices[0];
 		// Category 0 uses price bands instead of a table: exactly 1000 doubles demand and higher
 		// bands reduce it. Prices outside every band keep 100.
-		list[0] = 100;
-		if (num == 1000)
+		priceFactors[0] = 100;
+		if (price == 1000)
 		{
-			list[0] = 200;
+			priceFactors[0] = 200;
 		}
-		else if (num > 1000 && num <= 5000)
+		else if (price > 1000 && price <= 5000)
 		{
-			list[0] = 100;
+			priceFactors[0] = 100;
 		}
-		else if (num > 5000 && num <= 10000)
+		else if (price > 5000 && price <= 10000)
 		{
-			list[0] = 50;
+			priceFactors[0] = 50;
 		}
-		else if (num > 10000 && num <= 20000)
+		else if (price > 10000 && price <= 20000)
 		{
-			list[0] = 25;
+			priceFactors[0] = 25;
 		}
-		else if (num > 20000 && num <= 30000)
+		else if (price > 20000 && price <= 30000)
 		{
-			list[0] = 15;
+			priceFactors[0] = 15;
 		}
-		return list;
+		return priceFactors;
 	}
 
 	public List<int> CalcSoldTickets(Club club, Club enemy, EventDefinitions.Season matchType, bool international = false)
 	{
-		List<int> list = new List<int> { 0, 0, 0, 0, 0 };
+		List<int> soldTickets = new List<int> { 0, 0, 0, 0, 0 };
 
 		//prices
 		bool includeDiscountedSeats = true;
@@ -215,44 +215,44 @@ public class SoldTicketCalculator
 		{
 			// Integer math, e.g. interest 300 at a 150 percent factor gives 450, then capped at
 			// the category's seat count.
-			list[i] = randomList[i] * multiplicatorList[i] / 100;
-			if (list[i] > numberOfSeats[i])
+			soldTickets[i] = randomList[i] * multiplicatorList[i] / 100;
+			if (soldTickets[i] > numberOfSeats[i])
 			{
-				list[i] = numberOfSeats[i];
+				soldTickets[i] = numberOfSeats[i];
 			}
 		}
 
-		return list;
+		return soldTickets;
 	}
 
 	public List<int> CalcSoldSeasonPasses(Club club)
 	{
-		List<int> list = new List<int> { 0, 0, 0, 0, 0 };
+		List<int> soldPasses = new List<int> { 0, 0, 0, 0, 0 };
 		List<int> randomList = tm.InterestCalculator.CalcDailySeasonPassInterestPerType(club);
 
-		List<int> list3 = new List<int>(tm.TicketDataHolder.GetQuotasPerSeatType());
-		List<int> list4 = new List<int>(tm.TicketDataHolder.GetTotalSoldSeasonPasses());
+		List<int> quotas = new List<int>(tm.TicketDataHolder.GetQuotasPerSeatType());
+		List<int> soldPassTotals = new List<int>(tm.TicketDataHolder.GetTotalSoldSeasonPasses());
 
-		List<int> list5 = calcPriceFactor(
+		List<int> priceFactors = calcPriceFactor(
 			club, null, tm.TicketDataHolder.GetPricesWithBonusAndDiscountPerSeatType(
 				EventDefinitions.Season.MatchLeague, false, true), EventDefinitions.Season.MatchLeague);
 		for (int i = 0; i < randomList.Count; i++)
 		{
 			// Sales are capped by the category's remaining quota, and the quota and sold totals
 			// move by the same amount, so their sum stays constant.
-			list[i] = randomList[i] * list5[i] / 100;
-			if (list[i] > list3[i])
+			soldPasses[i] = randomList[i] * priceFactors[i] / 100;
+			if (soldPasses[i] > quotas[i])
 			{
-				list[i] = list3[i];
+				soldPasses[i] = quotas[i];
 			}
-			list3[i] -= list[i];
-			list4[i] += list[i];
+			quotas[i] -= soldPasses[i];
+			soldPassTotals[i] += soldPasses[i];
 		}
 		// Both lists are written back, so each call uses up quota and a second call on the same
 		// day sells more.
-		tm.TicketDataHolder.SetQuotasPerSeatType(list3);
-		tm.TicketDataHolder.SetTotalSoldSeasonPassesPerSeatType(list4);
+		tm.TicketDataHolder.SetQuotasPerSeatType(quotas);
+		tm.TicketDataHolder.SetTotalSoldSeasonPassesPerSeatType(soldPassTotals);
 
-		return list;
+		return soldPasses;
 	}
 }
