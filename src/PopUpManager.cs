@@ -313,9 +313,9 @@ public class PopUpManager : MonoBehaviour
         // stacked dim layers would otherwise add up.
         if (ClickBlockerReferences.Count != 0)
         {
-            var temp = ClickBlockerReferences.Peek();
-            temp.GetComponent<Image>().enabled = false;
-            temp.transform.GetChild(0).GetComponent<Image>().enabled = false;
+            var previousBlocker = ClickBlockerReferences.Peek();
+            previousBlocker.GetComponent<Image>().enabled = false;
+            previousBlocker.transform.GetChild(0).GetComponent<Image>().enabled = false;
         }
         
         ClickBlockerReferences.Push(spawnedBlocker);
@@ -329,9 +329,9 @@ public class PopUpManager : MonoBehaviour
         {
             var spawnedBlocker = ClickBlockerReferences.Pop();
             
-            var temp = ClickBlockerReferences.Peek();
-            temp.GetComponent<Image>().enabled = true;
-            temp.transform.GetChild(0).GetComponent<Image>().enabled = true;
+            var blockerBelow = ClickBlockerReferences.Peek();
+            blockerBelow.GetComponent<Image>().enabled = true;
+            blockerBelow.transform.GetChild(0).GetComponent<Image>().enabled = true;
             
             Destroy(spawnedBlocker);
         }
@@ -401,7 +401,7 @@ public class PopUpManager : MonoBehaviour
         }
         else
         {
-            this.ActivePopUp = (GameObject) null;
+            this.ActivePopUp = null;
         }
         if (PopUpReferences.Count == 0)
         {
@@ -423,8 +423,8 @@ public class PopUpManager : MonoBehaviour
         CallOrder order = CallOrder.ActThenDespawn,
         Action accept = null)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var component = warningWindow.GetComponent<WarningView>();
         component.TxtTitle.text = title;
         component.TxtWarningText.text = message;
         // Info windows hide the cancel button's container two levels up, leaving only accept.
@@ -435,8 +435,8 @@ public class PopUpManager : MonoBehaviour
     public void SpawnWarningWindowDecision(string title, string message, Action accept, Action decline,
         DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var component = warningWindow.GetComponent<WarningView>();
         component.TxtTitle.text = title;
         component.TxtWarningText.text = message;
         AddListeners(component, order, option, accept, decline);
@@ -444,8 +444,8 @@ public class PopUpManager : MonoBehaviour
     
     public void SpawnWarningWindowDecision(WarningViewData data, DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var component = warningWindow.GetComponent<WarningView>();
         component.TxtTitle.text = data.title;
         component.TxtWarningText.text = data.text;;
         AddListeners(component, order, option, data.accept, data.decline);
@@ -515,7 +515,7 @@ public class PopUpManager : MonoBehaviour
         // At or above the limit nothing is wired, so an existing button keeps its old listeners.
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnClubDataSheet();
             else
             {
@@ -548,7 +548,7 @@ public class PopUpManager : MonoBehaviour
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnKickerDataSheet();
             else
             {
@@ -584,7 +584,7 @@ public class PopUpManager : MonoBehaviour
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnKickerDataSheet();
             else
             {
@@ -616,8 +616,7 @@ public class PopUpManager : MonoBehaviour
     /// </summary>
     private void ChangeLayerOfGameObjectAndChildren(GameObject target)
     {
-        int num = !this.IsOverWorldMap ? this.popUpAnchorLayer : this.worldMapLayer;
-        target.layer = num;
+        target.layer = !this.IsOverWorldMap ? this.popUpAnchorLayer : this.worldMapLayer;
         for (int index = 0; index < target.transform.childCount; ++index)
             this.ChangeLayerOfGameObjectAndChildren(target.transform.GetChild(index).gameObject);
     }
