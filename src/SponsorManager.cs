@@ -43,10 +43,10 @@ public class SponsorManager
 
     public void RemoveSponsorOffer(Sponsor sponsor)
     {
-        var temp = sponsor.Template.internalID;
-        if (temp != -1)
+        var templateID = sponsor.Template.internalID;
+        if (templateID != -1)
         {
-            UsedSponsorIDs.Remove(temp);
+            UsedSponsorIDs.Remove(templateID);
         }
 
         AllUserSponsors[sponsor.Sponsortype].Remove(sponsor);
@@ -131,7 +131,7 @@ public class SponsorManager
     public decimal HandleNatCupMatchResults(bool userClubWon = false)
     {
         var cupDuration = GameManager.Instance.GetClubOfCurrentUser().CurrentNatCup.GetScheduleLimit();
-        var temp = 0m;
+        var cupBonusTotal = 0m;
         BigSponsorContract tempContract = null;
 
         if (userClubWon)
@@ -147,19 +147,19 @@ public class SponsorManager
                         if (sponsoringType.Value[i].Contract.GetType() == typeof(BigSponsorContract))
                         {
                             tempContract = (sponsoringType.Value[i].Contract as BigSponsorContract);
-                            temp += tempContract.NationalCupBonus / cupDuration;
+                            cupBonusTotal += tempContract.NationalCupBonus / cupDuration;
                         }
                     }
                 }
             }
         }
-        return temp;
+        return cupBonusTotal;
     }
 
     public decimal HandleAMCupMatchResults(bool userClubWon = false)
     {
         var cupDuration = GameManager.Instance.GetClubOfCurrentUser().CurrentAMCup.GetScheduleLimit();
-        var temp = 0m;
+        var cupBonusTotal = 0m;
         BigSponsorContract tempContract = null;
 
         if (userClubWon)
@@ -173,13 +173,13 @@ public class SponsorManager
                         if (sponsoringType.Value[i].Contract.GetType() == typeof(BigSponsorContract))
                         {
                             tempContract = (sponsoringType.Value[i].Contract as BigSponsorContract);
-                            temp += tempContract.InternationalCupBonus / cupDuration;
+                            cupBonusTotal += tempContract.InternationalCupBonus / cupDuration;
                         }
                     }
                 }
             }
         }
-        return temp;
+        return cupBonusTotal;
     }
 
     public void OnSeasonEnd()
