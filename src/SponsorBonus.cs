@@ -101,25 +101,25 @@ public class SponsorBonus : ScriptableObject
 
             case EventDefinitions.Season.MatchNatCup:
                 int localOpponent = opponent - 1;
-                var tmp = NationalCupParameters[myLeague].OpposingLeague[localOpponent];
+                var cupMultiplier = NationalCupParameters[myLeague].OpposingLeague[localOpponent];
                 // Computed in float so the ratio is fractional, e.g. multiplier 3 over divisor 4
                 // gives 0.75; a divisor of 0 gives infinity.
-                float a = (float)tmp.Multiplier / (float)tmp.Divisor;
-                MultiplierList(retList, myLeague, a);
+                float cupRatio = (float)cupMultiplier.Multiplier / (float)cupMultiplier.Divisor;
+                MultiplierList(retList, myLeague, cupRatio);
                 break;
             case EventDefinitions.Season.MatchAmCup:
                 int localAmOpponent = opponent - 1;
                 // Amateur cup matches use the national cup table, then divide each value by the
                 // matching AmateuerCupParameters entry.
-                var tmp2 = NationalCupParameters[myLeague].OpposingLeague[localAmOpponent];
-                float b = (float)tmp2.Multiplier / (float)tmp2.Divisor;
-                List<float>tmpList = new List<float>();
-                MultiplierList(tmpList, myLeague, b);                
+                var amCupMultiplier = NationalCupParameters[myLeague].OpposingLeague[localAmOpponent];
+                float amCupRatio = (float)amCupMultiplier.Multiplier / (float)amCupMultiplier.Divisor;
+                List<float>undividedValues = new List<float>();
+                MultiplierList(undividedValues, myLeague, amCupRatio);                
                 // The result has one entry per AmateuerCupParameters item, so that list must not
                 // be longer than the league's MoneyValue list.
                 for (int i = 0; i < AmateuerCupParameters.Count; i++)
                 {
-                    retList.Add(tmpList[i]/AmateuerCupParameters[i]);
+                    retList.Add(undividedValues[i]/AmateuerCupParameters[i]);
                 }
                 break;
         }
@@ -154,8 +154,8 @@ public class SponsorBonus : ScriptableObject
             // which subtracts 1.
             int localLeague = league;
             int localOpponent = opponent;
-            var tmp = NationalCupParameters[localLeague].OpposingLeague[localOpponent];
-            return  new NationCupMultiplier() {Multiplier = tmp.Multiplier, Divisor = tmp.Divisor, result = (float)tmp.Multiplier / (float)tmp.Divisor } ;
+            var cupMultiplier = NationalCupParameters[localLeague].OpposingLeague[localOpponent];
+            return  new NationCupMultiplier() {Multiplier = cupMultiplier.Multiplier, Divisor = cupMultiplier.Divisor, result = (float)cupMultiplier.Multiplier / (float)cupMultiplier.Divisor } ;
         }
         else
         {
