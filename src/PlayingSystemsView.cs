@@ -117,45 +117,45 @@ public class PlayingSystemsView : MonoBehaviour
 			for (int i = 0; i < barCount; i++)
 			{
 				Enums.Tactics.PlayStyle.ID playStyle = (Enums.Tactics.PlayStyle.ID)i;
-				float val = 0f;
+				float progress = 0f;
 				switch (playStyle)
 				{
 					case Enums.Tactics.PlayStyle.ID.LongBalls:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.LongBallsStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.LongBallsStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.CounterPressing:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.CounterPressingStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.CounterPressingStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.TikiTaka:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.TikiTakaStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.TikiTakaStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.Counter:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.CounterStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.CounterStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.WingPlay:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.WingPlay].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.BallPossession:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.BallPossessionStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.BallPossessionStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.Block:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.BlockStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.BlockStyle].Progress;
 						break;
 					case Enums.Tactics.PlayStyle.ID.Individual:
-						val = curUserClub.ClubSkills[Clubs.Skills.ID.IndividualStyle].Progress;
+						progress = curUserClub.ClubSkills[Clubs.Skills.ID.IndividualStyle].Progress;
 						break;
 				}
 
 				// Progress is signed. A value of -0.3 fills the negative bar to 0.3 and empties
 				// the positive one, and 0 counts as positive.
-				if (val >= 0)
+				if (progress >= 0)
 				{
 					PlayStyleTraingBarsNegative[i].SetForegroundFillBar(0f);
-					PlayStyleTraingBarsPositive[i].SetForegroundFillBar(Mathf.Abs(val));
+					PlayStyleTraingBarsPositive[i].SetForegroundFillBar(Mathf.Abs(progress));
 				}
 				else
 				{
-					PlayStyleTraingBarsNegative[i].SetForegroundFillBar(Mathf.Abs(val));
+					PlayStyleTraingBarsNegative[i].SetForegroundFillBar(Mathf.Abs(progress));
 					PlayStyleTraingBarsPositive[i].SetForegroundFillBar(0f);
 				}
 			}
@@ -234,8 +234,8 @@ public class PlayingSystemsView : MonoBehaviour
 			{
 				// Keeps only the digits of the prefab name and hyphenates them, so a name holding
 				// 4, 4 and 2 becomes "4-4-2". This assumes each line count is a single digit.
-				string[] array = Regex.Split(formationPrefabs[i].name, "[^\\d]");
-				string theSeperatedFormationValue = string.Join("", array);
+				string[] digitGroups = Regex.Split(formationPrefabs[i].name, "[^\\d]");
+				string theSeperatedFormationValue = string.Join("", digitGroups);
 				for (int j = 0; j < theSeperatedFormationValue.Length; j++)
 				{
 					value += theSeperatedFormationValue[j];

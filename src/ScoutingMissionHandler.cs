@@ -577,7 +577,7 @@ public class ScoutingMissionHandler
 
     private void SubtractScoutingCosts(ScoutMission mission)
     {
-        var monthlyCost = (float)GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost;
+        var monthlyCost = GameDesignData.Scouting.GetAreaData(mission.GetMissionArea()).MonthlyCost;
         // Cost is pro-rated on 30-day months. For example, a MonthlyCost of 3000 over 45 days
         // gives 4500.
         monthlyCost = (monthlyCost * mission.GetDuration()) / 30;
@@ -825,12 +825,12 @@ public class ScoutingMissionHandler
         float regionFullCoverageValueSum = 0;
         ScoutingAreaData currentArea;
 
-        foreach (KeyValuePair<ScoutingArea.Area, ScoutingArea> temp in data.ScoutingAreas)
+        foreach (KeyValuePair<ScoutingArea.Area, ScoutingArea> areaEntry in data.ScoutingAreas)
         {
             ++scoutingAreaCount;
-            currentArea = GameDesignData.Scouting.GetAreaData(temp.Value.SArea);
+            currentArea = GameDesignData.Scouting.GetAreaData(areaEntry.Value.SArea);
 
-            regionValueSum += temp.Value.regionCoverage * currentArea.Size * currentArea.Worship;
+            regionValueSum += areaEntry.Value.regionCoverage * currentArea.Size * currentArea.Worship;
             regionFullCoverageValueSum += 100 * currentArea.Size * currentArea.Worship;
         }
 
@@ -910,7 +910,7 @@ public class ScoutingMissionHandler
         LOG.PrintSingle(string.Format("(GameManager.Instance.StaffMgr.GetScout(scoutID) as Scout).ID = {0}.", GameManager.Instance.StaffMgr.GetScout(scoutID)?.ID), LOG.COLOR.white, "#SCOUT");
         // Nothing is removed when the scout cannot be found, even if a mission is stored under
         // that ID.
-        if (Missions.ContainsKey(scoutID) && (GameManager.Instance.StaffMgr.GetScout(scoutID) as Scout) != null)
+        if (Missions.ContainsKey(scoutID) && GameManager.Instance.StaffMgr.GetScout(scoutID) != null)
         {
             Debug.LogWarning("Aborting ScoutMission for Scout ID: " + scoutID + " | missionType: " + Missions[scoutID].missionType);
             Missions.Remove(scoutID);
