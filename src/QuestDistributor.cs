@@ -228,8 +228,8 @@ public class QuestDistributor
         // With one quest bucket, the divisor equals the club count. Any ranking inside the list
         // gives index 0: for example, 18 clubs and ranking 17 gives 17 / 18 = 0. The sorted list
         // must not be empty, or the integer division throws.
-        int quoteOfPlacements = (int)(_sortedLeagueClubsByAverageStrength.Count / numberOfQuests);
-        int seasonQuestConfigListIndex = (int)(userClubRanking / quoteOfPlacements);
+        int quoteOfPlacements = _sortedLeagueClubsByAverageStrength.Count / numberOfQuests;
+        int seasonQuestConfigListIndex = userClubRanking / quoteOfPlacements;
 
         // New lists are built so that rounding here does not change the shared config data.
         quest.AllWinConditions = new List<float>();
@@ -266,8 +266,8 @@ public class QuestDistributor
         int numberOfQuests = 1;
         // One bucket: every ranking inside the list maps to index 0. An empty list makes this
         // divide by zero.
-        int quoteOfPlacements = (int)(_sortedLeagueClubsByAverageStrength.Count / numberOfQuests);
-        int seasonQuestConfigListIndex = (int)(userClubRanking / quoteOfPlacements);
+        int quoteOfPlacements = _sortedLeagueClubsByAverageStrength.Count / numberOfQuests;
+        int seasonQuestConfigListIndex = userClubRanking / quoteOfPlacements;
 
         quest.AllWinConditions = new List<float>();
         quest.AllWinConditions.AddRange(seasonQuestConfigObjs[seasonQuestConfigListIndex].WinConditions);
@@ -333,7 +333,7 @@ public class QuestDistributor
     {
         List<SeasonNationalQuestConfigObject>   seasonQuestConfigObjs       = _questConfigs.GetSeasonalNatCupQuestsByID(SeasonNationalCupQuestIDs.SeasonObjective);
         int                                     numberOfQuests              = seasonQuestConfigObjs.Count - 1;
-        int                                     quoteOfPlacements           = (int)(_sortedNatCupClubsByAverageStrength.Count / numberOfQuests);
+        int                                     quoteOfPlacements           = _sortedNatCupClubsByAverageStrength.Count / numberOfQuests;
         // Integer division, so the band index rounds down.
         int                                     seasonQuestConfigListIndex  = userClubRanking / quoteOfPlacements;
 
@@ -355,8 +355,8 @@ public class QuestDistributor
         List<SeasonNationalQuestConfigObject> seasonQuestConfigObjs = _questConfigs.GetSeasonalNatCupQuestsByID(SeasonNationalCupQuestIDs.CupRound);
         int numberOfQuests = 1;
         // One bucket: rankings inside the cup list map to index 0.
-        int quoteOfPlacements = (int)(_sortedNatCupClubsByAverageStrength.Count / numberOfQuests);
-        int seasonQuestConfigListIndex = (int)(userClubRanking / quoteOfPlacements);
+        int quoteOfPlacements = _sortedNatCupClubsByAverageStrength.Count / numberOfQuests;
+        int seasonQuestConfigListIndex = userClubRanking / quoteOfPlacements;
 
         quest.AllWinConditions = new List<float>();
         quest.AllWinConditions.AddRange(seasonQuestConfigObjs[seasonQuestConfigListIndex].WinConditions);

@@ -81,27 +81,27 @@ public class SeasonCheckPointsGUI : MonoBehaviour, IPopUp
             Manager = GUIManager.Instance.PopUpMgr;
 
             Panels = new GameObject[6];
-            Panels[0] = Instantiate(SeasonWinners, Anchor) as GameObject;
+            Panels[0] = Instantiate(SeasonWinners, Anchor);
             _seasonWinnersAndLosersGUI = Panels[0].GetComponent<SeasonWinnersAndLosersGUI>();
             _seasonWinnersAndLosersGUI.InitializeGUI(GameManager.Instance.GetClubOfCurrentUser().Nation);
 
-            Panels[1] = Instantiate(TopScorer, Anchor) as GameObject;
+            Panels[1] = Instantiate(TopScorer, Anchor);
             _topGoalScorerSeasonEndGUI = Panels[1].GetComponent<TopGoalScorerSeasonEndGUI>();
             _topGoalScorerSeasonEndGUI.InitializeGUI();
 
-            Panels[2] = Instantiate(TopEleven, Anchor) as GameObject;
+            Panels[2] = Instantiate(TopEleven, Anchor);
             _topElevenOfTheYearGUI = Panels[2].GetComponent<TopElevenOfTheYearGUI>();
             _topElevenOfTheYearGUI.InitializeGUI();
 
-            Panels[3] = Instantiate(KickerRewards, Anchor) as GameObject;
+            Panels[3] = Instantiate(KickerRewards, Anchor);
             _kickerRewardTableGUI = Panels[3].GetComponent<KickerRewardTableGUI>();
             _kickerRewardTableGUI.InitializeGUI();
 
-            Panels[4] = Instantiate(KickerLeavingClub, Anchor) as GameObject;
+            Panels[4] = Instantiate(KickerLeavingClub, Anchor);
             _kickerLeavesClubTableGUI = Panels[4].GetComponent<KickerLeavesClubTableGUI>();
             _kickerLeavesClubTableGUI.InitializeGUI();
 
-            Panels[5] = Instantiate(KickerRevaluation, Anchor) as GameObject;
+            Panels[5] = Instantiate(KickerRevaluation, Anchor);
             _kickerRevaluationPopUp = Panels[5].GetComponent<KickerRevaluationPopUp>();
             _kickerRevaluationPopUp.InitializeGUI();
             // The revaluation page is embedded here, so its own close button is disabled and the

@@ -152,7 +152,7 @@ public class SponsorCalculator
         {
             // Compared as references. If the difficulty is not in the list, or its index has no
             // factor, curDifficulty keeps its earlier value, which is 0 the first time.
-            if ((Object)difficulty == (Object)difficulties.list[i] && i < settings.DifficultFaktorList.Count)
+            if (difficulty == difficulties.list[i] && i < settings.DifficultFaktorList.Count)
             {
                 curDifficulty = settings.DifficultFaktorList[i];
             }

@@ -174,7 +174,7 @@ public class SponsorGenerator
         var durationInYears = UnityEngine.Random.Range(durationOffsets[0], durationOffsets[1] + 1);
 
         // Durations are in whole years, e.g. 3 years gives 36 months.
-        int durationInMonths = (int)durationInYears * 12;
+        int durationInMonths = durationInYears * 12;
 
         return new SponsorContract(baseValue, durationInMonths);
     }
@@ -195,7 +195,7 @@ public class SponsorGenerator
             intCupQualification + natCupBonus + intCupBonus + relegationFine)));
 
         var durationInYears = UnityEngine.Random.Range(durationOffsets[0], durationOffsets[1] + 1);
-        int durationInMonths = (int)durationInYears * 12;
+        int durationInMonths = durationInYears * 12;
 
         return new BigSponsorContract(baseValue, durationInMonths, leagueMasteryBonus, intCupQualification,
             natCupBonus, intCupBonus, relegationFine);

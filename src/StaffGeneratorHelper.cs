@@ -69,7 +69,7 @@ public static class StaffGeneratorHelper
         // Each year above 25 adds SalaryIncreasePerAge of the base. Example: base 1000, age 30,
         // increase 0.02 gives 1000 + 1000*5*0.02 = 1100.
         if (age > 25)
-            salaryWithAge = (int)Mathf.RoundToInt(salary + (salary * (((age-25) * configData.SalaryIncreasePerAge))));
+            salaryWithAge = Mathf.RoundToInt(salary + (salary * (((age-25) * configData.SalaryIncreasePerAge))));
 
         // The per-type modifier is applied after the age increase, then rounded to a whole salary.
         return Mathf.RoundToInt(salaryWithAge * GameDesignData.Staff.GetSalaryModifierForType(sType));

@@ -310,7 +310,7 @@ public class StartMenuSelector : MonoBehaviour
     /// </summary>
     IEnumerator MakeACopyAndFadeOutButtonImage(StartMenuButton b, Image image)
     {
-        GameObject copy = (GameObject)Instantiate(ImageCopy, ImageCopyAnchor.transform, true);
+        GameObject copy = Instantiate(ImageCopy, ImageCopyAnchor.transform, true);
         copy.GetComponent<RectTransform>().anchoredPosition = b.GetComponent<RectTransform>().anchoredPosition;
         copy.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, b.GetComponent<RectTransform>().rect.width);
         ImageCopysPerButton[b].Add(copy);
@@ -376,7 +376,7 @@ public class StartMenuSelector : MonoBehaviour
             // for it until Scale finishes.
             selector.SetActive(false);
 
-            SelectorPerButton[b] = (GameObject)Instantiate(selector);
+            SelectorPerButton[b] = Instantiate(selector);
             SelectorPerButton[b].SetActive(true);
             SelectorPerButton[b].transform.SetParent(gameObject.transform);
             // Starts narrow (0.1 in x and z) so Scale can grow it to 1.
@@ -403,7 +403,7 @@ public class StartMenuSelector : MonoBehaviour
     /// </summary>
     IEnumerator FadeOutAndDieOnHover(StartMenuButton b)
     {
-        GameObject ShadowSelector = (GameObject)Instantiate(selector);
+        GameObject ShadowSelector = Instantiate(selector);
         ShadowsPerButton[b].Add(ShadowSelector);
         ShadowSelector.transform.SetParent(gameObject.transform);
         var posi = new Vector3(selector.transform.position.x, selector.transform.position.y, selector.transform.position.z);

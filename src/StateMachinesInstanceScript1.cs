@@ -423,7 +423,7 @@ public class StatemachineIDComparer : IEqualityComparer<SMID>
         // Mixes the enum's own hash with the FNV offset basis and prime in a single step, so equal
         // SMIDs always give equal hashes, as the Dictionary needs. The int multiply wraps on
         // overflow unless the build uses checked arithmetic, in which case it would throw.
-        return ((int)FNVConstants.OffsetBasis ^ obj.GetHashCode()) * (int)FNVConstants.Prime;
+        return (FNVConstants.OffsetBasis ^ obj.GetHashCode()) * FNVConstants.Prime;
     }
 }
 /// <summary>
@@ -439,6 +439,6 @@ public class StateIDComparer : IEqualityComparer<StateIDs>
     public int GetHashCode(StateIDs obj)
     {
         // Same single-step FNV mix as for SMID; equal StateIDs always hash alike.
-        return ((int)FNVConstants.OffsetBasis ^ obj.GetHashCode()) * (int)FNVConstants.Prime;
+        return (FNVConstants.OffsetBasis ^ obj.GetHashCode()) * FNVConstants.Prime;
     }
 }
