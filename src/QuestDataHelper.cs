@@ -387,11 +387,11 @@ public class QuestDataHelper
             {
                 if (sortedClusterStrength[i].Value > sortedClusterStrength[i + 1].Value)
                 {
-                    var tmp1 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i].Key, sortedClusterStrength[i].Value);
-                    var tmp2 = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i + 1].Key, sortedClusterStrength[i + 1].Value);
+                    var larger = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i].Key, sortedClusterStrength[i].Value);
+                    var smaller = new KeyValuePair<Kicker.Positions, float>(sortedClusterStrength[i + 1].Key, sortedClusterStrength[i + 1].Value);
 
-                    sortedClusterStrength[i] = tmp2;
-                    sortedClusterStrength[i + 1] = tmp1;
+                    sortedClusterStrength[i] = smaller;
+                    sortedClusterStrength[i + 1] = larger;
                 }
             }
         }

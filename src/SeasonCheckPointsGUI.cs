@@ -171,9 +171,9 @@ public class SeasonCheckPointsGUI : MonoBehaviour, IPopUp
 
         Panels[id].SetActive(true);
         button.SetActiveExtern();
-        foreach (var button1 in buttonCache)
+        foreach (var cachedButton in buttonCache)
         {
-            button1.AskForActiveButton(button.GetButton());
+            cachedButton.AskForActiveButton(button.GetButton());
         }
 
         yield return GUIUtilities.FadeCanvasGroup(0, 1, canvasGroup, 0.25f);

@@ -383,22 +383,22 @@ public class SeasonPlan
         // Example: period 2 with start year 2024 gives 47, odd, so EM. With period 4, 2026 gives
         // 24, even, so WM, and 2024 gives 23.5, adding 0.25 makes 23.75, which matches no branch
         // and throws.
-        var       test   = (cM.GetStartDate().GetYear() - emStart) / period;
-        var       test1  = 1.0f / period;
+        var       periodsSinceEmStart = (cM.GetStartDate().GetYear() - emStart) / period;
+        var       oneYearInPeriods    = 1.0f / period;
 
-        if (test % 2 == 0)
+        if (periodsSinceEmStart % 2 == 0)
         {
             International = InternationalCompetition.WM;
         }
-        else if (test % 2 == 1)
+        else if (periodsSinceEmStart % 2 == 1)
         {
             International = InternationalCompetition.EM;
         }
-        else if ((test + test1) % 2 == 0)
+        else if ((periodsSinceEmStart + oneYearInPeriods) % 2 == 0)
         {
             International = InternationalCompetition.WMPlayOffs;
         }
-        else if ((test + test1) % 2 == 1)
+        else if ((periodsSinceEmStart + oneYearInPeriods) % 2 == 1)
         {
             International = InternationalCompetition.EMplayOffs;
         }
