@@ -857,36 +857,36 @@ public class SponsorView : MonoBehaviour
 	#region __HELPER__
 	private List<SponsorSlot> GetSponsorSlots(Sponsor.SponsorType type)
 	{
-		List<SponsorSlot> tempList = new List<SponsorSlot>();
+		List<SponsorSlot> sponsorSlots = new List<SponsorSlot>();
 		switch (type)
 		{
 			case Sponsor.SponsorType.None:
-				tempList = new List<SponsorSlot>();
+				sponsorSlots = new List<SponsorSlot>();
 				break;
 			case Sponsor.SponsorType.Main:
-				tempList = new List<SponsorSlot> { MainSponsorSlot };
+				sponsorSlots = new List<SponsorSlot> { MainSponsorSlot };
 				break;
 			case Sponsor.SponsorType.Premium:
 				// Multi-slot types return the live serialized list and not a copy, so callers that
 				// reorder it change the view's state.
-				tempList = PremiumSponsorSlots;
+				sponsorSlots = PremiumSponsorSlots;
 				break;
 			case Sponsor.SponsorType.Outfitter:
-				tempList = new List<SponsorSlot> { OutfitterSlot };
+				sponsorSlots = new List<SponsorSlot> { OutfitterSlot };
 				break;
 			case Sponsor.SponsorType.Partner:
-				tempList = PartnerSponsorSlots;
+				sponsorSlots = PartnerSponsorSlots;
 				break;
 			case Sponsor.SponsorType.Perimeter:
-				tempList = PerimeterSponsorSlots;
+				sponsorSlots = PerimeterSponsorSlots;
 				break;
 			case Sponsor.SponsorType.StadiumName:
-				tempList = new List<SponsorSlot> { NamingRightsSponsorSlot };
+				sponsorSlots = new List<SponsorSlot> { NamingRightsSponsorSlot };
 				break;
 			default:
 				break;
 		}
-		return tempList;
+		return sponsorSlots;
 	}
 
 	private List<Sponsor> GetAllSponsorOffers(Sponsor.SponsorType type)
