@@ -168,9 +168,7 @@ public class ScoutingReportPopup : MonoBehaviour, IPopUp
         Tuple<Kicker.NewPositions, Kicker.NewPositions> sSidePos = k.GetSidePositions();
         // Each side position is left out when NONE; the separator is added only before the second
         // one, e.g. "A | B", or just "B" with no separator when the first is NONE.
-        string res = (sSidePos.Item1 == Kicker.NewPositions.None ? "" : SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sSidePos.Item1), LocalizationManager.Category.Tokens)) + (sSidePos.Item2 == Kicker.NewPositions.None ? "" : " | " + SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sSidePos.Item2), LocalizationManager.Category.Tokens));
-        
-        return res;
+        return (sSidePos.Item1 == Kicker.NewPositions.None ? "" : SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sSidePos.Item1), LocalizationManager.Category.Tokens)) + (sSidePos.Item2 == Kicker.NewPositions.None ? "" : " | " + SettingsService.GetLocalizedText(Kicker.NewPositionToNewPositionLocaKey(sSidePos.Item2), LocalizationManager.Category.Tokens));
     }
 
     private Color GetColorFromKickerPosition(Kicker.Positions pos)

@@ -738,9 +738,7 @@ public class ScoutingView : MonoBehaviour
     {
         // Integer days are cast to float before dividing, so 3 / 10 gives 0.3, not 0. A zero
         // duration gives NaN or Infinity.
-        float ret = (float)passedDays / Duration;
-
-        return ret;
+        return (float)passedDays / Duration;
     }
 
     string GetLocallizedScoutingDuration(ScoutingDuration duration)
