@@ -371,8 +371,7 @@ public class PrivateMattersController : MonoBehaviour
     {
         // The holder is created under the current row, and SpawnAsset then sets its parent to the
         // target row.
-        PrivateAssetHolder privateAsset = Instantiate(privateMattersModel.AssetHolderPrefab, GetActiveCurrentRow().transform).GetComponent<PrivateAssetHolder>();
-        return privateAsset;
+        return Instantiate(privateMattersModel.AssetHolderPrefab, GetActiveCurrentRow().transform).GetComponent<PrivateAssetHolder>();
     }
 
     void DestroyPrivateAsset(PrivateAssetHolder privateAsset)

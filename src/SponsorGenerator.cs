@@ -157,15 +157,11 @@ public class SponsorGenerator
             // more than once and UsedSponsorIDs is left untouched.
             HashSet<int> dummyHashset = new HashSet<int>();
 
-            var template = rules.SponsorGenerationData.GetSponsorTemplate(ref dummyHashset,
+            return rules.SponsorGenerationData.GetSponsorTemplate(ref dummyHashset,
                 Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
-
-            return template;
         }
         // Passing UsedSponsorIDs by ref lets the template data mark the chosen template as used.
-        var template_ = rules.SponsorGenerationData.GetSponsorTemplate(ref Mgr.UsedSponsorIDs, Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
-
-        return template_;
+        return rules.SponsorGenerationData.GetSponsorTemplate(ref Mgr.UsedSponsorIDs, Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
     }
 
     private SponsorContract GenerateSmallSponsorContract(Sponsor.SponsorType type, decimal baseValue)

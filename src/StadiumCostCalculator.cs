@@ -58,12 +58,10 @@ public static class StadiumCostCalculator
     /// </summary>
     public static decimal GetTotalWorth(this StadiumSpace.Stadium stadium)
     {
-        decimal total = decimal.Zero +
+        return decimal.Zero +
             GetWorthBuildings(stadium) +
             GetWorthInterior(stadium) +
             GetWorthAllSectors(stadium);
-
-        return total;
     }
 
     public static decimal GetWorthBuildings(StadiumSpace.Stadium stadium)
@@ -173,9 +171,7 @@ public static class StadiumCostCalculator
     private static decimal GetStageCost(int stage, List<decimal> Costs)
     {
         // Throws if stage is negative or beyond the configured max stage.
-        decimal buildCost = Costs[stage];
-
-        return buildCost;
+        return Costs[stage];
     }
 
 }

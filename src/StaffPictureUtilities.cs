@@ -202,9 +202,7 @@ public class StaffPictureUtilities : MonoBehaviour
             var tex = StaffPictures[staff.FaceID];
 
             // Every call builds a new Sprite from the cached texture.
-            Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
-
-            return sprite;
+            return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
         else
         {
