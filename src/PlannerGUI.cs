@@ -386,7 +386,7 @@ public class PlannerGUI : MonoBehaviour
 
             //dropdown
             Sector currentSector = userStadium.Sectors[sector];
-            List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
+            List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
             // Each option shows the running seat total for stage i, made up of the capacity of
             // stage i plus every lower stage.
             for (int i = 0; i < lib.Sector.MaxStage; i++)
@@ -400,15 +400,15 @@ public class PlannerGUI : MonoBehaviour
                 // below the current one are left out, so index 0 always matches CurrentStage.
                 if (i == 0 && lib.Sector.CurrentStage == 0)
                 {
-                    list.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord("None")));
+                    options.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord("None")));
                 }
                 else if (i >= lib.Sector.CurrentStage)
                 {
-                    list.Add(new TMP_Dropdown.OptionData(i + " " + SettingsService.GetLocalizedWord(i > 1 ? "SectorStages" : "SectorStage") + " (" + seatLevelTotal + " " + SettingsService.GetLocalizedWord("Seats")+ ")"));
+                    options.Add(new TMP_Dropdown.OptionData(i + " " + SettingsService.GetLocalizedWord(i > 1 ? "SectorStages" : "SectorStage") + " (" + seatLevelTotal + " " + SettingsService.GetLocalizedWord("Seats")+ ")"));
                 }
             }
 
-            lib.DropDown.AddOptions(list);
+            lib.DropDown.AddOptions(options);
 
             int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(sector, Stadium.SectorComponentID.Sector);
             // A scheduled target at or below the current stage means nothing is pending, so the
@@ -422,7 +422,7 @@ public class PlannerGUI : MonoBehaviour
 
             // The caption is set by hand because setting the value without notify does not refresh
             // the shown label.
-            lib.DropDown.captionText.text = list[upgradeStage - lib.Sector.CurrentStage].text;
+            lib.DropDown.captionText.text = options[upgradeStage - lib.Sector.CurrentStage].text;
             lib.DropDown.onValueChanged.AddListener(delegate (int a)
             {
                 OnSectorStageSelect(lib.DropDown);
@@ -564,15 +564,15 @@ public class PlannerGUI : MonoBehaviour
 
             //dropdown
             BuildingsConfigContainer currentBuilding = GameDesignData.Stadium.GetConfigContainer(building);
-            List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
+            List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
             // The upper bound is inclusive, which differs from the sector components, so the top
             // building stage can be chosen.
             for (int i = lib.Building.CurrentStage; i <= currentBuilding.GetBuildingMaxStage(); i++)
             {
-                list.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord(currentBuilding.GetBuildingConfig<BuildingConfig>(i).BuildingLocaKey)));
+                options.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord(currentBuilding.GetBuildingConfig<BuildingConfig>(i).BuildingLocaKey)));
             }
 
-            lib.DropDown.AddOptions(list);
+            lib.DropDown.AddOptions(options);
 
             int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(building);
             upgradeStage = Mathf.Max(upgradeStage, lib.Building.CurrentStage);
@@ -645,13 +645,13 @@ public class PlannerGUI : MonoBehaviour
 
                 //dropdown
                 InteriorContainer currentBuilding = GameDesignData.Stadium.GetInteroirContainer(interior);
-                List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
+                List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
                 for (int i = lib.Interior.CurrentStage; i <= currentBuilding.GetBuildingMaxStage(); i++)
                 {
-                    list.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord(interior.GetLocalizationKey(i))));
+                    options.Add(new TMP_Dropdown.OptionData(SettingsService.GetLocalizedWord(interior.GetLocalizationKey(i))));
                 }
 
-                lib.DropDown.AddOptions(list);
+                lib.DropDown.AddOptions(options);
 
                 int upgradeStage = stadiumMgr.stadiumUpgrader.GetScheduledUpgradeTargetStage(interior);
                 upgradeStage = Mathf.Max(upgradeStage, lib.Interior.CurrentStage);
