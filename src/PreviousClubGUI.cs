@@ -29,8 +29,8 @@ public class PreviousClubGUI : MonoBehaviour
         // Past-club rows get only their background colour. Their cells keep the prefab's contents.
         foreach (int id in coach.pastClubIDs)
         {
-            GameObject obj = GUIUtilities.SpawnGUI(previousClubRow, true, Content);
-            var row = obj.GetComponent<PreviousClubRow>();
+            GameObject rowObject = GUIUtilities.SpawnGUI(previousClubRow, true, Content);
+            var row = rowObject.GetComponent<PreviousClubRow>();
             row.Background.color = numberOfRows % 2 == 0 ? lightDarkAlternatingColor[0] : lightDarkAlternatingColor[1];
             numberOfRows = numberOfRows + 1;
         }

@@ -20,8 +20,8 @@ public class SeasonalRecordsGUI : MonoBehaviour
         // sorted by points.
         foreach (KeyValuePair<int, User> user in GameManager.Instance.Data.Users)
         {
-            GameObject obj = GUIUtilities.SpawnGUI(seasonalRecordsRow, true, Content);
-            SeasonalRecordsRow row = obj.GetComponent<SeasonalRecordsRow>();
+            GameObject rowObject = GUIUtilities.SpawnGUI(seasonalRecordsRow, true, Content);
+            SeasonalRecordsRow row = rowObject.GetComponent<SeasonalRecordsRow>();
 
             row.Background.color = currentRow % 2 == 0 ? lightDarkAlternatingColor[0] : lightDarkAlternatingColor[1];
 

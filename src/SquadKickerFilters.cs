@@ -244,11 +244,11 @@ public class SquadKickerFilters : MonoBehaviour
     /// Maps a number to the index of the option with that text; falls back to the last option when
     /// lastValIfFail is set, otherwise to 0.
     /// </summary>
-    private int IntToDropdownValue(TMP_Dropdown dd, int num, bool lastValIfFail = false)
+    private int IntToDropdownValue(TMP_Dropdown dd, int number, bool lastValIfFail = false)
     {
         for (int i = 0; i < dd.options.Count; i++)
         {
-            if (int.TryParse(dd.options[i].text, out var option) && option == num)
+            if (int.TryParse(dd.options[i].text, out var option) && option == number)
             {
                 return i;
             }
@@ -260,6 +260,6 @@ public class SquadKickerFilters : MonoBehaviour
     private int DropdownValueToInt(TMP_Dropdown dd)
     {
         // Options whose text is not an integer read as 0.
-        return int.TryParse(dd.options[dd.value].text, out var num) ? num : 0;
+        return int.TryParse(dd.options[dd.value].text, out var number) ? number : 0;
     }
 }
