@@ -192,23 +192,23 @@ public class PreseasonOverViewGUI : MonoBehaviour
 
     private Staff GetCoTrainer()
     {
-        var tmpList = GameManager.Instance.StaffMgr.GetStaffMembers(StaffConfigs.StaffType.CoTrainer);
-        if (tmpList == null || tmpList.Count <= 0)
+        var coTrainers = GameManager.Instance.StaffMgr.GetStaffMembers(StaffConfigs.StaffType.CoTrainer);
+        if (coTrainers == null || coTrainers.Count <= 0)
         {
             return null;
         }
         // Only the first hired co-trainer is shown; a null or empty list means none is hired.
-        return tmpList[0];
+        return coTrainers[0];
     }
 
     private Staff GetGKTrainer()
     {
-        var tmpList = GameManager.Instance.StaffMgr.GetStaffMembers(StaffConfigs.StaffType.GoalkeeperTrainer);
-        if (tmpList == null || tmpList.Count <= 0)
+        var goalkeeperTrainers = GameManager.Instance.StaffMgr.GetStaffMembers(StaffConfigs.StaffType.GoalkeeperTrainer);
+        if (goalkeeperTrainers == null || goalkeeperTrainers.Count <= 0)
         {
             return null;
         }
-        return tmpList[0];
+        return goalkeeperTrainers[0];
     }
 
     private void SetupSquadButton()
