@@ -353,13 +353,13 @@ public class PopUpManager : MonoBehaviour
             if (this.PopUpReferences.Count > 0)
             {
                 this.ActivePopUp = PopUpReferences.Peek();
-                IPopUp component = this.ActivePopUp.GetComponent<IPopUp>();
-                if (component != null)
+                IPopUp popUp = this.ActivePopUp.GetComponent<IPopUp>();
+                if (popUp != null)
                 {
                     // Assigned before InitializeGUI so the pop-up can call back into this manager
                     // while it sets itself up.
-                    component.Manager = this.transform.GetComponent<PopUpManager>();
-                    component.InitializeGUI();
+                    popUp.Manager = this.transform.GetComponent<PopUpManager>();
+                    popUp.InitializeGUI();
                 }
                 else
                 {
@@ -424,31 +424,31 @@ public class PopUpManager : MonoBehaviour
         Action accept = null)
     {
         var warningWindow = this.SpawnPopUp(this.WarningPopUp);
-        var component = warningWindow.GetComponent<WarningView>();
-        component.TxtTitle.text = title;
-        component.TxtWarningText.text = message;
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = title;
+        warningView.TxtWarningText.text = message;
         // Info windows hide the cancel button's container two levels up, leaving only accept.
-        component.BtnCancel.transform.parent.parent.gameObject.SetActive(false);
-        AddInfoListener(component, order, option, accept);
+        warningView.BtnCancel.transform.parent.parent.gameObject.SetActive(false);
+        AddInfoListener(warningView, order, option, accept);
     }
 
     public void SpawnWarningWindowDecision(string title, string message, Action accept, Action decline,
         DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
         var warningWindow = this.SpawnPopUp(this.WarningPopUp);
-        var component = warningWindow.GetComponent<WarningView>();
-        component.TxtTitle.text = title;
-        component.TxtWarningText.text = message;
-        AddListeners(component, order, option, accept, decline);
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = title;
+        warningView.TxtWarningText.text = message;
+        AddListeners(warningView, order, option, accept, decline);
     }
     
     public void SpawnWarningWindowDecision(WarningViewData data, DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
         var warningWindow = this.SpawnPopUp(this.WarningPopUp);
-        var component = warningWindow.GetComponent<WarningView>();
-        component.TxtTitle.text = data.title;
-        component.TxtWarningText.text = data.text;;
-        AddListeners(component, order, option, data.accept, data.decline);
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = data.title;
+        warningView.TxtWarningText.text = data.text;;
+        AddListeners(warningView, order, option, data.accept, data.decline);
     }
 
     private void AddListeners(WarningView view, CallOrder order, DisplayOption option, Action accept, Action decline)
