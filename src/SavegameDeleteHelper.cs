@@ -28,7 +28,7 @@ public static class SavegameDeleteHelper
     /// </summary>
     public static void ShowIncompatiblePopup(SaveGameSnippet snippet, Action onSavegameDeletedCallback)
     {
-        Tuple<string, Action> button1 =
+        Tuple<string, Action> deleteButton =
             new Tuple<string, Action>(SettingsService.GetLocalizedWord("Delete"),
                 () =>
                 {
@@ -36,7 +36,7 @@ public static class SavegameDeleteHelper
                 });
 
         List<Tuple<string, Action>> buttons = new List<Tuple<string, Action>>()
-            {button1};
+            {deleteButton};
         var popup = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.MultiOptionWarningPopUp);
 
 
