@@ -82,32 +82,32 @@ public class StadiumSceneManager : MonoBehaviour {
     }
 
     private void AddAlphaSinusScript() {
-        foreach (var item in BuildingsRef.Values) {
-            foreach (GameObject obj in item) {
-                FindAllMeshRendererAndAddAlphaSinusScript(obj);
+        foreach (var stageObjects in BuildingsRef.Values) {
+            foreach (GameObject stageObject in stageObjects) {
+                FindAllMeshRendererAndAddAlphaSinusScript(stageObject);
             }
         }
-        foreach (var item in StadiumSectorRef.Values) {
-            foreach (GameObject obj in item) {
-                FindAllMeshRendererAndAddAlphaSinusScript(obj);
+        foreach (var stageObjects in StadiumSectorRef.Values) {
+            foreach (GameObject stageObject in stageObjects) {
+                FindAllMeshRendererAndAddAlphaSinusScript(stageObject);
                 // Only sector blocks get the stadium terrain shader. Buildings, roofs and lights
                 // keep their own shaders.
-                SetAllMaterialsWithStadiumShader(obj);
+                SetAllMaterialsWithStadiumShader(stageObject);
             }
         }
-        foreach (var item in StandaloneLightRef.Values) {
-            foreach (GameObject obj in item) {
-                FindAllMeshRendererAndAddAlphaSinusScript(obj);
+        foreach (var stageObjects in StandaloneLightRef.Values) {
+            foreach (GameObject stageObject in stageObjects) {
+                FindAllMeshRendererAndAddAlphaSinusScript(stageObject);
             }
         }
-        foreach (var item in RoofLightRef.Values) {
-            foreach (GameObject obj in item) {
-                FindAllMeshRendererAndAddAlphaSinusScript(obj);
+        foreach (var stageObjects in RoofLightRef.Values) {
+            foreach (GameObject stageObject in stageObjects) {
+                FindAllMeshRendererAndAddAlphaSinusScript(stageObject);
             }
         }
-        foreach (var item in StadiumRoofRef.Values) {
-            foreach (GameObject obj in item) {
-                FindAllMeshRendererAndAddAlphaSinusScript(obj);
+        foreach (var stageObjects in StadiumRoofRef.Values) {
+            foreach (GameObject stageObject in stageObjects) {
+                FindAllMeshRendererAndAddAlphaSinusScript(stageObject);
             }
         }
         FindAllMeshRendererAndAddAlphaSinusScript(StadiumSectors.FieldT0);
