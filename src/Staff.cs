@@ -242,11 +242,11 @@ public abstract class Staff : IDBSaveable
 
         var diff = c.ContractEnd.GetDateTime() - GameManager.Instance.Calendar.GetCurrentDate().GetDateTime();
 
-        // Despite the name, this holds days, e.g. 89 days left counts as expiring soon.
-        var yearDif = diff.Days;
+        // E.g. 89 days left counts as expiring soon.
+        var daysLeft = diff.Days;
 
         // expires in less than 90 days -> true.
-        if (yearDif < 90)
+        if (daysLeft < 90)
         {
             // and check age!
             return Age <= 70;
