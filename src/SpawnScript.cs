@@ -13,8 +13,8 @@ public class SpawnScript : MonoBehaviour
         // 4 covers all five cases.
         for (int i = 0; i < 40; i++)
         {
-            int b = Random.Range(0, 5);
-            switch (b)
+            int prefabIndex = Random.Range(0, 5);
+            switch (prefabIndex)
             {
                 case 0:
                     goList.Add(prefab1);
