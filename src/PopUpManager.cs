@@ -313,9 +313,9 @@ public class PopUpManager : MonoBehaviour
         // stacked dim layers would otherwise add up.
         if (ClickBlockerReferences.Count != 0)
         {
-            var temp = ClickBlockerReferences.Peek();
-            temp.GetComponent<Image>().enabled = false;
-            temp.transform.GetChild(0).GetComponent<Image>().enabled = false;
+            var previousBlocker = ClickBlockerReferences.Peek();
+            previousBlocker.GetComponent<Image>().enabled = false;
+            previousBlocker.transform.GetChild(0).GetComponent<Image>().enabled = false;
         }
         
         ClickBlockerReferences.Push(spawnedBlocker);
@@ -329,9 +329,9 @@ public class PopUpManager : MonoBehaviour
         {
             var spawnedBlocker = ClickBlockerReferences.Pop();
             
-            var temp = ClickBlockerReferences.Peek();
-            temp.GetComponent<Image>().enabled = true;
-            temp.transform.GetChild(0).GetComponent<Image>().enabled = true;
+            var blockerBelow = ClickBlockerReferences.Peek();
+            blockerBelow.GetComponent<Image>().enabled = true;
+            blockerBelow.transform.GetChild(0).GetComponent<Image>().enabled = true;
             
             Destroy(spawnedBlocker);
         }
@@ -353,13 +353,13 @@ public class PopUpManager : MonoBehaviour
             if (this.PopUpReferences.Count > 0)
             {
                 this.ActivePopUp = PopUpReferences.Peek();
-                IPopUp component = this.ActivePopUp.GetComponent<IPopUp>();
-                if (component != null)
+                IPopUp popUp = this.ActivePopUp.GetComponent<IPopUp>();
+                if (popUp != null)
                 {
                     // Assigned before InitializeGUI so the pop-up can call back into this manager
                     // while it sets itself up.
-                    component.Manager = this.transform.GetComponent<PopUpManager>();
-                    component.InitializeGUI();
+                    popUp.Manager = this.transform.GetComponent<PopUpManager>();
+                    popUp.InitializeGUI();
                 }
                 else
                 {
@@ -401,7 +401,7 @@ public class PopUpManager : MonoBehaviour
         }
         else
         {
-            this.ActivePopUp = (GameObject) null;
+            this.ActivePopUp = null;
         }
         if (PopUpReferences.Count == 0)
         {
@@ -423,32 +423,32 @@ public class PopUpManager : MonoBehaviour
         CallOrder order = CallOrder.ActThenDespawn,
         Action accept = null)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
-        component.TxtTitle.text = title;
-        component.TxtWarningText.text = message;
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = title;
+        warningView.TxtWarningText.text = message;
         // Info windows hide the cancel button's container two levels up, leaving only accept.
-        component.BtnCancel.transform.parent.parent.gameObject.SetActive(false);
-        AddInfoListener(component, order, option, accept);
+        warningView.BtnCancel.transform.parent.parent.gameObject.SetActive(false);
+        AddInfoListener(warningView, order, option, accept);
     }
 
     public void SpawnWarningWindowDecision(string title, string message, Action accept, Action decline,
         DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
-        component.TxtTitle.text = title;
-        component.TxtWarningText.text = message;
-        AddListeners(component, order, option, accept, decline);
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = title;
+        warningView.TxtWarningText.text = message;
+        AddListeners(warningView, order, option, accept, decline);
     }
     
     public void SpawnWarningWindowDecision(WarningViewData data, DisplayOption option = DisplayOption.None, CallOrder order = CallOrder.ActThenDespawn)
     {
-        var obj = this.SpawnPopUp(this.WarningPopUp);
-        var component = obj.GetComponent<WarningView>();
-        component.TxtTitle.text = data.title;
-        component.TxtWarningText.text = data.text;;
-        AddListeners(component, order, option, data.accept, data.decline);
+        var warningWindow = this.SpawnPopUp(this.WarningPopUp);
+        var warningView = warningWindow.GetComponent<WarningView>();
+        warningView.TxtTitle.text = data.title;
+        warningView.TxtWarningText.text = data.text;;
+        AddListeners(warningView, order, option, data.accept, data.decline);
     }
 
     private void AddListeners(WarningView view, CallOrder order, DisplayOption option, Action accept, Action decline)
@@ -515,7 +515,7 @@ public class PopUpManager : MonoBehaviour
         // At or above the limit nothing is wired, so an existing button keeps its old listeners.
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnClubDataSheet();
             else
             {
@@ -548,7 +548,7 @@ public class PopUpManager : MonoBehaviour
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnKickerDataSheet();
             else
             {
@@ -584,7 +584,7 @@ public class PopUpManager : MonoBehaviour
     {
         if (this.popUpCounter < this.PopUpLoopLimit)
         {
-            if ((UnityEngine.Object) button == (UnityEngine.Object) null)
+            if (button == null)
                 SpawnKickerDataSheet();
             else
             {
@@ -616,8 +616,7 @@ public class PopUpManager : MonoBehaviour
     /// </summary>
     private void ChangeLayerOfGameObjectAndChildren(GameObject target)
     {
-        int num = !this.IsOverWorldMap ? this.popUpAnchorLayer : this.worldMapLayer;
-        target.layer = num;
+        target.layer = !this.IsOverWorldMap ? this.popUpAnchorLayer : this.worldMapLayer;
         for (int index = 0; index < target.transform.childCount; ++index)
             this.ChangeLayerOfGameObjectAndChildren(target.transform.GetChild(index).gameObject);
     }

@@ -157,15 +157,11 @@ public class SponsorGenerator
             // more than once and UsedSponsorIDs is left untouched.
             HashSet<int> dummyHashset = new HashSet<int>();
 
-            var template = rules.SponsorGenerationData.GetSponsorTemplate(ref dummyHashset,
+            return rules.SponsorGenerationData.GetSponsorTemplate(ref dummyHashset,
                 Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
-
-            return template;
         }
         // Passing UsedSponsorIDs by ref lets the template data mark the chosen template as used.
-        var template_ = rules.SponsorGenerationData.GetSponsorTemplate(ref Mgr.UsedSponsorIDs, Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
-
-        return template_;
+        return rules.SponsorGenerationData.GetSponsorTemplate(ref Mgr.UsedSponsorIDs, Mgr.GetClubAverageStrength(GameManager.Instance.GetClubOfCurrentUser()), type);
     }
 
     private SponsorContract GenerateSmallSponsorContract(Sponsor.SponsorType type, decimal baseValue)
@@ -174,7 +170,7 @@ public class SponsorGenerator
         var durationInYears = UnityEngine.Random.Range(durationOffsets[0], durationOffsets[1] + 1);
 
         // Durations are in whole years, e.g. 3 years gives 36 months.
-        int durationInMonths = (int)durationInYears * 12;
+        int durationInMonths = durationInYears * 12;
 
         return new SponsorContract(baseValue, durationInMonths);
     }
@@ -195,7 +191,7 @@ public class SponsorGenerator
             intCupQualification + natCupBonus + intCupBonus + relegationFine)));
 
         var durationInYears = UnityEngine.Random.Range(durationOffsets[0], durationOffsets[1] + 1);
-        int durationInMonths = (int)durationInYears * 12;
+        int durationInMonths = durationInYears * 12;
 
         return new BigSponsorContract(baseValue, durationInMonths, leagueMasteryBonus, intCupQualification,
             natCupBonus, intCupBonus, relegationFine);
