@@ -61,60 +61,60 @@ namespace LeaguesV2.Bundesliga
 		{
 			// Copies, because the lists are reversed below and the ranked lists must stay as
 			// returned.
-			List<Club> clubs = new List<Club>(RootLeague.GetRankedClubs());
-			List<Club> clubs2 = new List<Club>(RootLeague.ChildLeagues[0].GetRankedClubs());
-			List<Club> clubs3 = new List<Club>(RootLeague.ChildLeagues[0].ChildLeagues[0].GetRankedClubs());
+			List<Club> topTierClubs = new List<Club>(RootLeague.GetRankedClubs());
+			List<Club> secondTierClubs = new List<Club>(RootLeague.ChildLeagues[0].GetRankedClubs());
+			List<Club> thirdTierClubs = new List<Club>(RootLeague.ChildLeagues[0].ChildLeagues[0].GetRankedClubs());
 			Club clubOfCurrentUser = GameManager.Instance.GetClubOfCurrentUser();
-			List<int> indices = (RootLeague.Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
-			List<int> list2 = (RootLeague.ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
-			List<int> indices2 = (RootLeague.ChildLeagues[0].ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			List<int> topTierIndices = (RootLeague.Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			List<int> secondTierIndices = (RootLeague.ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			List<int> thirdTierIndices = (RootLeague.ChildLeagues[0].ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
 			// After reversing, index 0 is the last-placed club, so decentPlace counts from the
 			// bottom. Example: RelegationDecentPlaces[0] = 3 gives index 2, the third-last club.
-			clubs.Reverse();
+			topTierClubs.Reverse();
 			int decentPlace = GameDesignData.League.GetLeagueData((RootLeague as League)).RelegationDecentPlaces[0] - 1;
 			int decentPlace2 = GameDesignData.League.GetLeagueData((RootLeague.ChildLeagues[0] as League)).RelegationDecentPlaces[0] - 1;
 			// The upper play-off (top-tier club against the third of the second tier) is stored in
 			// the second tier's schedule when that third-placed club is the user's, and in the
 			// root schedule otherwise. Either way the top-tier club is at home on the first day.
-			if (clubs2[2] == clubOfCurrentUser)
+			if (secondTierClubs[2] == clubOfCurrentUser)
 			{
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[0]][0].HomeClub = clubs[decentPlace];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[0]][0].AwayClub = clubs2[2];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[1]][0].HomeClub = clubs2[2];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[1]][0].AwayClub = clubs[decentPlace];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].HomeClub = topTierClubs[decentPlace];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].AwayClub = secondTierClubs[2];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[1]][0].HomeClub = secondTierClubs[2];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[1]][0].AwayClub = topTierClubs[decentPlace];
 			}
 			else
 			{
-				RootLeague.Schedule.PairingsPerDay[indices[0]][0].HomeClub = clubs[decentPlace];
-				RootLeague.Schedule.PairingsPerDay[indices[0]][0].AwayClub = clubs2[2];
-				RootLeague.Schedule.PairingsPerDay[indices[1]][0].HomeClub = clubs2[2];
-				RootLeague.Schedule.PairingsPerDay[indices[1]][0].AwayClub = clubs[decentPlace];
+				RootLeague.Schedule.PairingsPerDay[topTierIndices[0]][0].HomeClub = topTierClubs[decentPlace];
+				RootLeague.Schedule.PairingsPerDay[topTierIndices[0]][0].AwayClub = secondTierClubs[2];
+				RootLeague.Schedule.PairingsPerDay[topTierIndices[1]][0].HomeClub = secondTierClubs[2];
+				RootLeague.Schedule.PairingsPerDay[topTierIndices[1]][0].AwayClub = topTierClubs[decentPlace];
 			}
 
 			// When the user's club plays in either play-off, the lower play-off is written into
 			// the third tier's schedule. Its stored statistics are rekeyed first, while the old
 			// pairing is still in the schedule to be read.
-			if (clubs3[2] == clubOfCurrentUser || clubs2[2] == clubOfCurrentUser)
+			if (thirdTierClubs[2] == clubOfCurrentUser || secondTierClubs[2] == clubOfCurrentUser)
 			{
-				// Reversed only now, because clubs2[2] above must still be the second tier's
+				// Reversed only now, because secondTierClubs[2] above must still be the second tier's
 				// third-placed club.
-				clubs2.Reverse();
-				CheckAndCorrectStatistics(clubs2[decentPlace2], clubs3[2], indices2[0], (RootLeague.ChildLeagues[0].ChildLeagues[0] as League));
-				CheckAndCorrectStatistics(clubs3[2], clubs2[decentPlace2], indices2[1], (RootLeague.ChildLeagues[0].ChildLeagues[0] as League));
-				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices2[0]][0].HomeClub = clubs2[decentPlace2];
-				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices2[0]][0].AwayClub = clubs3[2];
-				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices2[1]][0].HomeClub = clubs3[2];
-				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices2[1]][0].AwayClub = clubs2[decentPlace2];
+				secondTierClubs.Reverse();
+				CheckAndCorrectStatistics(secondTierClubs[decentPlace2], thirdTierClubs[2], thirdTierIndices[0], (RootLeague.ChildLeagues[0].ChildLeagues[0] as League));
+				CheckAndCorrectStatistics(thirdTierClubs[2], secondTierClubs[decentPlace2], thirdTierIndices[1], (RootLeague.ChildLeagues[0].ChildLeagues[0] as League));
+				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[thirdTierIndices[0]][0].HomeClub = secondTierClubs[decentPlace2];
+				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[thirdTierIndices[0]][0].AwayClub = thirdTierClubs[2];
+				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[thirdTierIndices[1]][0].HomeClub = thirdTierClubs[2];
+				RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[thirdTierIndices[1]][0].AwayClub = secondTierClubs[decentPlace2];
 			}
 			else
 			{
 				// This writes to the same second-tier play-off days as the user branch above. That
 				// is only safe because that branch and this one cannot both run.
-				clubs2.Reverse();
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[0]][0].HomeClub = clubs2[decentPlace2];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[0]][0].AwayClub = clubs3[2];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[1]][0].HomeClub = clubs3[2];
-				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[list2[1]][0].AwayClub = clubs2[decentPlace2];
+				secondTierClubs.Reverse();
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].HomeClub = secondTierClubs[decentPlace2];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].AwayClub = thirdTierClubs[2];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[1]][0].HomeClub = thirdTierClubs[2];
+				RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[1]][0].AwayClub = secondTierClubs[decentPlace2];
 			}
 		}
 
@@ -134,12 +134,12 @@ namespace LeaguesV2.Bundesliga
 				{
 					var changedClub = league.Schedule.PairingsPerDay[matchDayIndex][0].HomeClub;
 					var outDatedClub = league.Schedule.PairingsPerDay[matchDayIndex][0].AwayClub;
-					var temp = league.LatestStatistics.MatchDays[matchDayIndex][new KeyValuePair<int, int>(changedClub.ID, outDatedClub.ID)];
-					temp.Clubs[0] = home;
-					temp.Clubs[1] = away;
+					var matchStatistics = league.LatestStatistics.MatchDays[matchDayIndex][new KeyValuePair<int, int>(changedClub.ID, outDatedClub.ID)];
+					matchStatistics.Clubs[0] = home;
+					matchStatistics.Clubs[1] = away;
 					// Add comes before Remove, so the entry is never out of the dictionary. If old
 					// and new keys are equal, though, Add throws.
-					league.LatestStatistics.MatchDays[matchDayIndex].Add(new KeyValuePair<int, int>(home.ID, away.ID), temp);
+					league.LatestStatistics.MatchDays[matchDayIndex].Add(new KeyValuePair<int, int>(home.ID, away.ID), matchStatistics);
 					league.LatestStatistics.MatchDays[matchDayIndex].Remove(new KeyValuePair<int, int>(changedClub.ID, outDatedClub.ID));
 				}
 			}
@@ -155,42 +155,42 @@ namespace LeaguesV2.Bundesliga
 			Dictionary<ILeague, List<Club>> dictionary = new Dictionary<ILeague, List<Club>>();
 			foreach (KeyValuePair<ILeague, List<IMatch>> item in relMatches)
 			{
-				List<IMatch> value = item.Value;
+				List<IMatch> legs = item.Value;
 				IMatch match = null;
-				foreach (IMatch item2 in value)
+				foreach (IMatch leg in legs)
 				{
-					if (!(item2.HomeClub == null) && !(item2.AwayClub == null))
+					if (!(leg.HomeClub == null) && !(leg.AwayClub == null))
 					{
 						// The two legs have different winners (one may be a draw), so the result
 						// is decided by aggregate goals. The second leg's goals are remapped so
 						// they line up with the first leg's home and away sides.
-						if (match != null && match.Winner != item2.Winner)
+						if (match != null && match.Winner != leg.Winner)
 						{
-							MatchData resultData = match.GetResultData();
-							MatchData resultData2 = item2.GetResultData();
-							GetRelegationClubIndicesForSecondMatchDay(resultData, resultData2, out var homeClubIndex, out var awayClubIndex);
+							MatchData firstLegResult = match.GetResultData();
+							MatchData secondLegResult = leg.GetResultData();
+							GetRelegationClubIndicesForSecondMatchDay(firstLegResult, secondLegResult, out var homeClubIndex, out var awayClubIndex);
 							// Example: first leg 1:0 and second leg 2:0 for the old away side
 							// gives 1 against 2 on aggregate, so the first leg's away club wins.
-							if (resultData.Goals[0] + resultData2.Goals[homeClubIndex] > resultData.Goals[1] + resultData2.Goals[awayClubIndex])
+							if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] > firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
-								if (resultData2.Clubs[1].CurrentLeague.GetLeagueID() > resultData2.Clubs[0].CurrentLeague.GetLeagueID())
+								if (secondLegResult.Clubs[1].CurrentLeague.GetLeagueID() > secondLegResult.Clubs[0].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(resultData2.Clubs[1].CurrentLeague))
+									if (!dictionary.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
 									{
-										dictionary.Add(resultData2.Clubs[1].CurrentLeague, new List<Club>());
+										dictionary.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
 									}
-									dictionary[resultData2.Clubs[1].CurrentLeague].Add(resultData2.Clubs[1]);
+									dictionary[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
 								}
 							}
-							else if (resultData.Goals[0] + resultData2.Goals[homeClubIndex] < resultData.Goals[1] + resultData2.Goals[awayClubIndex])
+							else if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] < firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
-								if (resultData2.Clubs[0].CurrentLeague.GetLeagueID() > resultData2.Clubs[1].CurrentLeague.GetLeagueID())
+								if (secondLegResult.Clubs[0].CurrentLeague.GetLeagueID() > secondLegResult.Clubs[1].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(resultData2.Clubs[0].CurrentLeague))
+									if (!dictionary.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
 									{
-										dictionary.Add(resultData2.Clubs[0].CurrentLeague, new List<Club>());
+										dictionary.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
 									}
-									dictionary[resultData2.Clubs[0].CurrentLeague].Add(resultData2.Clubs[0]);
+									dictionary[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
 								}
 							}
 							else
@@ -198,28 +198,28 @@ namespace LeaguesV2.Bundesliga
 								// A level aggregate has no tie-break here and aborts the whole
 								// calculation. IsRelegationResultValid is meant to keep this from
 								// happening.
-								throw new Exception("RelegationResult shouldnt be possible, check ResultValidation\n\n" + PrintDetailedRelevationLog(relMatches, match, resultData, resultData2));
+								throw new Exception("RelegationResult shouldnt be possible, check ResultValidation\n\n" + PrintDetailedRelevationLog(relMatches, match, firstLegResult, secondLegResult));
 							}
 						}
 						else if (match != null)
 						{
 							// Either the same winner took both legs, or the second leg was a draw,
 							// in which case the first-leg winner is used. If both legs were drawn,
-							// club is null and nothing is recorded.
-							Club club = item2.HasWinner ? item2.Winner : match.Winner;
-							Club club2 = match.HomeClub == club ? match.AwayClub : match.HomeClub;
-							if (club != null && club2 != null && club.CurrentLeague.GetLeagueID() > club2.CurrentLeague.GetLeagueID())
+							// winner is null and nothing is recorded.
+							Club winner = leg.HasWinner ? leg.Winner : match.Winner;
+							Club loser = match.HomeClub == winner ? match.AwayClub : match.HomeClub;
+							if (winner != null && loser != null && winner.CurrentLeague.GetLeagueID() > loser.CurrentLeague.GetLeagueID())
 							{
-								if (!dictionary.ContainsKey(club.CurrentLeague))
+								if (!dictionary.ContainsKey(winner.CurrentLeague))
 								{
-									dictionary.Add(club.CurrentLeague, new List<Club>());
+									dictionary.Add(winner.CurrentLeague, new List<Club>());
 								}
-								dictionary[club.CurrentLeague].Add(club);
+								dictionary[winner.CurrentLeague].Add(winner);
 							}
 						}
 						// Only seated matches become the previous leg, so unseated days are
 						// skipped without resetting it.
-						match = item2;
+						match = leg;
 					}
 				}
 			}
@@ -233,14 +233,14 @@ namespace LeaguesV2.Bundesliga
 		private string PrintDetailedRelevationLog(Dictionary<ILeague, List<IMatch>> relegationMatches, IMatch firstMatch, MatchData firstResults, MatchData secondResults)
 		{
 			StringBuilder stringBuilder = new StringBuilder("---------- START ----------\n");
-			int num = 0;
+			int leagueNumber = 0;
 			foreach (KeyValuePair<ILeague, List<IMatch>> relegationMatch in relegationMatches)
 			{
-				stringBuilder.AppendLine($"League {num}: ID {relegationMatch.Key.ID}");
-				int num2 = 0;
+				stringBuilder.AppendLine($"League {leagueNumber}: ID {relegationMatch.Key.ID}");
+				int matchNumber = 0;
 				foreach (IMatch item in relegationMatch.Value)
 				{
-					stringBuilder.AppendLine($"\tMatch {num2}: {item.HomeClub?.ToString() ?? "(NULL)"} : {item.AwayClub?.ToString() ?? "(NULL)"} on day {item.MatchDayIndex}");
+					stringBuilder.AppendLine($"\tMatch {matchNumber}: {item.HomeClub?.ToString() ?? "(NULL)"} : {item.AwayClub?.ToString() ?? "(NULL)"} on day {item.MatchDayIndex}");
 					if (item.HomeClub != null && item.AwayClub != null)
 					{
 						try
@@ -253,9 +253,9 @@ namespace LeaguesV2.Bundesliga
 							stringBuilder.AppendLine("\t\tFAILED TO RETRIEVE RESULTS");
 						}
 					}
-					num2++;
+					matchNumber++;
 				}
-				num++;
+				leagueNumber++;
 			}
 			stringBuilder.AppendLine("\n");
 			stringBuilder.AppendLine($"First Match: {firstMatch?.HomeClub} : {firstMatch?.AwayClub} on day {firstMatch?.MatchDayIndex}");
@@ -274,25 +274,25 @@ namespace LeaguesV2.Bundesliga
 		/// </summary>
 		public override bool IsRelegationResultValid(MatchData currentMatchResults)
 		{
-			List<int> indices = (RootLeague.Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
-			List<int> indices2 = (RootLeague.ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
-			List<int> indices3 = (RootLeague.ChildLeagues[0].ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
-			bool flag = currentMatchResults.GetUserClubIndex() != -1;
+			List<int> topTierIndices = (RootLeague.Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			List<int> secondTierIndices = (RootLeague.ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			List<int> thirdTierIndices = (RootLeague.ChildLeagues[0].ChildLeagues[0].Ruleset.Scheduler as BundesligaScheduler).GetRelegationMatchDayIndices();
+			bool isUserMatch = currentMatchResults.GetUserClubIndex() != -1;
 			// Only in country 21 are the user's play-offs moved into the lower league's schedule.
-			bool flag2 = GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == 21;
+			bool isUserLeagueGerman = GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == (int)Country.NAME_ID.Deutschland;
 			RulesStore.LeagueID leagueID = GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.GetLeagueID();
 			MatchData matchData = null;
 			if (currentMatchResults.Clubs[0].CurrentLeague.GetLeagueID() == RulesStore.LeagueID.FirstLeague || currentMatchResults.Clubs[1].CurrentLeague.GetLeagueID() == RulesStore.LeagueID.FirstLeague)
 			{
-				matchData = ((!(flag2 && leagueID == RulesStore.LeagueID.SecondLeague) || !flag) ? RootLeague.Schedule.PairingsPerDay[indices[0]][0].GetResultData() : RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[indices2[0]][0].GetResultData());
+				matchData = ((!(isUserLeagueGerman && leagueID == RulesStore.LeagueID.SecondLeague) || !isUserMatch) ? RootLeague.Schedule.PairingsPerDay[topTierIndices[0]][0].GetResultData() : RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].GetResultData());
 			}
-			else if (flag2 && ((leagueID == RulesStore.LeagueID.ThirdLeague && flag) || (leagueID == RulesStore.LeagueID.SecondLeague && RootLeague.ChildLeagues[0].GetRankedClubs()[2] == GameManager.Instance.GetClubOfCurrentUser())))
+			else if (isUserLeagueGerman && ((leagueID == RulesStore.LeagueID.ThirdLeague && isUserMatch) || (leagueID == RulesStore.LeagueID.SecondLeague && RootLeague.ChildLeagues[0].GetRankedClubs()[2] == GameManager.Instance.GetClubOfCurrentUser())))
 			{
-				matchData = RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[indices3[0]][0].GetResultData();
+				matchData = RootLeague.ChildLeagues[0].ChildLeagues[0].Schedule.PairingsPerDay[thirdTierIndices[0]][0].GetResultData();
 			}
 			else
 			{
-				matchData = RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[indices2[0]][0].GetResultData();
+				matchData = RootLeague.ChildLeagues[0].Schedule.PairingsPerDay[secondTierIndices[0]][0].GetResultData();
 			}
 			if (matchData.MatchDayIndex == currentMatchResults.MatchDayIndex)
 			{
@@ -320,37 +320,37 @@ namespace LeaguesV2.Bundesliga
 			Dictionary<ILeague, List<Club>> dictionary = new Dictionary<ILeague, List<Club>>();
 			foreach (KeyValuePair<ILeague, List<IMatch>> item in relMatches)
 			{
-				List<IMatch> value = item.Value;
+				List<IMatch> legs = item.Value;
 				IMatch match = null;
-				foreach (IMatch item2 in value)
+				foreach (IMatch leg in legs)
 				{
-					if (!(item2.HomeClub == null) && !(item2.AwayClub == null))
+					if (!(leg.HomeClub == null) && !(leg.AwayClub == null))
 					{
-						if (match != null && match.Winner != item2.Winner)
+						if (match != null && match.Winner != leg.Winner)
 						{
-							MatchData resultData = match.GetResultData();
-							MatchData resultData2 = item2.GetResultData();
-							GetRelegationClubIndicesForSecondMatchDay(resultData, resultData2, out var homeClubIndex, out var awayClubIndex);
-							if (resultData.Goals[0] + resultData2.Goals[homeClubIndex] < resultData.Goals[1] + resultData2.Goals[awayClubIndex])
+							MatchData firstLegResult = match.GetResultData();
+							MatchData secondLegResult = leg.GetResultData();
+							GetRelegationClubIndicesForSecondMatchDay(firstLegResult, secondLegResult, out var homeClubIndex, out var awayClubIndex);
+							if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] < firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
-								if (resultData2.Clubs[1].CurrentLeague.GetLeagueID() < resultData2.Clubs[0].CurrentLeague.GetLeagueID())
+								if (secondLegResult.Clubs[1].CurrentLeague.GetLeagueID() < secondLegResult.Clubs[0].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(resultData2.Clubs[1].CurrentLeague))
+									if (!dictionary.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
 									{
-										dictionary.Add(resultData2.Clubs[1].CurrentLeague, new List<Club>());
+										dictionary.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
 									}
-									dictionary[resultData2.Clubs[1].CurrentLeague].Add(resultData2.Clubs[1]);
+									dictionary[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
 								}
 							}
-							else if (resultData.Goals[0] + resultData2.Goals[homeClubIndex] > resultData.Goals[1] + resultData2.Goals[awayClubIndex])
+							else if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] > firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
-								if (resultData2.Clubs[0].CurrentLeague.GetLeagueID() < resultData2.Clubs[1].CurrentLeague.GetLeagueID())
+								if (secondLegResult.Clubs[0].CurrentLeague.GetLeagueID() < secondLegResult.Clubs[1].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(resultData2.Clubs[0].CurrentLeague))
+									if (!dictionary.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
 									{
-										dictionary.Add(resultData2.Clubs[0].CurrentLeague, new List<Club>());
+										dictionary.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
 									}
-									dictionary[resultData2.Clubs[0].CurrentLeague].Add(resultData2.Clubs[0]);
+									dictionary[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
 								}
 							}
 							else
@@ -360,19 +360,19 @@ namespace LeaguesV2.Bundesliga
 						}
 						else if (match != null)
 						{
-							// If both legs are drawn, club2 is null and no loser is recorded.
-							Club club2 = (item2.HasWinner ? item2.Winner : match.Winner);
-							Club club3 = ((match.HomeClub == club2) ? match.AwayClub : match.HomeClub);
-							if (club2 != null && club3 != null && club3.CurrentLeague.GetLeagueID() < club2.CurrentLeague.GetLeagueID())
+							// If both legs are drawn, winner is null and no loser is recorded.
+							Club winner = (leg.HasWinner ? leg.Winner : match.Winner);
+							Club loser = ((match.HomeClub == winner) ? match.AwayClub : match.HomeClub);
+							if (winner != null && loser != null && loser.CurrentLeague.GetLeagueID() < winner.CurrentLeague.GetLeagueID())
 							{
-								if (!dictionary.ContainsKey(club3.CurrentLeague))
+								if (!dictionary.ContainsKey(loser.CurrentLeague))
 								{
-									dictionary.Add(club3.CurrentLeague, new List<Club>());
+									dictionary.Add(loser.CurrentLeague, new List<Club>());
 								}
-								dictionary[club3.CurrentLeague].Add(club3);
+								dictionary[loser.CurrentLeague].Add(loser);
 							}
 						}
-						match = item2;
+						match = leg;
 					}
 				}
 			}
@@ -387,7 +387,7 @@ namespace LeaguesV2.Bundesliga
 		protected override List<ClubChange> DoCalculateChanges(List<Match> relegationMatches)
 		{
 			League league = RootLeague as League;
-			if (league.CountryID == 21)
+			if (league.CountryID == (int)Country.NAME_ID.Deutschland)
 			{
 				ICompetitionBase rootLeague = RootLeague;
 				ICompetitionBase competitionBase = RootLeague.ChildLeagues[0];
@@ -414,7 +414,7 @@ namespace LeaguesV2.Bundesliga
 					clubChange3 = new ClubChange(match.HomeClub, competitionBase, childLeague, 16, 3, match);
 					clubChange4 = new ClubChange(match.AwayClub, childLeague, competitionBase, 3, 16, match);
 				}
-				List<ClubChange> list = new List<ClubChange>
+				List<ClubChange> changes = new List<ClubChange>
 				{
 					clubChange,
 					clubChange2,
@@ -430,8 +430,8 @@ namespace LeaguesV2.Bundesliga
 					new ClubChange(rankedClubs3[1], childLeague, competitionBase, 2, 18, null)
 				};
 				// Drops the play-off changes for ties where the higher-tier club stayed up.
-				list.RemoveAll((ClubChange c) => c == null);
-				return list;
+				changes.RemoveAll((ClubChange c) => c == null);
+				return changes;
 			}
 			return new List<ClubChange>();
 		}
