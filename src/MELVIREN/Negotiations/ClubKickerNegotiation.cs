@@ -384,15 +384,15 @@ namespace MELVIREN.Negotiations
 
             GUIManager.Instance.PopUpMgr.PushPopUp(() =>
             {
-                WarningView_Negotiation list = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
+                WarningView_Negotiation popup = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
 
-                list.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Successful", LocalizationManager.Category.Phrases);
-                list.TxtWarningText.text = GetOutroString(true);
-                list.BtnAccept.onClick.AddListener(() =>
+                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Successful", LocalizationManager.Category.Phrases);
+                popup.TxtWarningText.text = GetOutroString(true);
+                popup.BtnAccept.onClick.AddListener(() =>
                 {
-                    list.CloseButton.onClick.Invoke();
+                    popup.CloseButton.onClick.Invoke();
                 });
-                list.Success = true;
+                popup.Success = true;
             });
 
             if (successAction != null)
@@ -421,14 +421,14 @@ namespace MELVIREN.Negotiations
 
             GUIManager.Instance.PopUpMgr.PushPopUp(() =>
             {
-                WarningView_Negotiation list = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
-                list.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Failed", LocalizationManager.Category.Phrases);
-                list.TxtWarningText.text = GetOutroString(false);
-                list.BtnAccept.onClick.AddListener(() =>
+                WarningView_Negotiation popup = GUIManager.Instance.PopUpMgr.SpawnPopUp(GUIManager.Instance.PopUpMgr.NegotiationSuccessFailPopUp).GetComponent<WarningView_Negotiation>();
+                popup.TxtTitle.text = SettingsService.GetLocalizedText("Negotiations_Head_Failed", LocalizationManager.Category.Phrases);
+                popup.TxtWarningText.text = GetOutroString(false);
+                popup.BtnAccept.onClick.AddListener(() =>
                 {
-                    list.CloseButton.onClick.Invoke();
+                    popup.CloseButton.onClick.Invoke();
                 });
-                list.Success = false;
+                popup.Success = false;
             }
             );
             
