@@ -315,7 +315,7 @@ namespace Career
         {
             // Combines an FNV offset basis and prime with the enum hash; only used as a bucket
             // spread for the tree dictionary.
-            return (int)FNVConstants.OffsetBasis ^ obj.GetHashCode () * (int)FNVConstants.Prime;
+            return FNVConstants.OffsetBasis ^ obj.GetHashCode () * FNVConstants.Prime;
         }
 
         #endregion

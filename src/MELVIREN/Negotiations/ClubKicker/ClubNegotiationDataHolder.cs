@@ -23,7 +23,7 @@ namespace MELVIREN.Negotiations.ClubKicker
 			UnityEngine.Debug.LogWarning("transferSum: " + transferSum);
 			decimal transferBase = decimal.Round(transferSum * (decimal)configs.ClubNegotiationConfig.TransferSumLowerModifier);
 			UnityEngine.Debug.LogWarning("transferBase: " + transferBase);
-			TransferSum = new TransferSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.TransferSumWeight, (decimal)transferBase);
+			TransferSum = new TransferSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.TransferSumWeight, transferBase);
 			NegotiationDataLibrary.Add(TransferSum.ID, TransferSum);
 		}
 

@@ -22,7 +22,7 @@ namespace MELVIREN.Negotiations.Lease
 
 			decimal transferSum = decimal.Round(kicker.MarketWorth * (decimal)configs.ClubNegotiationConfig.GetTransferSumModifier(kicker.Strength));
 			decimal baseValueLeaseSum = decimal.Round(CalculateLeaseSum(transferSum, kicker) * (decimal)configs.ClubNegotiationConfig.LeaseSumLowerModifier);
-			LeaseSum = new LeaseSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.LeaseSumWeight, (decimal)baseValueLeaseSum);
+			LeaseSum = new LeaseSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.LeaseSumWeight, baseValueLeaseSum);
 			NegotiationDataLibrary.Add(LeaseSum.ID, LeaseSum);
 		}
 

@@ -30,11 +30,11 @@ namespace MELVIREN.Negotiations.LeaseWithBuyOption
 			UnityEngine.Debug.LogWarning("transferSum: " + transferSum);
 			decimal transferBase = decimal.Round(transferSum * (decimal)configs.ClubNegotiationConfig.TransferSumLowerModifier);
 			UnityEngine.Debug.LogWarning("transferBase: " + transferBase);
-			TransferSum = new TransferSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.TransferSumWeight, (decimal)transferBase);
+			TransferSum = new TransferSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.TransferSumWeight, transferBase);
 			NegotiationDataLibrary.Add(TransferSum.ID, TransferSum);
 
 			decimal baseValueLeaseSum = decimal.Round(CalculateLeaseSum(transferSum, kicker) * (decimal)configs.ClubNegotiationConfig.LeaseSumLowerModifier);
-			LeaseSum = new LeaseSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.LeaseSumWeight, (decimal)baseValueLeaseSum);
+			LeaseSum = new LeaseSumNegotiationData(NegotiationDataLibrary.Count, configs.NegotiationConfig.LeaseSumWeight, baseValueLeaseSum);
 			NegotiationDataLibrary.Add(LeaseSum.ID, LeaseSum);
 		}
 
