@@ -142,24 +142,24 @@ namespace NetReplay.Creators
                 // short colour. The corners must be painted after the whole-sheet pass, or they
                 // would be overwritten.
                 Texture2D dres = new Texture2D(1024, 1024);
-                Texture2D temp;
+                Texture2D sourceTexture;
                 // The source texture must be at least 1024x1024, because GetPixels reads every
                 // rectangle up to x+w = 1024.
-                temp = ResourceWorks.LoadPlayerUniformTexture("dummy.jpg");
+                sourceTexture = ResourceWorks.LoadPlayerUniformTexture("dummy.jpg");
 
-                PaintRect(dres, temp, 0, 0, 1024, 1024, ccal1);
-                PaintRect(dres, temp, 0, 0, 320, 320, hat1);
-                PaintRect(dres, temp, 704, 0, 320, 320, hat1);
-                PaintRect(dres, temp, 0, 698, 326, 326, sot1);
-                PaintRect(dres, temp, 698, 698, 326, 326, sot1);
+                PaintRect(dres, sourceTexture, 0, 0, 1024, 1024, ccal1);
+                PaintRect(dres, sourceTexture, 0, 0, 320, 320, hat1);
+                PaintRect(dres, sourceTexture, 704, 0, 320, 320, hat1);
+                PaintRect(dres, sourceTexture, 0, 698, 326, 326, sot1);
+                PaintRect(dres, sourceTexture, 698, 698, 326, 326, sot1);
                 dres.Apply();
 
                 Texture2D dres2 = new Texture2D(1024, 1024);
-                PaintRect(dres2, temp, 0, 0, 1024, 1024, ccal2);
-                PaintRect(dres2, temp, 0, 0, 320, 320, hat2);
-                PaintRect(dres2, temp, 704, 0, 320, 320, hat2);
-                PaintRect(dres2, temp, 0, 698, 326, 326, sot2);
-                PaintRect(dres2, temp, 698, 698, 326, 326, sot2);
+                PaintRect(dres2, sourceTexture, 0, 0, 1024, 1024, ccal2);
+                PaintRect(dres2, sourceTexture, 0, 0, 320, 320, hat2);
+                PaintRect(dres2, sourceTexture, 704, 0, 320, 320, hat2);
+                PaintRect(dres2, sourceTexture, 0, 698, 326, 326, sot2);
+                PaintRect(dres2, sourceTexture, 698, 698, 326, 326, sot2);
                 dres2.Apply();
 
                 foreach (Player player in team.Players)
