@@ -229,9 +229,9 @@ namespace GameEvents.Tests
                     // A missing good trait is added to a kicker from the lower half of the list. A
                     // missing bad trait is added to one from the upper half, which keeps the two
                     // sides apart. This change is made to the real kicker data.
-                    var temp = allKickers[Random.Range(0, (allKickers.Count / 2))];
-                    temp.AddTrait(KickerTraitObject.FromKickerTraitObject(traitsList.GetTrait(id), true));
-                    result.Add(temp);
+                    var randomKicker = allKickers[Random.Range(0, (allKickers.Count / 2))];
+                    randomKicker.AddTrait(KickerTraitObject.FromKickerTraitObject(traitsList.GetTrait(id), true));
+                    result.Add(randomKicker);
                 }
                 else
                 {
@@ -244,9 +244,9 @@ namespace GameEvents.Tests
                     Debug.LogError($"Could not find kicker with trait {id} (Bad). Trait will be added to random kicker!");
                     // The index (Count/2)+1 skips the middle index. With fewer than 3 kickers the
                     // range can be empty or invalid.
-                    var temp = allKickers[Random.Range((allKickers.Count / 2)+1, allKickers.Count)];
-                    temp.AddTrait(KickerTraitObject.FromKickerTraitObject(traitsList.GetTrait(id), false));
-                    result.Add(temp);
+                    var randomKicker = allKickers[Random.Range((allKickers.Count / 2)+1, allKickers.Count)];
+                    randomKicker.AddTrait(KickerTraitObject.FromKickerTraitObject(traitsList.GetTrait(id), false));
+                    result.Add(randomKicker);
                 }
                 else
                 {
