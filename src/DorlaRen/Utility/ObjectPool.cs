@@ -90,20 +90,20 @@ namespace DorlaRen.Utility
         //Fills Pool with Object prefabs until defined Pool Buffer Count is reached / the total necessary objects are instantiated
         private void FillPool(GameObject poolObj, bool fitPrefabToContent = false)
         {
-            GameObject temp;
+            GameObject pooledObject;
             var poolObjects = ExtraPadding + SkipListAmount + PoolBufferCount;
 
             for (int i = 0; i < poolObjects; i++)
             {
-                temp = GUIUtilities.SpawnGUI(poolObj, true, contentDisplay, null);
+                pooledObject = GUIUtilities.SpawnGUI(poolObj, true, contentDisplay, null);
                 if(fitPrefabToContent)
                 {
-                    var newSizeDelta = temp.GetComponent<RectTransform>().sizeDelta;
+                    var newSizeDelta = pooledObject.GetComponent<RectTransform>().sizeDelta;
                     newSizeDelta.x = contentDisplay.rect.width;
-                    temp.GetComponent<RectTransform>().sizeDelta = newSizeDelta;
+                    pooledObject.GetComponent<RectTransform>().sizeDelta = newSizeDelta;
                 }
-                temp.SetActive(false);
-                pool.Push(temp);
+                pooledObject.SetActive(false);
+                pool.Push(pooledObject);
             }
         }
 
@@ -169,7 +169,7 @@ namespace DorlaRen.Utility
             ObjectCount = 0;
 #endif//UNITY_EDITOR
 
-            GameObject temp;
+            GameObject pooledObject;
             RectTransform rectTemp;
 
             for (int i = 0; i < entryCount; i++)
@@ -189,9 +189,9 @@ namespace DorlaRen.Utility
                     {
                         if (pool.Count == 0)
                         {
-                            temp = GUIUtilities.SpawnGUI(objectPrefab, true, contentDisplay, null);
-                            temp.SetActive(false);
-                            pool.Push(temp);
+                            pooledObject = GUIUtilities.SpawnGUI(objectPrefab, true, contentDisplay, null);
+                            pooledObject.SetActive(false);
+                            pool.Push(pooledObject);
 
                         }
                         rectTemp = pool.Pop().GetComponent<RectTransform>();
