@@ -728,13 +728,13 @@ namespace MELVIREN.Negotiations
                 		{
                 			// Moves the demand toward the offer: down when higher-is-better and
                 			// demand exceeds offer, otherwise up.
-                			int value = currentData.DemandValue > currentData.OfferValue ? 1 : -1;
-                			currentData.DemandValue -= value * distance;
+                			int direction = currentData.DemandValue > currentData.OfferValue ? 1 : -1;
+                			currentData.DemandValue -= direction * distance;
                 		}
                 		else
                 		{
-                			int value = currentData.DemandValue > currentData.OfferValue ? -1 : 1;
-                			currentData.DemandValue += value * distance;
+                			int direction = currentData.DemandValue > currentData.OfferValue ? -1 : 1;
+                			currentData.DemandValue += direction * distance;
                 		}
                 	}
                 	else if (isActive)
