@@ -78,8 +78,7 @@ namespace NetReplay
             // Each human gets its own copy, because the clip is renamed and added to a per-human
             // Animation below. Renaming the shared cached clip would affect every other user of
             // it.
-            var c = Instantiate(GetPredefinedAnimationClip(humanAnimationId));
-            return c;
+            return Instantiate(GetPredefinedAnimationClip(humanAnimationId));
         }
         #endregion
 

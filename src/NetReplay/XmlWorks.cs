@@ -17,8 +17,7 @@ namespace NetReplay
             if (xml == null) return default(T);
             using (StringReader reader = new StringReader(xml))
             {
-                var deserialized = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
-                return deserialized;
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
             }
         }
 

@@ -300,13 +300,11 @@ namespace Utils
                     }
                 case LineUpOption.SeasonalAvgRating:
                     {
-                        var result = ListOrderers.Kickers.GetOrderedList(kickers, ListOrderers.Kickers.OrderAttribute.SeasonalAvgRating, false);
-                        return result;
+                        return ListOrderers.Kickers.GetOrderedList(kickers, ListOrderers.Kickers.OrderAttribute.SeasonalAvgRating, false);
                     }
                 case LineUpOption.GamePracticeForProfessionals:
                     {
-                        var result = ListOrderers.Kickers.GetOrderedList(kickers, ListOrderers.Kickers.OrderAttribute.GamePracticeForProfessionals, false);
-                        return result;
+                        return ListOrderers.Kickers.GetOrderedList(kickers, ListOrderers.Kickers.OrderAttribute.GamePracticeForProfessionals, false);
                     }
 
                 default:

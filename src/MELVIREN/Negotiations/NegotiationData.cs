@@ -74,8 +74,7 @@ namespace MELVIREN.Negotiations
 		/// <returns></returns>
         public decimal GetNegotiationScoreAsValue(int score)
 		{
-			decimal value = DeNormalizeValue(score, OfferValue, DemandValue);
-			return decimal.Round(value);
+			return decimal.Round(DeNormalizeValue(score, OfferValue, DemandValue));
 		}
 
 		public decimal GetScoreAsDemandValue(float score)

@@ -315,8 +315,7 @@ namespace MELVIREN.Negotiations
                         Kicker kicker = item.Value[i].GetNegotiationObject() as Kicker;
                         if (kicker.ID == kickerID)
                         {
-                            CalDate calDate = new CalDate(item.Key);
-                            return calDate;
+                            return new CalDate(item.Key);
                         }
                     }
                 }
