@@ -152,7 +152,7 @@ namespace LeaguesV2.Bundesliga
 		public override Dictionary<ILeague, List<Club>> GetRelegationWinnersPerLeague()
 		{
 			Dictionary<ILeague, List<IMatch>> relMatches = RelegationMatches;
-			Dictionary<ILeague, List<Club>> dictionary = new Dictionary<ILeague, List<Club>>();
+			Dictionary<ILeague, List<Club>> winnersPerLeague = new Dictionary<ILeague, List<Club>>();
 			foreach (KeyValuePair<ILeague, List<IMatch>> item in relMatches)
 			{
 				List<IMatch> legs = item.Value;
@@ -175,22 +175,22 @@ namespace LeaguesV2.Bundesliga
 							{
 								if (secondLegResult.Clubs[1].CurrentLeague.GetLeagueID() > secondLegResult.Clubs[0].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
+									if (!winnersPerLeague.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
 									{
-										dictionary.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
+										winnersPerLeague.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
 									}
-									dictionary[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
+									winnersPerLeague[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
 								}
 							}
 							else if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] < firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
 								if (secondLegResult.Clubs[0].CurrentLeague.GetLeagueID() > secondLegResult.Clubs[1].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
+									if (!winnersPerLeague.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
 									{
-										dictionary.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
+										winnersPerLeague.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
 									}
-									dictionary[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
+									winnersPerLeague[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
 								}
 							}
 							else
@@ -210,11 +210,11 @@ namespace LeaguesV2.Bundesliga
 							Club loser = match.HomeClub == winner ? match.AwayClub : match.HomeClub;
 							if (winner != null && loser != null && winner.CurrentLeague.GetLeagueID() > loser.CurrentLeague.GetLeagueID())
 							{
-								if (!dictionary.ContainsKey(winner.CurrentLeague))
+								if (!winnersPerLeague.ContainsKey(winner.CurrentLeague))
 								{
-									dictionary.Add(winner.CurrentLeague, new List<Club>());
+									winnersPerLeague.Add(winner.CurrentLeague, new List<Club>());
 								}
-								dictionary[winner.CurrentLeague].Add(winner);
+								winnersPerLeague[winner.CurrentLeague].Add(winner);
 							}
 						}
 						// Only seated matches become the previous leg, so unseated days are
@@ -223,7 +223,7 @@ namespace LeaguesV2.Bundesliga
 					}
 				}
 			}
-			return dictionary;
+			return winnersPerLeague;
 		}
 
 		/// <summary>
@@ -317,7 +317,7 @@ namespace LeaguesV2.Bundesliga
 		public override Dictionary<ILeague, List<Club>> GetRelegationLosersPerLeague()
 		{
 			Dictionary<ILeague, List<IMatch>> relMatches = RelegationMatches;
-			Dictionary<ILeague, List<Club>> dictionary = new Dictionary<ILeague, List<Club>>();
+			Dictionary<ILeague, List<Club>> losersPerLeague = new Dictionary<ILeague, List<Club>>();
 			foreach (KeyValuePair<ILeague, List<IMatch>> item in relMatches)
 			{
 				List<IMatch> legs = item.Value;
@@ -335,22 +335,22 @@ namespace LeaguesV2.Bundesliga
 							{
 								if (secondLegResult.Clubs[1].CurrentLeague.GetLeagueID() < secondLegResult.Clubs[0].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
+									if (!losersPerLeague.ContainsKey(secondLegResult.Clubs[1].CurrentLeague))
 									{
-										dictionary.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
+										losersPerLeague.Add(secondLegResult.Clubs[1].CurrentLeague, new List<Club>());
 									}
-									dictionary[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
+									losersPerLeague[secondLegResult.Clubs[1].CurrentLeague].Add(secondLegResult.Clubs[1]);
 								}
 							}
 							else if (firstLegResult.Goals[0] + secondLegResult.Goals[homeClubIndex] > firstLegResult.Goals[1] + secondLegResult.Goals[awayClubIndex])
 							{
 								if (secondLegResult.Clubs[0].CurrentLeague.GetLeagueID() < secondLegResult.Clubs[1].CurrentLeague.GetLeagueID())
 								{
-									if (!dictionary.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
+									if (!losersPerLeague.ContainsKey(secondLegResult.Clubs[0].CurrentLeague))
 									{
-										dictionary.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
+										losersPerLeague.Add(secondLegResult.Clubs[0].CurrentLeague, new List<Club>());
 									}
-									dictionary[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
+									losersPerLeague[secondLegResult.Clubs[0].CurrentLeague].Add(secondLegResult.Clubs[0]);
 								}
 							}
 							else
@@ -365,18 +365,18 @@ namespace LeaguesV2.Bundesliga
 							Club loser = ((match.HomeClub == winner) ? match.AwayClub : match.HomeClub);
 							if (winner != null && loser != null && loser.CurrentLeague.GetLeagueID() < winner.CurrentLeague.GetLeagueID())
 							{
-								if (!dictionary.ContainsKey(loser.CurrentLeague))
+								if (!losersPerLeague.ContainsKey(loser.CurrentLeague))
 								{
-									dictionary.Add(loser.CurrentLeague, new List<Club>());
+									losersPerLeague.Add(loser.CurrentLeague, new List<Club>());
 								}
-								dictionary[loser.CurrentLeague].Add(loser);
+								losersPerLeague[loser.CurrentLeague].Add(loser);
 							}
 						}
 						match = leg;
 					}
 				}
 			}
-			return dictionary;
+			return losersPerLeague;
 		}
 
 		/// <summary>
