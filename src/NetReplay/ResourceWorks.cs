@@ -86,10 +86,10 @@ namespace NetReplay
         {
             Texture2D tex = null;
             byte[] fileData;
-            string fileName2 = Application.dataPath + "/Forms/" + fileName;
-            if (File.Exists(fileName2))
+            string filePath = Application.dataPath + "/Forms/" + fileName;
+            if (File.Exists(filePath))
             {
-                fileData = File.ReadAllBytes(fileName2);
+                fileData = File.ReadAllBytes(filePath);
                 // The 2 by 2 size is a placeholder, because LoadImage resizes the texture to match
                 // the decoded image.
                 tex = new Texture2D(2, 2);
