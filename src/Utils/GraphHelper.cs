@@ -120,19 +120,19 @@ namespace Utils
                     case GraphScript.XAxisValueDisplayFormat.Month:
                         return convertValue.GetMonthName();
                     case GraphScript.XAxisValueDisplayFormat.Season:
-                        string format2 = "";
+                        string seasonLabel = "";
                         // Seasons start in July, so January to June belong to the season that
                         // began the previous year.
                         if ((value as CalDate).GetMonth() < 7)
                         {
-                            format2 = ((value as CalDate).GetYear() - 1).ToString() + " / " + (value as CalDate).GetYear().ToString();
+                            seasonLabel = ((value as CalDate).GetYear() - 1).ToString() + " / " + (value as CalDate).GetYear().ToString();
                         }
                         else
                         {
-                            format2 = ((value as CalDate).GetYear()).ToString() + " / " + ((value as CalDate).GetYear() + 1).ToString();
+                            seasonLabel = ((value as CalDate).GetYear()).ToString() + " / " + ((value as CalDate).GetYear() + 1).ToString();
                         }
 
-                        return format2;
+                        return seasonLabel;
 
 
                     default:
