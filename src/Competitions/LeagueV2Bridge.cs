@@ -518,8 +518,8 @@ namespace Competitions
             IScheduledMatch match = League.FindScheduledMatchForCompetitorOnDay(new ClubCompetitor(club), GameManager.Instance.Calendar.Today);
             if (match != null)
             {
-                var v2 = new MatchV2Bridge(match);
-                return v2.HomeClub == club;
+                var matchBridge = new MatchV2Bridge(match);
+                return matchBridge.HomeClub == club;
             }
 
             return false;
