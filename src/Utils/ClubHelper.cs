@@ -151,12 +151,12 @@ namespace Utils
 
             List<List<KeyValuePair<Kicker, Vector2>>> positionLists = lineUp.GetPositionListsInCluster(cluster);
             float strength = 0.0f;
-            foreach(List<KeyValuePair<Kicker, Vector2>> list in positionLists)
+            foreach(List<KeyValuePair<Kicker, Vector2>> positionList in positionLists)
             {
-                foreach(KeyValuePair<Kicker, Vector2> pair in list)
+                foreach(KeyValuePair<Kicker, Vector2> pair in positionList)
                 {
                     if(pair.Key != null)
-                        strength += KickerAttributesConfig.GetStrengthByType(pair.Key, strengthType, lineUp.ListToPosition[list]);
+                        strength += KickerAttributesConfig.GetStrengthByType(pair.Key, strengthType, lineUp.ListToPosition[positionList]);
                 }
             }
 

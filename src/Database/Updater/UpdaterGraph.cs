@@ -15,7 +15,7 @@ namespace Database.Updater
         public static bool TryMakeGraph(int fromVersion, DBUpdater.UpdaterTargetFlags target, out UpdaterGraph outGraph)
         {
             var asm = typeof(DBUpdater.DBUpdaterBase).Assembly;
-            var list = new List<(Type, DBUpdater.DBUpdaterAttribute)>();
+            var updaters = new List<(Type, DBUpdater.DBUpdaterAttribute)>();
 
             foreach (var type in asm.GetTypes())
             {
@@ -25,19 +25,19 @@ namespace Database.Updater
                 var attrs = type.GetCustomAttributes<DBUpdater.DBUpdaterAttribute>();
                 foreach (var attr in attrs)
                 {
-                    list.Add((type, attr));
+                    updaters.Add((type, attr));
                 }
             }
 
             // One node per distinct version that appears as either end of any updater.
-            var nodeDict = list
+            var nodeDict = updaters
                 .SelectMany(t => new int[] {t.Item2.FromVersion, t.Item2.ToVersion})
                 .Distinct()
                 .ToDictionary(k => k, v => new Node(v));
 
             // Outgoing edges grouped by source version, so a class with several attributes adds
             // several edges.
-            var linkDict = list.GroupBy(t => t.Item2.FromVersion)
+            var linkDict = updaters.GroupBy(t => t.Item2.FromVersion)
                 .ToDictionary(k => k.Key, v => v.ToList());
 
             if (nodeDict.TryGetValue(fromVersion, out var node))
