@@ -136,14 +136,14 @@ namespace GameEvents.GameEventCollection
                     if (affectedKickers.Count > 1)
                     {
                         consequenceList.Add(("GameEvent_Consequence_SkillUp",  new string[]{ 
-                            FormatParameter(KickerAttributes.Config.SkillList.SkillList[(int) prog.skillID].LocalizedSkillName, Color.green)}));
+                            FormatParameter(KickerAttributes.Config.SkillList.SkillList[prog.skillID].LocalizedSkillName, Color.green)}));
 
                     }
                     else
                     {
                         consequenceList.Add(("GameEvent_Consequence_NamedSkillUp",  new string[]{
                             FormatParameter(affectedKickers[0].GetFullFormattedName(true)), 
-                            FormatParameter(KickerAttributes.Config.SkillList.SkillList[(int) prog.skillID].LocalizedSkillName, Color.green)}));
+                            FormatParameter(KickerAttributes.Config.SkillList.SkillList[prog.skillID].LocalizedSkillName, Color.green)}));
 
                     }
                 }
@@ -262,8 +262,8 @@ namespace GameEvents.GameEventCollection
                     {
                         // Skill progress is added on top of the current training progress rather
                         // than replacing it.
-                        var newVal = k.Skills.GetSkillTrainingProgress((int) prog.skillID) + prog.data;
-                        k.Skills.SetSkillTrainingProgress((int) prog.skillID, newVal);
+                        var newVal = k.Skills.GetSkillTrainingProgress(prog.skillID) + prog.data;
+                        k.Skills.SetSkillTrainingProgress(prog.skillID, newVal);
                     }
                 }
             }
