@@ -384,9 +384,7 @@ namespace MELVIREN.Negotiations
                 this.StartCoroutine(negotiation.ProcessNegotiation());
             });
 
-            ClubKickerNegotiation KickerPurchaseNegotiation = negotiation as ClubKickerNegotiation;
-
-            this.KickerIDWithScheduledNegotiations.Remove(KickerPurchaseNegotiation.negotiationObject.ID);
+            this.KickerIDWithScheduledNegotiations.Remove(negotiation.negotiationObject.ID);
         }
 
         public void SetupClubStaffNegotiation(Club initiator, Staff staffObj, long negotiationStartDate, bool extension)
