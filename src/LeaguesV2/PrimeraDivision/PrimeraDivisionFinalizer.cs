@@ -59,7 +59,7 @@ namespace LeaguesV2.PrimeraDivision
             retDictionary.Add(RootLeague.ChildLeagues[0] as ILeague,
                               new List<Club>
                               {
-                                  (RelegationMatches[(ILeague)(RootLeague.ChildLeagues[0] as League)].Last().Winner)
+                                  (RelegationMatches[(RootLeague.ChildLeagues[0] as League)].Last().Winner)
                               });
 
             // If the final has no winner yet, the club ranked 3rd stands in as the winner.
