@@ -315,8 +315,7 @@ namespace MELVIREN.Negotiations
                         Kicker kicker = item.Value[i].GetNegotiationObject() as Kicker;
                         if (kicker.ID == kickerID)
                         {
-                            CalDate calDate = new CalDate(item.Key);
-                            return calDate;
+                            return new CalDate(item.Key);
                         }
                     }
                 }
@@ -385,9 +384,7 @@ namespace MELVIREN.Negotiations
                 this.StartCoroutine(negotiation.ProcessNegotiation());
             });
 
-            ClubKickerNegotiation KickerPurchaseNegotiation = negotiation as ClubKickerNegotiation;
-
-            this.KickerIDWithScheduledNegotiations.Remove(KickerPurchaseNegotiation.negotiationObject.ID);
+            this.KickerIDWithScheduledNegotiations.Remove(negotiation.negotiationObject.ID);
         }
 
         public void SetupClubStaffNegotiation(Club initiator, Staff staffObj, long negotiationStartDate, bool extension)
