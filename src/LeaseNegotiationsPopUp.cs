@@ -213,7 +213,7 @@ public class LeaseNegotiationsPopUp : MonoBehaviour, IPopUp
         // the user's own club and incoming otherwise. The XXX placeholder is replaced with the
         // player's name.
         FeedbackText.text = GameDesignData.NewNegotiationConfigs.GetInitialFeedbackString(
-            (object)this.negotiation.Contractor == (object)GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying,
+            this.negotiation.Contractor == GameManager.Instance.GetClubOfCurrentUser() ? Enums.Negotiation.UI.NegotiationType.ClubSelling : Enums.Negotiation.UI.NegotiationType.ClubBuying,
             this.negotiation.Mood,
             isLease: true).Replace("XXX", negotiation.negotiationObject.GetFullFormattedName(true));
     }

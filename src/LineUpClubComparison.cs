@@ -117,7 +117,7 @@ public class LineUpClubComparison : MonoBehaviour
 				// winningChance is from the user's point of view, so it goes on the user's side
 				// and the other side gets 100 minus it; for example, 65 reads as 65 % for the user
 				// and 35 % for the opponent.
-				_compareRows[5].LeftBarValue.text = (((object)leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? (winningChance + " %") : (100 - winningChance + " %"));
+				_compareRows[5].LeftBarValue.text = ((leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? (winningChance + " %") : (100 - winningChance + " %"));
 				// Strengths are divided by the upper strength boundary so each bar compares
 				// fractions; the division or an empty cluster can give NaN, which is set to 0
 				// below.
@@ -126,7 +126,7 @@ public class LineUpClubComparison : MonoBehaviour
 				leftMidfield = Utils.ClubHelper.CalculateClusterStrength(leftLineUp, Kicker.Positions.Midfield, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
 				leftForward = Utils.ClubHelper.CalculateClusterStrength(leftLineUp, Kicker.Positions.Forward, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
 				leftAverage = Utils.ClubHelper.GetAvgLineUpStrength(leftLineUp, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
-				leftChance = (float)((!((object)leftClub == GameManager.Instance.GetClubOfCurrentUser())) ? (100 - winningChance) : winningChance);
+				leftChance = (float)((!(leftClub == GameManager.Instance.GetClubOfCurrentUser())) ? (100 - winningChance) : winningChance);
 				leftGoalkeeper = (float.IsNaN(leftGoalkeeper) ? 0f : leftGoalkeeper);
 				leftDefense = (float.IsNaN(leftDefense) ? 0f : leftDefense);
 				leftMidfield = (float.IsNaN(leftMidfield) ? 0f : leftMidfield);
@@ -141,13 +141,13 @@ public class LineUpClubComparison : MonoBehaviour
 				_compareRows[2].RightBarValue.text = rightLineUp.GetDisplayValue(Kicker.Positions.Midfield, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier);
 				_compareRows[3].RightBarValue.text = rightLineUp.GetDisplayValue(Kicker.Positions.Forward, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier);
 				_compareRows[4].RightBarValue.text = rightLineUp.GetDisplayValue();
-				_compareRows[5].RightBarValue.text = (((object)leftClub != GameManager.Instance.GetClubOfCurrentUser()) ? (winningChance + " %") : (100 - winningChance + " %"));
+				_compareRows[5].RightBarValue.text = ((leftClub != GameManager.Instance.GetClubOfCurrentUser()) ? (winningChance + " %") : (100 - winningChance + " %"));
 				rightGoalkeeper = KickerAttributesConfig.CalculateActualStrengthWithPositionModifier(rightLineUp.Goalkeeper.Key, Kicker.NewPositions.GK) / _config.StrengthBoundaries[1];
 				rightDefense = Utils.ClubHelper.CalculateClusterStrength(rightLineUp, Kicker.Positions.Defense, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
 				rightMidfield = Utils.ClubHelper.CalculateClusterStrength(rightLineUp, Kicker.Positions.Midfield, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
 				rightForward = Utils.ClubHelper.CalculateClusterStrength(rightLineUp, Kicker.Positions.Forward, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
 				rightAverage = Utils.ClubHelper.GetAvgLineUpStrength(rightLineUp, CoreSystem.StrengthTypes.ActualStrengthWithPositionModifier) / _config.StrengthBoundaries[1];
-				rightChance = (float)(((object)leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? (100 - winningChance) : winningChance);
+				rightChance = (float)((leftClub == GameManager.Instance.GetClubOfCurrentUser()) ? (100 - winningChance) : winningChance);
 				rightGoalkeeper = (float.IsNaN(rightGoalkeeper) ? 0f : rightGoalkeeper);
 				rightDefense = (float.IsNaN(rightDefense) ? 0f : rightDefense);
 				rightMidfield = (float.IsNaN(rightMidfield) ? 0f : rightMidfield);
