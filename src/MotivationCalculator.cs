@@ -72,18 +72,18 @@ public class MotivationCalculator
 							ModifyKickerMotivation(item.Kicker, 3f);
 							continue;
 						}
-						bool flag = false;
+						bool wasSubstitutedOut = false;
 						// A kicker off the field who was substituted out still counts as having
 						// played and gets +3; anyone else off the field gets -3.
 						for (int j = 0; j < stats.Substitutions.Count; j++)
 						{
 							if (stats.Substitutions[j].OutcomingKicker == item.Kicker)
 							{
-								flag = true;
+								wasSubstitutedOut = true;
 								break;
 							}
 						}
-						ModifyKickerMotivation(item.Kicker, flag ? 3 : (-3));
+						ModifyKickerMotivation(item.Kicker, wasSubstitutedOut ? 3 : (-3));
 					}
 				}
 			}
@@ -136,55 +136,55 @@ public class MotivationCalculator
 			// penalty applies to those who did take part.
 			for (int j = 0; j < stats.MatchTeams[i].MatchKickers.Count; j++)
 			{
-				bool flag = false;
+				bool wasSubstitutedOut = false;
 				for (int k = 0; k < stats.Substitutions.Count; k++)
 				{
 					if (stats.Substitutions[k].OutcomingKicker == stats.MatchTeams[i].MatchKickers[j].Kicker)
 					{
-						flag = true;
+						wasSubstitutedOut = true;
 						break;
 					}
 				}
-				if (!flag && !stats.MatchTeams[i].MatchKickers[j].onField)
+				if (!wasSubstitutedOut && !stats.MatchTeams[i].MatchKickers[j].onField)
 				{
 					continue;
 				}
-				int num = 0;
+				int moraleChange = 0;
 				// Participation bonus as a percentage of salary, e.g. bonus 500 on salary 2000
 				// gives 500 / 20 = 25, which lands in the -2 band. A missing contract makes the
 				// divisor zero, and decimal division by zero throws.
-				decimal num2 = (stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
+				decimal bonusPercentOfSalary = (stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
 				// Bands are checked in order, so the first match wins; a ratio of exactly 10 falls
 				// into the first band.
-				if (num2 < 11m)
+				if (bonusPercentOfSalary < 11m)
 				{
-					num = -1;
+					moraleChange = -1;
 				}
-				else if (num2 > 9m && num2 < 26m)
+				else if (bonusPercentOfSalary > 9m && bonusPercentOfSalary < 26m)
 				{
-					num = -2;
+					moraleChange = -2;
 				}
-				else if (num2 > 25m && num2 < 41m)
+				else if (bonusPercentOfSalary > 25m && bonusPercentOfSalary < 41m)
 				{
-					num = -4;
+					moraleChange = -4;
 				}
-				else if (num2 > 40m && num2 < 61m)
+				else if (bonusPercentOfSalary > 40m && bonusPercentOfSalary < 61m)
 				{
-					num = -6;
+					moraleChange = -6;
 				}
-				else if (num2 > 60m && num2 < 81m)
+				else if (bonusPercentOfSalary > 60m && bonusPercentOfSalary < 81m)
 				{
-					num = -8;
+					moraleChange = -8;
 				}
-				else if (num2 > 80m && num2 < 91m)
+				else if (bonusPercentOfSalary > 80m && bonusPercentOfSalary < 91m)
 				{
-					num = -12;
+					moraleChange = -12;
 				}
-				else if (num2 > 90m)
+				else if (bonusPercentOfSalary > 90m)
 				{
-					num = -20;
+					moraleChange = -20;
 				}
-				ModifyKickerMotivation(stats.MatchTeams[i].MatchKickers[j].Kicker, num);
+				ModifyKickerMotivation(stats.MatchTeams[i].MatchKickers[j].Kicker, moraleChange);
 			}
 		}
 	}
@@ -206,9 +206,9 @@ public class MotivationCalculator
 		Club currentClub = kicker.CurrentClub;
 		if (kicker.GetCurrentContract() != null)
 		{
-			decimal num = kicker.GetCurrentContract().MasteryBonus;
+			decimal masteryBonus = kicker.GetCurrentContract().MasteryBonus;
 			// Only bonuses above 10000 matter; the nonzero check adds nothing beyond that.
-			if (num != 0m && num > 10000m)
+			if (masteryBonus != 0m && masteryBonus > 10000m)
 			{
 				// First place gains the modifier, every other position loses it.
 				if (currentClub.CurrentLeague.GetPositionOfClub(currentClub) > 1)
@@ -226,8 +226,8 @@ public class MotivationCalculator
 	private static void CalculateInternationalBonus(Kicker kicker, int modifier)
 	{
 		Club currentClub = kicker.CurrentClub;
-		decimal num = kicker.GetCurrentContract()?.InternationalBonus ?? 0m;
-		if (num != 0m && num > 10000m)
+		decimal internationalBonus = kicker.GetCurrentContract()?.InternationalBonus ?? 0m;
+		if (internationalBonus != 0m && internationalBonus > 10000m)
 		{
 			if (currentClub.CurrentLeague.GetLeagueID() == RulesStore.LeagueID.FirstLeague)
 			{
@@ -252,8 +252,8 @@ public class MotivationCalculator
 	private static void CalculateNonRelegationBonus(Kicker kicker, int modifier)
 	{
 		Club currentClub = kicker.CurrentClub;
-		decimal num = kicker.GetCurrentContract()?.NonRelegationBonus ?? 0m;
-		if (num != 0m && num > 10000m)
+		decimal nonRelegationBonus = kicker.GetCurrentContract()?.NonRelegationBonus ?? 0m;
+		if (nonRelegationBonus != 0m && nonRelegationBonus > 10000m)
 		{
 			// Positions 1-15 gain, 16 and below lose.
 			if (currentClub.CurrentLeague.GetPositionOfClub(currentClub) > 15)
