@@ -304,9 +304,9 @@ public class LineUp : ISaveGame
         for (int i = 0, iMax = Utils.LineUpHelper.KickerNewPositionsCount; i < iMax; i++)
         {
             if (this.PositionToList.ContainsKey((Kicker.NewPositions)i))
-                foreach (var list in this.PositionToList[(Kicker.NewPositions)i])
+                foreach (var entry in this.PositionToList[(Kicker.NewPositions)i])
                 {
-                    if (list.Key != null)
+                    if (entry.Key != null)
                         count++;
                 }
         }
@@ -590,15 +590,15 @@ public class LineUp : ISaveGame
     /// </summary>
     public bool IsKickerCountValid()
     {
-        var tmp = 0;
+        var fitFieldKickerCount = 0;
 
         foreach (var item in GetAllFieldKickers())
         {
             if (item.Key != null && !item.Key.Injured)
-                tmp++;
+                fitFieldKickerCount++;
         }
 
-        if (tmp >= 7)
+        if (fitFieldKickerCount >= 7)
             return true;
 
         return false;
@@ -658,14 +658,14 @@ public class LineUp : ISaveGame
 
         // Here break leaves only the inner loop, so the player is cleared once from every position
         // list they appear in.
-        foreach (var item in PositionToList.Values)
+        foreach (var positionList in PositionToList.Values)
         {
-            foreach (var item2 in item)
+            foreach (var entry in positionList)
             {
-                if (item2.Key == toRemoveKicker)
+                if (entry.Key == toRemoveKicker)
                 {
-                    item.Add(new KeyValuePair<Kicker, Vector2>(null, item2.Value));
-                    item.Remove(item2);
+                    positionList.Add(new KeyValuePair<Kicker, Vector2>(null, entry.Value));
+                    positionList.Remove(entry);
                     break;
                 }
             }
