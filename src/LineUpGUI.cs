@@ -968,13 +968,13 @@ public class LineUpGUI : MonoBehaviour
     /// </summary>
     private void ResortList(LineUp lineUp)
     {
-        var smth = lineUp.GetFieldKickerToPositionDict();
-        var aKicker = KickerList.Where(k => smth.ContainsKey(k)).Select(k => new { k, pos = smth[k] }).OrderBy(a => a.pos).Select(a => a.k).ToList();
+        var fieldKickerPositions = lineUp.GetFieldKickerToPositionDict();
+        var fieldKickers = KickerList.Where(k => fieldKickerPositions.ContainsKey(k)).Select(k => new { k, pos = fieldKickerPositions[k] }).OrderBy(a => a.pos).Select(a => a.k).ToList();
         // Bench entries with a null kicker are dropped.
-        var bentch = lineUp.Bench.Where(k => k.Key != null).Select(k => new { k, pos = k.Key.newPosition }).OrderBy(a => a.pos).Select(a => a.k.Key).ToList();
-        var restLine = KickerList.Where(k => !aKicker.Contains(k) && !bentch.Contains(k)).Select(k => new { k, pos = k.newPosition }).OrderBy(a => a.pos).Select(a => a.k).ToList();
+        var benchKickers = lineUp.Bench.Where(k => k.Key != null).Select(k => new { k, pos = k.Key.newPosition }).OrderBy(a => a.pos).Select(a => a.k.Key).ToList();
+        var restLine = KickerList.Where(k => !fieldKickers.Contains(k) && !benchKickers.Contains(k)).Select(k => new { k, pos = k.newPosition }).OrderBy(a => a.pos).Select(a => a.k).ToList();
 
-        IEnumerable<Kicker> sortedKickerlist = aKicker.Concat(bentch).Concat(restLine);
+        IEnumerable<Kicker> sortedKickerlist = fieldKickers.Concat(benchKickers).Concat(restLine);
         this.KickerList.Clear();
         KickerList.AddRange(sortedKickerlist);
 
