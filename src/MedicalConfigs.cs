@@ -48,14 +48,14 @@ public class MedicalConfigs : MonoBehaviour
 
     public List<Injury> GetInjuriesBySeverity(Enums.Medicine.InjurySeverity severity, bool onlyMatchInjuries = false, bool sortDescending = false)
     {
-        var list = new List<Injury>();
+        var injuries = new List<Injury>();
 
-        list = GetInjuryList(onlyMatchInjuries).FindAll(x => x.Severity == severity);
+        injuries = GetInjuryList(onlyMatchInjuries).FindAll(x => x.Severity == severity);
 
         if (!sortDescending)
-            return list.OrderBy(x => (int)x.Severity).ToList();
+            return injuries.OrderBy(x => (int)x.Severity).ToList();
         else
-            return list.OrderByDescending(x => (int)x.Severity).ToList();
+            return injuries.OrderByDescending(x => (int)x.Severity).ToList();
     }
 
     public Injury GetInjuryByType(Enums.Medicine.InjuryID type)
@@ -71,9 +71,7 @@ public class MedicalConfigs : MonoBehaviour
         {
             var data = System.IO.File.ReadAllText(path, System.Text.Encoding.GetEncoding("utf-8"));
             // Replaces the whole list rather than merging into it.
-            var list = JsonConvert.DeserializeObject<List<Injury>>(data);
-
-            InjuryList = list;
+            InjuryList = JsonConvert.DeserializeObject<List<Injury>>(data);
         }
     }
 }

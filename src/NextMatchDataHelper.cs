@@ -234,8 +234,7 @@ public class NextMatchDataHelper
 		{
 			// Shows the user's current league ID rather than the league of the displayed club, and
 			// only for league matches.
-			string text = ((MatchType != EventDefinitions.Season.MatchLeague) ? "" : ((int)GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.GetLeagueID()).ToString());
-			return text;
+			return ((MatchType != EventDefinitions.Season.MatchLeague) ? "" : ((int)GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.GetLeagueID()).ToString());
 		}
 		return "";
 	}
@@ -244,7 +243,7 @@ public class NextMatchDataHelper
 	{
 		if (HasMatch)
 		{
-			string text = MatchType switch
+			return MatchType switch
 			{
 				EventDefinitions.Season.MatchLeague => SettingsService.GetLocalizedText("League", LocalizationManager.Category.Words), 
 				EventDefinitions.Season.MatchRelegation => SettingsService.GetLocalizedText("Relegation", LocalizationManager.Category.Words), 
@@ -253,7 +252,6 @@ public class NextMatchDataHelper
 				EventDefinitions.Season.MatchFriendly => SettingsService.GetLocalizedText("FriendlyMatch", LocalizationManager.Category.Words), 
 				_ => "", 
 			};
-			return text;
 		}
 		return "";
 	}
