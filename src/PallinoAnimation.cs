@@ -209,22 +209,22 @@ public class PallinoAnimation : MonoBehaviour
     /// </summary>
     private string GetAnimatorString(PallinoIdleAnimations idleAnim)
     {
-        string temp = "Idle1";
+        string animatorString = "Idle1";
         switch (idleAnim)
         {
             case PallinoIdleAnimations.Idle1:
-                temp = "Idle1";
+                animatorString = "Idle1";
                 break;
             case PallinoIdleAnimations.Idle2:
-                temp = "Idle2";
+                animatorString = "Idle2";
                 break;
             default:
                 Debug.LogError(idleAnim.ToString() + " does not exist! Using 'Idle1'");
-                temp = "Idle1";
+                animatorString = "Idle1";
                 break;
         }
 
-        return temp;
+        return animatorString;
     }
 
     /// <summary>
@@ -233,66 +233,66 @@ public class PallinoAnimation : MonoBehaviour
     /// </summary>
     private string GetAnimatorString(PallinoAnimations anim)
     {
-        string temp = "Blink";
+        string animatorString = "Blink";
         switch (anim)
         {
             case PallinoAnimations.Blink:
-                temp = "Blink";
+                animatorString = "Blink";
                 break;
             case PallinoAnimations.FixShoe:
-                temp = "FixShoe";
+                animatorString = "FixShoe";
                 break;
             case PallinoAnimations.Knock:
-                temp = "Knock";
+                animatorString = "Knock";
                 break;
             case PallinoAnimations.Sigh:
-                temp = "Sigh";
+                animatorString = "Sigh";
                 break;
             case PallinoAnimations.ThumbsUp:
-                temp = "ThumbsUp";
+                animatorString = "ThumbsUp";
                 break;
             case PallinoAnimations.LookingAround:
-                temp = "LookingAround";
+                animatorString = "LookingAround";
                 break;
             case PallinoAnimations.Grin:
-                temp = "Grin";
+                animatorString = "Grin";
                 break;
             case PallinoAnimations.Funny:
-                temp = "Funny";
+                animatorString = "Funny";
                 break;
             case PallinoAnimations.Proud:
-                temp = "Proud";
+                animatorString = "Proud";
                 break;
             case PallinoAnimations.Weak:
-                temp = "Weak";
+                animatorString = "Weak";
                 break;
             case PallinoAnimations.Sulky:
-                temp = "Sulky";
+                animatorString = "Sulky";
                 break;
             case PallinoAnimations.Sad:
-                temp = "Sad";
+                animatorString = "Sad";
                 break;
             case PallinoAnimations.Crying:
-                temp = "Crying";
+                animatorString = "Crying";
                 break;
             case PallinoAnimations.Disappointed:
-                temp = "Disappointed";
+                animatorString = "Disappointed";
                 break;
             case PallinoAnimations.Angry:
-                temp = "Angry";
+                animatorString = "Angry";
                 break;
             case PallinoAnimations.Explaining:
-                temp = "Explaining";
+                animatorString = "Explaining";
                 break;
             case PallinoAnimations.Presenting:
-                temp = "Presenting";
+                animatorString = "Presenting";
                 break;
             default:
                 Debug.LogError(anim.ToString() + " does not exist! Using 'Sad'");
-                temp = "Sad";
+                animatorString = "Sad";
                 break;
         }
 
-        return temp;
+        return animatorString;
     }
 }
