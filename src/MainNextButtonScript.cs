@@ -79,7 +79,7 @@ public class MainNextButtonScript : MonoBehaviour,IPointerEnterHandler, IPointer
     {
         this.currentLerpTime += Time.deltaTime;
 
-        // Clamping keeps num at exactly 1 once the fade is done; without it the ratio would grow
+        // Clamping keeps fadeProgress at exactly 1 once the fade is done; without it the ratio would grow
         // past 1 and overshoot the target colour.
         if (this.currentLerpTime > this.lerpTime)
         {
@@ -87,10 +87,10 @@ public class MainNextButtonScript : MonoBehaviour,IPointerEnterHandler, IPointer
         }
         
 
-        float num = this.currentLerpTime / this.lerpTime;
+        float fadeProgress = this.currentLerpTime / this.lerpTime;
         // Smootherstep 6t^5 - 15t^4 + 10t^3 maps 0..1 to 0..1 with zero slope at both ends, so the
         // fade starts and stops gently; t = 0.5 gives 0.5.
-        num = num * num * num * (num * (6f * num - 15f) + 10f);
+        fadeProgress = fadeProgress * fadeProgress * fadeProgress * (fadeProgress * (6f * fadeProgress - 15f) + 10f);
 
         // Colours are written only while the fade runs; once currentLerpTime reaches lerpTime the
         // last frame's colours stay as they are.
@@ -98,9 +98,9 @@ public class MainNextButtonScript : MonoBehaviour,IPointerEnterHandler, IPointer
         {
             if (this.cid == ColorID.ToDefault)
             {
-                this.imgCol = Colorx.Slerp(ImageColorHover, OriginalImageColor, num);
-                this.txtCol = Colorx.Slerp(TextColorHover, OriginalTextColor, num);
-                this.ptnCol = Colorx.Slerp(PatternColorHover, OriginalPatternCol, num);
+                this.imgCol = Colorx.Slerp(ImageColorHover, OriginalImageColor, fadeProgress);
+                this.txtCol = Colorx.Slerp(TextColorHover, OriginalTextColor, fadeProgress);
+                this.ptnCol = Colorx.Slerp(PatternColorHover, OriginalPatternCol, fadeProgress);
                  this.Img.color = this.imgCol;
                 if (teMeshPro != null)
                 {
@@ -119,9 +119,9 @@ public class MainNextButtonScript : MonoBehaviour,IPointerEnterHandler, IPointer
 
             else if (this.cid == ColorID.ToColorize)
             {
-                this.imgCol = Colorx.Slerp(OriginalImageColor, ImageColorHover, num);
-                this.txtCol = Colorx.Slerp(OriginalTextColor, TextColorHover, num);
-                this.ptnCol = Colorx.Slerp(OriginalPatternCol, PatternColorHover, num);
+                this.imgCol = Colorx.Slerp(OriginalImageColor, ImageColorHover, fadeProgress);
+                this.txtCol = Colorx.Slerp(OriginalTextColor, TextColorHover, fadeProgress);
+                this.ptnCol = Colorx.Slerp(OriginalPatternCol, PatternColorHover, fadeProgress);
                 this.Img.color = this.imgCol;
                 if (teMeshPro != null)
                 {

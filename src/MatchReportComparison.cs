@@ -530,10 +530,10 @@ public class MatchReportComparison : MonoBehaviour
             // 0.05 and 0.05 gives 110 km.
             if (_matchComparisonDataRef.runPerfLeftMaxBarValue == 0)
             {
-                float tmp = Random.Range(8000, 12001) / 100f;
-                float tmp2 = Random.Range(8000, 12001) / 100f;
-                _matchComparisonDataRef.runPerfLeftMaxBarValue += tmp + (tmp * (commitmentObject.RunPerformanceModificator + holdingPositionObject.RunPerformanceModifactior));
-                _matchComparisonDataRef.runPerfRightMaxBarValue += tmp2;
+                float leftRunTotal = Random.Range(8000, 12001) / 100f;
+                float rightRunTotal = Random.Range(8000, 12001) / 100f;
+                _matchComparisonDataRef.runPerfLeftMaxBarValue += leftRunTotal + (leftRunTotal * (commitmentObject.RunPerformanceModificator + holdingPositionObject.RunPerformanceModifactior));
+                _matchComparisonDataRef.runPerfRightMaxBarValue += rightRunTotal;
             }
 
             // In overtime each target grows by one more minute's share, so the running distance
