@@ -369,13 +369,13 @@ public class KickerInMatch : MonoBehaviour, IDeselectHandler, IDragHandler, IEnd
                 UnityEngine.Debug.Log("OldPosition: " + transform.localPosition);
                 transform.SetParent(NewParent);
                 UnityEngine.Debug.Log("NewPosition: " + transform.localPosition);
-                var list = data.UserLineUp.PositionToList[MatchKicker.CurrentPosition];
+                var positionEntries = data.UserLineUp.PositionToList[MatchKicker.CurrentPosition];
                 // The player's entry moves from the old position's list to the new position's
                 // list. The loop breaks right after RemoveAt, so the index shift caused by the
                 // removal is never read.
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < positionEntries.Count; i++)
                 {
-                    if (list[i].Key == Kicker)
+                    if (positionEntries[i].Key == Kicker)
                     {
                         data.UserLineUp.PositionToList[MatchKicker.CurrentPosition].RemoveAt(i);
                         MatchKicker.CurrentPosition = mlfg.UserField.GetComponent<FieldLibrary>().PositionOfGameObject[NewParent.gameObject];

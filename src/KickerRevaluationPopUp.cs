@@ -226,17 +226,17 @@ public class KickerRevaluationPopUp : MonoBehaviour, IPopUp
         {
             // Children are gathered first so that the hierarchy being walked is not destroyed
             // while it is being enumerated.
-            var list = new List<Transform>();
-            foreach (Transform anyIsIt in TableAnchor.GetComponentInChildren<Transform>())
+            var children = new List<Transform>();
+            foreach (Transform child in TableAnchor.GetComponentInChildren<Transform>())
             {
-                list.Add(anyIsIt);
+                children.Add(child);
             }
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < children.Count; i++)
             {
-                Destroy(list[i].gameObject);
+                Destroy(children[i].gameObject);
             }
-            list.Clear();
+            children.Clear();
             rows.Clear();
         }
 

@@ -494,8 +494,8 @@ public class League : CompetitionBase, ILeague
         // A null match day loads as 1 and a null limit as 1.
         CurrentMatchDayCount = DBNull.Value != matchTurn ? Convert.ToInt32(matchTurn) : 1;
 
-        object temp = dataRow["ScheduleLimit"];
-        ScheduleLimit = DBNull.Value != temp ? Convert.ToInt32(temp) : 1;
+        object scheduleLimit = dataRow["ScheduleLimit"];
+        ScheduleLimit = DBNull.Value != scheduleLimit ? Convert.ToInt32(scheduleLimit) : 1;
 
         // The ruleset depends on CountryID, so it is built again once the country has been read.
         // The first call still uses the old country.

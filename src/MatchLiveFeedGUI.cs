@@ -675,12 +675,12 @@ public class MatchLiveFeedGUI : MonoBehaviour, IMatchEngineObserver
         }
         
         // Action cells spread over a radius of 8 cells, movement cells over a radius of 4.
-        var list = GetIdsOfNearestNeighbar(hitCell, actionCell ? 8 : 4);
+        var neighbourIds = GetIdsOfNearestNeighbar(hitCell, actionCell ? 8 : 4);
 
         List<GridCell> hitRecord = new List<GridCell> {hitCell};
-        for (var i = 0; i < list.Count; i++)
+        for (var i = 0; i < neighbourIds.Count; i++)
         {
-            GridCell gridCell = GridScript.Cells[list[i]];
+            GridCell gridCell = GridScript.Cells[neighbourIds[i]];
             hitRecord.Add(gridCell);
             // The neighbour list is sorted nearest first. Integer division lowers the score by 1
             // for every two neighbours. For example, i = 0 or 1 gives 90 and i = 10 gives 85. The

@@ -123,14 +123,14 @@ public class NetworkMissionPopUp : MonoBehaviour, IPopUp
         {
             // Rebuilds the list the dropdown was filled from so that index x maps to the same
             // entry; non-goalkeepers get "None" first.
-            var list = new List<Kicker.NewPositions>();
+            var dropdownPositions = new List<Kicker.NewPositions>();
             if (FilterHelper.PositionCluster != Kicker.Positions.Goalkeeper)
-                list.Add(Kicker.NewPositions.None);
-            list.AddRange(Kicker.ClusterToNewPositions(FilterHelper.PositionCluster));
+                dropdownPositions.Add(Kicker.NewPositions.None);
+            dropdownPositions.AddRange(Kicker.ClusterToNewPositions(FilterHelper.PositionCluster));
 
             if (ClusterDD.value != 0)
             {
-                FilterHelper.NewPosition = list[x];
+                FilterHelper.NewPosition = dropdownPositions[x];
             }
             else
             {
