@@ -1090,7 +1090,7 @@ public class LineUpGUI : MonoBehaviour
             }
         }
 
-        return (Mathf.RoundToInt((float)controlPoolUser / (float)(controlPoolUser + controlPoolEnemy) * 100));
+        return (Mathf.RoundToInt(controlPoolUser / (controlPoolUser + controlPoolEnemy) * 100));
     }
 
     /// <summary>
@@ -1122,7 +1122,7 @@ public class LineUpGUI : MonoBehaviour
                 {
                     float gkControl = KickerAttributesConfig.CalculateActualStrengthWithPositionModifier(userLineUp.Goalkeeper.Key, Kicker.NewPositions.GK);
                     float gkControlEnemy = KickerAttributesConfig.CalculateActualStrengthWithPositionModifier(enemyLineUp.Goalkeeper.Key, Kicker.NewPositions.GK);
-                    newWins += (float)((float)gkControl / (float)(gkControl + gkControlEnemy) * 100);
+                    newWins += (gkControl / (gkControl + gkControlEnemy) * 100);
                 }
             }
 
