@@ -401,12 +401,12 @@ public class LineUp : ISaveGame
 
         var lists = GetAllLists();
 
-        foreach (var i in lists)
+        foreach (var positionList in lists)
         {
-            for (int o = 0; o < i.Count; o++)
+            for (int o = 0; o < positionList.Count; o++)
             {
-                if (i[o].Key != null)
-                    dict.Add(i[o].Key, ListToPosition[i]);
+                if (positionList[o].Key != null)
+                    dict.Add(positionList[o].Key, ListToPosition[positionList]);
             }
         }
 
