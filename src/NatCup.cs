@@ -258,14 +258,14 @@ public class NatCup : CompetitionBase
     /// </summary>
     public override bool Load(System.Data.IDataReader reader, CoreData tempCoreData)
     {
-        int tempID = System.Convert.ToInt32(DBBase.reader.GetOrdinal("ID"));
-        int tempCountryID = System.Convert.ToInt32(DBBase.reader.GetOrdinal("countryIDQuasaLia"));
-        int tempName = System.Convert.ToInt32(DBBase.reader.GetOrdinal("Name"));
-        int tempLeagueType = System.Convert.ToInt32(DBBase.reader.GetOrdinal("Type"));
-        ID = DBBase.reader.GetInt32(tempID);
-        CountryID = DBBase.reader.GetInt32(tempCountryID);
-        Name = DBBase.reader.IsDBNull(tempName) ? "" : DBBase.reader.GetString(tempName);
-        Type = (RulesStore.LeagueID)DBBase.reader.GetInt32(tempLeagueType);
+        int idOrdinal = System.Convert.ToInt32(DBBase.reader.GetOrdinal("ID"));
+        int countryIDOrdinal = System.Convert.ToInt32(DBBase.reader.GetOrdinal("countryIDQuasaLia"));
+        int nameOrdinal = System.Convert.ToInt32(DBBase.reader.GetOrdinal("Name"));
+        int typeOrdinal = System.Convert.ToInt32(DBBase.reader.GetOrdinal("Type"));
+        ID = DBBase.reader.GetInt32(idOrdinal);
+        CountryID = DBBase.reader.GetInt32(countryIDOrdinal);
+        Name = DBBase.reader.IsDBNull(nameOrdinal) ? "" : DBBase.reader.GetString(nameOrdinal);
+        Type = (RulesStore.LeagueID)DBBase.reader.GetInt32(typeOrdinal);
         Ruleset = CreateRuleset();
         return true;
     }
