@@ -160,13 +160,13 @@ public class NetworkMissionPopUp : MonoBehaviour, IPopUp
         // Monthly cost is prorated over 30-day months; e.g. 3000 a month for 45 days gives 4500.
         cost = cost * durationInDays / 30;
 
-        var tmpString = SettingsService.Localization.GetLocalizedValue("Scouting_Network_PopUp_InfoText", LocalizationManager.Category.Phrases);
+        var infoText = SettingsService.Localization.GetLocalizedValue("Scouting_Network_PopUp_InfoText", LocalizationManager.Category.Phrases);
         // The localized text carries the placeholders YYY, XXX and ZZZ for days, region and cost.
-        tmpString = tmpString.Replace("YYY", durationInDays.ToString());
-        tmpString = tmpString.Replace("XXX", SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
-        tmpString = tmpString.Replace("ZZZ", GUIUtilities.ConvertDecimalToString(cost, 0));
+        infoText = infoText.Replace("YYY", durationInDays.ToString());
+        infoText = infoText.Replace("XXX", SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
+        infoText = infoText.Replace("ZZZ", GUIUtilities.ConvertDecimalToString(cost, 0));
 
-        ScoutMessage.text = tmpString;
+        ScoutMessage.text = infoText;
     }
 
     /// <summary>
