@@ -228,22 +228,19 @@ public class MatchEngineProcessor : MonoBehaviour, IStateMachineOwner<MatchEngin
 
     public KickerInMatch GetKickerInMatch(Kicker kicker)
     {
-        var result = MatchLiveFeedGUIProcessor.GUIRef.KickerToKickerInMatch[kicker];
-        return result;
+        return MatchLiveFeedGUIProcessor.GUIRef.KickerToKickerInMatch[kicker];
     }
 
     public KickerInMatch CreateGUIKickerInMatch(Kicker kicker, Vector2 position, Transform parent, bool isEnemy,
         Color TrikotColor, Kicker.NewPositions kickerShouldPlayAt, bool WithOffset = true)
     {
-        var result = MatchLiveFeedGUIProcessor.GUIRef.CreateKickerInMatch(kicker, position, parent, isEnemy, TrikotColor,
+        return MatchLiveFeedGUIProcessor.GUIRef.CreateKickerInMatch(kicker, position, parent, isEnemy, TrikotColor,
             kickerShouldPlayAt, WithOffset);
-        return result;
     }
 
     public Color GetJerseyColor(bool isEnemy)
     {
-        var result = MatchLiveFeedGUIProcessor.GUIRef.GetJerseyColor(isEnemy);
-        return result;
+        return MatchLiveFeedGUIProcessor.GUIRef.GetJerseyColor(isEnemy);
     }
 
     public void StartPassAndShot(MatchKickerCache shot, MatchKickerCache pass, MatchKickerCache goalkeeper,

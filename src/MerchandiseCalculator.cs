@@ -307,8 +307,7 @@ public class MerchandiseCalculator
     {
         // The factor is (1+r)^(2.2+r). For example, with r = 0.1 it is 1.1^2.3, about 1.245. With
         // r = 0 it is 1, so demand rises with the residual discount.
-        float factor = Mathf.Pow(1 + product.ResidualDiscount, 1.2f + (1 + product.ResidualDiscount));
-        return factor;
+        return Mathf.Pow(1 + product.ResidualDiscount, 1.2f + (1 + product.ResidualDiscount));
     }
     #endregion
 
