@@ -422,26 +422,26 @@ public class MatchReportComparison : MonoBehaviour
         }
         
         // Each live update moves 2 points from one side to the other. The left side gains with
-        // probability strTmp, and a side only gains while it is at 70 or below.
+        // probability leftGainChance, and a side only gains while it is at 70 or below.
         randomWin = Random.Range(0f, 1f);
         // If left team stronger give him higher chance to increase his tackle quota during user turn
-        float strTmp = _mep.CacheContainer.TeamStrengthCache[0] > _mep.CacheContainer.TeamStrengthCache[1] ? .55f 
+        float leftGainChance = _mep.CacheContainer.TeamStrengthCache[0] > _mep.CacheContainer.TeamStrengthCache[1] ? .55f 
             : _mep.CacheContainer.TeamStrengthCache[0] < _mep.CacheContainer.TeamStrengthCache[1] ? .45f 
             : .5f;
 
-        // With the skill active, the tactic's OwnQuotaModificator shifts strTmp. For example, .55
+        // With the skill active, the tactic's OwnQuotaModificator shifts leftGainChance. For example, .55
         // plus .1 gives the left side a 65% chance.
         if (Instance.GetClubOfCurrentUser().ClubSkills[Clubs.Skills.ID.PressingAgainst].Progress > 0)
         {
             #region Skill_usages
-            strTmp += leftClub == _userClub
+            leftGainChance += leftClub == _userClub
                 ? defensiveTurnUpTacticObject.OwnQuotaModificator
                 : -defensiveTurnUpTacticObject.OwnQuotaModificator;
 
             #endregion
         }
 
-        if (randomWin <= strTmp && leftTackleQuota <= 70 )
+        if (randomWin <= leftGainChance && leftTackleQuota <= 70 )
         {
             leftTackleQuota += 2;
             rightTackleQuota -= 2;
@@ -471,13 +471,13 @@ public class MatchReportComparison : MonoBehaviour
             }
             randomWin = Random.Range(0f, 1f);
         // If left team stronger give him higher chance to increase his ball control
-        float strTmp = _mep.CacheContainer.TeamStrengthCache[0] > _mep.CacheContainer.TeamStrengthCache[1] ? .55f 
+        float leftGainChance = _mep.CacheContainer.TeamStrengthCache[0] > _mep.CacheContainer.TeamStrengthCache[1] ? .55f 
             : _mep.CacheContainer.TeamStrengthCache[0] < _mep.CacheContainer.TeamStrengthCache[1] ? .45f 
             : .5f;
 
         if (Random.Range(0, 4) < 3)
         {
-            if ( randomWin <= strTmp && _matchComparisonDataRef.leftBallcontrol <= 70)
+            if ( randomWin <= leftGainChance && _matchComparisonDataRef.leftBallcontrol <= 70)
             {
                 _matchComparisonDataRef.leftBallcontrol += 2;
                 _matchComparisonDataRef.rightBallcontrol -= 2;
