@@ -1256,7 +1256,7 @@ public class MyPageView : MonoBehaviour
         int MatchDateWidth = 160;
         int HostTeamWidth = 215;
         int HostTeamWidthSymbol = 30;
-        int ArchT_EamWidth = 215;
+        int AwayTeamWidth = 215;
 
         // -- Setup GUI Element --
         CustomPageView window = SpawnCustomWindow(CustomWindows.NextMatches);
@@ -1288,7 +1288,7 @@ public class MyPageView : MonoBehaviour
         CellContent.Add(new CustomCellContent("", HostTeamWidthSymbol, TextAlignmentOptions.MidlineLeft, null, null, false));
         CellContent.Add(new CustomCellContent(GetLocaFromWord("Home"), HostTeamWidth, TextAlignmentOptions.MidlineLeft, null, null, true));
         CellContent.Add(new CustomCellContent("", HostTeamWidthSymbol, TextAlignmentOptions.MidlineLeft, null, null, false));
-        CellContent.Add(new CustomCellContent(GetLocaFromWord("Away"), ArchT_EamWidth, TextAlignmentOptions.MidlineRight, null, null, true));
+        CellContent.Add(new CustomCellContent(GetLocaFromWord("Away"), AwayTeamWidth, TextAlignmentOptions.MidlineRight, null, null, true));
         Data.Add(-1, new CustomPageCellSettings(CellContent, false, true, false, true));
 
         for (int i = 0; i < PairingKeys.Count; i++)
@@ -1313,7 +1313,7 @@ public class MyPageView : MonoBehaviour
                     CellContent.Add(new CustomCellContent("  ", HostTeamWidthSymbol, TextAlignmentOptions.Midline, null, null, false));
                     CellContent.Add(new CustomCellContent(AllPairings[PairingKeys[i]][j].HomeClub.Name, HostTeamWidth, TextAlignmentOptions.MidlineLeft, null, () => { TriggerClubSpecSheetPopup(AllPairings[PairingKeys[key]][value].HomeClub); }, false));
                     CellContent.Add(new CustomCellContent(" : ", HostTeamWidthSymbol, TextAlignmentOptions.Midline, null, null, false));
-                    CellContent.Add(new CustomCellContent(AllPairings[PairingKeys[i]][j].AwayClub.Name, ArchT_EamWidth, TextAlignmentOptions.MidlineRight, null, () => { TriggerClubSpecSheetPopup(AllPairings[PairingKeys[key]][value].AwayClub); }, false));
+                    CellContent.Add(new CustomCellContent(AllPairings[PairingKeys[i]][j].AwayClub.Name, AwayTeamWidth, TextAlignmentOptions.MidlineRight, null, () => { TriggerClubSpecSheetPopup(AllPairings[PairingKeys[key]][value].AwayClub); }, false));
 
                     // Rows are keyed by round index i, not by a running counter. If the user club
                     // had two pairings in one round the second Add would throw, and rounds without
