@@ -192,8 +192,8 @@ public class LiveMatchArrowVisualization : MonoBehaviour
 
             if (isHome)
             {
-                var testgame = SMUtils.Select<MatchEngineProcessor>();
-                if (testgame.Owner.CacheContainer.IsTextModeActive)
+                var matchEngineProcessor = SMUtils.Select<MatchEngineProcessor>();
+                if (matchEngineProcessor.Owner.CacheContainer.IsTextModeActive)
                 {
                     yield return GUIUtilities.FadeCanvasGroup(RightCanvasGroup.alpha, 0f, RightCanvasGroup, 1f);
                     yield return GUIUtilities.FadeCanvasGroup(LeftCanvasGroup.alpha, 1f, LeftCanvasGroup, 1f);
@@ -207,8 +207,8 @@ public class LiveMatchArrowVisualization : MonoBehaviour
 
             else
             {
-                var testgame = SMUtils.Select<MatchEngineProcessor>();
-                if (testgame.Owner.CacheContainer.IsTextModeActive)
+                var matchEngineProcessor = SMUtils.Select<MatchEngineProcessor>();
+                if (matchEngineProcessor.Owner.CacheContainer.IsTextModeActive)
                 {
                     yield return GUIUtilities.FadeCanvasGroup(LeftCanvasGroup.alpha, 0f, LeftCanvasGroup, 1f);
                     yield return GUIUtilities.FadeCanvasGroup(RightCanvasGroup.alpha, 1f, RightCanvasGroup, 1f);

@@ -84,7 +84,7 @@ public class LocalizedText : MonoBehaviour
 
     private string LocalizeStringWithMultipleKeys(string stringWithMultipleKeys)
     {
-        var _ret = "";
+        var result = "";
         // Split leaves key text at odd indices and separators at even ones; the first and last
         // parts, outside any braces, are dropped.
         var parsedParts = stringWithMultipleKeys.Split('{', '}');
@@ -102,7 +102,7 @@ public class LocalizedText : MonoBehaviour
                         Debug.LogError(
                             $"Usage of forbidden char in LocalizedText with MultiKey option enabled. The char '{parsedChar}' was used, but only these are allowed: '{allowedSeperatorChars}'. (on \"{name}\"");
                 }
-                _ret += separator;
+                result += separator;
                 // Position follows the original string so the brace checks below can compare
                 // against it.
                 position += parsedParts[i].Length;
@@ -114,7 +114,7 @@ public class LocalizedText : MonoBehaviour
                 // Errors are only logged; the key is still looked up and parsing continues.
                 if (stringWithMultipleKeys[position] != '{')
                     Debug.LogError("Mismatched braces in LocalizedText with MultiKey option enabled. You cannot have keys within keys! (expected '{', but was '}'. (on \"" + name + "\"");
-                _ret += SettingsService.GetLocalizedText(parsedKey, category);
+                result += SettingsService.GetLocalizedText(parsedKey, category);
                 // Step past the opening brace and the key so position lands on the expected
                 // closing brace.
                 position += parsedParts[i].Length + 1;
@@ -129,7 +129,7 @@ public class LocalizedText : MonoBehaviour
         if (SettingsService.Instance.showLocaKeys)
             return stringWithMultipleKeys;
 
-        return _ret;
+        return result;
     }
 
     /// <summary>

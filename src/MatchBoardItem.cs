@@ -80,9 +80,9 @@ public class MatchBoardItem : MonoBehaviour
                 }
                 break;
             case MatchboardStastisticsTable.ETask.Tackles:
-                var testy = GameManager.Instance.MatchMgr.UserMatchData.Tackles;
+                var tackles = GameManager.Instance.MatchMgr.UserMatchData.Tackles;
                 int counter = 0;
-                foreach (var kicker in testy)
+                foreach (var kicker in tackles)
                 {
                     if (this._myKicker == kicker.Winner)
                     {
@@ -97,18 +97,18 @@ public class MatchBoardItem : MonoBehaviour
                 break;
             case MatchboardStastisticsTable.ETask.Goals:
                 var shots = GameManager.Instance.MatchMgr.UserMatchData.Shots;
-                int counte = 0;
+                int goalCount = 0;
                 foreach (var kicker in shots)
                 {
                     if (this._myKicker == kicker.Shooter && kicker.ResultType == MatchData.Shot.Result.Goal)
                     {
-                        counte++;
+                        goalCount++;
                     }
                 }
 
-                if (counte > 0)
+                if (goalCount > 0)
                 {
-                    this.UpdateValue(counte);
+                    this.UpdateValue(goalCount);
                 }
                 break;
             case MatchboardStastisticsTable.ETask.Fouls:
