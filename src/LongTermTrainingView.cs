@@ -637,8 +637,8 @@ public class LongTermTrainingView : MonoBehaviour
         });
 
         //Training unit slider. Ranges from MinAutomatedTrainingUnits to (between) MaxAutomatedTrainingUnits and MaxAutomatedTrainingUnitsSixDays
-        int traUnitMaxValTmp = (TrainingDaysSld.value > gdData.MinAutomatedTrainingDays) ? gdData.MaxAutomatedTrainingUnitsSixDays : gdData.MaxAutomatedTrainingUnits;
-        SetupSlider(TrainingUnitSld, TrainingUnitValueText, gdData.MinAutomatedTrainingUnits, traUnitMaxValTmp, automationSettings.UnitValue, (x) =>
+        int trainingUnitMaxValue = (TrainingDaysSld.value > gdData.MinAutomatedTrainingDays) ? gdData.MaxAutomatedTrainingUnitsSixDays : gdData.MaxAutomatedTrainingUnits;
+        SetupSlider(TrainingUnitSld, TrainingUnitValueText, gdData.MinAutomatedTrainingUnits, trainingUnitMaxValue, automationSettings.UnitValue, (x) =>
         {
             // Lowering the total caps every unit slider and nudges the highest one, so the unit
             // sum follows the total.
@@ -706,14 +706,14 @@ public class LongTermTrainingView : MonoBehaviour
     }
     void UpdateWorkLoadDisplay()
     {
-        float loadtmp = 0;
+        float totalUnits = 0;
         foreach (Slider s in UnitSliders)
         {
-            loadtmp += s.value;
+            totalUnits += s.value;
         }
         // Each unit stands for ten percent; 5 sliders at 2 units each gives 10 units, shown as
         // "100 %".
-        WorkloadValue.text = (((int)loadtmp) * 10).ToString() + " %";
+        WorkloadValue.text = (((int)totalUnits) * 10).ToString() + " %";
     }
     /// <summary>
     /// Waits about half a second of frame time before rebuilding the automated week, acting as a
