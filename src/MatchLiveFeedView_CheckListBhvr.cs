@@ -57,13 +57,13 @@ public class MatchLiveFeedView_CheckListBhvr : MonoBehaviour {
         EnableStartButton(true);
     }
 
-    private void EnableStartButton(bool arg)
+    private void EnableStartButton(bool isInteractable)
     {
         // Searches the start button and its children; when no toggle is found the button stays in
         // whatever state it had, and only a warning is logged.
         var btn = _startButton.GetComponentInChildren<ButtonScript_RedesignToggle>();
         if (btn != null)
-            btn.SetButtonInteractable(arg);
+            btn.SetButtonInteractable(isInteractable);
         else
             Debug.LogWarning("Cant find ButtonScript_RedesignToggle on child objs");
     }

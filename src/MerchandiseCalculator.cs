@@ -217,8 +217,8 @@ public class MerchandiseCalculator
         float mod = 0;
         var conf = GameDesignData.Merchandise;
         // The switch always tests a fixed value, so this always returns conf.FanEmergence_Average.
-        var ag_value = MainNavigationManager.FanEmergencePercentVisual.Average;
-        switch (ag_value)
+        var fanEmergenceLevel = MainNavigationManager.FanEmergencePercentVisual.Average;
+        switch (fanEmergenceLevel)
         {
             case MainNavigationManager.FanEmergencePercentVisual.Hordes:
                 mod = conf.FanEmergence_Hordes;

@@ -123,15 +123,15 @@ public class OldClubOfferCalculator
 
     private Dictionary<RulesStore.LeagueID, LeagueInformaton> InitDictionary()
     {
-        Dictionary<RulesStore.LeagueID, LeagueInformaton> list = new Dictionary<RulesStore.LeagueID, LeagueInformaton>();
+        Dictionary<RulesStore.LeagueID, LeagueInformaton> informationPerLeague = new Dictionary<RulesStore.LeagueID, LeagueInformaton>();
         // League ids 1 to 8 each get an empty record; history and current-season results add into
         // these.
         for (int i = 1; i <= 8; i++)
         {
             RulesStore.LeagueID id = (RulesStore.LeagueID)i;
-            list.Add(id, new LeagueInformaton());
+            informationPerLeague.Add(id, new LeagueInformaton());
         }
-        return list;
+        return informationPerLeague;
     }
 
     private void CalculateCurrentSeason()
