@@ -30,7 +30,7 @@ public class ME_TextSelectionModule
     private float _roll;
     private float _totalProbability;
     private float _rollProbabilitySum;
-    private PlayStyle _tempStyle;
+    private PlayStyle _coachPlayStyle;
     private MatchClubCache _matchClub;
     
     // LoopCounters to prevent infinite loop
@@ -159,17 +159,17 @@ public class ME_TextSelectionModule
     private void AdjustStartingProbabilities(Club club)
     {
         
-        _tempStyle = club.Coach.PlayStyle;
+        _coachPlayStyle = club.Coach.PlayStyle;
         
         // Index 0 is left, 2 is center and 1 is right, as the inline comments say. Each active
         // side doubles its positions, e.g. base 0.1 for LW becomes 0.2 before normalising.
-        if (_tempStyle.AttackSide[0]) // leftAttack
+        if (_coachPlayStyle.AttackSide[0]) // leftAttack
         {
             _initialPositionProbabilities[Kicker.NewPositions.LW] *= 2;
             _initialPositionProbabilities[Kicker.NewPositions.LM] *= 2;
         }
 
-        if (_tempStyle.AttackSide[2]) // centerAttack
+        if (_coachPlayStyle.AttackSide[2]) // centerAttack
         {
             _initialPositionProbabilities[Kicker.NewPositions.CF] *= 2;
             _initialPositionProbabilities[Kicker.NewPositions.CAM] *= 2;
@@ -177,7 +177,7 @@ public class ME_TextSelectionModule
             _initialPositionProbabilities[Kicker.NewPositions.CDM] *= 2;
         }
 
-        if (_tempStyle.AttackSide[1]) // rightAttack
+        if (_coachPlayStyle.AttackSide[1]) // rightAttack
         {
             _initialPositionProbabilities[Kicker.NewPositions.RW] *= 2;
             _initialPositionProbabilities[Kicker.NewPositions.RM] *= 2;

@@ -19,7 +19,7 @@ public class MatchSegmentsConfig
 
     private Dictionary<MatchSegment, float> _segmentProbabilities;
 
-    private MatchSegment _tempSegment;
+    private MatchSegment _rolledSegment;
 
     private bool debugSwitch = true;
     private bool firstHalf, secondHalf, firstHalfExtraTime, secondHalfExtraTime;
@@ -80,28 +80,28 @@ public class MatchSegmentsConfig
     /// </summary>
     public List<MatchSegment> GetListOfSegments(bool isInExtraTime)
     {
-        List<MatchSegment> _tempList = new List<MatchSegment>();
+        List<MatchSegment> segments = new List<MatchSegment>();
 
         if (!isInExtraTime)
         {
-            _tempList.Add(_matchSegmentProbabilityHolder.FirstHalfBeginning);
-            _tempList.Add(_matchSegmentProbabilityHolder.FirstHalfMiddle);
-            _tempList.Add(_matchSegmentProbabilityHolder.FirstHalfEnding);
-            _tempList.Add(_matchSegmentProbabilityHolder.OvertimeFirstHalf);
-            _tempList.Add(_matchSegmentProbabilityHolder.SecondHalfBeginning);
-            _tempList.Add(_matchSegmentProbabilityHolder.SecondHalfMiddle);
-            _tempList.Add(_matchSegmentProbabilityHolder.SecondHalfEnding);
-            _tempList.Add(_matchSegmentProbabilityHolder.OvertimeSecondHalf);
+            segments.Add(_matchSegmentProbabilityHolder.FirstHalfBeginning);
+            segments.Add(_matchSegmentProbabilityHolder.FirstHalfMiddle);
+            segments.Add(_matchSegmentProbabilityHolder.FirstHalfEnding);
+            segments.Add(_matchSegmentProbabilityHolder.OvertimeFirstHalf);
+            segments.Add(_matchSegmentProbabilityHolder.SecondHalfBeginning);
+            segments.Add(_matchSegmentProbabilityHolder.SecondHalfMiddle);
+            segments.Add(_matchSegmentProbabilityHolder.SecondHalfEnding);
+            segments.Add(_matchSegmentProbabilityHolder.OvertimeSecondHalf);
         }
         else
         {
-            _tempList.Add(_matchSegmentProbabilityHolder.FirstHalfExtraTime);
-            _tempList.Add(_matchSegmentProbabilityHolder.OvertimeFirstHalfExtraTime);
-            _tempList.Add(_matchSegmentProbabilityHolder.SecondHalfExtraTime);
-            _tempList.Add(_matchSegmentProbabilityHolder.OvertimeSecondHalfExtraTime);
+            segments.Add(_matchSegmentProbabilityHolder.FirstHalfExtraTime);
+            segments.Add(_matchSegmentProbabilityHolder.OvertimeFirstHalfExtraTime);
+            segments.Add(_matchSegmentProbabilityHolder.SecondHalfExtraTime);
+            segments.Add(_matchSegmentProbabilityHolder.OvertimeSecondHalfExtraTime);
         } 
 
-        return _tempList;
+        return segments;
     }
 
 
@@ -209,7 +209,7 @@ public class MatchSegmentsConfig
             // 0.4, the value used is 0.3, which picks the last nonzero segment.
             _randomPercentage = Mathf.Min(UnityEngine.Random.Range(0f, 0.45f), _chancePercentage);
 
-            _tempSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsFirstHalf, _randomPercentage);
+            _rolledSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsFirstHalf, _randomPercentage);
         }
         else //Second halt has a specific probability to occur
         {
@@ -217,10 +217,10 @@ public class MatchSegmentsConfig
 
             _randomPercentage = Mathf.Min(UnityEngine.Random.Range(0f, 0.55f), _chancePercentage);
 
-            _tempSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsSecondHalf, _randomPercentage); 
+            _rolledSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsSecondHalf, _randomPercentage); 
         }
 
-        return _tempSegment;
+        return _rolledSegment;
     }
 
     public MatchSegment ReturnRandomAvailableMatchSegment(MatchEngineProcessor matchEngineProcessor)
@@ -277,7 +277,7 @@ public class MatchSegmentsConfig
 
             _randomPercentage = Mathf.Min(UnityEngine.Random.Range(0f, 0.45f), _chancePercentage);
 
-            _tempSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsFirstHalf, _randomPercentage);
+            _rolledSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsFirstHalf, _randomPercentage);
         }
         else //Second halt has a specific probability to occur
         {
@@ -285,10 +285,10 @@ public class MatchSegmentsConfig
 
             _randomPercentage = Mathf.Min(UnityEngine.Random.Range(0f, 0.55f), _chancePercentage);
 
-            _tempSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsSecondHalf, _randomPercentage);
+            _rolledSegment = ReturnRolledSegment(_segmentProbabilities, _segmentsSecondHalf, _randomPercentage);
         }
 
-        return _tempSegment;
+        return _rolledSegment;
     }
 
     /// <summary>
