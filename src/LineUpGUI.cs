@@ -943,17 +943,17 @@ public class LineUpGUI : MonoBehaviour
     /// </summary>
     public void InitKickers(LineUpManager lMan)
     {
-        List<Kicker> KickerList2 = lMan.UserClub.Kickers;
+        List<Kicker> squadKickers = lMan.UserClub.Kickers;
 
         this.KickerList = new List<Kicker>();
 
-        sortingHelper.SetRawKickerList(KickerList2, false);
+        sortingHelper.SetRawKickerList(squadKickers, false);
         // Adds a handler on each call. Calling this again for the same helper gives more than one
         // SortTableRows per update.
         sortingHelper.ListUpdater += () => SortTableRows();
         SpecialSortButtonInit();
 
-        this.KickerList.AddRange(KickerList2);
+        this.KickerList.AddRange(squadKickers);
         ResortList(lMan.UserLineUp);
 
         for (int i = 0; i < this.KickerList.Count; i++)
