@@ -17,9 +17,9 @@ public class KickerSkillGoalkeeperProbabilityHolder
     /// The negative Space values pull the underscore header line up against the previous group in
     /// the inspector, so each block of fields is visually separated.
     /// </summary>
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
     
     [Header ("Type : KickerSkillGoalkeeperWithFormular")]
     public KickerSkillGoalkeeperWithFormular RunOut;
@@ -27,16 +27,16 @@ public class KickerSkillGoalkeeperProbabilityHolder
     public KickerSkillGoalkeeperWithFormular GoodReflexes;
     public KickerSkillGoalkeeperWithFormular PenaltyBoxDomination;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
     
     [Header("Type : KickerSkillGoalkeeperWithLimit")]
     public KickerSkillGoalkeeperWithLimit PenaltyKiller;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : KickerSkillGoalkeeperWithLimitAndCondition")]
     public KickerSkillGoalkeeperWithLimitAndCondition Dribbling;
@@ -50,9 +50,9 @@ public class KickerTraitProbabilityHolder
 {
     const int _spacing = -10;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : KickerTrait")]
     public KickerTrait RefereesFavourite;
@@ -60,9 +60,9 @@ public class KickerTraitProbabilityHolder
     public KickerTrait FairPlayer;
     public KickerTrait Bully;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : KickerTraitPositionDependent")]
     public KickerTraitPositionDependent Unstoppable;
@@ -70,17 +70,17 @@ public class KickerTraitProbabilityHolder
     public KickerTraitPositionDependent Nervous;
     public KickerTraitPositionDependent LightFooted;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : KickerTraitChanceAndAmount")]
     public KickerTraitChanceAndAmount Tough;
     public KickerTraitChanceAndAmount Lightweight;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : MoraleKickerTrait")]
     public MoraleKickerTrait Leader;
@@ -92,26 +92,26 @@ public class KickerTraitProbabilityHolder
     public MoraleKickerTrait Sorehead;
     public MoraleKickerTrait Oversensitive;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : MoraleKickerTraitWithChance")]
     public MoraleKickerTraitWithChance Phlegmatic;
     public MoraleKickerTraitWithChance HotHead;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : MoraleKickerTraitTwoWay")]
     public MoraleKickerTraitTwoWay Egoist;
     public MoraleKickerTraitTwoWay HomePlayer;
     public MoraleKickerTraitTwoWay Joker;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : MoraleKickerTraitMultiValue")]
     public MoraleKickerTraitMultiValue FairWeatherPlayer;
@@ -122,9 +122,9 @@ public class MatchSegmentProbabiltyHolder
 {
     const int _spacing = -10;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : MatchSegment")]
     public MatchSegment FirstHalfBeginning;
@@ -146,26 +146,26 @@ public class TacticalSettingsProbabilityHolder
 {
     const int _spacing = -10;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalPlayingTechniquesObject")]
     public TacticalPlayingTechniquesObject Defensive;
     public TacticalPlayingTechniquesObject NormalTechnique;
     public TacticalPlayingTechniquesObject Aggressive;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header("Type : TacticalPlayingTechniquesObject")]
     public TacticalPlayingTechniquesMultipleBoniObject Careful;
     public TacticalPlayingTechniquesMultipleBoniObject Offensive;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalRoghnessLevelObject")]
     public TacticalRoghnessLevelObject VeryConsiderate;
@@ -174,9 +174,9 @@ public class TacticalSettingsProbabilityHolder
     public TacticalRoghnessLevelObject Rough;
     public TacticalRoghnessLevelObject Brutal;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalCommitmentObject")]
     public TacticalCommitmentObject None;
@@ -185,9 +185,9 @@ public class TacticalSettingsProbabilityHolder
     public TacticalCommitmentObject AboveAverage;
     public TacticalCommitmentObject AllOut;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalHoldingPositionObject")]
     public TacticalHoldingPositionObject VeryLikely;
@@ -196,9 +196,9 @@ public class TacticalSettingsProbabilityHolder
     public TacticalHoldingPositionObject UnLikely;
     public TacticalHoldingPositionObject VeryUnlikely;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalOffensiveOpponenHalfObject")]
     public TacticalOffensiveOpponentHalfObject Dribblings;
@@ -206,9 +206,9 @@ public class TacticalSettingsProbabilityHolder
     public TacticalOffensiveOpponentHalfObject Flanks;
     public TacticalOffensiveOpponentHalfObject AlwaysShoot;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalOffensiveOwnHalfObject")]
     public TacticalOffensiveOwnHalfObject SlowBuildUp;
@@ -216,43 +216,43 @@ public class TacticalSettingsProbabilityHolder
     public TacticalOffensiveOwnHalfObject VerticalPlaying;
     public TacticalOffensiveOwnHalfObject SecureOwnHalf;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalAttackSidesObject")]
     public TacticalAttackSidesObject LeftSide;
     public TacticalAttackSidesObject RightSide;
     public TacticalAttackSidesObject Middle;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalOffensiveTurnUpObject")]
     public TacticalOffensiveTurnUpObject DirectAttack;
     public TacticalOffensiveTurnUpObject BallCirculation;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalDefensiveTurnUpObject")]
     public TacticalDefensiveTurnUpObject CounterPressing;
     public TacticalDefensiveTurnUpObject PullBack;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalDefensivePressing")]
     public TacticalDefensivePressing AttackPressing;
     public TacticalDefensivePressing MiddlefieldPressing;
     public TacticalDefensivePressing DefensivePressing;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TacticalGoalLeadInfluenceObject")]
     public TacticalGoalLeadInfluenceObject TwoAhead;
@@ -267,9 +267,9 @@ public class TrainingAchievementProbabilityHolder
 {
     const int _spacing = -10;
 
-    [Space(-20)]
+    [Space(_spacing * 2)]
     [Header("________________________________________________________________________________")]
-    [Space(-10)]
+    [Space(_spacing)]
 
     [Header ("Type : TrainingAchievement")]
     public TrainingAchievement ChanceCreation;
