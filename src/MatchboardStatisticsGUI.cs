@@ -100,7 +100,7 @@ public class MatchboardStatisticsGUI : MonoBehaviour
     public void OnEnd()
     {
         // Remembers the panel that was showing so the next Init reopens the same view.
-        startActivPanel = IsTeamStatistic ? (GameObject)TeamView.gameObject : (GameObject)curPlayerActivPanel.gameObject;
+        startActivPanel = IsTeamStatistic ? TeamView.gameObject : curPlayerActivPanel.gameObject;
         DeactivatePanels();
     }
     
