@@ -943,17 +943,17 @@ public class LineUpGUI : MonoBehaviour
     /// </summary>
     public void InitKickers(LineUpManager lMan)
     {
-        List<Kicker> KickerList2 = lMan.UserClub.Kickers;
+        List<Kicker> squadKickers = lMan.UserClub.Kickers;
 
         this.KickerList = new List<Kicker>();
 
-        sortingHelper.SetRawKickerList(KickerList2, false);
+        sortingHelper.SetRawKickerList(squadKickers, false);
         // Adds a handler on each call. Calling this again for the same helper gives more than one
         // SortTableRows per update.
         sortingHelper.ListUpdater += () => SortTableRows();
         SpecialSortButtonInit();
 
-        this.KickerList.AddRange(KickerList2);
+        this.KickerList.AddRange(squadKickers);
         ResortList(lMan.UserLineUp);
 
         for (int i = 0; i < this.KickerList.Count; i++)
@@ -968,13 +968,13 @@ public class LineUpGUI : MonoBehaviour
     /// </summary>
     private void ResortList(LineUp lineUp)
     {
-        var smth = lineUp.GetFieldKickerToPositionDict();
-        var aKicker = KickerList.Where(k => smth.ContainsKey(k)).Select(k => new { k, pos = smth[k] }).OrderBy(a => a.pos).Select(a => a.k).ToList();
+        var fieldKickerPositions = lineUp.GetFieldKickerToPositionDict();
+        var fieldKickers = KickerList.Where(k => fieldKickerPositions.ContainsKey(k)).Select(k => new { k, pos = fieldKickerPositions[k] }).OrderBy(a => a.pos).Select(a => a.k).ToList();
         // Bench entries with a null kicker are dropped.
-        var bentch = lineUp.Bench.Where(k => k.Key != null).Select(k => new { k, pos = k.Key.newPosition }).OrderBy(a => a.pos).Select(a => a.k.Key).ToList();
-        var restLine = KickerList.Where(k => !aKicker.Contains(k) && !bentch.Contains(k)).Select(k => new { k, pos = k.newPosition }).OrderBy(a => a.pos).Select(a => a.k).ToList();
+        var benchKickers = lineUp.Bench.Where(k => k.Key != null).Select(k => new { k, pos = k.Key.newPosition }).OrderBy(a => a.pos).Select(a => a.k.Key).ToList();
+        var restLine = KickerList.Where(k => !fieldKickers.Contains(k) && !benchKickers.Contains(k)).Select(k => new { k, pos = k.newPosition }).OrderBy(a => a.pos).Select(a => a.k).ToList();
 
-        IEnumerable<Kicker> sortedKickerlist = aKicker.Concat(bentch).Concat(restLine);
+        IEnumerable<Kicker> sortedKickerlist = fieldKickers.Concat(benchKickers).Concat(restLine);
         this.KickerList.Clear();
         KickerList.AddRange(sortedKickerlist);
 
@@ -1090,7 +1090,7 @@ public class LineUpGUI : MonoBehaviour
             }
         }
 
-        return (Mathf.RoundToInt((float)controlPoolUser / (float)(controlPoolUser + controlPoolEnemy) * 100));
+        return (Mathf.RoundToInt(controlPoolUser / (controlPoolUser + controlPoolEnemy) * 100));
     }
 
     /// <summary>
@@ -1122,7 +1122,7 @@ public class LineUpGUI : MonoBehaviour
                 {
                     float gkControl = KickerAttributesConfig.CalculateActualStrengthWithPositionModifier(userLineUp.Goalkeeper.Key, Kicker.NewPositions.GK);
                     float gkControlEnemy = KickerAttributesConfig.CalculateActualStrengthWithPositionModifier(enemyLineUp.Goalkeeper.Key, Kicker.NewPositions.GK);
-                    newWins += (float)((float)gkControl / (float)(gkControl + gkControlEnemy) * 100);
+                    newWins += (gkControl / (gkControl + gkControlEnemy) * 100);
                 }
             }
 

@@ -123,14 +123,14 @@ public class NetworkMissionPopUp : MonoBehaviour, IPopUp
         {
             // Rebuilds the list the dropdown was filled from so that index x maps to the same
             // entry; non-goalkeepers get "None" first.
-            var list = new List<Kicker.NewPositions>();
+            var dropdownPositions = new List<Kicker.NewPositions>();
             if (FilterHelper.PositionCluster != Kicker.Positions.Goalkeeper)
-                list.Add(Kicker.NewPositions.None);
-            list.AddRange(Kicker.ClusterToNewPositions(FilterHelper.PositionCluster));
+                dropdownPositions.Add(Kicker.NewPositions.None);
+            dropdownPositions.AddRange(Kicker.ClusterToNewPositions(FilterHelper.PositionCluster));
 
             if (ClusterDD.value != 0)
             {
-                FilterHelper.NewPosition = list[x];
+                FilterHelper.NewPosition = dropdownPositions[x];
             }
             else
             {
@@ -160,13 +160,13 @@ public class NetworkMissionPopUp : MonoBehaviour, IPopUp
         // Monthly cost is prorated over 30-day months; e.g. 3000 a month for 45 days gives 4500.
         cost = cost * durationInDays / 30;
 
-        var tmpString = SettingsService.Localization.GetLocalizedValue("Scouting_Network_PopUp_InfoText", LocalizationManager.Category.Phrases);
+        var infoText = SettingsService.Localization.GetLocalizedValue("Scouting_Network_PopUp_InfoText", LocalizationManager.Category.Phrases);
         // The localized text carries the placeholders YYY, XXX and ZZZ for days, region and cost.
-        tmpString = tmpString.Replace("YYY", durationInDays.ToString());
-        tmpString = tmpString.Replace("XXX", SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
-        tmpString = tmpString.Replace("ZZZ", GUIUtilities.ConvertDecimalToString(cost, 0));
+        infoText = infoText.Replace("YYY", durationInDays.ToString());
+        infoText = infoText.Replace("XXX", SettingsService.GetLocalizedWord(region.GetLocalizationKey()));
+        infoText = infoText.Replace("ZZZ", GUIUtilities.ConvertDecimalToString(cost, 0));
 
-        ScoutMessage.text = tmpString;
+        ScoutMessage.text = infoText;
     }
 
     /// <summary>
