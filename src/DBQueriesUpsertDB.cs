@@ -85,7 +85,7 @@ public class DBQueriesUpsertDB
                 // The ID index is always dropped further down, so listing it here only logs a
                 // warning.
                 if (entriesToIgnore[index] == IDidx)
-                    Debug.LogWarning((object)("Unneccesary asignment of ID in entriesToIgnore: " + entriesToIgnore[index].ToString() + " | " + paramList[entriesToIgnore[index]]));
+                    Debug.LogWarning("Unneccesary asignment of ID in entriesToIgnore: " + entriesToIgnore[index].ToString() + " | " + paramList[entriesToIgnore[index]]);
                 else
                     paramList[entriesToIgnore[index]] = null;
             }
@@ -394,32 +394,32 @@ public class DBQueriesUpsertDB
                     ListToSETExcludeString(columns, 0);
                 // Uses the one-shot PrepareParameter path because exactly one row is written.
                 DBBase.dbcmd.Prepare();
-                DBBase.PrepareParameter("@slotID", (object) currentSaveGameSnippet.SavedSlotID);
-                DBBase.PrepareParameter("@uID", (object) currentSaveGameSnippet.UserID);
-                DBBase.PrepareParameter("@duration", (object) currentSaveGameSnippet.PlayDurationSeconds);
+                DBBase.PrepareParameter("@slotID", currentSaveGameSnippet.SavedSlotID);
+                DBBase.PrepareParameter("@uID", currentSaveGameSnippet.UserID);
+                DBBase.PrepareParameter("@duration", currentSaveGameSnippet.PlayDurationSeconds);
                 // Both dates are stored as tick counts, not as text. The real-life date is
                 // converted to UTC ticks first.
-                DBBase.PrepareParameter("@curDateIG", (object) currentSaveGameSnippet.CurrentDateInGame.Ticks);
-                DBBase.PrepareParameter("@dateRL", (object) currentSaveGameSnippet.SaveGameDateRealLife.GetUtcTicks());
-                DBBase.PrepareParameter("@natID", (object) currentSaveGameSnippet.NationID);
-                DBBase.PrepareParameter("@cFname", (object) currentSaveGameSnippet.CoachFirstName);
-                DBBase.PrepareParameter("@cLname", (object) currentSaveGameSnippet.CoachLastName);
-                DBBase.PrepareParameter("@cIconId", (object) currentSaveGameSnippet.CoachIconID);
-                DBBase.PrepareParameter("@clvl", (object) currentSaveGameSnippet.CoachLevel);
-                DBBase.PrepareParameter("@clubID", (object) currentSaveGameSnippet.ClubID);
-                DBBase.PrepareParameter("@clubName", (object) currentSaveGameSnippet.ClubName);
-                DBBase.PrepareParameter("@curLeagueName", (object) currentSaveGameSnippet.CurrentLeagueName);
-                DBBase.PrepareParameter("@leaguePos", (object) currentSaveGameSnippet.LeaguePosition);
-                DBBase.PrepareParameter("@diffID", (object) currentSaveGameSnippet.DifficultyID);
+                DBBase.PrepareParameter("@curDateIG", currentSaveGameSnippet.CurrentDateInGame.Ticks);
+                DBBase.PrepareParameter("@dateRL", currentSaveGameSnippet.SaveGameDateRealLife.GetUtcTicks());
+                DBBase.PrepareParameter("@natID", currentSaveGameSnippet.NationID);
+                DBBase.PrepareParameter("@cFname", currentSaveGameSnippet.CoachFirstName);
+                DBBase.PrepareParameter("@cLname", currentSaveGameSnippet.CoachLastName);
+                DBBase.PrepareParameter("@cIconId", currentSaveGameSnippet.CoachIconID);
+                DBBase.PrepareParameter("@clvl", currentSaveGameSnippet.CoachLevel);
+                DBBase.PrepareParameter("@clubID", currentSaveGameSnippet.ClubID);
+                DBBase.PrepareParameter("@clubName", currentSaveGameSnippet.ClubName);
+                DBBase.PrepareParameter("@curLeagueName", currentSaveGameSnippet.CurrentLeagueName);
+                DBBase.PrepareParameter("@leaguePos", currentSaveGameSnippet.LeaguePosition);
+                DBBase.PrepareParameter("@diffID", currentSaveGameSnippet.DifficultyID);
                 // The game mode enum is stored as its int value.
-                DBBase.PrepareParameter("@gmID", (object) (int) currentSaveGameSnippet.GameMode);
-                DBBase.PrepareParameter("@gsCount", (object) currentSaveGameSnippet.GameSavedCount);
-                DBBase.PrepareParameter("@gMajorVersion", (object) currentSaveGameSnippet.MajorVersion);
-                DBBase.PrepareParameter("@gMinorVersion", (object) currentSaveGameSnippet.MinorVersion);
-                DBBase.PrepareParameter("@gRevisionNumber", (object) currentSaveGameSnippet.RevisionNumber);
-                DBBase.PrepareParameter("@gBuildNumber", (object) currentSaveGameSnippet.BuildNumber);
-                DBBase.PrepareParameter("@pathSave", (object) currentSaveGameSnippet.PathToSaveGame);
-                DBBase.PrepareParameter("@Description", (object) currentSaveGameSnippet.Description);
+                DBBase.PrepareParameter("@gmID", (int) currentSaveGameSnippet.GameMode);
+                DBBase.PrepareParameter("@gsCount", currentSaveGameSnippet.GameSavedCount);
+                DBBase.PrepareParameter("@gMajorVersion", currentSaveGameSnippet.MajorVersion);
+                DBBase.PrepareParameter("@gMinorVersion", currentSaveGameSnippet.MinorVersion);
+                DBBase.PrepareParameter("@gRevisionNumber", currentSaveGameSnippet.RevisionNumber);
+                DBBase.PrepareParameter("@gBuildNumber", currentSaveGameSnippet.BuildNumber);
+                DBBase.PrepareParameter("@pathSave", currentSaveGameSnippet.PathToSaveGame);
+                DBBase.PrepareParameter("@Description", currentSaveGameSnippet.Description);
                 DBBase.AddPreparedParametersToDbcmd();
                 DBBase.dbcmd.ExecuteNonQuery();
             }
@@ -488,7 +488,7 @@ public class DBQueriesUpsertDB
                     }
                     catch
                     {
-                        Debug.LogError((object) "TODO Sam : check for error");
+                        Debug.LogError("TODO Sam : check for error");
                     }
                 }
             }
@@ -555,7 +555,7 @@ public class DBQueriesUpsertDB
                     }
                     catch
                     {
-                        Debug.LogError((object) "TODO Sam : check for error");
+                        Debug.LogError("TODO Sam : check for error");
                     }
                 }
             }
@@ -620,22 +620,22 @@ public class DBQueriesUpsertDB
                     {
                         // The user ID is set once per user and reused for every kit row of that
                         // user.
-                        DBBase.SetParameterValue(parameters[0], (object)userJersey.Key.userID);
+                        DBBase.SetParameterValue(parameters[0], userJersey.Key.userID);
                         for (int index = 0; index < userJersey.Value.Length; ++index)
                         {
                             // The array position is what tells the kits apart, so the order of
                             // JerseyUser[] decides which stored row is which kit.
-                            DBBase.SetParameterValue(parameters[1], (object)index);
-                            DBBase.SetParameterValue(parameters[2], (object)userJersey.Value[index].JerseyPattern);
-                            DBBase.SetParameterValue(parameters[3], (object)userJersey.Value[index].ShortsPattern);
-                            DBBase.SetParameterValue(parameters[4], (object)userJersey.Value[index].SocksPattern);
-                            DBBase.SetParameterValue(parameters[5], (object)userJersey.Value[index].JerseyColorID);
-                            DBBase.SetParameterValue(parameters[6], (object)userJersey.Value[index].ShortsColorID);
-                            DBBase.SetParameterValue(parameters[7], (object)userJersey.Value[index].SocksColorID);
+                            DBBase.SetParameterValue(parameters[1], index);
+                            DBBase.SetParameterValue(parameters[2], userJersey.Value[index].JerseyPattern);
+                            DBBase.SetParameterValue(parameters[3], userJersey.Value[index].ShortsPattern);
+                            DBBase.SetParameterValue(parameters[4], userJersey.Value[index].SocksPattern);
+                            DBBase.SetParameterValue(parameters[5], userJersey.Value[index].JerseyColorID);
+                            DBBase.SetParameterValue(parameters[6], userJersey.Value[index].ShortsColorID);
+                            DBBase.SetParameterValue(parameters[7], userJersey.Value[index].SocksColorID);
                             // All three pattern-colour columns receive BaseColorID.
-                            DBBase.SetParameterValue(parameters[8], (object)userJersey.Value[index].BaseColorID);
-                            DBBase.SetParameterValue(parameters[9], (object)userJersey.Value[index].BaseColorID);
-                            DBBase.SetParameterValue(parameters[10], (object)userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[8], userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[9], userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[10], userJersey.Value[index].BaseColorID);
                             DBBase.dbcmd.ExecuteNonQuery();
                         }
                     }
@@ -643,7 +643,7 @@ public class DBQueriesUpsertDB
             }
             DBBase.ClearReusableParameters();
         }
-        Debug.Log((object) "USER JERSEYS INSERTED TO DB");
+        Debug.Log("USER JERSEYS INSERTED TO DB");
     }
 
     /// <summary>
@@ -705,7 +705,7 @@ public class DBQueriesUpsertDB
         stopwatch.Stop();
         // Reads DataToImport.Users after the null check above has passed. This line throws if
         // Users is null.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Users.Keys.Count, DataToImport.Users.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -807,71 +807,71 @@ public class DBQueriesUpsertDB
                 {
                     // Assumes every user has a userSettings object.
                     UserSettings userSettings = user.Value.userSettings;
-                    DBBase.SetParameterValue(parameters[0], (object) user.Value.userID);
-                    DBBase.SetParameterValue(parameters[1], (object) userSettings.WeekroutineSpeed);
+                    DBBase.SetParameterValue(parameters[0], user.Value.userID);
+                    DBBase.SetParameterValue(parameters[1], userSettings.WeekroutineSpeed);
                     DBBase.SetParameterValue(parameters[2],
-                        userSettings.LineUpCoTrainerShouldKeepFormation ? (object) 1 : (object) 0);
-                    DBBase.SetParameterValue(parameters[3], (object) userSettings.SquadWinPremiumIndex);
+                        userSettings.LineUpCoTrainerShouldKeepFormation ? 1 : 0);
+                    DBBase.SetParameterValue(parameters[3], userSettings.SquadWinPremiumIndex);
                     DBBase.SetParameterValue(parameters[4],
-                        userSettings.PaySquadWinPremium ? (object) 1 : (object) 0);
+                        userSettings.PaySquadWinPremium ? 1 : 0);
                     DBBase.SetParameterValue(parameters[5],
-                        userSettings.AutomaticCommitmentReduction ? (object) 1 : (object) 0);
-                    DBBase.SetParameterValue(parameters[6], (object) (int) userSettings.SelectedPlayStyle);
-                    DBBase.SetParameterValue(parameters[7], (object) (int) userSettings.SelectedCommitment);
-                    DBBase.SetParameterValue(parameters[8], (object) (int) userSettings.SelectedPlayingTechnique);
-                    DBBase.SetParameterValue(parameters[9], (object) (int) userSettings.SelectedRoughness);
-                    DBBase.SetParameterValue(parameters[10], (object) (int) userSettings.SelectedHoldingPosition);
-                    DBBase.SetParameterValue(parameters[11], (object) userSettings.selectedFormationYouth.ID);
-                    DBBase.SetParameterValue(parameters[12], (object) (int) userSettings.SelectedYouthTrainingFocus);
-                    DBBase.SetParameterValue(parameters[13], (object) userSettings.youthCampDate);
-                    DBBase.SetParameterValue(parameters[14], (object) userSettings.youthDayDate);
-                    DBBase.SetParameterValue(parameters[15], (object) (int) userSettings.SelectedPlayStyleU23);
-                    DBBase.SetParameterValue(parameters[16], (object) userSettings.isU23PlaystyleDifferent);
-                    DBBase.SetParameterValue(parameters[17], (object) userSettings.U23LineUpPresets);
-                    DBBase.SetParameterValue(parameters[18], (object) (int) userSettings.mailDeletionType);
+                        userSettings.AutomaticCommitmentReduction ? 1 : 0);
+                    DBBase.SetParameterValue(parameters[6], (int) userSettings.SelectedPlayStyle);
+                    DBBase.SetParameterValue(parameters[7], (int) userSettings.SelectedCommitment);
+                    DBBase.SetParameterValue(parameters[8], (int) userSettings.SelectedPlayingTechnique);
+                    DBBase.SetParameterValue(parameters[9], (int) userSettings.SelectedRoughness);
+                    DBBase.SetParameterValue(parameters[10], (int) userSettings.SelectedHoldingPosition);
+                    DBBase.SetParameterValue(parameters[11], userSettings.selectedFormationYouth.ID);
+                    DBBase.SetParameterValue(parameters[12], (int) userSettings.SelectedYouthTrainingFocus);
+                    DBBase.SetParameterValue(parameters[13], userSettings.youthCampDate);
+                    DBBase.SetParameterValue(parameters[14], userSettings.youthDayDate);
+                    DBBase.SetParameterValue(parameters[15], (int) userSettings.SelectedPlayStyleU23);
+                    DBBase.SetParameterValue(parameters[16], userSettings.isU23PlaystyleDifferent);
+                    DBBase.SetParameterValue(parameters[17], userSettings.U23LineUpPresets);
+                    DBBase.SetParameterValue(parameters[18], (int) userSettings.mailDeletionType);
                     // Each dictionary lookup throws if that key is missing from the user's
                     // options, which would abort the whole step.
                     DBBase.SetParameterValue(parameters[19],
                         userSettings.TransferDisplayOptions[TransferDisplaySettings.DisplayDaily]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[20],
                         userSettings.TransferDisplayOptions[TransferDisplaySettings.DisplayClubOfferings]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[21],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.Match] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.Match] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[22],
-                        userSettings.ShowReplayChances ? (object) 1 : (object) 0);
+                        userSettings.ShowReplayChances ? 1 : 0);
                     DBBase.SetParameterValue(parameters[23],
-                        userSettings.ShowReplayGoals ? (object) 1 : (object) 0);
+                        userSettings.ShowReplayGoals ? 1 : 0);
                     DBBase.SetParameterValue(parameters[24],
                         userSettings.MatchDayWindowOptions[MatchDayWindows.MatchAnnouncement]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[25],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.MatchReport] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.MatchReport] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[26],
                         userSettings.MatchDayWindowOptions[MatchDayWindows.MatchEvaluation]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[27],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.Training] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.Training] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[28],
-                        userSettings.ShowPallinosHints ? (object) 1 : (object) 0);
+                        userSettings.ShowPallinosHints ? 1 : 0);
                     DBBase.SetParameterValue(parameters[29],
-                        userSettings.ShowMoodAndPatienceDuringNegotiation ? (object) 1 : (object) 0);
+                        userSettings.ShowMoodAndPatienceDuringNegotiation ? 1 : 0);
                     DBBase.SetParameterValue(parameters[30],
                         userSettings.WeekRoutineOptions[WeekRoutine.StartWeekInManagerOffice]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     // Stores each MyPage window as an int in list order. Reordering the enum
                     // changes how stored values are read back.
                     using (SaveStringWriter saveStringWriter = new SaveStringWriter())
                     {
                         foreach (MyPageView.CustomWindows myPageSetting in userSettings.MyPageSettings)
                             saveStringWriter.WriteInt((int) myPageSetting);
-                        DBBase.SetParameterValue(parameters[31], (object) saveStringWriter.GetString());
+                        DBBase.SetParameterValue(parameters[31], saveStringWriter.GetString());
                     }
                     // Only the flag values are written, not the categories, in the dictionary's
                     // enumeration order. Reading them back relies on that same order.
@@ -882,7 +882,7 @@ public class DBQueriesUpsertDB
                                      .InboxCategoryFilters)
                             Data.Add(inboxCategoryFilter.Value);
                         saveStringWriter.WriteBoolList(Data);
-                        DBBase.SetParameterValue(parameters[32], (object) saveStringWriter.GetString());
+                        DBBase.SetParameterValue(parameters[32], saveStringWriter.GetString());
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
@@ -959,7 +959,7 @@ public class DBQueriesUpsertDB
             }
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.AvailableCoaches.Keys.Count, DataToImport.AvailableCoaches.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1088,7 +1088,7 @@ public class DBQueriesUpsertDB
         }
         stopwatch.Stop();
         // The log reports the available-coach count, not a coachUser row count.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.AvailableCoaches.Keys.Count, DataToImport.AvailableCoaches.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1139,8 +1139,8 @@ public class DBQueriesUpsertDB
         }
         stopwatch.Stop();
         // The log counts kickers, not stadiums.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
-            (object) DataToImport.Kickers.Keys.Count, (object) typeof(Club),
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+            DataToImport.Kickers.Keys.Count, typeof(Club),
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -1185,7 +1185,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Chairmen.Keys.Count, DataToImport.Chairmen.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1243,7 +1243,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Clubs.Keys.Count, DataToImport.Clubs.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1285,7 +1285,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Squads.Keys.Count, DataToImport.Squads.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1801,7 +1801,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Kickers.Keys.Count, DataToImport.Kickers.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1870,7 +1870,7 @@ public class DBQueriesUpsertDB
                 {
                     // Set once per kicker. Injury.Save is expected to fill only the remaining
                     // parameters.
-                    DBBase.SetParameterValue(parameters[0], (object) kicker.Key);
+                    DBBase.SetParameterValue(parameters[0], kicker.Key);
                     if (kicker.Value.Injury != null)
                     {
                         kicker.Value.Injury.Save(DBBase.dbcmd, parameters);
@@ -1891,8 +1891,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(Injury), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(Injury), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -1987,7 +1987,7 @@ public class DBQueriesUpsertDB
             foreach (Kicker kicker in GameManager.Instance.Data.Kickers.Values)
             {
                 // The kicker ID is set once and shared by all of that kicker's contracts.
-                DBBase.SetParameterValue(parameters[0], (object) kicker.ID);
+                DBBase.SetParameterValue(parameters[0], kicker.ID);
 
                 foreach (KickerContract dicContract in kicker.GetAllContracts())
                 {
@@ -2001,8 +2001,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(KickerContract), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(KickerContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2053,8 +2053,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(MedicalNotification), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(MedicalNotification), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2110,8 +2110,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(League), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(League), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2162,8 +2162,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(ContestStatistics), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(ContestStatistics), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2251,8 +2251,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(ContenderStats), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(ContenderStats), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2321,14 +2321,14 @@ public class DBQueriesUpsertDB
                 foreach (ILeague leagues in country.Value.leagues)
                 {
                     // Set at league level and left unchanged while the inner loops run.
-                    DBBase.SetParameterValue(parameters[0], (object) leagues.ID);
+                    DBBase.SetParameterValue(parameters[0], leagues.ID);
                     foreach (ContestStatistics statistic in leagues.Statistics)
                     {
-                        DBBase.SetParameterValue(parameters[1], (object) statistic.SeasonNum);
+                        DBBase.SetParameterValue(parameters[1], statistic.SeasonNum);
                         foreach (KeyValuePair<int, Dictionary<KeyValuePair<int, int>, MatchData>> matchDay in statistic
                                      .MatchDays)
                         {
-                            DBBase.SetParameterValue(parameters[2], (object) matchDay.Key);
+                            DBBase.SetParameterValue(parameters[2], matchDay.Key);
                             foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
                             {
                                 keyValuePair.Value.Save(DBBase.dbcmd, parameters);
@@ -2341,8 +2341,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(MatchDay), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(MatchDay), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2391,7 +2391,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num, (object) typeof(SponsorTemplate), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num, typeof(SponsorTemplate), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2455,7 +2455,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num, (object) typeof(SponsorContract), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num, typeof(SponsorContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2508,7 +2508,7 @@ public class DBQueriesUpsertDB
             {
                 foreach (Sponsor offeredSponsor in allUserSponsor.Value)
                 {
-                    DBBase.SetParameterValue(parameters[0], (object) GameManager.Instance.GetClubOfCurrentUser().ID);
+                    DBBase.SetParameterValue(parameters[0], GameManager.Instance.GetClubOfCurrentUser().ID);
                     offeredSponsor.Save(DBBase.dbcmd, parameters);
                     ++num;
                 }
@@ -2516,8 +2516,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(Sponsor), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(Sponsor), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2628,7 +2628,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Countries.Keys.Count, DataToImport.Countries.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -2672,7 +2672,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Countries.Keys.Count, DataToImport.Countries.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -2712,9 +2712,9 @@ public class DBQueriesUpsertDB
                 "INSERT INTO counts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
                 ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
             DBBase.dbcmd.Prepare();
-            DBBase.PrepareParameter("@seasons", (object) counts.Seasons);
-            DBBase.PrepareParameter("@turns", (object) counts.Turns);
-            DBBase.PrepareParameter("@seasonalTurns", (object) counts.SeasonalTurns);
+            DBBase.PrepareParameter("@seasons", counts.Seasons);
+            DBBase.PrepareParameter("@turns", counts.Turns);
+            DBBase.PrepareParameter("@seasonalTurns", counts.SeasonalTurns);
             DBBase.PrepareParameter("@bankStatementCounter", counts.BankStatementCounter);
             DBBase.PrepareParameter("@activePlayerID", counts.ActivePlayerID);
 
@@ -2758,9 +2758,9 @@ public class DBQueriesUpsertDB
                     ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
                     ")ON CONFLICT(SeasonID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
                 DBBase.dbcmd.Prepare();
-                DBBase.PrepareParameter("@SeasonID", (object)keyValuePair.Value.SeasonID);
-                DBBase.PrepareParameter("@Startyear", (object)keyValuePair.Value.StartYear);
-                DBBase.PrepareParameter("@SeasonName", (object)keyValuePair.Value.SeasonName);
+                DBBase.PrepareParameter("@SeasonID", keyValuePair.Value.SeasonID);
+                DBBase.PrepareParameter("@Startyear", keyValuePair.Value.StartYear);
+                DBBase.PrepareParameter("@SeasonName", keyValuePair.Value.SeasonName);
                 DBBase.AddPreparedParametersToDbcmd();
                 DBBase.dbcmd.ExecuteNonQuery();
             }
@@ -2826,7 +2826,7 @@ public class DBQueriesUpsertDB
         }
         stopwatch.Stop();
         // The log count is the number of booking types, not the number of orders.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.StandingOrders.Keys.Count, DataToImport.StandingOrders.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -2900,8 +2900,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(FinancesData), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+            typeof(FinancesData), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2946,15 +2946,15 @@ public class DBQueriesUpsertDB
             if (staffMembers[index].ID != 0)
             {
                 LOG.PrintSingle(
-                    string.Format("Staff currentStaffList[index] {0}, ID {1} ", (object) staffMembers[index],
-                        (object) staffMembers[index].ID), LOG.COLOR.white, "#SQL");
+                    string.Format("Staff currentStaffList[index] {0}, ID {1} ", staffMembers[index],
+                        staffMembers[index].ID), LOG.COLOR.white, "#SQL");
                 // Add throws if two live members share an ID, which aborts the step.
                 dictionary.Add(staffMembers[index].ID, staffMembers[index]);
             }
             else
                 LOG.PrintSingle(
-                    string.Format("Staff has no ID (?) currentStaffList[index] {0}, ID {1} ", (object) staffMembers[index],
-                        (object) staffMembers[index].ID), LOG.COLOR.white, "#SQL");
+                    string.Format("Staff has no ID (?) currentStaffList[index] {0}, ID {1} ", staffMembers[index],
+                        staffMembers[index].ID), LOG.COLOR.white, "#SQL");
         }
         for (int index = 0; index < storedStaffIDs.Count; ++index)
         {
@@ -3015,20 +3015,20 @@ public class DBQueriesUpsertDB
                 foreach (KeyValuePair<int, Staff> keyValuePair in (IEnumerable<KeyValuePair<int, Staff>>)dictionary)
                 {
                     Staff staff = keyValuePair.Value;
-                    DBBase.SetParameterValue(insertParameters[0], (object) staff.FirstName);
-                    DBBase.SetParameterValue(insertParameters[1], (object) staff.LastName);
-                    DBBase.SetParameterValue(insertParameters[2], (object) staff.FaceID);
+                    DBBase.SetParameterValue(insertParameters[0], staff.FirstName);
+                    DBBase.SetParameterValue(insertParameters[1], staff.LastName);
+                    DBBase.SetParameterValue(insertParameters[2], staff.FaceID);
                     // Occupation is cast to int here. UpsertStaff binds the enum value itself.
-                    DBBase.SetParameterValue(insertParameters[3], (object) (int) staff.Occupation);
-                    DBBase.SetParameterValue(insertParameters[4], (object) staff.NativeCountry.ID);
-                    DBBase.SetParameterValue(insertParameters[5], (object) staff.Age);
-                    DBBase.SetParameterValue(insertParameters[6], (object) staff.Talent);
-                    DBBase.SetParameterValue(insertParameters[7], (object) staff.Contract.YearlySalary);
-                    DBBase.SetParameterValue(insertParameters[8], (object) staff.Bonus);
-                    DBBase.SetParameterValue(insertParameters[9], (object) staff.Contract.ContractStart.GetTimeStamp());
-                    DBBase.SetParameterValue(insertParameters[10], (object) staff.Contract.ContractEnd.GetTimeStamp());
-                    DBBase.SetParameterValue(insertParameters[11], (object) staff.Skills);
-                    DBBase.SetParameterValue(insertParameters[12], (object) staff.ID);
+                    DBBase.SetParameterValue(insertParameters[3], (int) staff.Occupation);
+                    DBBase.SetParameterValue(insertParameters[4], staff.NativeCountry.ID);
+                    DBBase.SetParameterValue(insertParameters[5], staff.Age);
+                    DBBase.SetParameterValue(insertParameters[6], staff.Talent);
+                    DBBase.SetParameterValue(insertParameters[7], staff.Contract.YearlySalary);
+                    DBBase.SetParameterValue(insertParameters[8], staff.Bonus);
+                    DBBase.SetParameterValue(insertParameters[9], staff.Contract.ContractStart.GetTimeStamp());
+                    DBBase.SetParameterValue(insertParameters[10], staff.Contract.ContractEnd.GetTimeStamp());
+                    DBBase.SetParameterValue(insertParameters[11], staff.Skills);
+                    DBBase.SetParameterValue(insertParameters[12], staff.ID);
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
                 DBBase.ClearReusableParameters();
@@ -3101,20 +3101,20 @@ public class DBQueriesUpsertDB
                     {
                         foreach (Staff staff in keyValuePair.Value)
                         {
-                            DBBase.SetParameterValue(parameters[0], (object) staff.FirstName);
-                            DBBase.SetParameterValue(parameters[1], (object) staff.LastName);
-                            DBBase.SetParameterValue(parameters[2], (object) staff.FaceID);
+                            DBBase.SetParameterValue(parameters[0], staff.FirstName);
+                            DBBase.SetParameterValue(parameters[1], staff.LastName);
+                            DBBase.SetParameterValue(parameters[2], staff.FaceID);
 
-                            DBBase.SetParameterValue(parameters[3], (object) staff.Occupation);
-                            DBBase.SetParameterValue(parameters[4], (object) staff.NativeCountry.ID);
-                            DBBase.SetParameterValue(parameters[5], (object) staff.Age);
-                            DBBase.SetParameterValue(parameters[6], (object) staff.Talent);
-                            DBBase.SetParameterValue(parameters[7], (object) staff.Contract.YearlySalary);
-                            DBBase.SetParameterValue(parameters[8], (object) staff.Bonus);
-                            DBBase.SetParameterValue(parameters[9], (object) staff.Contract.ContractStart.GetTimeStamp());
-                            DBBase.SetParameterValue(parameters[10], (object) staff.Contract.ContractEnd.GetTimeStamp());
-                            DBBase.SetParameterValue(parameters[11], (object) staff.Skills);
-                            DBBase.SetParameterValue(parameters[12], (object) staff.ID);
+                            DBBase.SetParameterValue(parameters[3], staff.Occupation);
+                            DBBase.SetParameterValue(parameters[4], staff.NativeCountry.ID);
+                            DBBase.SetParameterValue(parameters[5], staff.Age);
+                            DBBase.SetParameterValue(parameters[6], staff.Talent);
+                            DBBase.SetParameterValue(parameters[7], staff.Contract.YearlySalary);
+                            DBBase.SetParameterValue(parameters[8], staff.Bonus);
+                            DBBase.SetParameterValue(parameters[9], staff.Contract.ContractStart.GetTimeStamp());
+                            DBBase.SetParameterValue(parameters[10], staff.Contract.ContractEnd.GetTimeStamp());
+                            DBBase.SetParameterValue(parameters[11], staff.Skills);
+                            DBBase.SetParameterValue(parameters[12], staff.ID);
                             DBBase.dbcmd.ExecuteNonQuery();
                         }
                     }
@@ -3288,24 +3288,24 @@ public class DBQueriesUpsertDB
                     foreach (KeyValuePair<Enums.Tactics.PlayStyle.ID, PlayStyle> playStyle in user.Value.userSettings
                                  .PlayStyles)
                     {
-                        DBBase.SetParameterValue(this.parameters[0], (object) user.Value.userID);
-                        DBBase.SetParameterValue(this.parameters[1], (object) (int) playStyle.Value.PlayStyleType);
+                        DBBase.SetParameterValue(this.parameters[0], user.Value.userID);
+                        DBBase.SetParameterValue(this.parameters[1], (int) playStyle.Value.PlayStyleType);
                         DBBase.SetParameterValue(this.parameters[2],
-                            (object) (int) playStyle.Value.SelectedOffensiveTurnUpTactic);
+                            (int) playStyle.Value.SelectedOffensiveTurnUpTactic);
                         DBBase.SetParameterValue(this.parameters[3],
-                            (object) (int) playStyle.Value.SelectedOffensiveOpponentHalfTactic);
+                            (int) playStyle.Value.SelectedOffensiveOpponentHalfTactic);
                         DBBase.SetParameterValue(this.parameters[4],
-                            (object) (int) playStyle.Value.SelectedOffensiveOwnHalfTactic);
+                            (int) playStyle.Value.SelectedOffensiveOwnHalfTactic);
                         DBBase.SetParameterValue(this.parameters[5],
-                            (object) (int) playStyle.Value.SelectedDefensiveTurnUpTactic);
+                            (int) playStyle.Value.SelectedDefensiveTurnUpTactic);
                         DBBase.SetParameterValue(this.parameters[6],
-                            (object) (int) playStyle.Value.SelectedDefensivePressingTactic);
-                        DBBase.SetParameterValue(this.parameters[7], (object) playStyle.Value.SelectedFormation);
+                            (int) playStyle.Value.SelectedDefensivePressingTactic);
+                        DBBase.SetParameterValue(this.parameters[7], playStyle.Value.SelectedFormation);
                         // AttackSide is read as three slots in the order left, right, middle. It
                         // must hold at least three entries.
-                        DBBase.SetParameterValue(this.parameters[8], (object) playStyle.Value.AttackSide[0]);
-                        DBBase.SetParameterValue(this.parameters[9], (object) playStyle.Value.AttackSide[1]);
-                        DBBase.SetParameterValue(this.parameters[10], (object) playStyle.Value.AttackSide[2]);
+                        DBBase.SetParameterValue(this.parameters[8], playStyle.Value.AttackSide[0]);
+                        DBBase.SetParameterValue(this.parameters[9], playStyle.Value.AttackSide[1]);
+                        DBBase.SetParameterValue(this.parameters[10], playStyle.Value.AttackSide[2]);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
@@ -3473,18 +3473,18 @@ public class DBQueriesUpsertDB
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
                 if (kicker.Position == Kicker.Positions.Goalkeeper)
                     skillType = KickerSkills.SkillType.Goalkeeper;
-                DBBase.SetParameterValue(parameterNames[0], (object)kicker.ID);
-                DBBase.SetParameterValue(parameterNames[1], (object)skillType);
-                DBBase.SetParameterValue(parameterNames[2], (object)kicker.Skills.GetSkillToTrainID());
+                DBBase.SetParameterValue(parameterNames[0], kicker.ID);
+                DBBase.SetParameterValue(parameterNames[1], skillType);
+                DBBase.SetParameterValue(parameterNames[2], kicker.Skills.GetSkillToTrainID());
                 // Kickers with no entry in TrainingIntensityPerKicker are stored with intensity 1.
-                DBBase.SetParameterValue(parameterNames[3], this.DataToImport.TrainingIntensityPerKicker.ContainsKey(kicker.ID) ? (object)(int)this.DataToImport.TrainingIntensityPerKicker[kicker.ID] : (object)1);
-                DBBase.SetParameterValue(parameterNames[4], (object)(int)kicker.KickerStatus);
+                DBBase.SetParameterValue(parameterNames[3], this.DataToImport.TrainingIntensityPerKicker.ContainsKey(kicker.ID) ? (int)this.DataToImport.TrainingIntensityPerKicker[kicker.ID] : 1);
+                DBBase.SetParameterValue(parameterNames[4], (int)kicker.KickerStatus);
                 int index = 0;
                 // Parameter 5 onward maps to skill index 0 onward, in _kickerSkillNames order.
                 // Example: parameter 7 stores GetSkillTrainingProgress(2).
                 for (int i = 5; i < parameterNames.Count; ++i)
                 {
-                    DBBase.SetParameterValue(parameterNames[i], (object)kicker.Skills.GetSkillTrainingProgress(index));
+                    DBBase.SetParameterValue(parameterNames[i], kicker.Skills.GetSkillTrainingProgress(index));
                     ++index;
                 }
                 DBBase.dbcmd.ExecuteNonQuery();
@@ -3525,9 +3525,9 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<int, Club> clubEntry in this.DataToImport.Clubs)
             {
                 Club club = clubEntry.Value;
-                DBBase.SetParameterValue(this.parameters[0], (object)club.ID);
+                DBBase.SetParameterValue(this.parameters[0], club.ID);
                 for (int index = 1; index < this.parameters.Count; ++index)
-                    DBBase.SetParameterValue(this.parameters[index], (object)(int)Math.Round((double)(club.ClubSkills[(ID)(index - 1)].Progress * 10f)));
+                    DBBase.SetParameterValue(this.parameters[index], (int)Math.Round((double)(club.ClubSkills[(ID)(index - 1)].Progress * 10f)));
                 DBBase.dbcmd.ExecuteNonQuery();
             }
             DBBase.ClearReusableParameters();
@@ -3582,18 +3582,18 @@ public class DBQueriesUpsertDB
                 foreach (KeyValuePair<int, Kicker> kickerEntry in this.DataToImport.Kickers)
                 {
                     Kicker kicker = kickerEntry.Value;
-                    DBBase.SetParameterValue(parameters[0], (object)kicker.ID);
-                    DBBase.SetParameterValue(parameters[1], (object)(int)kicker.GetSidePositions().Item1);
-                    DBBase.SetParameterValue(parameters[2], (object)(int)kicker.GetSidePositions().Item2);
+                    DBBase.SetParameterValue(parameters[0], kicker.ID);
+                    DBBase.SetParameterValue(parameters[1], (int)kicker.GetSidePositions().Item1);
+                    DBBase.SetParameterValue(parameters[2], (int)kicker.GetSidePositions().Item2);
                     for (int index = 3; index < parameters.Count; ++index)
                     {
                         // With N positions, parameters 3 to N+2 hold played counts (position index
                         // - 3), and N+3 to 2N+2 hold reset counts. Example with N = 4: parameter 7
                         // is the reset count of position 0.
                         if (index < playedAtParameters.Count)
-                            DBBase.SetParameterValue(parameters[index], (object)kicker.DaysPlayedPerSidePosition[newPositionsList[index - 3]]);
+                            DBBase.SetParameterValue(parameters[index], kicker.DaysPlayedPerSidePosition[newPositionsList[index - 3]]);
                         else
-                            DBBase.SetParameterValue(parameters[index], (object)kicker.ResetCountPerSidePosition[newPositionsList[index - playedAtParameters.Count]]);
+                            DBBase.SetParameterValue(parameters[index], kicker.ResetCountPerSidePosition[newPositionsList[index - playedAtParameters.Count]]);
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
@@ -3752,7 +3752,7 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd.CommandText =
                 "INSERT INTO trainingstatistics (" + string.Join<string>(',', (IEnumerable<string>) columns) +
                 ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
-            Debug.Log((object) string.Format("dbcommandtext: {0}", (object) DBBase.dbcmd.CommandText));
+            Debug.Log(string.Format("dbcommandtext: {0}", DBBase.dbcmd.CommandText));
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3818,7 +3818,7 @@ public class DBQueriesUpsertDB
                 {
                     foreach (Quest quest in questList)
                     {
-                        DBBase.SetParameterValue(this.parameters[0], (object)questsPerUser.Key);
+                        DBBase.SetParameterValue(this.parameters[0], questsPerUser.Key);
                         quest.Save(DBBase.dbcmd, this.parameters);
                     }
                 }
@@ -3897,10 +3897,10 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
-            (object) GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.Count,
-            (object) GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.GetType()
-                .GetGenericArguments()[1], (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+            GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.Count,
+            GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.GetType()
+                .GetGenericArguments()[1], stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -4025,9 +4025,9 @@ public class DBQueriesUpsertDB
                     foreach (KeyValuePair<Club, int> keyValuePair in natCup.Value.ClubReachedRound)
                     {
                         int clubID = keyValuePair.Key.ID;
-                        DBBase.SetParameterValue(this.parameters[0], (object)cupID);
-                        DBBase.SetParameterValue(this.parameters[1], (object)clubID);
-                        DBBase.SetParameterValue(this.parameters[2], (object)keyValuePair.Value);
+                        DBBase.SetParameterValue(this.parameters[0], cupID);
+                        DBBase.SetParameterValue(this.parameters[1], clubID);
+                        DBBase.SetParameterValue(this.parameters[2], keyValuePair.Value);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
@@ -4062,16 +4062,16 @@ public class DBQueriesUpsertDB
                     {
                         int key = temporaryWinner.Key;
                         Club club = temporaryWinner.Value;
-                        DBBase.SetParameterValue(this.parameters[0], (object)natCupID);
-                        DBBase.SetParameterValue(this.parameters[1], (object)key);
-                        DBBase.SetParameterValue(this.parameters[2], (object)club.ID);
+                        DBBase.SetParameterValue(this.parameters[0], natCupID);
+                        DBBase.SetParameterValue(this.parameters[1], key);
+                        DBBase.SetParameterValue(this.parameters[2], club.ID);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
                 DBBase.ClearReusableParameters();
             }
         }
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", num));
     }
 
     /// <summary>
@@ -4108,8 +4108,8 @@ public class DBQueriesUpsertDB
                 int key = nationalCup.Key;
                 foreach (Club seasonalContender in this.DataToImport.CompData.SeasonalContenders[0][key])
                 {
-                    DBBase.SetParameterValue(this.parameters[0], (object)key);
-                    DBBase.SetParameterValue(this.parameters[1], (object)seasonalContender.ID);
+                    DBBase.SetParameterValue(this.parameters[0], key);
+                    DBBase.SetParameterValue(this.parameters[1], seasonalContender.ID);
                     DBBase.dbcmd.ExecuteNonQuery();
                     ++num;
                 }
@@ -4117,7 +4117,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", num));
     }
 
     /// <summary>
@@ -4178,14 +4178,14 @@ public class DBQueriesUpsertDB
                             int homeGoals = keyValuePair.Value.Goals[0];
                             int awayGoals = keyValuePair.Value.Goals[1];
                             int matchDayIndex = keyValuePair.Value.MatchDayIndex;
-                            DBBase.SetParameterValue(this.parameters[0], (object)id);
-                            DBBase.SetParameterValue(this.parameters[1], (object)seasonNum);
-                            DBBase.SetParameterValue(this.parameters[2], (object)round);
-                            DBBase.SetParameterValue(this.parameters[3], (object)homeTeamID);
-                            DBBase.SetParameterValue(this.parameters[4], (object)awayTeamID);
-                            DBBase.SetParameterValue(this.parameters[5], (object)homeGoals);
-                            DBBase.SetParameterValue(this.parameters[6], (object)awayGoals);
-                            DBBase.SetParameterValue(this.parameters[7], (object)matchDayIndex);
+                            DBBase.SetParameterValue(this.parameters[0], id);
+                            DBBase.SetParameterValue(this.parameters[1], seasonNum);
+                            DBBase.SetParameterValue(this.parameters[2], round);
+                            DBBase.SetParameterValue(this.parameters[3], homeTeamID);
+                            DBBase.SetParameterValue(this.parameters[4], awayTeamID);
+                            DBBase.SetParameterValue(this.parameters[5], homeGoals);
+                            DBBase.SetParameterValue(this.parameters[6], awayGoals);
+                            DBBase.SetParameterValue(this.parameters[7], matchDayIndex);
                             DBBase.dbcmd.ExecuteNonQuery();
                             ++num;
                         }
@@ -4195,7 +4195,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", num));
     }
 
     /// <summary>
@@ -4265,13 +4265,13 @@ public class DBQueriesUpsertDB
                             homeGoals = null;
                             awayGoals = null;
                         }
-                        DBBase.SetParameterValue(this.parameters[0], (object)id);
-                        DBBase.SetParameterValue(this.parameters[1], (object)day);
-                        DBBase.SetParameterValue(this.parameters[2], (object)matchIndex);
-                        DBBase.SetParameterValue(this.parameters[3], (object)homeClubID);
-                        DBBase.SetParameterValue(this.parameters[4], (object)awayClubID);
-                        DBBase.SetParameterValue(this.parameters[5], (object)homeGoals);
-                        DBBase.SetParameterValue(this.parameters[6], (object)awayGoals);
+                        DBBase.SetParameterValue(this.parameters[0], id);
+                        DBBase.SetParameterValue(this.parameters[1], day);
+                        DBBase.SetParameterValue(this.parameters[2], matchIndex);
+                        DBBase.SetParameterValue(this.parameters[3], homeClubID);
+                        DBBase.SetParameterValue(this.parameters[4], awayClubID);
+                        DBBase.SetParameterValue(this.parameters[5], homeGoals);
+                        DBBase.SetParameterValue(this.parameters[6], awayGoals);
                         DBBase.dbcmd.ExecuteNonQuery();
                         ++num;
                     }
@@ -4280,7 +4280,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", num));
     }
 
     /// <summary>
@@ -4327,14 +4327,14 @@ public class DBQueriesUpsertDB
             {
                 foreach (KeyValuePair<Kicker, Kicker> youthToMentorDict in youthKickerManager.GetYouthToMentorDict())
                 {
-                    DBBase.SetParameterValue(parameters[0], (object) youthToMentorDict.Key.ID);
+                    DBBase.SetParameterValue(parameters[0], youthToMentorDict.Key.ID);
                     if(youthToMentorDict.Value == null)
                     {
                         // A youth with no mentor is stored with MentorKickerID -1.
-                        DBBase.SetParameterValue(parameters[1], (object)-1);
+                        DBBase.SetParameterValue(parameters[1], -1);
                     } else
                     {
-                        DBBase.SetParameterValue(parameters[1], (object)youthToMentorDict.Value.ID);
+                        DBBase.SetParameterValue(parameters[1], youthToMentorDict.Value.ID);
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
