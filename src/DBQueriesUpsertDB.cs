@@ -74,7 +74,7 @@ public class DBQueriesUpsertDB
     /// </summary>
     private string ListToSETExcludeString(List<string> paramList, int IDidx, params int[] entriesToIgnore)
     {
-        string str = "";
+        string setClause = "";
 
         // Ignored indexes are nulled rather than removed one by one. This keeps the other indexes
         // pointing at the same entries until the single RemoveAll below.
@@ -98,9 +98,9 @@ public class DBQueriesUpsertDB
 
         // A comma goes between entries but not after the last one.
         for (int index = 0; index < count; ++index)
-            str += index < count - 1 ? paramList[index] + "=excluded." + paramList[index] + "," : paramList[index] + "=excluded." + paramList[index];
+            setClause += index < count - 1 ? paramList[index] + "=excluded." + paramList[index] + "," : paramList[index] + "=excluded." + paramList[index];
 
-        return str;
+        return setClause;
     }
 
     /// <summary>
@@ -389,8 +389,8 @@ public class DBQueriesUpsertDB
                 // On a conflict every column except SavedSlotID is overwritten, including UserID,
                 // which is part of the conflict key.
                 DBBase.dbcmd.CommandText =
-                    "INSERT INTO savegamesnippet(" + string.Join<string>(',', (IEnumerable<string>) columns) + ") VALUES(" +
-                    string.Join<string>(',', (IEnumerable<string>) parameters) + ") ON CONFLICT(SavedSlotID,UserID) DO UPDATE SET " +
+                    "INSERT INTO savegamesnippet(" + string.Join<string>(',', columns) + ") VALUES(" +
+                    string.Join<string>(',', parameters) + ") ON CONFLICT(SavedSlotID,UserID) DO UPDATE SET " +
                     ListToSETExcludeString(columns, 0);
                 // Uses the one-shot PrepareParameter path because exactly one row is written.
                 DBBase.dbcmd.Prepare();
@@ -467,8 +467,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO jerseysHome(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO jerseysHome(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             // Clears parameters left over from an earlier step before registering this step's
@@ -538,8 +538,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO jerseysAway(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO jerseysAway(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -606,8 +606,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO userjerseys(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO userjerseys(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -688,8 +688,8 @@ public class DBQueriesUpsertDB
                 "@ModeIsFavouriteClub",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO users(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO users(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -795,8 +795,8 @@ public class DBQueriesUpsertDB
                 "@inboxCategoryFilters",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO usersettings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO usersettings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -942,8 +942,8 @@ public class DBQueriesUpsertDB
                 "@formerClubId",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coaches(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coaches(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1015,8 +1015,8 @@ public class DBQueriesUpsertDB
                 "@lastcancellationattempt",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coachContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coachContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -1077,8 +1077,8 @@ public class DBQueriesUpsertDB
                 "@formerClubId",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coachUser(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coachUser(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -1121,8 +1121,8 @@ public class DBQueriesUpsertDB
                 "@isUserStadium",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO stadiums(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO stadiums(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1173,8 +1173,8 @@ public class DBQueriesUpsertDB
                 "@trustHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO chairmen(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO chairmen(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1231,8 +1231,8 @@ public class DBQueriesUpsertDB
                 "@YouthBudget",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO clubs(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO clubs(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1273,8 +1273,8 @@ public class DBQueriesUpsertDB
                 "@squadType",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO squads(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO squads(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1341,8 +1341,8 @@ public class DBQueriesUpsertDB
                 "@serializedMessage",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO inboxDataContainers(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO inboxDataContainers(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1406,8 +1406,8 @@ public class DBQueriesUpsertDB
                 "@incomeData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO ticketDataHolder(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO ticketDataHolder(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1460,8 +1460,8 @@ public class DBQueriesUpsertDB
                 "@weeklyIncomeHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO merchandiseUserSettings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO merchandiseUserSettings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1514,8 +1514,8 @@ public class DBQueriesUpsertDB
                 "@purchasePriceHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO merchandiseProducts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO merchandiseProducts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID, ProductID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1569,8 +1569,8 @@ public class DBQueriesUpsertDB
             };
 
             DBBase.dbcmd.CommandText =
-                "INSERT INTO stadiumUpgrades(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO stadiumUpgrades(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1676,8 +1676,8 @@ public class DBQueriesUpsertDB
                 "@extraData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO upgradables(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO upgradables(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")";
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1789,8 +1789,8 @@ public class DBQueriesUpsertDB
                 "@footPreference",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickers(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickers(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1808,14 +1808,14 @@ public class DBQueriesUpsertDB
 
     /// <summary>
     /// Upserts current and past injuries for each kicker, keyed on (KickerID, Type,
-    /// StartDateTimestamp). num counts injury rows, not kickers.
+    /// StartDateTimestamp). storedCount counts injury rows, not kickers.
     /// </summary>
     private void SaveKickerInjuries()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
 
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -1854,8 +1854,8 @@ public class DBQueriesUpsertDB
                 "@IsArchived",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickerInjuries(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickerInjuries(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(KickerID,Type,StartDateTimestamp) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -1874,7 +1874,7 @@ public class DBQueriesUpsertDB
                     if (kicker.Value.Injury != null)
                     {
                         kicker.Value.Injury.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                     foreach (Injury injuryHist in kicker.Value.InjuryHistory)
                     {
@@ -1883,7 +1883,7 @@ public class DBQueriesUpsertDB
                         if (injuryHist != kicker.Value.Injury)
                         {
                             injuryHist.Save(DBBase.dbcmd, parameters);
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -1891,7 +1891,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(Injury), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -1903,7 +1903,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -1976,8 +1976,8 @@ public class DBQueriesUpsertDB
                 "@ID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickerContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickerContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -1994,14 +1994,14 @@ public class DBQueriesUpsertDB
                     if (dicContract.CurrentClub != null)
                     {
                         dicContract.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(KickerContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2014,7 +2014,7 @@ public class DBQueriesUpsertDB
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
 
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2037,8 +2037,8 @@ public class DBQueriesUpsertDB
                 "@NotificationType",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO injuriesNotifications(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO injuriesNotifications(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(KickerID,Date,InjuryType) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2048,24 +2048,24 @@ public class DBQueriesUpsertDB
             foreach (MedicalNotification notification in GameManager.Instance.InjuryMgr.NotificationList)
             {
                 notification.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++storedCount;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(MedicalNotification), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
-    /// Upserts every league of every country, keyed on ID. num adds up each country's league array
+    /// Upserts every league of every country, keyed on ID. storedCount adds up each country's league array
     /// length.
     /// </summary>
     private void UpsertLeagues()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2092,8 +2092,8 @@ public class DBQueriesUpsertDB
                 "@Seed",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO leagues(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO leagues(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2105,12 +2105,12 @@ public class DBQueriesUpsertDB
                 foreach (ILeague league in country.Value.leagues)
                     league.Save(DBBase.dbcmd, parameters);
 
-                num += country.Value.leagues.Length;
+                storedCount += country.Value.leagues.Length;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(League), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2121,7 +2121,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2140,8 +2140,8 @@ public class DBQueriesUpsertDB
                 "@Participants",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO contestStatistics(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO contestStatistics(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(CompetitionID, Season) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2155,14 +2155,14 @@ public class DBQueriesUpsertDB
                     foreach (ContestStatistics statistic in league.Statistics)
                     {
                         statistic.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(ContestStatistics), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2173,7 +2173,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
 
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
@@ -2226,8 +2226,8 @@ public class DBQueriesUpsertDB
                 "@LossesHome",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO contenderStatistics (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO contenderStatistics (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(CompetitionID, Season, ClubID, Rank) DO UPDATE SET " +
                 ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
@@ -2243,7 +2243,7 @@ public class DBQueriesUpsertDB
                         foreach (KeyValuePair<int, ContenderStats> standing in statistic.Standings)
                         {
                             standing.Value.Save(DBBase.dbcmd, parameters);
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -2251,7 +2251,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(ContenderStats), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2263,7 +2263,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
 
         MainLines();
         using (IDbCommand dbconnCreateCommand = DBBase.dbconn.CreateCommand())
@@ -2307,9 +2307,9 @@ public class DBQueriesUpsertDB
             };
             DBBase.dbcmd.CommandText = "INSERT INTO statistics_matchdays(" +
                                        string.Join<string>(',',
-                                           (IEnumerable<string>) columns) + ") VALUES(" +
+                                           columns) + ") VALUES(" +
                                        string.Join<string>(',',
-                                           (IEnumerable<string>) parameters) +
+                                           parameters) +
                                        ") ON CONFLICT(CompetitionID, Season, Day, ClubHome, ClubAway) DO UPDATE SET " +
                                        ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
@@ -2332,7 +2332,7 @@ public class DBQueriesUpsertDB
                             foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
                             {
                                 keyValuePair.Value.Save(DBBase.dbcmd, parameters);
-                                ++num;
+                                ++storedCount;
                             }
                         }
                     }
@@ -2341,7 +2341,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(MatchDay), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2352,7 +2352,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2375,8 +2375,8 @@ public class DBQueriesUpsertDB
                 "@Types",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorTemplates(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorTemplates(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(TemplateID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2386,23 +2386,23 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<int, SponsorTemplate> sponsorTemplate in GameManager.Instance.Data.SponsorTemplates)
             {
                 sponsorTemplate.Value.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++storedCount;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num, typeof(SponsorTemplate), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount, typeof(SponsorTemplate), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
     /// Upserts each user sponsor's contract, keyed on ContractID. A sponsor with no contract writes
-    /// nothing but is still counted in num.
+    /// nothing but is still counted in storedCount.
     /// </summary>
     private void SaveSponsorContracts()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2435,8 +2435,8 @@ public class DBQueriesUpsertDB
                 "@ExtensionData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ContractID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2449,13 +2449,13 @@ public class DBQueriesUpsertDB
                 foreach (Sponsor sponsor in allUserSponsor.Value)
                 {
                     sponsor.Contract?.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num, typeof(SponsorContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount, typeof(SponsorContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2466,7 +2466,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2495,8 +2495,8 @@ public class DBQueriesUpsertDB
                 "@ExtensionData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorOfferings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorOfferings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID, SponsorID, ContractID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2510,13 +2510,13 @@ public class DBQueriesUpsertDB
                 {
                     DBBase.SetParameterValue(parameters[0], GameManager.Instance.GetClubOfCurrentUser().ID);
                     offeredSponsor.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(Sponsor), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2561,8 +2561,8 @@ public class DBQueriesUpsertDB
                 "@Category",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO PrivateAssetBlueprint(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO PrivateAssetBlueprint(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2615,8 +2615,8 @@ public class DBQueriesUpsertDB
                 "@countryFlag",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO countries(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO countries(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(FMZockerID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2659,8 +2659,8 @@ public class DBQueriesUpsertDB
                 "@scoutingCost",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO countryRegions(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO countryRegions(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2709,8 +2709,8 @@ public class DBQueriesUpsertDB
                 "@activePlayerID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO counts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO counts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareParameter("@seasons", counts.Seasons);
             DBBase.PrepareParameter("@turns", counts.Turns);
@@ -2754,8 +2754,8 @@ public class DBQueriesUpsertDB
                     "@SeasonName",
                 };
                 DBBase.dbcmd.CommandText =
-                    "INSERT INTO seasons(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                    ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                    "INSERT INTO seasons(" + string.Join<string>(',', columns) +
+                    ") VALUES(" + string.Join<string>(',', parameters) +
                     ")ON CONFLICT(SeasonID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
                 DBBase.dbcmd.Prepare();
                 DBBase.PrepareParameter("@SeasonID", keyValuePair.Value.SeasonID);
@@ -2810,8 +2810,8 @@ public class DBQueriesUpsertDB
                 "@manner",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO standingorder(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO standingorder(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
             DBBase.PrepareReusableParameters(parameters);
@@ -2832,7 +2832,7 @@ public class DBQueriesUpsertDB
     }
 
     /// <summary>
-    /// Upserts one finance row per club and season, keyed on (ClubID, Season). num counts clubs
+    /// Upserts one finance row per club and season, keyed on (ClubID, Season). storedCount counts clubs
     /// that have data, not rows.
     /// </summary>
     private void SaveFinanceData()
@@ -2840,7 +2840,7 @@ public class DBQueriesUpsertDB
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
         MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2881,8 +2881,8 @@ public class DBQueriesUpsertDB
                 "@BankruptcyImminent",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO financeData (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO financeData (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID, Season) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -2894,13 +2894,13 @@ public class DBQueriesUpsertDB
                 {
                     foreach (KeyValuePair<int, FinancesData> financeData in club.Value.FinanceData)
                         financeData.Value.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", num,
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
             typeof(FinancesData), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -2911,18 +2911,17 @@ public class DBQueriesUpsertDB
     private void UpdateInsertDeleteStaff()
     {
         MainLines();
-        int num = 0;
+        int storedStaffID = 0;
         List<Staff> staffMembers = GameManager.Instance.StaffMgr.GetAllStaffMembers();
         List<int> currentStaffIDs = new List<int>();
         List<int> storedStaffIDs = new List<int>();
         List<int> staffToDeleteIDs = new List<int>();
-        IDictionary<int, Staff> dictionary = (IDictionary<int, Staff>) new Dictionary<int, Staff>();
+        IDictionary<int, Staff> staffToSave = new Dictionary<int, Staff>();
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
-            string str = "SELECT * FROM staff";
-            DBBase.dbcmd.CommandText = str;
+            DBBase.dbcmd.CommandText = "SELECT * FROM staff";
             // Only the ID column is used, through its ordinal looked up once before the loop.
             using (IDataReader dataReader = DBBase.dbcmd.ExecuteReader())
             {
@@ -2930,11 +2929,11 @@ public class DBQueriesUpsertDB
                 int ordinal = DBBase.reader.GetOrdinal("ID");
                 while (DBBase.reader.Read())
                 {
-                    num = DBBase.reader.GetInt32(ordinal);
-                    storedStaffIDs.Add(num);
+                    storedStaffID = DBBase.reader.GetInt32(ordinal);
+                    storedStaffIDs.Add(storedStaffID);
                     // Every stored ID starts as a delete candidate. IDs still present in the live
                     // list are removed from this list below.
-                    staffToDeleteIDs.Add(num);
+                    staffToDeleteIDs.Add(storedStaffID);
                 }
             }
         }
@@ -2949,7 +2948,7 @@ public class DBQueriesUpsertDB
                     string.Format("Staff currentStaffList[index] {0}, ID {1} ", staffMembers[index],
                         staffMembers[index].ID), LOG.COLOR.white, "#SQL");
                 // Add throws if two live members share an ID, which aborts the step.
-                dictionary.Add(staffMembers[index].ID, staffMembers[index]);
+                staffToSave.Add(staffMembers[index].ID, staffMembers[index]);
             }
             else
                 LOG.PrintSingle(
@@ -2968,13 +2967,13 @@ public class DBQueriesUpsertDB
             {
                 DBBase.dbcmd = c;
                 sWatch.StartStopwatch();
-                string str = " DELETE FROM staff WHERE ID IN (";
+                string deleteQuery = " DELETE FROM staff WHERE ID IN (";
                 // The IDs are written into the SQL text rather than bound as parameters. The
                 // trailing comma is then cut off before the closing parenthesis. Example: IDs 4
                 // and 9 give ` DELETE FROM staff WHERE ID IN ("4","9")`.
                 for (int index = 0; index < staffToDeleteIDs.Count; ++index)
-                    str += string.Format("\"{0}\",", staffToDeleteIDs[index]);
-                string s = str.Remove(str.Length - 1) + ")";
+                    deleteQuery += string.Format("\"{0}\",", staffToDeleteIDs[index]);
+                string s = deleteQuery.Remove(deleteQuery.Length - 1) + ")";
                 DBBase.dbcmd.CommandText = s;
                 LOG.PrintSingle("DeleteQuery = " + s, LOG.COLOR.white, "#SQL");
                 DBBase.dbcmd.Prepare();
@@ -2982,7 +2981,7 @@ public class DBQueriesUpsertDB
                 sWatch.EndStopwatchDebugLog("RemoveDeprecatedEntriesFromStaff");
             }
         }
-        if (dictionary.Count > 0)
+        if (staffToSave.Count > 0)
         {
             using (IDbCommand c = DBBase.dbconn.CreateCommand())
             {
@@ -3006,13 +3005,13 @@ public class DBQueriesUpsertDB
                 };
                 // INSERT OR REPLACE deletes a row with the same ID and inserts a new one, so every
                 // column is rewritten.
-                string commandText = " INSERT OR REPLACE INTO staff (FirstName, LastName, Face, Occupation, CountryID, Age, Talent, Salary, Bonus, ContractStart, ContractEnd, Skills, ID) VALUES (" + string.Join<string>(',', (IEnumerable<string>) insertParameters) + ")";
+                string commandText = " INSERT OR REPLACE INTO staff (FirstName, LastName, Face, Occupation, CountryID, Age, Talent, Salary, Bonus, ContractStart, ContractEnd, Skills, ID) VALUES (" + string.Join<string>(',', insertParameters) + ")";
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
                 DBBase.PrepareReusableParameters(insertParameters);
                 DBBase.AddReuseParametersToDbcmd();
-                foreach (KeyValuePair<int, Staff> keyValuePair in (IEnumerable<KeyValuePair<int, Staff>>)dictionary)
+                foreach (KeyValuePair<int, Staff> keyValuePair in staffToSave)
                 {
                     Staff staff = keyValuePair.Value;
                     DBBase.SetParameterValue(insertParameters[0], staff.FirstName);
@@ -3043,7 +3042,7 @@ public class DBQueriesUpsertDB
     /// </summary>
     private void UpsertStaff(bool candidates)
     {
-        string str = candidates ? "staffCandidates" : "staff";
+        string tableName = candidates ? "staffCandidates" : "staff";
         sWatch.StartStopwatch();
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
@@ -3083,19 +3082,19 @@ public class DBQueriesUpsertDB
                 "@id",
             };
             DBBase.dbcmd.CommandText =
-                " INSERT INTO " + str + "(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                " INSERT INTO " + tableName + "(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
-            Dictionary<StaffConfigs.StaffType, List<Staff>> dictionary = candidates
+            Dictionary<StaffConfigs.StaffType, List<Staff>> staffByType = candidates
                 ? DataToImport.StaffCandidates
                 : DataToImport.Staffs;
-            // A null or empty dictionary, or an empty list in it, writes nothing without raising
+            // A null or empty staffByType, or an empty list in it, writes nothing without raising
             // an error.
-            if (dictionary != null && dictionary.Count > 0)
+            if (staffByType != null && staffByType.Count > 0)
             {
-                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> keyValuePair in dictionary)
+                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> keyValuePair in staffByType)
                 {
                     if (keyValuePair.Value != null && keyValuePair.Value.Count > 0)
                     {
@@ -3122,7 +3121,7 @@ public class DBQueriesUpsertDB
             }
             DBBase.ClearReusableParameters();
         }
-        sWatch.EndStopwatchDebugLog("RunTime DB Insert " + str);
+        sWatch.EndStopwatchDebugLog("RunTime DB Insert " + tableName);
     }
 
     /// <summary>
@@ -3203,8 +3202,8 @@ public class DBQueriesUpsertDB
                 "@isFinished",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO scoutMissions(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO scoutMissions(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")ON CONFLICT(MissionID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -3276,8 +3275,8 @@ public class DBQueriesUpsertDB
                 "@attackSideMiddle",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO playstyles(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO playstyles(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3354,8 +3353,8 @@ public class DBQueriesUpsertDB
                 "@negotiationType",
                 "@extraData",
             };
-            string s = "INSERT INTO negotiations(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                       ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+            string s = "INSERT INTO negotiations(" + string.Join<string>(',', columns) +
+                       ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.CommandText = s;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3412,8 +3411,8 @@ public class DBQueriesUpsertDB
                 "@currentLevel",
                 "@unlocked",
             };
-            string s = "INSERT INTO talents(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                       ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+            string s = "INSERT INTO talents(" + string.Join<string>(',', columns) +
+                       ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.CommandText = s;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3461,7 +3460,7 @@ public class DBQueriesUpsertDB
             string commandText = "INSERT INTO kickertrainingprogress(KickerID, PositionType, SkillToTrainID, TrainingIntensity, KickerStatus";
             for (int index = 0; index < _kickerSkillNames.Count; ++index)
                 commandText = commandText + ", " + _kickerSkillNames[index];
-            DBBase.dbcmd.CommandText = commandText + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameterNames) + ")";
+            DBBase.dbcmd.CommandText = commandText + ") VALUES(" + string.Join<string>(',', parameterNames) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
@@ -3507,10 +3506,10 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd = c;
             this.columns = new List<string>() { "ClubID" };
             this.parameters = new List<string>() { "@clubID" };
-            string str = "INSERT INTO clubtrainingprogress(" + string.Join<string>(',', (IEnumerable<string>)this.columns);
+            string insertHead = "INSERT INTO clubtrainingprogress(" + string.Join<string>(',', this.columns);
             for (int index = 0; index < this._clubSkillIDs.Count; ++index)
-                str = str + ", " + this._clubSkillIDs[index].ToString();
-            string commandText = str + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters);
+                insertHead = insertHead + ", " + this._clubSkillIDs[index].ToString();
+            string commandText = insertHead + ") VALUES(" + string.Join<string>(',', this.parameters);
             for (int index = 0; index < this._clubSkillIDs.Count; ++index)
             {
                 commandText = commandText + ",@" + this._clubSkillIDs[index].ToString();
@@ -3564,16 +3563,16 @@ public class DBQueriesUpsertDB
             foreach (Kicker.NewPositions newPositions in newPositionsList)
                 resetAtParameters.Add("@resetatcount_" + newPositions.ToString());
             List<string> parameters = new List<string>();
-            parameters.AddRange((IEnumerable<string>)playedAtParameters);
-            parameters.AddRange((IEnumerable<string>)resetAtParameters);
-            string str = "INSERT INTO sidepositiontracking(KickerID, LearnedSidePosition1, LearnedSidePosition2";
+            parameters.AddRange(playedAtParameters);
+            parameters.AddRange(resetAtParameters);
+            string insertHead = "INSERT INTO sidepositiontracking(KickerID, LearnedSidePosition1, LearnedSidePosition2";
             foreach (Kicker.NewPositions newPositions in newPositionsList)
-                str = str + ", PlayedAtCount_" + newPositions.ToString();
+                insertHead = insertHead + ", PlayedAtCount_" + newPositions.ToString();
             foreach (Kicker.NewPositions newPositions in newPositionsList)
-                str = str + ", ResetAtCount_" + newPositions.ToString();
+                insertHead = insertHead + ", ResetAtCount_" + newPositions.ToString();
             // Column and parameter order both come from newPositionsList, so they stay aligned by
             // position.
-            DBBase.dbcmd.CommandText = str + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameters) + ")";
+            DBBase.dbcmd.CommandText = insertHead + ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3614,7 +3613,7 @@ public class DBQueriesUpsertDB
         {
             DBBase.dbcmd = c;
             List<string> parameterNames = new List<string>() { "@userid", "@weektrainingdays", "@weektrainingunits", "@weekconditionunits", "@weektechniqueunits", "@weekgameformunits", "@weekplaystyleunits", "@weekregenerationunits", "@weekselectedpersonaltrainingrule", "@weekautocreationenabled", "@intensitybuttonstate_overseventy", "@intensitybuttonstate_thirtytoseventy", "@intensitybuttonstate_underthirty", "@intensitybuttonstate_noplaytime", "@lastusedtrainingplanname", "@lastusedweeksetname" };
-            string commandText = "INSERT INTO trainingsettings(UserID, WeekTrainingDays, WeekTrainingUnits, WeekConditionUnits, WeekTechniqueUnits, WeekGameFormUnits, WeekPlayStyleUnits, WeekRegenerationUnits, WeekSelectedPersonalTrainingRule, WeekAutoCreationEnabled, IntensityButtonState_OverSeventy, IntensityButtonState_ThirtyToSeventy, IntensityButtonState_UnderThirty, IntensityButtonState_NoPlaytime, LastUsedTrainingPlanName, LastUsedWeekSetName) VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameterNames) + ")";
+            string commandText = "INSERT INTO trainingsettings(UserID, WeekTrainingDays, WeekTrainingUnits, WeekConditionUnits, WeekTechniqueUnits, WeekGameFormUnits, WeekPlayStyleUnits, WeekRegenerationUnits, WeekSelectedPersonalTrainingRule, WeekAutoCreationEnabled, IntensityButtonState_OverSeventy, IntensityButtonState_ThirtyToSeventy, IntensityButtonState_UnderThirty, IntensityButtonState_NoPlaytime, LastUsedTrainingPlanName, LastUsedWeekSetName) VALUES(" + string.Join<string>(',', parameterNames) + ")";
 
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
@@ -3672,8 +3671,7 @@ public class DBQueriesUpsertDB
             List<string> parameterNames = new List<string> { "@userid", "@weektrainingdays", "@weektrainingunits", "@weekconditionunits", "@weektechniqueunits", "@weekgameformunits", "@weekplaystyleunits", "@weekregenerationunits", "@weekselectedpersonaltrainingrule", "@weekautocreationenabled", "@intensitybuttonstate_overseventy", "@intensitybuttonstate_thirtytoseventy", "@intensitybuttonstate_underthirty", "@intensitybuttonstate_noplaytime", "@lastusedtrainingplanname", "@lastusedweeksetname" };
             List<string> columnNames = new List<string> { "UserID", "WeekTrainingDays", "WeekTrainingUnits", "WeekConditionUnits", "WeekTechniqueUnits", "WeekGameFormUnits", "WeekPlayStyleUnits", "WeekRegenerationUnits", "WeekSelectedPersonalTrainingRule", "WeekAutoCreationEnabled", "IntensityButtonState_OverSeventy", "IntensityButtonState_ThirtyToSeventy", "IntensityButtonState_UnderThirty", "IntensityButtonState_NoPlaytime", "LastUsedTrainingPlanName", "LastUsedWeekSetName" };
 
-            string str = "INSERT INTO trainingsettingsU23(" + string.Join<string>(',', (IEnumerable<string>) columnNames) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameterNames) + ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columnNames, 0);
-            DBBase.dbcmd.CommandText = str;
+            DBBase.dbcmd.CommandText = "INSERT INTO trainingsettingsU23(" + string.Join<string>(',', columnNames) + ") VALUES(" + string.Join<string>(',', parameterNames) + ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columnNames, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
@@ -3750,8 +3748,8 @@ public class DBQueriesUpsertDB
                 "@lastWeekKickerValues",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO trainingstatistics (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO trainingstatistics (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             Debug.Log(string.Format("dbcommandtext: {0}", DBBase.dbcmd.CommandText));
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -3806,7 +3804,7 @@ public class DBQueriesUpsertDB
                 "@endDate",
                 "@extraData"
             };
-            string commandText = "INSERT INTO questData(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ";
+            string commandText = "INSERT INTO questData(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ";
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3871,27 +3869,27 @@ public class DBQueriesUpsertDB
             foreach (string column in columns)
                 parameters.Add("@" + column);
             DBBase.dbcmd.CommandText =
-                "INSERT INTO lineups(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO lineups(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
-            int num = 1;
+            int lineUpID = 1;
             foreach (KeyValuePair<int, LineUp> individualLineUp in GameManager.Instance.GetCurrentUser().userSettings
                          .IndividualLineUps)
             {
                 // Renumbering changes the live lineup objects. Rows left from an earlier save with
                 // a higher ID stay in the table unless they are overwritten.
-                individualLineUp.Value.ID = num;
+                individualLineUp.Value.ID = lineUpID;
                 individualLineUp.Value.Name = "IndividualLineup " + individualLineUp.Value.ID.ToString();
                 individualLineUp.Value.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++lineUpID;
             }
             // The selected lineup takes the next free ID after the individual ones. Example: three
             // individual lineups give IDs 1 to 3, and the selected one gets 4.
-            GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.ID = num;
+            GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.ID = lineUpID;
             GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.Name = "SelectedLineup";
             GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.Save(DBBase.dbcmd, parameters);
             DBBase.ClearReusableParameters();
@@ -3912,7 +3910,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -3984,7 +3982,7 @@ public class DBQueriesUpsertDB
                     "@currentMatchIndex",
                     "@currentMatchDayCount"
                 };
-                string commandText = "INSERT INTO natCups(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCups(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -3993,7 +3991,7 @@ public class DBQueriesUpsertDB
                 foreach (KeyValuePair<int, NatCup> natCup in this.DataToImport.NatCups)
                 {
                     natCup.Value.Save(DBBase.dbcmd, this.parameters);
-                    ++num;
+                    ++storedCount;
                 }
                 DBBase.ClearReusableParameters();
             }
@@ -4012,7 +4010,7 @@ public class DBQueriesUpsertDB
                     "@clubID",
                     "@value"
                 };
-                string commandText = "INSERT INTO natCupReachedRounds(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCupReachedRounds(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -4048,7 +4046,7 @@ public class DBQueriesUpsertDB
                     "@matchIndex",
                     "@clubID"
                 };
-                string commandText = "INSERT INTO natCupTemporaryWinners(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCupTemporaryWinners(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -4071,7 +4069,7 @@ public class DBQueriesUpsertDB
                 DBBase.ClearReusableParameters();
             }
         }
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", storedCount));
     }
 
     /// <summary>
@@ -4082,7 +4080,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -4097,7 +4095,7 @@ public class DBQueriesUpsertDB
                 "@cupId",
                 "@clubId"
             };
-            string commandText = "INSERT INTO natCupContenders(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupContenders(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4111,13 +4109,13 @@ public class DBQueriesUpsertDB
                     DBBase.SetParameterValue(this.parameters[0], key);
                     DBBase.SetParameterValue(this.parameters[1], seasonalContender.ID);
                     DBBase.dbcmd.ExecuteNonQuery();
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", storedCount));
     }
 
     /// <summary>
@@ -4128,7 +4126,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
@@ -4154,7 +4152,7 @@ public class DBQueriesUpsertDB
                 "@awayTeamGoals",
                 "@matchDayIndex"
             };
-            string commandText = "INSERT INTO natCupStatistics(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, Season, Round, HomeTeamID, AwayTeamID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupStatistics(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, Season, Round, HomeTeamID, AwayTeamID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4187,7 +4185,7 @@ public class DBQueriesUpsertDB
                             DBBase.SetParameterValue(this.parameters[6], awayGoals);
                             DBBase.SetParameterValue(this.parameters[7], matchDayIndex);
                             DBBase.dbcmd.ExecuteNonQuery();
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -4195,7 +4193,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", storedCount));
     }
 
     /// <summary>
@@ -4206,7 +4204,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
@@ -4230,7 +4228,7 @@ public class DBQueriesUpsertDB
                 "@homeTeamGoals",
                 "@awayTeamGoals"
             };
-            string commandText = "INSERT INTO natCupPairings(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, Day, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupPairings(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, Day, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4273,14 +4271,14 @@ public class DBQueriesUpsertDB
                         DBBase.SetParameterValue(this.parameters[5], homeGoals);
                         DBBase.SetParameterValue(this.parameters[6], awayGoals);
                         DBBase.dbcmd.ExecuteNonQuery();
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", storedCount));
     }
 
     /// <summary>
@@ -4314,8 +4312,8 @@ public class DBQueriesUpsertDB
                 "@mentorKickerID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO youthMentoring(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO youthMentoring(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(YouthKickerID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
