@@ -21,54 +21,54 @@ public class InterestCalculator
 
 	public List<int> CalcDailySeasonPassInterestPerType(Club club)
 	{
-		int num = calcRandomInterest(club) / 30;
-		List<int> list = new List<int> { 0, 0, 0, 0, 0 };
+		int dailyInterest = calcRandomInterest(club) / 30;
+		List<int> interestPerType = new List<int> { 0, 0, 0, 0, 0 };
 		IReadOnlyList<int> quotasPerSeatType = tm.TicketDataHolder.GetQuotasPerSeatType();
-		list[0] = num * 8 / 100;
-		if (list[0] < 1)
+		interestPerType[0] = dailyInterest * 8 / 100;
+		if (interestPerType[0] < 1)
 		{
-			list[0] = Random.Range(0, 2);
+			interestPerType[0] = Random.Range(0, 2);
 		}
-		int num2 = 0;
-		foreach (int item in quotasPerSeatType)
+		int totalQuota = 0;
+		foreach (int quota in quotasPerSeatType)
 		{
-			num2 += item;
+			totalQuota += quota;
 		}
 		// With no quota left in any category, nobody can buy, and this also keeps the division
 		// below from hitting zero.
-		if (num2 == 0) return new List<int> { 0, 0, 0, 0, 0 };
-		for (int i = 1; i < list.Count; i++)
+		if (totalQuota == 0) return new List<int> { 0, 0, 0, 0, 0 };
+		for (int i = 1; i < interestPerType.Count; i++)
 		{
 			// Remaining interest is split across categories 1-4 in proportion to their quotas,
 			// e.g. 100 left, quotas 50/30/20/0 of 100 gives 50/30/20/0.
-			list[i] = (num - list[0]) * quotasPerSeatType[i] / num2;
+			interestPerType[i] = (dailyInterest - interestPerType[0]) * quotasPerSeatType[i] / totalQuota;
 		}
-		return list;
+		return interestPerType;
 	}
 
 	public List<int> CalcDailyInterestPerType(Club club)
 	{
-		List<int> list = new List<int> { 0, 0, 0, 0, 0 };
+		List<int> interestPerType = new List<int> { 0, 0, 0, 0, 0 };
 		float prestigeMod = ClubCalculator.GetPrestigeTicketMultiplicator(club);
-		int num3 = 0;
+		int totalSeats = 0;
 		tm.UpdateTotalNumberOfSeats();
 
 		IReadOnlyList<int> seats = tm.TicketDataHolder.GetTotalNumberOfSeatsPerSeatType();
 
-		foreach (int item in seats)
+		foreach (int seatCount in seats)
 		{
-			num3 += item;
+			totalSeats += seatCount;
 		}
-		if (num3 != 0)
+		if (totalSeats != 0)
 		{
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < interestPerType.Count; i++)
 			{
 				// Each category rolls its own factor between the prestige multiplier and 1, so
 				// sales vary per category and per call.
 				float dailyInterestMod = Random.Range(prestigeMod, 1f);
-				list[i] = (int)(seats[i] * dailyInterestMod);
+				interestPerType[i] = (int)(seats[i] * dailyInterestMod);
 			}
 		}
-		return list;
+		return interestPerType;
 	}
 }
