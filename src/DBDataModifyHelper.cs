@@ -38,29 +38,29 @@ public static class DBDataModifyHelper
         var debug = "";
         if (Data.SaveGameSnippetHolder != null)
         {
-            var temp = Data.SaveGameSnippetHolder.CurrentSaveGameSnippet;
-            debug = "SavedSlotID " + temp.SavedSlotID + " " + Environment.NewLine
-                    + " UserID " + temp.UserID + " " + Environment.NewLine
-                    + " PlayDuration " + temp.PlayDurationSeconds + " " + Environment.NewLine
-                    + " CurrentDate (utc)  " + temp.CurrentDateInGame + " " + Environment.NewLine
-                    + " RealDate " + temp.SaveGameDateRealLife.GetLocalizedDate() + Environment.NewLine
-                    + " NationID " + temp.NationID + Environment.NewLine
-                    + " FirstName " + temp.CoachFirstName + Environment.NewLine
-                    + " LastName " + temp.CoachLastName + Environment.NewLine
-                    + " IconID " + temp.CoachIconID + Environment.NewLine
-                    + " Level " + temp.CoachLevel + Environment.NewLine
-                    + " ClubID " + temp.ClubID + Environment.NewLine
-                    + " ClubName " + temp.ClubName + Environment.NewLine
-                    + " LeagueName " + temp.CurrentLeagueName + Environment.NewLine
-                    + " Position " + temp.LeaguePosition + Environment.NewLine
-                    + " Difficulty " + temp.DifficultyID + Environment.NewLine
-                    + " GameMode " + temp.GameMode + Environment.NewLine
-                    + " GameSavedCount " + temp.GameSavedCount + Environment.NewLine
-                    + " MajorVersion " + temp.MajorVersion + Environment.NewLine
-                    + " MinorVersion " + temp.MinorVersion + Environment.NewLine
-                    + " RevisionNumber " + temp.RevisionNumber + Environment.NewLine
-                    + " BuildNumber " + temp.BuildNumber + Environment.NewLine
-                    + " Path SaveGame " + temp.PathToSaveGame;
+            var snippet = Data.SaveGameSnippetHolder.CurrentSaveGameSnippet;
+            debug = "SavedSlotID " + snippet.SavedSlotID + " " + Environment.NewLine
+                    + " UserID " + snippet.UserID + " " + Environment.NewLine
+                    + " PlayDuration " + snippet.PlayDurationSeconds + " " + Environment.NewLine
+                    + " CurrentDate (utc)  " + snippet.CurrentDateInGame + " " + Environment.NewLine
+                    + " RealDate " + snippet.SaveGameDateRealLife.GetLocalizedDate() + Environment.NewLine
+                    + " NationID " + snippet.NationID + Environment.NewLine
+                    + " FirstName " + snippet.CoachFirstName + Environment.NewLine
+                    + " LastName " + snippet.CoachLastName + Environment.NewLine
+                    + " IconID " + snippet.CoachIconID + Environment.NewLine
+                    + " Level " + snippet.CoachLevel + Environment.NewLine
+                    + " ClubID " + snippet.ClubID + Environment.NewLine
+                    + " ClubName " + snippet.ClubName + Environment.NewLine
+                    + " LeagueName " + snippet.CurrentLeagueName + Environment.NewLine
+                    + " Position " + snippet.LeaguePosition + Environment.NewLine
+                    + " Difficulty " + snippet.DifficultyID + Environment.NewLine
+                    + " GameMode " + snippet.GameMode + Environment.NewLine
+                    + " GameSavedCount " + snippet.GameSavedCount + Environment.NewLine
+                    + " MajorVersion " + snippet.MajorVersion + Environment.NewLine
+                    + " MinorVersion " + snippet.MinorVersion + Environment.NewLine
+                    + " RevisionNumber " + snippet.RevisionNumber + Environment.NewLine
+                    + " BuildNumber " + snippet.BuildNumber + Environment.NewLine
+                    + " Path SaveGame " + snippet.PathToSaveGame;
         }
 
         Debug.Log(debug);

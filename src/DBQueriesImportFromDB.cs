@@ -768,7 +768,7 @@ public class DBQueriesImportFromDB
 						loadedUser.userSettings.WeekRoutineOptions[WeekRoutine.StartWeekInManagerOffice] = startWeekInManagerOffice == 1;
 
 						//Create my page data from saved string of form "data1_data2_data3_data4"
-						int temp = -1;
+						int windowID = -1;
 						if (myPageData != string.Empty)
 						{
 							using (SaveStringReader reader1 = new SaveStringReader(myPageData))
@@ -779,15 +779,15 @@ public class DBQueriesImportFromDB
 								{
 									try
 									{
-										temp = reader1.ReadInt();
-										loadedUser.userSettings.MyPageSettings.Add((MyPageView.CustomWindows)temp);    
+										windowID = reader1.ReadInt();
+										loadedUser.userSettings.MyPageSettings.Add((MyPageView.CustomWindows)windowID);    
 									}
 									catch (Exception e)
 									{
-										temp = -1;
+										windowID = -1;
 									}
 
-								} while (temp != -1);
+								} while (windowID != -1);
 							}
 						}
 						//create inbox category filters from saved string or form "data1_data2_data3_..."

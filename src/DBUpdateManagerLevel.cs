@@ -120,29 +120,29 @@ public class DBUpdateManagerLevel : MonoBehaviour
         string debug = "";
         if (Data.SaveGameSnippetHolder != null)
         {
-            SaveGameSnippet temp = Data.SaveGameSnippetHolder.CurrentSaveGameSnippet;
-            debug = "SavedSlotID " + temp.SavedSlotID.ToString() + " " + System.Environment.NewLine
-            + " UserID " + temp.UserID.ToString() + " " + System.Environment.NewLine
-            + " PlayDuration " + temp.PlayDurationSeconds.ToString() + " " + System.Environment.NewLine
-            + " CurrentDate (utc)  " + temp.CurrentDateInGame.ToString() + " " + System.Environment.NewLine
-            + " RealDate " + temp.SaveGameDateRealLife.GetLocalizedDate() + System.Environment.NewLine
-            + " NationID " + temp.NationID.ToString() + System.Environment.NewLine
-            + " FirstName " + temp.CoachFirstName + System.Environment.NewLine
-            + " LastName " + temp.CoachLastName + System.Environment.NewLine
-            + " IconID " + temp.CoachIconID.ToString() + System.Environment.NewLine
-            + " Level " + temp.CoachLevel.ToString() + System.Environment.NewLine
-            + " ClubID " + temp.ClubID.ToString() + System.Environment.NewLine
-            + " ClubName " + temp.ClubName + System.Environment.NewLine
-            + " LeagueName " + temp.CurrentLeagueName + System.Environment.NewLine
-            + " Position " + temp.LeaguePosition.ToString() + System.Environment.NewLine
-            + " Difficulty " + temp.DifficultyID.ToString() + System.Environment.NewLine
-            + " GameMode " + temp.GameMode.ToString() + System.Environment.NewLine
-            + " GameSavedCount " + temp.GameSavedCount.ToString() + System.Environment.NewLine
-            + " MajorVersion " + temp.MajorVersion.ToString() + System.Environment.NewLine
-            + " MinorVersion " + temp.MinorVersion.ToString() + System.Environment.NewLine
-            + " RevisionNumber " + temp.RevisionNumber.ToString() + System.Environment.NewLine
-            + " BuildNumber " + temp.BuildNumber.ToString() + System.Environment.NewLine
-            + " Path SaveGame " + temp.PathToSaveGame;
+            SaveGameSnippet snippet = Data.SaveGameSnippetHolder.CurrentSaveGameSnippet;
+            debug = "SavedSlotID " + snippet.SavedSlotID.ToString() + " " + System.Environment.NewLine
+            + " UserID " + snippet.UserID.ToString() + " " + System.Environment.NewLine
+            + " PlayDuration " + snippet.PlayDurationSeconds.ToString() + " " + System.Environment.NewLine
+            + " CurrentDate (utc)  " + snippet.CurrentDateInGame.ToString() + " " + System.Environment.NewLine
+            + " RealDate " + snippet.SaveGameDateRealLife.GetLocalizedDate() + System.Environment.NewLine
+            + " NationID " + snippet.NationID.ToString() + System.Environment.NewLine
+            + " FirstName " + snippet.CoachFirstName + System.Environment.NewLine
+            + " LastName " + snippet.CoachLastName + System.Environment.NewLine
+            + " IconID " + snippet.CoachIconID.ToString() + System.Environment.NewLine
+            + " Level " + snippet.CoachLevel.ToString() + System.Environment.NewLine
+            + " ClubID " + snippet.ClubID.ToString() + System.Environment.NewLine
+            + " ClubName " + snippet.ClubName + System.Environment.NewLine
+            + " LeagueName " + snippet.CurrentLeagueName + System.Environment.NewLine
+            + " Position " + snippet.LeaguePosition.ToString() + System.Environment.NewLine
+            + " Difficulty " + snippet.DifficultyID.ToString() + System.Environment.NewLine
+            + " GameMode " + snippet.GameMode.ToString() + System.Environment.NewLine
+            + " GameSavedCount " + snippet.GameSavedCount.ToString() + System.Environment.NewLine
+            + " MajorVersion " + snippet.MajorVersion.ToString() + System.Environment.NewLine
+            + " MinorVersion " + snippet.MinorVersion.ToString() + System.Environment.NewLine
+            + " RevisionNumber " + snippet.RevisionNumber.ToString() + System.Environment.NewLine
+            + " BuildNumber " + snippet.BuildNumber.ToString() + System.Environment.NewLine
+            + " Path SaveGame " + snippet.PathToSaveGame;
         }
         Debug.Log(debug);
     }

@@ -70,14 +70,14 @@ public class FriendlyMatchCalculater : MonoBehaviour
     /// <summary>
     /// each created FriendlyMatchElement template can trigger this method
     /// </summary>
-    public void ClubButtonPressed(Club arg0)
+    public void ClubButtonPressed(Club club)
     {
-        _enemyClub = arg0;
+        _enemyClub = club;
         foreach (var item in _spawnedObjs)
         {
             // The user's own club keeps its colour, and the newly chosen club was already
             // highlighted by its element.
-            if (item.Club != arg0 && item.Club != _curClub)
+            if (item.Club != club && item.Club != _curClub)
             {
                 item.SetNormalColor();
             }
@@ -274,7 +274,7 @@ public class FriendlyMatchCalculater : MonoBehaviour
         List<KeyValuePair<Club, decimal>> away = _competitionManager.TournamentFeeConfig.GetAllFeesForAway(_curCountry.leagues)[_curLeague.GetLeagueID()];
         foreach (Club item in _curLeague.Group)
         {
-            GameObject tmp = Instantiate(_prefab.gameObject, _elementHolder);
+            GameObject elementObject = Instantiate(_prefab.gameObject, _elementHolder);
             // A club missing from the fee list shows a fee of zero.
             decimal costHome = default;
             foreach (var pair in home)
@@ -295,7 +295,7 @@ public class FriendlyMatchCalculater : MonoBehaviour
                 }
             }
             float power = ClubHelper.GetTopStrengthOfClub(item, CoreSystem.StrengthTypes.DefaultStrength);
-            FriendlyMatchElement element = tmp.GetComponent<FriendlyMatchElement>();
+            FriendlyMatchElement element = elementObject.GetComponent<FriendlyMatchElement>();
             element.Init(item, power, costHome, costAway, allowedToPlay, this);
             // The element is added before highlighting so the selection stays after switching
             // leagues.

@@ -118,16 +118,16 @@ public class FriendlyMatchSettingsElement : MonoBehaviour
     /// Takes the typed fee after a leading or trailing currency sign is stripped and a comma is
     /// turned into a point, then clamps it to the range 1 to _upperLimit.
     /// </summary>
-    private void ValueChanged(string arg0)
+    private void ValueChanged(string typedFee)
     {
-        var temp = arg0.Trim('€', '$');
-        if (temp.Contains(","))
+        var feeText = typedFee.Trim('€', '$');
+        if (feeText.Contains(","))
         {
-            temp = temp.Replace(",", ".");
+            feeText = feeText.Replace(",", ".");
         }
         // The result depends on the current culture's decimal separator, and text that is not a
         // number makes decimal.Parse throw.
-        _fee = decimal.Parse(temp);
+        _fee = decimal.Parse(feeText);
         if (_fee > _upperLimit)
         {
             _fee = _upperLimit;

@@ -165,8 +165,8 @@ public class GroupDrawGUI : MonoBehaviour, IPopUp
     /// </summary>
     public void OnSpeedChange(Slider slider)
     {
-        float temp = slider.value;
-        switch (temp)
+        float sliderStep = slider.value;
+        switch (sliderStep)
         {
             case 0:
                 speed = 2;
