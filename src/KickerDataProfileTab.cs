@@ -213,7 +213,7 @@ public class KickerDataProfileTab : MonoBehaviour
         int skillCount = 0;
         string additionalSkillTooltip = "";
 
-        GameObject obj = null;
+        GameObject lastSkillIcon = null;
         // One config index can produce both a merit and a flaw, each counted separately.
         for (int i = 0; i < _kickerConfig.SkillList.SkillList.Count; i++)
         {
@@ -221,8 +221,8 @@ public class KickerDataProfileTab : MonoBehaviour
             {
                 if (skillCount < _maxSkillToDisplay)
                 {
-                    obj = GUIUtilities.SpawnGUI(KickerSkillIconPrefab, true, KickerSkillContainer.transform);
-                    SkillIconEnemyComparision script = obj.gameObject.GetComponent<SkillIconEnemyComparision>();
+                    lastSkillIcon = GUIUtilities.SpawnGUI(KickerSkillIconPrefab, true, KickerSkillContainer.transform);
+                    SkillIconEnemyComparision script = lastSkillIcon.gameObject.GetComponent<SkillIconEnemyComparision>();
                     string toolTip = "<b>" + SettingsService.GetLocalizedWord("GoodAt") + "</b> " + _kickerConfig.SkillList.SkillList[i].LocalizedToolTipString;
                     script.InitKickerSkillIcon(i, toolTip, true);
                 }
@@ -239,8 +239,8 @@ public class KickerDataProfileTab : MonoBehaviour
             {
                 if (skillCount < _maxSkillToDisplay)
                 {
-                    obj = GUIUtilities.SpawnGUI(KickerSkillIconPrefab,true, KickerSkillContainer.transform);
-                    SkillIconEnemyComparision script = obj.gameObject.GetComponent<SkillIconEnemyComparision>();
+                    lastSkillIcon = GUIUtilities.SpawnGUI(KickerSkillIconPrefab,true, KickerSkillContainer.transform);
+                    SkillIconEnemyComparision script = lastSkillIcon.gameObject.GetComponent<SkillIconEnemyComparision>();
                     string toolTip = "<b>" + SettingsService.GetLocalizedWord("BadAt") + "</b> " + _kickerConfig.SkillList.SkillList[i].LocalizedToolTipString;
                     script.InitKickerSkillIcon(i, toolTip, false);
                 }
@@ -259,8 +259,8 @@ public class KickerDataProfileTab : MonoBehaviour
         // icon is made.
         if(skillCount > _maxSkillToDisplay)
         {
-            Image img = obj.GetComponent<Image>();
-            SkillIconEnemyComparision skript = obj.gameObject.GetComponent<SkillIconEnemyComparision>();
+            Image img = lastSkillIcon.GetComponent<Image>();
+            SkillIconEnemyComparision skript = lastSkillIcon.gameObject.GetComponent<SkillIconEnemyComparision>();
             string toolTip = skript.GetToolTipText();
             if (img.color == GameDesignData.Colors.GuiBase.DarkGreen)
             {
@@ -290,9 +290,9 @@ public class KickerDataProfileTab : MonoBehaviour
 
     void SetTraitIcon(int i, KickerTraitObject kto)
     {
-        GameObject obj = GUIUtilities.SpawnGUI(KickerTraitIconPrefab,true,KickerTraitContainer.transform);
-        SkillIconEnemyComparision script = obj.GetComponent<SkillIconEnemyComparision>();
-        UIHoverToolTip toolTip = obj.GetComponent<UIHoverToolTip>();
+        GameObject traitIcon = GUIUtilities.SpawnGUI(KickerTraitIconPrefab,true,KickerTraitContainer.transform);
+        SkillIconEnemyComparision script = traitIcon.GetComponent<SkillIconEnemyComparision>();
+        UIHoverToolTip toolTip = traitIcon.GetComponent<UIHoverToolTip>();
 
         script.InitStaffSkillIcon(kto.Icon);
         toolTip.UpdateToolTipText(_kicker.GetTrait((Enums.Training.TrainingEnums.KickerTraits)i).LocalizedToolTipString);
