@@ -36,12 +36,12 @@ public class GUITournamentExecuteFinances : MonoBehaviour
         _pricePool.text = GUIUtilities.ConvertDecimalToString(pricepool, 0);
         for (int a = 0; a < 4; a++)
         {
-            var b = Instantiate(_prefab, _anchor);
-            b.Init(a);
+            var prizeRow = Instantiate(_prefab, _anchor);
+            prizeRow.Init(a);
             // Each entry turns the pool into that place's share, going through float and back to
             // decimal.
-            b.SetPrice((decimal)distribution[a].GetValue((float)pricepool));
-            _elemens.Add(b);
+            prizeRow.SetPrice((decimal)distribution[a].GetValue((float)pricepool));
+            _elemens.Add(prizeRow);
         }
     }
 
@@ -50,11 +50,11 @@ public class GUITournamentExecuteFinances : MonoBehaviour
     /// </summary>
     public decimal GetPrice(Club club)
     {
-        var a = _elemens.Find(x => x.Club == club);
+        var prizeRow = _elemens.Find(x => x.Club == club);
         decimal money = new decimal();
-        if(a)
+        if(prizeRow)
         {
-            money = a.WinningPrice;
+            money = prizeRow.WinningPrice;
         }
        
         return money;

@@ -22,9 +22,9 @@ public class GUITournamentExecuteGroups : MonoBehaviour
     public void CreatePrefabType(TempTournamentData data, int startId, TournamentExecuteController.EGroupTyp type)
     {
         Transform anchor = type == TournamentExecuteController.EGroupTyp.GroupA ? _anchorGroupA : _anchorGroupB;
-        var a = Instantiate(_elementPrefab, anchor);
-        a.Init(data, type, startId);
-        _elements.Add(a);
+        var element = Instantiate(_elementPrefab, anchor);
+        element.Init(data, type, startId);
+        _elements.Add(element);
     }
 
     /// <summary>

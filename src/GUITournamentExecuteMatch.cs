@@ -25,13 +25,13 @@ public class GUITournamentExecuteMatch : MonoBehaviour
     /// </summary>
     public void SetTournamentElement(KeyValuePair<Club, Club> clubs, MatchData stats)
     {
-        var a = _elementsList.Find(x => x.CheckClubs(clubs.Key, clubs.Value));
+        var element = _elementsList.Find(x => x.CheckClubs(clubs.Key, clubs.Value));
 
         foreach (var v in _elementsList)
         {
             if(v.CheckClubs(clubs.Key, clubs.Value))
             {
-                a.SetStats(stats);
+                element.SetStats(stats);
                 break;
             }
         }
@@ -68,8 +68,8 @@ public class GUITournamentExecuteMatch : MonoBehaviour
             Instantiate(_placerHolder, anchor);
         }
 
-        var a = Instantiate(_elementPrefab, anchor);
-        a.Init(clubs.Key, clubs.Value);
-        _elementsList.Add(a);
+        var element = Instantiate(_elementPrefab, anchor);
+        element.Init(clubs.Key, clubs.Value);
+        _elementsList.Add(element);
     }
 }

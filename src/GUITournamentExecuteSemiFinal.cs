@@ -36,14 +36,14 @@ public class GUITournamentExecuteSemiFinal : MonoBehaviour
     {
         _semiFinalList = new List<TournamentExecuteMatchElement>();
 
-        var a = Instantiate(_prefab, _semiFinalAnchor);
-        a.Init(firstMatch.Key, firstMatch.Value);
+        var firstMatchElement = Instantiate(_prefab, _semiFinalAnchor);
+        firstMatchElement.Init(firstMatch.Key, firstMatch.Value);
 
-        var b = Instantiate(_prefab, _semiFinalAnchor);
-        b.Init(secondMatch.Key, secondMatch.Value);
+        var secondMatchElement = Instantiate(_prefab, _semiFinalAnchor);
+        secondMatchElement.Init(secondMatch.Key, secondMatch.Value);
 
-        _semiFinalList.Add(a);
-        _semiFinalList.Add(b);
+        _semiFinalList.Add(firstMatchElement);
+        _semiFinalList.Add(secondMatchElement);
     }
 
     /// <summary>
@@ -67,10 +67,10 @@ public class GUITournamentExecuteSemiFinal : MonoBehaviour
     {
         _finalList = new List<TournamentExecuteMatchElement>();
 
-        var a = Instantiate(_prefab, _finalAnchor);
-        a.Init(firstMatch.Key, firstMatch.Value);
+        var finalElement = Instantiate(_prefab, _finalAnchor);
+        finalElement.Init(firstMatch.Key, firstMatch.Value);
 
-        _finalList.Add(a);
+        _finalList.Add(finalElement);
     }
 
     /// <summary>
