@@ -78,11 +78,11 @@ public class GUITournamentExecuteSemiFinal : MonoBehaviour
     /// </summary>
     private void RefreshGivenList(List<TournamentExecuteMatchElement> list, KeyValuePair<Club, Club> clubs, MatchData firstStats)
     {
-        foreach (var a in list)
+        foreach (var element in list)
         {
-            if (a.CheckClubs(clubs.Key, clubs.Value))
+            if (element.CheckClubs(clubs.Key, clubs.Value))
             {
-                a.SetStats(firstStats);
+                element.SetStats(firstStats);
             }
         }
     }
