@@ -45,10 +45,10 @@ public class DBQueriesImportFromDB
 		internalData = targetData;
 		_kickerSkillNames = new List<string>();
 		GameDesignData.PlayStyleSettings.InitDefaultPlayStyles();
-		List<KickerSkillObject> list = GameDesignData.KickerAttributes.Config.SkillList.SkillList;
-		for ( int i = 0; i < list.Count; i++ )
+		List<KickerSkillObject> skillList = GameDesignData.KickerAttributes.Config.SkillList.SkillList;
+		for ( int i = 0; i < skillList.Count; i++ )
 		{
-			_kickerSkillNames.Add( list[i].name );
+			_kickerSkillNames.Add( skillList[i].name );
 		}
 	}
 

@@ -180,11 +180,11 @@ public class Kicker : ISaveGame
             case ScoutingArea.Area.WesternEurope: cauCount = 10; afrCount = 5; aseCount = 2; break;
             default: cauCount = 1; afrCount = 1; aseCount = 1; break;
         }
-        List<Ethnics> list = new List<Ethnics>();
-        list.AddRange(Enumerable.Repeat(Ethnics.Caucasian, cauCount));
-        list.AddRange(Enumerable.Repeat(Ethnics.African, afrCount));
-        list.AddRange(Enumerable.Repeat(Ethnics.Asian, aseCount));
-        return list;
+        List<Ethnics> ethnosPool = new List<Ethnics>();
+        ethnosPool.AddRange(Enumerable.Repeat(Ethnics.Caucasian, cauCount));
+        ethnosPool.AddRange(Enumerable.Repeat(Ethnics.African, afrCount));
+        ethnosPool.AddRange(Enumerable.Repeat(Ethnics.Asian, aseCount));
+        return ethnosPool;
     }
 
     /// <summary>
