@@ -300,27 +300,27 @@ public class HalftimeSpeechController : MonoBehaviour, IPopUp
 
     //Checks whether an event's a cup game
     private bool IsCupMatch(EventDefinitions.Season matchEvent) {
-        var val = (matchEvent == EventDefinitions.Season.MatchIntercontinentalCup);
-        val = val || (matchEvent == EventDefinitions.Season.MatchSupercup);
-        val = val || (matchEvent == EventDefinitions.Season.MatchWorldCup);
-        val = val || (matchEvent == EventDefinitions.Season.EuropeChampionsLeague);
-        val = val || (matchEvent == EventDefinitions.Season.MatchUEFACup);
-        val = val || (matchEvent == EventDefinitions.Season.MatchDomesticCup);
-        val = val || (matchEvent == EventDefinitions.Season.WorldChampionsLeague);
+        var isCupMatch = (matchEvent == EventDefinitions.Season.MatchIntercontinentalCup);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.MatchSupercup);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.MatchWorldCup);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.EuropeChampionsLeague);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.MatchUEFACup);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.MatchDomesticCup);
+        isCupMatch = isCupMatch || (matchEvent == EventDefinitions.Season.WorldChampionsLeague);
 
-        LOG.PrintSingle($"IsMatchCup() matchEvent: {matchEvent} | out = " + val.ToString(), LOG.COLOR.green);
-        return val;
+        LOG.PrintSingle($"IsMatchCup() matchEvent: {matchEvent} | out = " + isCupMatch.ToString(), LOG.COLOR.green);
+        return isCupMatch;
     }
 
     //Checks whether enough matches of the season have already been played
     private bool IsQuarterOfSeasonPlayed() {
         // Nine league matches played counts as the threshold for a relegation match to be
         // important.
-        int matchDaysPlayed = 9;
+        int minMatchDaysPlayed = 9;
 
         ContenderStats contenderStats = GameManager.Instance.MatchMgr.MatchDayData.LeagueStats[GameManager.Instance.GetClubOfCurrentUser()];
         LOG.PrintSingle($"IsQuarterOfSeasonPlayed() contenderStats.Played: {contenderStats.Played}", LOG.COLOR.green);
-        if(contenderStats.Played < matchDaysPlayed) {
+        if(contenderStats.Played < minMatchDaysPlayed) {
             return false;
         }
 
@@ -329,10 +329,10 @@ public class HalftimeSpeechController : MonoBehaviour, IPopUp
 
     //Checks whether an event's a relegation game
     private bool IsRelegationMatch(EventDefinitions.Season matchEvent) {
-        var val = (matchEvent == EventDefinitions.Season.MatchRelegation);
+        var isRelegationMatch = (matchEvent == EventDefinitions.Season.MatchRelegation);
 
-        LOG.PrintSingle($"IsMatchRelegation() matchEvent: {matchEvent} | out = " + val.ToString(), LOG.COLOR.green);
-        return val;
+        LOG.PrintSingle($"IsMatchRelegation() matchEvent: {matchEvent} | out = " + isRelegationMatch.ToString(), LOG.COLOR.green);
+        return isRelegationMatch;
     }
 
     private void FetchGoals(out int playerGoals, out int enemyGoals) {
