@@ -41,8 +41,7 @@ public class DateData
     {
         // The short date and long time strings use the current culture, so the output differs
         // between machines.
-        string date = currentTimeLocal.ToShortDateString();
-        return date;
+        return currentTimeLocal.ToShortDateString();
     }
 
     /// <summary>
@@ -50,8 +49,7 @@ public class DateData
     /// </summary>
     public String GetLocalizedTime()
     {
-        string time = currentTimeLocal.ToLongTimeString();
-        return time;
+        return currentTimeLocal.ToLongTimeString();
     }
 
     /// <summary>

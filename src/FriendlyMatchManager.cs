@@ -441,9 +441,7 @@ public class FriendlyMatchStatistics
         // Throws if no match was recorded under this number.
         KeyValuePair<int, int> ClubIDs = MatchDays[MatchDay].Key;
 
-        KeyValuePair<Club, Club> Clubs = new KeyValuePair<Club, Club>(compMan.GetClub(ClubIDs.Key), compMan.GetClub(ClubIDs.Value));
-
-        return Clubs;
+        return new KeyValuePair<Club, Club>(compMan.GetClub(ClubIDs.Key), compMan.GetClub(ClubIDs.Value));
 
     }
 

@@ -218,8 +218,7 @@ public class Kicker : ISaveGame
     {
         System.Random _rnd = new System.Random(ID);
         List<Ethnics> _weightedList = WeightedEthnics(NativeCountry.Area);
-        Ethnics randomEthno = _weightedList[_rnd.Next(0, _weightedList.Count)];
-        return randomEthno;
+        return _weightedList[_rnd.Next(0, _weightedList.Count)];
     }
 
     // Stats+ Stuff

@@ -231,8 +231,7 @@ public class KickerContract : ISaveGame
         // A month is counted as 28 days (Days / 7 / 4) and integer division truncates. For
         // example, 100 days gives 14 weeks, which gives 3 months. The result is negative once the
         // end date has passed.
-        var diffDate = (GetEndDate().GetDateTime() - GameManager.Instance.Calendar.GetCurrentDate().GetDateTime()).Days / 7 / 4;
-        return diffDate;
+        return (GetEndDate().GetDateTime() - GameManager.Instance.Calendar.GetCurrentDate().GetDateTime()).Days / 7 / 4;
     }
 
     /// <summary>
