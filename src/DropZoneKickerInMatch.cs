@@ -218,8 +218,8 @@ public class DropZoneKickerInMatch : MonoBehaviour, IDropHandler,IPointerEnterHa
         //increment sub counter
         SubCounter += 1;
         // Clamped so the displayed count is never negative.
-        int x = SubCounter < 0 ? 0 : SubCounter;
-        SubCounterText.text = x.ToString();
+        int shownSubCount = SubCounter < 0 ? 0 : SubCounter;
+        SubCounterText.text = shownSubCount.ToString();
         lineUpScript.NotePlayerDoneSubstitutions(draggedKicker.Kicker, matchKicker.Kicker);
 
         // update warning icons

@@ -799,10 +799,10 @@ public class FinanceManager : MonoBehaviour
 
                     // Weekly share is the monthly value divided by the days in the month, times 7.
                     // Example: 3,100 / 31 × 7 = 700.
-                    decimal val = (standingOrder.Value / daysInMonth) * 7;
+                    decimal weeklyShare = (standingOrder.Value / daysInMonth) * 7;
 
                     UpdateBalance(standingOrder.Title,
-                                          val,
+                                          weeklyShare,
                                           standingOrder.Type,
                                           currentDate.GetTimeStamp(),
                                           standingOrder.Manner);

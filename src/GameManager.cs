@@ -1445,12 +1445,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void KickerCountTest()
     {
-        int c = 0;
+        int kickerCount = 0;
         foreach (KeyValuePair<int, Kicker> k in Data.Kickers)
         {
-            c++;
+            kickerCount++;
         }
-        Debug.Log("GameManager: " + c + " Kickers in Data");
+        Debug.Log("GameManager: " + kickerCount + " Kickers in Data");
 
         // Uses the club stored under key 0; KeyNotFoundException if there is none.
         foreach (Kicker k in Data.Clubs[0].Kickers)

@@ -35,17 +35,17 @@ public class InboxFilterToggle : MonoBehaviour
 
 	void SetInactiveColor(Image image)
     {
-		Color helper = image.color;
+		Color color = image.color;
 		// Only alpha changes, so the row copy in the inbox can still read the channels.
-		helper.a = 0.3f;
-		image.color = helper;
+		color.a = 0.3f;
+		image.color = color;
 	}
 
 	void SetActiveColor(Image image)
     {
-		Color helper = image.color;
-		helper.a = 1.0f;
-		image.color = helper;
+		Color color = image.color;
+		color.a = 1.0f;
+		image.color = color;
 	}
 
 	void Update()
