@@ -91,11 +91,11 @@ public class DropZonePlaceHolder : MonoBehaviour, IDropHandler
 
         else if (eventData.pointerDrag.GetComponent<KickerInMatch>() != null && eventData.pointerDrag.GetComponent<KickerInMatch>().MatchKicker.onField && eventData.pointerDrag.GetComponent<KickerInMatch>().isDraggable)
         {
-            KickerInMatch drag2 = eventData.pointerDrag.GetComponent<KickerInMatch>();
-            if(drag2 != null && drag2.MatchKicker.onField)
+            KickerInMatch draggedInMatch = eventData.pointerDrag.GetComponent<KickerInMatch>();
+            if(draggedInMatch != null && draggedInMatch.MatchKicker.onField)
             {
                 Debug.Log("Entered new Parent");
-                drag2.NewParent = transform;
+                draggedInMatch.NewParent = transform;
             }
         }
     }
