@@ -90,7 +90,7 @@ public class DBQueriesUpsertDB
                     paramList[entriesToIgnore[index]] = null;
             }
         }
-        paramList[IDidx] = (string)null;
+        paramList[IDidx] = null;
         // Also drops entries that were already null or empty. If only the ID column is left to
         // drop, the result is an empty string.
         paramList.RemoveAll(new Predicate<string>(string.IsNullOrEmpty));
