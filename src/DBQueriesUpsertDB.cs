@@ -3545,9 +3545,9 @@ public class DBQueriesUpsertDB
         // Defense, forward and midfield positions, in that order. This single list decides the
         // order of both groups of columns.
         List<Kicker.NewPositions> newPositionsList = new List<Kicker.NewPositions>();
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Defense));
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Forward));
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Midfield));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Defense));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Forward));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Midfield));
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
