@@ -1027,37 +1027,37 @@ public class DBQueriesExportToDB
 
             foreach (KeyValuePair<int, Kicker> kvp in DataToImport.Kickers)
             {
-                Kicker item = kvp.Value;
-                DBBase.SetParameterValue(reuseParameters[0], item.ID);
-                DBBase.SetParameterValue(reuseParameters[1], item.FirstName);
-                DBBase.SetParameterValue(reuseParameters[2], item.LastName);
-                DBBase.SetParameterValue(reuseParameters[3], item.Face);
+                Kicker kicker = kvp.Value;
+                DBBase.SetParameterValue(reuseParameters[0], kicker.ID);
+                DBBase.SetParameterValue(reuseParameters[1], kicker.FirstName);
+                DBBase.SetParameterValue(reuseParameters[2], kicker.LastName);
+                DBBase.SetParameterValue(reuseParameters[3], kicker.Face);
                 // Kickers must have a BirthDate; unlike coaches there is no null fallback to 0.
-                DBBase.SetParameterValue(reuseParameters[4], item.BirthDate.GetTimeStamp());
-                DBBase.SetParameterValue(reuseParameters[5], item.Age);
-                DBBase.SetParameterValue(reuseParameters[6], item.newPosition);
-                DBBase.SetParameterValue(reuseParameters[7], item.Strength);
-                DBBase.SetParameterValue(reuseParameters[8], item.Talent);
+                DBBase.SetParameterValue(reuseParameters[4], kicker.BirthDate.GetTimeStamp());
+                DBBase.SetParameterValue(reuseParameters[5], kicker.Age);
+                DBBase.SetParameterValue(reuseParameters[6], kicker.newPosition);
+                DBBase.SetParameterValue(reuseParameters[7], kicker.Strength);
+                DBBase.SetParameterValue(reuseParameters[8], kicker.Talent);
                 // A kicker without a club is stored with club ID -1.
-                DBBase.SetParameterValue(reuseParameters[9], item.CurrentClub == null ? -1 : item.CurrentClub.ID);
-                DBBase.SetParameterValue(reuseParameters[10], item.NativeCountry.ID);
-                DBBase.SetParameterValue(reuseParameters[11], item.Transfer);
-                DBBase.SetParameterValue(reuseParameters[12], item.Training);
-                DBBase.SetParameterValue(reuseParameters[13], item.Motivation);
-                DBBase.SetParameterValue(reuseParameters[14], item.Stamina);
-                DBBase.SetParameterValue(reuseParameters[15], item.Freshness);
-                DBBase.SetParameterValue(reuseParameters[16], item.Injured);
-                DBBase.SetParameterValue(reuseParameters[17], item.SquadNumber);
-                DBBase.SetParameterValue(reuseParameters[18], item.Ethnos);
+                DBBase.SetParameterValue(reuseParameters[9], kicker.CurrentClub == null ? -1 : kicker.CurrentClub.ID);
+                DBBase.SetParameterValue(reuseParameters[10], kicker.NativeCountry.ID);
+                DBBase.SetParameterValue(reuseParameters[11], kicker.Transfer);
+                DBBase.SetParameterValue(reuseParameters[12], kicker.Training);
+                DBBase.SetParameterValue(reuseParameters[13], kicker.Motivation);
+                DBBase.SetParameterValue(reuseParameters[14], kicker.Stamina);
+                DBBase.SetParameterValue(reuseParameters[15], kicker.Freshness);
+                DBBase.SetParameterValue(reuseParameters[16], kicker.Injured);
+                DBBase.SetParameterValue(reuseParameters[17], kicker.SquadNumber);
+                DBBase.SetParameterValue(reuseParameters[18], kicker.Ethnos);
                 // As in Kicker.Save: a kicker in none of its club's squads gets null.
-                DBBase.SetParameterValue(reuseParameters[19], item.GetSquadIDIn(item.CurrentClub));
-                DBBase.SetParameterValue(reuseParameters[20], item.hasAcademySeat);
-                DBBase.SetParameterValue(reuseParameters[21], item.hasMentoringSeat);
-                DBBase.SetParameterValue(reuseParameters[22], item.NegotiationWaitingDays);
-                DBBase.SetParameterValue(reuseParameters[23], item.Favorited ? 1 : 0);
-                DBBase.SetParameterValue(reuseParameters[24], item.MarketWorth);
-                DBBase.SetParameterValue(reuseParameters[25], (int)item.trainingPosition);
-                DBBase.SetParameterValue(reuseParameters[26], item.selectedMentor?.ID);
+                DBBase.SetParameterValue(reuseParameters[19], kicker.GetSquadIDIn(kicker.CurrentClub));
+                DBBase.SetParameterValue(reuseParameters[20], kicker.hasAcademySeat);
+                DBBase.SetParameterValue(reuseParameters[21], kicker.hasMentoringSeat);
+                DBBase.SetParameterValue(reuseParameters[22], kicker.NegotiationWaitingDays);
+                DBBase.SetParameterValue(reuseParameters[23], kicker.Favorited ? 1 : 0);
+                DBBase.SetParameterValue(reuseParameters[24], kicker.MarketWorth);
+                DBBase.SetParameterValue(reuseParameters[25], (int)kicker.trainingPosition);
+                DBBase.SetParameterValue(reuseParameters[26], kicker.selectedMentor?.ID);
                 DBBase.dbcmd.ExecuteNonQuery();
             }
             DBBase.ClearReusableParameters();
@@ -1426,26 +1426,26 @@ public class DBQueriesExportToDB
 
             foreach (KeyValuePair<int, Kicker> kvp in DataToImport.Kickers)
             {
-                Kicker item = kvp.Value;
+                Kicker kicker = kvp.Value;
 
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
                 // Keepers get the goalkeeper skill type; every other position gets the field type.
-                if (item.Position == Kicker.Positions.Goalkeeper)
+                if (kicker.Position == Kicker.Positions.Goalkeeper)
                 {
                     skillType = KickerSkills.SkillType.Goalkeeper;
                 }
 
-                DBBase.SetParameterValue(reuseParameters[0], item.ID);
+                DBBase.SetParameterValue(reuseParameters[0], kicker.ID);
                 DBBase.SetParameterValue(reuseParameters[1], skillType);
-                DBBase.SetParameterValue(reuseParameters[2], item.Skills.GetSkillToTrainID());
+                DBBase.SetParameterValue(reuseParameters[2], kicker.Skills.GetSkillToTrainID());
                 // A kicker with no stored training intensity is written with intensity 1.
-                DBBase.SetParameterValue(reuseParameters[3], DataToImport.TrainingIntensityPerKicker.ContainsKey(item.ID) ? (int)DataToImport.TrainingIntensityPerKicker[item.ID] : 1);
-                DBBase.SetParameterValue(reuseParameters[4], (int)item.KickerStatus);
+                DBBase.SetParameterValue(reuseParameters[3], DataToImport.TrainingIntensityPerKicker.ContainsKey(kicker.ID) ? (int)DataToImport.TrainingIntensityPerKicker[kicker.ID] : 1);
+                DBBase.SetParameterValue(reuseParameters[4], (int)kicker.KickerStatus);
                 // Skill columns start at parameter 5, but progress is read with index i - 2, so
                 // the first skill column gets progress index 3.
                 for (int i = 5; i < reuseParameters.Count; i++)
                 {
-                    DBBase.SetParameterValue(reuseParameters[i], item.Skills.GetSkillTrainingProgress(i - 2));
+                    DBBase.SetParameterValue(reuseParameters[i], kicker.Skills.GetSkillTrainingProgress(i - 2));
                 }
 
                 DBBase.dbcmd.ExecuteNonQuery();
@@ -1490,14 +1490,14 @@ public class DBQueriesExportToDB
 
                 foreach (KeyValuePair<int, Club> kvp in DataToImport.Clubs)
                 {
-                    Club item = kvp.Value;
+                    Club club = kvp.Value;
 
-                    DBBase.SetParameterValue(reuseParameters[0], item.ID);
+                    DBBase.SetParameterValue(reuseParameters[0], club.ID);
                     for (int i = 1; i < reuseParameters.Count; i++)
                     {
                         // Progress is stored times ten and rounded to an integer, so 4.37 is
                         // stored as 44; reading it back gives only one decimal.
-                        DBBase.SetParameterValue(reuseParameters[i], (int)Math.Round(item.ClubSkills[(Clubs.Skills.ID)(i - 1)].Progress * 10));
+                        DBBase.SetParameterValue(reuseParameters[i], (int)Math.Round(club.ClubSkills[(Clubs.Skills.ID)(i - 1)].Progress * 10));
                     }
 
                     DBBase.dbcmd.ExecuteNonQuery();
@@ -1566,12 +1566,12 @@ public class DBQueriesExportToDB
 
                 foreach (KeyValuePair<int, Kicker> kvp in DataToImport.Kickers)
                 {
-                    Kicker item = kvp.Value;
+                    Kicker kicker = kvp.Value;
 
-                    DBBase.SetParameterValue(reuseParametersAndValues[0], item.ID);
+                    DBBase.SetParameterValue(reuseParametersAndValues[0], kicker.ID);
                     // GetSidePositions is called twice, once for each of the two items.
-                    DBBase.SetParameterValue(reuseParametersAndValues[1], (int)item.GetSidePositions().Item1);
-                    DBBase.SetParameterValue(reuseParametersAndValues[2], (int)item.GetSidePositions().Item2);
+                    DBBase.SetParameterValue(reuseParametersAndValues[1], (int)kicker.GetSidePositions().Item1);
+                    DBBase.SetParameterValue(reuseParametersAndValues[2], (int)kicker.GetSidePositions().Item2);
 
                     for (int i = 3; i < reuseParametersAndValues.Count; i++)
                     {
@@ -1579,11 +1579,11 @@ public class DBQueriesExportToDB
                         // indexes are reset counts offset by the length of the first list.
                         if (i < reuseParameters.Count)
                         {
-                            DBBase.SetParameterValue(reuseParametersAndValues[i], item.DaysPlayedPerSidePosition[sidePositions[(i - 3)]]);
+                            DBBase.SetParameterValue(reuseParametersAndValues[i], kicker.DaysPlayedPerSidePosition[sidePositions[(i - 3)]]);
                         }
                         else
                         {
-                            DBBase.SetParameterValue(reuseParametersAndValues[i], item.ResetCountPerSidePosition[sidePositions[(i - reuseParameters.Count)]]);
+                            DBBase.SetParameterValue(reuseParametersAndValues[i], kicker.ResetCountPerSidePosition[sidePositions[(i - reuseParameters.Count)]]);
                         }
                     }
 
