@@ -51,12 +51,12 @@ public class DropdownHelper : MonoBehaviour, IPointerUpHandler, IPointerExitHand
         public int MaxSize;
         public GameObject LabelObject;
 
-        public LabelData(string text, int minSize, int maxSize, GameObject obj)
+        public LabelData(string labelText, int minSize, int maxSize, GameObject labelObject)
         {
-            LabelText = text;
+            LabelText = labelText;
             MinSize = minSize;
             MaxSize = maxSize;
-            LabelObject = obj;
+            LabelObject = labelObject;
         }
     }
 

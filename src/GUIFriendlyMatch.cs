@@ -115,9 +115,9 @@ public class GUIFriendlyMatch : MonoBehaviour,IPopUp
         fee = (int)newFee;
         _feeBalance.text = GUIUtilities.ConvertDecimalToString(newFee, 0);
     }
-    internal void ActivateContinueButton(bool arg)
+    internal void ActivateContinueButton(bool isInteractable)
     {
-        _nextButton.SetButtonInteractable(arg);
+        _nextButton.SetButtonInteractable(isInteractable);
     }
 
     /// <summary>
