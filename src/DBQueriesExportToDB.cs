@@ -1117,22 +1117,22 @@ public class DBQueriesExportToDB
 
             DBBase.AddReuseParametersToDbcmd();
 
-            foreach (KeyValuePair<int, PrivateAsset> keyValuePair in DataToImport.PrivateLifeAssets)
+            foreach (KeyValuePair<int, PrivateAsset> assetEntry in DataToImport.PrivateLifeAssets)
             {
                 // The index counts up one column at a time, so the lines below must stay in the
                 // column order of reuseParameters.
                 int i = 0;
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.assetID);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.assetName);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.assetDescription);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.assetImage);
-                DBBase.SetParameterValue(reuseParameters[i++], (int)keyValuePair.Value.cost);
-                DBBase.SetParameterValue(reuseParameters[i++], (int)keyValuePair.Value.sellValue);
-                DBBase.SetParameterValue(reuseParameters[i++], (int)keyValuePair.Value.maintenanceCost);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.daysToExpireOnInit);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.daysToExpireLeft);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.playerOwnsAsset);
-                DBBase.SetParameterValue(reuseParameters[i++], keyValuePair.Value.category);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.assetID);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.assetName);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.assetDescription);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.assetImage);
+                DBBase.SetParameterValue(reuseParameters[i++], (int)assetEntry.Value.cost);
+                DBBase.SetParameterValue(reuseParameters[i++], (int)assetEntry.Value.sellValue);
+                DBBase.SetParameterValue(reuseParameters[i++], (int)assetEntry.Value.maintenanceCost);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.daysToExpireOnInit);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.daysToExpireLeft);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.playerOwnsAsset);
+                DBBase.SetParameterValue(reuseParameters[i++], assetEntry.Value.category);
 
                 DBBase.dbcmd.ExecuteNonQuery();
             }

@@ -2329,9 +2329,9 @@ public class DBQueriesUpsertDB
                                      .MatchDays)
                         {
                             DBBase.SetParameterValue(parameters[2], matchDay.Key);
-                            foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
+                            foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> pairingMatch in matchDay.Value)
                             {
-                                keyValuePair.Value.Save(DBBase.dbcmd, parameters);
+                                pairingMatch.Value.Save(DBBase.dbcmd, parameters);
                                 ++storedCount;
                             }
                         }
@@ -2738,7 +2738,7 @@ public class DBQueriesUpsertDB
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
-            foreach (KeyValuePair<int, SeasonHistoryEntry> keyValuePair in seasonHistoryData)
+            foreach (KeyValuePair<int, SeasonHistoryEntry> seasonEntry in seasonHistoryData)
             {
                 columns = new List<string>
                 {
@@ -2758,9 +2758,9 @@ public class DBQueriesUpsertDB
                     ") VALUES(" + string.Join<string>(',', parameters) +
                     ")ON CONFLICT(SeasonID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
                 DBBase.dbcmd.Prepare();
-                DBBase.PrepareParameter("@SeasonID", keyValuePair.Value.SeasonID);
-                DBBase.PrepareParameter("@Startyear", keyValuePair.Value.StartYear);
-                DBBase.PrepareParameter("@SeasonName", keyValuePair.Value.SeasonName);
+                DBBase.PrepareParameter("@SeasonID", seasonEntry.Value.SeasonID);
+                DBBase.PrepareParameter("@Startyear", seasonEntry.Value.StartYear);
+                DBBase.PrepareParameter("@SeasonName", seasonEntry.Value.SeasonName);
                 DBBase.AddPreparedParametersToDbcmd();
                 DBBase.dbcmd.ExecuteNonQuery();
             }
@@ -2819,8 +2819,8 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<FinanceManager.BookingType, Dictionary<int, StandingOrder>> standingOrder in
                      DataToImport.StandingOrders)
             {
-                foreach (KeyValuePair<int, StandingOrder> keyValuePair in standingOrder.Value)
-                    keyValuePair.Value.Save(DBBase.dbcmd, parameters);
+                foreach (KeyValuePair<int, StandingOrder> standingOrderEntry in standingOrder.Value)
+                    standingOrderEntry.Value.Save(DBBase.dbcmd, parameters);
             }
             DBBase.ClearReusableParameters();
         }
@@ -3011,9 +3011,9 @@ public class DBQueriesUpsertDB
                 DBBase.ClearReusableParameters();
                 DBBase.PrepareReusableParameters(insertParameters);
                 DBBase.AddReuseParametersToDbcmd();
-                foreach (KeyValuePair<int, Staff> keyValuePair in staffToSave)
+                foreach (KeyValuePair<int, Staff> staffEntry in staffToSave)
                 {
-                    Staff staff = keyValuePair.Value;
+                    Staff staff = staffEntry.Value;
                     DBBase.SetParameterValue(insertParameters[0], staff.FirstName);
                     DBBase.SetParameterValue(insertParameters[1], staff.LastName);
                     DBBase.SetParameterValue(insertParameters[2], staff.FaceID);
@@ -3094,11 +3094,11 @@ public class DBQueriesUpsertDB
             // an error.
             if (staffByType != null && staffByType.Count > 0)
             {
-                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> keyValuePair in staffByType)
+                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> staffOfType in staffByType)
                 {
-                    if (keyValuePair.Value != null && keyValuePair.Value.Count > 0)
+                    if (staffOfType.Value != null && staffOfType.Value.Count > 0)
                     {
-                        foreach (Staff staff in keyValuePair.Value)
+                        foreach (Staff staff in staffOfType.Value)
                         {
                             DBBase.SetParameterValue(parameters[0], staff.FirstName);
                             DBBase.SetParameterValue(parameters[1], staff.LastName);
@@ -3464,9 +3464,9 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
-            foreach (KeyValuePair<int, Kicker> keyValuePair in this.DataToImport.Kickers)
+            foreach (KeyValuePair<int, Kicker> kickerEntry in this.DataToImport.Kickers)
             {
-                Kicker kicker = keyValuePair.Value;
+                Kicker kicker = kickerEntry.Value;
                 // Goalkeepers use the goalkeeper skill set. Every other position uses the field
                 // set.
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
@@ -4020,12 +4020,12 @@ public class DBQueriesUpsertDB
                 {
                     int cupID = natCup.Value.ID;
                     // Writes one row per club and cup. Value is the round that club reached.
-                    foreach (KeyValuePair<Club, int> keyValuePair in natCup.Value.ClubReachedRound)
+                    foreach (KeyValuePair<Club, int> reachedRound in natCup.Value.ClubReachedRound)
                     {
-                        int clubID = keyValuePair.Key.ID;
+                        int clubID = reachedRound.Key.ID;
                         DBBase.SetParameterValue(this.parameters[0], cupID);
                         DBBase.SetParameterValue(this.parameters[1], clubID);
-                        DBBase.SetParameterValue(this.parameters[2], keyValuePair.Value);
+                        DBBase.SetParameterValue(this.parameters[2], reachedRound.Value);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
@@ -4167,15 +4167,15 @@ public class DBQueriesUpsertDB
                     foreach (KeyValuePair<int, Dictionary<KeyValuePair<int, int>, MatchData>> matchDay in statistic.MatchDays)
                     {
                         int round = matchDay.Key;
-                        foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
+                        foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> pairingMatch in matchDay.Value)
                         {
                             // The pair key holds the home club ID first and the away club ID
                             // second.
-                            int homeTeamID = keyValuePair.Key.Key;
-                            int awayTeamID = keyValuePair.Key.Value;
-                            int homeGoals = keyValuePair.Value.Goals[0];
-                            int awayGoals = keyValuePair.Value.Goals[1];
-                            int matchDayIndex = keyValuePair.Value.MatchDayIndex;
+                            int homeTeamID = pairingMatch.Key.Key;
+                            int awayTeamID = pairingMatch.Key.Value;
+                            int homeGoals = pairingMatch.Value.Goals[0];
+                            int awayGoals = pairingMatch.Value.Goals[1];
+                            int matchDayIndex = pairingMatch.Value.MatchDayIndex;
                             DBBase.SetParameterValue(this.parameters[0], id);
                             DBBase.SetParameterValue(this.parameters[1], seasonNum);
                             DBBase.SetParameterValue(this.parameters[2], round);
