@@ -313,7 +313,7 @@ public class DBQueriesUpsertDB
     public IEnumerator ExecuteQuery(DBType dbselector, Action<bool> callbackOnSuccess)
     {
         bool success = false;
-        yield return DBBase.ExecuteQuery(Queries, dbselector, (System.Action<bool>) (s => success = s));
+        yield return DBBase.ExecuteQuery(Queries, dbselector, s => success = s);
         callbackOnSuccess(success);
     }
 
@@ -3526,7 +3526,7 @@ public class DBQueriesUpsertDB
                 Club club = clubEntry.Value;
                 DBBase.SetParameterValue(this.parameters[0], club.ID);
                 for (int index = 1; index < this.parameters.Count; ++index)
-                    DBBase.SetParameterValue(this.parameters[index], (int)Math.Round((double)(club.ClubSkills[(ID)(index - 1)].Progress * 10f)));
+                    DBBase.SetParameterValue(this.parameters[index], (int)Math.Round(club.ClubSkills[(ID)(index - 1)].Progress * 10f));
                 DBBase.dbcmd.ExecuteNonQuery();
             }
             DBBase.ClearReusableParameters();
