@@ -31,12 +31,11 @@ public class FixedAspectRatio : MonoBehaviour
     private void AdjustAspectRatio()
     {
         // Current aspect ratio for the game
-        float aspectWidth = (float)_aspectWidth / (float)_aspectHeight;
-        float screenAspectWidth = (float)Screen.width / (float)Screen.height;
-        var windowAspectWidth = screenAspectWidth;
+        float targetAspectRatio = _aspectWidth / _aspectHeight;
+        float windowAspectRatio = (float)Screen.width / (float)Screen.height;
         // Example: a 4:3 window against a 16:9 target gives 1.333 / 1.778 = 0.75, so the height is
         // 75% and the view is centred with 12.5% bars.
-        float scaleheight = windowAspectWidth / aspectWidth;
+        float scaleheight = windowAspectRatio / targetAspectRatio;
         if (scaleheight < 1.0f)
         {
             Rect rect = _originalRect;
