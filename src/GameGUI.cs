@@ -1319,9 +1319,9 @@ public class GameGUI : MonoBehaviour
     {
         var newDate = false;
         currentDateID = currentDateID != gameManager.Calendar.GetCurrentDay() ? gameManager.Calendar.GetCurrentDay() : currentDateID;
-        if (lastcurrentDateID != ((int)currentDateID))
+        if (lastcurrentDateID != currentDateID)
         {
-            lastcurrentDateID = (int)currentDateID;
+            lastcurrentDateID = currentDateID;
             newDate = true;
         }
         if (newDate)
