@@ -74,7 +74,7 @@ public class DBQueriesUpsertDB
     /// </summary>
     private string ListToSETExcludeString(List<string> paramList, int IDidx, params int[] entriesToIgnore)
     {
-        string str = "";
+        string setClause = "";
 
         // Ignored indexes are nulled rather than removed one by one. This keeps the other indexes
         // pointing at the same entries until the single RemoveAll below.
@@ -85,12 +85,12 @@ public class DBQueriesUpsertDB
                 // The ID index is always dropped further down, so listing it here only logs a
                 // warning.
                 if (entriesToIgnore[index] == IDidx)
-                    Debug.LogWarning((object)("Unneccesary asignment of ID in entriesToIgnore: " + entriesToIgnore[index].ToString() + " | " + paramList[entriesToIgnore[index]]));
+                    Debug.LogWarning("Unneccesary asignment of ID in entriesToIgnore: " + entriesToIgnore[index].ToString() + " | " + paramList[entriesToIgnore[index]]);
                 else
                     paramList[entriesToIgnore[index]] = null;
             }
         }
-        paramList[IDidx] = (string)null;
+        paramList[IDidx] = null;
         // Also drops entries that were already null or empty. If only the ID column is left to
         // drop, the result is an empty string.
         paramList.RemoveAll(new Predicate<string>(string.IsNullOrEmpty));
@@ -98,9 +98,9 @@ public class DBQueriesUpsertDB
 
         // A comma goes between entries but not after the last one.
         for (int index = 0; index < count; ++index)
-            str += index < count - 1 ? paramList[index] + "=excluded." + paramList[index] + "," : paramList[index] + "=excluded." + paramList[index];
+            setClause += index < count - 1 ? paramList[index] + "=excluded." + paramList[index] + "," : paramList[index] + "=excluded." + paramList[index];
 
-        return str;
+        return setClause;
     }
 
     /// <summary>
@@ -313,7 +313,7 @@ public class DBQueriesUpsertDB
     public IEnumerator ExecuteQuery(DBType dbselector, Action<bool> callbackOnSuccess)
     {
         bool success = false;
-        yield return DBBase.ExecuteQuery(Queries, dbselector, (System.Action<bool>) (s => success = s));
+        yield return DBBase.ExecuteQuery(Queries, dbselector, s => success = s);
         callbackOnSuccess(success);
     }
 
@@ -389,37 +389,37 @@ public class DBQueriesUpsertDB
                 // On a conflict every column except SavedSlotID is overwritten, including UserID,
                 // which is part of the conflict key.
                 DBBase.dbcmd.CommandText =
-                    "INSERT INTO savegamesnippet(" + string.Join<string>(',', (IEnumerable<string>) columns) + ") VALUES(" +
-                    string.Join<string>(',', (IEnumerable<string>) parameters) + ") ON CONFLICT(SavedSlotID,UserID) DO UPDATE SET " +
+                    "INSERT INTO savegamesnippet(" + string.Join<string>(',', columns) + ") VALUES(" +
+                    string.Join<string>(',', parameters) + ") ON CONFLICT(SavedSlotID,UserID) DO UPDATE SET " +
                     ListToSETExcludeString(columns, 0);
                 // Uses the one-shot PrepareParameter path because exactly one row is written.
                 DBBase.dbcmd.Prepare();
-                DBBase.PrepareParameter("@slotID", (object) currentSaveGameSnippet.SavedSlotID);
-                DBBase.PrepareParameter("@uID", (object) currentSaveGameSnippet.UserID);
-                DBBase.PrepareParameter("@duration", (object) currentSaveGameSnippet.PlayDurationSeconds);
+                DBBase.PrepareParameter("@slotID", currentSaveGameSnippet.SavedSlotID);
+                DBBase.PrepareParameter("@uID", currentSaveGameSnippet.UserID);
+                DBBase.PrepareParameter("@duration", currentSaveGameSnippet.PlayDurationSeconds);
                 // Both dates are stored as tick counts, not as text. The real-life date is
                 // converted to UTC ticks first.
-                DBBase.PrepareParameter("@curDateIG", (object) currentSaveGameSnippet.CurrentDateInGame.Ticks);
-                DBBase.PrepareParameter("@dateRL", (object) currentSaveGameSnippet.SaveGameDateRealLife.GetUtcTicks());
-                DBBase.PrepareParameter("@natID", (object) currentSaveGameSnippet.NationID);
-                DBBase.PrepareParameter("@cFname", (object) currentSaveGameSnippet.CoachFirstName);
-                DBBase.PrepareParameter("@cLname", (object) currentSaveGameSnippet.CoachLastName);
-                DBBase.PrepareParameter("@cIconId", (object) currentSaveGameSnippet.CoachIconID);
-                DBBase.PrepareParameter("@clvl", (object) currentSaveGameSnippet.CoachLevel);
-                DBBase.PrepareParameter("@clubID", (object) currentSaveGameSnippet.ClubID);
-                DBBase.PrepareParameter("@clubName", (object) currentSaveGameSnippet.ClubName);
-                DBBase.PrepareParameter("@curLeagueName", (object) currentSaveGameSnippet.CurrentLeagueName);
-                DBBase.PrepareParameter("@leaguePos", (object) currentSaveGameSnippet.LeaguePosition);
-                DBBase.PrepareParameter("@diffID", (object) currentSaveGameSnippet.DifficultyID);
+                DBBase.PrepareParameter("@curDateIG", currentSaveGameSnippet.CurrentDateInGame.Ticks);
+                DBBase.PrepareParameter("@dateRL", currentSaveGameSnippet.SaveGameDateRealLife.GetUtcTicks());
+                DBBase.PrepareParameter("@natID", currentSaveGameSnippet.NationID);
+                DBBase.PrepareParameter("@cFname", currentSaveGameSnippet.CoachFirstName);
+                DBBase.PrepareParameter("@cLname", currentSaveGameSnippet.CoachLastName);
+                DBBase.PrepareParameter("@cIconId", currentSaveGameSnippet.CoachIconID);
+                DBBase.PrepareParameter("@clvl", currentSaveGameSnippet.CoachLevel);
+                DBBase.PrepareParameter("@clubID", currentSaveGameSnippet.ClubID);
+                DBBase.PrepareParameter("@clubName", currentSaveGameSnippet.ClubName);
+                DBBase.PrepareParameter("@curLeagueName", currentSaveGameSnippet.CurrentLeagueName);
+                DBBase.PrepareParameter("@leaguePos", currentSaveGameSnippet.LeaguePosition);
+                DBBase.PrepareParameter("@diffID", currentSaveGameSnippet.DifficultyID);
                 // The game mode enum is stored as its int value.
-                DBBase.PrepareParameter("@gmID", (object) (int) currentSaveGameSnippet.GameMode);
-                DBBase.PrepareParameter("@gsCount", (object) currentSaveGameSnippet.GameSavedCount);
-                DBBase.PrepareParameter("@gMajorVersion", (object) currentSaveGameSnippet.MajorVersion);
-                DBBase.PrepareParameter("@gMinorVersion", (object) currentSaveGameSnippet.MinorVersion);
-                DBBase.PrepareParameter("@gRevisionNumber", (object) currentSaveGameSnippet.RevisionNumber);
-                DBBase.PrepareParameter("@gBuildNumber", (object) currentSaveGameSnippet.BuildNumber);
-                DBBase.PrepareParameter("@pathSave", (object) currentSaveGameSnippet.PathToSaveGame);
-                DBBase.PrepareParameter("@Description", (object) currentSaveGameSnippet.Description);
+                DBBase.PrepareParameter("@gmID", (int) currentSaveGameSnippet.GameMode);
+                DBBase.PrepareParameter("@gsCount", currentSaveGameSnippet.GameSavedCount);
+                DBBase.PrepareParameter("@gMajorVersion", currentSaveGameSnippet.MajorVersion);
+                DBBase.PrepareParameter("@gMinorVersion", currentSaveGameSnippet.MinorVersion);
+                DBBase.PrepareParameter("@gRevisionNumber", currentSaveGameSnippet.RevisionNumber);
+                DBBase.PrepareParameter("@gBuildNumber", currentSaveGameSnippet.BuildNumber);
+                DBBase.PrepareParameter("@pathSave", currentSaveGameSnippet.PathToSaveGame);
+                DBBase.PrepareParameter("@Description", currentSaveGameSnippet.Description);
                 DBBase.AddPreparedParametersToDbcmd();
                 DBBase.dbcmd.ExecuteNonQuery();
             }
@@ -467,8 +467,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO jerseysHome(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO jerseysHome(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             // Clears parameters left over from an earlier step before registering this step's
@@ -488,7 +488,7 @@ public class DBQueriesUpsertDB
                     }
                     catch
                     {
-                        Debug.LogError((object) "TODO Sam : check for error");
+                        Debug.LogError("TODO Sam : check for error");
                     }
                 }
             }
@@ -538,8 +538,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO jerseysAway(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO jerseysAway(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -555,7 +555,7 @@ public class DBQueriesUpsertDB
                     }
                     catch
                     {
-                        Debug.LogError((object) "TODO Sam : check for error");
+                        Debug.LogError("TODO Sam : check for error");
                     }
                 }
             }
@@ -606,8 +606,8 @@ public class DBQueriesUpsertDB
                 "@sPatCol",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO userjerseys(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO userjerseys(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -620,22 +620,22 @@ public class DBQueriesUpsertDB
                     {
                         // The user ID is set once per user and reused for every kit row of that
                         // user.
-                        DBBase.SetParameterValue(parameters[0], (object)userJersey.Key.userID);
+                        DBBase.SetParameterValue(parameters[0], userJersey.Key.userID);
                         for (int index = 0; index < userJersey.Value.Length; ++index)
                         {
                             // The array position is what tells the kits apart, so the order of
                             // JerseyUser[] decides which stored row is which kit.
-                            DBBase.SetParameterValue(parameters[1], (object)index);
-                            DBBase.SetParameterValue(parameters[2], (object)userJersey.Value[index].JerseyPattern);
-                            DBBase.SetParameterValue(parameters[3], (object)userJersey.Value[index].ShortsPattern);
-                            DBBase.SetParameterValue(parameters[4], (object)userJersey.Value[index].SocksPattern);
-                            DBBase.SetParameterValue(parameters[5], (object)userJersey.Value[index].JerseyColorID);
-                            DBBase.SetParameterValue(parameters[6], (object)userJersey.Value[index].ShortsColorID);
-                            DBBase.SetParameterValue(parameters[7], (object)userJersey.Value[index].SocksColorID);
+                            DBBase.SetParameterValue(parameters[1], index);
+                            DBBase.SetParameterValue(parameters[2], userJersey.Value[index].JerseyPattern);
+                            DBBase.SetParameterValue(parameters[3], userJersey.Value[index].ShortsPattern);
+                            DBBase.SetParameterValue(parameters[4], userJersey.Value[index].SocksPattern);
+                            DBBase.SetParameterValue(parameters[5], userJersey.Value[index].JerseyColorID);
+                            DBBase.SetParameterValue(parameters[6], userJersey.Value[index].ShortsColorID);
+                            DBBase.SetParameterValue(parameters[7], userJersey.Value[index].SocksColorID);
                             // All three pattern-colour columns receive BaseColorID.
-                            DBBase.SetParameterValue(parameters[8], (object)userJersey.Value[index].BaseColorID);
-                            DBBase.SetParameterValue(parameters[9], (object)userJersey.Value[index].BaseColorID);
-                            DBBase.SetParameterValue(parameters[10], (object)userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[8], userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[9], userJersey.Value[index].BaseColorID);
+                            DBBase.SetParameterValue(parameters[10], userJersey.Value[index].BaseColorID);
                             DBBase.dbcmd.ExecuteNonQuery();
                         }
                     }
@@ -643,7 +643,7 @@ public class DBQueriesUpsertDB
             }
             DBBase.ClearReusableParameters();
         }
-        Debug.Log((object) "USER JERSEYS INSERTED TO DB");
+        Debug.Log("USER JERSEYS INSERTED TO DB");
     }
 
     /// <summary>
@@ -688,8 +688,8 @@ public class DBQueriesUpsertDB
                 "@ModeIsFavouriteClub",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO users(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO users(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -705,7 +705,7 @@ public class DBQueriesUpsertDB
         stopwatch.Stop();
         // Reads DataToImport.Users after the null check above has passed. This line throws if
         // Users is null.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Users.Keys.Count, DataToImport.Users.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -795,8 +795,8 @@ public class DBQueriesUpsertDB
                 "@inboxCategoryFilters",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO usersettings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO usersettings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -807,71 +807,71 @@ public class DBQueriesUpsertDB
                 {
                     // Assumes every user has a userSettings object.
                     UserSettings userSettings = user.Value.userSettings;
-                    DBBase.SetParameterValue(parameters[0], (object) user.Value.userID);
-                    DBBase.SetParameterValue(parameters[1], (object) userSettings.WeekroutineSpeed);
+                    DBBase.SetParameterValue(parameters[0], user.Value.userID);
+                    DBBase.SetParameterValue(parameters[1], userSettings.WeekroutineSpeed);
                     DBBase.SetParameterValue(parameters[2],
-                        userSettings.LineUpCoTrainerShouldKeepFormation ? (object) 1 : (object) 0);
-                    DBBase.SetParameterValue(parameters[3], (object) userSettings.SquadWinPremiumIndex);
+                        userSettings.LineUpCoTrainerShouldKeepFormation ? 1 : 0);
+                    DBBase.SetParameterValue(parameters[3], userSettings.SquadWinPremiumIndex);
                     DBBase.SetParameterValue(parameters[4],
-                        userSettings.PaySquadWinPremium ? (object) 1 : (object) 0);
+                        userSettings.PaySquadWinPremium ? 1 : 0);
                     DBBase.SetParameterValue(parameters[5],
-                        userSettings.AutomaticCommitmentReduction ? (object) 1 : (object) 0);
-                    DBBase.SetParameterValue(parameters[6], (object) (int) userSettings.SelectedPlayStyle);
-                    DBBase.SetParameterValue(parameters[7], (object) (int) userSettings.SelectedCommitment);
-                    DBBase.SetParameterValue(parameters[8], (object) (int) userSettings.SelectedPlayingTechnique);
-                    DBBase.SetParameterValue(parameters[9], (object) (int) userSettings.SelectedRoughness);
-                    DBBase.SetParameterValue(parameters[10], (object) (int) userSettings.SelectedHoldingPosition);
-                    DBBase.SetParameterValue(parameters[11], (object) userSettings.selectedFormationYouth.ID);
-                    DBBase.SetParameterValue(parameters[12], (object) (int) userSettings.SelectedYouthTrainingFocus);
-                    DBBase.SetParameterValue(parameters[13], (object) userSettings.youthCampDate);
-                    DBBase.SetParameterValue(parameters[14], (object) userSettings.youthDayDate);
-                    DBBase.SetParameterValue(parameters[15], (object) (int) userSettings.SelectedPlayStyleU23);
-                    DBBase.SetParameterValue(parameters[16], (object) userSettings.isU23PlaystyleDifferent);
-                    DBBase.SetParameterValue(parameters[17], (object) userSettings.U23LineUpPresets);
-                    DBBase.SetParameterValue(parameters[18], (object) (int) userSettings.mailDeletionType);
+                        userSettings.AutomaticCommitmentReduction ? 1 : 0);
+                    DBBase.SetParameterValue(parameters[6], (int) userSettings.SelectedPlayStyle);
+                    DBBase.SetParameterValue(parameters[7], (int) userSettings.SelectedCommitment);
+                    DBBase.SetParameterValue(parameters[8], (int) userSettings.SelectedPlayingTechnique);
+                    DBBase.SetParameterValue(parameters[9], (int) userSettings.SelectedRoughness);
+                    DBBase.SetParameterValue(parameters[10], (int) userSettings.SelectedHoldingPosition);
+                    DBBase.SetParameterValue(parameters[11], userSettings.selectedFormationYouth.ID);
+                    DBBase.SetParameterValue(parameters[12], (int) userSettings.SelectedYouthTrainingFocus);
+                    DBBase.SetParameterValue(parameters[13], userSettings.youthCampDate);
+                    DBBase.SetParameterValue(parameters[14], userSettings.youthDayDate);
+                    DBBase.SetParameterValue(parameters[15], (int) userSettings.SelectedPlayStyleU23);
+                    DBBase.SetParameterValue(parameters[16], userSettings.isU23PlaystyleDifferent);
+                    DBBase.SetParameterValue(parameters[17], userSettings.U23LineUpPresets);
+                    DBBase.SetParameterValue(parameters[18], (int) userSettings.mailDeletionType);
                     // Each dictionary lookup throws if that key is missing from the user's
                     // options, which would abort the whole step.
                     DBBase.SetParameterValue(parameters[19],
                         userSettings.TransferDisplayOptions[TransferDisplaySettings.DisplayDaily]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[20],
                         userSettings.TransferDisplayOptions[TransferDisplaySettings.DisplayClubOfferings]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[21],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.Match] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.Match] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[22],
-                        userSettings.ShowReplayChances ? (object) 1 : (object) 0);
+                        userSettings.ShowReplayChances ? 1 : 0);
                     DBBase.SetParameterValue(parameters[23],
-                        userSettings.ShowReplayGoals ? (object) 1 : (object) 0);
+                        userSettings.ShowReplayGoals ? 1 : 0);
                     DBBase.SetParameterValue(parameters[24],
                         userSettings.MatchDayWindowOptions[MatchDayWindows.MatchAnnouncement]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[25],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.MatchReport] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.MatchReport] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[26],
                         userSettings.MatchDayWindowOptions[MatchDayWindows.MatchEvaluation]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     DBBase.SetParameterValue(parameters[27],
-                        userSettings.MatchDayWindowOptions[MatchDayWindows.Training] ? (object) 1 : (object) 0);
+                        userSettings.MatchDayWindowOptions[MatchDayWindows.Training] ? 1 : 0);
                     DBBase.SetParameterValue(parameters[28],
-                        userSettings.ShowPallinosHints ? (object) 1 : (object) 0);
+                        userSettings.ShowPallinosHints ? 1 : 0);
                     DBBase.SetParameterValue(parameters[29],
-                        userSettings.ShowMoodAndPatienceDuringNegotiation ? (object) 1 : (object) 0);
+                        userSettings.ShowMoodAndPatienceDuringNegotiation ? 1 : 0);
                     DBBase.SetParameterValue(parameters[30],
                         userSettings.WeekRoutineOptions[WeekRoutine.StartWeekInManagerOffice]
-                            ? (object) 1
-                            : (object) 0);
+                            ? 1
+                            : 0);
                     // Stores each MyPage window as an int in list order. Reordering the enum
                     // changes how stored values are read back.
                     using (SaveStringWriter saveStringWriter = new SaveStringWriter())
                     {
                         foreach (MyPageView.CustomWindows myPageSetting in userSettings.MyPageSettings)
                             saveStringWriter.WriteInt((int) myPageSetting);
-                        DBBase.SetParameterValue(parameters[31], (object) saveStringWriter.GetString());
+                        DBBase.SetParameterValue(parameters[31], saveStringWriter.GetString());
                     }
                     // Only the flag values are written, not the categories, in the dictionary's
                     // enumeration order. Reading them back relies on that same order.
@@ -882,7 +882,7 @@ public class DBQueriesUpsertDB
                                      .InboxCategoryFilters)
                             Data.Add(inboxCategoryFilter.Value);
                         saveStringWriter.WriteBoolList(Data);
-                        DBBase.SetParameterValue(parameters[32], (object) saveStringWriter.GetString());
+                        DBBase.SetParameterValue(parameters[32], saveStringWriter.GetString());
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
@@ -942,8 +942,8 @@ public class DBQueriesUpsertDB
                 "@formerClubId",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coaches(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coaches(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -959,7 +959,7 @@ public class DBQueriesUpsertDB
             }
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.AvailableCoaches.Keys.Count, DataToImport.AvailableCoaches.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1015,8 +1015,8 @@ public class DBQueriesUpsertDB
                 "@lastcancellationattempt",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coachContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coachContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -1077,8 +1077,8 @@ public class DBQueriesUpsertDB
                 "@formerClubId",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO coachUser(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO coachUser(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
@@ -1088,7 +1088,7 @@ public class DBQueriesUpsertDB
         }
         stopwatch.Stop();
         // The log reports the available-coach count, not a coachUser row count.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.AvailableCoaches.Keys.Count, DataToImport.AvailableCoaches.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1121,8 +1121,8 @@ public class DBQueriesUpsertDB
                 "@isUserStadium",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO stadiums(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO stadiums(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1139,8 +1139,8 @@ public class DBQueriesUpsertDB
         }
         stopwatch.Stop();
         // The log counts kickers, not stadiums.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
-            (object) DataToImport.Kickers.Keys.Count, (object) typeof(Club),
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+            DataToImport.Kickers.Keys.Count, typeof(Club),
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
@@ -1173,8 +1173,8 @@ public class DBQueriesUpsertDB
                 "@trustHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO chairmen(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO chairmen(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1185,7 +1185,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Chairmen.Keys.Count, DataToImport.Chairmen.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1231,8 +1231,8 @@ public class DBQueriesUpsertDB
                 "@YouthBudget",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO clubs(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO clubs(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1243,7 +1243,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Clubs.Keys.Count, DataToImport.Clubs.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1273,8 +1273,8 @@ public class DBQueriesUpsertDB
                 "@squadType",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO squads(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO squads(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1285,7 +1285,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Squads.Keys.Count, DataToImport.Squads.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -1341,8 +1341,8 @@ public class DBQueriesUpsertDB
                 "@serializedMessage",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO inboxDataContainers(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO inboxDataContainers(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1406,8 +1406,8 @@ public class DBQueriesUpsertDB
                 "@incomeData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO ticketDataHolder(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO ticketDataHolder(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1460,8 +1460,8 @@ public class DBQueriesUpsertDB
                 "@weeklyIncomeHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO merchandiseUserSettings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO merchandiseUserSettings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1514,8 +1514,8 @@ public class DBQueriesUpsertDB
                 "@purchasePriceHistory",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO merchandiseProducts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO merchandiseProducts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(UserID, ProductID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1569,8 +1569,8 @@ public class DBQueriesUpsertDB
             };
 
             DBBase.dbcmd.CommandText =
-                "INSERT INTO stadiumUpgrades(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO stadiumUpgrades(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1676,8 +1676,8 @@ public class DBQueriesUpsertDB
                 "@extraData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO upgradables(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO upgradables(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")";
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1789,8 +1789,8 @@ public class DBQueriesUpsertDB
                 "@footPreference",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickers(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickers(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -1801,21 +1801,21 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Kickers.Keys.Count, DataToImport.Kickers.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
     /// Upserts current and past injuries for each kicker, keyed on (KickerID, Type,
-    /// StartDateTimestamp). num counts injury rows, not kickers.
+    /// StartDateTimestamp). storedCount counts injury rows, not kickers.
     /// </summary>
     private void SaveKickerInjuries()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
 
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -1854,8 +1854,8 @@ public class DBQueriesUpsertDB
                 "@IsArchived",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickerInjuries(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickerInjuries(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(KickerID,Type,StartDateTimestamp) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -1870,11 +1870,11 @@ public class DBQueriesUpsertDB
                 {
                     // Set once per kicker. Injury.Save is expected to fill only the remaining
                     // parameters.
-                    DBBase.SetParameterValue(parameters[0], (object) kicker.Key);
+                    DBBase.SetParameterValue(parameters[0], kicker.Key);
                     if (kicker.Value.Injury != null)
                     {
                         kicker.Value.Injury.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                     foreach (Injury injuryHist in kicker.Value.InjuryHistory)
                     {
@@ -1883,7 +1883,7 @@ public class DBQueriesUpsertDB
                         if (injuryHist != kicker.Value.Injury)
                         {
                             injuryHist.Save(DBBase.dbcmd, parameters);
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -1891,8 +1891,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(Injury), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(Injury), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -1903,7 +1903,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -1976,8 +1976,8 @@ public class DBQueriesUpsertDB
                 "@ID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO kickerContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO kickerContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -1987,22 +1987,22 @@ public class DBQueriesUpsertDB
             foreach (Kicker kicker in GameManager.Instance.Data.Kickers.Values)
             {
                 // The kicker ID is set once and shared by all of that kicker's contracts.
-                DBBase.SetParameterValue(parameters[0], (object) kicker.ID);
+                DBBase.SetParameterValue(parameters[0], kicker.ID);
 
                 foreach (KickerContract dicContract in kicker.GetAllContracts())
                 {
                     if (dicContract.CurrentClub != null)
                     {
                         dicContract.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(KickerContract), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(KickerContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2014,7 +2014,7 @@ public class DBQueriesUpsertDB
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
 
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2037,8 +2037,8 @@ public class DBQueriesUpsertDB
                 "@NotificationType",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO injuriesNotifications(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO injuriesNotifications(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(KickerID,Date,InjuryType) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2048,24 +2048,24 @@ public class DBQueriesUpsertDB
             foreach (MedicalNotification notification in GameManager.Instance.InjuryMgr.NotificationList)
             {
                 notification.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++storedCount;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(MedicalNotification), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(MedicalNotification), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
-    /// Upserts every league of every country, keyed on ID. num adds up each country's league array
+    /// Upserts every league of every country, keyed on ID. storedCount adds up each country's league array
     /// length.
     /// </summary>
     private void UpsertLeagues()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2092,8 +2092,8 @@ public class DBQueriesUpsertDB
                 "@Seed",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO leagues(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO leagues(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2105,13 +2105,13 @@ public class DBQueriesUpsertDB
                 foreach (ILeague league in country.Value.leagues)
                     league.Save(DBBase.dbcmd, parameters);
 
-                num += country.Value.leagues.Length;
+                storedCount += country.Value.leagues.Length;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(League), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(League), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2121,7 +2121,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2140,8 +2140,8 @@ public class DBQueriesUpsertDB
                 "@Participants",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO contestStatistics(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO contestStatistics(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(CompetitionID, Season) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2155,15 +2155,15 @@ public class DBQueriesUpsertDB
                     foreach (ContestStatistics statistic in league.Statistics)
                     {
                         statistic.Save(DBBase.dbcmd, parameters);
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(ContestStatistics), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(ContestStatistics), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2173,7 +2173,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
 
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
@@ -2226,8 +2226,8 @@ public class DBQueriesUpsertDB
                 "@LossesHome",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO contenderStatistics (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO contenderStatistics (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(CompetitionID, Season, ClubID, Rank) DO UPDATE SET " +
                 ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
@@ -2243,7 +2243,7 @@ public class DBQueriesUpsertDB
                         foreach (KeyValuePair<int, ContenderStats> standing in statistic.Standings)
                         {
                             standing.Value.Save(DBBase.dbcmd, parameters);
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -2251,8 +2251,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(ContenderStats), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(ContenderStats), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2263,7 +2263,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
 
         MainLines();
         using (IDbCommand dbconnCreateCommand = DBBase.dbconn.CreateCommand())
@@ -2307,9 +2307,9 @@ public class DBQueriesUpsertDB
             };
             DBBase.dbcmd.CommandText = "INSERT INTO statistics_matchdays(" +
                                        string.Join<string>(',',
-                                           (IEnumerable<string>) columns) + ") VALUES(" +
+                                           columns) + ") VALUES(" +
                                        string.Join<string>(',',
-                                           (IEnumerable<string>) parameters) +
+                                           parameters) +
                                        ") ON CONFLICT(CompetitionID, Season, Day, ClubHome, ClubAway) DO UPDATE SET " +
                                        ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
@@ -2321,18 +2321,18 @@ public class DBQueriesUpsertDB
                 foreach (ILeague leagues in country.Value.leagues)
                 {
                     // Set at league level and left unchanged while the inner loops run.
-                    DBBase.SetParameterValue(parameters[0], (object) leagues.ID);
+                    DBBase.SetParameterValue(parameters[0], leagues.ID);
                     foreach (ContestStatistics statistic in leagues.Statistics)
                     {
-                        DBBase.SetParameterValue(parameters[1], (object) statistic.SeasonNum);
+                        DBBase.SetParameterValue(parameters[1], statistic.SeasonNum);
                         foreach (KeyValuePair<int, Dictionary<KeyValuePair<int, int>, MatchData>> matchDay in statistic
                                      .MatchDays)
                         {
-                            DBBase.SetParameterValue(parameters[2], (object) matchDay.Key);
-                            foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
+                            DBBase.SetParameterValue(parameters[2], matchDay.Key);
+                            foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> pairingMatch in matchDay.Value)
                             {
-                                keyValuePair.Value.Save(DBBase.dbcmd, parameters);
-                                ++num;
+                                pairingMatch.Value.Save(DBBase.dbcmd, parameters);
+                                ++storedCount;
                             }
                         }
                     }
@@ -2341,8 +2341,8 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(MatchDay), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(MatchDay), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2352,7 +2352,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2375,8 +2375,8 @@ public class DBQueriesUpsertDB
                 "@Types",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorTemplates(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorTemplates(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(TemplateID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2386,23 +2386,23 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<int, SponsorTemplate> sponsorTemplate in GameManager.Instance.Data.SponsorTemplates)
             {
                 sponsorTemplate.Value.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++storedCount;
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num, (object) typeof(SponsorTemplate), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount, typeof(SponsorTemplate), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
     /// Upserts each user sponsor's contract, keyed on ContractID. A sponsor with no contract writes
-    /// nothing but is still counted in num.
+    /// nothing but is still counted in storedCount.
     /// </summary>
     private void SaveSponsorContracts()
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2435,8 +2435,8 @@ public class DBQueriesUpsertDB
                 "@ExtensionData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorContracts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorContracts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ContractID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2449,13 +2449,13 @@ public class DBQueriesUpsertDB
                 foreach (Sponsor sponsor in allUserSponsor.Value)
                 {
                     sponsor.Contract?.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        UnityEngine.Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num, (object) typeof(SponsorContract), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        UnityEngine.Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount, typeof(SponsorContract), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2466,7 +2466,7 @@ public class DBQueriesUpsertDB
     {
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
-        int num = 0;
+        int storedCount = 0;
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2495,8 +2495,8 @@ public class DBQueriesUpsertDB
                 "@ExtensionData",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO sponsorOfferings(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO sponsorOfferings(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID, SponsorID, ContractID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2508,16 +2508,16 @@ public class DBQueriesUpsertDB
             {
                 foreach (Sponsor offeredSponsor in allUserSponsor.Value)
                 {
-                    DBBase.SetParameterValue(parameters[0], (object) GameManager.Instance.GetClubOfCurrentUser().ID);
+                    DBBase.SetParameterValue(parameters[0], GameManager.Instance.GetClubOfCurrentUser().ID);
                     offeredSponsor.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(Sponsor), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(Sponsor), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2561,8 +2561,8 @@ public class DBQueriesUpsertDB
                 "@Category",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO PrivateAssetBlueprint(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO PrivateAssetBlueprint(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2615,8 +2615,8 @@ public class DBQueriesUpsertDB
                 "@countryFlag",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO countries(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO countries(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(FMZockerID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2628,7 +2628,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Countries.Keys.Count, DataToImport.Countries.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -2659,8 +2659,8 @@ public class DBQueriesUpsertDB
                 "@scoutingCost",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO countryRegions(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO countryRegions(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -2672,7 +2672,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.Countries.Keys.Count, DataToImport.Countries.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
@@ -2709,12 +2709,12 @@ public class DBQueriesUpsertDB
                 "@activePlayerID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO counts(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO counts(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
-            DBBase.PrepareParameter("@seasons", (object) counts.Seasons);
-            DBBase.PrepareParameter("@turns", (object) counts.Turns);
-            DBBase.PrepareParameter("@seasonalTurns", (object) counts.SeasonalTurns);
+            DBBase.PrepareParameter("@seasons", counts.Seasons);
+            DBBase.PrepareParameter("@turns", counts.Turns);
+            DBBase.PrepareParameter("@seasonalTurns", counts.SeasonalTurns);
             DBBase.PrepareParameter("@bankStatementCounter", counts.BankStatementCounter);
             DBBase.PrepareParameter("@activePlayerID", counts.ActivePlayerID);
 
@@ -2738,7 +2738,7 @@ public class DBQueriesUpsertDB
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
-            foreach (KeyValuePair<int, SeasonHistoryEntry> keyValuePair in seasonHistoryData)
+            foreach (KeyValuePair<int, SeasonHistoryEntry> seasonEntry in seasonHistoryData)
             {
                 columns = new List<string>
                 {
@@ -2754,13 +2754,13 @@ public class DBQueriesUpsertDB
                     "@SeasonName",
                 };
                 DBBase.dbcmd.CommandText =
-                    "INSERT INTO seasons(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                    ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                    "INSERT INTO seasons(" + string.Join<string>(',', columns) +
+                    ") VALUES(" + string.Join<string>(',', parameters) +
                     ")ON CONFLICT(SeasonID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
                 DBBase.dbcmd.Prepare();
-                DBBase.PrepareParameter("@SeasonID", (object)keyValuePair.Value.SeasonID);
-                DBBase.PrepareParameter("@Startyear", (object)keyValuePair.Value.StartYear);
-                DBBase.PrepareParameter("@SeasonName", (object)keyValuePair.Value.SeasonName);
+                DBBase.PrepareParameter("@SeasonID", seasonEntry.Value.SeasonID);
+                DBBase.PrepareParameter("@Startyear", seasonEntry.Value.StartYear);
+                DBBase.PrepareParameter("@SeasonName", seasonEntry.Value.SeasonName);
                 DBBase.AddPreparedParametersToDbcmd();
                 DBBase.dbcmd.ExecuteNonQuery();
             }
@@ -2810,8 +2810,8 @@ public class DBQueriesUpsertDB
                 "@manner",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO standingorder(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO standingorder(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
             DBBase.PrepareReusableParameters(parameters);
@@ -2819,20 +2819,20 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<FinanceManager.BookingType, Dictionary<int, StandingOrder>> standingOrder in
                      DataToImport.StandingOrders)
             {
-                foreach (KeyValuePair<int, StandingOrder> keyValuePair in standingOrder.Value)
-                    keyValuePair.Value.Save(DBBase.dbcmd, parameters);
+                foreach (KeyValuePair<int, StandingOrder> standingOrderEntry in standingOrder.Value)
+                    standingOrderEntry.Value.Save(DBBase.dbcmd, parameters);
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
         // The log count is the number of booking types, not the number of orders.
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
             DataToImport.StandingOrders.Keys.Count, DataToImport.StandingOrders.GetType().GetGenericArguments()[1],
             stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
-    /// Upserts one finance row per club and season, keyed on (ClubID, Season). num counts clubs
+    /// Upserts one finance row per club and season, keyed on (ClubID, Season). storedCount counts clubs
     /// that have data, not rows.
     /// </summary>
     private void SaveFinanceData()
@@ -2840,7 +2840,7 @@ public class DBQueriesUpsertDB
         System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
         stopwatch.Start();
         MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -2881,8 +2881,8 @@ public class DBQueriesUpsertDB
                 "@BankruptcyImminent",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO financeData (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO financeData (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ClubID, Season) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -2894,14 +2894,14 @@ public class DBQueriesUpsertDB
                 {
                     foreach (KeyValuePair<int, FinancesData> financeData in club.Value.FinanceData)
                         financeData.Value.Save(DBBase.dbcmd, parameters);
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", (object) num,
-            (object) typeof(FinancesData), (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.", storedCount,
+            typeof(FinancesData), stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -2911,18 +2911,17 @@ public class DBQueriesUpsertDB
     private void UpdateInsertDeleteStaff()
     {
         MainLines();
-        int num = 0;
+        int storedStaffID = 0;
         List<Staff> staffMembers = GameManager.Instance.StaffMgr.GetAllStaffMembers();
         List<int> currentStaffIDs = new List<int>();
         List<int> storedStaffIDs = new List<int>();
         List<int> staffToDeleteIDs = new List<int>();
-        IDictionary<int, Staff> dictionary = (IDictionary<int, Staff>) new Dictionary<int, Staff>();
+        IDictionary<int, Staff> staffToSave = new Dictionary<int, Staff>();
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
-            string str = "SELECT * FROM staff";
-            DBBase.dbcmd.CommandText = str;
+            DBBase.dbcmd.CommandText = "SELECT * FROM staff";
             // Only the ID column is used, through its ordinal looked up once before the loop.
             using (IDataReader dataReader = DBBase.dbcmd.ExecuteReader())
             {
@@ -2930,11 +2929,11 @@ public class DBQueriesUpsertDB
                 int ordinal = DBBase.reader.GetOrdinal("ID");
                 while (DBBase.reader.Read())
                 {
-                    num = DBBase.reader.GetInt32(ordinal);
-                    storedStaffIDs.Add(num);
+                    storedStaffID = DBBase.reader.GetInt32(ordinal);
+                    storedStaffIDs.Add(storedStaffID);
                     // Every stored ID starts as a delete candidate. IDs still present in the live
                     // list are removed from this list below.
-                    staffToDeleteIDs.Add(num);
+                    staffToDeleteIDs.Add(storedStaffID);
                 }
             }
         }
@@ -2946,15 +2945,15 @@ public class DBQueriesUpsertDB
             if (staffMembers[index].ID != 0)
             {
                 LOG.PrintSingle(
-                    string.Format("Staff currentStaffList[index] {0}, ID {1} ", (object) staffMembers[index],
-                        (object) staffMembers[index].ID), LOG.COLOR.white, "#SQL");
+                    string.Format("Staff currentStaffList[index] {0}, ID {1} ", staffMembers[index],
+                        staffMembers[index].ID), LOG.COLOR.white, "#SQL");
                 // Add throws if two live members share an ID, which aborts the step.
-                dictionary.Add(staffMembers[index].ID, staffMembers[index]);
+                staffToSave.Add(staffMembers[index].ID, staffMembers[index]);
             }
             else
                 LOG.PrintSingle(
-                    string.Format("Staff has no ID (?) currentStaffList[index] {0}, ID {1} ", (object) staffMembers[index],
-                        (object) staffMembers[index].ID), LOG.COLOR.white, "#SQL");
+                    string.Format("Staff has no ID (?) currentStaffList[index] {0}, ID {1} ", staffMembers[index],
+                        staffMembers[index].ID), LOG.COLOR.white, "#SQL");
         }
         for (int index = 0; index < storedStaffIDs.Count; ++index)
         {
@@ -2968,13 +2967,13 @@ public class DBQueriesUpsertDB
             {
                 DBBase.dbcmd = c;
                 sWatch.StartStopwatch();
-                string str = " DELETE FROM staff WHERE ID IN (";
+                string deleteQuery = " DELETE FROM staff WHERE ID IN (";
                 // The IDs are written into the SQL text rather than bound as parameters. The
                 // trailing comma is then cut off before the closing parenthesis. Example: IDs 4
                 // and 9 give ` DELETE FROM staff WHERE ID IN ("4","9")`.
                 for (int index = 0; index < staffToDeleteIDs.Count; ++index)
-                    str += string.Format("\"{0}\",", staffToDeleteIDs[index]);
-                string s = str.Remove(str.Length - 1) + ")";
+                    deleteQuery += string.Format("\"{0}\",", staffToDeleteIDs[index]);
+                string s = deleteQuery.Remove(deleteQuery.Length - 1) + ")";
                 DBBase.dbcmd.CommandText = s;
                 LOG.PrintSingle("DeleteQuery = " + s, LOG.COLOR.white, "#SQL");
                 DBBase.dbcmd.Prepare();
@@ -2982,7 +2981,7 @@ public class DBQueriesUpsertDB
                 sWatch.EndStopwatchDebugLog("RemoveDeprecatedEntriesFromStaff");
             }
         }
-        if (dictionary.Count > 0)
+        if (staffToSave.Count > 0)
         {
             using (IDbCommand c = DBBase.dbconn.CreateCommand())
             {
@@ -3006,29 +3005,29 @@ public class DBQueriesUpsertDB
                 };
                 // INSERT OR REPLACE deletes a row with the same ID and inserts a new one, so every
                 // column is rewritten.
-                string commandText = " INSERT OR REPLACE INTO staff (FirstName, LastName, Face, Occupation, CountryID, Age, Talent, Salary, Bonus, ContractStart, ContractEnd, Skills, ID) VALUES (" + string.Join<string>(',', (IEnumerable<string>) insertParameters) + ")";
+                string commandText = " INSERT OR REPLACE INTO staff (FirstName, LastName, Face, Occupation, CountryID, Age, Talent, Salary, Bonus, ContractStart, ContractEnd, Skills, ID) VALUES (" + string.Join<string>(',', insertParameters) + ")";
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
                 DBBase.PrepareReusableParameters(insertParameters);
                 DBBase.AddReuseParametersToDbcmd();
-                foreach (KeyValuePair<int, Staff> keyValuePair in (IEnumerable<KeyValuePair<int, Staff>>)dictionary)
+                foreach (KeyValuePair<int, Staff> staffEntry in staffToSave)
                 {
-                    Staff staff = keyValuePair.Value;
-                    DBBase.SetParameterValue(insertParameters[0], (object) staff.FirstName);
-                    DBBase.SetParameterValue(insertParameters[1], (object) staff.LastName);
-                    DBBase.SetParameterValue(insertParameters[2], (object) staff.FaceID);
+                    Staff staff = staffEntry.Value;
+                    DBBase.SetParameterValue(insertParameters[0], staff.FirstName);
+                    DBBase.SetParameterValue(insertParameters[1], staff.LastName);
+                    DBBase.SetParameterValue(insertParameters[2], staff.FaceID);
                     // Occupation is cast to int here. UpsertStaff binds the enum value itself.
-                    DBBase.SetParameterValue(insertParameters[3], (object) (int) staff.Occupation);
-                    DBBase.SetParameterValue(insertParameters[4], (object) staff.NativeCountry.ID);
-                    DBBase.SetParameterValue(insertParameters[5], (object) staff.Age);
-                    DBBase.SetParameterValue(insertParameters[6], (object) staff.Talent);
-                    DBBase.SetParameterValue(insertParameters[7], (object) staff.Contract.YearlySalary);
-                    DBBase.SetParameterValue(insertParameters[8], (object) staff.Bonus);
-                    DBBase.SetParameterValue(insertParameters[9], (object) staff.Contract.ContractStart.GetTimeStamp());
-                    DBBase.SetParameterValue(insertParameters[10], (object) staff.Contract.ContractEnd.GetTimeStamp());
-                    DBBase.SetParameterValue(insertParameters[11], (object) staff.Skills);
-                    DBBase.SetParameterValue(insertParameters[12], (object) staff.ID);
+                    DBBase.SetParameterValue(insertParameters[3], (int) staff.Occupation);
+                    DBBase.SetParameterValue(insertParameters[4], staff.NativeCountry.ID);
+                    DBBase.SetParameterValue(insertParameters[5], staff.Age);
+                    DBBase.SetParameterValue(insertParameters[6], staff.Talent);
+                    DBBase.SetParameterValue(insertParameters[7], staff.Contract.YearlySalary);
+                    DBBase.SetParameterValue(insertParameters[8], staff.Bonus);
+                    DBBase.SetParameterValue(insertParameters[9], staff.Contract.ContractStart.GetTimeStamp());
+                    DBBase.SetParameterValue(insertParameters[10], staff.Contract.ContractEnd.GetTimeStamp());
+                    DBBase.SetParameterValue(insertParameters[11], staff.Skills);
+                    DBBase.SetParameterValue(insertParameters[12], staff.ID);
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
                 DBBase.ClearReusableParameters();
@@ -3043,7 +3042,7 @@ public class DBQueriesUpsertDB
     /// </summary>
     private void UpsertStaff(bool candidates)
     {
-        string str = candidates ? "staffCandidates" : "staff";
+        string tableName = candidates ? "staffCandidates" : "staff";
         sWatch.StartStopwatch();
         MainLines();
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
@@ -3083,38 +3082,38 @@ public class DBQueriesUpsertDB
                 "@id",
             };
             DBBase.dbcmd.CommandText =
-                " INSERT INTO " + str + "(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                " INSERT INTO " + tableName + "(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
-            Dictionary<StaffConfigs.StaffType, List<Staff>> dictionary = candidates
+            Dictionary<StaffConfigs.StaffType, List<Staff>> staffByType = candidates
                 ? DataToImport.StaffCandidates
                 : DataToImport.Staffs;
-            // A null or empty dictionary, or an empty list in it, writes nothing without raising
+            // A null or empty staffByType, or an empty list in it, writes nothing without raising
             // an error.
-            if (dictionary != null && dictionary.Count > 0)
+            if (staffByType != null && staffByType.Count > 0)
             {
-                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> keyValuePair in dictionary)
+                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> staffOfType in staffByType)
                 {
-                    if (keyValuePair.Value != null && keyValuePair.Value.Count > 0)
+                    if (staffOfType.Value != null && staffOfType.Value.Count > 0)
                     {
-                        foreach (Staff staff in keyValuePair.Value)
+                        foreach (Staff staff in staffOfType.Value)
                         {
-                            DBBase.SetParameterValue(parameters[0], (object) staff.FirstName);
-                            DBBase.SetParameterValue(parameters[1], (object) staff.LastName);
-                            DBBase.SetParameterValue(parameters[2], (object) staff.FaceID);
+                            DBBase.SetParameterValue(parameters[0], staff.FirstName);
+                            DBBase.SetParameterValue(parameters[1], staff.LastName);
+                            DBBase.SetParameterValue(parameters[2], staff.FaceID);
 
-                            DBBase.SetParameterValue(parameters[3], (object) staff.Occupation);
-                            DBBase.SetParameterValue(parameters[4], (object) staff.NativeCountry.ID);
-                            DBBase.SetParameterValue(parameters[5], (object) staff.Age);
-                            DBBase.SetParameterValue(parameters[6], (object) staff.Talent);
-                            DBBase.SetParameterValue(parameters[7], (object) staff.Contract.YearlySalary);
-                            DBBase.SetParameterValue(parameters[8], (object) staff.Bonus);
-                            DBBase.SetParameterValue(parameters[9], (object) staff.Contract.ContractStart.GetTimeStamp());
-                            DBBase.SetParameterValue(parameters[10], (object) staff.Contract.ContractEnd.GetTimeStamp());
-                            DBBase.SetParameterValue(parameters[11], (object) staff.Skills);
-                            DBBase.SetParameterValue(parameters[12], (object) staff.ID);
+                            DBBase.SetParameterValue(parameters[3], staff.Occupation);
+                            DBBase.SetParameterValue(parameters[4], staff.NativeCountry.ID);
+                            DBBase.SetParameterValue(parameters[5], staff.Age);
+                            DBBase.SetParameterValue(parameters[6], staff.Talent);
+                            DBBase.SetParameterValue(parameters[7], staff.Contract.YearlySalary);
+                            DBBase.SetParameterValue(parameters[8], staff.Bonus);
+                            DBBase.SetParameterValue(parameters[9], staff.Contract.ContractStart.GetTimeStamp());
+                            DBBase.SetParameterValue(parameters[10], staff.Contract.ContractEnd.GetTimeStamp());
+                            DBBase.SetParameterValue(parameters[11], staff.Skills);
+                            DBBase.SetParameterValue(parameters[12], staff.ID);
                             DBBase.dbcmd.ExecuteNonQuery();
                         }
                     }
@@ -3122,7 +3121,7 @@ public class DBQueriesUpsertDB
             }
             DBBase.ClearReusableParameters();
         }
-        sWatch.EndStopwatchDebugLog("RunTime DB Insert " + str);
+        sWatch.EndStopwatchDebugLog("RunTime DB Insert " + tableName);
     }
 
     /// <summary>
@@ -3203,8 +3202,8 @@ public class DBQueriesUpsertDB
                 "@isFinished",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO scoutMissions(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO scoutMissions(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ")ON CONFLICT(MissionID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -3276,8 +3275,8 @@ public class DBQueriesUpsertDB
                 "@attackSideMiddle",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO playstyles(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+                "INSERT INTO playstyles(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3288,24 +3287,24 @@ public class DBQueriesUpsertDB
                     foreach (KeyValuePair<Enums.Tactics.PlayStyle.ID, PlayStyle> playStyle in user.Value.userSettings
                                  .PlayStyles)
                     {
-                        DBBase.SetParameterValue(this.parameters[0], (object) user.Value.userID);
-                        DBBase.SetParameterValue(this.parameters[1], (object) (int) playStyle.Value.PlayStyleType);
+                        DBBase.SetParameterValue(this.parameters[0], user.Value.userID);
+                        DBBase.SetParameterValue(this.parameters[1], (int) playStyle.Value.PlayStyleType);
                         DBBase.SetParameterValue(this.parameters[2],
-                            (object) (int) playStyle.Value.SelectedOffensiveTurnUpTactic);
+                            (int) playStyle.Value.SelectedOffensiveTurnUpTactic);
                         DBBase.SetParameterValue(this.parameters[3],
-                            (object) (int) playStyle.Value.SelectedOffensiveOpponentHalfTactic);
+                            (int) playStyle.Value.SelectedOffensiveOpponentHalfTactic);
                         DBBase.SetParameterValue(this.parameters[4],
-                            (object) (int) playStyle.Value.SelectedOffensiveOwnHalfTactic);
+                            (int) playStyle.Value.SelectedOffensiveOwnHalfTactic);
                         DBBase.SetParameterValue(this.parameters[5],
-                            (object) (int) playStyle.Value.SelectedDefensiveTurnUpTactic);
+                            (int) playStyle.Value.SelectedDefensiveTurnUpTactic);
                         DBBase.SetParameterValue(this.parameters[6],
-                            (object) (int) playStyle.Value.SelectedDefensivePressingTactic);
-                        DBBase.SetParameterValue(this.parameters[7], (object) playStyle.Value.SelectedFormation);
+                            (int) playStyle.Value.SelectedDefensivePressingTactic);
+                        DBBase.SetParameterValue(this.parameters[7], playStyle.Value.SelectedFormation);
                         // AttackSide is read as three slots in the order left, right, middle. It
                         // must hold at least three entries.
-                        DBBase.SetParameterValue(this.parameters[8], (object) playStyle.Value.AttackSide[0]);
-                        DBBase.SetParameterValue(this.parameters[9], (object) playStyle.Value.AttackSide[1]);
-                        DBBase.SetParameterValue(this.parameters[10], (object) playStyle.Value.AttackSide[2]);
+                        DBBase.SetParameterValue(this.parameters[8], playStyle.Value.AttackSide[0]);
+                        DBBase.SetParameterValue(this.parameters[9], playStyle.Value.AttackSide[1]);
+                        DBBase.SetParameterValue(this.parameters[10], playStyle.Value.AttackSide[2]);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
@@ -3354,8 +3353,8 @@ public class DBQueriesUpsertDB
                 "@negotiationType",
                 "@extraData",
             };
-            string s = "INSERT INTO negotiations(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                       ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+            string s = "INSERT INTO negotiations(" + string.Join<string>(',', columns) +
+                       ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.CommandText = s;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3412,8 +3411,8 @@ public class DBQueriesUpsertDB
                 "@currentLevel",
                 "@unlocked",
             };
-            string s = "INSERT INTO talents(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                       ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
+            string s = "INSERT INTO talents(" + string.Join<string>(',', columns) +
+                       ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.CommandText = s;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3461,30 +3460,30 @@ public class DBQueriesUpsertDB
             string commandText = "INSERT INTO kickertrainingprogress(KickerID, PositionType, SkillToTrainID, TrainingIntensity, KickerStatus";
             for (int index = 0; index < _kickerSkillNames.Count; ++index)
                 commandText = commandText + ", " + _kickerSkillNames[index];
-            DBBase.dbcmd.CommandText = commandText + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameterNames) + ")";
+            DBBase.dbcmd.CommandText = commandText + ") VALUES(" + string.Join<string>(',', parameterNames) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
-            foreach (KeyValuePair<int, Kicker> keyValuePair in this.DataToImport.Kickers)
+            foreach (KeyValuePair<int, Kicker> kickerEntry in this.DataToImport.Kickers)
             {
-                Kicker kicker = keyValuePair.Value;
+                Kicker kicker = kickerEntry.Value;
                 // Goalkeepers use the goalkeeper skill set. Every other position uses the field
                 // set.
                 KickerSkills.SkillType skillType = KickerSkills.SkillType.Field;
                 if (kicker.Position == Kicker.Positions.Goalkeeper)
                     skillType = KickerSkills.SkillType.Goalkeeper;
-                DBBase.SetParameterValue(parameterNames[0], (object)kicker.ID);
-                DBBase.SetParameterValue(parameterNames[1], (object)skillType);
-                DBBase.SetParameterValue(parameterNames[2], (object)kicker.Skills.GetSkillToTrainID());
+                DBBase.SetParameterValue(parameterNames[0], kicker.ID);
+                DBBase.SetParameterValue(parameterNames[1], skillType);
+                DBBase.SetParameterValue(parameterNames[2], kicker.Skills.GetSkillToTrainID());
                 // Kickers with no entry in TrainingIntensityPerKicker are stored with intensity 1.
-                DBBase.SetParameterValue(parameterNames[3], this.DataToImport.TrainingIntensityPerKicker.ContainsKey(kicker.ID) ? (object)(int)this.DataToImport.TrainingIntensityPerKicker[kicker.ID] : (object)1);
-                DBBase.SetParameterValue(parameterNames[4], (object)(int)kicker.KickerStatus);
+                DBBase.SetParameterValue(parameterNames[3], this.DataToImport.TrainingIntensityPerKicker.ContainsKey(kicker.ID) ? (int)this.DataToImport.TrainingIntensityPerKicker[kicker.ID] : 1);
+                DBBase.SetParameterValue(parameterNames[4], (int)kicker.KickerStatus);
                 int index = 0;
                 // Parameter 5 onward maps to skill index 0 onward, in _kickerSkillNames order.
                 // Example: parameter 7 stores GetSkillTrainingProgress(2).
                 for (int i = 5; i < parameterNames.Count; ++i)
                 {
-                    DBBase.SetParameterValue(parameterNames[i], (object)kicker.Skills.GetSkillTrainingProgress(index));
+                    DBBase.SetParameterValue(parameterNames[i], kicker.Skills.GetSkillTrainingProgress(index));
                     ++index;
                 }
                 DBBase.dbcmd.ExecuteNonQuery();
@@ -3507,10 +3506,10 @@ public class DBQueriesUpsertDB
             DBBase.dbcmd = c;
             this.columns = new List<string>() { "ClubID" };
             this.parameters = new List<string>() { "@clubID" };
-            string str = "INSERT INTO clubtrainingprogress(" + string.Join<string>(',', (IEnumerable<string>)this.columns);
+            string insertHead = "INSERT INTO clubtrainingprogress(" + string.Join<string>(',', this.columns);
             for (int index = 0; index < this._clubSkillIDs.Count; ++index)
-                str = str + ", " + this._clubSkillIDs[index].ToString();
-            string commandText = str + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters);
+                insertHead = insertHead + ", " + this._clubSkillIDs[index].ToString();
+            string commandText = insertHead + ") VALUES(" + string.Join<string>(',', this.parameters);
             for (int index = 0; index < this._clubSkillIDs.Count; ++index)
             {
                 commandText = commandText + ",@" + this._clubSkillIDs[index].ToString();
@@ -3525,9 +3524,9 @@ public class DBQueriesUpsertDB
             foreach (KeyValuePair<int, Club> clubEntry in this.DataToImport.Clubs)
             {
                 Club club = clubEntry.Value;
-                DBBase.SetParameterValue(this.parameters[0], (object)club.ID);
+                DBBase.SetParameterValue(this.parameters[0], club.ID);
                 for (int index = 1; index < this.parameters.Count; ++index)
-                    DBBase.SetParameterValue(this.parameters[index], (object)(int)Math.Round((double)(club.ClubSkills[(ID)(index - 1)].Progress * 10f)));
+                    DBBase.SetParameterValue(this.parameters[index], (int)Math.Round(club.ClubSkills[(ID)(index - 1)].Progress * 10f));
                 DBBase.dbcmd.ExecuteNonQuery();
             }
             DBBase.ClearReusableParameters();
@@ -3546,9 +3545,9 @@ public class DBQueriesUpsertDB
         // Defense, forward and midfield positions, in that order. This single list decides the
         // order of both groups of columns.
         List<Kicker.NewPositions> newPositionsList = new List<Kicker.NewPositions>();
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Defense));
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Forward));
-        newPositionsList.AddRange((IEnumerable<Kicker.NewPositions>)Kicker.ClusterToNewPositions(Kicker.Positions.Midfield));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Defense));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Forward));
+        newPositionsList.AddRange(Kicker.ClusterToNewPositions(Kicker.Positions.Midfield));
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
@@ -3564,16 +3563,16 @@ public class DBQueriesUpsertDB
             foreach (Kicker.NewPositions newPositions in newPositionsList)
                 resetAtParameters.Add("@resetatcount_" + newPositions.ToString());
             List<string> parameters = new List<string>();
-            parameters.AddRange((IEnumerable<string>)playedAtParameters);
-            parameters.AddRange((IEnumerable<string>)resetAtParameters);
-            string str = "INSERT INTO sidepositiontracking(KickerID, LearnedSidePosition1, LearnedSidePosition2";
+            parameters.AddRange(playedAtParameters);
+            parameters.AddRange(resetAtParameters);
+            string insertHead = "INSERT INTO sidepositiontracking(KickerID, LearnedSidePosition1, LearnedSidePosition2";
             foreach (Kicker.NewPositions newPositions in newPositionsList)
-                str = str + ", PlayedAtCount_" + newPositions.ToString();
+                insertHead = insertHead + ", PlayedAtCount_" + newPositions.ToString();
             foreach (Kicker.NewPositions newPositions in newPositionsList)
-                str = str + ", ResetAtCount_" + newPositions.ToString();
+                insertHead = insertHead + ", ResetAtCount_" + newPositions.ToString();
             // Column and parameter order both come from newPositionsList, so they stay aligned by
             // position.
-            DBBase.dbcmd.CommandText = str + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameters) + ")";
+            DBBase.dbcmd.CommandText = insertHead + ") VALUES(" + string.Join<string>(',', parameters) + ")";
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3582,18 +3581,18 @@ public class DBQueriesUpsertDB
                 foreach (KeyValuePair<int, Kicker> kickerEntry in this.DataToImport.Kickers)
                 {
                     Kicker kicker = kickerEntry.Value;
-                    DBBase.SetParameterValue(parameters[0], (object)kicker.ID);
-                    DBBase.SetParameterValue(parameters[1], (object)(int)kicker.GetSidePositions().Item1);
-                    DBBase.SetParameterValue(parameters[2], (object)(int)kicker.GetSidePositions().Item2);
+                    DBBase.SetParameterValue(parameters[0], kicker.ID);
+                    DBBase.SetParameterValue(parameters[1], (int)kicker.GetSidePositions().Item1);
+                    DBBase.SetParameterValue(parameters[2], (int)kicker.GetSidePositions().Item2);
                     for (int index = 3; index < parameters.Count; ++index)
                     {
                         // With N positions, parameters 3 to N+2 hold played counts (position index
                         // - 3), and N+3 to 2N+2 hold reset counts. Example with N = 4: parameter 7
                         // is the reset count of position 0.
                         if (index < playedAtParameters.Count)
-                            DBBase.SetParameterValue(parameters[index], (object)kicker.DaysPlayedPerSidePosition[newPositionsList[index - 3]]);
+                            DBBase.SetParameterValue(parameters[index], kicker.DaysPlayedPerSidePosition[newPositionsList[index - 3]]);
                         else
-                            DBBase.SetParameterValue(parameters[index], (object)kicker.ResetCountPerSidePosition[newPositionsList[index - playedAtParameters.Count]]);
+                            DBBase.SetParameterValue(parameters[index], kicker.ResetCountPerSidePosition[newPositionsList[index - playedAtParameters.Count]]);
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
@@ -3614,7 +3613,7 @@ public class DBQueriesUpsertDB
         {
             DBBase.dbcmd = c;
             List<string> parameterNames = new List<string>() { "@userid", "@weektrainingdays", "@weektrainingunits", "@weekconditionunits", "@weektechniqueunits", "@weekgameformunits", "@weekplaystyleunits", "@weekregenerationunits", "@weekselectedpersonaltrainingrule", "@weekautocreationenabled", "@intensitybuttonstate_overseventy", "@intensitybuttonstate_thirtytoseventy", "@intensitybuttonstate_underthirty", "@intensitybuttonstate_noplaytime", "@lastusedtrainingplanname", "@lastusedweeksetname" };
-            string commandText = "INSERT INTO trainingsettings(UserID, WeekTrainingDays, WeekTrainingUnits, WeekConditionUnits, WeekTechniqueUnits, WeekGameFormUnits, WeekPlayStyleUnits, WeekRegenerationUnits, WeekSelectedPersonalTrainingRule, WeekAutoCreationEnabled, IntensityButtonState_OverSeventy, IntensityButtonState_ThirtyToSeventy, IntensityButtonState_UnderThirty, IntensityButtonState_NoPlaytime, LastUsedTrainingPlanName, LastUsedWeekSetName) VALUES(" + string.Join<string>(',', (IEnumerable<string>)parameterNames) + ")";
+            string commandText = "INSERT INTO trainingsettings(UserID, WeekTrainingDays, WeekTrainingUnits, WeekConditionUnits, WeekTechniqueUnits, WeekGameFormUnits, WeekPlayStyleUnits, WeekRegenerationUnits, WeekSelectedPersonalTrainingRule, WeekAutoCreationEnabled, IntensityButtonState_OverSeventy, IntensityButtonState_ThirtyToSeventy, IntensityButtonState_UnderThirty, IntensityButtonState_NoPlaytime, LastUsedTrainingPlanName, LastUsedWeekSetName) VALUES(" + string.Join<string>(',', parameterNames) + ")";
 
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
@@ -3672,8 +3671,7 @@ public class DBQueriesUpsertDB
             List<string> parameterNames = new List<string> { "@userid", "@weektrainingdays", "@weektrainingunits", "@weekconditionunits", "@weektechniqueunits", "@weekgameformunits", "@weekplaystyleunits", "@weekregenerationunits", "@weekselectedpersonaltrainingrule", "@weekautocreationenabled", "@intensitybuttonstate_overseventy", "@intensitybuttonstate_thirtytoseventy", "@intensitybuttonstate_underthirty", "@intensitybuttonstate_noplaytime", "@lastusedtrainingplanname", "@lastusedweeksetname" };
             List<string> columnNames = new List<string> { "UserID", "WeekTrainingDays", "WeekTrainingUnits", "WeekConditionUnits", "WeekTechniqueUnits", "WeekGameFormUnits", "WeekPlayStyleUnits", "WeekRegenerationUnits", "WeekSelectedPersonalTrainingRule", "WeekAutoCreationEnabled", "IntensityButtonState_OverSeventy", "IntensityButtonState_ThirtyToSeventy", "IntensityButtonState_UnderThirty", "IntensityButtonState_NoPlaytime", "LastUsedTrainingPlanName", "LastUsedWeekSetName" };
 
-            string str = "INSERT INTO trainingsettingsU23(" + string.Join<string>(',', (IEnumerable<string>) columnNames) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameterNames) + ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columnNames, 0);
-            DBBase.dbcmd.CommandText = str;
+            DBBase.dbcmd.CommandText = "INSERT INTO trainingsettingsU23(" + string.Join<string>(',', columnNames) + ") VALUES(" + string.Join<string>(',', parameterNames) + ") ON CONFLICT(UserID) DO UPDATE SET " + ListToSETExcludeString(columnNames, 0);
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameterNames);
             DBBase.AddReuseParametersToDbcmd();
@@ -3750,9 +3748,9 @@ public class DBQueriesUpsertDB
                 "@lastWeekKickerValues",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO trainingstatistics (" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) + ")";
-            Debug.Log((object) string.Format("dbcommandtext: {0}", (object) DBBase.dbcmd.CommandText));
+                "INSERT INTO trainingstatistics (" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) + ")";
+            Debug.Log(string.Format("dbcommandtext: {0}", DBBase.dbcmd.CommandText));
             DBBase.dbcmd.Prepare();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
@@ -3806,7 +3804,7 @@ public class DBQueriesUpsertDB
                 "@endDate",
                 "@extraData"
             };
-            string commandText = "INSERT INTO questData(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ";
+            string commandText = "INSERT INTO questData(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ";
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -3818,7 +3816,7 @@ public class DBQueriesUpsertDB
                 {
                     foreach (Quest quest in questList)
                     {
-                        DBBase.SetParameterValue(this.parameters[0], (object)questsPerUser.Key);
+                        DBBase.SetParameterValue(this.parameters[0], questsPerUser.Key);
                         quest.Save(DBBase.dbcmd, this.parameters);
                     }
                 }
@@ -3871,36 +3869,36 @@ public class DBQueriesUpsertDB
             foreach (string column in columns)
                 parameters.Add("@" + column);
             DBBase.dbcmd.CommandText =
-                "INSERT INTO lineups(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO lineups(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
             DBBase.PrepareReusableParameters(parameters);
             DBBase.AddReuseParametersToDbcmd();
-            int num = 1;
+            int lineUpID = 1;
             foreach (KeyValuePair<int, LineUp> individualLineUp in GameManager.Instance.GetCurrentUser().userSettings
                          .IndividualLineUps)
             {
                 // Renumbering changes the live lineup objects. Rows left from an earlier save with
                 // a higher ID stay in the table unless they are overwritten.
-                individualLineUp.Value.ID = num;
+                individualLineUp.Value.ID = lineUpID;
                 individualLineUp.Value.Name = "IndividualLineup " + individualLineUp.Value.ID.ToString();
                 individualLineUp.Value.Save(DBBase.dbcmd, parameters);
-                ++num;
+                ++lineUpID;
             }
             // The selected lineup takes the next free ID after the individual ones. Example: three
             // individual lineups give IDs 1 to 3, and the selected one gets 4.
-            GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.ID = num;
+            GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.ID = lineUpID;
             GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.Name = "SelectedLineup";
             GameManager.Instance.GetCurrentUser().UserCoach.PlayStyle.SelectedLineUp.Save(DBBase.dbcmd, parameters);
             DBBase.ClearReusableParameters();
         }
         stopwatch.Stop();
-        Debug.Log((object) string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
-            (object) GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.Count,
-            (object) GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.GetType()
-                .GetGenericArguments()[1], (object) stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
+        Debug.Log(string.Format("Stored '{0}' objects of type '{1}'. Took '{2}'.",
+            GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.Count,
+            GameManager.Instance.GetCurrentUser().userSettings.IndividualLineUps.GetType()
+                .GetGenericArguments()[1], stopwatch.Elapsed.ToString("mm\\:ss\\:fff")));
     }
 
     /// <summary>
@@ -3912,7 +3910,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -3984,7 +3982,7 @@ public class DBQueriesUpsertDB
                     "@currentMatchIndex",
                     "@currentMatchDayCount"
                 };
-                string commandText = "INSERT INTO natCups(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCups(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(ID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -3993,7 +3991,7 @@ public class DBQueriesUpsertDB
                 foreach (KeyValuePair<int, NatCup> natCup in this.DataToImport.NatCups)
                 {
                     natCup.Value.Save(DBBase.dbcmd, this.parameters);
-                    ++num;
+                    ++storedCount;
                 }
                 DBBase.ClearReusableParameters();
             }
@@ -4012,7 +4010,7 @@ public class DBQueriesUpsertDB
                     "@clubID",
                     "@value"
                 };
-                string commandText = "INSERT INTO natCupReachedRounds(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCupReachedRounds(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -4022,12 +4020,12 @@ public class DBQueriesUpsertDB
                 {
                     int cupID = natCup.Value.ID;
                     // Writes one row per club and cup. Value is the round that club reached.
-                    foreach (KeyValuePair<Club, int> keyValuePair in natCup.Value.ClubReachedRound)
+                    foreach (KeyValuePair<Club, int> reachedRound in natCup.Value.ClubReachedRound)
                     {
-                        int clubID = keyValuePair.Key.ID;
-                        DBBase.SetParameterValue(this.parameters[0], (object)cupID);
-                        DBBase.SetParameterValue(this.parameters[1], (object)clubID);
-                        DBBase.SetParameterValue(this.parameters[2], (object)keyValuePair.Value);
+                        int clubID = reachedRound.Key.ID;
+                        DBBase.SetParameterValue(this.parameters[0], cupID);
+                        DBBase.SetParameterValue(this.parameters[1], clubID);
+                        DBBase.SetParameterValue(this.parameters[2], reachedRound.Value);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
@@ -4048,7 +4046,7 @@ public class DBQueriesUpsertDB
                     "@matchIndex",
                     "@clubID"
                 };
-                string commandText = "INSERT INTO natCupTemporaryWinners(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+                string commandText = "INSERT INTO natCupTemporaryWinners(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
                 DBBase.dbcmd.CommandText = commandText;
                 DBBase.dbcmd.Prepare();
                 DBBase.ClearReusableParameters();
@@ -4062,16 +4060,16 @@ public class DBQueriesUpsertDB
                     {
                         int key = temporaryWinner.Key;
                         Club club = temporaryWinner.Value;
-                        DBBase.SetParameterValue(this.parameters[0], (object)natCupID);
-                        DBBase.SetParameterValue(this.parameters[1], (object)key);
-                        DBBase.SetParameterValue(this.parameters[2], (object)club.ID);
+                        DBBase.SetParameterValue(this.parameters[0], natCupID);
+                        DBBase.SetParameterValue(this.parameters[1], key);
+                        DBBase.SetParameterValue(this.parameters[2], club.ID);
                         DBBase.dbcmd.ExecuteNonQuery();
                     }
                 }
                 DBBase.ClearReusableParameters();
             }
         }
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCups", storedCount));
     }
 
     /// <summary>
@@ -4082,7 +4080,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
 
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
@@ -4097,7 +4095,7 @@ public class DBQueriesUpsertDB
                 "@cupId",
                 "@clubId"
             };
-            string commandText = "INSERT INTO natCupContenders(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupContenders(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, ClubID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4108,16 +4106,16 @@ public class DBQueriesUpsertDB
                 int key = nationalCup.Key;
                 foreach (Club seasonalContender in this.DataToImport.CompData.SeasonalContenders[0][key])
                 {
-                    DBBase.SetParameterValue(this.parameters[0], (object)key);
-                    DBBase.SetParameterValue(this.parameters[1], (object)seasonalContender.ID);
+                    DBBase.SetParameterValue(this.parameters[0], key);
+                    DBBase.SetParameterValue(this.parameters[1], seasonalContender.ID);
                     DBBase.dbcmd.ExecuteNonQuery();
-                    ++num;
+                    ++storedCount;
                 }
             }
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupContenders", storedCount));
     }
 
     /// <summary>
@@ -4128,7 +4126,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
@@ -4154,7 +4152,7 @@ public class DBQueriesUpsertDB
                 "@awayTeamGoals",
                 "@matchDayIndex"
             };
-            string commandText = "INSERT INTO natCupStatistics(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, Season, Round, HomeTeamID, AwayTeamID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupStatistics(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, Season, Round, HomeTeamID, AwayTeamID) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4169,25 +4167,25 @@ public class DBQueriesUpsertDB
                     foreach (KeyValuePair<int, Dictionary<KeyValuePair<int, int>, MatchData>> matchDay in statistic.MatchDays)
                     {
                         int round = matchDay.Key;
-                        foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> keyValuePair in matchDay.Value)
+                        foreach (KeyValuePair<KeyValuePair<int, int>, MatchData> pairingMatch in matchDay.Value)
                         {
                             // The pair key holds the home club ID first and the away club ID
                             // second.
-                            int homeTeamID = keyValuePair.Key.Key;
-                            int awayTeamID = keyValuePair.Key.Value;
-                            int homeGoals = keyValuePair.Value.Goals[0];
-                            int awayGoals = keyValuePair.Value.Goals[1];
-                            int matchDayIndex = keyValuePair.Value.MatchDayIndex;
-                            DBBase.SetParameterValue(this.parameters[0], (object)id);
-                            DBBase.SetParameterValue(this.parameters[1], (object)seasonNum);
-                            DBBase.SetParameterValue(this.parameters[2], (object)round);
-                            DBBase.SetParameterValue(this.parameters[3], (object)homeTeamID);
-                            DBBase.SetParameterValue(this.parameters[4], (object)awayTeamID);
-                            DBBase.SetParameterValue(this.parameters[5], (object)homeGoals);
-                            DBBase.SetParameterValue(this.parameters[6], (object)awayGoals);
-                            DBBase.SetParameterValue(this.parameters[7], (object)matchDayIndex);
+                            int homeTeamID = pairingMatch.Key.Key;
+                            int awayTeamID = pairingMatch.Key.Value;
+                            int homeGoals = pairingMatch.Value.Goals[0];
+                            int awayGoals = pairingMatch.Value.Goals[1];
+                            int matchDayIndex = pairingMatch.Value.MatchDayIndex;
+                            DBBase.SetParameterValue(this.parameters[0], id);
+                            DBBase.SetParameterValue(this.parameters[1], seasonNum);
+                            DBBase.SetParameterValue(this.parameters[2], round);
+                            DBBase.SetParameterValue(this.parameters[3], homeTeamID);
+                            DBBase.SetParameterValue(this.parameters[4], awayTeamID);
+                            DBBase.SetParameterValue(this.parameters[5], homeGoals);
+                            DBBase.SetParameterValue(this.parameters[6], awayGoals);
+                            DBBase.SetParameterValue(this.parameters[7], matchDayIndex);
                             DBBase.dbcmd.ExecuteNonQuery();
-                            ++num;
+                            ++storedCount;
                         }
                     }
                 }
@@ -4195,7 +4193,7 @@ public class DBQueriesUpsertDB
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupStatistics", storedCount));
     }
 
     /// <summary>
@@ -4206,7 +4204,7 @@ public class DBQueriesUpsertDB
     {
         this.sWatch.StartStopwatch();
         this.MainLines();
-        int num = 0;
+        int storedCount = 0;
         using (IDbCommand c = DBBase.dbconn.CreateCommand())
         {
             DBBase.dbcmd = c;
@@ -4230,7 +4228,7 @@ public class DBQueriesUpsertDB
                 "@homeTeamGoals",
                 "@awayTeamGoals"
             };
-            string commandText = "INSERT INTO natCupPairings(" + string.Join<string>(',', (IEnumerable<string>)this.columns) + ") VALUES(" + string.Join<string>(',', (IEnumerable<string>)this.parameters) + ") ON CONFLICT(CupID, Day, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
+            string commandText = "INSERT INTO natCupPairings(" + string.Join<string>(',', this.columns) + ") VALUES(" + string.Join<string>(',', this.parameters) + ") ON CONFLICT(CupID, Day, MatchIndex) DO UPDATE SET " + ListToSETExcludeString(this.columns, 0);
             DBBase.dbcmd.CommandText = commandText;
             DBBase.dbcmd.Prepare();
             DBBase.ClearReusableParameters();
@@ -4265,22 +4263,22 @@ public class DBQueriesUpsertDB
                             homeGoals = null;
                             awayGoals = null;
                         }
-                        DBBase.SetParameterValue(this.parameters[0], (object)id);
-                        DBBase.SetParameterValue(this.parameters[1], (object)day);
-                        DBBase.SetParameterValue(this.parameters[2], (object)matchIndex);
-                        DBBase.SetParameterValue(this.parameters[3], (object)homeClubID);
-                        DBBase.SetParameterValue(this.parameters[4], (object)awayClubID);
-                        DBBase.SetParameterValue(this.parameters[5], (object)homeGoals);
-                        DBBase.SetParameterValue(this.parameters[6], (object)awayGoals);
+                        DBBase.SetParameterValue(this.parameters[0], id);
+                        DBBase.SetParameterValue(this.parameters[1], day);
+                        DBBase.SetParameterValue(this.parameters[2], matchIndex);
+                        DBBase.SetParameterValue(this.parameters[3], homeClubID);
+                        DBBase.SetParameterValue(this.parameters[4], awayClubID);
+                        DBBase.SetParameterValue(this.parameters[5], homeGoals);
+                        DBBase.SetParameterValue(this.parameters[6], awayGoals);
                         DBBase.dbcmd.ExecuteNonQuery();
-                        ++num;
+                        ++storedCount;
                     }
                 }
             }
             DBBase.ClearReusableParameters();
         }
 
-        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", (object) num));
+        this.sWatch.EndStopwatchDebugLog(string.Format("Runtime DB Insert {0} NatCupPairings", storedCount));
     }
 
     /// <summary>
@@ -4314,8 +4312,8 @@ public class DBQueriesUpsertDB
                 "@mentorKickerID",
             };
             DBBase.dbcmd.CommandText =
-                "INSERT INTO youthMentoring(" + string.Join<string>(',', (IEnumerable<string>) columns) +
-                ") VALUES(" + string.Join<string>(',', (IEnumerable<string>) parameters) +
+                "INSERT INTO youthMentoring(" + string.Join<string>(',', columns) +
+                ") VALUES(" + string.Join<string>(',', parameters) +
                 ") ON CONFLICT(YouthKickerID) DO UPDATE SET " + ListToSETExcludeString(columns, 0);
 
             DBBase.dbcmd.Prepare();
@@ -4327,14 +4325,14 @@ public class DBQueriesUpsertDB
             {
                 foreach (KeyValuePair<Kicker, Kicker> youthToMentorDict in youthKickerManager.GetYouthToMentorDict())
                 {
-                    DBBase.SetParameterValue(parameters[0], (object) youthToMentorDict.Key.ID);
+                    DBBase.SetParameterValue(parameters[0], youthToMentorDict.Key.ID);
                     if(youthToMentorDict.Value == null)
                     {
                         // A youth with no mentor is stored with MentorKickerID -1.
-                        DBBase.SetParameterValue(parameters[1], (object)-1);
+                        DBBase.SetParameterValue(parameters[1], -1);
                     } else
                     {
-                        DBBase.SetParameterValue(parameters[1], (object)youthToMentorDict.Value.ID);
+                        DBBase.SetParameterValue(parameters[1], youthToMentorDict.Value.ID);
                     }
                     DBBase.dbcmd.ExecuteNonQuery();
                 }
