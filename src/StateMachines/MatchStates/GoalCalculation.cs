@@ -54,42 +54,42 @@ namespace StateMachines.MatchStates
         /// Selects a MatchKicker from a list using strength-weighted probability.
         /// Stronger kickers have higher chance to be selected.
         /// </summary>
-        /// <param name="list">List of kickers (sorted by strength inside)</param>
+        /// <param name="kickers">List of kickers (sorted by strength inside)</param>
         /// <param name="exclude">Optional kicker to exclude from selection</param>
         /// <returns>Selected kicker, or null if list is empty or all excluded</returns>
-        private MatchKickerCache SelectKickerFromListByStrength(System.Collections.Generic.List<MatchKickerCache> list, MatchKickerCache exclude = null)
+        private MatchKickerCache SelectKickerFromListByStrength(System.Collections.Generic.List<MatchKickerCache> kickers, MatchKickerCache exclude = null)
         {
             // Returns null for a null or empty list, and for a single entry that is the excluded
             // kicker.
-            if (list == null || list.Count == 0) return null;
-            if (list.Count == 1)
+            if (kickers == null || kickers.Count == 0) return null;
+            if (kickers.Count == 1)
             {
-                if (list[0] == exclude) return null;
-                return list[0];
+                if (kickers[0] == exclude) return null;
+                return kickers[0];
             }
 
             // Sort by strength (best first)
-            list.Sort(MatchKickerCache.CompareByStrengthinMatch);
+            kickers.Sort(MatchKickerCache.CompareByStrengthinMatch);
 
             // Filter out excluded kicker
             var validIndices = new System.Collections.Generic.List<int>(5);
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < kickers.Count; i++)
             {
-                if (list[i] != null && list[i] != exclude)
+                if (kickers[i] != null && kickers[i] != exclude)
                 {
                     validIndices.Add(i);
                 }
             }
 
-            // waffle is a roll from 1 to 100 inclusive, because the upper bound of the int
+            // selectionRoll runs from 1 to 100 inclusive, because the upper bound of the int
             // Random.Range is exclusive.
-            int waffle = Random.Range(1, 101);
+            int selectionRoll = Random.Range(1, 101);
 
             // Simple probability: stronger kickers more likely
 
             if (validIndices.Count == 1)
             {
-                return list[validIndices[0]];
+                return kickers[validIndices[0]];
             }
 
             // With two candidates, rolls 1 to 60 pick the stronger kicker and 61 to 100 pick the
@@ -97,8 +97,8 @@ namespace StateMachines.MatchStates
             if (validIndices.Count == 2)
             {
                 // 60/40 split favoring stronger
-                if (waffle < 61) return list[validIndices[0]];
-                return list[validIndices[1]];
+                if (selectionRoll < 61) return kickers[validIndices[0]];
+                return kickers[validIndices[1]];
             }
 
             // Zero valid candidates can reach this point when the list holds only nulls or
@@ -106,26 +106,26 @@ namespace StateMachines.MatchStates
             if (validIndices.Count == 3)
             {
                 // 45/30/25 split
-                if (waffle < 46) return list[validIndices[0]];
-                if (waffle < 76) return list[validIndices[1]];
-                return list[validIndices[2]];
+                if (selectionRoll < 46) return kickers[validIndices[0]];
+                if (selectionRoll < 76) return kickers[validIndices[1]];
+                return kickers[validIndices[2]];
             }
 
             if (validIndices.Count == 4)
             {
                 // 40/30/20/10 split
-                if (waffle < 41) return list[validIndices[0]];
-                if (waffle < 71) return list[validIndices[1]];
-                if (waffle < 91) return list[validIndices[2]];
-                return list[validIndices[3]];
+                if (selectionRoll < 41) return kickers[validIndices[0]];
+                if (selectionRoll < 71) return kickers[validIndices[1]];
+                if (selectionRoll < 91) return kickers[validIndices[2]];
+                return kickers[validIndices[3]];
             }
 
             // 5+ kickers: 35/25/20/15/5 split
-            if (waffle < 36) return list[validIndices[0]];
-            if (waffle < 61) return list[validIndices[1]];
-            if (waffle < 81) return list[validIndices[2]];
-            if (waffle < 96) return list[validIndices[3]];
-            return list[validIndices[4]];
+            if (selectionRoll < 36) return kickers[validIndices[0]];
+            if (selectionRoll < 61) return kickers[validIndices[1]];
+            if (selectionRoll < 81) return kickers[validIndices[2]];
+            if (selectionRoll < 96) return kickers[validIndices[3]];
+            return kickers[validIndices[4]];
         }
 
         /// <summary>
@@ -305,52 +305,52 @@ namespace StateMachines.MatchStates
                 // -1 means neither side scored. The else-if branch below then takes the attacking
                 // side from the shot chance rolls.
                 int ConditionalWinner = goalIsShot ? winner : weakGoalIsShot ? loser : -1;
-                bool cond = goalIsShot || weakGoalIsShot;
+                bool isGoal = goalIsShot || weakGoalIsShot;
 
                 // A single roll is shared by all four tactic checks, so the most restrictive
                 // threshold that applies decides the outcome.
-                int rnd123 = Random.Range(1, 101);
+                int techniqueRoll = Random.Range(1, 101);
                 //if Home Team is on 'Careful' technique
                 if (_Owner.LiveMatchDataHandler.Home.PlayingTechnique == Enums.Tactics.PlayingTechniques.Careful)
                 {
-                    if ((ConditionalWinner == 0 && rnd123 < 60) ||   //decrease chance that Home Team scores a goal from 100% to 40%
-                        (ConditionalWinner == 1 && rnd123 < 50))     //decrease chance that Away Team scores a goal from 100% to 50%
+                    if ((ConditionalWinner == 0 && techniqueRoll < 60) ||   //decrease chance that Home Team scores a goal from 100% to 40%
+                        (ConditionalWinner == 1 && techniqueRoll < 50))     //decrease chance that Away Team scores a goal from 100% to 50%
                     {
-                        cond = false;
+                        isGoal = false;
                     }
                 }
 
-                //if Home Team is on 'Other' technique
-                if ((int)_Owner.LiveMatchDataHandler.Home.PlayingTechnique == 0)
+                //if Home Team is on 'Defensive' technique
+                if (_Owner.LiveMatchDataHandler.Home.PlayingTechnique == Enums.Tactics.PlayingTechniques.Defensive)
                 {
-                    if ((ConditionalWinner == 0 && rnd123 < 80) ||     //decrease chance that Home Team scores a goal from 100% to 20%
-                        (ConditionalWinner == 1 && rnd123 < 70))       //decrease chance that Away Team scores a goal from 100% to 30%
+                    if ((ConditionalWinner == 0 && techniqueRoll < 80) ||     //decrease chance that Home Team scores a goal from 100% to 20%
+                        (ConditionalWinner == 1 && techniqueRoll < 70))       //decrease chance that Away Team scores a goal from 100% to 30%
                     {
-                        cond = false;
+                        isGoal = false;
                     }
                 }
 
                 //if Away Team is on 'Careful' technique
                 if (_Owner.LiveMatchDataHandler.Away.PlayingTechnique == Enums.Tactics.PlayingTechniques.Careful)
                 {
-                    if ((ConditionalWinner == 1 && rnd123 < 60) ||     //decrease chance that Away Team scores a goal from 100% to 40%
-                        (ConditionalWinner == 0 && rnd123 < 50))       //decrease chance that Home Team scores a goal from 100% to 50%
+                    if ((ConditionalWinner == 1 && techniqueRoll < 60) ||     //decrease chance that Away Team scores a goal from 100% to 40%
+                        (ConditionalWinner == 0 && techniqueRoll < 50))       //decrease chance that Home Team scores a goal from 100% to 50%
                     {
-                        cond = false;
+                        isGoal = false;
                     }
                 }
 
-                //if Away Team is on 'Other' technique
-                if ((int)_Owner.LiveMatchDataHandler.Away.PlayingTechnique == 0)
+                //if Away Team is on 'Defensive' technique
+                if (_Owner.LiveMatchDataHandler.Away.PlayingTechnique == Enums.Tactics.PlayingTechniques.Defensive)
                 {
-                    if ((ConditionalWinner == 1 && rnd123 < 80) ||     //decrease chance that Away Team scores a goal from 100% to 20%
-                        (ConditionalWinner == 0 && rnd123 < 70))       //decrease chance that Home Team scores a goal from 100% to 30%
+                    if ((ConditionalWinner == 1 && techniqueRoll < 80) ||     //decrease chance that Away Team scores a goal from 100% to 20%
+                        (ConditionalWinner == 0 && techniqueRoll < 70))       //decrease chance that Home Team scores a goal from 100% to 30%
                     {
-                        cond = false;
+                        isGoal = false;
                     }
                 }
 
-                if (cond)
+                if (isGoal)
                 {
                     aGoalWasShot = true;
 
@@ -392,29 +392,29 @@ namespace StateMachines.MatchStates
                     }
 
                     // Pick a goal shooter from offense-heavy distribution
-                    var goalShotFortBlocking = GetGoalShotKicker(scoringClub);
-                    shootingKicker = goalShotFortBlocking;
-                    ScorerName = goalShotFortBlocking.Kicker.GetFullFormattedName(false);
+                    var goalShooter = GetGoalShotKicker(scoringClub);
+                    shootingKicker = goalShooter;
+                    ScorerName = goalShooter.Kicker.GetFullFormattedName(false);
 
                     if (Random.Range(1, 4) > 1)
                     {
-                        if (goalShotFortBlocking.currentRating > 1)
+                        if (goalShooter.currentRating > 1)
                         {
-                            goalShotFortBlocking.currentRating -= 1;
+                            goalShooter.currentRating -= 1;
                         }
                     }
 
                     // Pick an assist from midfield-heavy distribution, different from scorer
-                    var goalAssistFortBlocking = GetGoalAssistKicker(scoringClub, goalShotFortBlocking);
-                    assistingKicker = goalAssistFortBlocking;
+                    var goalAssister = GetGoalAssistKicker(scoringClub, goalShooter);
+                    assistingKicker = goalAssister;
 
-                    if (goalAssistFortBlocking != null)
+                    if (goalAssister != null)
                     {
                         if (Random.Range(1, 4) > 1)
                         {
-                            if (goalAssistFortBlocking.currentRating > 1)
+                            if (goalAssister.currentRating > 1)
                             {
-                                goalAssistFortBlocking.currentRating -= 1;
+                                goalAssister.currentRating -= 1;
                             }
                         }
                     }
@@ -427,34 +427,34 @@ namespace StateMachines.MatchStates
                     {
                         // In an own goal the defender is noted as shooter for the scoring club,
                         // and the intended shooter is passed in the assist slot.
-                        _Owner.LiveMatchDataHandler.MatchStats.NoteShot(blockingKicker.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.Goal, goalShotFortBlocking.Kicker);
+                        _Owner.LiveMatchDataHandler.MatchStats.NoteShot(blockingKicker.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.Goal, goalShooter.Kicker);
 
-                        _Owner.StartPassAndShot(blockingKicker, goalShotFortBlocking, takingClub.Goalkeeper, true);
+                        _Owner.StartPassAndShot(blockingKicker, goalShooter, takingClub.Goalkeeper, true);
 
                         blockingKicker.OwnGoals++;
-                        goalShotFortBlocking.Tries++;
+                        goalShooter.Tries++;
                         // own goals have no assist !
 
                         ownGoal = true;
                         // The feed reports the defender as scorer, with the intended shooter shown
                         // alongside.
                         shootingKicker = blockingKicker;
-                        assistingKicker = goalShotFortBlocking;
+                        assistingKicker = goalShooter;
 
                     }
                     else
                     {
-                        _Owner.LiveMatchDataHandler.MatchStats.NoteShot(goalShotFortBlocking.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.Goal, goalAssistFortBlocking == null ? null : goalAssistFortBlocking.Kicker);
+                        _Owner.LiveMatchDataHandler.MatchStats.NoteShot(goalShooter.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.Goal, goalAssister == null ? null : goalAssister.Kicker);
                         // A normal goal starts its animation through the live-feed GUI, while an
                         // own goal above goes through the owner.
-                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShotFortBlocking, goalAssistFortBlocking, takingClub.Goalkeeper, true);
+                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShooter, goalAssister, takingClub.Goalkeeper, true);
 
-                        goalShotFortBlocking.Tries++;
-                        goalShotFortBlocking.Goals++;
+                        goalShooter.Tries++;
+                        goalShooter.Goals++;
 
-                        if (goalAssistFortBlocking != null)
+                        if (goalAssister != null)
                         {
-                            goalAssistFortBlocking.Assists++;
+                            goalAssister.Assists++;
                         }
 
                     }
@@ -474,12 +474,12 @@ namespace StateMachines.MatchStates
                     shootingClub = scoringClub;
                     defenderClub = takingClub;
 
-                    var goalShotFortBlocking = GetGoalShotKicker(scoringClub);
-                    shootingKicker = goalShotFortBlocking;
-                    ScorerName = goalShotFortBlocking.Kicker.GetFullFormattedName(false);
+                    var goalShooter = GetGoalShotKicker(scoringClub);
+                    shootingKicker = goalShooter;
+                    ScorerName = goalShooter.Kicker.GetFullFormattedName(false);
 
-                    var goalAssistFortBlocking = GetGoalAssistKicker(scoringClub, goalShotFortBlocking);
-                    assistingKicker = goalAssistFortBlocking;
+                    var goalAssister = GetGoalAssistKicker(scoringClub, goalShooter);
+                    assistingKicker = goalAssister;
 
                     MatchKickerCache blockingKicker = null;
                     // A blocking defender is picked only half the time; otherwise the missed shot
@@ -503,22 +503,22 @@ namespace StateMachines.MatchStates
                     // runs.
                     if (Random.Range(1, 2) == 2)
                     {
-                        if (goalShotFortBlocking.currentRating < 6)
+                        if (goalShooter.currentRating < 6)
                         {
-                            goalShotFortBlocking.currentRating += 1;
+                            goalShooter.currentRating += 1;
                         }
                     }
 
-                    _Owner.LiveMatchDataHandler.MatchStats.NoteShot(goalShotFortBlocking.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.PastGoal, goalAssistFortBlocking == null ? null : goalAssistFortBlocking.Kicker, blockingKicker == null ? null : blockingKicker.Kicker);
-                    if (goalAssistFortBlocking != null)
+                    _Owner.LiveMatchDataHandler.MatchStats.NoteShot(goalShooter.Kicker, scoringClub.Club, _Owner.CurrentMinute, 0, MatchData.Shot.Result.PastGoal, goalAssister == null ? null : goalAssister.Kicker, blockingKicker == null ? null : blockingKicker.Kicker);
+                    if (goalAssister != null)
                     {
-                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShotFortBlocking, goalAssistFortBlocking, takingClub.Goalkeeper, false);
+                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShooter, goalAssister, takingClub.Goalkeeper, false);
                     }
                     else
                     {
-                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShotFortBlocking, null, takingClub.Goalkeeper, false);
+                        SMUtils.Select<MatchLiveFeedGUIProcessor>().Owner.GUIRef.StartPassAndShot(goalShooter, null, takingClub.Goalkeeper, false);
                     }
-                    goalShotFortBlocking.Tries++;
+                    goalShooter.Tries++;
                 }
             }
         }
