@@ -179,22 +179,22 @@ namespace StateMachines.MatchStates
                 KickerInMatch matchKicker = _Owner.GetKickerInMatch(kicker.Kicker);
                 Vector3 _pos = matchKicker.transform.position;
                 _pos.y = matchKicker.StartPos.y;
-                // The chain relies on enum order: forwards first (LW and up), then indices 11+,
-                // 8+, 5+, and defense from LB. Winners move defenders furthest, losers move
+                // The chain relies on enum order: forwards first (LW and up), then LAM+,
+                // LM+, LWB+, and defense from LB. Winners move defenders furthest, losers move
                 // forwards furthest.
                 if (kicker.CurrentPosition >= Kicker.NewPositions.LW)
                 {
                     _pos.x += newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 11)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LAM)
                 {
                     _pos.x += 2 * newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 8)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LM)
                 {
                     _pos.x += 3 * newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 5)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LWB)
                 {
                     _pos.x += 4 * newPosChange;
                 }
@@ -222,15 +222,15 @@ namespace StateMachines.MatchStates
                 {
                     _pos.x += 5 * newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 11)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LAM)
                 {
                     _pos.x += 4 * newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 8)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LM)
                 {
                     _pos.x += 3 * newPosChange;
                 }
-                else if ((int)kicker.CurrentPosition >= 5)
+                else if (kicker.CurrentPosition >= Kicker.NewPositions.LWB)
                 {
                     _pos.x += 2 * newPosChange;
                 }
@@ -285,13 +285,13 @@ namespace StateMachines.MatchStates
             }
             // Range excludes the sum. A strict > means a zero-weight cell is never picked. If the
             // sum is 0, the roll is 0 and nothing is picked.
-            int totalStrength = UnityEngine.Random.Range(0, cellStrengths.Sum());
-            int tmp = 0;
+            int strengthRoll = UnityEngine.Random.Range(0, cellStrengths.Sum());
+            int strengthSum = 0;
             GridCell actionCell = null;
             for (int i = 0; i < cellStrengths.Count; i++)
             {
-                tmp += cellStrengths[i];
-                if (tmp > totalStrength) { actionCell = actionCells[i]; break; }
+                strengthSum += cellStrengths[i];
+                if (strengthSum > strengthRoll) { actionCell = actionCells[i]; break; }
             }
 
             return actionCell;
@@ -314,14 +314,14 @@ namespace StateMachines.MatchStates
             {
                 counter += kicker.Key.ActualStrength;
             }
-            int totalStat = UnityEngine.Random.Range(0, counter);
-            int tmpStat = 0;
+            int statRoll = UnityEngine.Random.Range(0, counter);
+            int statSum = 0;
             foreach (KeyValuePair<MatchKickerCache, List<GridCell>> k in actionCell.KickerListForTackles[cellStatsIndex])
             {
-                tmpStat += k.Key.ActualStrength;
+                statSum += k.Key.ActualStrength;
                 // Uses >= with a roll starting at 0, so a leading kicker with strength 0 can still
                 // be chosen.
-                if (tmpStat >= totalStat) { matchkicker = k.Key; break; }
+                if (statSum >= statRoll) { matchkicker = k.Key; break; }
             }
 
             if (matchkicker == null)
