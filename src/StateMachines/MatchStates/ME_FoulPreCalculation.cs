@@ -1110,23 +1110,23 @@ namespace StateMachines.MatchStates
         {
             // Used only from the catch in DistributeYellowRedCardToYellowCardFouls. It lists every
             // team's yellow-card slots to show why no pair was available.
-            string jobb = string.Concat("YellowCounts: " ,    $"{_distributedYellowCards[0].Count}" ,    " | " ,    $"{_distributedYellowCards[1].Count}" ,    Environment.NewLine);
+            string yellowCardSlotsLog = string.Concat("YellowCounts: " ,    $"{_distributedYellowCards[0].Count}" ,    " | " ,    $"{_distributedYellowCards[1].Count}" ,    Environment.NewLine);
 
-            jobb += $"HomeClub: {Environment.NewLine}";
+            yellowCardSlotsLog += $"HomeClub: {Environment.NewLine}";
 
             foreach(var entry in _distributedYellowCards[0])
             {
-                jobb += $"{entry.ActionSlot}{Environment.NewLine}";
+                yellowCardSlotsLog += $"{entry.ActionSlot}{Environment.NewLine}";
             }
 
-            jobb += $"AwayClub: {Environment.NewLine}";
+            yellowCardSlotsLog += $"AwayClub: {Environment.NewLine}";
 
             foreach (var entry in _distributedYellowCards[1])
             {
-                jobb += $"{entry.ActionSlot}{Environment.NewLine}";
+                yellowCardSlotsLog += $"{entry.ActionSlot}{Environment.NewLine}";
             }
 
-            Debug.LogError($"Team: {isHomeTeam} | Roll: {random} | CountOfYellowCardsForTeam: {_distributedYellowCards[isHomeTeam].Count}{Environment.NewLine}{jobb}");
+            Debug.LogError($"Team: {isHomeTeam} | Roll: {random} | CountOfYellowCardsForTeam: {_distributedYellowCards[isHomeTeam].Count}{Environment.NewLine}{yellowCardSlotsLog}");
         }
 
         /// <summary>
@@ -1142,15 +1142,15 @@ namespace StateMachines.MatchStates
             _owner.CacheContainer.FoulsCache[0] += additonalFoulCountPerTeam[0];
             _owner.CacheContainer.FoulsCache[1] += additonalFoulCountPerTeam[1];
 
-            var tuple = GetRoughnessBonusYellowAndRedCards(roughnesSettings);
+            var bonusCards = GetRoughnessBonusYellowAndRedCards(roughnesSettings);
             // The roughness results can be negative, so totals and caches can be lowered, even
             // below zero.
-            _totalYellowCards += tuple.Item1[0] + tuple.Item1[1];
-            _owner.CacheContainer.YellowCardsCache[0] += tuple.Item1[0];
-            _owner.CacheContainer.YellowCardsCache[1] += tuple.Item1[1];
-            _totalRedCards += tuple.Item2[0] + tuple.Item2[1];
-            _owner.CacheContainer.RedCardsCache[0] += tuple.Item2[0];
-            _owner.CacheContainer.RedCardsCache[1] += tuple.Item2[1];
+            _totalYellowCards += bonusCards.Item1[0] + bonusCards.Item1[1];
+            _owner.CacheContainer.YellowCardsCache[0] += bonusCards.Item1[0];
+            _owner.CacheContainer.YellowCardsCache[1] += bonusCards.Item1[1];
+            _totalRedCards += bonusCards.Item2[0] + bonusCards.Item2[1];
+            _owner.CacheContainer.RedCardsCache[0] += bonusCards.Item2[0];
+            _owner.CacheContainer.RedCardsCache[1] += bonusCards.Item2[1];
         }
 
         /// <summary>
@@ -1165,11 +1165,11 @@ namespace StateMachines.MatchStates
             var additionalRedCardCountPerTeam = new int[2];
 
             //0 = Home | 1 = Away
-            for (int setting = 0; setting < teamCount; setting++)
+            for (int teamIndex = 0; teamIndex < teamCount; teamIndex++)
             {
                 // NegativeModifier sets the number of trials per team. IsForActionRemoval decides
                 // whether successful trials subtract or add.
-                var roughnessObject = _owner.ProbabilityConfigs.TacticalSettingsConfig.GetRoughnessObject(roughnesSettings[setting]);
+                var roughnessObject = _owner.ProbabilityConfigs.TacticalSettingsConfig.GetRoughnessObject(roughnesSettings[teamIndex]);
 
                 for (int i = 0; i < roughnessObject.NegativeModifier; i++)
                 {
@@ -1177,13 +1177,13 @@ namespace StateMachines.MatchStates
                     {
                         // Range with float bounds includes 1, so the comparison uses <= and a
                         // configured probability of 1 always succeeds.
-                        additionalYellowCardCountPerTeam[setting] -= UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.YellowCardProbability ? 1 : 0;
-                        additionalRedCardCountPerTeam[setting] -= UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.RedCardProbability ? 1 : 0;
+                        additionalYellowCardCountPerTeam[teamIndex] -= UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.YellowCardProbability ? 1 : 0;
+                        additionalRedCardCountPerTeam[teamIndex] -= UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.RedCardProbability ? 1 : 0;
                     }
                     else
                     {
-                        additionalYellowCardCountPerTeam[setting] += UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.YellowCardProbability ? 1 : 0;
-                        additionalRedCardCountPerTeam[setting] += UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.RedCardProbability ? 1 : 0;
+                        additionalYellowCardCountPerTeam[teamIndex] += UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.YellowCardProbability ? 1 : 0;
+                        additionalRedCardCountPerTeam[teamIndex] += UnityEngine.Random.Range(0f, 1f) <= _owner.MatchprobabilitiesAndValuesObject.RedCardProbability ? 1 : 0;
                     }
                 }
             }
