@@ -322,7 +322,7 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private void DistributeChancesToTeams(int Chances, float homeTeamProbabilityity)
+        private void DistributeChancesToTeams(int Chances, float homeTeamProbability)
         {
             for (int i = 0; i < Chances; i++)
             {
@@ -333,7 +333,7 @@ namespace StateMachines.MatchStates
                 // split before chances.
                 _teamIndex = _owner.CacheContainer.GoalChancesCache[0] < _owner.CacheContainer.GoalsCache[0] ? 0
                     : _owner.CacheContainer.GoalChancesCache[1] < _owner.CacheContainer.GoalsCache[1] ? 1
-                    : _randomPercentage <= homeTeamProbabilityity ? 0 : 1;
+                    : _randomPercentage <= homeTeamProbability ? 0 : 1;
 
                 _owner.CacheContainer.GoalChancesCache[_teamIndex]++;
             }
@@ -615,22 +615,22 @@ namespace StateMachines.MatchStates
 
         private List<int> GetOvertimeChanceIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, int isHomeTeam)
         {
-            List<int> tempIndexList = new List<int>();
+            List<int> chanceIndices = new List<int>();
             for (int h = 0; h < _owner.OvertimeMatchActions[whichMatchHalf].Count; h++)
             {
                 if (_owner.OvertimeMatchActions[whichMatchHalf][h] is GoalChanceRecord record && record.Team.IsHomeTeam == (isHomeTeam == 0) && !record.ResultIsGoal)
                 {
-                    tempIndexList.Add(h);
+                    chanceIndices.Add(h);
                 }
             }
             // An empty result is only logged. The caller then passes a count of 0 to Random.Range,
             // gets 0, and indexing the empty list with it throws.
-            if (tempIndexList.Count == 0)
+            if (chanceIndices.Count == 0)
             {
                 Debug.LogError($"ChanceIndices Count in Overtime is 0 {whichMatchHalf}");
             }
 
-            return tempIndexList;
+            return chanceIndices;
         }
 
         private int WhichHalfCheck(float randomPercentage, int isHomeTeam, int possibilitiesFirstHalfHome, int possibilitiesFirstHalfAway, bool isInjury)
@@ -653,9 +653,7 @@ namespace StateMachines.MatchStates
             // the first half; if the first-half cursor has reached the first-half count, force the
             // second.
             randomPercentage = (determinedHalf == 1 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= absoluteTimingsList.Count) ? 0 : (determinedHalf == 0 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= ammountOfPosibilitiesPerHalf) ? 1 : randomPercentage;
-            var determinedHalfWithWarranty = randomPercentage <= 0.45f ? 0 : 1;
-
-            return determinedHalfWithWarranty;
+            return randomPercentage <= 0.45f ? 0 : 1;
         }
 
         (bool MatchGoesInOvertime, float randomPercentageInOvertime, Enums.MatchEngine.MatchHalf OvertimeCacheHalf) GetOvertimeGoalInfo(int isHomeTeam)
