@@ -88,8 +88,7 @@ namespace StateMachines.MatchStates
             // Random.Range on ints excludes the upper bound, so the cast only ever yields enum
             // values 4 to 7.
             int randomShotIndex = Random.Range(4, 8);
-            CMVirtualReplay.ShotType shotType = (CMVirtualReplay.ShotType) randomShotIndex;
-            return shotType;
+            return (CMVirtualReplay.ShotType) randomShotIndex;
         }
 
         #endregion

@@ -28,8 +28,7 @@ namespace StateMachines.MatchStates
         public static string CurrentMethod()
         {
             // Frame 1 is the caller of this helper, so the result is the calling method's name.
-            string method = new StackTrace().GetFrame(1).GetMethod().Name;
-            return method;
+            return new StackTrace().GetFrame(1).GetMethod().Name;
         }
 
         private TextModeEvent()
