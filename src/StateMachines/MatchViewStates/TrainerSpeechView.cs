@@ -108,7 +108,7 @@ namespace StateMachines.MatchViewStates
         /// Keys 0, 1, 2 map to draw, winning and losing lists; this order must match Difficult and
         /// the saved counter array.
         /// </summary>
-        Dictionary<int, List<SpeechValue>> dictionary;
+        Dictionary<int, List<SpeechValue>> speechesByGroup;
 
         List<SpeechValue> draw;
         List<SpeechValue> winning;
@@ -318,30 +318,30 @@ namespace StateMachines.MatchViewStates
             winning = new List<SpeechValue>();
             losing = new List<SpeechValue>();
             draw = new List<SpeechValue>();
-            dictionary = new Dictionary<int, List<SpeechValue>>();
+            speechesByGroup = new Dictionary<int, List<SpeechValue>>();
 
             int counter = 0;
 
             draw = GUIRef.SpeechDraw;
             foreach (var item in draw) item.SetID(0);
-            dictionary.Add(counter, draw);
+            speechesByGroup.Add(counter, draw);
             counter++;
             winning = GUIRef.SpeechWinning;
             foreach (var item in winning) item.SetID(1);
-            dictionary.Add(counter, winning);
+            speechesByGroup.Add(counter, winning);
             counter++;
             losing = GUIRef.SpeechLosing;
             foreach (var item in losing) item.SetID(-1);
-            dictionary.Add(counter, losing);
+            speechesByGroup.Add(counter, losing);
 
 
-            // Counters are restored in dictionary order, draw then winning then losing, so the
+            // Counters are restored in group order, draw then winning then losing, so the
             // saved array must be at least as long as all three lists together, or indexing fails.
             int[] CounterList = GameManager.Instance.GetCurrentUser().CounterSpeechList;
             int id = 0;
-            for (int i = 0; i < dictionary.Count; i++)
+            for (int i = 0; i < speechesByGroup.Count; i++)
             {
-                foreach (var entry in dictionary[i])
+                foreach (var entry in speechesByGroup[i])
                 {
                     entry.SetCounter(CounterList[id]);
                     id++;
@@ -352,8 +352,8 @@ namespace StateMachines.MatchViewStates
         private void RejectButtonPressed()
         {
             // Rejecting the talk lets every speech recover by one use.
-            for (int i = 0; i < dictionary.Count; i++)
-                foreach (var entry in dictionary[i])
+            for (int i = 0; i < speechesByGroup.Count; i++)
+                foreach (var entry in speechesByGroup[i])
                     entry.DecreaseCounter();
 
             _Owner.stateMachine.ChangeState(Idle.Instance);
@@ -447,35 +447,35 @@ namespace StateMachines.MatchViewStates
 
             // The speech is looked up by difficulty group and by which button was
             // pressed.
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][0];
+            SpeechValue speechContainer = speechesByGroup[this.Difficult][0];
 
             // Only the positive value is scaled by the malus; the negative side always applies in
             // full.
-            SpeechModifier tempSpeechModifier = GUIRef.DrawModifier[this.HalfTimeLead];
+            SpeechModifier speechModifier = GUIRef.DrawModifier[this.HalfTimeLead];
 
-            SetAdditionalValue(tempSpeechModifier.NegativeValueTyp, tempSpeechModifier.NegativeValue, tempSpeechModifier.PositiveValueTyp, tempSpeechModifier.PositiveValue * tempSpeechContainer.GetMalus(), tempSpeechContainer, 0);
+            SetAdditionalValue(speechModifier.NegativeValueTyp, speechModifier.NegativeValue, speechModifier.PositiveValueTyp, speechModifier.PositiveValue * speechContainer.GetMalus(), speechContainer, 0);
         }
 
         private void SecondButtonPressed()
         {
             this.ButtonPressedPreInit(this.GUIRef.SecondButtonField);
 
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][1];
+            SpeechValue speechContainer = speechesByGroup[this.Difficult][1];
 
-            SpeechModifier tempSpeechModifier = GUIRef.WinningModifier[this.HalfTimeLead];
+            SpeechModifier speechModifier = GUIRef.WinningModifier[this.HalfTimeLead];
 
-            SetAdditionalValue(tempSpeechModifier.NegativeValueTyp, tempSpeechModifier.NegativeValue, tempSpeechModifier.PositiveValueTyp, tempSpeechModifier.PositiveValue * tempSpeechContainer.GetMalus(), tempSpeechContainer, 1);
+            SetAdditionalValue(speechModifier.NegativeValueTyp, speechModifier.NegativeValue, speechModifier.PositiveValueTyp, speechModifier.PositiveValue * speechContainer.GetMalus(), speechContainer, 1);
         }
 
         private void ThirdButtonPressed()
         {
             this.ButtonPressedPreInit(this.GUIRef.ThirdButtonField);
 
-            SpeechValue tempSpeechContainer = dictionary[this.Difficult][2];
+            SpeechValue speechContainer = speechesByGroup[this.Difficult][2];
 
-            SpeechModifier tempSpeechModifier = GUIRef.LosingModifier[this.HalfTimeLead];
+            SpeechModifier speechModifier = GUIRef.LosingModifier[this.HalfTimeLead];
 
-            SetAdditionalValue(tempSpeechModifier.NegativeValueTyp, tempSpeechModifier.NegativeValue, tempSpeechModifier.PositiveValueTyp, tempSpeechModifier.PositiveValue * tempSpeechContainer.GetMalus(), tempSpeechContainer, 2);
+            SetAdditionalValue(speechModifier.NegativeValueTyp, speechModifier.NegativeValue, speechModifier.PositiveValueTyp, speechModifier.PositiveValue * speechContainer.GetMalus(), speechContainer, 2);
         }
 
         private void ButtonPressedPreInit(SpeechButtonReferenz SpeechField)
@@ -517,12 +517,12 @@ namespace StateMachines.MatchViewStates
             }
         }
 
-        private void SetInteractableButton(bool boolean)
+        private void SetInteractableButton(bool isInteractable)
         {
-            GUIRef.RejectSpeech.interactable = boolean;
-            GUIRef.FirstButtonField.MainButton.interactable = boolean;
-            GUIRef.SecondButtonField.MainButton.interactable = boolean;
-            GUIRef.ThirdButtonField.MainButton.interactable = boolean;
+            GUIRef.RejectSpeech.interactable = isInteractable;
+            GUIRef.FirstButtonField.MainButton.interactable = isInteractable;
+            GUIRef.SecondButtonField.MainButton.interactable = isInteractable;
+            GUIRef.ThirdButtonField.MainButton.interactable = isInteractable;
         }
 
         private void SaveDatas()
@@ -539,14 +539,14 @@ namespace StateMachines.MatchViewStates
             }
 
             // Counters persist across matches so overuse carries into later team talks.
-            GameManager.Instance.GetCurrentUser().SaveCounterFromSpeech(dictionary);
+            GameManager.Instance.GetCurrentUser().SaveCounterFromSpeech(speechesByGroup);
         }
 
         private void SetCounter(SpeechValue speechContainer)
         {
-            for (int i = 0; i < dictionary.Count; i++)
+            for (int i = 0; i < speechesByGroup.Count; i++)
             {
-                foreach (var entry in dictionary[i])
+                foreach (var entry in speechesByGroup[i])
                 {
                     if (entry == speechContainer)
                         entry.IncreaseCounter();
