@@ -189,14 +189,14 @@ namespace StateMachines.MainGUIStates.NewGameStates
         /// </summary>
         private void SetupCurrencyDropDown(TMP_Dropdown dropdown, int SelectedCurrencyID)
         {
-            List<string> locale = new List<string>();
+            List<string> currencyNames = new List<string>();
 
             for (int i = 0; i < StartMenuControl.Instance.Data.currencies.Count; i++)
             {
-                locale.Add(SettingsService.GetLocalizedText(StartMenuControl.Instance.Data.currencies[i].isocode, LocalizationManager.Category.Phrases));
+                currencyNames.Add(SettingsService.GetLocalizedText(StartMenuControl.Instance.Data.currencies[i].isocode, LocalizationManager.Category.Phrases));
             }
             dropdown.ClearOptions();
-            dropdown.AddOptions(locale);
+            dropdown.AddOptions(currencyNames);
 
             dropdown.value = SelectedCurrencyID;
         }
@@ -454,7 +454,7 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 // These lookups run before the name check and throw if a returned ID, including
                 // the fallback 0, is not a key.
                 Country nationality         = ngData.AllCountriesForNationality[GetCountryIDFromDropDownID(inputEntry.NationalityDropDown)];
-                Country favCounty           = ngData.AllCountriesForNationality[GetCountryIDFromDropDownID(inputEntry.FavCountryDropdown)];
+                Country favCountry           = ngData.AllCountriesForNationality[GetCountryIDFromDropDownID(inputEntry.FavCountryDropdown)];
                 Club favClub                = StartMenuControl.Instance.Data.selectableClubs[GetClubIDFromDropDownID(inputEntry.FavClubDropdown)];
                
 
@@ -467,10 +467,10 @@ namespace StateMachines.MainGUIStates.NewGameStates
                         ngData.currencyID = inputEntry.CurrencyType.value;
 
                         ngData.userCoach.iconID = inputEntry.UserImage.GetCurrentPageIndex();
-                        ngData.selectedFavouriteCountry = favCounty;
+                        ngData.selectedFavouriteCountry = favCountry;
                         ngData.selectedFavouriteClub = favClub;
 
-                        EditCoachAndUser(ngData, fName.text, lName.text, inputEntry.Difficulty.value, nationality, inputEntry.UserImage.GetCurrentPageIndex(), favCounty, favClub);
+                        EditCoachAndUser(ngData, fName.text, lName.text, inputEntry.Difficulty.value, nationality, inputEntry.UserImage.GetCurrentPageIndex(), favCountry, favClub);
                         ngData.selectedUser.UserCoach = ngData.userCoach;
                     }
                     else
@@ -481,13 +481,13 @@ namespace StateMachines.MainGUIStates.NewGameStates
                         ngData.weeklySalary = (inputEntry.SalaryOption.value == 0) ? CoreSystem.SalaryTypes.Monthly : CoreSystem.SalaryTypes.Weekly;
                         ngData.currencyID = inputEntry.CurrencyType.value;
                         
-                        ngData.selectedFavouriteCountry = favCounty;
+                        ngData.selectedFavouriteCountry = favCountry;
                         ngData.selectedFavouriteClub = favClub;
 
                         // The user must be created first: CreateNewCoach writes
                         // selectedUser.CoachID.
                         CreateNewUser(ngData, inputEntry, i);
-                        CreateNewCoach(ngData, fName.text, lName.text, nationality, i, inputEntry.UserImage.GetCurrentPageIndex(), favCounty, favClub);
+                        CreateNewCoach(ngData, fName.text, lName.text, nationality, i, inputEntry.UserImage.GetCurrentPageIndex(), favCountry, favClub);
                         
                         ngData.userCoach.iconID = inputEntry.UserImage.GetCurrentPageIndex();
                         ngData.selectedUser.UserCoach = ngData.userCoach;
@@ -633,29 +633,29 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 GameObject ngui = GUIUtilities.SpawnGUI(NewGameGUIRef.UserInputPrefab, true, NewGameGUIRef.UserSelectionSector.transform);
                 UserInputs.Add(ngui);
 
-                NewUserGUI tmpNewUserGUI = ngui.GetComponent<NewUserGUI>();
-                List<string> test = new List<string>();
+                NewUserGUI newUserGUI = ngui.GetComponent<NewUserGUI>();
+                List<string> difficultyNames = new List<string>();
 
                 foreach (Difficulty difficulty in difficulties.list)
                 {
-                    test.Add(SettingsService.GetLocalizedWord(difficulty.difficultyLocalization));
+                    difficultyNames.Add(SettingsService.GetLocalizedWord(difficulty.difficultyLocalization));
                 }
 
-                tmpNewUserGUI.Difficulty.AddOptions(test);
+                newUserGUI.Difficulty.AddOptions(difficultyNames);
                 // Options are added before the value is set, so index 2 points to an existing
                 // entry only when the list has at least three difficulties.
-                tmpNewUserGUI.Difficulty.value = defaultDifficultyIndex;
-                tmpNewUserGUI.StrengthSystem.value = defaultStrengthSystemIndex;
+                newUserGUI.Difficulty.value = defaultDifficultyIndex;
+                newUserGUI.StrengthSystem.value = defaultStrengthSystemIndex;
                
-                tmpNewUserGUI.UserImage.Init(SettingsService.Instance.StaffPicUtils.GetManagerSpriteList());
-                tmpNewUserGUI.UserImage.SetSelector(defaultUserImageIndex);
+                newUserGUI.UserImage.Init(SettingsService.Instance.StaffPicUtils.GetManagerSpriteList());
+                newUserGUI.UserImage.SetSelector(defaultUserImageIndex);
 
-                SetupNationsDropDown(tmpNewUserGUI.NationalityDropDown, defaultNationalityIndex);
-                SetupSalaryDropDown(tmpNewUserGUI.SalaryOption, 0);
-                SetupCurrencyDropDown(tmpNewUserGUI.CurrencyType, 0);
+                SetupNationsDropDown(newUserGUI.NationalityDropDown, defaultNationalityIndex);
+                SetupSalaryDropDown(newUserGUI.SalaryOption, 0);
+                SetupCurrencyDropDown(newUserGUI.CurrencyType, 0);
 
-                SetupFavCountryDropDown(tmpNewUserGUI.FavCountryDropdown, 0);
-                SetupFavClubDropDown(tmpNewUserGUI.FavClubDropdown, 0);
+                SetupFavCountryDropDown(newUserGUI.FavCountryDropdown, 0);
+                SetupFavClubDropDown(newUserGUI.FavClubDropdown, 0);
             }
         }
 
