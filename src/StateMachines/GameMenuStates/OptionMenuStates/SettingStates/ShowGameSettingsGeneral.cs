@@ -400,25 +400,25 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
             // handled in the switch add an entry, so MaximizedWindow adds none and the list ends
             // up with three entries.
             var nonLocalizedTarget = new List<string>(System.Enum.GetNames(typeof(FullScreenMode)));
-            foreach (var entrie in nonLocalizedTarget)
+            foreach (var screenModeName in nonLocalizedTarget)
             {
-                var locatedEntrie = "";
-                switch (entrie)
+                var localizedScreenMode = "";
+                switch (screenModeName)
                 {
                     case "ExclusiveFullScreen":
-                        locatedEntrie = FullScreenOptions[0];
+                        localizedScreenMode = FullScreenOptions[0];
                         break;
                     case "FullScreenWindow":
-                        locatedEntrie = FullScreenOptions[1];
+                        localizedScreenMode = FullScreenOptions[1];
                         break;
 
                     case "Windowed":
-                        locatedEntrie = FullScreenOptions[3]; //index 2 is missing due FullScreen.MaximizedWindow is not handled yet.
+                        localizedScreenMode = FullScreenOptions[3]; //index 2 is missing due FullScreen.MaximizedWindow is not handled yet.
                         break;
                 }
 
                 // An empty string marks an enum name without an entry.
-                if (locatedEntrie != "") target.Add(locatedEntrie);
+                if (localizedScreenMode != "") target.Add(localizedScreenMode);
             }
         }
 
@@ -492,9 +492,9 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
             // value, because that enum keeps 0 for "none". Index 0 gives value 1 and index 1 gives
             // value 2. The dropdown order comes from GetLocalizedLanguageStrings, so that list
             // must follow the enum order.
-            var localizationEntries = (LocalizationManager.Languages)(GUIInstance.LanguageDropdown.value + 1); //Beginne bei 1, da Nichts als 0 steht :)
-            AuthorQuoteDataHolder.OnLanguageChange(localizationEntries);
-            yield return ChangeLanguage(localizationEntries.ToString());
+            var selectedLanguage = (LocalizationManager.Languages)(GUIInstance.LanguageDropdown.value + 1); //Beginne bei 1, da Nichts als 0 steht :)
+            AuthorQuoteDataHolder.OnLanguageChange(selectedLanguage);
+            yield return ChangeLanguage(selectedLanguage.ToString());
         }
 
         void ResetLiveAudioSettings()
