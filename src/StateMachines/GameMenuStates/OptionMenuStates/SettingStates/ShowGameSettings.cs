@@ -127,25 +127,25 @@ namespace StateMachines.GameMenuStates.OptionMenuStates.SettingStates
 
             for (int i = 0; i < userSettings.TransferDisplayOptions.Count; i++)
             {
-                Enums.Users.Settings.TransferDisplaySettings matchdaywindowSettingType = ((Enums.Users.Settings.TransferDisplaySettings)i);
+                Enums.Users.Settings.TransferDisplaySettings transferDisplaySettingType = ((Enums.Users.Settings.TransferDisplaySettings)i);
 
                 gVSettingsLib.TransferDisplayOptions[((Enums.Users.Settings.TransferDisplaySettings)i)].isOn = userSettings.TransferDisplayOptions[((Enums.Users.Settings.TransferDisplaySettings)i)];
                 gVSettingsLib.TransferDisplayOptions[((Enums.Users.Settings.TransferDisplaySettings)i)].onValueChanged.AddListener((bool x) =>
                 {
-                    userSettings.TransferDisplayOptions[matchdaywindowSettingType] = x;
-                    Debug.Log(" Key is: " + matchdaywindowSettingType.ToString() + " Setting is: " + x.ToString() + " Value is: " + userSettings.TransferDisplayOptions[matchdaywindowSettingType].ToString());
+                    userSettings.TransferDisplayOptions[transferDisplaySettingType] = x;
+                    Debug.Log(" Key is: " + transferDisplaySettingType.ToString() + " Setting is: " + x.ToString() + " Value is: " + userSettings.TransferDisplayOptions[transferDisplaySettingType].ToString());
                 });
             }
 
             for (int i = 0; i < userSettings.DrawPopupOptions.Count; i++)
             {
-                Enums.Users.Settings.DrawPopups matchdaywindowSettingType = ((Enums.Users.Settings.DrawPopups)i);
+                Enums.Users.Settings.DrawPopups drawPopupSettingType = ((Enums.Users.Settings.DrawPopups)i);
 
                 gVSettingsLib.DrawPopupOptions[((Enums.Users.Settings.DrawPopups)i)].isOn = userSettings.DrawPopupOptions[((Enums.Users.Settings.DrawPopups)i)];
                 gVSettingsLib.DrawPopupOptions[((Enums.Users.Settings.DrawPopups)i)].onValueChanged.AddListener((bool x) =>
                 {
-                    userSettings.DrawPopupOptions[matchdaywindowSettingType] = x;
-                    Debug.Log(" Key is: " + matchdaywindowSettingType.ToString() + " Setting is: " + x.ToString() + " Value is: " + userSettings.DrawPopupOptions[matchdaywindowSettingType].ToString());
+                    userSettings.DrawPopupOptions[drawPopupSettingType] = x;
+                    Debug.Log(" Key is: " + drawPopupSettingType.ToString() + " Setting is: " + x.ToString() + " Value is: " + userSettings.DrawPopupOptions[drawPopupSettingType].ToString());
                 });
             }
 
