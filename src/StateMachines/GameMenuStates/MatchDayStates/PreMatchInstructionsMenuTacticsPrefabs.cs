@@ -195,7 +195,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates
 
         public void SaveData()
         {
-            float convitioned = 0;
+            float conditionsEffect = 0;
             float bonusStrength = 0;
 
             MatchDayData matchDayData = GameManager.Instance.MatchMgr.MatchDayData;
@@ -206,7 +206,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates
             if (!isPreMatchConfiguration)
             {
                 int newKickerPositionsCount = LineUpHelper.KickerNewPositionsCount;
-                convitioned = Calculator.CalculateConditionsEffect();
+                conditionsEffect = Calculator.CalculateConditionsEffect();
                 bonusStrength = Calculator.CalulcateBonusStrengthTeamEffort(matchDayData, newKickerPositionsCount);
             }
             decimal premiere = Calculator.CalculatePremiere();
@@ -216,7 +216,7 @@ namespace StateMachines.GameMenuStates.MatchDayStates
 
             // The integer indices are saved as well as the values, so that Start can restore the
             // selectors later.
-            userSettings.SetCommitment(convitioned, bonusStrength, commitmentIndex);
+            userSettings.SetCommitment(conditionsEffect, bonusStrength, commitmentIndex);
             userSettings.SetPremiere(premiere, squadWinPremiumIndex);
             userSettings.SelectedPlayingTechnique = calculatedTeamTactics;
 
