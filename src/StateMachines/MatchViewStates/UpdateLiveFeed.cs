@@ -411,23 +411,23 @@ namespace StateMachines.MatchViewStates
 					if (MEP.LiveMatchDataHandler.MatchStats.Winner != null)
 					{
 						MatchData Stats = MEP.LiveMatchDataHandler.MatchStats;
-						string liveText1 = SettingsService.GetLocalizedText("MatchLiveFeed_MatchEndsWithWinner", LocalizationManager.Category.Phrases);
-						liveText1 = liveText1.Replace("WWW", Stats.Winner.Name);
-						liveText1 = liveText1.Replace("XXX", Stats.Goals[0].ToString());
-						liveText1 = liveText1.Replace("YYY", Stats.Goals[1].ToString());
-						liveText1 = liveText1.Replace("ZZZ", Stats.Loser.Name);
-						_Owner.StartCoroutine(cell.AddTextBlock(liveText1, 0, true));
+						string winnerText = SettingsService.GetLocalizedText("MatchLiveFeed_MatchEndsWithWinner", LocalizationManager.Category.Phrases);
+						winnerText = winnerText.Replace("WWW", Stats.Winner.Name);
+						winnerText = winnerText.Replace("XXX", Stats.Goals[0].ToString());
+						winnerText = winnerText.Replace("YYY", Stats.Goals[1].ToString());
+						winnerText = winnerText.Replace("ZZZ", Stats.Loser.Name);
+						_Owner.StartCoroutine(cell.AddTextBlock(winnerText, 0, true));
 						_Owner.StartCoroutine(cell.FadeInResult());
 					}
 					else
 					{
 						MatchData Stats = MEP.LiveMatchDataHandler.MatchStats;
-						string liveText2 = SettingsService.GetLocalizedText("MatchLiveFeed_MatchEndsWithDraw", LocalizationManager.Category.Phrases);
-						liveText2 = liveText2.Replace("WWW", Stats.Clubs[0].Name);
-						liveText2 = liveText2.Replace("XXX", Stats.Clubs[1].Name);
-						liveText2 = liveText2.Replace("YYY", Stats.Goals[0].ToString());
-						liveText2 = liveText2.Replace("ZZZ", Stats.Goals[1].ToString());
-						_Owner.StartCoroutine(cell.AddTextBlock(liveText2, 0, true));
+						string drawText = SettingsService.GetLocalizedText("MatchLiveFeed_MatchEndsWithDraw", LocalizationManager.Category.Phrases);
+						drawText = drawText.Replace("WWW", Stats.Clubs[0].Name);
+						drawText = drawText.Replace("XXX", Stats.Clubs[1].Name);
+						drawText = drawText.Replace("YYY", Stats.Goals[0].ToString());
+						drawText = drawText.Replace("ZZZ", Stats.Goals[1].ToString());
+						_Owner.StartCoroutine(cell.AddTextBlock(drawText, 0, true));
 						_Owner.StartCoroutine(cell.FadeInResult());
 						_owner.stateMachine.ChangeState(Idle.Instance, true, true);
 					}
@@ -439,13 +439,13 @@ namespace StateMachines.MatchViewStates
 					if (dribblingCombo)
 					{
 						cell.EventTitle.text = SettingsService.GetLocalizedWord("Dribblings");
-						string liveText1 = ActionKicker.LastName + " " + SettingsService.GetLocalizedText("TackleCombo", LocalizationManager.Category.Phrases);
+						string tackleText = ActionKicker.LastName + " " + SettingsService.GetLocalizedText("TackleCombo", LocalizationManager.Category.Phrases);
 						// The combo checks above guarantee at least three tackles here, so the
 						// indices counting back from the end are valid.
-						liveText1 = liveText1.Replace("XXX", tackles[tackleCount - 3].Loser.LastName);
-						liveText1 = liveText1.Replace("YYY", tackles[tackleCount - 2].Loser.LastName);
-						liveText1 = liveText1.Replace("ZZZ", tackles[tackleCount - 1].Loser.LastName);
-						_Owner.StartCoroutine(cell.AddTextBlock(liveText1, 0, true));
+						tackleText = tackleText.Replace("XXX", tackles[tackleCount - 3].Loser.LastName);
+						tackleText = tackleText.Replace("YYY", tackles[tackleCount - 2].Loser.LastName);
+						tackleText = tackleText.Replace("ZZZ", tackles[tackleCount - 1].Loser.LastName);
+						_Owner.StartCoroutine(cell.AddTextBlock(tackleText, 0, true));
 						eventImage.sprite = _owner.GUIRef.Dribbling;
 						eventImage.color = Color.black;
 						// timeLineActionCanvasGrp only gets assigned for timeline types. For
@@ -457,11 +457,11 @@ namespace StateMachines.MatchViewStates
 					else if (passingCombo)
 					{
 						cell.EventTitle.text = SettingsService.GetLocalizedWord("Pass");
-						string liveText1 = SettingsService.GetLocalizedText("PassingCombo", LocalizationManager.Category.Phrases);
-						liveText1 = liveText1.Replace("XXX", tackles[tackleCount - 3].Winner.GetLiveTickerData());
-						liveText1 = liveText1.Replace("YYY", tackles[tackleCount - 2].Winner.GetLiveTickerData());
-						liveText1 = liveText1.Replace("ZZZ", tackles[tackleCount - 1].Winner.GetLiveTickerData());
-						_Owner.StartCoroutine(cell.AddTextBlock(liveText1, 0, true));
+						string tackleText = SettingsService.GetLocalizedText("PassingCombo", LocalizationManager.Category.Phrases);
+						tackleText = tackleText.Replace("XXX", tackles[tackleCount - 3].Winner.GetLiveTickerData());
+						tackleText = tackleText.Replace("YYY", tackles[tackleCount - 2].Winner.GetLiveTickerData());
+						tackleText = tackleText.Replace("ZZZ", tackles[tackleCount - 1].Winner.GetLiveTickerData());
+						_Owner.StartCoroutine(cell.AddTextBlock(tackleText, 0, true));
 						eventImage.sprite = _owner.GUIRef.Passing;
 						eventImage.color = Color.black;
 						timeLineActionCanvasGrp.alpha = 1;
@@ -470,9 +470,9 @@ namespace StateMachines.MatchViewStates
 					else if (comboBreaker)
 					{
 						cell.EventTitle.text = SettingsService.GetLocalizedWord("AttackStopped");
-						string liveText1 = ActionKicker.GetLiveTickerData() + " " + SettingsService.GetLocalizedText("AttackStopped", LocalizationManager.Category.Phrases);
-						liveText1 = liveText1.Replace("XXX", tackles[tackleCount - 1].ClubOfLoser.Name);
-						_Owner.StartCoroutine(cell.AddTextBlock(liveText1, 0, true));
+						string tackleText = ActionKicker.GetLiveTickerData() + " " + SettingsService.GetLocalizedText("AttackStopped", LocalizationManager.Category.Phrases);
+						tackleText = tackleText.Replace("XXX", tackles[tackleCount - 1].ClubOfLoser.Name);
+						_Owner.StartCoroutine(cell.AddTextBlock(tackleText, 0, true));
 						eventImage.sprite = _owner.GUIRef.ComboBreaker;
 						eventImage.color = Color.black;
 						timeLineActionCanvasGrp.alpha = 1;
