@@ -60,15 +60,15 @@ namespace StateMachines.GameMenuStates.TeamViewStates.LineUpStates {
 		public void InitializeGUI()
 		{
 			LineUpView = GUIUtilities.SpawnGUI(_Owner.GUIRef.LineUpSquadPrefab, true, _Owner.GUIRef.Anchor, null);
-            LineUpGUI linup = LineUpView.GetComponent<LineUpGUI>();
-			linup.LoadLineUpManager = _Owner.loadLineUpManager;
+            LineUpGUI lineUpGUI = LineUpView.GetComponent<LineUpGUI>();
+			lineUpGUI.LoadLineUpManager = _Owner.loadLineUpManager;
 
 			// The clubs are set only if no other line-up state has set up the shared manager yet.
 			if(!_Owner.loadLineUpManager.IsLineUpManagerInitialized())
 				_Owner.loadLineUpManager.SetClubs(GameManager.Instance.GetClubOfCurrentUser(),GameManager.Instance.NextMatchHelper.GetOpponent());
 
 			// Loaded after SetClubs, so the manager already knows both clubs.
-			linup.LoadLineUp(_Owner.loadLineUpManager);
+			lineUpGUI.LoadLineUp(_Owner.loadLineUpManager);
 		}
 
 		#endregion
