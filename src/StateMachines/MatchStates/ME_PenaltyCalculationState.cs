@@ -230,21 +230,21 @@ namespace StateMachines.MatchStates
 		{
 			// Plays the oldest pending commentary list for this shooter and then drops it, so
 			// every list is used once in order.
-			foreach (string s in _kickersWithShotIDList[shooter][0])
+			foreach (string textID in _kickersWithShotIDList[shooter][0])
 			{
 				ME_ActionModule newAction = new ME_ActionModule();
-				newAction.TextID = s;
+				newAction.TextID = textID;
 				newAction.TypeOfAction = UpdateLiveFeed.ActionType.Penalty;
 				newAction.KickerDelimiter = _owner.TextModeNodesConfig.SetKickerDelimitersForTextmodeObject(newAction.TextID);
-				foreach (string str in newAction.KickerDelimiter)
+				foreach (string delimiter in newAction.KickerDelimiter)
 				{
 					// "%1" marks the shooter and "%12" the goalkeeper in the text templates; other
 					// delimiters add no kicker.
-					if (str == "%1")
+					if (delimiter == "%1")
 					{
 						newAction.InvolvedKickers.Add(_shooterCache);
 					}
-					else if (str == "%12")
+					else if (delimiter == "%12")
 					{
 						newAction.InvolvedKickers.Add(_goalkeeperCache);
 					}
