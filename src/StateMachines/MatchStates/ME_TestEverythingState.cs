@@ -957,15 +957,15 @@ namespace StateMachines.MatchStates
         /// <param name="isHomeTeam"></param>
         private void DistributeGoalToPhases(float randomPercentage, int isHomeTeam)
         {
-            ValueTuple<bool, float, MatchHalf> roll = GetOvertimeGoalInfo(isHomeTeam);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeGoalInfo(isHomeTeam);
             int index;
-            if (roll.Item1)
+            if (overtimeInfo.Item1)
             {
                 // Picks a random chance of this team in that half that is not yet a goal.
-                List<int> openIndices = GetOvertimeChanceIndices(roll.Item3, isHomeTeam);
+                List<int> openIndices = GetOvertimeChanceIndices(overtimeInfo.Item3, isHomeTeam);
                 index = UnityEngine.Random.Range(0, openIndices.Count);
 
-                (_owner.OvertimeMatchActions[roll.Item3][openIndices[index]] as
+                (_owner.OvertimeMatchActions[overtimeInfo.Item3][openIndices[index]] as
                         GoalChanceRecord)
                     .ResultIsGoal = true;
             }
@@ -973,17 +973,17 @@ namespace StateMachines.MatchStates
             {
                 // The half is chosen from the passed percentage and the team's first-half chance
                 // count.
-                int ID = WhichHalfCheck(randomPercentage, isHomeTeam, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
+                int halfIndex = WhichHalfCheck(randomPercentage, isHomeTeam, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
 
                 _chanceRecordCache =
-                    _owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][ID]]] as
+                    _owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][halfIndex]]] as
                         GoalChanceRecord;
 
                 _chanceRecordCache.ResultIsGoal = true;
                 // The cursor advances so that the next goal for this team and half lands on the
                 // next shuffled chance.
-                _distributedGoalsPerTeam[isHomeTeam][ID]++;
-                _currentSetIndexForShuffledActions[isHomeTeam][ID]++;
+                _distributedGoalsPerTeam[isHomeTeam][halfIndex]++;
+                _currentSetIndexForShuffledActions[isHomeTeam][halfIndex]++;
             }
         }
 
@@ -993,34 +993,34 @@ namespace StateMachines.MatchStates
         /// <param name="isHomeTeam"></param>
         private void DistributeInjuryToFoul(int isHomeTeam)
         {
-            ValueTuple<bool, float, MatchHalf> roll = GetOvertimeFoulInfo(isHomeTeam, FoulOutcome.Injury);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(isHomeTeam, FoulOutcome.Injury);
             int index;
-            if (roll.Item1)
+            if (overtimeInfo.Item1)
             {
                 // The count comes from GetOvertimeFoulIndices, which throws when no foul of this
                 // team in that half can take an injury.
-                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, FoulOutcome.Injury, isHomeTeam);
+                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, FoulOutcome.Injury, isHomeTeam);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
-                    (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]]
+                    (_owner.OvertimeMatchActions[overtimeInfo.Item3][freeIndices[index]]
                         as FoulRecord)!, FoulOutcome.Injury);
                 // Overtime outcomes are counted in the per-half caches as 0 for the first half and
                 // 1 for everything else.
-                HalfTimeCacheSetting(FoulOutcome.Injury, roll.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(FoulOutcome.Injury, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
             }
             else
             {
                 // The roll comes from GetOvertimeFoulInfo, and the injury flag makes the half
                 // check read the injury cursors.
-                int ID = WhichHalfCheck(roll.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
+                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
                 UpdateFoulRecord(
                     _owner.MatchActions[
-                            _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledInjuryActions[isHomeTeam][ID]]]
+                            _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledInjuryActions[isHomeTeam][halfIndex]]]
                         as FoulRecord, FoulOutcome.Injury);
 
                 // Only the injury cursor moves, so the card cursor is untouched by injuries.
-                _currentSetIndexForShuffledInjuryActions[isHomeTeam][ID]++;
-                HalfTimeCacheSetting(FoulOutcome.Injury, ID, isHomeTeam);
+                _currentSetIndexForShuffledInjuryActions[isHomeTeam][halfIndex]++;
+                HalfTimeCacheSetting(FoulOutcome.Injury, halfIndex, isHomeTeam);
             }
         }
 
@@ -1031,29 +1031,29 @@ namespace StateMachines.MatchStates
         /// <param name="foulOutcome"></param>
         private void DistributeCardsToFoul(int isHomeTeam, FoulOutcome foulOutcome)
         {
-            ValueTuple<bool, float, MatchHalf> roll = GetOvertimeFoulInfo(isHomeTeam, foulOutcome);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(isHomeTeam, foulOutcome);
             int index;
-            if (roll.Item1)
+            if (overtimeInfo.Item1)
             {
-                List<int> freeIndices = GetOvertimeFoulIndices(roll.Item3, foulOutcome, isHomeTeam);
+                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, foulOutcome, isHomeTeam);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
-                    (_owner.OvertimeMatchActions[roll.Item3][freeIndices[index]] as FoulRecord)!,
+                    (_owner.OvertimeMatchActions[overtimeInfo.Item3][freeIndices[index]] as FoulRecord)!,
                     foulOutcome);
-                HalfTimeCacheSetting(foulOutcome, roll.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(foulOutcome, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
             }
             else
             {
                 // The card path reads the shared card cursor.
-                int ID = WhichHalfCheck(roll.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
+                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
 
                 UpdateFoulRecord((_owner.MatchActions[
-                        _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][ID]]]
+                        _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][halfIndex]]]
                     as FoulRecord)!, foulOutcome);
                 // Counts cards placed per team and half.
-                _distributedCardsPerTeam[isHomeTeam][ID]++;
-                _currentSetIndexForShuffledActions[isHomeTeam][ID]++;
-                HalfTimeCacheSetting(foulOutcome, ID, isHomeTeam);
+                _distributedCardsPerTeam[isHomeTeam][halfIndex]++;
+                _currentSetIndexForShuffledActions[isHomeTeam][halfIndex]++;
+                HalfTimeCacheSetting(foulOutcome, halfIndex, isHomeTeam);
             }
         }
 
@@ -1669,11 +1669,11 @@ namespace StateMachines.MatchStates
                 _owner.ProbabilityConfigs.MatchSectionsConfig.MatchSegmentProbabilityHolder;
             // Only regular-time actions are walked here. Overtime chances are handled in the
             // second loop.
-            foreach (var VARIABLE in _owner.MatchActions)
+            foreach (var actionEntry in _owner.MatchActions)
             {
-                if (VARIABLE.Value is GoalChanceRecord)
+                if (actionEntry.Value is GoalChanceRecord)
                 {
-                    _chanceRecordCache = (VARIABLE.Value as GoalChanceRecord);
+                    _chanceRecordCache = (actionEntry.Value as GoalChanceRecord);
                     if (_chanceRecordCache.ResultIsGoal)
                     {
                         ui.TotalGoals++;
@@ -1682,8 +1682,8 @@ namespace StateMachines.MatchStates
                     ui.TotalGoalChances++;
                     // Phases 0 to 2 are the first-half segments and 4 to 6 the second-half
                     // segments. Indices 3 and 7 are kept for overtime.
-                    if (VARIABLE.Key >= _holder.FirstHalfBeginning.StartTimeValue &&
-                        VARIABLE.Key <= _holder.FirstHalfBeginning.EndTimeValue)
+                    if (actionEntry.Key >= _holder.FirstHalfBeginning.StartTimeValue &&
+                        actionEntry.Key <= _holder.FirstHalfBeginning.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[0]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesFirstHalf++;
@@ -1694,8 +1694,8 @@ namespace StateMachines.MatchStates
                             _owner.CanvasAccessor.GoalsChancesCanvas.GoalsFirstHalf++;
                         }
                     }
-                    else if (VARIABLE.Key >= _holder.FirstHalfMiddle.StartTimeValue &&
-                             VARIABLE.Key <= _holder.FirstHalfMiddle.EndTimeValue)
+                    else if (actionEntry.Key >= _holder.FirstHalfMiddle.StartTimeValue &&
+                             actionEntry.Key <= _holder.FirstHalfMiddle.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[1]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesFirstHalf++;
@@ -1705,8 +1705,8 @@ namespace StateMachines.MatchStates
                             _owner.CanvasAccessor.GoalsChancesCanvas.GoalsFirstHalf++;
                         }
                     }
-                    else if (VARIABLE.Key >= _holder.FirstHalfEnding.StartTimeValue &&
-                             VARIABLE.Key <= _holder.FirstHalfEnding.EndTimeValue)
+                    else if (actionEntry.Key >= _holder.FirstHalfEnding.StartTimeValue &&
+                             actionEntry.Key <= _holder.FirstHalfEnding.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[2]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesFirstHalf++;
@@ -1716,8 +1716,8 @@ namespace StateMachines.MatchStates
                             _owner.CanvasAccessor.GoalsChancesCanvas.GoalsFirstHalf++;
                         }
                     }
-                    else if (VARIABLE.Key >= _holder.SecondHalfBeginning.StartTimeValue &&
-                             VARIABLE.Key <= _holder.SecondHalfBeginning.EndTimeValue)
+                    else if (actionEntry.Key >= _holder.SecondHalfBeginning.StartTimeValue &&
+                             actionEntry.Key <= _holder.SecondHalfBeginning.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[4]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesSecondHalf++;
@@ -1727,8 +1727,8 @@ namespace StateMachines.MatchStates
                             _owner.CanvasAccessor.GoalsChancesCanvas.GoalsSecondHalf++;
                         }
                     }
-                    else if (VARIABLE.Key >= _holder.SecondHalfMiddle.StartTimeValue &&
-                             VARIABLE.Key <= _holder.SecondHalfMiddle.EndTimeValue)
+                    else if (actionEntry.Key >= _holder.SecondHalfMiddle.StartTimeValue &&
+                             actionEntry.Key <= _holder.SecondHalfMiddle.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[5]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesSecondHalf++;
@@ -1738,8 +1738,8 @@ namespace StateMachines.MatchStates
                             _owner.CanvasAccessor.GoalsChancesCanvas.GoalsSecondHalf++;
                         }
                     }
-                    else if (VARIABLE.Key >= _holder.SecondHalfEnding.StartTimeValue &&
-                             VARIABLE.Key <= _holder.SecondHalfEnding.EndTimeValue)
+                    else if (actionEntry.Key >= _holder.SecondHalfEnding.StartTimeValue &&
+                             actionEntry.Key <= _holder.SecondHalfEnding.EndTimeValue)
                     {
                         _owner.CanvasAccessor.GoalsChancesCanvas.AmountOfGoalChancesPerPhase[6]++;
                         _owner.CanvasAccessor.GoalsChancesCanvas.ChancesSecondHalf++;
@@ -1753,7 +1753,7 @@ namespace StateMachines.MatchStates
                     {
                         // Logs any chance slot that falls outside all six timed segments, so gaps
                         // in the segment config show up.
-                        Debug.Log(VARIABLE.Key);
+                        Debug.Log(actionEntry.Key);
                     }
 
                     #region Home Strong
@@ -1762,9 +1762,9 @@ namespace StateMachines.MatchStates
                     if (_strongerClubID == 0)
                     {
                         // Slot 181 is the boundary, and slots up to it count as first half.
-                        if (VARIABLE.Key <= 181)
+                        if (actionEntry.Key <= 181)
                         {
-                            if (VARIABLE.Value.Team == _owner.LiveMatchDataHandler.Home)
+                            if (actionEntry.Value.Team == _owner.LiveMatchDataHandler.Home)
                             {
                                 if (_chanceRecordCache.ResultIsGoal)
                                 {
@@ -1787,7 +1787,7 @@ namespace StateMachines.MatchStates
                         }
                         else // Irrelevant for now
                         {
-                            if (VARIABLE.Value.Team == _owner.LiveMatchDataHandler.Home)
+                            if (actionEntry.Value.Team == _owner.LiveMatchDataHandler.Home)
                             {
                                 if (_chanceRecordCache.ResultIsGoal)
                                 {
@@ -1805,9 +1805,9 @@ namespace StateMachines.MatchStates
 
                     else if (_strongerClubID == 1)
                     {
-                        if (VARIABLE.Key <= 181)
+                        if (actionEntry.Key <= 181)
                         {
-                            if (VARIABLE.Value.Team == _owner.LiveMatchDataHandler.Away)
+                            if (actionEntry.Value.Team == _owner.LiveMatchDataHandler.Away)
                             {
                                 if (_chanceRecordCache.ResultIsGoal)
                                 {
@@ -1830,7 +1830,7 @@ namespace StateMachines.MatchStates
                         }
                         else // Irrelevant for now
                         {
-                            if (VARIABLE.Value.Team == _owner.LiveMatchDataHandler.Away)
+                            if (actionEntry.Value.Team == _owner.LiveMatchDataHandler.Away)
                             {
                                 if (_chanceRecordCache.ResultIsGoal)
                                 {
@@ -1848,7 +1848,7 @@ namespace StateMachines.MatchStates
 
                     else
                     {
-                        if (VARIABLE.Key <= 181)
+                        if (actionEntry.Key <= 181)
                         {
                             if (_chanceRecordCache.ResultIsGoal)
                             {
@@ -1875,15 +1875,15 @@ namespace StateMachines.MatchStates
                 }
             }
 
-            foreach (var VARIABLES in _owner.OvertimeMatchActions)
+            foreach (var overtimeHalf in _owner.OvertimeMatchActions)
             {
-                foreach (var VARIABLE in VARIABLES.Value)
+                foreach (var overtimeAction in overtimeHalf.Value)
                 {
                     #region Overtime Variables but only for goals
 
-                    if (VARIABLE is GoalChanceRecord)
+                    if (overtimeAction is GoalChanceRecord)
                     {
-                        _chanceRecordCache = (VARIABLE as GoalChanceRecord);
+                        _chanceRecordCache = (overtimeAction as GoalChanceRecord);
 
                         #region Home Strong
 
@@ -2057,12 +2057,12 @@ namespace StateMachines.MatchStates
             ui.TotalYellowRedCards += _totalYellowRedCards;
             ui.TotalRedCards += _totalRedCards;
             ui.TotalInjuries += _totalInjuries;
-            foreach (var VARIABLE in _owner.MatchActions)
+            foreach (var actionEntry in _owner.MatchActions)
             {
 
-                if (VARIABLE.Value is FoulRecord)
+                if (actionEntry.Value is FoulRecord)
                 {
-                    _foulRecordCache = (VARIABLE.Value as FoulRecord);
+                    _foulRecordCache = (actionEntry.Value as FoulRecord);
                     // Each regular-time foul is sorted by the strength comparison and then by
                     // team, with index 0 for home and 1 for away.
                     if (_homeStrength > _awayStrength)
@@ -2364,13 +2364,13 @@ namespace StateMachines.MatchStates
 
             // Overtime fouls are sorted with the same strength and team rules as regular-time
             // fouls.
-            foreach (var VARIABLES in _owner.OvertimeMatchActions)
+            foreach (var overtimeHalf in _owner.OvertimeMatchActions)
             {
-                foreach (var VARIABLE in VARIABLES.Value)
+                foreach (var overtimeAction in overtimeHalf.Value)
                 {
-                    if (VARIABLE is FoulRecord)
+                    if (overtimeAction is FoulRecord)
                     {
-                        _foulRecordCache = (VARIABLE as FoulRecord);
+                        _foulRecordCache = (overtimeAction as FoulRecord);
                         if (_homeStrength > _awayStrength)
                         {
                             if (_foulRecordCache.Team == _owner.LiveMatchDataHandler.Home)
