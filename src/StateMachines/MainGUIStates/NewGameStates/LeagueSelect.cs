@@ -133,9 +133,9 @@ namespace StateMachines.MainGUIStates.NewGameStates
             List<string> LeagueMarketWorth = localGORef.GetComponent<LeagueSelectGUI>().LeagueMarketWorth = new List<string>();
             List<string> LeagueStrengthRange = localGORef.GetComponent<LeagueSelectGUI>().LeagueStrengthRange = new List<string>();
 
-            int sum = 0;
+            int clubCount = 0;
             var gameManager = GameManager.Instance;
-            decimal value = 0.0m;
+            decimal totalWorth = 0.0m;
             float strengthLow = 0f;
             float strengthHigh = 0f;
             float currentStrength = 0f;
@@ -148,16 +148,16 @@ namespace StateMachines.MainGUIStates.NewGameStates
                 LeagueIDs.Add(i);
 
                 // Totals are reset per league so values do not carry over between leagues.
-                value = 0.0m;
+                totalWorth = 0.0m;
                 currentStrength = 0f;
                 strengthLow = 0f;
                 strengthHigh = 0f;
-                sum = currentlyLoadedLeagues[i].Group.Count;
+                clubCount = currentlyLoadedLeagues[i].Group.Count;
                 foreach (var club in currentlyLoadedLeagues[i].Group)
                 {
                     // prestigeMult is computed but does not affect the shown worth.
                     var prestigeMult = (decimal)ClubCalculator.GetClubPrestigeMultiplicator(club);
-                    value += StartMenuControl.Instance.Data.ClubInfoDict[club].totalWorth;
+                    totalWorth += StartMenuControl.Instance.Data.ClubInfoDict[club].totalWorth;
                     currentStrength = StartMenuControl.Instance.Data.ClubInfoDict[club].avgStrength;
                     // Zero acts as "not yet set", so a club with strength exactly zero never
                     // counts as the minimum; e.g. strengths 60, 72, 55 give 55-72.
@@ -171,8 +171,8 @@ namespace StateMachines.MainGUIStates.NewGameStates
                     }
                 }
                 // An empty league shows 0 clubs, zero worth and a range of 0-0.
-                LeagueClubCount.Add(sum + " " + SettingsService.GetLocalizedText("Clubs"));
-                LeagueMarketWorth.Add(SettingsService.GetLocalizedWord("TotalWorth") + ": " + GUIUtilities.GetCurrencyoTokenNumberString(value));
+                LeagueClubCount.Add(clubCount + " " + SettingsService.GetLocalizedText("Clubs"));
+                LeagueMarketWorth.Add(SettingsService.GetLocalizedWord("TotalWorth") + ": " + GUIUtilities.GetCurrencyoTokenNumberString(totalWorth));
                 LeagueStrengthRange.Add(SettingsService.GetLocalizedWord("Strengths") + ": " + strengthLow.GetDisplayValue() + "-" + strengthHigh.GetDisplayValue());
             }
         }
@@ -186,13 +186,13 @@ namespace StateMachines.MainGUIStates.NewGameStates
 
         private void SetLeague()
         {
-            // Despite its name this holds the league index, used to index the country's league
+            // This holds the league index, used to index the country's league
             // array.
-            var selectedClubID = GetSelectedLeague();
+            var selectedLeagueIndex = GetSelectedLeague();
             //Set Selected League in NewGameData
             StartMenuControl.Instance.Data.selectedLeague =
                 StartMenuControl.Instance.Data.selectableCountries[StartMenuControl.Instance.Data.SelectedCountry.ID]
-                    .leagues[selectedClubID];
+                    .leagues[selectedLeagueIndex];
 
         }
 
