@@ -62,10 +62,10 @@ namespace StateMachines.MatchStates
 
             if (teamRelated == true)
             {
-                // The player is drawn only from outfield players, despite the variable name.
-                MatchKickerCache randomGoalkeeper = team.GetRandomNonGoalkeeper();
+                // The player is drawn only from outfield players.
+                MatchKickerCache randomKicker = team.GetRandomNonGoalkeeper();
                 AssignCard(team,
-                    randomGoalkeeper,
+                    randomKicker,
                     red
                     );
             }

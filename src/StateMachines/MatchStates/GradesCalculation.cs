@@ -237,12 +237,12 @@ namespace StateMachines.MatchStates
         private void CalculateGeneralGrade(MatchKickerCache kicker)
         {
             // Yields 1 to 14, so a change happens with probability 1/14 each way.
-            int gradeCounter = UnityEngine.Random.Range(1, 15);
-            if (gradeCounter == 1 && kicker.currentRating > 1f)
+            int gradeRoll = UnityEngine.Random.Range(1, 15);
+            if (gradeRoll == 1 && kicker.currentRating > 1f)
             {
                 kicker.currentRating--;
             }
-            else if (gradeCounter == 6 && kicker.currentRating < 6f)
+            else if (gradeRoll == 6 && kicker.currentRating < 6f)
             {
                 kicker.currentRating++;
             }

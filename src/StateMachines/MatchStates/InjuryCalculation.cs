@@ -42,7 +42,7 @@ namespace StateMachines.MatchStates
 
         private void CalculateInjury()
         {
-            float injured = UnityEngine.Random.Range(0f, 1f);
+            float injuryRoll = UnityEngine.Random.Range(0f, 1f);
             if (_Owner.LiveMatchDataHandler.Site != null)
             {
                 PitchSurfaceBuildingConfig newConfig = _Owner.LiveMatchDataHandler.Site.GetCurrentPitchsurfaceStage();
@@ -59,8 +59,8 @@ namespace StateMachines.MatchStates
             // AllOut uses a fixed 1/150 chance. Other commitments use 1/(800 - value*200); for
             // example, value 1 gives 1/600. Because && binds tighter than ||, each side of the ||
             // is a complete condition.
-            if (teamWithinjuredKicker.Commitment == Enums.Tactics.Commitments.AllOut && injured <= 1f / 150f ||
-                teamWithinjuredKicker.Commitment != Enums.Tactics.Commitments.AllOut && injured <= (1f / (800 - (int)teamWithinjuredKicker.Commitment * 200)))
+            if (teamWithinjuredKicker.Commitment == Enums.Tactics.Commitments.AllOut && injuryRoll <= 1f / 150f ||
+                teamWithinjuredKicker.Commitment != Enums.Tactics.Commitments.AllOut && injuryRoll <= (1f / (800 - (int)teamWithinjuredKicker.Commitment * 200)))
             {
                 MatchKickerCache kicker = teamWithinjuredKicker.GetRandomNonGoalkeeper();
                 InjureKicker(kicker, teamWithinjuredKicker);
