@@ -105,30 +105,30 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             {
                 if (pairing.HomeClub != userHome)
                 {
-                    var value = visitorCalculator.GetMaxVisitorAmountForMatch(pairing.HomeClub, pairing.AwayClub);
+                    var visitorCount = visitorCalculator.GetMaxVisitorAmountForMatch(pairing.HomeClub, pairing.AwayClub);
 
                     // 0 stands for "not yet set", so a real crowd of 0 is replaced by the next
                     // value.
-                    if (highestValue == 0 || highestValue < value)
+                    if (highestValue == 0 || highestValue < visitorCount)
                     {
                         highestClub = pairing.HomeClub;
-                        highestValue = value;
+                        highestValue = visitorCount;
                     }
 
-                    if (lowestValue == 0 || lowestValue > value)
+                    if (lowestValue == 0 || lowestValue > visitorCount)
                     {
                         lowestClub = pairing.HomeClub;
-                        lowestValue = value;
+                        lowestValue = visitorCount;
                     }
 
                     // A match counts as sold out only when the crowd equals the home stadium's
                     // total seat capacity.
-                    if(value == pairing.HomeClub.Stadium.GetTotalSeatCapacity())
+                    if(visitorCount == pairing.HomeClub.Stadium.GetTotalSeatCapacity())
                     {
                         soloutMatchCount++;
                     }
 
-                    totalVisitorLastMatchDay += value;
+                    totalVisitorLastMatchDay += visitorCount;
                 }
                 else
                 {
@@ -141,23 +141,23 @@ namespace StateMachines.GameMenuStates.MatchDayStates.EndScreenStates
             if (userHasBeenInHomeSlot)
             {
                 var ticketsPerMatch = ticketDataHolder.GetViewerCountPerMatchCurrentSeason();
-                var value = ticketsPerMatch[ticketsPerMatch.Count-1];
+                var visitorCount = ticketsPerMatch[ticketsPerMatch.Count-1];
 
-                totalVisitorLastMatchDay += value;
+                totalVisitorLastMatchDay += visitorCount;
 
-                if (value > highestValue)
+                if (visitorCount > highestValue)
                 {
-                    highestValue = value;
+                    highestValue = visitorCount;
                     highestClub = userHome;
                 }
 
-                if (value < lowestValue)
+                if (visitorCount < lowestValue)
                 {
-                    lowestValue = value;
+                    lowestValue = visitorCount;
                     lowestClub = userHome;
                 }
 
-                if(value == GameManager.Instance.GetClubOfCurrentUser().Stadium.GetTotalSeatCapacity())
+                if(visitorCount == GameManager.Instance.GetClubOfCurrentUser().Stadium.GetTotalSeatCapacity())
                 {
                     soloutMatchCount++;
                 }
