@@ -82,7 +82,7 @@ namespace StateMachines.MatchViewStates
 
         public void UpdateGUI(int min)
         {
-            foreach (Shot item in _Owner.GUIRef.OtherMatchesGUI.Shots[min])
+            foreach (Shot shot in _Owner.GUIRef.OtherMatchesGUI.Shots[min])
             {
                 // Child i of Anchor is assumed to be the status cell for TodaysMatches[i], so both
                 // must keep the same order and count.
@@ -90,7 +90,7 @@ namespace StateMachines.MatchViewStates
                 {
                     // Clubs[0] is the home side, so a shot by it raises ScoreTeamA and the home
                     // score text.
-                    if (item.Club == _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[0])
+                    if (shot.Club == _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[0])
                     {
                         var statusCell = _Owner.GUIRef.OtherMatchesGUI.Anchor.transform.GetChild(i).GetComponent<MatchStatusCell>();
                         statusCell.ScoreTeamA += 1;
@@ -105,10 +105,10 @@ namespace StateMachines.MatchViewStates
                             _Owner.GUIRef.LeagueTableGUI.UpdateMatchData(statusCell.ScoreTeamA, statusCell.ScoreTeamB, _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[0], _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1]);
                         }
 
-                        _Owner.GUIRef.TickerGUI.SpawnTickerEntry(item.Club, _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1], statusCell.ScoreTeamA, statusCell.ScoreTeamB, item.Shooter, item.CurrentPlayTime);
+                        _Owner.GUIRef.TickerGUI.SpawnTickerEntry(shot.Club, _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1], statusCell.ScoreTeamA, statusCell.ScoreTeamB, shot.Shooter, shot.CurrentPlayTime);
 
                     }
-                    else if (item.Club == _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1])
+                    else if (shot.Club == _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1])
                     {
                         var statusCell = _Owner.GUIRef.OtherMatchesGUI.Anchor.transform.GetChild(i).GetComponent<MatchStatusCell>();
                         statusCell.ScoreTeamB += 1;
@@ -123,7 +123,7 @@ namespace StateMachines.MatchViewStates
                         }
 
                         // The ticker always lists home then away, whichever side scored.
-                        _Owner.GUIRef.TickerGUI.SpawnTickerEntry(_Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[0], _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1], statusCell.ScoreTeamA, statusCell.ScoreTeamB, item.Shooter, item.CurrentPlayTime);
+                        _Owner.GUIRef.TickerGUI.SpawnTickerEntry(_Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[0], _Owner.GUIRef.OtherMatchesGUI.TodaysMatches[i].Clubs[1], statusCell.ScoreTeamA, statusCell.ScoreTeamB, shot.Shooter, shot.CurrentPlayTime);
                     }
                 }
             }
