@@ -93,16 +93,16 @@ namespace StateMachines.MatchStates
 
             if (_Owner.CurrentMinute == 45)
             {
-                var additional = "";
+                var tackleString = "";
                 foreach (MatchData.Tackle tackle in _Owner.LiveMatchDataHandler.MatchStats.Tackles)
                 {
-                    additional = additional + " Tacklewinner " + tackle.Winner.FirstName
+                    tackleString = tackleString + " Tacklewinner " + tackle.Winner.FirstName
                     + " of " + tackle.ClubOfWinner.Name + " against "
                     + tackle.Loser.FirstName
                     + " of " + tackle.ClubOfLoser.Name + Environment.NewLine;
                 }
                 Debug.Log("<color=orange> " + _Owner.LiveMatchDataHandler.MatchStats.Tackles.Count.ToString()
-                           + "Tackles have been made </color>" + Environment.NewLine + additional);
+                           + "Tackles have been made </color>" + Environment.NewLine + tackleString);
                 if (GameManager.Instance.GetClubOfCurrentUser() == _Owner.LiveMatchDataHandler.MatchStats.Clubs[0] ||
                     GameManager.Instance.GetClubOfCurrentUser() == _Owner.LiveMatchDataHandler.MatchStats.Clubs[1])
                 {
@@ -159,16 +159,16 @@ namespace StateMachines.MatchStates
             // involving the user's club is paused for the half-time talk.
             if (_Owner.CurrentMinute == 45)
             {
-                var additional = "";
+                var tackleString = "";
                 foreach (MatchData.Tackle tackle in _Owner.LiveMatchDataHandler.MatchStats.Tackles)
                 {
-                    additional = additional + " Tacklewinner " + tackle.Winner.FirstName
+                    tackleString = tackleString + " Tacklewinner " + tackle.Winner.FirstName
                     + " of " + tackle.ClubOfWinner.Name + " against "
                     + tackle.Loser.FirstName
                     + " of " + tackle.ClubOfLoser.Name + Environment.NewLine;
                 }
                 Debug.Log("<color=orange> " + _Owner.LiveMatchDataHandler.MatchStats.Tackles.Count.ToString()
-                           + "Tackles have been made </color>" + Environment.NewLine + additional);
+                           + "Tackles have been made </color>" + Environment.NewLine + tackleString);
                 if (GameManager.Instance.GetClubOfCurrentUser() == _Owner.LiveMatchDataHandler.MatchStats.Clubs[0] ||
                     GameManager.Instance.GetClubOfCurrentUser() == _Owner.LiveMatchDataHandler.MatchStats.Clubs[1])
                 {
