@@ -54,10 +54,10 @@ namespace StateMachines
             get { return Value; }
         }
 
-        public StateMachine(T _o, SMID guiID)
+        public StateMachine(T owner, SMID guiID)
         {
             id = guiID;
-            Owner = _o;
+            Owner = owner;
             currentState = null;
         }
 
