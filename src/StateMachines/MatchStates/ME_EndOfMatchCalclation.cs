@@ -78,13 +78,13 @@ namespace StateMachines.MatchStates
             // reflects post-match values.
             _gameManager.TrainingMgr2.TrainMatchKickers(_Owner.LiveMatchDataHandler.Away, _Owner.LiveMatchDataHandler.UserClub, _Owner.LiveMatchDataHandler.MatchStats.MatchAbort);
 
-            foreach (var item in _Owner.LiveMatchDataHandler.Home.MatchKickers.Values)
+            foreach (var matchKicker in _Owner.LiveMatchDataHandler.Home.MatchKickers.Values)
             {
-                item.Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(item.Kicker, _Owner.LiveMatchDataHandler.Home.Club, true);
+                matchKicker.Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(matchKicker.Kicker, _Owner.LiveMatchDataHandler.Home.Club, true);
             }
-            foreach (var item in _Owner.LiveMatchDataHandler.Away.MatchKickers.Values)
+            foreach (var matchKicker in _Owner.LiveMatchDataHandler.Away.MatchKickers.Values)
             {
-                item.Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(item.Kicker, _Owner.LiveMatchDataHandler.Away.Club, true);
+                matchKicker.Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(matchKicker.Kicker, _Owner.LiveMatchDataHandler.Away.Club, true);
             }
 
             // MORALE UPDATES POST-MATCH
@@ -225,9 +225,9 @@ namespace StateMachines.MatchStates
 
         private void ResetMatchKickerCacheValues(MatchClubCache[] matchClubs)
         {
-            foreach (var item in matchClubs)
+            foreach (var matchClub in matchClubs)
             {
-                foreach (var matchKicker in item.GetKickersWithBenchAndGoalkeeper())
+                foreach (var matchKicker in matchClub.GetKickersWithBenchAndGoalkeeper())
                 {
                     matchKicker.ResetLiveMatchValues();
                 }
