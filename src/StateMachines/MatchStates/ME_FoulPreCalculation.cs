@@ -457,7 +457,7 @@ namespace StateMachines.MatchStates
                         // MatchActions.
                         if (_segment.EndTimeValue == -1)
                         {
-                            _owner.OvertimeMatchActions[_segment.Half].Add(new FoulRecord((int)_segment.Half == 0 ? 181 : 361, _segment.Half, teams == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
+                            _owner.OvertimeMatchActions[_segment.Half].Add(new FoulRecord(_segment.Half == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, _segment.Half, teams == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                             Debug.Log("OvertimeFoul");
                         }
                         else
@@ -625,7 +625,7 @@ namespace StateMachines.MatchStates
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);
                 // Stoppage of the first half is counted as half 0, and any other stoppage as half
                 // 1.
-                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, (int)probabilityInfo.Item3 == 0 ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
             }
             else
             {
@@ -650,7 +650,7 @@ namespace StateMachines.MatchStates
                 var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome, isHomeTeam);
                 var roll = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, foulOutcome);
-                HalfTimeCacheSetting(foulOutcome, (int)probabilityInfo.Item3 == 0 ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(foulOutcome, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
             }
             else
             {
@@ -972,7 +972,7 @@ namespace StateMachines.MatchStates
                     // When no stoppage foul exists but a regular one could have been used, a new
                     // stoppage foul is created. Only the total changes here; the team's caches do
                     // not.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord((int)_halfCacheForOvertime == 0 ? 181 : 361, _halfCacheForOvertime, 
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(_halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, 
                         isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     _totalFouls++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
@@ -986,7 +986,7 @@ namespace StateMachines.MatchStates
                     // When no foul is left anywhere, a new stoppage foul is created and counted in
                     // the team caches together with its outcome, so the per-team totals still
                     // cover every outcome.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord((int)_halfCacheForOvertime == 0 ? 181 : 361, _halfCacheForOvertime, 
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(_halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, 
                         isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     _totalFouls++;
                     _owner.CacheContainer.FoulsCache[isHomeTeam]++;

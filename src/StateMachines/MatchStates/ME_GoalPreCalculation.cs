@@ -710,7 +710,7 @@ namespace StateMachines.MatchStates
                     // No open extra-time chance exists, so a new chance is made for the goal. Its
                     // slot is 181 for the first half and 361 for the second, and the total chance
                     // count grows to match.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, (int)_halfCacheForOvertime == 0 ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
                     _numberOfChances++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
@@ -720,7 +720,7 @@ namespace StateMachines.MatchStates
                     _halfCacheForOvertime = scheduleForFirstHalf(rollForOvertime, probabilityFirstHalf) ? Enums.MatchEngine.MatchHalf.FirstHalf : Enums.MatchEngine.MatchHalf.SecondHalf;
                     // Same as the branch above, but here no regular chance exists either, so the
                     // team's chance cache is also raised so that goals still fit within chances.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, (int)_halfCacheForOvertime == 0 ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
                     _numberOfChances++;
                     _owner.CacheContainer.GoalChancesCache[isHomeTeam]++;
                     return (true, _randomPercentage, _halfCacheForOvertime);

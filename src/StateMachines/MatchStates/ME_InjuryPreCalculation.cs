@@ -160,7 +160,7 @@ namespace StateMachines.MatchStates
                         if(_segment.EndTimeValue == -1)
                         {
                             // The outer loop index doubles as the team: 0 is Home, 1 is Away.
-                            _owner.OvertimeMatchActions[_segment.Half].Add(new InjuryRecord((int)_segment.Half == 0 ? 181 : 361,
+                            _owner.OvertimeMatchActions[_segment.Half].Add(new InjuryRecord(_segment.Half == MatchHalf.FirstHalf ? 181 : 361,
                                 _segment.Half, i == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
                             Debug.Log("OvertimeInjury");
                         }
