@@ -559,15 +559,15 @@ public class GameSimulator : MonoBehaviour
         }
     }
 
-    private void DistributeGoalsToPhases(float randomPercentage, int isHomeTeam)
+    private void DistributeGoalsToPhases(float randomPercentage, int teamIndex)
     {
         // The index 0 means the home team and 1 the away team, matching the order of the goal,
         // chance and cursor lists.
-        List<int> currentTeamChances = isHomeTeam == 0
+        List<int> currentTeamChances = teamIndex == 0
             ? _timeOfActionsByTeam[true]
             : _timeOfActionsByTeam[false];
 
-        int currentFirstHalfChance = isHomeTeam == 0
+        int currentFirstHalfChance = teamIndex == 0
             ? _chancesInFirstHalfHomeTeam
             : _chancesInFirstHalfAwayTeam;
 
@@ -580,7 +580,7 @@ public class GameSimulator : MonoBehaviour
         // The 0.45 split matches the combined weight of the three first-half phases (0.12 + 0.18 +
         // 0.15).
         int phaseNumber = randomPercentage <= 0.45f ? 0 : 1;
-        if (phaseNumber == 1 && _currentSetIndexForShuffledActions[isHomeTeam][phaseNumber] >= currentTeamChances.Count)
+        if (phaseNumber == 1 && _currentSetIndexForShuffledActions[teamIndex][phaseNumber] >= currentTeamChances.Count)
         {
             Debug.Log("prease");
         }
@@ -588,9 +588,9 @@ public class GameSimulator : MonoBehaviour
         // With 3 first-half chances already taken, for example, a roll of 0.2 becomes 1 and the
         // goal lands in the second half.
         randomPercentage = (phaseNumber == 1 &&
-                            _currentSetIndexForShuffledActions[isHomeTeam][phaseNumber] >=
+                            _currentSetIndexForShuffledActions[teamIndex][phaseNumber] >=
                             currentTeamChances.Count) ? 0
-            : (phaseNumber == 0 && _currentSetIndexForShuffledActions[isHomeTeam][phaseNumber] >= currentFirstHalfChance) ? 1
+            : (phaseNumber == 0 && _currentSetIndexForShuffledActions[teamIndex][phaseNumber] >= currentFirstHalfChance) ? 1
             : randomPercentage;
         
         phaseNumber = randomPercentage <= 0.45f ? 0 : 1;
@@ -599,10 +599,10 @@ public class GameSimulator : MonoBehaviour
         // Marks the next unused chance in the chosen half of this team's shuffled list as a goal,
         // then advances that half's cursor so the same chance is never picked twice. Half 0 reads
         // from index 0 up to the first-half count, half 1 from the first-half count to the end.
-        _chancesAndGoals[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][phaseNumber]]].IsGoal =
+        _chancesAndGoals[_shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledActions[teamIndex][phaseNumber]]].IsGoal =
             true;
-        _distributedGoalsPerTeam[isHomeTeam][phaseNumber]++;
-        _currentSetIndexForShuffledActions[isHomeTeam][phaseNumber]++;
+        _distributedGoalsPerTeam[teamIndex][phaseNumber]++;
+        _currentSetIndexForShuffledActions[teamIndex][phaseNumber]++;
         #endregion
     }
 

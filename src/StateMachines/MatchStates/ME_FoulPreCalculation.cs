@@ -609,107 +609,107 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private void DistributeInjuryToFoul(int isHomeTeam)
+        private void DistributeInjuryToFoul(int teamIndex)
         {
             // Item1 means the injury goes to stoppage time. Item2 is the half roll for regular
             // time. Item3 is the stoppage half.
-            var probabilityInfo = GetOvertimeFoulInfo(isHomeTeam, Enums.MatchEngine.FoulOutcome.Injury);
+            var probabilityInfo = GetOvertimeFoulInfo(teamIndex, Enums.MatchEngine.FoulOutcome.Injury);
 
             if (probabilityInfo.Item1)
             {
                 // Range with int bounds excludes the upper bound, so the roll is a valid position
                 // among this team's unmarked stoppage fouls. GetOvertimeFoulIndices throws when
                 // there are none.
-                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury, isHomeTeam);
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, Enums.MatchEngine.FoulOutcome.Injury, teamIndex);
                 var roll = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);
                 // Stoppage of the first half is counted as half 0, and any other stoppage as half
                 // 1.
-                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, teamIndex);
             }
             else
             {
-                var halfResult = WhichHalfCheck(probabilityInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
+                var halfResult = WhichHalfCheck(probabilityInfo.Item2, teamIndex, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
                 // The cursor chooses the next shuffled foul in the chosen half's block. It moves
                 // forward afterwards, so each foul receives at most one injury.
-                UpdateFoulRecord(_owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledInjuryActions[isHomeTeam][halfResult]]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);  
-                _currentSetIndexForShuffledInjuryActions[isHomeTeam][halfResult]++;
-                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, halfResult, isHomeTeam);
+                UpdateFoulRecord(_owner.MatchActions[_shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledInjuryActions[teamIndex][halfResult]]] as FoulRecord, Enums.MatchEngine.FoulOutcome.Injury);  
+                _currentSetIndexForShuffledInjuryActions[teamIndex][halfResult]++;
+                HalfTimeCacheSetting(Enums.MatchEngine.FoulOutcome.Injury, halfResult, teamIndex);
             }
         }
 
         /// <summary>
         /// Distributes a foul to a random team and updates the corresponding team statistics.
         /// </summary>
-        private void DistributeCardsToFoul(int isHomeTeam, Enums.MatchEngine.FoulOutcome foulOutcome)
+        private void DistributeCardsToFoul(int teamIndex, Enums.MatchEngine.FoulOutcome foulOutcome)
         {
-            var probabilityInfo = GetOvertimeFoulInfo(isHomeTeam, foulOutcome);
+            var probabilityInfo = GetOvertimeFoulInfo(teamIndex, foulOutcome);
 
             if (probabilityInfo.Item1)
             {
-                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome, isHomeTeam);
+                var freeIndices = GetOvertimeFoulIndices(probabilityInfo.Item3, foulOutcome, teamIndex);
                 var roll = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(_owner.OvertimeMatchActions[probabilityInfo.Item3][freeIndices[roll]] as FoulRecord, foulOutcome);
-                HalfTimeCacheSetting(foulOutcome, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(foulOutcome, probabilityInfo.Item3 == Enums.MatchEngine.MatchHalf.FirstHalf ? 0 : 1, teamIndex);
             }
             else
             {
                 // WhichHalfCheck redirects the half when the rolled half has no foul left for this
                 // team.
-                var halfResult = WhichHalfCheck(probabilityInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
-                UpdateFoulRecord(_owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][halfResult]]] as FoulRecord, foulOutcome);
-                _distributedCardsPerTeam[isHomeTeam][halfResult]++;
-                _currentSetIndexForShuffledActions[isHomeTeam][halfResult]++;
-                HalfTimeCacheSetting(foulOutcome, halfResult, isHomeTeam);
+                var halfResult = WhichHalfCheck(probabilityInfo.Item2, teamIndex, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
+                UpdateFoulRecord(_owner.MatchActions[_shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledActions[teamIndex][halfResult]]] as FoulRecord, foulOutcome);
+                _distributedCardsPerTeam[teamIndex][halfResult]++;
+                _currentSetIndexForShuffledActions[teamIndex][halfResult]++;
+                HalfTimeCacheSetting(foulOutcome, halfResult, teamIndex);
             }
         }
 
         /// <summary>
         /// Distributes a yellow-red card to an existing yellow card on a specified team.
         /// </summary>
-        /// <param name="isHomeTeam">A boolean value indicating if the foul belongs the home team</param>
-        private void DistributeYellowRedCardToYellowCardFouls(int isHomeTeam)
+        /// <param name="teamIndex">The team index: 0 for home, 1 for away.</param>
+        private void DistributeYellowRedCardToYellowCardFouls(int teamIndex)
         {
             // The upper bound is exclusive, so random ranges from 0 to count - 2 and always leaves
             // room for random + 1. With fewer than two yellows, Range returns 0, the index is out
             // of range, and the catch only logs the state.
-            int random = UnityEngine.Random.Range(0, _distributedYellowCards[isHomeTeam].Count - 1);
+            int random = UnityEngine.Random.Range(0, _distributedYellowCards[teamIndex].Count - 1);
 
             try
             {
                 // Of two time-adjacent yellows, the later foul is marked as the yellow-red.
-                UpdateFoulRecord(_distributedYellowCards[isHomeTeam][random + 1], Enums.MatchEngine.FoulOutcome.YellowRedCard);
+                UpdateFoulRecord(_distributedYellowCards[teamIndex][random + 1], Enums.MatchEngine.FoulOutcome.YellowRedCard);
                 // The higher index is removed first, so the lower index still points at the
                 // earlier yellow. Both are removed, so neither can be used by a second yellow-red.
-                _distributedYellowCards[isHomeTeam].RemoveAt(random + 1);
-                _distributedYellowCards[isHomeTeam].RemoveAt(random);
+                _distributedYellowCards[teamIndex].RemoveAt(random + 1);
+                _distributedYellowCards[teamIndex].RemoveAt(random);
             }
             catch
             {
-                DebugForYellowRedCards(isHomeTeam, random);
+                DebugForYellowRedCards(teamIndex, random);
             }
         }
 
         /// <summary>
         /// Adjusts the order of distributed YellowCards fot the specifie team on overtime.
         /// </summary>
-        /// <param name="isHomeTeam">A boolean value indicating if the team is the home team.</param>
-        private void PrepareDistributedYellowCardsForTeam(int isHomeTeam)
+        /// <param name="teamIndex">The team index: 0 for home, 1 for away.</param>
+        private void PrepareDistributedYellowCardsForTeam(int teamIndex)
         {
             // The list is replaced by a new sorted copy. Later code must therefore read it through
             // the dictionary, not through an earlier reference.
-            _distributedYellowCards[isHomeTeam] = _distributedYellowCards[isHomeTeam].OrderBy(x => x.ActionSlot).ToList();
+            _distributedYellowCards[teamIndex] = _distributedYellowCards[teamIndex].OrderBy(x => x.ActionSlot).ToList();
 
             List<FoulRecord> overtimeYellowCardsToBeMovedUp = new List<FoulRecord>();
 
-            for (int i = 0; i < _distributedYellowCards[isHomeTeam].Count; i++)
+            for (int i = 0; i < _distributedYellowCards[teamIndex].Count; i++)
             {
                 // First-half stoppage yellows carry the fixed slot 181 rather than a real slot, so
                 // they are taken out of the sorted order here.
-                if (_distributedYellowCards[isHomeTeam][i].ActionSlot == 181 && _distributedYellowCards[isHomeTeam][i].Half == Enums.MatchEngine.MatchHalf.FirstHalf)
+                if (_distributedYellowCards[teamIndex][i].ActionSlot == 181 && _distributedYellowCards[teamIndex][i].Half == Enums.MatchEngine.MatchHalf.FirstHalf)
                 { 
-                    overtimeYellowCardsToBeMovedUp.Add(_distributedYellowCards[isHomeTeam][i]);
-                    _distributedYellowCards[isHomeTeam].RemoveAt(i);
+                    overtimeYellowCardsToBeMovedUp.Add(_distributedYellowCards[teamIndex][i]);
+                    _distributedYellowCards[teamIndex].RemoveAt(i);
                     // The index steps back after RemoveAt, so the element that shifts into
                     // position i is not skipped.
                     i--;
@@ -720,15 +720,15 @@ namespace StateMachines.MatchStates
             {
                 foreach (var entry in overtimeYellowCardsToBeMovedUp)
                 {
-                    int insertIndex = _distributedYellowCards[isHomeTeam].FindIndex(x => x.ActionSlot > 180);
+                    int insertIndex = _distributedYellowCards[teamIndex].FindIndex(x => x.ActionSlot > 180);
 
                     if (insertIndex >= 0)
                     {
-                        _distributedYellowCards[isHomeTeam].Insert(insertIndex, entry);
+                        _distributedYellowCards[teamIndex].Insert(insertIndex, entry);
                     }
                     else
                     {
-                        _distributedYellowCards[isHomeTeam].Add(entry);
+                        _distributedYellowCards[teamIndex].Add(entry);
                     }
                 }
             }
@@ -759,7 +759,7 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private List<int> GetOvertimeFoulIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, Enums.MatchEngine.FoulOutcome foulOutcome, int isHomeTeam)
+        private List<int> GetOvertimeFoulIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, Enums.MatchEngine.FoulOutcome foulOutcome, int teamIndex)
         {
             List<int> foulIndices = new();
 
@@ -767,7 +767,7 @@ namespace StateMachines.MatchStates
             // half.
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord fr && fr.Team.IsHomeTeam == (isHomeTeam == 0))
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord fr && fr.Team.IsHomeTeam == (teamIndex == 0))
                 {
                     switch (foulOutcome)
                     {
@@ -866,11 +866,11 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private int WhichHalfCheck(float randomPercentage, int isHomeTeam, int possibilitiesFirstHalfHome, int possibilitiesFirstHalfAway, bool isInjury)
+        private int WhichHalfCheck(float randomPercentage, int teamIndex, int possibilitiesFirstHalfHome, int possibilitiesFirstHalfAway, bool isInjury)
         {
-            // isHomeTeam == 0 means home, which matches key true in _timeOfActionsByTeam.
-            var justTeamList = isHomeTeam == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
-            int foulsForCurrentTeam = isHomeTeam == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
+            // teamIndex 0 is home, which matches key true in _timeOfActionsByTeam.
+            var justTeamList = teamIndex == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
+            int foulsForCurrentTeam = teamIndex == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
 
             // A team with no first-half fouls is always sent to the second half, and a team whose
             // fouls are all in the first half is always sent to the first half.
@@ -886,13 +886,13 @@ namespace StateMachines.MatchStates
                 // An exhausted half is redirected to the other one. A second-half cursor at the
                 // end of the list forces the first half, and a first-half cursor at or past the
                 // first-half count forces the second half.
-                randomPercentage = result == 1 && (_currentSetIndexForShuffledInjuryActions[isHomeTeam][result] >= justTeamList.Count) ? 0f :
-                    result == 0 && (_currentSetIndexForShuffledInjuryActions[isHomeTeam][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
+                randomPercentage = result == 1 && (_currentSetIndexForShuffledInjuryActions[teamIndex][result] >= justTeamList.Count) ? 0f :
+                    result == 0 && (_currentSetIndexForShuffledInjuryActions[teamIndex][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
             }
             else
             {
-                randomPercentage = result == 1 && (_currentSetIndexForShuffledActions[isHomeTeam][result] >= justTeamList.Count) ? 0f :
-                 result == 0 && (_currentSetIndexForShuffledActions[isHomeTeam][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
+                randomPercentage = result == 1 && (_currentSetIndexForShuffledActions[teamIndex][result] >= justTeamList.Count) ? 0f :
+                 result == 0 && (_currentSetIndexForShuffledActions[teamIndex][result] >= foulsForCurrentTeam) ? 1f : randomPercentage;
             }
 
             result = randomPercentage <= 0.45f ? (int)Enums.MatchEngine.MatchHalf.FirstHalf : (int)Enums.MatchEngine.MatchHalf.SecondHalf;
@@ -900,7 +900,7 @@ namespace StateMachines.MatchStates
             return result;
         }
 
-        private (bool, float, Enums.MatchEngine.MatchHalf) GetOvertimeFoulInfo(int isHomeTeam, Enums.MatchEngine.FoulOutcome foulOutcome)
+        private (bool, float, Enums.MatchEngine.MatchHalf) GetOvertimeFoulInfo(int teamIndex, Enums.MatchEngine.FoulOutcome foulOutcome)
         {
             bool shouldFoulBeInOvertime;
             bool shouldFoulBeForFirstHalf;
@@ -915,9 +915,9 @@ namespace StateMachines.MatchStates
                 return false;
             }
 
-            var isOvertimeFoulAvailableFirstHalf = IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.FirstHalf], isHomeTeam == 0, foulOutcome);
-            var isOvertimeFoulAvailableSecondHalf = IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.SecondHalf], isHomeTeam == 0, foulOutcome);
-            var isRegularTimeFoulAvailable = IsRegularTimeFoulAvailable(_timeOfActionsByTeam, isHomeTeam == 0, foulOutcome);
+            var isOvertimeFoulAvailableFirstHalf = IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.FirstHalf], teamIndex == 0, foulOutcome);
+            var isOvertimeFoulAvailableSecondHalf = IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.SecondHalf], teamIndex == 0, foulOutcome);
+            var isRegularTimeFoulAvailable = IsRegularTimeFoulAvailable(_timeOfActionsByTeam, teamIndex == 0, foulOutcome);
             var firstHalfProbability = _owner.ProbabilityConfigs.MatchSectionsConfig.ReturnOvertimeProbabilityOfHalf(Enums.MatchEngine.MatchHalf.FirstHalf);
             var secondHalfProbability = _owner.ProbabilityConfigs.MatchSectionsConfig.ReturnOvertimeProbabilityOfHalf(Enums.MatchEngine.MatchHalf.SecondHalf);
             var overtimeTotal = firstHalfProbability + secondHalfProbability;
@@ -973,7 +973,7 @@ namespace StateMachines.MatchStates
                     // stoppage foul is created. Only the total changes here; the team's caches do
                     // not.
                     _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(_halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, 
-                        isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
+                        teamIndex == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     _totalFouls++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
@@ -987,26 +987,26 @@ namespace StateMachines.MatchStates
                     // the team caches together with its outcome, so the per-team totals still
                     // cover every outcome.
                     _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(_halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, 
-                        isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
+                        teamIndex == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     _totalFouls++;
-                    _owner.CacheContainer.FoulsCache[isHomeTeam]++;
+                    _owner.CacheContainer.FoulsCache[teamIndex]++;
 
                     switch (foulOutcome)
                     {
                         case Enums.MatchEngine.FoulOutcome.YellowCard:
-                            _owner.CacheContainer.YellowCardsCache[isHomeTeam]++;
+                            _owner.CacheContainer.YellowCardsCache[teamIndex]++;
                             break;
 
                         case Enums.MatchEngine.FoulOutcome.YellowRedCard:
-                            _owner.CacheContainer.YellowRedCardsCache[isHomeTeam]++;
+                            _owner.CacheContainer.YellowRedCardsCache[teamIndex]++;
                             break;
 
                         case Enums.MatchEngine.FoulOutcome.RedCard:
-                            _owner.CacheContainer.RedCardsCache[isHomeTeam]++;
+                            _owner.CacheContainer.RedCardsCache[teamIndex]++;
                             break;
 
                         case Enums.MatchEngine.FoulOutcome.Injury:
-                            _owner.CacheContainer.FoulInjuriesCache[isHomeTeam]++;
+                            _owner.CacheContainer.FoulInjuriesCache[teamIndex]++;
                             break;
                     }
 
@@ -1106,7 +1106,7 @@ namespace StateMachines.MatchStates
             _currentSetIndexForShuffledInjuryActions[1].Add(_foulsFirstHalfAway);
         }
 
-        private void DebugForYellowRedCards(int isHomeTeam, int random)
+        private void DebugForYellowRedCards(int teamIndex, int random)
         {
             // Used only from the catch in DistributeYellowRedCardToYellowCardFouls. It lists every
             // team's yellow-card slots to show why no pair was available.
@@ -1126,7 +1126,7 @@ namespace StateMachines.MatchStates
                 yellowCardSlotsLog += $"{entry.ActionSlot}{Environment.NewLine}";
             }
 
-            Debug.LogError($"Team: {isHomeTeam} | Roll: {random} | CountOfYellowCardsForTeam: {_distributedYellowCards[isHomeTeam].Count}{Environment.NewLine}{yellowCardSlotsLog}");
+            Debug.LogError($"Team: {teamIndex} | Roll: {random} | CountOfYellowCardsForTeam: {_distributedYellowCards[teamIndex].Count}{Environment.NewLine}{yellowCardSlotsLog}");
         }
 
         /// <summary>

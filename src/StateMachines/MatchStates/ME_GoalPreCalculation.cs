@@ -581,17 +581,17 @@ namespace StateMachines.MatchStates
             _currentSetIndexForShuffledActions[1].Add(_chancesFirstHalfAway);
         }
 
-        void DistributeGoalToPhases(float randomPercentage, int isHomeTeam)
+        void DistributeGoalToPhases(float randomPercentage, int teamIndex)
         {
             // Get temporary data on the goal status for the current and potentially overtime goal.
-            var (isOvertime, randomPercentageInOvertime, overtimeCacheHalf) = GetOvertimeGoalInfo(isHomeTeam);
+            var (isOvertime, randomPercentageInOvertime, overtimeCacheHalf) = GetOvertimeGoalInfo(teamIndex);
 
             // If there is overtime happening set an available overtimechance from the overtimehalfactions in the current action to true with a random index. Then Exit.
             if (isOvertime)
             {
                 // The goal is placed on a random chance of this team in that half that is not yet
                 // marked as a goal.
-                var openOvertimeChances = GetOvertimeChanceIndices(overtimeCacheHalf, isHomeTeam);
+                var openOvertimeChances = GetOvertimeChanceIndices(overtimeCacheHalf, teamIndex);
                 var chanceRecord = (GoalChanceRecord)_owner.OvertimeMatchActions[overtimeCacheHalf][openOvertimeChances[Random.Range(0, openOvertimeChances.Count)]];
                 chanceRecord.ResultIsGoal = true;
                 return; // Early exit after setting overtime goal.
@@ -599,26 +599,26 @@ namespace StateMachines.MatchStates
 
             // Otherwise determine the firsthalf , secondphase index of the chances.
 
-            var determinedCorrectTimingWithWarranty = WhichHalfCheck(randomPercentage, isHomeTeam, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
+            var determinedCorrectTimingWithWarranty = WhichHalfCheck(randomPercentage, teamIndex, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
 
             //Caching the chancerecord to assign it the Goal as a Boolean.
-            _chanceRecordCache = _owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][determinedCorrectTimingWithWarranty]]] as GoalChanceRecord;
+            _chanceRecordCache = _owner.MatchActions[_shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledActions[teamIndex][determinedCorrectTimingWithWarranty]]] as GoalChanceRecord;
             _chanceRecordCache.ResultIsGoal = true;
 
             //Indicate that one more goal was distributed in the half denoted in the current time/index (splithalf => 0 = first half, 1 = second)
             //Also increament the index to get to the next event for the tempGoalChanceorderCache
-            _distributedGoalsPerTeam[isHomeTeam][determinedCorrectTimingWithWarranty]++;
+            _distributedGoalsPerTeam[teamIndex][determinedCorrectTimingWithWarranty]++;
             // Moving the cursor makes sure the next goal for this team and half lands on a
             // different chance.
-            _currentSetIndexForShuffledActions[isHomeTeam][determinedCorrectTimingWithWarranty]++;
+            _currentSetIndexForShuffledActions[teamIndex][determinedCorrectTimingWithWarranty]++;
         }
 
-        private List<int> GetOvertimeChanceIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, int isHomeTeam)
+        private List<int> GetOvertimeChanceIndices(Enums.MatchEngine.MatchHalf whichMatchHalf, int teamIndex)
         {
             List<int> chanceIndices = new List<int>();
             for (int h = 0; h < _owner.OvertimeMatchActions[whichMatchHalf].Count; h++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][h] is GoalChanceRecord record && record.Team.IsHomeTeam == (isHomeTeam == 0) && !record.ResultIsGoal)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][h] is GoalChanceRecord record && record.Team.IsHomeTeam == (teamIndex == 0) && !record.ResultIsGoal)
                 {
                     chanceIndices.Add(h);
                 }
@@ -633,11 +633,11 @@ namespace StateMachines.MatchStates
             return chanceIndices;
         }
 
-        private int WhichHalfCheck(float randomPercentage, int isHomeTeam, int possibilitiesFirstHalfHome, int possibilitiesFirstHalfAway, bool isInjury)
+        private int WhichHalfCheck(float randomPercentage, int teamIndex, int possibilitiesFirstHalfHome, int possibilitiesFirstHalfAway, bool isInjury)
         {
             // Team index 0 is home and maps to the true key; index 1 is away and maps to false.
-            var absoluteTimingsList = isHomeTeam == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
-            var ammountOfPosibilitiesPerHalf = isHomeTeam == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
+            var absoluteTimingsList = teamIndex == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
+            var ammountOfPosibilitiesPerHalf = teamIndex == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
 
             // No first-half chances forces the second half (1 > 0.45); all chances in the first
             // half forces the first half (0). When both hold, as with an empty list, the later
@@ -652,16 +652,16 @@ namespace StateMachines.MatchStates
             // Second guard: if the second-half cursor has run past the team's timing list, force
             // the first half; if the first-half cursor has reached the first-half count, force the
             // second.
-            randomPercentage = (determinedHalf == 1 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= absoluteTimingsList.Count) ? 0 : (determinedHalf == 0 && _currentSetIndexForShuffledActions[isHomeTeam][determinedHalf] >= ammountOfPosibilitiesPerHalf) ? 1 : randomPercentage;
+            randomPercentage = (determinedHalf == 1 && _currentSetIndexForShuffledActions[teamIndex][determinedHalf] >= absoluteTimingsList.Count) ? 0 : (determinedHalf == 0 && _currentSetIndexForShuffledActions[teamIndex][determinedHalf] >= ammountOfPosibilitiesPerHalf) ? 1 : randomPercentage;
             return randomPercentage <= 0.45f ? 0 : 1;
         }
 
-        (bool MatchGoesInOvertime, float randomPercentageInOvertime, Enums.MatchEngine.MatchHalf OvertimeCacheHalf) GetOvertimeGoalInfo(int isHomeTeam)
+        (bool MatchGoesInOvertime, float randomPercentageInOvertime, Enums.MatchEngine.MatchHalf OvertimeCacheHalf) GetOvertimeGoalInfo(int teamIndex)
         {
             //if there is any overtime goal available for first half or second half and if there is any goal available in regular time
-            var isOvertimeGoalAvailableFirstHalf = IsAnOvertimeChanceAvailable(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.FirstHalf], isHomeTeam == 0);
-            var isOvertimeGoalAvailableSecondHalf = IsAnOvertimeChanceAvailable(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.SecondHalf], isHomeTeam == 0);
-            var isRegularTimeGoalAvailable = IsARegulartimeChanceAvailable(_timeOfActionsByTeam, isHomeTeam == 0);
+            var isOvertimeGoalAvailableFirstHalf = IsAnOvertimeChanceAvailable(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.FirstHalf], teamIndex == 0);
+            var isOvertimeGoalAvailableSecondHalf = IsAnOvertimeChanceAvailable(_owner.OvertimeMatchActions[Enums.MatchEngine.MatchHalf.SecondHalf], teamIndex == 0);
+            var isRegularTimeGoalAvailable = IsARegulartimeChanceAvailable(_timeOfActionsByTeam, teamIndex == 0);
 
             //local function to return true or false based on small values
             bool scheduleForFirstHalf(float roll, float min)
@@ -710,7 +710,7 @@ namespace StateMachines.MatchStates
                     // No open extra-time chance exists, so a new chance is made for the goal. Its
                     // slot is 181 for the first half and 361 for the second, and the total chance
                     // count grows to match.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, teamIndex == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
                     _numberOfChances++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
@@ -720,9 +720,9 @@ namespace StateMachines.MatchStates
                     _halfCacheForOvertime = scheduleForFirstHalf(rollForOvertime, probabilityFirstHalf) ? Enums.MatchEngine.MatchHalf.FirstHalf : Enums.MatchEngine.MatchHalf.SecondHalf;
                     // Same as the branch above, but here no regular chance exists either, so the
                     // team's chance cache is also raised so that goals still fit within chances.
-                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, isHomeTeam == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
+                    _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false, _halfCacheForOvertime == Enums.MatchEngine.MatchHalf.FirstHalf ? 181 : 361, teamIndex == 0 ? _owner.LiveMatchDataHandler.Home : _owner.LiveMatchDataHandler.Away));
                     _numberOfChances++;
-                    _owner.CacheContainer.GoalChancesCache[isHomeTeam]++;
+                    _owner.CacheContainer.GoalChancesCache[teamIndex]++;
                     return (true, _randomPercentage, _halfCacheForOvertime);
                 }
                 else

@@ -777,8 +777,7 @@ namespace StateMachines.MatchStates
             {
                 for (int j = 0; j < goals[i]; j++)
                 {
-                    // i is the team index, 0 for home and 1 for away, used throughout as
-                    // isHomeTeam.
+                    // i is the team index, 0 for home and 1 for away.
                     DistributeGoalToPhases(_randomPercentage, i);
                 }
             }
@@ -954,15 +953,15 @@ namespace StateMachines.MatchStates
         ///     This method distributes chances and goals for overtimes and regular times to the present and possible action slots per team
         /// </summary>
         /// <param name="randomPercentage"></param>
-        /// <param name="isHomeTeam"></param>
-        private void DistributeGoalToPhases(float randomPercentage, int isHomeTeam)
+        /// <param name="teamIndex"></param>
+        private void DistributeGoalToPhases(float randomPercentage, int teamIndex)
         {
-            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeGoalInfo(isHomeTeam);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeGoalInfo(teamIndex);
             int index;
             if (overtimeInfo.Item1)
             {
                 // Picks a random chance of this team in that half that is not yet a goal.
-                List<int> openIndices = GetOvertimeChanceIndices(overtimeInfo.Item3, isHomeTeam);
+                List<int> openIndices = GetOvertimeChanceIndices(overtimeInfo.Item3, teamIndex);
                 index = UnityEngine.Random.Range(0, openIndices.Count);
 
                 (_owner.OvertimeMatchActions[overtimeInfo.Item3][openIndices[index]] as
@@ -973,87 +972,87 @@ namespace StateMachines.MatchStates
             {
                 // The half is chosen from the passed percentage and the team's first-half chance
                 // count.
-                int halfIndex = WhichHalfCheck(randomPercentage, isHomeTeam, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
+                int halfIndex = WhichHalfCheck(randomPercentage, teamIndex, _chancesFirstHalfHome, _chancesFirstHalfAway, false);
 
                 _chanceRecordCache =
-                    _owner.MatchActions[_shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][halfIndex]]] as
+                    _owner.MatchActions[_shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledActions[teamIndex][halfIndex]]] as
                         GoalChanceRecord;
 
                 _chanceRecordCache.ResultIsGoal = true;
                 // The cursor advances so that the next goal for this team and half lands on the
                 // next shuffled chance.
-                _distributedGoalsPerTeam[isHomeTeam][halfIndex]++;
-                _currentSetIndexForShuffledActions[isHomeTeam][halfIndex]++;
+                _distributedGoalsPerTeam[teamIndex][halfIndex]++;
+                _currentSetIndexForShuffledActions[teamIndex][halfIndex]++;
             }
         }
 
         /// <summary>
         ///     This method distributes injuries to the present and possible action slots per team
         /// </summary>
-        /// <param name="isHomeTeam"></param>
-        private void DistributeInjuryToFoul(int isHomeTeam)
+        /// <param name="teamIndex"></param>
+        private void DistributeInjuryToFoul(int teamIndex)
         {
-            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(isHomeTeam, FoulOutcome.Injury);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(teamIndex, FoulOutcome.Injury);
             int index;
             if (overtimeInfo.Item1)
             {
                 // The count comes from GetOvertimeFoulIndices, which throws when no foul of this
                 // team in that half can take an injury.
-                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, FoulOutcome.Injury, isHomeTeam);
+                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, FoulOutcome.Injury, teamIndex);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
                     (_owner.OvertimeMatchActions[overtimeInfo.Item3][freeIndices[index]]
                         as FoulRecord)!, FoulOutcome.Injury);
                 // Overtime outcomes are counted in the per-half caches as 0 for the first half and
                 // 1 for everything else.
-                HalfTimeCacheSetting(FoulOutcome.Injury, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(FoulOutcome.Injury, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, teamIndex);
             }
             else
             {
                 // The roll comes from GetOvertimeFoulInfo, and the injury flag makes the half
                 // check read the injury cursors.
-                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
+                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, teamIndex, _foulsFirstHalfHome, _foulsFirstHalfAway, true);
                 UpdateFoulRecord(
                     _owner.MatchActions[
-                            _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledInjuryActions[isHomeTeam][halfIndex]]]
+                            _shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledInjuryActions[teamIndex][halfIndex]]]
                         as FoulRecord, FoulOutcome.Injury);
 
                 // Only the injury cursor moves, so the card cursor is untouched by injuries.
-                _currentSetIndexForShuffledInjuryActions[isHomeTeam][halfIndex]++;
-                HalfTimeCacheSetting(FoulOutcome.Injury, halfIndex, isHomeTeam);
+                _currentSetIndexForShuffledInjuryActions[teamIndex][halfIndex]++;
+                HalfTimeCacheSetting(FoulOutcome.Injury, halfIndex, teamIndex);
             }
         }
 
         /// <summary>
         ///     This method distributes a foulOutcome to the present and possible action slots per team
         /// </summary>
-        /// <param name="isHomeTeam"></param>
+        /// <param name="teamIndex"></param>
         /// <param name="foulOutcome"></param>
-        private void DistributeCardsToFoul(int isHomeTeam, FoulOutcome foulOutcome)
+        private void DistributeCardsToFoul(int teamIndex, FoulOutcome foulOutcome)
         {
-            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(isHomeTeam, foulOutcome);
+            ValueTuple<bool, float, MatchHalf> overtimeInfo = GetOvertimeFoulInfo(teamIndex, foulOutcome);
             int index;
             if (overtimeInfo.Item1)
             {
-                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, foulOutcome, isHomeTeam);
+                List<int> freeIndices = GetOvertimeFoulIndices(overtimeInfo.Item3, foulOutcome, teamIndex);
                 index = UnityEngine.Random.Range(0, freeIndices.Count);
                 UpdateFoulRecord(
                     (_owner.OvertimeMatchActions[overtimeInfo.Item3][freeIndices[index]] as FoulRecord)!,
                     foulOutcome);
-                HalfTimeCacheSetting(foulOutcome, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, isHomeTeam);
+                HalfTimeCacheSetting(foulOutcome, overtimeInfo.Item3 == MatchHalf.FirstHalf ? 0 : 1, teamIndex);
             }
             else
             {
                 // The card path reads the shared card cursor.
-                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, isHomeTeam, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
+                int halfIndex = WhichHalfCheck(overtimeInfo.Item2, teamIndex, _foulsFirstHalfHome, _foulsFirstHalfAway, false);
 
                 UpdateFoulRecord((_owner.MatchActions[
-                        _shuffledActionsPerTeam[isHomeTeam][_currentSetIndexForShuffledActions[isHomeTeam][halfIndex]]]
+                        _shuffledActionsPerTeam[teamIndex][_currentSetIndexForShuffledActions[teamIndex][halfIndex]]]
                     as FoulRecord)!, foulOutcome);
                 // Counts cards placed per team and half.
-                _distributedCardsPerTeam[isHomeTeam][halfIndex]++;
-                _currentSetIndexForShuffledActions[isHomeTeam][halfIndex]++;
-                HalfTimeCacheSetting(foulOutcome, halfIndex, isHomeTeam);
+                _distributedCardsPerTeam[teamIndex][halfIndex]++;
+                _currentSetIndexForShuffledActions[teamIndex][halfIndex]++;
+                HalfTimeCacheSetting(foulOutcome, halfIndex, teamIndex);
             }
         }
 
@@ -1065,16 +1064,16 @@ namespace StateMachines.MatchStates
         ///     Returns the indices of the team's overtime chances that are not yet goals
         /// </summary>
         /// <param name="whichMatchHalf"></param>
-        /// <param name="isHomeTeam"></param>
+        /// <param name="teamIndex"></param>
         /// <returns></returns>
         /// <exception cref="Exception"></exception>
-        private List<int> GetOvertimeChanceIndices(MatchHalf whichMatchHalf, int isHomeTeam)
+        private List<int> GetOvertimeChanceIndices(MatchHalf whichMatchHalf, int teamIndex)
         {
             List<int> possibilities = new List<int>();
 
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is GoalChanceRecord record && record.Team.IsHomeTeam == (isHomeTeam == 0) && !record.ResultIsGoal)
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is GoalChanceRecord record && record.Team.IsHomeTeam == (teamIndex == 0) && !record.ResultIsGoal)
                 {
                     possibilities.Add(i);
                 }
@@ -1097,13 +1096,13 @@ namespace StateMachines.MatchStates
         /// <param name="foulOutcome"></param>
         /// <returns></returns>
         /// <exception cref="Exception"></exception>
-        private List<int> GetOvertimeFoulIndices(MatchHalf whichMatchHalf, FoulOutcome foulOutcome, int isHomeTeam)
+        private List<int> GetOvertimeFoulIndices(MatchHalf whichMatchHalf, FoulOutcome foulOutcome, int teamIndex)
         {
             List<int> possibilities = new List<int>();
 
             for (int i = 0; i < _owner.OvertimeMatchActions[whichMatchHalf].Count; i++)
             {
-                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord && _owner.OvertimeMatchActions[whichMatchHalf][i].Team.IsHomeTeam == (isHomeTeam == 0))
+                if (_owner.OvertimeMatchActions[whichMatchHalf][i] is FoulRecord && _owner.OvertimeMatchActions[whichMatchHalf][i].Team.IsHomeTeam == (teamIndex == 0))
                 {
                     FoulRecord foulRecordCache = (_owner.OvertimeMatchActions[whichMatchHalf][i] as FoulRecord);
 
@@ -1401,14 +1400,14 @@ namespace StateMachines.MatchStates
             }
         }
 
-        private int WhichHalfCheck(float randomPercentage, int isHomeTeam, int possibilitiesFirstHalfHome,
+        private int WhichHalfCheck(float randomPercentage, int teamIndex, int possibilitiesFirstHalfHome,
             int possibilitiesFirstHalfAway, bool isInjury)
         {
             List<int> actionList = new List<int>();
             // Team index 0 maps to the true (home) timings, and 1 maps to the false (away)
             // timings.
-            actionList = isHomeTeam == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
-            int possibilitiesFirstHalfTeam = isHomeTeam == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
+            actionList = teamIndex == 0 ? _timeOfActionsByTeam[true] : _timeOfActionsByTeam[false];
+            int possibilitiesFirstHalfTeam = teamIndex == 0 ? possibilitiesFirstHalfHome : possibilitiesFirstHalfAway;
             if (possibilitiesFirstHalfTeam == 0)
             {
                 randomPercentage = 1;
@@ -1429,11 +1428,11 @@ namespace StateMachines.MatchStates
                 // other half. The second-half cursor is spent once it reaches the list count. The
                 // first-half cursor is spent once it reaches the first-half count. Both halves are
                 // not rechecked after the flip.
-                if ((cacheID == 1 && _currentSetIndexForShuffledInjuryActions[isHomeTeam][cacheID] >= actionList.Count))
+                if ((cacheID == 1 && _currentSetIndexForShuffledInjuryActions[teamIndex][cacheID] >= actionList.Count))
                 {
                     randomPercentage = 0;
                 }
-                else if (cacheID == 0 && _currentSetIndexForShuffledInjuryActions[isHomeTeam][cacheID] >=
+                else if (cacheID == 0 && _currentSetIndexForShuffledInjuryActions[teamIndex][cacheID] >=
                          possibilitiesFirstHalfTeam)
                 {
                     randomPercentage = 1;
@@ -1441,11 +1440,11 @@ namespace StateMachines.MatchStates
             }
             else
             {
-                if ((cacheID == 1 && _currentSetIndexForShuffledActions[isHomeTeam][cacheID] >= actionList.Count))
+                if ((cacheID == 1 && _currentSetIndexForShuffledActions[teamIndex][cacheID] >= actionList.Count))
                 {
                     randomPercentage = 0;
                 }
-                else if ((cacheID == 0 && _currentSetIndexForShuffledActions[isHomeTeam][cacheID] >=
+                else if ((cacheID == 0 && _currentSetIndexForShuffledActions[teamIndex][cacheID] >=
                                 possibilitiesFirstHalfTeam))
                 {
                     randomPercentage = 1;
@@ -1457,18 +1456,18 @@ namespace StateMachines.MatchStates
             return cacheID;
         }
 
-        private ValueTuple<bool, float, MatchHalf> GetOvertimeGoalInfo(int isHomeTeam)
+        private ValueTuple<bool, float, MatchHalf> GetOvertimeGoalInfo(int teamIndex)
         {
             bool firstHalfGoalAvailable =
                 IsAnOvertimeChanceAvailable(_owner.OvertimeMatchActions[MatchHalf.FirstHalf],
-                    isHomeTeam == 0);
+                    teamIndex == 0);
             bool secondHalfGoalAvailable =
                 IsAnOvertimeChanceAvailable(
                     _owner.OvertimeMatchActions[MatchHalf.SecondHalf],
-                    isHomeTeam == 0);
+                    teamIndex == 0);
             bool regularGoalAvailable = IsARegulartimeChanceAvailable(
                 _timeOfActionsByTeam,
-                isHomeTeam == 0)
+                teamIndex == 0)
             ;
 
             float firsthalfprobability =
@@ -1522,7 +1521,7 @@ namespace StateMachines.MatchStates
                     // first and second half. The UI code compares against 181 to sort overtime
                     // chances by half.
                     _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new GoalChanceRecord(null, false,
-                        _halfCacheForOvertime == MatchHalf.FirstHalf ? 181 : 361, isHomeTeam == 0
+                        _halfCacheForOvertime == MatchHalf.FirstHalf ? 181 : 361, teamIndex == 0
                             ? _owner.LiveMatchDataHandler.Home
                             : _owner.LiveMatchDataHandler.Away));
                     // Keeps the chance total in line with the extra overtime record that was just
@@ -1565,17 +1564,17 @@ namespace StateMachines.MatchStates
         /// Returns the same tuple layout as GetOvertimeGoalInfo: overtime flag, roll (-1 when an
         /// existing record is reused) and half.
         /// </summary>
-        private ValueTuple<bool, float, MatchHalf> GetOvertimeFoulInfo(int isHomeTeam, FoulOutcome foulOutcome)
+        private ValueTuple<bool, float, MatchHalf> GetOvertimeFoulInfo(int teamIndex, FoulOutcome foulOutcome)
         {
             bool firstHalfFoulAvailable =
-                IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[MatchHalf.FirstHalf], isHomeTeam == 0,
+                IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[MatchHalf.FirstHalf], teamIndex == 0,
                     foulOutcome);
             bool secondHalfFoulAvailable =
                 IsOvertimeFoulAvailableForTeam(_owner.OvertimeMatchActions[MatchHalf.SecondHalf],
-                    isHomeTeam == 0, foulOutcome);
+                    teamIndex == 0, foulOutcome);
             // For fouls, _timeOfActionsByTeam holds the regular-time foul timings set in
             // CalculateFoulsCardsAndInjuries.
-            bool regularFoulAvailable = IsRegularTimeFoulAvailable(_timeOfActionsByTeam, isHomeTeam == 0,
+            bool regularFoulAvailable = IsRegularTimeFoulAvailable(_timeOfActionsByTeam, teamIndex == 0,
                 foulOutcome);
 
             float firsthalfprobability =
@@ -1624,7 +1623,7 @@ namespace StateMachines.MatchStates
                      _halfCacheForOvertime = scheduleForFirstHalf(roll, firsthalfprobability) ? MatchHalf.FirstHalf : MatchHalf.SecondHalf;
 
                     _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(
-                        _halfCacheForOvertime == MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, isHomeTeam == 0
+                        _halfCacheForOvertime == MatchHalf.FirstHalf ? 181 : 361, _halfCacheForOvertime, teamIndex == 0
                             ? _owner.LiveMatchDataHandler.Home
                             : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     // A new overtime foul is created to carry the outcome, so the foul total grows
@@ -1638,7 +1637,7 @@ namespace StateMachines.MatchStates
                     _halfCacheForOvertime = scheduleForFirstHalf(roll, firsthalfprobability) ? MatchHalf.FirstHalf : MatchHalf.SecondHalf;
 
                     _owner.OvertimeMatchActions[_halfCacheForOvertime].Add(new FoulRecord(
-                        (_halfCacheForOvertime == MatchHalf.FirstHalf) ? 181 : 361, _halfCacheForOvertime, isHomeTeam == 0
+                        (_halfCacheForOvertime == MatchHalf.FirstHalf) ? 181 : 361, _halfCacheForOvertime, teamIndex == 0
                             ? _owner.LiveMatchDataHandler.Home
                             : _owner.LiveMatchDataHandler.Away, false, false, false, false));
                     _totalFouls++;
