@@ -159,9 +159,9 @@ public class LiveMatchDataHandling : MonoBehaviour
     /// </summary>
     public MatchKickerCache AutoSubstitutionOnInjury(MatchClubCache team, MatchKickerCache injured)
     {
-        List<MatchKickerCache> list = new List<MatchKickerCache>();
-        List<MatchKickerCache> listShuffled = new List<MatchKickerCache>();
-        List<MatchKickerCache> list2 = new List<MatchKickerCache>();
+        List<MatchKickerCache> samePositionKickers = new List<MatchKickerCache>();
+        List<MatchKickerCache> sameNewPositionKickers = new List<MatchKickerCache>();
+        List<MatchKickerCache> eligibleKickers = new List<MatchKickerCache>();
         MatchKickerCache result = null;
         // Candidates are ordered by stamina, highest first, so taking index 0 of any list below
         // picks the freshest player.
@@ -177,42 +177,42 @@ public class LiveMatchDataHandling : MonoBehaviour
         {
             lineUp = _data.EnemyLineUp;
         }
-        foreach (MatchKickerCache item in source)
+        foreach (MatchKickerCache benchKicker in source)
         {
             // Only uninjured players who have not played yet qualify; a player already substituted
             // off has playedTime above zero and can never return.
-            if (!item.Kicker.Injured && item.playedTime == 0)
+            if (!benchKicker.Kicker.Injured && benchKicker.playedTime == 0)
             {
-                list2.Add(item);
-                if (item.Kicker.Position == injured.Kicker.Position)
+                eligibleKickers.Add(benchKicker);
+                if (benchKicker.Kicker.Position == injured.Kicker.Position)
                 {
-                    list.Add(item);
+                    samePositionKickers.Add(benchKicker);
                 }
             }
         }
         // Preference order: same Position and same newPosition, then same Position, then any
         // eligible bench player.
-        if (list.Count > 0)
+        if (samePositionKickers.Count > 0)
         {
-            foreach (MatchKickerCache item2 in list)
+            foreach (MatchKickerCache samePositionKicker in samePositionKickers)
             {
-                if (item2.Kicker.newPosition == injured.Kicker.newPosition)
+                if (samePositionKicker.Kicker.newPosition == injured.Kicker.newPosition)
                 {
-                    listShuffled.Add(item2);
+                    sameNewPositionKickers.Add(samePositionKicker);
                 }
             }
-            if (listShuffled.Count > 0)
+            if (sameNewPositionKickers.Count > 0)
             {
-                result = listShuffled[0];
+                result = sameNewPositionKickers[0];
             }
             else
             {
-                result = list[0];
+                result = samePositionKickers[0];
             }
         }
-        else if (list2.Count > 0)
+        else if (eligibleKickers.Count > 0)
         {
-            result = list2[0];
+            result = eligibleKickers[0];
         }
         if (result != null)
         {
