@@ -167,8 +167,8 @@ public class HistoryNatGUI : MonoBehaviour
                 // this list, so each half adds 0 to 4 goals.
                 List<int> probs = new List<int>() { 47, 34, 11, 5, 3 };
                 // The first-half score is shown in brackets after the full-time score.
-                int score1EZ = (int)DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
-                int score2EZ = (int)DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
+                int score1EZ = DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
+                int score2EZ = DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
                 int score1HZ = 0;
                 int score2HZ = 0;
                 ctr = 0;
@@ -176,8 +176,8 @@ public class HistoryNatGUI : MonoBehaviour
                 {
                     // The +1 gives the listed club at least one more full-time goal than its
                     // first-half score.
-                    score1HZ = score1EZ + (int)DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs) + 1;
-                    score2HZ = score2EZ + (int)DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
+                    score1HZ = score1EZ + DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs) + 1;
+                    score2HZ = score2EZ + DorlaRen.Math.MathExtension.GetIntFromPropabilities(probs);
                     ctr++;
                 } while (ctr < 200 || score2HZ >= score1HZ);
                 // Shown as full-time score, then the first-half score in brackets, for example

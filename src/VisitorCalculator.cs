@@ -160,7 +160,7 @@ public class VisitorCalculator
             return 95000;
         }
 
-        int visitors = (int)GameDesignData.EUCupVisitorBase.GetData<int>(uefaRound) + UnityEngine.Random.Range(0, 3000);
+        int visitors = GameDesignData.EUCupVisitorBase.GetData<int>(uefaRound) + UnityEngine.Random.Range(0, 3000);
         // The base value plus 0..2999 is divided by 100 before the strength multiplier is applied.
         visitors /= 100;
         int strengthBonus = 1;
