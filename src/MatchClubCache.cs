@@ -404,7 +404,7 @@ public class MatchClubCache
             // needs.
             unchecked // Integer overflow is fine, just wrap
             {
-                return ((int)FNVConstants.OffsetBasis ^ obj.GetHashCode()) * (int)FNVConstants.Prime;
+                return (FNVConstants.OffsetBasis ^ obj.GetHashCode()) * FNVConstants.Prime;
             }
         }
     }

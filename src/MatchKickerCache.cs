@@ -186,7 +186,7 @@ public class MatchKickerCache
         {
             unchecked // Integer overflow is fine, just wrap
             {
-                return ((int)FNVConstants.OffsetBasis ^ (int)obj.Kicker.ID.GetHashCode()) * (int)FNVConstants.Prime;
+                return (FNVConstants.OffsetBasis ^ obj.Kicker.ID.GetHashCode()) * FNVConstants.Prime;
             }
         }
     }
