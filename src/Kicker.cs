@@ -1359,7 +1359,7 @@ public class Kicker : ISaveGame
         }
         // An empty slot is returned as value 0, which is NewPositions.None. Entries after the
         // second are ignored.
-        return new Tuple<NewPositions, NewPositions>((NewPositions)((LearnedSidePositions.Count > 0) ? LearnedSidePositions[0] : 0), (NewPositions)((LearnedSidePositions.Count > 1) ? LearnedSidePositions[1] : 0));
+        return new Tuple<NewPositions, NewPositions>(((LearnedSidePositions.Count > 0) ? LearnedSidePositions[0] : 0), ((LearnedSidePositions.Count > 1) ? LearnedSidePositions[1] : 0));
     }
 
     #region Injury
@@ -1677,7 +1677,7 @@ public class Kicker : ISaveGame
         int currentPos = Convert.ToInt32(dataRow["Position"]);
         int currentClubID = Convert.ToInt32(dataRow["CurrentClubID"]);
         int nativeCountryID = Convert.ToInt32(dataRow["NativeCountryIDFMZocker"]);
-        Ethnos = (Ethnics)(Ethnics.None);
+        Ethnos = Ethnics.None;
 
         // A missing squad ID becomes -1, which matches no squad, so the player is then added as
         // Professional.
