@@ -129,7 +129,7 @@ public class xpfill : MonoBehaviour
         int levelCount = 0;
         // The whole replay takes about baseDuration seconds, split evenly across levels, e.g. 4
         // levels gained gives 0.25 s each.
-        float levelDuration = levelDifference == 0 ? baseDuration : ((float)baseDuration / levelDifference);
+        float levelDuration = levelDifference == 0 ? baseDuration : (baseDuration / levelDifference);
 
 
         ManagerLevel.text = "" + startData.Item1;

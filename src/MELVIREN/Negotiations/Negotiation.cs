@@ -561,7 +561,7 @@ namespace MELVIREN.Negotiations
 		{
 			// Divides by 120 rather than NegotiationConfig.TimeLimit, so the two must be kept
 			// equal for this to reach 1.0 at full time.
-			return (float)Time / 120.0f; //Time Limit is hardcoded to 120 
+			return Time / 120.0f; //Time Limit is hardcoded to 120 
 		}
 
 		protected virtual void InterpretAndSetState(NegotiationState state)
