@@ -28,7 +28,7 @@ public class LoadedGameSeasonManager : MonoBehaviour
         // A save without a national cup gets a new one for the user's nation instead of failing.
         if (GameManager.Instance.Data.NatCups.Count > 0)
         {
-            NatCup curCup = (NatCup)GameManager.Instance.Data.NatCups.First().Value;
+            NatCup curCup = GameManager.Instance.Data.NatCups.First().Value;
             gM.CompetitionMgr.TheNatCup = curCup;
             gM.CompetitionMgr.TheNatCup.OnSeasonLoad(gM.Data.CompData);
         }

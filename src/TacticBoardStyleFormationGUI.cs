@@ -369,7 +369,7 @@ public class TacticBoardStyleFormationGUI : MonoBehaviour
         if (matchDayData.SelectedPlayStyle != Enums.Tactics.PlayStyle.ID.Individual)
         {
             _curPlayStyle.SetFormation(formationIndex);
-            lineup = CreateDefaultLineUp((Enums.Tactics.PlayStyle.ID)matchDayData.SelectedPlayStyle, formationIndex);
+            lineup = CreateDefaultLineUp(matchDayData.SelectedPlayStyle, formationIndex);
         }
         else
         {

@@ -595,7 +595,7 @@ public class TrainingManager2 : UnityEngine.MonoBehaviour
 
         // Each default week is instantiated as a copy so edits do not alter the design data
         // assets.
-        GameDesignData.Training.AllDefaultTrainingWeeks.ForEach(defWeek => EditableWeeks.Add((TrainingWeek)UnityEngine.Object.Instantiate(defWeek)));
+        GameDesignData.Training.AllDefaultTrainingWeeks.ForEach(defWeek => EditableWeeks.Add(UnityEngine.Object.Instantiate(defWeek)));
     }
 
     public void TrainMatchKickers(MatchClubCache targetTeam, Club userClub, KeyValuePair<bool, int> matchAbortedState)
