@@ -379,7 +379,7 @@ public class League : CompetitionBase, ILeague
     {
         List<int> relegationMatchDayIndices = new List<int>();
         if (CountryID == 21)
-            relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.Bundesliga.BundesligaScheduler).GetRelegationMatchDayIndices() as List<int>;
+            relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.Bundesliga.BundesligaScheduler).GetRelegationMatchDayIndices();
 
         if (CountryID == 14)
             relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.PremierLeague.PremierLeagueScheduler).GetRelegationMatchDayIndices();

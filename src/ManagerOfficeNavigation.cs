@@ -285,7 +285,7 @@ public class ManagerOfficeNavigation : MonoBehaviour
             {
                 // The tooltip is hidden before navigating so it does not remain over the new view.
                 HideToolTip();
-                action(pointerEvent as PointerEventData);
+                action(pointerEvent);
                 // Closing runs as a coroutine because it must wait for the started navigation to
                 // finish.
                 StartCoroutine(CloseOffice());

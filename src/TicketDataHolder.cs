@@ -540,11 +540,11 @@ public class TicketDataHolder : ISaveGame
         List<decimal> priceListTemp = new List<decimal>();
         // The columns are read in seat-type order 0 to 4. Save writes the same prices to
         // parameters in reverse order, so the parameter names must map to these columns.
-        priceListTemp.Add((Convert.ToDecimal((dataRow as DataRow)["VIPPrice"])));
-        priceListTemp.Add((Convert.ToDecimal((dataRow as DataRow)["SeatRoofedPrice"])));
-        priceListTemp.Add((Convert.ToDecimal((dataRow as DataRow)["SeatPrice"])));
-        priceListTemp.Add((Convert.ToDecimal((dataRow as DataRow)["StandRoofedPrice"])));
-        priceListTemp.Add((Convert.ToDecimal((dataRow as DataRow)["StandPrice"])));
+        priceListTemp.Add((Convert.ToDecimal(dataRow["VIPPrice"])));
+        priceListTemp.Add((Convert.ToDecimal(dataRow["SeatRoofedPrice"])));
+        priceListTemp.Add((Convert.ToDecimal(dataRow["SeatPrice"])));
+        priceListTemp.Add((Convert.ToDecimal(dataRow["StandRoofedPrice"])));
+        priceListTemp.Add((Convert.ToDecimal(dataRow["StandPrice"])));
         SetNationalPricesPerSeatType(priceListTemp);
 
         discountstep = Convert.ToInt32(dataRow["Discountstep"]);
