@@ -1357,9 +1357,8 @@ public class Kicker : ISaveGame
         {
             Debug.LogError("WARNING! " + GetFullFormattedName() + " has more than 2 side positions! This should NOT be allowed or possible!");
         }
-        // An empty slot is returned as value 0, which is NewPositions.None. Entries after the
-        // second are ignored.
-        return new Tuple<NewPositions, NewPositions>(((LearnedSidePositions.Count > 0) ? LearnedSidePositions[0] : 0), ((LearnedSidePositions.Count > 1) ? LearnedSidePositions[1] : 0));
+        // An empty slot is returned as NewPositions.None. Entries after the second are ignored.
+        return new Tuple<NewPositions, NewPositions>((LearnedSidePositions.Count > 0) ? LearnedSidePositions[0] : NewPositions.None, (LearnedSidePositions.Count > 1) ? LearnedSidePositions[1] : NewPositions.None);
     }
 
     #region Injury
