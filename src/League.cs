@@ -248,7 +248,7 @@ public class League : CompetitionBase, ILeague
     {
         // Country 21 ends the season at the latest last day of its three linked leagues. The root,
         // its first child and that child's first child all need pairings.
-        if (CountryID == 21)
+        if (CountryID == (int)Country.NAME_ID.Deutschland)
         {
             int indexLastRelMatchLastRoundBundesliga
                 = Ruleset.Finalizer.RootLeague is League ?
@@ -378,16 +378,16 @@ public class League : CompetitionBase, ILeague
     public List<IMatch> GetRelegationMatchesOnMatchDay(DateTime date)
     {
         List<int> relegationMatchDayIndices = new List<int>();
-        if (CountryID == 21)
+        if (CountryID == (int)Country.NAME_ID.Deutschland)
             relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.Bundesliga.BundesligaScheduler).GetRelegationMatchDayIndices();
 
-        if (CountryID == 14)
+        if (CountryID == (int)Country.NAME_ID.England)
             relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.PremierLeague.PremierLeagueScheduler).GetRelegationMatchDayIndices();
 
-        if (CountryID == 45)
+        if (CountryID == (int)Country.NAME_ID.Spanien)
             relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.PrimeraDivision.PrimeraDivisionScheduler).GetRelegationMatchDayIndices();
 
-        if (CountryID == 27)
+        if (CountryID == (int)Country.NAME_ID.Italien)
             relegationMatchDayIndices = (Ruleset.Scheduler as LeaguesV2.ItalianLeague.SeriaAScheduler).GetRelegationMatchDayIndices();
 
 
@@ -446,24 +446,24 @@ public class League : CompetitionBase, ILeague
 
     public bool IsNextMatchRelegation()
     {
-        if (CountryID == 21)
+        if (CountryID == (int)Country.NAME_ID.Deutschland)
         {
             List<int> RelegationBundeslia = (Ruleset.Scheduler as LeaguesV2.Bundesliga.BundesligaScheduler).GetRelegationMatchDayIndices();
             // Country 21 needs at least one relegation index. Countries 14 and 45 need two, for
             // their second leagues.
             return CurrentMatchDayCount == RelegationBundeslia[0];
         }
-        if (CountryID == 14 && this.GetLeagueID() == RulesStore.LeagueID.SecondLeague)
+        if (CountryID == (int)Country.NAME_ID.England && this.GetLeagueID() == RulesStore.LeagueID.SecondLeague)
         {
             List<int> RelegationPremierLeague = (Ruleset.Scheduler as LeaguesV2.PremierLeague.PremierLeagueScheduler).GetRelegationMatchDayIndices();
             return CurrentMatchDayCount == RelegationPremierLeague[0] || CurrentMatchDayCount == RelegationPremierLeague[1];
         }
-        if (CountryID == 45 && this.GetLeagueID() == RulesStore.LeagueID.SecondLeague) //Only do this for Segunda Division
+        if (CountryID == (int)Country.NAME_ID.Spanien && this.GetLeagueID() == RulesStore.LeagueID.SecondLeague) //Only do this for Segunda Division
         {
             List<int> RelegationPrimeraDivision = (Ruleset.Scheduler as LeaguesV2.PrimeraDivision.PrimeraDivisionScheduler).GetRelegationMatchDayIndices();
             return CurrentMatchDayCount == RelegationPrimeraDivision[0] || CurrentMatchDayCount == RelegationPrimeraDivision[1];
         }
-        if (CountryID == 27)//Only do this for Serie A
+        if (CountryID == (int)Country.NAME_ID.Italien)//Only do this for Serie A
         {
             if (Ruleset.Scheduler.GetRelegationMatchDayIndices() != null)
             {
@@ -541,21 +541,21 @@ public class League : CompetitionBase, ILeague
             stats.OnSeasonLoad(compData);
 
         // League IDs 4 to 8 are skip leagues. They keep their schedule limit at a new season.
-        SkipLeague = (int)GetLeagueID() <= 8 && (int)GetLeagueID() >= 4;
+        SkipLeague = GetLeagueID() <= RulesStore.LeagueID.EighthLeague && GetLeagueID() >= RulesStore.LeagueID.FourthLeague;
 
         //if last leaguerun is over, activate relegation (if bundesliga, premier league, seria A, primera division)
         if (CurrentMatchDayCount> Group.Count * 2.0f-2.0f)
         {
-            if ( CountryID== 21)//bundesliga
+            if ( CountryID== (int)Country.NAME_ID.Deutschland)//bundesliga
                 if (AreAllChildLeaguesIntialized(Ruleset.Finalizer.RootLeague as League))
                     Ruleset.Finalizer.UpdateRelegationMatches();
-            if (CountryID == 27)//seria a
+            if (CountryID == (int)Country.NAME_ID.Italien)//seria a
                 if (AreAllChildLeaguesIntialized(Ruleset.Finalizer.RootLeague as League))
                     Ruleset.Finalizer.UpdateRelegationMatches();
-            if (CountryID == 14)//PrimerLeague
+            if (CountryID == (int)Country.NAME_ID.England)//PrimerLeague
                 if (AreAllChildLeaguesIntialized(Ruleset.Finalizer.RootLeague as League))
                     Ruleset.Finalizer.UpdateRelegationMatches();
-            if (CountryID == 45)//Primera Division
+            if (CountryID == (int)Country.NAME_ID.Spanien)//Primera Division
                 if (AreAllChildLeaguesIntialized(Ruleset.Finalizer.RootLeague as League))
                     Ruleset.Finalizer.UpdateRelegationMatches();
         }
@@ -607,7 +607,7 @@ public class League : CompetitionBase, ILeague
     public override Dictionary<int, List<IMatch>> SetAllPairings(Dictionary<int, List<IMatch>> targetPairings)
     {
         // These four countries get pairings from their scheduler and not from a round robin.
-        if (CountryID == 21 || CountryID == 27 || CountryID == 14 || CountryID == 45)//Bundesliga || Seria A 
+        if (CountryID == (int)Country.NAME_ID.Deutschland || CountryID == (int)Country.NAME_ID.Italien || CountryID == (int)Country.NAME_ID.England || CountryID == (int)Country.NAME_ID.Spanien)//Bundesliga || Seria A 
         {
             return Ruleset.Scheduler.GetPairingsPerDay();
         }
@@ -647,13 +647,13 @@ public class League : CompetitionBase, ILeague
             c.CurrentLeague = this;
         }
 
-        SkipLeague = (int)GetLeagueID() <= 8 && (int)GetLeagueID() >= 4;
+        SkipLeague = GetLeagueID() <= RulesStore.LeagueID.EighthLeague && GetLeagueID() >= RulesStore.LeagueID.FourthLeague;
 
         // The new statistics go last, so Statistics[Count - 1] is always the current season.
         Statistics.Add(new ContestStatistics(ID, CompData.SeasonalLeagueStatistics, CompData.SeasonalContenders[0][ID]));
         Statistics[Statistics.Count - 1].CreateStandings(CompData.SeasonalContenders[0][ID]);
 
-        if ((int)GetLeagueID() > 8 || (int)GetLeagueID() < 4)
+        if (GetLeagueID() > RulesStore.LeagueID.EighthLeague || GetLeagueID() < RulesStore.LeagueID.FourthLeague)
         {
             SetScheduleLimit(ScheduleLimitOption.LeagueFirstRound);
         }

@@ -1439,8 +1439,8 @@ public class MatchAutoCalculation
     /// <returns></returns>
     private bool IsLeagueMatch()
     {
-        // Only LeagueID values above 8 count as league matches for points.
-        if ((int)standing.LeagueID > 8) // This could also be done again with a league ruleset, see IsRelegationMatch
+        // Only LeagueID values above EighthLeague count as league matches for points.
+        if (standing.LeagueID > RulesStore.LeagueID.EighthLeague) // This could also be done again with a league ruleset, see IsRelegationMatch
         {
             return true;
         }

@@ -256,10 +256,10 @@ public class SeasonPlan
 
     void ScheduleNatCup(CalendarManager cM)
     {
-        // Leagues with these country IDs get one extra national cup round, 60 days after the first
+        // Italy's and Spain's leagues get one extra national cup round, 60 days after the first
         // league match.
-        if (GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == 27 ||
-            GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == 45)
+        if (GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == (int)Country.NAME_ID.Italien ||
+            GameManager.Instance.GetClubOfCurrentUser().CurrentLeague.CountryID == (int)Country.NAME_ID.Spanien)
         {
             cM.SetEvent(EventDefinitions.Season.MatchNatCup,
                         IndexOfFirstLeagueMatch + 4);
