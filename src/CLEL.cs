@@ -321,16 +321,16 @@ public class CLEL : MonoBehaviour {
                     continue;
             }
 
-            if (((int) prog) >= 19) {
+            if (prog >= Uefa.Progression.CL_P1) {
                 if (!CLGroupStage) {
                     Debug.Log("|      ChampionsLeague DRAW STAGE " + prog + "       |");
                     // Each draw replaces Pairings with the result of help.Draw, which is given the
                     // current pairings, so results carry over between calls in one pass.
                     Pairings = help.Draw(Pairings, cLeague, help.DeterminePotSize(prog), control.DetermineRoute(prog),
                         prog, byeRule);
-                    // A CL progression between 28 and 32 counts as group stage here; for EL the
-                    // range is 9 to 14.
-                    CLGroupStage = ((int) prog >= 28 && (int) prog <= 32);
+                    // A CL progression from CL_GroupStage to CL_Semi counts as group stage here; for
+                    // EL the range is EL_GroupStage to EL_Semi.
+                    CLGroupStage = (prog >= Uefa.Progression.CL_GroupStage && prog <= Uefa.Progression.CL_Semi);
                     Debug.Log("|      CL GroupStageStatus " + CLGroupStage + "       |");
                     CompetitionSetup();
                 }
@@ -343,7 +343,7 @@ public class CLEL : MonoBehaviour {
                     Debug.Log("|      EuropaLeague DRAW STAGE " + prog + "       |");
                     Pairings = help.Draw(Pairings, eLeague, help.DeterminePotSize(prog), control.DetermineRoute(prog),
                         prog, byeRule);
-                    ELGroupStage = ((int) prog >= 9 && (int) prog <= 14);
+                    ELGroupStage = (prog >= Uefa.Progression.EL_GroupStage && prog <= Uefa.Progression.EL_Semi);
 
                     Debug.Log("|      EL GroupStageStatus " + ELGroupStage + "       |");
                     CompetitionSetup();
