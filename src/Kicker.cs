@@ -741,11 +741,11 @@ public class Kicker : ISaveGame
         {
             return Positions.Goalkeeper;
         }
-        else if ((int)newPos <= 4)
+        else if (newPos <= NewPositions.RB)
         {
             return Positions.Defense;
         }
-        else if ((int)newPos <= 13)
+        else if (newPos <= NewPositions.RAM)
         {
             return Positions.Midfield;
         }
