@@ -451,9 +451,9 @@ public class CLELInit {
             Country Country = GameManager.uefa.NationRanking[i-1];
             for (int l = 0; l < Data.Countries[Country.ID].leagues.Length; l++)
             {
-                // Uses the first league that is a first league or has type value 0; break makes
+                // Uses the first league that is a first league or a foreign league; break makes
                 // sure each country is counted only once.
-                if(Data.Countries[Country.ID].leagues[l].Type == RulesStore.LeagueID.FirstLeague || (int)Data.Countries[Country.ID].leagues[l].Type == 0)
+                if(Data.Countries[Country.ID].leagues[l].Type == RulesStore.LeagueID.FirstLeague || Data.Countries[Country.ID].leagues[l].Type == RulesStore.LeagueID.ForeignLeague)
                 {
                     GetParticipants(Data.Countries[Country.ID].leagues[l].GetRankedClubs(), Data.Countries[Country.ID].ID, Data.Countries[Country.ID], i);
                     break;

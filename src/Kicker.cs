@@ -1743,10 +1743,10 @@ public class Kicker : ISaveGame
     public void Save(IDbCommand dbcmd, List<string> parameters)
     {
         bool onCurrentUserTeam = TryGetSquadType(out Club.SquadType squadType, GameManager.Instance.GetClubOfCurrentUser());
-        // Squad type values above 1 are treated as youth squads. A player found only in the user
+        // Squad types after U23 are treated as youth squads. A player found only in the user
         // club's youth squads has their club ID taken from the user club when they have no current
         // contract.
-        bool onCurrentUserYouthSquad = onCurrentUserTeam && (int)squadType > 1;
+        bool onCurrentUserYouthSquad = onCurrentUserTeam && squadType > Club.SquadType.U23;
 
         Club kickerClub = CurrentClub ?? (onCurrentUserYouthSquad ? GameManager.Instance.GetClubOfCurrentUser() : null);
 

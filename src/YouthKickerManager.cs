@@ -319,9 +319,9 @@ public class YouthKickerManager
     {
         Club.SquadType tmpSquadType;
 
-        // Squad types 0 and 1 are not youth teams. Age-group index i maps to squad type i + 2, so
+        // Professional and U23 are not youth teams. Age-group index i maps to squad type i + 2, so
         // the localization key is "Youth_" followed by the enum name.
-        if (k.TryGetSquadType(out tmpSquadType) && (int)tmpSquadType > 1)
+        if (k.TryGetSquadType(out tmpSquadType) && tmpSquadType > Club.SquadType.U23)
         {
             return SettingsService.GetLocalizedText("Youth_" + tmpSquadType, LocalizationManager.Category.Words);
         }
