@@ -5,11 +5,18 @@ using UnityEngine.Networking;
 namespace Anstoss.BugReporting
 {
     /// <summary>
-    /// Accepts a server certificate only when a chain can be built for it. Empty data, or data that
-    /// fails to parse, is rejected.
+    /// Accepts a server certificate only when a chain can be built for it and it is issued for the
+    /// expected host. Empty data, or data that fails to parse, is rejected.
     /// </summary>
     public class UnityCertificateHandler : CertificateHandler
     {
+        private readonly string host;
+
+        public UnityCertificateHandler(string host)
+        {
+            this.host = host;
+        }
+
         protected override bool ValidateCertificate(byte[] certificateData)
         {
             if (certificateData == null || certificateData.Length == 0)
@@ -22,7 +29,7 @@ namespace Anstoss.BugReporting
                 using (var certificate = new X509Certificate2(certificateData))
                 using (var chain = new X509Chain())
                 {
-                    return chain.Build(certificate);
+                    return chain.Build(certificate) && certificate.MatchesHostname(host);
                 }
             }
             catch (CryptographicException)
