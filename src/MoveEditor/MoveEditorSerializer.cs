@@ -24,13 +24,13 @@ namespace MoveEditor
         #region Public Methods
 
         /// <summary>
-        /// Coroutine that writes every move of every user, yielding one frame after each file so
-        /// large sets don't stall a frame. All moves go to the current user's root, whatever user
-        /// key they are stored under.
+        /// Coroutine that writes every move of the current user, yielding one frame after each file
+        /// so large sets don't stall a frame. Only the current user's moves are written, as the
+        /// files go to the current user's root.
         /// </summary>
         public static IEnumerator SerializeMoveSet()
         {
-            foreach (var moveSetOfUser in GameManager.Instance.Data.MoveSetPerUser)
+            foreach (var moveSetOfUser in GameManager.Instance.Data.MoveSetPerUser.Where(x => x.Key == GameManager.Instance.GetCurrentUser()))
             {
                 foreach (var movesPerCategory in moveSetOfUser.Value)
                 {
