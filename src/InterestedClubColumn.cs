@@ -169,7 +169,7 @@ public class InterestedClubColumn : MonoBehaviour
         SalaryText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.YearlySalary, 1, false);
         PointPremiumText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.PointsBonus, 0, false);
         PerCupText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.CupRoundBonus, 0, false);
-        PerTitleText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.CupRoundBonus, 0, false);
+        PerTitleText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.TitleOrPromotionBonus, 0, false);
 
         SeasonGoalBonusText.text = SettingsService.GetLocalizedText(clubOffer.SeasonGoal.DescriptionLocaKey, LocalizationManager.Category.Phrases) + " / " + GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.SeasonGoalBonus, 0, false);
         CupSeasonGoalText.text = "- / -";

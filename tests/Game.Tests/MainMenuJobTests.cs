@@ -104,6 +104,23 @@ public class MainMenuJobTests
 		Assert.Contains("Ticker(Clone)", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
 	}
 
+	/// <summary>Each interested club's column shows its offer's title bonus, not its bonus per cup round (a smaller share
+	/// of the salary).</summary>
+	[Fact]
+	public void InterestedClubColumnShowsTheTitleBonus()
+	{
+		string output = HostRun.Program("wait 400", "until ButtonStartRealManagerCareer", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika",
+			"type lastName Muster", "click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
+			"click ButtonNext", "wait 400", "until InterestedClubColumn(Clone)/NegotiateButton", "show InterestedClubColumnContainer").Replace("\r", "");
+
+		MatchCollection bonuses = Regex.Matches(output, "PerCupText (.*)\n *PerTitleText (.*)\n");
+		Assert.Equal(3, bonuses.Count);
+		foreach (Match bonus in bonuses)
+		{
+			Assert.NotEqual(bonus.Groups[1].Value, bonus.Groups[2].Value);
+		}
+	}
+
 	/// <summary>German and a lower master volume are accepted in the settings and kept after a restart; the reset
 	/// brings back the defaults (full volume, English).</summary>
 	[Fact]
