@@ -289,11 +289,12 @@ public class KickerRewardTableGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// This assumes sortedList holds every player that has a row. A missing or extra player throws
-    /// or leaves rows out of place.
+    /// This assumes sortedList holds every player that has a row; players without one (the
+    /// rewards cover every squad) are passed over. A missing player throws.
     /// </summary>
     private void Sort(List<Kicker> sortedList)
     {
+        sortedList = sortedList.FindAll(_kickerToRow.ContainsKey);
         for (int i = 0; i < _kickerToRow.Count; ++i)
         {
             _kickerToRow[sortedList[i]].transform.SetSiblingIndex(i);
