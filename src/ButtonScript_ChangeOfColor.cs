@@ -102,7 +102,7 @@ public class ButtonScript_ChangeOfColor : MonoBehaviour
         }
         else
         {
-            if (wasDeactiveLastUpdate)
+            if (wasDeactiveLastUpdate || isDeactivated)
             {
                 SetIdle();
                 // Stays true only if the button was locked again within the same frame.
