@@ -17,7 +17,7 @@ public class ItalianLeagueSystemBridge : LeagueSystemBridge
         // Nothing is built until all three leagues are set.
         if(league1 != null && league2 != null && league3 != null)
         {
-            leagueSystem = new GermanLeagueSystem(GameManager.Instance.Calendar,
+            leagueSystem = new ItalianLeagueSystem(GameManager.Instance.Calendar,
                                                      league1,
                                                      league2,
                                                      league3);
