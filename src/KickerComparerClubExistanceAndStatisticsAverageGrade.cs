@@ -7,6 +7,13 @@ public class KickerComparerClubExistanceAndStatisticsAverageGrade : IComparer<Ki
 {
     public int Compare(Kicker x, Kicker y)
     {
+        // Kickers without a club go after those with one; within each group the rating decides.
+        if (x.CurrentClub == null && y.CurrentClub != null)
+            return 1;
+
+        if (x.CurrentClub != null && y.CurrentClub == null)
+            return -1;
+
         x.Statistics.GetSeasonalCombinedAverageRating(out _, out var xrating, out _);
         y.Statistics.GetSeasonalCombinedAverageRating(out _, out var yrating, out _);
 
