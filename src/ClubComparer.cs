@@ -14,15 +14,14 @@ public class ClubComparer : IComparer<Club>
     private bool completeComparison;
     private Dictionary<Club, ContenderStats> statistics;
     private ContestStatistics statHolder;
-    public ClubComparer(bool doCompleteComparison=false)
+    public ClubComparer(ContestStatistics Statistics, bool doCompleteComparison) : this(Statistics)
     {
         completeComparison = doCompleteComparison;
     }
 
 
     /// <summary>
-    /// Only this constructor fills the standings lookup that Compare reads, so a comparer made by
-    /// the other constructor has nothing to rank with.
+    /// Fills the standings lookup that Compare reads; the direct matches are left out.
     /// </summary>
     public ClubComparer(ContestStatistics Statistics)
     {
