@@ -61,6 +61,22 @@ public class ClubJobTests
 		Assert.Matches("OfferDurationBox\\s+Background\\s+InputField \\[input \"[1-5] Localized \"\\]", output);
 	}
 
+	/// <summary>A staff candidate's opening offer (most of his demand, as the negotiation opens) is accepted when it is
+	/// offered: he answers without a counter proposal.</summary>
+	[Fact]
+	public void StaffCandidateAcceptsAnOfferNearHisDemand()
+	{
+		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
+		{
+			"click BtnClub", "click Localized Text not found: \"Coworkers\"", "click Scout/Candidates/Button", "click StaffRow(Clone)/CellBtn",
+			"click RenegotiateBtn",
+		}).ToArray());
+
+		string round = output.Split("> click RenegotiateBtn").Last();
+		Assert.Contains("KI Accepted Proposal", round);
+		Assert.DoesNotContain("KI did not accept Proposal", round);
+	}
+
 	/// <summary>The reputation table lists every club with its six seasons.</summary>
 	[Fact]
 	public void ReputationListsTheClubsWithTheirSeasons()

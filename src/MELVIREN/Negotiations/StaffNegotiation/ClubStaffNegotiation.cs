@@ -86,8 +86,8 @@ namespace MELVIREN.Negotiations.StaffNegotiation
                 percentageGotOfIdeal = 1;
             }
 
-            // As in the coach negotiation, the ratio is compared with 50, not 0.5.
-            if (percentageGotOfIdeal >= new decimal(50))
+            // Accepted when the current sum reaches at least half the ideal sum.
+            if (percentageGotOfIdeal >= new decimal(0.5))
             {
                 proposalWasAccepted = true;
                 SaveNegotiationValues();
