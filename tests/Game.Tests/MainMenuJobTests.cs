@@ -73,16 +73,17 @@ public class MainMenuJobTests
 		return commands;
 	}
 
-	/// <summary>Random offers: the interested clubs show; the club refuses a far higher salary (130.000 €, 9 years) and
-	/// moves its offer up, accepts 100.000 €, and the coach accepts its offer, which is then his contract (its salary and
-	/// the duration moved from 10 years toward the typed 9); the game reaches the home screen of that club.</summary>
+	/// <summary>Random offers: the interested clubs show; the club refuses a far higher salary (220.000 €, 9 years) and
+	/// moves its offer up, accepts 100.000 € without a counter proposal, and the coach accepts its offer, which is then
+	/// his contract (its salary and the duration moved from 10 years toward the typed 9); the game reaches the home
+	/// screen of that club.</summary>
 	[Fact]
 	public void RealManagerCareerSignsWithAnInterestedClub()
 	{
 		string output = HostRun.Program("wait 400", "until ButtonStartRealManagerCareer", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika",
 			"type lastName Muster", "click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
 			"click ButtonNext", "wait 400", "until InterestedClubColumn(Clone)/NegotiateButton", "show InterestedClubColumnContainer",
-			"click InterestedClubColumn(Clone)/NegotiateButton", "show SalaryOffer", "type SalarySB/InputField 130000", "type DurationSB/InputField 9",
+			"click InterestedClubColumn(Clone)/NegotiateButton", "show SalaryOffer", "type SalarySB/InputField 220000", "type DurationSB/InputField 9",
 			"click NegotiateBtn", "wait 40", "show SalaryOffer", "type SalarySB/InputField 100000", "click NegotiateBtn", "wait 40",
 			"show ClubCoachNegotiation(Clone)", "click AcceptNegotiationBtn", "click NegotiationSuccessFailPopUp(Clone)/BtnAccept", "wait 400",
 			"until BtnNextTurn", "show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
@@ -93,7 +94,7 @@ public class MainMenuJobTests
 		Assert.DoesNotContain("Current AI is happy with offer", rounds[1]);
 		MatchCollection offers = Regex.Matches(output, "SalaryOffer \"([0-9.]+) €\"");
 		Assert.True(decimal.Parse(offers[1].Groups[1].Value.Replace(".", "")) > decimal.Parse(offers[0].Groups[1].Value.Replace(".", "")));
-		Assert.Contains("Current AI is happy with offer", rounds[2]);
+		Assert.Contains("KI Accepted Proposal", rounds[2]);
 		Assert.DoesNotContain("NaN %", output);
 		string salary = offers[2].Groups[1].Value.Replace(".", "");
 		string duration = Regex.Match(rounds[2], "DurationOffer \"([0-9]+) ").Groups[1].Value;

@@ -99,9 +99,9 @@ namespace MELVIREN.Negotiations.ClubNegotiation
                 percentageGotOfIdeal = 1;
             }
 
-            // The ratio is compared with the whole number 50, not 0.5; with sum 40 and ideal 80
-            // the ratio is 0.5 and the proposal is not accepted.
-            if (percentageGotOfIdeal >= new decimal(50))
+            // Accepted when the current sum reaches at least half the ideal sum; with sum 40 and
+            // ideal 80 the ratio is 0.5 and the proposal is accepted.
+            if (percentageGotOfIdeal >= new decimal(0.5))
             {
                 proposalWasAccepted = true;
                 // Only an accepted proposal refreshes the snapshot; a rejected one keeps the
