@@ -207,8 +207,6 @@ public class KickerAttributesConfig : ScriptableObject
             if (kicker.Strength >= StrengthBoundaries[0] && kicker.Strength < StrengthBoundaries[1])
             {
                 float liklihood = (Mathf.Abs(formAverage) * LevelUpLikelihood);
-                liklihood = 1f; // For Testing
-                // liklihood is forced to 1, so every kicker in range is changed.
                 if (UnityEngine.Random.value <= liklihood)
                 {
                     Debug.Log("Kicker Strength before level up: " + kicker.Strength);
@@ -281,7 +279,6 @@ public class KickerAttributesConfig : ScriptableObject
             if (kicker.Strength >= StrengthBoundaries[0] && kicker.Strength < StrengthBoundaries[1])
             {
                 float liklihood = (Mathf.Abs(formAverage) * LevelUpLikelihood);
-                liklihood = 1f; // For Testing
                 if (UnityEngine.Random.value <= liklihood)
                 {
                     Debug.Log("Kicker Strength before level up: " + kicker.Strength);
