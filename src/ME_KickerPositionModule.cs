@@ -568,9 +568,10 @@ public class ME_KickerPositionModule
                 throw new System.Exception("The Type " + action.GetType() + " is not a viable type.");
         }
 
+        hitKickers = hitKickers.Distinct().ToList();
         if (hitKickers.Count > 0 && eligableKickers.Count > hitKickers.Count)
         {
-            for (int i = hitKickers.Count - 1; i > 0; i--)
+            for (int i = hitKickers.Count - 1; i >= 0; i--)
             {
                 endIndex = endIndex - eligableKickers[hitKickers[i]];
                 eligableKickers.Remove(hitKickers[i]);
@@ -582,7 +583,7 @@ public class ME_KickerPositionModule
 
             List<MatchKickerCache> list = eligableKickers.Keys.ToList();
             
-            for (int i = list.Count - 1; i > 0; i--)
+            for (int i = list.Count - 1; i >= 0; i--)
             {
                 if (!resetKickers.Contains(list[i]))
                 {
