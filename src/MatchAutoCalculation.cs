@@ -530,13 +530,13 @@ public class MatchAutoCalculation
                     return;
                 }
             }
+            rng = UnityEngine.Random.Range(0f, 1f);
         }
 
         RandomTeam = GetRandomTeam();
         // With AllOut the chance is 1 in 150. Otherwise it is 1/(800 - 200*value), so values 0, 1,
         // 2 give 1 in 800, 600, 400. A value of 4 or more would make the divisor zero or negative.
-        // The same rng is reused after the pitch check, so only rolls above the pitch threshold
-        // reach this test.
+        // After the pitch check a fresh rng is rolled, so the pitch roll does not shape this test.
         if ((RandomTeam.Commitment == Commitments.AllOut && rng <= 1f / 150) || (RandomTeam.Commitment != Commitments.AllOut && rng <= 1f / (800 - (int)RandomTeam.Commitment * 200)))
         {
             var kicker = RandomTeam.GetRandomNonGoalkeeper();
