@@ -73,10 +73,10 @@ public class MainMenuJobTests
 		return commands;
 	}
 
-	/// <summary>Random offers: the interested clubs show; the club refuses a far higher salary (220.000 €, 9 years) and
-	/// moves its offer up, accepts 100.000 € without a counter proposal, and the coach accepts its offer, which is then
-	/// his contract (its salary and the duration moved from 10 years toward the typed 9); the game reaches the home
-	/// screen of that club.</summary>
+	/// <summary>Random offers: the interested clubs show, each with a title bonus apart from its bonus per cup round;
+	/// the club refuses a far higher salary (220.000 €, 9 years) and moves its offer up, accepts 100.000 € without a
+	/// counter proposal, and the coach accepts its offer, which is then his contract (its salary and the duration moved
+	/// from 10 years toward the typed 9); the game reaches the home screen of that club.</summary>
 	[Fact]
 	public void RealManagerCareerSignsWithAnInterestedClub()
 	{
@@ -89,6 +89,12 @@ public class MainMenuJobTests
 			"until BtnNextTurn", "show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Equal(3, Regex.Matches(output, "NegotiateButtonText").Count);
+		MatchCollection bonuses = Regex.Matches(output, "PerCupText (.*)\n *PerTitleText (.*)\n");
+		Assert.Equal(3, bonuses.Count);
+		foreach (Match bonus in bonuses)
+		{
+			Assert.NotEqual(bonus.Groups[1].Value, bonus.Groups[2].Value);
+		}
 		string[] rounds = output.Split("> click NegotiateBtn");
 		Assert.Contains("KI did not accept Proposal", rounds[1]);
 		Assert.DoesNotContain("Current AI is happy with offer", rounds[1]);
@@ -103,23 +109,6 @@ public class MainMenuJobTests
 		string club = Regex.Match(output, "ClubName \"([^\"]+)\"").Groups[1].Value;
 		Assert.Contains("TxtClubName \"" + club + "\"", output.Substring(output.IndexOf("> show GameFrameCanvas")));
 		Assert.Contains("Ticker(Clone)", output.Substring(output.IndexOf("> show MainCanvasAnchor")));
-	}
-
-	/// <summary>Each interested club's column shows its offer's title bonus, not its bonus per cup round (a smaller share
-	/// of the salary).</summary>
-	[Fact]
-	public void InterestedClubColumnShowsTheTitleBonus()
-	{
-		string output = HostRun.Program("wait 400", "until ButtonStartRealManagerCareer", "click ButtonStartRealManagerCareer", "wait 40", "type firstName Erika",
-			"type lastName Muster", "click ButtonNext", "wait 40", "click ModeSelectPrefab(Clone)/Carousel/RightButton", "click ButtonNext", "wait 40",
-			"click ButtonNext", "wait 400", "until InterestedClubColumn(Clone)/NegotiateButton", "show InterestedClubColumnContainer").Replace("\r", "");
-
-		MatchCollection bonuses = Regex.Matches(output, "PerCupText (.*)\n *PerTitleText (.*)\n");
-		Assert.Equal(3, bonuses.Count);
-		foreach (Match bonus in bonuses)
-		{
-			Assert.NotEqual(bonus.Groups[1].Value, bonus.Groups[2].Value);
-		}
 	}
 
 	/// <summary>German and a lower master volume are accepted in the settings and kept after a restart; the reset
