@@ -78,9 +78,9 @@ public class PlaceholderLib : MonoBehaviour
                 {
                     Position.color = GUIUtilities.GetColorPositionClusterSpecific(Kicker.GetCluster(p));
                 }
-
-                this.CurrentParent = transform.parent.gameObject;
             }
+
+            this.CurrentParent = transform.parent.gameObject;
         }
         else
         { 
