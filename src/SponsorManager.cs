@@ -327,15 +327,14 @@ public class SponsorManager
     public int GetClubAverageStrength(Club club)
     {
         int value = default;
-        // Sorted ascending, so the weakest players are summed. The loop stops after 21 players (i
-        // == 20) but divides by 15, so the average can go above 100 before the cap; e.g. 21
-        // players at 60 give 1260 / 15 = 84.
+        // Sorted ascending, so the weakest players are summed. The loop stops after 15 players (i
+        // == 14) and divides by 15; a squad of fewer than 15 is still divided by 15.
         var lstMain = club.Kickers.OrderBy(x => x.Strength).ToList();
 
         for (int i = 0; i < lstMain.Count; i++)
         {
             value += lstMain[i].Strength;
-            if (i == 20) break;
+            if (i == 14) break;
         }
 
         value = Mathf.Min(100, value / 15);
