@@ -145,23 +145,6 @@ public class SeasonInternationalGradedQuest : SeasonInternationalQuest, IGradedQ
 
 
     #region Saving Loading
-    /// <summary>
-    /// The current grade follows the base fields, so a reloaded quest goes on at the grade it had
-    /// reached.
-    /// </summary>
-    protected override void SaveToBlob(ISaveStringWriter blobWriter)
-    {
-        base.SaveToBlob(blobWriter);
-        blobWriter.WriteInt(this.CurGrade);
-    }
-
-    protected override bool LoadFromBlob(ISaveStringReader blobReader)
-    {
-        var result = base.LoadFromBlob(blobReader);
-        this.CurGrade = blobReader.ReadInt();
-        return result;
-    }
-
     #region Content Saving
     protected override void SaveWinCondition(ISaveStringWriter blobWriter)
     {

@@ -148,23 +148,6 @@ public class SeasonLeagueGradedQuest : SeasonLeagueQuest, IGradedQuest
             SetNextGrade();
     }
 
-    /// <summary>
-    /// The current grade follows the base fields, so a reloaded quest goes on at the grade it had
-    /// reached.
-    /// </summary>
-    protected override void SaveToBlob(ISaveStringWriter blobWriter)
-    {
-        base.SaveToBlob(blobWriter);
-        blobWriter.WriteInt(CurGrade);
-    }
-
-    protected override bool LoadFromBlob(ISaveStringReader blobReader)
-    {
-        var result = base.LoadFromBlob(blobReader);
-        CurGrade = blobReader.ReadInt();
-        return result;
-    }
-
     protected override void SaveWinCondition(ISaveStringWriter blobWriter)
     {
         blobWriter.WriteFloatList(_winConditions);
