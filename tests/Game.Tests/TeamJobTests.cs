@@ -67,9 +67,11 @@ public class TeamJobTests
 	[Fact]
 	public void U23AndYouthShowTheirSquads()
 	{
-		string output = Run("click BtnTeam", "click U23", "click U23Results", "click U23Squad", "show TableContent",
-			"click Localized Text not found: \"YouthKickers\"", "click YouthManagement", "show TeamAnchor");
+		string output = Run("click BtnTeam", "click U23", "click U23Results", "click Tactics", "click U23", "show U23View(Clone)/Anchor",
+			"click U23Squad", "show TableContent", "click Localized Text not found: \"YouthKickers\"", "click YouthManagement", "show TeamAnchor");
 
+		// Back on the U23, the results tab that was left open is shown again.
+		Assert.Contains("ResultsAndTablesPrefab(Clone)", After(output, "show U23View(Clone)/Anchor"));
 		Assert.Contains("TableRowPrefab(Clone)", output);
 		Assert.Contains("CWManagementView(Clone)", output);
 		Assert.Contains("KickerName \"", output.Substring(output.IndexOf("> show TeamAnchor")));

@@ -12,7 +12,7 @@ namespace StateMachines.GameMenuStates.TeamViewStates.U23States
 		private GameObject localGORef;
 		#endregion
 		#region Properties
-		public override StateIDs ID { get { return StateIDs.U23Squad; } set { 
+		public override StateIDs ID { get { return StateIDs.U23Results; } set { 
 			base.ID = value; }
 		}
         #endregion
