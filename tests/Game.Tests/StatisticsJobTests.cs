@@ -57,10 +57,10 @@ public class StatisticsJobTests
 			"click Localized Text not found: \"CupCompetitions\"", "show CompAnchor",
 			"click Rankings", "show RankingsAnchor", "click StatsRankKickers", "show RankingsAnchor",
 			"click StatsRankFiveYear", "show RankingsAnchor", "click StatsRankEternalTable", "show RankingsAnchor",
-			"click History", "show CWHistoryView(Clone)",
+			"click History", "show CWHistoryView(Clone)", "click Rankings", "show RankingsAnchor",
 		}).ToArray());
 
-		string[] views = output.Split("> show ").TakeLast(7).ToArray();
+		string[] views = output.Split("> show ").TakeLast(8).ToArray();
 		Assert.Contains("CWEternalTableView(Clone)", views[0]);
 		Assert.Contains("ComponentText \"SV Berlin\"", views[0]);
 		Assert.Contains("Club1 \"", views[1]);
@@ -71,6 +71,8 @@ public class StatisticsJobTests
 		Assert.Contains("CWEternalView(Clone)", views[5]);
 		Assert.Contains("ComponentText \"SV Berlin\"", views[5]);
 		Assert.Contains("headerText \"Localized Text not found: \"ChampionsLeague\"\"", views[6]);
+		// Back on the rankings, the eternal table that was left open is shown again.
+		Assert.Contains("CWEternalView(Clone)", views[7]);
 	}
 
 	/// <summary>Spain (ID 45) and Italy (ID 27) have IDs above the number of countries (22); the club and eternal

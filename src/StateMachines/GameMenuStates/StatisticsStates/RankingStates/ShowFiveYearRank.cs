@@ -15,7 +15,7 @@ namespace StateMachines.GameMenuStates.StatisticsStates.RankingStates
         {
             get
             {
-                return StateIDs.StatsRankKickers;
+                return StateIDs.StatsRankFiveYear;
             }
             set
             {
