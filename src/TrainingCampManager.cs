@@ -169,9 +169,8 @@ public class TrainingCampManager : MonoBehaviour
                 return false;
             }
 
-            // Later days are rebuilt with Season.None, so only startDate's own Event can fail the
-            // check; the following six days always pass.
-            testDate = new CalDate(testDate.AddDays(1), EventDefinitions.Season.None);
+            // Later days are taken from the calendar, so their own events count as well.
+            testDate = calendarManager.GetCalDate(testDate.AddDays(1));
         }
 
         return true;
