@@ -37,9 +37,8 @@ public class CompetitionSetupHelper
         //Result pairings
         for (int i = 0; i < result[1].Count; i++)
         {
-            // A -1 from the odd-count pot makes Group[-1] throw, so this line assumes an even
-            // group size.
-            result[1][i] = new Match(Group[pot[0][i]], Group[pot[1][i]], 1, competition);
+            // A -1 from the odd-count pot is the bye and leaves the away club empty.
+            result[1][i] = new Match(Group[pot[0][i]], pot[1][i] == -1 ? null : Group[pot[1][i]], 1, competition);
         }
         return result;
     }
