@@ -28,13 +28,12 @@ namespace Inbox
             {
                 message = message.Remove(0, nextSkripIndex + 2);
                 nextSkripIndex = message.IndexOf('}') - 1;
-                // If no '}' is left, nextSkripIndex is -1 and Substring(1, -1) throws before the
-                // break below is reached.
-                finalMessage += GetDesirializedPackage(messageType, message.Substring(1, nextSkripIndex));
-                if (nextSkripIndex == -1)
+                // With no '}' left (or one at the very start) there is no part to decode.
+                if (nextSkripIndex < 0)
                 {
                     break;
                 }
+                finalMessage += GetDesirializedPackage(messageType, message.Substring(1, nextSkripIndex));
             }
             return finalMessage;
 
