@@ -125,9 +125,9 @@ public class FriendlyMatchSettingsElement : MonoBehaviour
         {
             feeText = feeText.Replace(",", ".");
         }
-        // The result depends on the current culture's decimal separator, and text that is not a
-        // number makes decimal.Parse throw.
-        _fee = decimal.Parse(feeText);
+        // The point is read as the decimal separator in every culture; text that is not a number
+        // keeps the previous fee.
+        _fee = decimal.TryParse(feeText, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal typedValue) ? typedValue : _fee;
         if (_fee > _upperLimit)
         {
             _fee = _upperLimit;

@@ -71,6 +71,16 @@ public class HomeJobTests
 		Assert.Matches("TicketIncomeFriendlyGame\" \"\n\\s+AmountTxt \"" + int.Parse(seats).ToString("N0", new CultureInfo("de-DE")) + " €\"", statement);
 	}
 
+	/// <summary>A friendly's seat fee typed as text that is no number keeps the fee it had.</summary>
+	[Fact]
+	public void FriendlyMatchFeeThatIsNoNumberKeepsTheFee()
+	{
+		string output = Run("click BtnHome", "click Buttons/Calendar", "click _nextButton", "click _prefab(Clone)#2/_button",
+			"click _elementHolder/_prefab(Clone)#2/_button", "type VIP/_entryFee abc", "show FriendlyMatchPopUp(Clone)/_settings/VIP");
+
+		Assert.Contains("_entryFee [input \"120 €\"]", output.Substring(output.LastIndexOf("> show FriendlyMatchPopUp(Clone)")));
+	}
+
 	[Fact]
 	public void ManagerOfficeOpensTheFinancesFromItsDesk()
 	{
