@@ -116,15 +116,15 @@ public class JerseyControl : MonoBehaviour {
 	///     Resets the jersey to its original state.
 	/// </summary>
 	public void ResetJerseyFull(TargetType? targetType = null) {
-		// With no target both kits go back to their initial values; with a target that kit becomes
-		// a new default JerseyUser, not its initial state.
+		// With no target both kits go back to their initial values; with a target only that kit
+		// does, as a copy, so later edits never change the initial values.
 		if (targetType == null) {
 			CurrentJerseys = new JerseyHolder(InitialJerseys);
 		} else {
 			if (targetType == TargetType.Home) {
-				CurrentJerseys.HomeJersey = new JerseyUser();
+				CurrentJerseys.HomeJersey = new JerseyHolder(InitialJerseys).HomeJersey;
 			} else if (targetType == TargetType.Away) {
-				CurrentJerseys.AwayJersey = new JerseyUser();
+				CurrentJerseys.AwayJersey = new JerseyHolder(InitialJerseys).AwayJersey;
 			}
 		}
 
