@@ -167,7 +167,7 @@ public class KickerRewardTableGUI : MonoBehaviour
             KickerRewards kr = new KickerRewards();
             var contracts = GetKickerContractsForCurrentSeason(kicker);
             // conIndex only moves forward, so this relies on matches arriving in date order within
-            // each competition. It is not reset between competitions.
+            // each competition. It starts again at the first contract for each competition.
             int conIndex = 0;
 
             // Season.None indexes the whole-season statistics, and the inner index is the
@@ -175,6 +175,7 @@ public class KickerRewardTableGUI : MonoBehaviour
             var seasonStatistic = kicker.Statistics.KickerStatsPerPlayedMatch[(int)EventDefinitions.Season.None];
             for (int competionIndex = 0; competionIndex < seasonStatistic.Count; competionIndex++)
             {
+                conIndex = 0;
                 foreach (var kickerMatchStats in seasonStatistic[competionIndex])
                 {
                     CalDate matchDate;
@@ -197,10 +198,9 @@ public class KickerRewardTableGUI : MonoBehaviour
                     // nothing.
                     if (matchDate == null) continue;
 
-                    // This advances to the next contract once the match falls after the current
-                    // contract's end. It moves at most one step per match and stays on the last
-                    // contract.
-                    if (matchDate > contracts[conIndex].GetEndDate() && contracts.Count > conIndex + 1) conIndex++;
+                    // This advances past every contract that ended before the match and stays on
+                    // the last contract.
+                    while (matchDate > contracts[conIndex].GetEndDate() && contracts.Count > conIndex + 1) conIndex++;
                     // A squad member who did not play earns nothing for that match. Points are
                     // paid only in league matches, while participation and goal bonuses are paid
                     // in both.
