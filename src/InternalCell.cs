@@ -144,7 +144,7 @@ public class InternalCell : MonoBehaviour
     //*****************************************************************************
     //                      FRONT END ADAPTATION
     //*****************************************************************************
-    private int maxQuality { get => -999; }
+    private int maxQuality { get => new Interior(0, Type).MaxStage; }
 
     protected int quality;
     public int Quality 
