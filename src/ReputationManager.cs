@@ -449,7 +449,7 @@ public class ReputationManager
 
 	public int GetSponsorBonusReputationForClub(RulesStore.LeagueID currentLid, int leagueCount, int currentClubPosition)
     {
-		// userNation is never assigned in this class, so the nation passed here is always null.
+		userNation = GameManager.Instance.GetClubOfCurrentUser().Nation;
 		return (int)MainSponsorBonusConfig.GetValueAt(currentLid, leagueCount, currentClubPosition, userNation);
 	}
 
