@@ -17,11 +17,19 @@ public class SaveStringReader : ISaveStringReader, IDisposable
     }
 
     /// <summary>
-    /// Splits on every comma not preceded by a backslash and turns "\," back into ",". Empty fields
-    /// become null, e.g. "a,,b" gives ["a", null, "b"].
+    /// Splits on every comma not escaped by a backslash and turns "\," and "\\\\" back into "," and
+    /// "\\". Empty fields become null, e.g. "a,,b" gives ["a", null, "b"].
     /// </summary>
     private string[] SplitRawString(string rawData)
     {
+        // A comma is escaped when an odd number of backslashes stands right before it.
+        bool IsEscaped(int idx)
+        {
+            var slashes = 0;
+            while (idx - slashes > 0 && rawData[idx - slashes - 1] == '\\') slashes++;
+            return slashes % 2 == 1;
+        }
+
         bool ShouldSplit(int idx)
         {
             if (idx == 0)
@@ -34,7 +42,7 @@ public class SaveStringReader : ISaveStringReader, IDisposable
             // Treats the end of the string as a final separator so the last field is emitted.
             if (idx >= rawData.Length) return true;
 
-            if (rawData[idx] == ',' && rawData[idx - 1] != '\\') return true;
+            if (rawData[idx] == ',' && !IsEscaped(idx)) return true;
 
             return false;
         }
@@ -43,7 +51,7 @@ public class SaveStringReader : ISaveStringReader, IDisposable
         // the loop emits.
         var count = 0;
         for (var i = 1; i < rawData.Length; i++)
-            if (rawData[i - 1] != '\\' && rawData[i] == ',')
+            if (!IsEscaped(i) && rawData[i] == ',')
                 count++;
         var results = new string[count + 1];
         var idx = 0;
@@ -52,7 +60,7 @@ public class SaveStringReader : ISaveStringReader, IDisposable
         while (idx <= count)
             if (ShouldSplit(position + length))
             {
-                results[idx++] = length > 0 ? rawData.Substring(position, length).Replace("\\,", ",") : null;
+                results[idx++] = length > 0 ? rawData.Substring(position, length).Replace("\\,", ",").Replace("\\\\", "\\") : null;
                 position = position + length + 1;
                 length = 0;
             }

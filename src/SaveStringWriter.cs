@@ -127,11 +127,12 @@ public class SaveStringWriter : ISaveStringWriter, IDisposable
     }
 
     /// <summary>
-    /// Commas are escaped with a backslash; the reader splits only on commas not preceded by one.
+    /// Backslashes and commas are escaped with a backslash; the reader splits only on commas not
+    /// escaped by one.
     /// </summary>
     private string Escape(string Value)
     {
-        return Value.Replace(",", "\\,");
+        return Value.Replace("\\", "\\\\").Replace(",", "\\,");
     }
 
     #region IDisposable Support

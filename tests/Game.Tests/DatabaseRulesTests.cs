@@ -49,6 +49,25 @@ public class DatabaseRulesTests
 		Assert.Equal(new[] { typeof(DBUpdater_127_130), typeof(DBUpdater_130_131) }, graph.GetUpdatePath(131).ToArray());
 	}
 
+	/// <summary>A saved text that ends in a backslash, such as a folder, keeps the fields written after it.</summary>
+	[Fact]
+	public void SaveStringKeepsTheFieldAfterATextEndingInABackslash()
+	{
+		string saved;
+		using (var writer = new SaveStringWriter())
+		{
+			writer.WriteString(@"C:\Saves\");
+			writer.WriteInt(7);
+			saved = writer.GetString();
+		}
+
+		using (var reader = new SaveStringReader(saved))
+		{
+			Assert.Equal(@"C:\Saves\", reader.ReadString());
+			Assert.Equal(7, reader.ReadInt());
+		}
+	}
+
 	/// <summary>Reaches the daily transfer message's save string, as InboxDataContainer.Save writes it to ExtraData.</summary>
 	class DailyTransfersSaver : Inbox.DailyTransfersContainer
 	{
