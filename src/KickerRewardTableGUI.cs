@@ -166,16 +166,14 @@ public class KickerRewardTableGUI : MonoBehaviour
         {
             KickerRewards kr = new KickerRewards();
             var contracts = GetKickerContractsForCurrentSeason(kicker);
-            // conIndex only moves forward, so this relies on matches arriving in date order within
-            // each competition. It starts again at the first contract for each competition.
-            int conIndex = 0;
-
             // Season.None indexes the whole-season statistics, and the inner index is the
             // competition's LeagueID.
             var seasonStatistic = kicker.Statistics.KickerStatsPerPlayedMatch[(int)EventDefinitions.Season.None];
             for (int competionIndex = 0; competionIndex < seasonStatistic.Count; competionIndex++)
             {
-                conIndex = 0;
+                // conIndex only moves forward, so this relies on matches arriving in date order within
+                // each competition. It starts again at the first contract for each competition.
+                int conIndex = 0;
                 foreach (var kickerMatchStats in seasonStatistic[competionIndex])
                 {
                     CalDate matchDate;
