@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Reads values back from the comma-separated text built by SaveStringWriter, strictly in the order
@@ -93,17 +94,17 @@ public class SaveStringReader : ISaveStringReader, IDisposable
 
     public float ReadFloat()
     {
-        return float.Parse(values[head++]);
+        return float.Parse(values[head++], CultureInfo.InvariantCulture);
     }
 
     public double ReadDouble()
     {
-        return double.Parse(values[head++]);
+        return double.Parse(values[head++], CultureInfo.InvariantCulture);
     }
 
     public decimal ReadDecimal()
     {
-        return decimal.Parse(values[head++]);
+        return decimal.Parse(values[head++], CultureInfo.InvariantCulture);
     }
 
     /// <summary>

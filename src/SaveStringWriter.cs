@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -31,22 +32,22 @@ public class SaveStringWriter : ISaveStringWriter, IDisposable
     }
 
     /// <summary>
-    /// Floating-point and decimal text is culture-formatted and may contain commas, so it is
-    /// escaped.
+    /// Floating-point and decimal text is written in the invariant culture, so a save reads back
+    /// under any language; it is escaped like any other text.
     /// </summary>
     public void WriteDouble(double value)
     {
-        sBuilder.Append(Escape(value.ToString()) + ",");
+        sBuilder.Append(Escape(value.ToString(CultureInfo.InvariantCulture)) + ",");
     }
 
     public void WriteDecimal(decimal value)
     {
-        sBuilder.Append(Escape(value.ToString()) + ",");
+        sBuilder.Append(Escape(value.ToString(CultureInfo.InvariantCulture)) + ",");
     }
 
     public void WriteFloat(float value)
     {
-        sBuilder.Append(Escape(value.ToString()) + ",");
+        sBuilder.Append(Escape(value.ToString(CultureInfo.InvariantCulture)) + ",");
     }
 
     public void WriteInt(int value)

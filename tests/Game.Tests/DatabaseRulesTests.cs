@@ -68,6 +68,43 @@ public class DatabaseRulesTests
 		}
 	}
 
+	/// <summary>A number saved under the German culture reads back under the English one, and one saved under the
+	/// English culture (as the current build writes it there) under the German one.</summary>
+	[Fact]
+	public void SaveStringReadsNumbersUnderAnotherCulture()
+	{
+		var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		try
+		{
+			string saved;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			using (var writer = new SaveStringWriter())
+			{
+				writer.WriteDouble(1.5);
+				writer.WriteDecimal(2.25m);
+				saved = writer.GetString();
+			}
+
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+			using (var reader = new SaveStringReader(saved))
+			{
+				Assert.Equal(1.5, reader.ReadDouble());
+				Assert.Equal(2.25m, reader.ReadDecimal());
+			}
+
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			using (var reader = new SaveStringReader("1.5,2.25"))
+			{
+				Assert.Equal(1.5f, reader.ReadFloat());
+				Assert.Equal(2.25m, reader.ReadDecimal());
+			}
+		}
+		finally
+		{
+			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
 	/// <summary>Reaches the daily transfer message's save string, as InboxDataContainer.Save writes it to ExtraData.</summary>
 	class DailyTransfersSaver : Inbox.DailyTransfersContainer
 	{
