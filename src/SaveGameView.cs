@@ -223,7 +223,7 @@ public class SaveGameView : MonoBehaviour
         UpdateInputFieldColors(currentSaveName);
         nameInputField.onValueChanged.AddListener((name) =>
         {
-            NewSaveButton.interactable = !string.IsNullOrEmpty(name);
+            NewSaveButton.interactable = !string.IsNullOrEmpty(CleanSaveName(name));
             //Store the currently typed save game name
             currentSaveName = name;
             UpdateInputFieldColors(name);
@@ -254,7 +254,7 @@ public class SaveGameView : MonoBehaviour
             IsCurrentlySaving = false;
             // Re-enabled from the field's text rather than currentSaveName, because the field is
             // the visible source.
-            NewSaveButton.interactable = !string.IsNullOrEmpty(nameInputField.text);
+            NewSaveButton.interactable = !string.IsNullOrEmpty(CleanSaveName(nameInputField.text));
             foreach (Button[] rowButtons in SpawnedRows.Values)
             {
                 //Enable all buttons in the row after saving sequence or on fail.
@@ -516,8 +516,9 @@ public class SaveGameView : MonoBehaviour
         //Start of export
         OnBeginSave.Invoke();
         bool exportWasSuccessful = false;
-        // Reached only when nothing was typed. A null sgCell would throw here.
-        if(string.IsNullOrEmpty(currentSaveName))
+        // Reached only when nothing was typed, or nothing that the file name keeps (a row's overwrite
+        // button). A null sgCell would throw here.
+        if(string.IsNullOrEmpty(currentSaveName) || CleanSaveName(currentSaveName) == "")
         {
             //If the save is not already selected, set the current save name to the save name of the selected row
             currentSaveName = GetFileName(sgCell.SGSnippet);

@@ -84,6 +84,27 @@ public class SaveLoadJobTests
 		Assert.DoesNotContain("Spiel#1", list);
 	}
 
+	/// <summary>A name of letters that the file name does not keep (ÄÖÜ) leaves the new-save button off, and a listed
+	/// save's overwrite button with that name typed overwrites that save: no save or week plan without a file name.</summary>
+	[Fact]
+	public void NameWithoutFileNameLettersWritesNoNamelessSave()
+	{
+		string dataPath = HostRun.NewDataPath();
+		string output = HostRun.ProgramIn(dataPath, HostRun.NewGameWalk.Concat(SaveSpiel1).Concat(new[] { "click GameBeingSavedPopUp(Clone)/BtnAccept",
+			"type nameInputField ÄÖÜ", "show NewSaveButton", "click NewSaveButton", "wait 300", "click GameBeingSavedPopUp(Clone)/BtnAccept",
+			"click saveGameTemplate(Clone)/OverWriteButton", "click WarningPopUp(Clone)/BtnAccept", "wait 300", "until saveGameTemplate(Clone)/OverWriteButton",
+			"show PopUpAnchor", "show tableContent" }).ToArray()).Replace("\r", "");
+
+		string saves = Path.Combine(dataPath, "SaveGames");
+		Assert.Contains("NewSaveButton [button, not interactable]", output.Substring(output.IndexOf("> show NewSaveButton")));
+		Assert.False(File.Exists(Path.Combine(saves, ".db")));
+		Assert.False(File.Exists(Path.Combine(saves, "WeekPlan_.json")));
+		Assert.Contains("\"GameHasBeenSaved\"", output.Substring(output.LastIndexOf("> show PopUpAnchor")));
+		string list = output.Substring(output.LastIndexOf("> show tableContent"));
+		Assert.Contains("TxtSaveName \"Spiel1\"", list);
+		Assert.DoesNotContain("ÄÖÜ", list);
+	}
+
 	/// <summary>The continued game goes on as a new one: the weeks pass the national cup's draw (27 July) to its first
 	/// match day (7 August), which is played.</summary>
 	[Fact]
