@@ -17,7 +17,7 @@ public class TrainingWeekSet
         // Builds 20 numbered default weeks, e.g. "...: 0" through "...: 19".
         for (int i = 0; i < 20; i++)
         {
-            _weeks.Add(new TrainingWeek());
+            _weeks.Add(ScriptableObject.CreateInstance<TrainingWeek>());
             _weeks[i].name += ": " + i;
             RandomizeUnitsInSlots(_weeks[i]);
         }
