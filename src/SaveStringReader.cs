@@ -92,19 +92,23 @@ public class SaveStringReader : ISaveStringReader, IDisposable
         return long.Parse(values[head++]);
     }
 
+    /// <summary>
+    /// Numbers are read in the invariant culture, as SaveStringWriter writes them; a decimal comma, which saves
+    /// written under a culture-formatted writer hold, reads as the point.
+    /// </summary>
     public float ReadFloat()
     {
-        return float.Parse(values[head++], CultureInfo.InvariantCulture);
+        return float.Parse(values[head++].Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 
     public double ReadDouble()
     {
-        return double.Parse(values[head++], CultureInfo.InvariantCulture);
+        return double.Parse(values[head++].Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 
     public decimal ReadDecimal()
     {
-        return decimal.Parse(values[head++], CultureInfo.InvariantCulture);
+        return decimal.Parse(values[head++].Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 
     /// <summary>

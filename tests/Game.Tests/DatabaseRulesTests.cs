@@ -69,7 +69,8 @@ public class DatabaseRulesTests
 	}
 
 	/// <summary>A number saved under the German culture reads back under the English one, and one saved under the
-	/// English culture (as the current build writes it there) under the German one.</summary>
+	/// English culture (as the current build writes it there) under the German one, as does one that an earlier build
+	/// wrote under the German culture (0\,75).</summary>
 	[Fact]
 	public void SaveStringReadsNumbersUnderAnotherCulture()
 	{
@@ -93,10 +94,11 @@ public class DatabaseRulesTests
 			}
 
 			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-			using (var reader = new SaveStringReader("1.5,2.25"))
+			using (var reader = new SaveStringReader("1.5,2.25,0\\,75"))
 			{
 				Assert.Equal(1.5f, reader.ReadFloat());
 				Assert.Equal(2.25m, reader.ReadDecimal());
+				Assert.Equal(0.75, reader.ReadDouble());
 			}
 		}
 		finally
