@@ -376,7 +376,17 @@ public class TVMoneyHandler
         List<Club> clubs = new List<Club>();
         foreach (ILeague l in leagues)
         {
-            clubs.AddRange(l.GetRankedClubs());
+            // The current season is ranked by the live table, a past one by the standings of that
+            // season's statistics.
+            ContestStatistics stats = l.Statistics.FirstOrDefault(s => s.SeasonNum == seasonalLeagueStatisticsIndex);
+            if (seasonalLeagueStatisticsIndex == GameManager.Instance.Data.CompData.SeasonalLeagueStatistics)
+            {
+                clubs.AddRange(l.GetRankedClubs());
+            }
+            else if (stats != null)
+            {
+                clubs.AddRange(stats.GetRanking(stats.Participants));
+            }
         }
 
         return clubs;
