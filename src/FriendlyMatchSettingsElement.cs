@@ -136,8 +136,7 @@ public class FriendlyMatchSettingsElement : MonoBehaviour
         {
             _fee = decimal.One;
         }
-        // _maximum is not recomputed here, so a typed fee leaves the shown maximum at its previous
-        // value until a button is pressed.
+        _maximum = _fee * _basicSeats;
         SetText();
     }
 }

@@ -71,14 +71,19 @@ public class HomeJobTests
 		Assert.Matches("TicketIncomeFriendlyGame\" \"\n\\s+AmountTxt \"" + int.Parse(seats).ToString("N0", new CultureInfo("de-DE")) + " €\"", statement);
 	}
 
-	/// <summary>A friendly's seat fee typed as text that is no number keeps the fee it had.</summary>
+	/// <summary>A friendly's seat fee typed as text that is no number keeps the fee it had; a number typed is the new fee,
+	/// and the seats' maximum (2,000 VIP seats) follows it.</summary>
 	[Fact]
 	public void FriendlyMatchFeeThatIsNoNumberKeepsTheFee()
 	{
 		string output = Run("click BtnHome", "click Buttons/Calendar", "click _nextButton", "click _prefab(Clone)#2/_button",
-			"click _elementHolder/_prefab(Clone)#2/_button", "type VIP/_entryFee abc", "show FriendlyMatchPopUp(Clone)/_settings/VIP");
+			"click _elementHolder/_prefab(Clone)#2/_button", "type VIP/_entryFee abc", "show FriendlyMatchPopUp(Clone)/_settings/VIP",
+			"type VIP/_entryFee 100", "show FriendlyMatchPopUp(Clone)/_settings/VIP");
 
-		Assert.Contains("_entryFee [input \"120 €\"]", output.Substring(output.LastIndexOf("> show FriendlyMatchPopUp(Clone)")));
+		string[] views = output.Split("> show FriendlyMatchPopUp(Clone)").TakeLast(2).ToArray();
+		Assert.Contains("_entryFee [input \"120 €\"]", views[0]);
+		Assert.Contains("_entryFee [input \"100 €\"]", views[1]);
+		Assert.Contains("_maximumText \"200.000 €\"", views[1]);
 	}
 
 	[Fact]
