@@ -661,22 +661,20 @@ public class Club : ISaveGame
 
     public float GetAverageClubStrength(SquadType type = SquadType.Professional)
     {
-        // A FullStrength of 0 means the strength was never stored, so it is summed from the squad
-        // instead; that sum is int, so the division drops the fraction. Both branches divide by
-        // the squad size and fail on an empty squad.
-        if (FullStrength == 0)
+        // FullStrength is the Professional total; when it was never stored (0), or another squad
+        // is asked for, the squad's strength is summed instead; that sum is int, so the division
+        // drops the fraction, and an empty squad gives 0.
+        if (FullStrength == 0 || type != SquadType.Professional)
         {
-            // used for old saves -> calculate strength if it wasn't saved
+            // used for old saves (strength not saved) and the other squads -> calculate strength
             int strength = 0;
             foreach (var kicker in GetKickers(type))
             {
                 strength += kicker.Strength;
             }
-            return strength / GetKickers(type).Count;
+            return GetKickers(type).Count == 0 ? 0 : strength / GetKickers(type).Count;
         }
 
-        // FullStrength is the Professional total, but it is divided by the count of whichever
-        // squad type is asked for.
         return FullStrength / GetKickers(type).Count;
     }
 
@@ -689,11 +687,10 @@ public class Club : ISaveGame
             var configContainer = b.ConfigContainer;
 
             var level = b.CurrentStage;
-            // Adds the cost of the current stage once per stage reached, e.g. stage 3 with a cost
-            // of 100 adds 300; lower stages are not read.
+            // Adds the cost of each stage built, from stage 1 up to the current stage.
             for (int i = 0; i < level; i++)
             {
-                output += configContainer.GetBuildingConfig<BuildingConfig>(level).ConstructionCost;
+                output += configContainer.GetBuildingConfig<BuildingConfig>(i + 1).ConstructionCost;
             }
         }
 
@@ -720,7 +717,8 @@ public class Club : ISaveGame
             output += kicker.Age;
         }
 
-        return output / GetKickers(type).Count;
+        // An empty squad gives 0, as its average strength does.
+        return GetKickers(type).Count == 0 ? 0 : output / GetKickers(type).Count;
     }
 
     public float GetAverageKickerAge_Float(SquadType type = SquadType.Professional)

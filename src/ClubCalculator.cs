@@ -497,8 +497,8 @@ public static class ClubCalculator
 			result += k.MarketWorth;
 		}
 
-		// An empty squad divides by zero and throws a DivideByZeroException.
-		return result / clubKickers.Count;
+		// An empty squad has no worth to average and gives 0.
+		return clubKickers.Count == 0 ? 0 : result / clubKickers.Count;
 	}
 
 	public static void CalculateFanRise(Club club)

@@ -151,11 +151,33 @@ public class ClubJobTests
 	{
 		string output = HostRun.Program(HostRun.NewGameWalk.Concat(new[]
 		{
-			"click BtnClub", "show ChairmanTrust", "show FullWorth", "click Licences", "show StadiumSize/RowAnchor/LicenseRow(Clone)/League01",
+			"click BtnClub", "show ChairmanTrust", "show FullWorth", "show BuildingWorth", "click Licences",
+			"show StadiumSize/RowAnchor/LicenseRow(Clone)/League01",
 		}).ToArray());
 
 		Assert.Contains("ChairmanTrust \"60%\"", output);
 		Assert.Matches("FullWorth \"[0-9.]+ €\"", output);
+		// Each stage built counts once: hospital and training facility at stage 3 (0.5 + 1.5 + 4 million each),
+		// the youth academy at stage 1 (0.5 million), fan shop and management at stage 2 (0.5 + 1.5 million each).
+		Assert.Contains("BuildingWorth \"16.500.000 €\"", output);
 		Assert.Contains("ComponentText \"30000\"", output);
+	}
+
+	/// <summary>A squad's averages are its own: a youth squad's strength is not the professionals' total over the
+	/// youth count, and a squad without kickers averages 0 instead of dividing by zero.</summary>
+	[Fact]
+	public void SquadAveragesAreTakenFromTheSquadAskedFor()
+	{
+		var club = new Club(1);
+		club.GetSquad(Club.SquadType.Professional).kickers.AddRange(new[] { new Kicker { Strength = 70, MarketWorth = 3000000m }, new Kicker { Strength = 60, MarketWorth = 1000000m } });
+		club.GetSquad(Club.SquadType.AYouth).kickers.AddRange(new[] { new Kicker { Strength = 40 }, new Kicker { Strength = 30 }, new Kicker { Strength = 20 } });
+		club.FullStrength = 130;
+
+		Assert.Equal(65f, club.GetAverageClubStrength(Club.SquadType.Professional));
+		Assert.Equal(30f, club.GetAverageClubStrength(Club.SquadType.AYouth));
+		Assert.Equal(0f, club.GetAverageClubStrength(Club.SquadType.BYouth));
+		Assert.Equal(2000000m, ClubCalculator.GetAverageClubKickersWorth(club));
+		Assert.Equal(0m, ClubCalculator.GetAverageClubKickersWorth(club, Club.SquadType.BYouth));
+		Assert.Equal(0m, club.GetAverageKickerAge(Club.SquadType.BYouth));
 	}
 }
