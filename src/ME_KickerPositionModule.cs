@@ -311,9 +311,9 @@ public class ME_KickerPositionModule
                 continue;
             }
             
-            // A count of 0 excludes the player, as does being the team's last pick. The
-            // dictionaries map each remaining player to a cumulative upper bound. For example,
-            // counts 3, 1 and 4 give bounds 3, 4 and 8.
+            // A count of 0 excludes the player, as does being the team's last pick.
+            // consideredKickers maps each remaining player to their count and endIndices to a
+            // cumulative upper bound. For example, counts 3, 1 and 4 give bounds 3, 4 and 8.
             if (count > 0 && _blockedKickersPerTeam[kicker.MatchTeam] != kicker)
             {
 
@@ -331,10 +331,13 @@ public class ME_KickerPositionModule
         }
 
         // Trait rules only narrow the pool for the final node of an action. They read
-        // _mep.LatestAction, so that field must already describe the current event.
+        // _mep.LatestAction, so that field must already describe the current event. They take
+        // players out of the counts, and the bounds are built again from the players left.
         if (isFinalNodeKicker)
         {
-            RemoveOrAddTraitKickers(endIndices, _mep.LatestAction, ref end);
+            RemoveOrAddTraitKickers(consideredKickers, _mep.LatestAction, ref end);
+            int bound = 0;
+            endIndices = consideredKickers.ToDictionary(entry => entry.Key, entry => bound += entry.Value);
         }
 
         // Draws from 1 to end inclusive. With bounds 3, 4 and 8, the values 1–3 pick the first
@@ -364,7 +367,7 @@ public class ME_KickerPositionModule
     }
 
     /// <summary>
-    /// Applies trait rules to the cumulative pool. "Hit" players are taken out. If any player is
+    /// Applies trait rules to the pool of counts. "Hit" players are taken out. If any player is
     /// marked "reset", only the reset players stay. Both steps run only while the pool stays larger
     /// than the marked list. endIndex is reduced by the stored value of each player removed.
     /// </summary>
@@ -569,6 +572,7 @@ public class ME_KickerPositionModule
         }
 
         hitKickers = hitKickers.Distinct().ToList();
+        resetKickers = resetKickers.Distinct().ToList();
         if (hitKickers.Count > 0 && eligableKickers.Count > hitKickers.Count)
         {
             for (int i = hitKickers.Count - 1; i >= 0; i--)
@@ -810,7 +814,9 @@ public class ME_KickerPositionModule
                 }
             }
         }
-        RemoveOrAddTraitKickers(endIndices, _mep.LatestAction, ref end);
+        RemoveOrAddTraitKickers(consideredKickers, _mep.LatestAction, ref end);
+        int bound = 0;
+        endIndices = consideredKickers.ToDictionary(entry => entry.Key, entry => bound += entry.Value);
         int randomIndex = Random.Range(1, end + 1);
 
         foreach (var kicker in endIndices)

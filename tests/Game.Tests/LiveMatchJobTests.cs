@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -88,5 +90,64 @@ public class LiveMatchJobTests
 
 		for (int i = 0; i < 20; i++)
 			Assert.Null(config.ReturnRandomAvailableMatchSegment(occupied, false));
+	}
+
+	/// <summary>A foul's kicker is drawn among the kickers who ran through the zone, by how often each did (3, 1 and 4
+	/// times): the fouling side's kicker with two good foul traits is taken out, and the other two keep their own
+	/// weights (the second is drawn about one time in four); a kicker with two bad foul traits is the only one kept.</summary>
+	[Fact]
+	public void FoulTraitsNarrowTheKickerDrawToTheRightKickers()
+	{
+		T Inactive<T>() where T : UnityEngine.Component
+		{
+			var holder = new UnityEngine.GameObject();
+			holder.SetActive(false);
+			return holder.AddComponent<T>();
+		}
+		var processor = Inactive<MatchEngineProcessor>();
+		processor.ProbabilityConfigs = Inactive<MatchEngineProbabilityConfigs>();
+		processor.ProbabilityConfigs.KickerTraitsConfig = new KickerTraitsConfig();
+		processor.ProbabilityConfigs.KickerTraitsConfig.LoadJsonData();
+		processor.LiveMatchDataHandler = Inactive<LiveMatchDataHandling>();
+		var module = new ME_KickerPositionModule(processor);
+		var zone = new UnityEngine.GameObject().AddComponent<GridCell>();
+		zone.CellGroup = Kicker.NewPositions.CF;
+		MatchKickerCache OnField(MatchClubCache team, int runs, params string[] traits)
+		{
+			var kicker = new Kicker();
+			for (int i = 0; i < traits.Length; i++)
+			{
+				var trait = UnityEngine.ScriptableObject.CreateInstance<KickerTraitSO>();
+				trait.TraitID = (Enums.Training.TrainingEnums.KickerTraits)i;
+				trait.TraitGoodLocaKey = traits[i];
+				kicker.AddTrait(KickerTraitObject.FromKickerTraitObject(trait, true));
+			}
+			kicker.MatchKicker.MatchTeam = team;
+			kicker.MatchKicker.RunPositions.AddRange(Enumerable.Repeat(zone, runs));
+			team.KickersOnField.Add(team.KickersOnField.Count, kicker.MatchKicker);
+			return kicker.MatchKicker;
+		}
+		MethodInfo pick = typeof(ME_KickerPositionModule).GetMethod("GetKickerFromTeam", BindingFlags.NonPublic | BindingFlags.Instance);
+		Func<MatchClubCache, int, List<MatchKickerCache>> draws = (team, count) =>
+		{
+			processor.LatestFoul = new FoulRecord(0, Enums.MatchEngine.MatchHalf.FirstHalf, team);
+			return Enumerable.Range(0, count).Select(i =>
+			{
+				module.InitializeLists(team, new MatchClubCache((Club)null));
+				return (MatchKickerCache)pick.Invoke(module, new object[] { Kicker.NewPositions.CF, team, true });
+			}).ToList();
+		};
+
+		var fouling = new MatchClubCache((Club)null);
+		OnField(fouling, 3);
+		MatchKickerCache second = OnField(fouling, 1), fair = OnField(fouling, 4, "KickerTraitFairplayer", "KickerTraitHothead");
+		List<MatchKickerCache> drawn = draws(fouling, 400);
+		Assert.DoesNotContain(fair, drawn);
+		Assert.InRange(drawn.Count(kicker => kicker == second), 50, 150);
+
+		var rough = new MatchClubCache((Club)null);
+		MatchKickerCache bully = OnField(rough, 1, "KickerTraitBully", "KickerTraitOversensitive");
+		OnField(rough, 4);
+		Assert.Equal(100, draws(rough, 100).Count(kicker => kicker == bully));
 	}
 }
