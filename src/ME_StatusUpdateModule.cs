@@ -109,18 +109,18 @@ public class ME_StatusUpdateModule
         foreach (var kickerCache in matchClub.KickersOnField.Values)
         {
             // The loss chance starts as the inverse of stamina. For example, stamina 70 gives 0.3,
-            // one merit skill raises it to 0.4, and Normal commitment (0.5) brings it down to 0.2.
+            // one merit skill lowers it to 0.2, and Normal commitment (0.5) brings it down to 0.1.
             finalFreshness = 1 - (float)kickerCache.TemporaryStamina / 100;
 
             foreach(var freshSkill in _fieldKickerFreshnessSkills)
             {
                 if(kickerCache.Kicker.Skills.HasMerit(freshSkill.SkillID))
                 {
-                    finalFreshness += 0.1f;
+                    finalFreshness -= 0.1f;
                 }
                 else if(kickerCache.Kicker.Skills.HasFlaw(freshSkill.SkillID))
                 {
-                   finalFreshness -= 0.1f;
+                   finalFreshness += 0.1f;
                 }
             }
             finalFreshness = finalFreshness * commitmentDependendMultiplier;
