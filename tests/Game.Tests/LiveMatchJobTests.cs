@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using StateMachines.MatchStates;
 using Xunit;
 
 /// <summary>
@@ -88,5 +90,46 @@ public class LiveMatchJobTests
 
 		for (int i = 0; i < 20; i++)
 			Assert.Null(config.ReturnRandomAvailableMatchSegment(occupied, false));
+	}
+
+	/// <summary>While the weaker side leads, the grading's unbalanced-teams rule gives a strong-side kicker graded 3 a 6 at a
+	/// strength gap of 60, a 5 at 40 and a 4 at 22, each one time in four; and leaving the grading adds the played minute
+	/// to each kicker on the field (kept by his ID).</summary>
+	[Fact]
+	public void GradingDowngradesTheStrongSideWhenTheWeakLeadsAndCountsThePlayedMinute()
+	{
+		var weak = new MatchClubCache(new Club(1));
+		var stats = new MatchData();
+		stats.Clubs[0] = weak.Club;
+		stats.Goals[0] = 1;
+		GradesCalculation grades = GradesCalculation.Instance;
+		var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+		typeof(GradesCalculation).GetField("weak", flags).SetValue(grades, weak);
+		typeof(GradesCalculation).GetField("matchStats", flags).SetValue(grades, stats);
+		MethodInfo grade = typeof(GradesCalculation).GetMethod("CalculateUnbalancedTeamsGrade", flags);
+		foreach ((int gap, float downgrade) in new[] { (60, 6f), (40, 5f), (22, 4f) })
+		{
+			var strong = new MatchClubCache(new Club(2));
+			strong.AddBonusOrMalusToLineUpStrength(gap);
+			stats.Clubs[1] = strong.Club;
+			typeof(GradesCalculation).GetField("strong", flags).SetValue(grades, strong);
+			var kicker = new MatchKickerCache(null) { MatchTeam = strong, Stats = new KickerStats() };
+			int downgraded = 0;
+			for (int i = 0; i < 400; i++)
+			{
+				kicker.currentRating = 3f;
+				grade.Invoke(grades, new object[] { kicker });
+				downgraded += kicker.currentRating == downgrade ? 1 : 0;
+			}
+			Assert.InRange(downgraded, 50, 150);
+		}
+
+		var onField = new MatchKickerCache(null) { MatchTeam = weak, Stats = new KickerStats(), onField = true };
+		weak.KickersOnField.Add(7, onField);
+		typeof(GradesCalculation).GetField("home", flags).SetValue(grades, weak);
+		typeof(GradesCalculation).GetField("away", flags).SetValue(grades, new MatchClubCache(new Club(2)));
+		grades.ExitState(null);
+		Assert.Equal(1, onField.playedTime);
+		Assert.Equal(1, onField.Participated);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using TMPro;
 using StateMachines.MatchViewStates;
@@ -63,10 +64,10 @@ namespace StateMachines.MatchStates
         {
             for (int i = 0, length = team.KickersOnField.Count; i < length; i++)
             {
-                team.KickersOnField[i].playedTime++;
-                if (team.KickersOnField[i].Participated != 1)
+                team.KickersOnField.Values.ElementAt(i).playedTime++;
+                if (team.KickersOnField.Values.ElementAt(i).Participated != 1)
                 {
-                    team.KickersOnField[i].Participated = 1;
+                    team.KickersOnField.Values.ElementAt(i).Participated = 1;
                 }
             }
 
@@ -142,22 +143,22 @@ namespace StateMachines.MatchStates
         {
             if((Math.Abs(strong.GetCurrentLineUpStrength() - weak.GetCurrentLineUpStrength()) >= 60) && matchStats.Winner == weak.Club && kicker.MatchTeam == strong)
             {
-                // Range(1,5) yields 1 to 4, so "> 4" is never true and this branch never changes a
-                // rating; the same holds at 129 and 136.
-                if(kicker.currentRating <= 5f && UnityEngine.Random.Range(1,5) > 4 ) { 
+                // Range(1,5) yields 1 to 4, so ">= 4" holds one time in four; the same roll is
+                // used for the gaps of 40 and 22 below.
+                if(kicker.currentRating <= 5f && UnityEngine.Random.Range(1,5) >= 4 ) { 
                     kicker.currentRating = 6f;
                 }
             }
             else if ((Math.Abs(strong.GetCurrentLineUpStrength() - weak.GetCurrentLineUpStrength()) >= 40) && matchStats.Winner == weak.Club && kicker.MatchTeam == strong)
             {
-                if (kicker.currentRating <= 4f && UnityEngine.Random.Range(1, 5) > 4)
+                if (kicker.currentRating <= 4f && UnityEngine.Random.Range(1, 5) >= 4)
                 {
                     kicker.currentRating = 5f;
                 }
             }
             else if((Math.Abs(strong.GetCurrentLineUpStrength() - weak.GetCurrentLineUpStrength()) >= 22) && matchStats.Winner == weak.Club)
             {
-                if (kicker.currentRating <= 3f && UnityEngine.Random.Range(1, 5) > 4 && kicker.MatchTeam == strong)
+                if (kicker.currentRating <= 3f && UnityEngine.Random.Range(1, 5) >= 4 && kicker.MatchTeam == strong)
                 {
                     kicker.currentRating = 4f;
                 }
