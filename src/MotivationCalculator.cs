@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class MotivationCalculator
@@ -132,20 +133,20 @@ public class MotivationCalculator
 			{
 				continue;
 			}
-			// Kickers who neither ended on the field nor were substituted out are skipped; the
-			// penalty applies to those who did take part.
+			// Kickers who ended on the field or were substituted out took part and are skipped;
+			// the penalty applies to those who did not.
 			for (int j = 0; j < stats.MatchTeams[i].MatchKickers.Count; j++)
 			{
 				bool wasSubstitutedOut = false;
 				for (int k = 0; k < stats.Substitutions.Count; k++)
 				{
-					if (stats.Substitutions[k].OutcomingKicker == stats.MatchTeams[i].MatchKickers[j].Kicker)
+					if (stats.Substitutions[k].OutcomingKicker == stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker)
 					{
 						wasSubstitutedOut = true;
 						break;
 					}
 				}
-				if (!wasSubstitutedOut && !stats.MatchTeams[i].MatchKickers[j].onField)
+				if (wasSubstitutedOut || stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).onField)
 				{
 					continue;
 				}
@@ -153,7 +154,7 @@ public class MotivationCalculator
 				// Participation bonus as a percentage of salary, e.g. bonus 500 on salary 2000
 				// gives 500 / 20 = 25, which lands in the -2 band. A missing contract makes the
 				// divisor zero, and decimal division by zero throws.
-				decimal bonusPercentOfSalary = (stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((stats.MatchTeams[i].MatchKickers[j].Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
+				decimal bonusPercentOfSalary = (stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
 				// Bands are checked in order, so the first match wins; a ratio of exactly 10 falls
 				// into the first band.
 				if (bonusPercentOfSalary < 11m)
@@ -184,7 +185,7 @@ public class MotivationCalculator
 				{
 					moraleChange = -20;
 				}
-				ModifyKickerMotivation(stats.MatchTeams[i].MatchKickers[j].Kicker, moraleChange);
+				ModifyKickerMotivation(stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker, moraleChange);
 			}
 		}
 	}
