@@ -63,11 +63,11 @@ namespace StateMachines.MatchStates
             // Recalculate KickerMarketworth to remove Mojo-amount
             for (int i = 0, iLength = _Owner.LiveMatchDataHandler.Home.MatchKickers.Count; i < iLength; i++)
             {
-                _Owner.LiveMatchDataHandler.Home.MatchKickers[i].Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(_Owner.LiveMatchDataHandler.Home.MatchKickers[i].Kicker, _Owner.LiveMatchDataHandler.Home.Club, true);
+                _Owner.LiveMatchDataHandler.Home.MatchKickers.Values.ElementAt(i).Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(_Owner.LiveMatchDataHandler.Home.MatchKickers.Values.ElementAt(i).Kicker, _Owner.LiveMatchDataHandler.Home.Club, true);
             }
             for (int i = 0, iLength = _Owner.LiveMatchDataHandler.Away.MatchKickers.Count; i < iLength; i++)
             {
-                _Owner.LiveMatchDataHandler.Away.MatchKickers[i].Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(_Owner.LiveMatchDataHandler.Away.MatchKickers[i].Kicker, _Owner.LiveMatchDataHandler.Away.Club, true);
+                _Owner.LiveMatchDataHandler.Away.MatchKickers.Values.ElementAt(i).Kicker.MarketWorth = KickerCalculator.CalculateKickerMarketworth(_Owner.LiveMatchDataHandler.Away.MatchKickers.Values.ElementAt(i).Kicker, _Owner.LiveMatchDataHandler.Away.Club, true);
             }
 
 
@@ -186,7 +186,7 @@ namespace StateMachines.MatchStates
                 {
                     // Each kicker's per-league stats are keyed by the match's LeagueID cast to
                     // int.
-                    clubs[i].MatchKickers[j].Kicker.Statistics.UpdateKickerStatsPerLeague((int)_Owner.LiveMatchDataHandler.MatchStats.LeagueID, clubs[i].MatchKickers[j].Stats);
+                    clubs[i].MatchKickers.Values.ElementAt(j).Kicker.Statistics.UpdateKickerStatsPerLeague((int)_Owner.LiveMatchDataHandler.MatchStats.LeagueID, clubs[i].MatchKickers.Values.ElementAt(j).Stats);
                 }
             }
 
