@@ -149,19 +149,23 @@ public class InterestedClubColumn : MonoBehaviour
 
         decimal totalMarketWorth = GetTotalMarketWorthOfClub();
         TotalMarketWorthText.text = GUIUtilities.GetCurrencyoTokenNumberString(totalMarketWorth, 2);
+        TotalMarketWorthSlider.value = (float)(totalMarketWorth / GetHighestTotalMarketworthInLeague());
 
         // Average throws when Kickers is empty. The same holds for the average age below.
         decimal averageMarketWorth = GetAverageMarketWorthOfClub();
         AverageMarketWorthText.text = GUIUtilities.GetCurrencyoTokenNumberString(averageMarketWorth, 2);
+        AverageMarketWorthSlider.value = (float)(averageMarketWorth / GetHighestAverageMarketworthInLeague());
 
         float averageKickerAge = GetAverageKickerAgeInClub();
         AverageAgeText.text = averageKickerAge.ToString("N1");
+        AverageAgeSlider.value = averageKickerAge / GetHighestAverageAgeInLeague();
 
         // FirstOrDefault returns null for a club with no kickers, and the next line would then
         // throw.
         Kicker strongestKicker = GetStrongestKickerInClub();
         StrongestPlayerText.text = string.Format("{0} ({1} | {2})", strongestKicker.LastName, SettingsService.GetLocalizedToken(strongestKicker.Position.GetLocalizationKey()), StrengthSystemExtension.GetDisplayValueInNumber(strongestKicker.ActualStrength));
         StrongestPlayerToolTip.UpdateToolTipText(StrongestPlayerText.text);
+        StrongestPlayerSlider.value = strongestKicker.ActualStrength / GameDesignData.KickerAttributes.Config.ActualStrengthBoundaries[1];
     }
 
     private void SetContractOfferData(Club club, ClubOffer clubOffer)
@@ -170,6 +174,10 @@ public class InterestedClubColumn : MonoBehaviour
         PointPremiumText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.PointsBonus, 0, false);
         PerCupText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.CupRoundBonus, 0, false);
         PerTitleText.text = GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.TitleOrPromotionBonus, 0, false);
+        SalarySlider.value = (float)(clubOffer.YearlySalary / clubOffer.MaxPossibleYearlySalary);
+        // Each bonus is a fixed share of the salary, so against the same share of the highest
+        // salary it fills as far as the salary does.
+        PointPremiumSlider.value = PerCupSlider.value = PerTitleSlider.value = SalarySlider.value;
 
         SeasonGoalBonusText.text = SettingsService.GetLocalizedText(clubOffer.SeasonGoal.DescriptionLocaKey, LocalizationManager.Category.Phrases) + " / " + GUIUtilities.GetCurrencyoTokenNumberString(clubOffer.SeasonGoalBonus, 0, false);
         CupSeasonGoalText.text = "- / -";
@@ -186,6 +194,7 @@ public class InterestedClubColumn : MonoBehaviour
     {
         int stadiumSeats = ColumnClub.Stadium.GetTotalSeatCapacity();
         StadiumText.text = stadiumSeats + " " + SettingsService.GetLocalizedWord("Seats");
+        StadiumSlider.value = (float)stadiumSeats / GetHighestStadiumSeatsInLeague();
 
         PresidiumText.text = SettingsService.GetLocalizedWord("ClubManagement_ChairmenTrust_" + club.Chairmen.ChairmenCharacter);
 

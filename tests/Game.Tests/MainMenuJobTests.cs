@@ -73,7 +73,8 @@ public class MainMenuJobTests
 		return commands;
 	}
 
-	/// <summary>Random offers: the interested clubs show, each with a title bonus apart from its bonus per cup round;
+	/// <summary>Random offers: the interested clubs show, each with a title bonus apart from its bonus per cup round and
+	/// with its sliders (market worth, age, strongest player, salary, bonuses, stadium) set;
 	/// the club refuses a far higher salary (220.000 €, 9 years) and moves its offer up, accepts 100.000 € without a
 	/// counter proposal, and the coach accepts its offer, which is then his contract (its salary and the duration moved
 	/// from 10 years toward the typed 9); the game reaches the home screen of that club.</summary>
@@ -89,12 +90,16 @@ public class MainMenuJobTests
 			"until BtnNextTurn", "show GameFrameCanvas", "show MainCanvasAnchor").Replace("\r", "");
 
 		Assert.Equal(3, Regex.Matches(output, "NegotiateButtonText").Count);
-		MatchCollection bonuses = Regex.Matches(output, "PerCupText (.*)\n *PerTitleText (.*)\n");
+		MatchCollection bonuses = Regex.Matches(output, "PerCupText (.*)\n *PerTitleSlider .*\n *PerTitleText (.*)\n");
 		Assert.Equal(3, bonuses.Count);
 		foreach (Match bonus in bonuses)
 		{
 			Assert.NotEqual(bonus.Groups[1].Value, bonus.Groups[2].Value);
 		}
+		string columns = output.Substring(output.IndexOf("> show InterestedClubColumnContainer"));
+		columns = columns.Substring(0, columns.IndexOf("> click InterestedClubColumn(Clone)/NegotiateButton"));
+		Assert.Equal(27, Regex.Matches(columns, "Slider \\[slider ").Count);
+		Assert.DoesNotContain("Slider [slider 0]", columns);
 		string[] rounds = output.Split("> click NegotiateBtn");
 		Assert.Contains("KI did not accept Proposal", rounds[1]);
 		Assert.DoesNotContain("Current AI is happy with offer", rounds[1]);
