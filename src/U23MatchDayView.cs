@@ -94,9 +94,9 @@ public class U23MatchDayView : CWAStatistics {
 
         if (listOfPairing == null) { return; }
 
-        error = false;
         foreach (var pairing in listOfPairing)
         {
+            error = false;
             // -1 marks a score that has no result yet.
             int scoreHome = -1;
             int scoreAway = -1;
