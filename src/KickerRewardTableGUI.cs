@@ -104,7 +104,7 @@ public class KickerRewardTableGUI : MonoBehaviour
 
     /// <summary>
     /// Contracts starting on or after the calendar start date count for this season. If none do,
-    /// the current contract is used, so the list is never empty.
+    /// the current contract is used; a player with neither gets an empty list.
     /// </summary>
     private List<KickerContract> GetKickerContractsForCurrentSeason(Kicker kicker)
     {
@@ -121,7 +121,7 @@ public class KickerRewardTableGUI : MonoBehaviour
             }
         }
 
-        if (kickerContracts.Count == 0)
+        if (kickerContracts.Count == 0 && kicker.GetCurrentContract() != null)
         {
             kickerContracts.Add(kicker.GetCurrentContract());
         }
@@ -192,9 +192,9 @@ public class KickerRewardTableGUI : MonoBehaviour
                         Debug.Log("KickerReward for Match of " + (RulesStore.LeagueID)competionIndex + " could not be handled");
                         continue;
                     }
-                    // Matches with no calendar date cannot be mapped to a contract and earn
-                    // nothing.
-                    if (matchDate == null) continue;
+                    // Matches with no calendar date, or of a player without a contract, cannot be
+                    // mapped to a contract and earn nothing.
+                    if (matchDate == null || contracts.Count == 0) continue;
 
                     // This advances past every contract that ended before the match and stays on
                     // the last contract.
