@@ -162,6 +162,8 @@ public class U23PlayingSystemsView : MonoBehaviour {
     // Update Playstyle based on dd selection.
     private void UpdatePlaystileDD(int index)
     {
+        // Captured before the U23 style is replaced; CreateDefaultLineUp takes the bench from it.
+        previouslySelectedStyle = _curUser.userSettings.SelectedPlayStyleU23;
         // Option 0 copies the first squad's play style and locks the formation dropdown.
         if (index == 0)
         {
@@ -278,8 +280,8 @@ public class U23PlayingSystemsView : MonoBehaviour {
     {
         LineUp tmpLineUp = LineUpHelper.GeneratePlayStyleBasedFormationLineUp(lineUpPlayStyleSource, selectedFormationButtonIdx);
 
-        // The bench is taken from the selected lineup of this play style and copied to the new
-        // lineup.
+        // The bench is taken from the selected lineup of the style set before the last switch
+        // (at first the current one) and copied to the new lineup.
         var playstyle = _curUser.userSettings.PlayStyles[previouslySelectedStyle];
         var oldLineup = playstyle.SelectedLineUp;
 
