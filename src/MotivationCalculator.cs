@@ -137,16 +137,17 @@ public class MotivationCalculator
 			// the penalty applies to those who did not.
 			for (int j = 0; j < stats.MatchTeams[i].MatchKickers.Count; j++)
 			{
+				MatchKickerCache matchKicker = stats.MatchTeams[i].MatchKickers.Values.ElementAt(j);
 				bool wasSubstitutedOut = false;
 				for (int k = 0; k < stats.Substitutions.Count; k++)
 				{
-					if (stats.Substitutions[k].OutcomingKicker == stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker)
+					if (stats.Substitutions[k].OutcomingKicker == matchKicker.Kicker)
 					{
 						wasSubstitutedOut = true;
 						break;
 					}
 				}
-				if (wasSubstitutedOut || stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).onField)
+				if (wasSubstitutedOut || matchKicker.onField)
 				{
 					continue;
 				}
@@ -154,7 +155,7 @@ public class MotivationCalculator
 				// Participation bonus as a percentage of salary, e.g. bonus 500 on salary 2000
 				// gives 500 / 20 = 25, which lands in the -2 band. A missing contract makes the
 				// divisor zero, and decimal division by zero throws.
-				decimal bonusPercentOfSalary = (stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
+				decimal bonusPercentOfSalary = (matchKicker.Kicker.GetCurrentContract()?.ParticipationBonus ?? 0m) / ((matchKicker.Kicker.GetCurrentContract()?.Salary ?? 0m) / 100m);
 				// Bands are checked in order, so the first match wins; a ratio of exactly 10 falls
 				// into the first band.
 				if (bonusPercentOfSalary < 11m)
@@ -185,7 +186,7 @@ public class MotivationCalculator
 				{
 					moraleChange = -20;
 				}
-				ModifyKickerMotivation(stats.MatchTeams[i].MatchKickers.Values.ElementAt(j).Kicker, moraleChange);
+				ModifyKickerMotivation(matchKicker.Kicker, moraleChange);
 			}
 		}
 	}

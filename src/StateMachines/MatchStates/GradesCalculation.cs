@@ -64,10 +64,11 @@ namespace StateMachines.MatchStates
         {
             for (int i = 0, length = team.KickersOnField.Count; i < length; i++)
             {
-                team.KickersOnField.Values.ElementAt(i).playedTime++;
-                if (team.KickersOnField.Values.ElementAt(i).Participated != 1)
+                MatchKickerCache kicker = team.KickersOnField.Values.ElementAt(i);
+                kicker.playedTime++;
+                if (kicker.Participated != 1)
                 {
-                    team.KickersOnField.Values.ElementAt(i).Participated = 1;
+                    kicker.Participated = 1;
                 }
             }
 
