@@ -837,11 +837,14 @@ public class Club : ISaveGame
                 }
             }
         }
-        // Keeps the running totals from CalculateClubStrength in step; the kicker counts for any
-        // squad type, not only the Professional one.
-        FullStrength += kicker.Strength;
-        FullStrengthKickerCount++;
-        AverageStrength = FullStrength / FullStrengthKickerCount;
+        // Keeps the running totals from CalculateClubStrength in step; they hold the Professional
+        // squad only.
+        if (type == SquadType.Professional)
+        {
+            FullStrength += kicker.Strength;
+            FullStrengthKickerCount++;
+            AverageStrength = FullStrength / FullStrengthKickerCount;
+        }
     }
 
     public bool CanAddKicker(SquadType type)
@@ -877,11 +880,14 @@ public class Club : ISaveGame
         }
 
         RemoveKickerAsMentor(kicker);
-        // Mirrors AddKicker; with no kicker left the count is 0, and the float division gives
-        // infinity or NaN instead of throwing.
-        FullStrength -= kicker.Strength;
-        FullStrengthKickerCount--;
-        AverageStrength = FullStrength / FullStrengthKickerCount;
+        // Mirrors AddKicker, for the Professional squad only; with no kicker left the count is 0,
+        // and the float division gives infinity or NaN instead of throwing.
+        if (type == SquadType.Professional)
+        {
+            FullStrength -= kicker.Strength;
+            FullStrengthKickerCount--;
+            AverageStrength = FullStrength / FullStrengthKickerCount;
+        }
     }
 
     private void RemoveKickerAsMentor(Kicker kicker)

@@ -159,6 +159,22 @@ public class TeamJobTests
 		Assert.DoesNotContain("Button_Interaction_NoMasks", output);
 	}
 
+	/// <summary>A U23 kicker dismissed from his sheet leaves the professionals' average strength in the club rankings as
+	/// it was.</summary>
+	[Fact]
+	public void U23KickerDismissedLeavesTheProfessionalsAverageStrength()
+	{
+		string output = Run("click BtnStatistics", "click Rankings", "show RankingsAnchor", "click BtnTeam", "click U23", "click U23Squad",
+			"click TableRowPrefab(Clone)/RowButton", "click BtnDismiss", "click WarningPopUp(Clone)/BtnAccept", "click BtnStatistics", "click Rankings",
+			"show RankingsAnchor");
+
+		string[] rankings = output.Split("> show RankingsAnchor").Skip(1).ToArray();
+		string average = "ComponentText \"SV Berlin\"\n(?:.*\n)*?\\s*AverageStrength\n\\s*ComponentText \"([^\"]+)\"";
+		string before = Regex.Match(rankings[0], average).Groups[1].Value;
+		Assert.NotEqual("", before);
+		Assert.Equal(before, Regex.Match(rankings[1], average).Groups[1].Value);
+	}
+
 	[Fact]
 	public void YouthAcademyCountsTheSeatedYouths()
 	{
