@@ -583,12 +583,12 @@ public class DBQueriesExportToDB
             DBBase.SetParameterValue(reuseParameters[6], DataToImport.UserCoachContract.SeasonGoalBonus);
             DBBase.SetParameterValue(reuseParameters[7], DataToImport.UserCoachContract.Duration);
             DBBase.SetParameterValue(reuseParameters[8], DataToImport.UserCoachContract.OptionForClub);
-            DBBase.SetParameterValue(reuseParameters[9], DataToImport.UserCoachContract.StartDate);
+            DBBase.SetParameterValue(reuseParameters[9], DataToImport.UserCoachContract.StartDate.GetTimeStamp());
             // The contractclub parameter fills the ClubID column.
-            DBBase.SetParameterValue(reuseParameters[10], DataToImport.UserCoachContract.ContractClub);
+            DBBase.SetParameterValue(reuseParameters[10], DataToImport.UserCoachContract.ContractClub.ID);
             DBBase.SetParameterValue(reuseParameters[11], DataToImport.UserCoachContract.ContractExtensionFailedDuration);
-            DBBase.SetParameterValue(reuseParameters[12], DataToImport.UserCoachContract.LastRenegotiationAttempt);
-            DBBase.SetParameterValue(reuseParameters[13], DataToImport.UserCoachContract.LastCancellationAttempt);
+            DBBase.SetParameterValue(reuseParameters[12], DataToImport.UserCoachContract.LastRenegotiationAttempt.GetTimeStamp());
+            DBBase.SetParameterValue(reuseParameters[13], DataToImport.UserCoachContract.LastCancellationAttempt.GetTimeStamp());
             DBBase.dbcmd.ExecuteNonQuery();
 
             DBBase.ClearReusableParameters();
@@ -1339,8 +1339,8 @@ public class DBQueriesExportToDB
 
     void InsertStaff(bool candidates = false)
     {
-        // The same columns are used for both tables; only the table name changes with the
-        // candidates flag.
+        // The same columns are used for both tables; the candidates flag picks the table and the
+        // list written to it.
         string keyString = "staff";
         sWatch.StartStopwatch();
         MainLines();
@@ -1359,11 +1359,11 @@ public class DBQueriesExportToDB
             DBBase.PrepareReusableParameters(reuseParameters);
             DBBase.AddReuseParametersToDbcmd();
 
-            // Both calls read DataToImport.Staffs, so staff and staffCandidates are filled from
-            // the same data.
-            if (DataToImport.Staffs != null && DataToImport.Staffs.Count > 0)
+            // staff is filled from DataToImport.Staffs and staffCandidates from DataToImport.StaffCandidates.
+            Dictionary<StaffConfigs.StaffType, List<Staff>> staffByType = candidates ? DataToImport.StaffCandidates : DataToImport.Staffs;
+            if (staffByType != null && staffByType.Count > 0)
             {
-                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> kvp in DataToImport.Staffs)
+                foreach (KeyValuePair<StaffConfigs.StaffType, List<Staff>> kvp in staffByType)
                 {
                     if (kvp.Value != null && kvp.Value.Count > 0)
                     {
@@ -1378,8 +1378,8 @@ public class DBQueriesExportToDB
                             DBBase.SetParameterValue(reuseParameters[6], element.Talent);
                             DBBase.SetParameterValue(reuseParameters[7], element.Contract.YearlySalary);
                             DBBase.SetParameterValue(reuseParameters[8], element.Bonus);
-                            DBBase.SetParameterValue(reuseParameters[9], element.Contract.ContractStart);
-                            DBBase.SetParameterValue(reuseParameters[10], element.Contract.ContractEnd);
+                            DBBase.SetParameterValue(reuseParameters[9], element.Contract.ContractStart.GetTimeStamp());
+                            DBBase.SetParameterValue(reuseParameters[10], element.Contract.ContractEnd.GetTimeStamp());
                             DBBase.SetParameterValue(reuseParameters[11], element.Skills);
                             DBBase.SetParameterValue(reuseParameters[12], element.ID);
                             DBBase.dbcmd.ExecuteNonQuery();
