@@ -817,8 +817,9 @@ public class SponsorView : MonoBehaviour
 		DurationValue.text = ((contract.DurationMonths / 12).ToString() + " " + SettingsService.GetLocalizedWord(contract.DurationMonths / 12 > 1 ? "Years" : "Year"));
 		// Shows the relegation fine as a percentage of base pay. InverseLerp clamps to 0..1, so a
 		// fine of 30000 on 60000 base pay shows 50 %, and any fine above base pay shows 100 %.
-		// While the offer is unaccepted, BasePay is still the scaled value here.
-		RelegationFineValue.text = (Mathf.InverseLerp(0, (float)contract.BasePay, (float)contract.RelegationFine) * 100f).ToString("N0") + " %";
+		// The fine is unscaled while the offer is unaccepted, so it is set against the base pay saved
+		// above; an accepted contract holds both scaled, and the saved base pay is its own.
+		RelegationFineValue.text = (Mathf.InverseLerp(0, (float)originalBasePay, (float)contract.RelegationFine) * 100f).ToString("N0") + " %";
 		SetAdditionalInfoDisplayStatus(true);
 		// Restores the values saved above, in the same field set. A field scaled above but left out
 		// here would keep growing each time the offer is shown.

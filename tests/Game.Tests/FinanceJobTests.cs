@@ -5,8 +5,9 @@ using Xunit;
 /// <summary>
 /// The finance jobs as a player does them through the host: the overview with its bank statement, its balance-sheet,
 /// bank-statement and graph pop-ups and a graph dot's bookings, a credit taken in the credit pop-up, a main sponsor
-/// signed through the big-sponsor negotiation and a perimeter sponsor through the small one, a batch of merchandise
-/// bought into storage (and the amount box of a product's purchase pop-up counting pieces).
+/// signed through the big-sponsor negotiation (and a second-league club's offer showing its negotiation's fine share)
+/// and a perimeter sponsor through the small one, a batch of merchandise bought into storage (and the amount box of a
+/// product's purchase pop-up counting pieces).
 /// </summary>
 public class FinanceJobTests
 {
@@ -85,6 +86,21 @@ public class FinanceJobTests
 		string row = output.Substring(output.LastIndexOf("> show CWSponsors(Clone)"));
 		Assert.Contains("TerminateBtn", row);
 		Assert.DoesNotContain("NegotiateBtn", row);
+	}
+
+	/// <summary>At a second-league club (League 2 picked in the new game; sponsor money is scaled to a tenth) the main
+	/// sponsor's offer shows its relegation fine as the share of base pay that its negotiation opens with.</summary>
+	[Fact]
+	public void SecondLeagueSponsorOfferShowsTheFineShareOfItsNegotiation()
+	{
+		var commands = HostRun.NewGameWalk.ToList();
+		commands.Insert(commands.LastIndexOf("click CountrySelectPrefab(Clone)/Carousel/RightButton") + 3, "click LeagueSelectPrefab(Clone)/Carousel/RightButton");
+		commands.AddRange(new[] { "click BtnFinances", "click Sponsors", "show RelegationFineValue", "click PositiveContainer/NegotiateBtn", "show RelegationFineOffer" });
+		string output = HostRun.Program(commands.ToArray());
+
+		string shown = Regex.Match(output, "RelegationFineValue \"([0-9]+) %\"").Groups[1].Value;
+		Assert.NotEqual("", shown);
+		Assert.Contains("RelegationFineOffer \"" + shown + " %\"", output);
 	}
 
 	[Fact]
