@@ -30,7 +30,9 @@ public class PrivateLifeAssetBuffContentFitter : MonoBehaviour
         shadowXSizeDifference = labelShadowWidth - contentWidth;
 
         // Example: a height difference of 25 gives a multiplier of 0.5, so the button is 15 wider
-        // than the content. A difference of zero divides by zero and yields an infinite float.
+        // than the content. Content that is not taller than its row gives no scale, and the button
+        // keeps its width.
+        if (rowBuffHeightDifference <= 0) return;
         float scaleMultiplyer = baseRowHeigthFifference / rowBuffHeightDifference;
 
         RectTransform rect = whiteButton.transform.GetComponent<RectTransform>();

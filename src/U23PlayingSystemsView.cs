@@ -46,6 +46,8 @@ public class U23PlayingSystemsView : MonoBehaviour {
         _curUser = GameManager.Instance.GetCurrentUser();
         // The coach's selected lineup is kept so it can be put back when this view is destroyed.
         origLineup = GameManager.Instance.GetCoachOfCurrentUser().PlayStyle.SelectedLineUp;
+        // The stored preset sets the lineup option before the dropdowns build the first lineup.
+        SwitchForm(_curUser.userSettings.U23LineUpPresets);
 
         SetUpFormationDropdown();
         SetUpPlaystyleDropdown();
